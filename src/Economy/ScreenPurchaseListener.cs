@@ -1,0 +1,7 @@
+namespace Economy
+{
+	public interface ScreenPurchaseListener {
+		void OnError(EconomyErrorCode errorCode, string errorMessage);
+		void OnSuccess(bool isRejected);
+	}
+}

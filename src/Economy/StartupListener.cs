@@ -1,0 +1,7 @@
+namespace Economy
+{
+	public interface StartupListener {
+		void OnError(EconomyErrorCode errorCode, string errorMessage);
+		void OnSuccess();
+	}
+}

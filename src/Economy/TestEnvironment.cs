@@ -1,0 +1,7 @@
+namespace Economy
+{
+	public enum TestEnvironment
+	{
+	    None, Smoke, Staging, StagingHttpDirect, Development, StagingHybrid, SmokeHybrid
+	};
+}

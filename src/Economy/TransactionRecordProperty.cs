@@ -1,0 +1,9 @@
+namespace Economy
+{
+	public enum TransactionRecordProperty
+	{
+	    Status,
+	    Track,
+	    EconomyDigest
+	};
+}

@@ -1,0 +1,12 @@
+namespace Economy
+{
+	public enum TransactionStatus
+	{
+	    Pending,
+	    Processed,
+	    Finished,
+	    Failed,
+		Incurred,
+		Reconciled
+	};
+}

@@ -1,0 +1,12 @@
+namespace Economy
+{
+	public enum VirtualTransactionType
+	{
+	    Purchase,
+	    Gift,
+	    Spend,
+	    Reward,
+	    General,
+		Exchange
+	};
+}

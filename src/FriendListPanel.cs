@@ -1,0 +1,8 @@
+using HTTP;
+using LTComm;
+using UnityEngine;
+
+public class FriendListPanel : MonoBehaviour 
+{
+	
+}

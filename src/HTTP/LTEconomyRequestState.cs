@@ -1,0 +1,9 @@
+namespace HTTP
+{
+	public enum LTEconomyRequestState
+	{
+	    Waiting,
+	    Reading,
+	    Done
+	};
+}

@@ -1,0 +1,8 @@
+using System;
+
+public class Items
+{
+	public int itemId;
+	public String name;
+	public String id;
+}

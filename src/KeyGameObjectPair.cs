@@ -1,0 +1,9 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class KeyGameObjectPair
+{
+    public string key;
+    public GameObject gameObject;
+}

@@ -1,0 +1,7 @@
+namespace LTNet
+{
+    public interface IMessageData : IData
+    {
+        byte Protocol { get; }
+    }
+}

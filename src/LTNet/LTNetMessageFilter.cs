@@ -1,0 +1,4 @@
+namespace LTNet
+{
+    public delegate void MessageHandler(Message msg);
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class LanguageMgr : MonoBehaviour
+{
+	public static LanguageMgr Instance;
+	
+	public SystemLanguage CurLanguageType = SystemLanguage.Chinese;
+	
+
+	private void Awake ()
+	{
+		if (Application.systemLanguage == SystemLanguage.Chinese || Application.systemLanguage == SystemLanguage.ChineseSimplified) {
+			CurLanguageType = SystemLanguage.Chinese;
+		} else {
+			CurLanguageType = Application.systemLanguage;
+		}
+		DontDestroyOnLoad (gameObject);
+		Instance = this;
+	}
+	
+	void OnDestroy(){
+		Instance = null;
+	}
+
+}

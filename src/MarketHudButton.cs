@@ -1,0 +1,18 @@
+using UnityEngine;
+using com.ootii.Messages;
+
+public class MarketHudButton : MonoBehaviour
+{
+    public Animation animIcon;
+    public GameObject redPoint;
+    private string animName = "generic_tap_react_02";
+    public void PlayIconAnim()
+    {
+        if (animIcon != null)
+        {
+            animIcon.CrossFade(animName);
+            animIcon[animName].wrapMode = WrapMode.Loop;
+        }
+      
+    }
+}

@@ -1,0 +1,8 @@
+public class MarketNpcBubbleText
+{
+	public NpcBubbleType npcType;
+
+	public NpcBubbleKey key;
+
+	public string content;
+}

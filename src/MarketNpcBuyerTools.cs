@@ -1,0 +1,14 @@
+using UnityEngine;
+using LTComm;
+using GameActionRuntimeData;
+
+public class MarketNpcBuyerTools : MonoBehaviour {
+	
+	// Use this for initialization
+	void Start () {
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using LTComm;
+
+public class MarketNpcMgr : Singleton<MarketNpcMgr>
+{
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class MarketPedestrianPathText
+{
+	public int bornPoint;
+
+	public string path;
+
+	public int odds;
+}

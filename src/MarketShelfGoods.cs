@@ -1,0 +1,6 @@
+using UnityEngine;
+using LTUnityComm;
+
+public class MarketShelfGoods : MonoBehaviour
+{
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using GMGSDK;
+
+// 月卡
+public class MonthCardRewardItem
+{
+    public int weekCount;
+    public int weekDay;
+    public string rewardItemKey;
+    public int rewardItemCount;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using GameMath;
+using proto_helpers;
+
+
+	public class ProtoCustomOverride
+	{
+	}

@@ -1,0 +1,11 @@
+namespace RalmeBex
+{
+	public enum FamilyJob
+	{
+		LEADER,
+		SECOND,
+		ZHANGLAO,
+		JINGYING,
+		NORMAL,
+	};
+}

@@ -1,0 +1,17 @@
+namespace RalmeBex
+{
+    public interface IRank
+    {
+        RankType type
+        {
+            get;
+            set;
+        }
+
+        bool valid
+        {
+            get;
+            set;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace RalmeBex
+{
+	public enum TaskType
+	{
+		COMMON,
+		TREE,
+		FEED,
+		FONDLE,
+		NONE,
+	};
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class SocketEntityScript : MonoBehaviour {
+	// Use this for initialization
+	void Awake(){
+	        
+	}
+	void Update () {
+	}
+
+    void OnTest() {
+
+    }
+}

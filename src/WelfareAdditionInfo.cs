@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class WelfareAdditionInfo : MonoBehaviour {
+
+    public GameObject[] OverrideListItem;
+}

@@ -1,0 +1,8 @@
+namespace Zap
+{
+	public enum AdCreativeType
+	{
+		MRAID,
+		Image
+	};
+}

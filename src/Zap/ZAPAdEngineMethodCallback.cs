@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+namespace Zap
+{
+	public delegate void ZAPAdEngineMethodCallback(Dictionary<string, object> responseJson);
+}

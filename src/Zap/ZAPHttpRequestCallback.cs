@@ -1,0 +1,6 @@
+using System;
+
+namespace Zap
+{
+	public delegate void ZAPHttpRequestCallback(String response);
+}
