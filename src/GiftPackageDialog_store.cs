@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using TabType = GiftPanel.TabType;
 
 public class GiftPackageDialog_store : MonoBehaviour {
 
@@ -35,8 +34,8 @@ public class GiftPackageDialog_store : MonoBehaviour {
 
     public UILabel costLabel;
 
-    private GiftPanel.TabType curTab = TabType.duanxin;
-    private GiftPanel.TabType _tab = TabType.duanxin;
+    private TabType curTab = TabType.duanxin;
+    private TabType _tab = TabType.duanxin;
     public float sendMoreRate = 1.2f;
 
     private void Start() {
@@ -79,7 +78,7 @@ public class GiftPackageDialog_store : MonoBehaviour {
         }
     }
 
-    public void Setup(int giftId, bool showTime, string currencysupply = "", GiftPanel.TabType tab = GiftPanel.TabType.duanxin) {
+    public void Setup(int giftId, bool showTime, string currencysupply = "", TabType tab = TabType.duanxin) {
         this._tab = tab;
         this.giftId = giftId;
 
@@ -303,16 +302,16 @@ public class GiftPackageDialog_store : MonoBehaviour {
         if (curTab != type) {
             curTab = type;
             switch (type) {
-                case GiftPanel.TabType.duanxin:
+                case TabType.duanxin:
                 DuanxinTab.Select();
                 break;
-                case GiftPanel.TabType.weixin:
+                case TabType.weixin:
                 WeixinTab.Select();
                 break;
-                case GiftPanel.TabType.zhifubao:
+                case TabType.zhifubao:
                 ZhifubaoTab.Select();
                 break;
-                case GiftPanel.TabType.JuHs:
+                case TabType.JuHs:
                 YouhuiTab.Select();
                 break;
             }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using TabType = GiftPanel.TabType;
 
 public class GiftPayFailDialog : MonoBehaviour {
 

@@ -87,12 +87,6 @@ public enum MarketResourceType
     PRISE = 3,
     ENERGY = 4
 }
-public enum MarketFriendRelation
-{
-    Stranger,
-    Requested,
-    Friend
-}
 //市场类别
 public enum MarketCategory
 {

@@ -3,24 +3,6 @@ using System.Collections.Generic;
 using LTDataSource;
 using System;
 
-public enum NpcBubbleType
-{
-    Buyer,
-    Clerk
-}
-
-public enum NpcBubbleKey
-{
-    BuyerToShopNorMind,
-    BuyerToShopLookGoodMind,
-    BuyerToShopReadyMind,
-    BuyerShopEnd,
-    ClerkToShopNorMind,
-    ClerkToShopLookGoodMind,
-    ClerkToShopReadyMind,
-    ClerkShopEnd
-}
-
 public class MarketNpcPedestrain : MonoBehaviour, ICharacter
 {
     /// <summary>
