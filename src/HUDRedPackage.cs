@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Spine.Unity;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using AlnoLor;
 using UnityEngine;
-using Spine;
 using LTLog;
 using GMGSDK;
 using LTComm;

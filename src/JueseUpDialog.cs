@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using Holoville.HOTween;
+using Holoville.HOTween.Plugins;
 
 public class JueseUpDialog : MonoBehaviour {
 

@@ -4,7 +4,6 @@ using System.Text.RegularExpressions;
 using System;
 using LTLog;
 using LTComm;
-using Spine.Unity;
 using Newtonsoft.Json.Linq;
 /// <summary>
 /// 将Label所含有关键词的回合里的文字替换为图片

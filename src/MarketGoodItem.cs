@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using SmoothMoves;
 using System.Collections;
 
 public class MarketGoodItem : GridItemCreatorCellBase<MarketGoodConf>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using com.ootii.Messages;
 
 public class MarketHudButton : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using LTComm;
-using com.ootii.Messages;
 using DragonSpires;
 
 public class MarketHudState : SVGameState

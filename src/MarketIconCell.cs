@@ -1,5 +1,4 @@
 using UnityEngine;
-using com.ootii.Messages;
 using System;
 
 public class MarketIconCell : MonoBehaviour {

@@ -3,7 +3,6 @@ using DragonSpires.Mechanics;
 using AlnoLor;
 using AlnoLor.LtAssets;
 using self;
-using com.ootii.Messages;
 
 /// <summary>
 /// 商城建筑升级提示

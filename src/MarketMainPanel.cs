@@ -1,4 +1,3 @@
-using com.ootii.Messages;
 using DragonSpires;
 using UnityEngine;
 using ClientServices.Monitor;

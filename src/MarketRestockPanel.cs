@@ -7,7 +7,6 @@ using LTComm;
 using LTComm.Utility;
 using LTTimer;
 using AlnoLor.App.DevConsole;
-using SchemaNameSpace;
 
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Boomlagoon.JSON;
 using System;
 
 public class MarketShopUpGrade : MonoBehaviour

@@ -1,6 +1,5 @@
 using UnityEngine;
 using ZPackage;
-using Boomlagoon.JSON;
 using LTComm;
 using CYRINO.Dravalin.ZLocalization;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using CYRINO.Dravalin;
-using LitJson;
 using System;
 using LT.Hotfix;
 using MMH.RO.Zdk;

@@ -47,13 +47,14 @@ public abstract class SVProtoDatabase : MonoBehaviour
         {
             return result;
         }
-        Dictionary<Type, IDictionary> cache = exactType ? instance._cachedSOSearches : instance._cachedSearches;
         if (instance._cachedCount != instance._datas.Count)
         {
-            cache.Clear();
-            (exactType ? instance._cachedSearches : instance._cachedSOSearches).Clear();
+            // entries were added (overrides): earlier searches are stale
+            instance._cachedSearches.Clear();
+            instance._cachedSOSearches.Clear();
             instance._cachedCount = instance._datas.Count;
         }
+        Dictionary<Type, IDictionary> cache = exactType ? instance._cachedSOSearches : instance._cachedSearches;
         IDictionary cached;
         if (cache.TryGetValue(typeof(T), out cached))
         {

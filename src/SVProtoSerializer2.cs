@@ -25,6 +25,10 @@ public partial class SVProtoSerializer2
                 value = serializer.Deserialize(reader, type);
             }
         }
+        if (value == null)
+        {
+            value = Activator.CreateInstance(type);
+        }
         var database = value as ProtoDatabase;
         if (database != null && database.datas != null)
         {
@@ -55,7 +59,7 @@ public partial class SVProtoSerializer2
             var types = new Dictionary<string, Type>();
             foreach (Type t in typeof(ProtoData).Assembly.GetTypes())
             {
-                if (t.GetCustomAttribute<ProtoDerivedFromData>(false) != null)
+                if (typeof(ProtoData).IsAssignableFrom(t) && t.GetCustomAttribute<ProtoDerivedFromData>(false) != null)
                 {
                     types[t.Name] = t;
                 }
@@ -93,11 +97,14 @@ public partial class SVProtoSerializer2
             return data;
         }
 
+        public override bool CanWrite
+        {
+            get { return false; }
+        }
+
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
-            JObject obj = JObject.FromObject(value);
-            obj.AddFirst(new JProperty("type", value.GetType().Name));
-            obj.WriteTo(writer);
+            throw new NotSupportedException("the data file is only read");
         }
     }
 

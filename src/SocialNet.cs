@@ -12,7 +12,6 @@ using CYRINO.Dravalin.JZlibNet;
 using AlnoLor.NetworkManager.Lockstep;
 using CYRINO.Dravalin.Zlib;
 using AlnoLor.NetworkManager;
-using PureMVC.Patterns;
 using HTTP;
 using LT.Net.Messages;
 using MK.Talrario.Share;
@@ -39,14 +38,14 @@ public class SocialNet:MonoBehaviour
 	public static string ip {
 		get {
             if (GoogleSymble.isGoogle || GameCenter.iOSAboard)
-                return "http://" + webipAbroad + string.Empty;
+                return GameServerAddress.Web;
             else
-                return "http://" + webip + ":8080";
+                return GameServerAddress.Web;
         }
     }
     
     public const int HTTP_TIME_OUT_SECONDS = 6;
-    public static string WEB_URL = ip + "/BearFarm/Bear";
+    public static string WEB_URL { get { return ip + "/BearFarm/Bear"; } }
 
 	private static ulong _userId = 0;
     public static string playerKey = "LtPlayerKey";

@@ -17,8 +17,8 @@ public class SocketManager : MonoBehaviour
 	public const int CON_SUCCESS_LOGIN = 5;
 
     static SocketManager instance;
-	static readonly string ESB_SERVER_ADDR = "esb1.game-server.example:60000";
-    static readonly string ESB_SERVER_ADDR_ABROAD = "esb.game-server-abroad.example:60000";			
+	static string ESB_SERVER_ADDR { get { return GameServerAddress.Socket; } }
+    static string ESB_SERVER_ADDR_ABROAD { get { return GameServerAddress.Socket; } }			
 	
 	public int ConnectResult
 	{

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using EnhancedUI;
 
 public class StarNpcPublishPanelGroup : MonoBehaviour {
 

@@ -3,7 +3,6 @@ using AssemblyCSharp;
 using AlnoLor;
 using AlnoLor.Game;
 using UnityEngine;
-using EC;
 
 public class TimeLimitMgr : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using com.ootii.Messages;
 using LTMessages;
 using SavingData;
 using RalmeBex;

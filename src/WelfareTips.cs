@@ -1,4 +1,3 @@
-using com.alnolor.gameData;
 using UnityEngine;
 
 public class WelfareTips : MonoBehaviour

@@ -112,29 +112,55 @@ namespace UnityEngine
         {
             if (src is Behaviour sb) ((Behaviour)dst).enabledFlag = sb.enabledFlag;
             foreach (var f in UserFields(src.GetType()))
-            {
-                if (f.IsInitOnly && f.IsStatic) continue;
-                f.SetValue(dst, Remap(f.GetValue(src), map));
-            }
+                if (Copied(f)) f.SetValue(dst, Remap(f.GetValue(src), map));
         }
 
+        // As Unity: a script's serialized fields are copied; the stand-ins' own components copy all their state.
+        static bool Copied(FieldInfo f)
+        {
+            if (f.IsLiteral) return false;
+            if (f.DeclaringType.Assembly == typeof(Object).Assembly) return true;
+            if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) return false;
+            return Serializable(f.FieldType);
+        }
+
+        internal static bool Serializable(Type t)
+        {
+            if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+            if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract || t.IsGenericType || t == typeof(object)) return false;
+            return t.IsValueType && t.Assembly == typeof(Object).Assembly || t.IsDefined(typeof(SerializableAttribute), false);
+        }
+
+        // Unity objects inside the cloned hierarchy map to their clones; arrays, lists and dictionaries get containers of their own.
         static object Remap(object v, Dictionary<Object, Object> map)
         {
             if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
-            if (v is Array arr && typeof(Object).IsAssignableFrom(arr.GetType().GetElementType()))
+            if (v is Array arr)
             {
                 var na = (Array)arr.Clone();
-                for (int i = 0; i < na.Length; i++) na.SetValue(Remap(na.GetValue(i), map), i);
+                if (na.Rank == 1) for (int i = 0; i < na.Length; i++) na.SetValue(Remap(na.GetValue(i), map), i);
                 return na;
             }
-            if (v is IList list && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>)
-                && typeof(Object).IsAssignableFrom(v.GetType().GetGenericArguments()[0]))
+            var t = v?.GetType();
+            if (t != null && t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
-                var nl = (IList)Activator.CreateInstance(v.GetType());
-                foreach (var e in list) nl.Add(Remap(e, map));
+                var nl = (IList)Activator.CreateInstance(t);
+                foreach (var e in (IList)v) nl.Add(Remap(e, map));
                 return nl;
             }
+            if (t != null && t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+                return Activator.CreateInstance(t, v);
             return v;
+        }
+
+        // A new blank instance of an asset type (Texture, Material, AudioClip, ...).
+        internal static Object CreateBlank(Type t)
+        {
+            if (t.IsAbstract) return null;
+            try { return (Object)Activator.CreateInstance(t, true); }
+            catch (MissingMethodException) { var o = (Object)RuntimeHelpers.GetUninitializedObject(t); o.instanceId = ++nextId; o.name = ""; return o; }
         }
 
         // ---- Destroy ----
@@ -144,6 +170,8 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             EngineLoop.pendingDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
         }
+        public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
+        public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
         public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
         {
@@ -171,7 +199,7 @@ namespace UnityEngine
                 if (go.destroyed || !go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) res.Add(go);
                 foreach (var c in go.components)
-                    if (type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)) res.Add(c);
+                    if (type.IsInstanceOfType(c)) res.Add(c);
             }
             return res.ToArray();
         }

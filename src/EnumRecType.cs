@@ -1,0 +1,5 @@
+// What an EnumRec attribute's key refers to.
+public enum EnumRecType
+{
+    Lang,
+}

@@ -1,0 +1,4 @@
+// Marks a game-data entry that is an item of the world.
+public interface IProtoItem
+{
+}

@@ -1,0 +1,4 @@
+// Marks a game-data entry built in construction stages.
+public interface IProtoMultiStageBuilding
+{
+}

@@ -1,0 +1,4 @@
+// Marks a game-data entry with an object stage.
+public interface IProtoObjectStage
+{
+}

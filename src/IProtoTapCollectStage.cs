@@ -1,0 +1,4 @@
+// Marks a game-data entry with a tap-to-collect stage.
+public interface IProtoTapCollectStage
+{
+}

@@ -1,0 +1,4 @@
+// Marks a game-data entry with a visual.
+public interface IProtoVisual
+{
+}

@@ -1,0 +1,4 @@
+// The HUD of the family (guild) mode.
+public class JZHud : SVHud
+{
+}

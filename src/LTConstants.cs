@@ -1,0 +1,10 @@
+// Values that identify this game to the publisher's services.
+public static class LTConstants
+{
+    public static string AppId = "100046";
+    public static string DapiUrl = "http://127.0.0.1/dapi";
+    public static string UserkeyLabel = "LtUserKey";
+    public static string DeviceName = "android";
+    public static string gameTitle = "Super Market";
+    public static string MecoClientReceiptKey = "meco-receipt";
+}

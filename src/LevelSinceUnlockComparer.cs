@@ -1,0 +1,4 @@
+// SKELETON
+public class LevelSinceUnlockComparer
+{
+}

@@ -1,0 +1,301 @@
+// Runs the limited-time events: which are active (started with a start and end time), their phases' completion and their end.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class SVEventManager : MonoBehaviour, IUserBlobCallbacks2
+{
+    public delegate void EventActiveHandler(SVEvent activeEvent);
+    public delegate void EventEndHandler(SVEvent finishedEvent);
+
+    public static event EventActiveHandler OnEventActive;
+    public static event EventActiveHandler OnEventEligible;
+    public static event EventEndHandler OnEventEnding;
+    public static event EventEndHandler OnEventEnd;
+
+    // Events end "soon" within this many seconds of their end time.
+    public const int EndingSoonSeconds = SVTime.SECONDS_PER_DAY;
+
+    public static SVEventManager Instance;
+
+    private readonly Dictionary<string, SVEvent> _events = new Dictionary<string, SVEvent>();
+    private readonly HashSet<string> _endingTold = new HashSet<string>();
+
+    private void Awake()
+    {
+        Instance = this;
+        SVGameManager.Instance.RegisterComponentForUserBlob(this);
+    }
+
+    private void OnDestroy()
+    {
+        if (Instance == this)
+        {
+            Instance = null;
+        }
+    }
+
+    public static bool IsEventFeatureEnabled()
+    {
+        return SVProtoDatabase.GetDataByType<ProtoEvent>().Count > 0;
+    }
+
+    // Starts the event of the game data for the given time span; it becomes active once the player's level allows it.
+    public SVEvent StartEvent(string eventId, long startTime, long endTime)
+    {
+        ProtoEvent proto = SVProtoDatabase.GetDataByTypeAndId<ProtoEvent>(eventId);
+        if (proto == null)
+        {
+            return null;
+        }
+        SVEvent evt = proto.eventClassType == "OfferEvent" ? new OfferEvent(proto) : new SVEvent(proto);
+        evt.startTime = startTime;
+        evt.endTime = endTime;
+        _events[eventId] = evt;
+        if (OnEventEligible != null)
+        {
+            OnEventEligible(evt);
+        }
+        CheckEvents();
+        SVGameManager.RequestSaveUserBlob();
+        return evt;
+    }
+
+    private void Update()
+    {
+        CheckEvents();
+    }
+
+    private void CheckEvents()
+    {
+        long now = SVTime.CurrentUnix();
+        foreach (SVEvent evt in new List<SVEvent>(_events.Values))
+        {
+            if (!evt.isEventStarted && IsEventActive(evt.id))
+            {
+                evt.isEventStarted = true;
+                if (OnEventActive != null)
+                {
+                    OnEventActive(evt);
+                }
+            }
+            if (evt.isEventStarted && evt.endTime - now <= EndingSoonSeconds && now < evt.endTime && _endingTold.Add(evt.id))
+            {
+                if (OnEventEnding != null)
+                {
+                    OnEventEnding(evt);
+                }
+            }
+            if (evt.isEventStarted && now >= evt.endTime && !evt.isCollected)
+            {
+                EndEvent(evt.id);
+            }
+        }
+    }
+
+    public SVEvent GetEventById(string eventId)
+    {
+        SVEvent evt;
+        return eventId != null && _events.TryGetValue(eventId, out evt) ? evt : null;
+    }
+
+    public bool IsEventActive(string eventId)
+    {
+        SVEvent evt = GetEventById(eventId);
+        long now = SVTime.CurrentUnix();
+        return evt != null && !evt.isCollected && now >= evt.startTime && now < evt.endTime && SVLevelManager.CurLevel >= evt.GetLevelUnlock();
+    }
+
+    public string GetFirstActiveEventId()
+    {
+        foreach (SVEvent evt in _events.Values)
+        {
+            if (IsEventActive(evt.id))
+            {
+                return evt.id;
+            }
+        }
+        return null;
+    }
+
+    public List<SVEvent> GetExpiredEventsPreviouslyStarted()
+    {
+        List<SVEvent> expired = new List<SVEvent>();
+        long now = SVTime.CurrentUnix();
+        foreach (SVEvent evt in _events.Values)
+        {
+            if (evt.isEventStarted && now >= evt.endTime)
+            {
+                expired.Add(evt);
+            }
+        }
+        return expired;
+    }
+
+    public string GetEventBuildingPrefab(string eventId)
+    {
+        SVEvent evt = GetEventById(eventId);
+        return evt == null || evt.Data == null ? null : evt.Data.buildingPrefabName;
+    }
+
+    public SVEvent GetEventByPhase(ProtoPhase phase)
+    {
+        foreach (SVEvent evt in _events.Values)
+        {
+            if (evt.GetPhases().Contains(phase))
+            {
+                return evt;
+            }
+        }
+        return null;
+    }
+
+    public ProtoPhase GetPhaseByRewardItemId(string itemId)
+    {
+        foreach (SVEvent evt in _events.Values)
+        {
+            foreach (ProtoPhase phase in evt.GetPhases())
+            {
+                if (phase.rewardId == itemId)
+                {
+                    return phase;
+                }
+            }
+        }
+        return null;
+    }
+
+    // Premium currency buying the rest of the current phase's items.
+    public int GetCurrentPhaseCompletionCost(string eventId)
+    {
+        SVEvent evt = GetEventById(eventId);
+        ProtoPhase phase = evt == null ? null : evt.GetCurrentPhase();
+        ProtoQuest quest = phase == null ? null : phase.quest;
+        if (quest == null || quest.tasks == null)
+        {
+            return 0;
+        }
+        Dictionary<string, int> missing = new Dictionary<string, int>();
+        foreach (ProtoQuestTask task in quest.tasks)
+        {
+            int left = task.amount - task.runtimeProgress;
+            if (left > 0 && !string.IsNullOrEmpty(task.param))
+            {
+                missing[task.param] = left;
+            }
+        }
+        return InventoryHelper.GetRemainingItemsCost(missing, new SVInventory("none"));
+    }
+
+    // Coins paid for the event items left in the inventory when the event is over.
+    public int GetEventInventoryCleanupPrice(SVEvent evt)
+    {
+        int price = 0;
+        if (evt == null)
+        {
+            return 0;
+        }
+        foreach (ProtoPhase phase in evt.GetPhases())
+        {
+            ProtoQuest quest = phase.quest;
+            if (quest == null || quest.tasks == null)
+            {
+                continue;
+            }
+            foreach (ProtoQuestTask task in quest.tasks)
+            {
+                ProtoInventoryItem item = ItemManager.Instance.GetItem(task.param);
+                if (item != null)
+                {
+                    price += InventoryHelper.Currency.GetCount(item.id) * item.sellPrice;
+                }
+            }
+        }
+        return price;
+    }
+
+    public void SetPhaseComplete(ProtoPhase phase, bool grantReward)
+    {
+        if (phase == null)
+        {
+            return;
+        }
+        ProtoQuest quest = phase.quest;
+        if (quest != null)
+        {
+            SVQuestManager.Instance.CompleteQuest(quest, false);
+        }
+        if (grantReward && !string.IsNullOrEmpty(phase.rewardId) && phase.rewardAmount > 0)
+        {
+            InventoryHelper.Currency.Add(phase.rewardId, phase.rewardAmount, "EventPhaseReward");
+        }
+        SVGameManager.RequestSaveUserBlob();
+    }
+
+    public void EndEvent(string eventId)
+    {
+        SVEvent evt = GetEventById(eventId);
+        if (evt == null || evt.isCollected)
+        {
+            return;
+        }
+        evt.isCollected = true;
+        SVGameManager.RequestSaveUserBlob();
+        if (OnEventEnd != null)
+        {
+            OnEventEnd(evt);
+        }
+    }
+
+    // Opens the event's manager dialog (named by the event data).
+    public void ShowEventManagerDialog(string eventId)
+    {
+        SVEvent evt = GetEventById(eventId);
+        if (evt == null || evt.Data == null || string.IsNullOrEmpty(evt.Data.managerDialogName) || SVUIManager.Instance == null)
+        {
+            return;
+        }
+        SVUIManager.Instance.OpenDialogByName(evt.Data.managerDialogName);
+    }
+
+    public BlobSaveDictionary GetBlobDataToSave()
+    {
+        BlobSaveDictionary blob = new BlobSaveDictionary();
+        foreach (SVEvent evt in _events.Values)
+        {
+            BlobSaveDictionary entry = new BlobSaveDictionary();
+            entry.Add("start", evt.startTime);
+            entry.Add("end", evt.endTime);
+            entry.Add("started", evt.isEventStarted);
+            entry.Add("ftue", evt.isEventFtueStarted);
+            entry.Add("collected", evt.isCollected);
+            blob.Add(evt.id, entry);
+        }
+        return blob;
+    }
+
+    public void RestoreFromBlobData(Dictionary<string, object> membersAndValues)
+    {
+        if (SVGameManager.VisitMode)
+        {
+            return;
+        }
+        _events.Clear();
+        foreach (KeyValuePair<string, object> saved in membersAndValues)
+        {
+            Dictionary<string, object> entry = saved.Value as Dictionary<string, object>;
+            ProtoEvent proto = SVProtoDatabase.GetDataByTypeAndId<ProtoEvent>(saved.Key);
+            if (entry == null || proto == null)
+            {
+                continue;
+            }
+            SVEvent evt = proto.eventClassType == "OfferEvent" ? new OfferEvent(proto) : new SVEvent(proto);
+            evt.startTime = entry.GetOrDefault("start", 0L);
+            evt.endTime = entry.GetOrDefault("end", 0L);
+            evt.isEventStarted = entry.GetOrDefault("started", false);
+            evt.isEventFtueStarted = entry.GetOrDefault("ftue", false);
+            evt.isCollected = entry.GetOrDefault("collected", false);
+            _events[saved.Key] = evt;
+        }
+    }
+}

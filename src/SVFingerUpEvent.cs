@@ -1,0 +1,4 @@
+// A finger lifted from the screen.
+public class SVFingerUpEvent : SVGestureEvent
+{
+}

@@ -1,0 +1,82 @@
+// The stack of game states: the top one is current; pushing and popping enter and exit them.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class SVGameStateManager : MonoBehaviour
+{
+    private static SVGameStateManager _instance;
+
+    private readonly List<SVGameState> _stack = new List<SVGameState>();
+
+    public static SVGameStateManager Instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = new GameObject("SVGameStateManager").AddComponent<SVGameStateManager>();
+            }
+            return _instance;
+        }
+    }
+
+    private void Awake()
+    {
+        if (_instance != null && _instance != this)
+        {
+            Destroy(this);
+            return;
+        }
+        _instance = this;
+    }
+
+    public SVGameState CurrentState()
+    {
+        return _stack.Count == 0 ? null : _stack[_stack.Count - 1];
+    }
+
+    public void PushGameState(SVGameState state)
+    {
+        if (state == null)
+        {
+            return;
+        }
+        SVGameState current = CurrentState();
+        if (current == state)
+        {
+            return;
+        }
+        if (current != null)
+        {
+            current.OnExitState();
+        }
+        _stack.Remove(state);
+        _stack.Add(state);
+        state.OnEnterState();
+    }
+
+    // Leaves the state; when it was current, the one below it becomes current again.
+    public void PopGameState(SVGameState state)
+    {
+        if (state == null || !_stack.Contains(state))
+        {
+            return;
+        }
+        bool wasCurrent = CurrentState() == state;
+        _stack.Remove(state);
+        if (wasCurrent)
+        {
+            state.OnExitState();
+            SVGameState current = CurrentState();
+            if (current != null)
+            {
+                current.OnEnterState();
+            }
+        }
+    }
+
+    public void RemoveStateFromStack(SVGameState state)
+    {
+        _stack.Remove(state);
+    }
+}

@@ -1,0 +1,4 @@
+// A long press: the finger held down without moving.
+public class SVHoldEvent : SVGestureEvent
+{
+}

@@ -1,0 +1,73 @@
+// The local player: owns the named inventories (currency, items, flags...) and keeps them in the user blob.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class SVPlayer : MonoBehaviour, IUserBlobCallbacks2
+{
+    private static SVPlayer _instance;
+
+    private readonly Dictionary<string, SVInventory> _inventories = new Dictionary<string, SVInventory>();
+
+    public static SVPlayer Instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = new GameObject("SVPlayer").AddComponent<SVPlayer>();
+            }
+            return _instance;
+        }
+    }
+
+    private void Awake()
+    {
+        if (_instance != null && _instance != this)
+        {
+            Destroy(this);
+            return;
+        }
+        _instance = this;
+        DontDestroyOnLoad(gameObject);
+        SVGameManager.Instance.RegisterComponentForUserBlob(this);
+    }
+
+    public SVInventory GetInventory(string name)
+    {
+        SVInventory inventory;
+        if (!_inventories.TryGetValue(name, out inventory))
+        {
+            inventory = new SVInventory(name);
+            _inventories[name] = inventory;
+        }
+        return inventory;
+    }
+
+    public BlobSaveDictionary GetBlobDataToSave()
+    {
+        BlobSaveDictionary blob = new BlobSaveDictionary();
+        foreach (KeyValuePair<string, SVInventory> inventory in _inventories)
+        {
+            blob.Add(inventory.Key, inventory.Value.ToBlob());
+        }
+        return blob;
+    }
+
+    // A visited friend's inventories are not the player's: they are only taken from the player's own blob.
+    public void RestoreFromBlobData(Dictionary<string, object> membersAndValues)
+    {
+        if (SVGameManager.VisitMode)
+        {
+            return;
+        }
+        foreach (KeyValuePair<string, object> inventory in membersAndValues)
+        {
+            GetInventory(inventory.Key).FromBlob(inventory.Value as Dictionary<string, object>);
+        }
+        if (GetInventory(InventoryHelper.CurrencyInventoryName).GetCount("level") < 1)
+        {
+            GetInventory(InventoryHelper.CurrencyInventoryName).SetCount("level", 1, "start");
+        }
+    }
+}

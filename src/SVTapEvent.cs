@@ -1,0 +1,4 @@
+// A tap: a short touch without moving.
+public class SVTapEvent : SVGestureEvent
+{
+}

@@ -1,0 +1,7 @@
+// SKELETON
+namespace Zap
+{
+    public class AdError
+    {
+    }
+}
