@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using CYRINO.Dravalin;
-using CYRINO.Dravalin.SVZRemote;
 using CYRINO.Dravalin.ZLocalization;
 
 ///

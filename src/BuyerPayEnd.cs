@@ -1,5 +1,4 @@
 using UnityEngine;
-using Util.Excel;
 using System.Collections.Generic;
 using System;
 

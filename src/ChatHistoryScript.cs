@@ -99,7 +99,7 @@ public class ChatHistoryScript : MonoBehaviour
 		friendInfoDic.Clear();
 		friendCardList.Clear();
 		
-		Dictionary<string, object> dic = (Dictionary<string, object>)ZMiniJSON.Json.Deserialize(request.response.Text);
+		Dictionary<string, object> dic = (Dictionary<string, object>)CYRINO.Dravalin.ZMiniJSON.Json.Deserialize(request.response.Text);
 		if(dic == null)
 		{
 			var ary = request.response.Text.Split(new char[]{','});

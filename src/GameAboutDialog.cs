@@ -1,5 +1,4 @@
 using UnityEngine;
-using LT.Analysis;
 
 public class GameAboutDialog : MonoBehaviour
 {

@@ -6,7 +6,6 @@ using System.Text;
 using UnityEngine;
 using CYRINO.Dravalin;
 using MiniJSON;
-using Bacon;
 using UnityEngine.UI;
 
 public class GameCenter : MonoBehaviour

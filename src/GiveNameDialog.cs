@@ -3,8 +3,6 @@ using System;
 using System.Collections.Generic;
 
 using Holoville.HOTween;
-using HTTP = Ixlarel.Net.HTTP;
-using Ixlarel.Assets;
 
 public class GiveNameDialog : MonoBehaviour, IHardwareBackButtonHandler {
 

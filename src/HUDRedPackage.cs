@@ -4,11 +4,9 @@ using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using AlnoLor;
 using UnityEngine;
-using LTLog;
 using GMGSDK;
 using LTComm;
 using RalmeBex;
-using LTGM;
 
 public class HUDRedPackage : MonoBehaviour
 {

@@ -4,7 +4,6 @@ using System;
 using UnityEngine;
 using HTTP;
 using CYRINO.Dravalin;
-using LT.Util;
 
 public class Haoyou : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 
 using HTTP;
 using CYRINO.Dravalin;
-using LT.Util;
 
 public class Haoyoutiao : MonoBehaviour 
 {

@@ -193,7 +193,7 @@ public class IconManager : MonoBehaviour
 		string returnString = uploadfile (uploadurl, filepath, filename);
 		string status = string.Empty;
 		if (returnString != null && !returnString.Equals (string.Empty)) {
-			Dictionary<string, object> dataDict = (Dictionary<string, object>)ZMiniJSON.Json.Deserialize (returnString);
+			Dictionary<string, object> dataDict = (Dictionary<string, object>)CYRINO.Dravalin.ZMiniJSON.Json.Deserialize (returnString);
 			status = dataDict.GetOrDefault ("status", status);
 			if (status.Equals ("1")) {
 				PlayerPrefs.SetInt ("LtUpLoadId", PlayerPrefs.GetInt ("LtUpLoadId", 0) + 1);

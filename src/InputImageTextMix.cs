@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System;
-using LTLog;
 using LTComm;
 using Newtonsoft.Json.Linq;
 /// <summary>

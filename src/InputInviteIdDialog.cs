@@ -56,7 +56,7 @@ public class InputInviteIdDialog : MonoBehaviour
 		}
 		NearByManager.SetInviteFriendHandler = (string result) => {
 			spinnerObj.SetActive (false);
-			Dictionary<string, object> dataDict = (Dictionary<string, object>)ZMiniJSON.Json.Deserialize (result);
+			Dictionary<string, object> dataDict = (Dictionary<string, object>)CYRINO.Dravalin.ZMiniJSON.Json.Deserialize (result);
 			int status = dataDict.GetOrDefault ("status", 0);
 			string msg = string.Empty;
 			if (status == 1) {

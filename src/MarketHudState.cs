@@ -1,6 +1,5 @@
 using UnityEngine;
 using LTComm;
-using DragonSpires;
 
 public class MarketHudState : SVGameState
 {

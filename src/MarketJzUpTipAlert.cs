@@ -1,7 +1,5 @@
 using UnityEngine;
-using DragonSpires.Mechanics;
 using AlnoLor;
-using AlnoLor.LtAssets;
 using self;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using DragonSpires;
 using UnityEngine;
 using ClientServices.Monitor;
 using LTComm;

@@ -1,5 +1,4 @@
 using System;
-using LTUnityComm;
 using UnityEngine;
 
 public static class MarketNotifications {

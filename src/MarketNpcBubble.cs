@@ -1,6 +1,4 @@
 using UnityEngine;
-using SPUnity;
-using LTUnityComm;
 
 public class MarketNpcBubble : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using LTComm;
-using GameActionRuntimeData;
 
 public class MarketNpcBuyerTools : MonoBehaviour {
 	

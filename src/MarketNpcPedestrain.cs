@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using LTDataSource;
 using System;
 
 public class MarketNpcPedestrain : MonoBehaviour, ICharacter

@@ -1,6 +1,5 @@
 using UnityEngine;
 using LTComm;
-using LTCommon;
 using System.Collections.Generic;
 
 public class MarketNpcTestBuyer : MonoBehaviour, ICharacter

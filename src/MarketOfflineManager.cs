@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 
-using LTUnityComm;
 using UnityEvent;
-using SPUnity;
 
 
 public class MarketOfflineManager : MonoBehaviour

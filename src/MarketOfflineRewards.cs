@@ -1,12 +1,8 @@
 using UnityEngine;
 
 using System;
-using SPGame.Localization;
-using LTUnityComm;
 
 using EventLibrary;
-using SPUnity;
-using SPGameLogic;
 
 
 public class MarketOfflineRewards : MonoBehaviour

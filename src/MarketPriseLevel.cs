@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using LTUnityComm;
 
 public class MarketPriseLevel : MonoBehaviour {
 

@@ -4,13 +4,9 @@ using System.Collections.Generic;
 using Holoville.HOTween;
 
 using LTComm;
-using LTComm.Utility;
-using LTTimer;
-using AlnoLor.App.DevConsole;
 
 using UnityEngine;
 
-using GameCore;
 
 public class MarketRestockPanel : MonoBehaviour
 {

@@ -1,8 +1,6 @@
 using UnityEngine;
 
 using LTComm;
-using LTTimer;
-using LTComm.Utility;
 
 public class MarketRubbishContainer : MonoBehaviour 
 {

@@ -1,11 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GameCore;
-using GameCore.Item;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
-using LT.Passport.Tools;
 using LTComm;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LTUnityComm;
 
 public class MarketShelfGoods : MonoBehaviour
 {

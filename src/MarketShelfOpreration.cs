@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using GMGSDK;
-using LTUnityComm;
 
 public class MarketShelfOpreration : MonoBehaviour
 {

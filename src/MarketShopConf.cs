@@ -1,5 +1,4 @@
 using System;
-using LTUnityComm;
 
 public sealed class MarketShopConf
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GMGSDK;
-using LTUnityComm;
 using UnityEngine;
 
 [Serializable]

@@ -3,7 +3,6 @@ using CYRINO.Dravalin.ZLocalization;
 using UnityEngine;
 
 using LTComm;
-using Log;
 
 public class MarketSpeedUpgrade : MonoBehaviour {
 

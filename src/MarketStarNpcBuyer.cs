@@ -1,4 +1,3 @@
-using GameActionRuntimeData;
 using UnityEngine;
 
 public class MarketStarNpcBuyer : MarketNpcBuyer, INPCStroll

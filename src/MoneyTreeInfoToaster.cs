@@ -1,5 +1,4 @@
 using UnityEngine;
-using ZPackage;
 using LTComm;
 using CYRINO.Dravalin.ZLocalization;
 

@@ -4,10 +4,10 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using Framework;
-using LTUnityPlugin.SimpleMyJson;
+using LTUnityPlugin;
+using JsonNodeObject = LTUnityPlugin.SimpleMyJson.JsonNodeObject;
 using RalmeBex;
 using CYRINO.Dravalin.ZLocalization;
-using SoyEngine;
 
 public class MoneyTreeScript : SVTouchBehavior, IToolInteractDelegate {
 
@@ -624,7 +624,7 @@ public class MoneyTreeScript : SVTouchBehavior, IToolInteractDelegate {
 		httpRequesting = true;
 		ANetManager.HttpGet(SocialNet.WEB_URL,(www)=>{
 			if (www.error == null) {
-				LTUnityPlugin.SimpleMyJson.JsonNodeObject json = LTUnityPlugin.SimpleMyJson.SimpleMyJson.Parse (www.text) as LTUnityPlugin.SimpleMyJson.JsonNodeObject;
+				LTUnityPlugin.SimpleMyJson.JsonNodeObject json = LTUnityPlugin.SimpleMyJson.Parse (www.text) as LTUnityPlugin.SimpleMyJson.JsonNodeObject;
 				if (json.ContainsKey ("status") && json ["status"].AsInt () == 1) {
 					httpRequesting = false;
 					int getNum = state.product - state.stealProduct + state.stealFailProduct;

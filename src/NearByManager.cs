@@ -4,7 +4,6 @@ using UnityEngine;
 using CYRINO.Dravalin;
 using CYRINO.Dravalin.ZMiniJSON;
 using MMH.RO.Zdk;
-using LT.Hotfix;
 
 public class NearByManager : MonoBehaviour
 {

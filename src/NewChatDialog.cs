@@ -4,7 +4,6 @@ using LTComm;
 using System;
 using System.Linq;
 using System.Collections;
-using LTGM;
 using Holoville.HOTween;
 using RalmeBex;
 using GMDammu;

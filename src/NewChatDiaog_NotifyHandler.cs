@@ -1,7 +1,6 @@
 using UnityEngine;
 using LTComm;
 using RalmeBex;
-using LTGM;
 
 
 public class NewChatDiaog_NotifyHandler : MonoBehaviour

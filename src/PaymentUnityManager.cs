@@ -1,7 +1,6 @@
 using UnityEngine;
 using CYRINO.Dravalin;
 using System;
-using LT.Hotfix;
 using MMH.RO.Zdk;
 using TelbeRiaApi.Interface;
 

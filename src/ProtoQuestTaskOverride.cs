@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using System;
-using GameMath;
 using proto_helpers;
 
 public class ProtoQuestTaskOverride : ProtoOverride

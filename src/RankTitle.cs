@@ -4,7 +4,6 @@ using DorroLio;
 using HTTP;
 using CYRINO.Dravalin;
 using RalmeBex;
-using LT.Family.Animator.Data;
 using UnityEngine.SceneManagement;
 
 public class RankTitle : MonoBehaviour {

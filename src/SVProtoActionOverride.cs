@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using GameMath;
 using proto_helpers;
 
 public class SVProtoActionOverride : ProtoOverride

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using GMGSDK;
 using UnityEngine;
-using LTUnityComm;
 
 [Serializable]
 public class MarketShelfData

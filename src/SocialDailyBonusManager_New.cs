@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using CYRINO.Dravalin.ZLocalization;
-using CYRINO.Dravalin.DE.Datatags;
 
 public sealed class SocialDailyBonusManager_New : MonoBehaviour, IUserBlobCallbacks2
 {

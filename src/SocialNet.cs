@@ -8,12 +8,9 @@ using System.IO;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using System.Runtime.InteropServices;
-using CYRINO.Dravalin.JZlibNet;
 using AlnoLor.NetworkManager.Lockstep;
-using CYRINO.Dravalin.Zlib;
 using AlnoLor.NetworkManager;
 using HTTP;
-using LT.Net.Messages;
 using MK.Talrario.Share;
 using GMGSDK;
 

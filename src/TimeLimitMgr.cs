@@ -1,7 +1,5 @@
 using System;
-using AssemblyCSharp;
 using AlnoLor;
-using AlnoLor.Game;
 using UnityEngine;
 
 public class TimeLimitMgr : MonoBehaviour

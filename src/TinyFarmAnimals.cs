@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using LTMessages;
 using SavingData;
 using RalmeBex;
 using System.Collections.Generic;

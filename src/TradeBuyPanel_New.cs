@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using CYRINO.Dravalin.Xmlz;
 using CYRINO.Dravalin.ZLocalization;
 using CYRINO.Dravalin.ZMiniJSON;
 using UnityEngine;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using LT.Http;
-using LT.Net;
 using encrypt;
 
 namespace AlnoLor

@@ -12,5 +12,6 @@ namespace Economy
 	    Twitter = 17,
 	    LT = 18,
         LTLive = 104,
+        Unknown = -1,
 	};
 }

@@ -7,6 +7,7 @@ namespace Economy
 	    Finished,
 	    Failed,
 		Incurred,
-		Reconciled
+		Reconciled,
+		New
 	};
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Economy;
-using DravalinHttpCacheHandler;
 using CYRINO.Dravalin.ZLocalization;
 
 namespace CYRINO.Dravalin {
