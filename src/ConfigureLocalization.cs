@@ -1,4 +1,4 @@
-// Sets up localization at boot: the locale and its text file (key/value lines per package) go to ZLoc.
+// Sets up localization at boot: the locale's text file becomes the localization that ZLoc reads.
 using System;
 using CYRINO.Dravalin.ZLocalization;
 
@@ -6,7 +6,7 @@ public class ConfigureLocalization
 {
     public void Execute(string locale, string localizationText, Action onDone)
     {
-        ZLocManager.Instance.Configure(locale, localizationText);
+        ZLocManager.Instance = new ZLocManager(locale, localizationText);
         if (onDone != null)
         {
             onDone();

@@ -1,11 +1,11 @@
-// Scales its particle systems' sizes with the UI scale.
+// Scales its particle systems with the UI scale.
 using UnityEngine;
 
 public class MParticleScaler : MonoBehaviour
 {
     public float particleScale = 1f;
 
-    private float _applied = 1f;
+    private float _applied = -1f;
 
     private void Update()
     {
@@ -13,10 +13,9 @@ public class MParticleScaler : MonoBehaviour
         {
             return;
         }
-        float factor = particleScale / _applied;
         foreach (ParticleSystem system in GetComponentsInChildren<ParticleSystem>())
         {
-            system.startSize *= factor;
+            system.transform.localScale = Vector3.one * particleScale;
         }
         _applied = particleScale;
     }

@@ -1,7 +1,9 @@
-// SKELETON
+// Why the ad engine could not give an ad for a placement.
 namespace Zap
 {
     public class AdError
     {
+        public long code;
+        public string message;
     }
 }
