@@ -1,4 +1,6 @@
+// The cashier's animation state.
 public enum AnimState
 {
-    None,
+    Idle,
+    Show,
 }

@@ -1,4 +1,6 @@
+// Look of the guide pointer of BouncyArrow (set from an int lead type).
 public enum ArrowType
 {
-    None,
+    Arrow = 0,
+    Finger = 1,
 }

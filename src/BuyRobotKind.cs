@@ -1,4 +1,8 @@
+// Rental periods of the market robot.
 public enum BuyRobotKind
 {
-    None,
+    SixHours,
+    OneDay,
+    ThreeDay,
+    SevenDay,
 }

@@ -1,4 +1,15 @@
+// The state a buyer is in; saved as int in MarketNpcBuyerUnit (a missing value reads as 1, Null).
 public enum BuyState
 {
-    None,
+    Null = 1,
+    BuyerGotoBuy,
+    BuyerBuy,
+    BuyerPay,
+    BuyerPayQueue,
+    BuyerPayEnd,
+    BuyerGotoShop,
+    BuyerShop,
+    BuyerShopEnd,
+    BuyerWander,
+    BuyerStroll,
 }

@@ -188,7 +188,7 @@ public class BuyerPayEnd : IBuyerState
 
     protected virtual void CallOutGate()
     {
-        string tipID = string.Empty;
+        NpcBubbleKey tipID;
         MarketCashier.ShowTip(NpcBubbleType.Cashier,NpcBubbleKey.AfterPay);
         if (buyerentity.buySuccess)
         {

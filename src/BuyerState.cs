@@ -1,4 +1,5 @@
-public enum BuyerState
+// Older name of the buyer states still used by SuperMarket: None is a buyer with no state (BuyState.Null).
+public static class BuyerState
 {
-    None,
+    public const BuyState None = BuyState.Null;
 }

@@ -1,4 +1,7 @@
+// Payment channel; its name is passed to the payment SDK.
 public enum ChargeType
 {
-    None,
+    WX,
+    ZFB,
+    CHANNEL,
 }

@@ -36,6 +36,20 @@ public class Currency
             this.amount = amount;
         }
 
+        // The sprite of the item: its own icon when given, else its game-data icon.
+        public string Icon
+        {
+            get
+            {
+                if (!string.IsNullOrEmpty(icon))
+                {
+                    return icon;
+                }
+                ProtoInventoryItem proto = ItemManager.Instance.GetItem(key);
+                return proto == null ? key : proto.icon;
+            }
+        }
+
         public static List<Item> LoadList(string spec)
         {
             List<Item> list = new List<Item>();

@@ -1,4 +1,7 @@
+// Why the decoration confirm dialog opens: a whole floor, a whole wall, or one item.
 public enum DecorateConfirm
 {
-    None,
+    FullFloor,
+    FullWall,
+    Other,
 }

@@ -1,4 +1,8 @@
+// Neighbour directions of a grid PathPoint.
 public enum Direction
 {
-    None,
+    Upper,
+    Lower,
+    Left,
+    Right,
 }

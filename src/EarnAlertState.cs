@@ -1,4 +1,8 @@
+// Phases of the reward alert's slide in / pause / slide out.
 public enum EarnAlertState
 {
-    None,
+    Idle,
+    Enter,
+    Pause,
+    Leave,
 }

@@ -1,4 +1,6 @@
+// Side from which the reward alert slides in.
 public enum EarnAlertStyle
 {
-    None,
+    Left,
+    Right,
 }

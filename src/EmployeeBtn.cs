@@ -262,7 +262,7 @@ public class EmployeeBtn : MonoBehaviour
             Complete.SetActive(false);
             StateLabel.gameObject.SetActive(false);
 
-            if (info.EmployeeID == SocialNet.UserID || !visit)
+            if (info.EmployeeID == (long)SocialNet.UserID || !visit)
             {
                 int isVisitInt = visit ? 1 : 0;
                 long uid = visit ? info.EmployerID : info.EmployeeID;

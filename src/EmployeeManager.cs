@@ -146,7 +146,7 @@ public class EmployeeManager : MonoBehaviour
             return;
         }
         StartCoroutine(ReConnet());
-        EmployeeInit(new List<ShopWorkInfo>(), SocialNet.UserID);
+        EmployeeInit(new List<ShopWorkInfo>(), (long)SocialNet.UserID);
     }
 
     IEnumerator ReConnet()
@@ -182,7 +182,7 @@ public class EmployeeManager : MonoBehaviour
 
     public void EmployeeUpdate(ShopWorkInfo info)
     {
-        bool isSelf = (info.EmployerID == SocialNet.UserID);
+        bool isSelf = (info.EmployerID == (long)SocialNet.UserID);
         MarketShopControl[] shops = isSelf ? MarketShopsManager.Instance.MarketShops : MarketShopsManager.VisitInstance.MarketShops;
         Dictionary<int, EmployeeBtn> dic = isSelf ? Btn_cache : VisitBtn_cache;
         if (dic.ContainsKey(info.ShopId))
@@ -193,7 +193,7 @@ public class EmployeeManager : MonoBehaviour
             {
                 Employee.Interval = info.WorkTime * SecondsConst.SECONDS_IN_MINUTE;
             }
-            if (info.EmployeeID == SocialNet.UserID)//返回结果如果是指定店铺的自己的店员,保存下来用于倒计时完成时的操作
+            if (info.EmployeeID == (long)SocialNet.UserID)//返回结果如果是指定店铺的自己的店员,保存下来用于倒计时完成时的操作
             {
                 FriendId = info.EmployerID;
                 _run = true;
@@ -219,7 +219,7 @@ public class EmployeeManager : MonoBehaviour
 
     public void AwardUpdate(ShopAwardInfo info)
     {
-        if (info.EmployerID != SocialNet.UserID)
+        if (info.EmployerID != (long)SocialNet.UserID)
         {
             if (MarketHud.isVisitMode)//访问店铺的打烊
             {
@@ -302,7 +302,7 @@ public class EmployeeManager : MonoBehaviour
             Vector3 pos = GlobalConfigSingleton.config.GetShopEmployeePos(curMarketLevel, (ShopCategory)shop.ShopData.category);
             trans.localPosition = pos;
 
-            trans.GetComponent<EmployeeBtn>().SetInfo(temp, shop.ShopID, uid != SocialNet.UserID);
+            trans.GetComponent<EmployeeBtn>().SetInfo(temp, shop.ShopID, uid != (long)SocialNet.UserID);
             if (temp != null)
             {
                 shop.CoinAddition = temp.CoinAddition;

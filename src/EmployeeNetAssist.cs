@@ -95,8 +95,8 @@ public class EmployeeNetAssist
         if (workStarList == null)
             workStarList = new List<WorkStar>();
 
-        WorkStar w = workStarList.Find(v => v.starID == info.starID && info.EmployeeID == SocialNet.UserID);
-        if (w == null && info.EmployeeID == SocialNet.UserID)
+        WorkStar w = workStarList.Find(v => v.starID == info.starID && info.EmployeeID == (long)SocialNet.UserID);
+        if (w == null && info.EmployeeID == (long)SocialNet.UserID)
         {
             w = new WorkStar();
             w.EmployerID = info.EmployerID;

@@ -5,6 +5,7 @@ using UnityEngine;
 public class FTUENotifDialogCraft : MonoBehaviour
 {
     public GameObject ControlObj;
+    public Vector3 mCraftOffest;
     public UILabel MessageLabel;
 
     public string Character { get; private set; }

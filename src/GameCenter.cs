@@ -1110,7 +1110,7 @@ public class GameCenter : MonoBehaviour
 
         mLogClass.CallStatic("sendLogT", (int)LOGTYPE.CHARGE,null);
     }
-    public void SendPageTypeLog(int type,string from,string to,string message)
+    public void SendPageTypeLog(int type,string from,string to,string message = "")
     {
         if(GoogleSymble.isGoogle)
         {

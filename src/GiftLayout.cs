@@ -1,4 +1,7 @@
+// How a welfare gift lays out its items.
 public enum GiftLayout
 {
-    None,
+    Center,
+    Top,
+    Horzion,
 }

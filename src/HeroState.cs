@@ -1,4 +1,8 @@
+// Mood of a visiting hero.
 public enum HeroState
 {
-    None,
+    HAPPY,
+    BUSY,
+    SAD,
+    EXPIRED,
 }

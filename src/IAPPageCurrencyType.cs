@@ -1,4 +1,7 @@
+// Which page the in-app purchase dialog shows.
 public enum IAPPageCurrencyType
 {
-    None,
+    HardCurrency,
+    SoftCurrency,
+    VipPrivilege,
 }

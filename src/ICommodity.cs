@@ -1,3 +1,4 @@
+// A good that a buyer carries in its basket (MarketNpcBuyer.allGoods).
 public interface ICommodity
 {
 }

@@ -91,7 +91,7 @@ public class IconManager : MonoBehaviour
 		uploadTexture = newTexture;
 	}
 
-	public static IEnumerator LoadTexture (UITexture texture, string name, GameObject nonePanel, Action callback)
+	public static IEnumerator LoadTexture (UITexture texture, string name, GameObject nonePanel, Action callback = null)
 	{
 		string path = string.Empty;
 		path = "file://" + Application.persistentDataPath + "/Heads/" + name;

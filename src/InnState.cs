@@ -1,4 +1,8 @@
+// State of an inn slot card: empty, a hero available, busy exploring, or expired.
 public enum InnState
 {
-    None,
+    VACANT,
+    AVAILABLE,
+    BUSY,
+    EXPIRED,
 }

@@ -1,4 +1,10 @@
+// Where a market waypoint lies: inside the market, at the welcome door, outside, or on the pedestrians' street.
 public enum LocationType
 {
-    None,
+    Inner,
+    Welcome,
+    Outside,
+    Outter = Outside,
+    Outer = Outside,
+    Pedestrian,
 }

@@ -1,4 +1,7 @@
+// Stock state of a good on a shelf.
 public enum MarketGoodState
 {
-    None,
+    Empty,
+    Selling,
+    SoldOut,
 }

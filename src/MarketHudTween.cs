@@ -131,7 +131,7 @@ public class MarketHudTween : MonoBehaviour
 
 
 
-    public static void RaiseReset(HUDTweenType t, Vector2? vector = null)
+    public static void RaiseReset(HUDTweenType t = HUDTweenType.disperse, Vector2? vector = null)
     {
         if (isQuitting == false)
         {
@@ -141,7 +141,7 @@ public class MarketHudTween : MonoBehaviour
         }
     }
 
-    public static void RaiseTween(HUDTweenType t, Vector2? vector = null)
+    public static void RaiseTween(HUDTweenType t = HUDTweenType.disperse, Vector2? vector = null)
     {
         if (isQuitting == false)
         {

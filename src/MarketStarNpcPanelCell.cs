@@ -392,7 +392,7 @@ public class MarketStarNpcPanelCell : MonoBehaviour
         }
         else if (EmployeeNetAssist.infoList != null)
         {
-            ShopWorkInfo si = EmployeeNetAssist.infoList.Find(v => v.EmployeeID == SocialNet.UserID && v.starID == _config.id);
+            ShopWorkInfo si = EmployeeNetAssist.infoList.Find(v => v.EmployeeID == (long)SocialNet.UserID && v.starID == _config.id);
             if (si != null)
             {
                 MarketTools.ShowMarketToaster(_config.name + LanguageConfManager.Instance.GetLanguageStrByKey("StarAreBusy"), 1.5f);

@@ -1,4 +1,5 @@
-public enum MarketWaypointType
+// Waypoint kinds named by SuperMarket; they are LocationType values of MarketPathWaypoint.posType.
+public static class MarketWaypointType
 {
-    None,
+    public const LocationType Pedestrian = LocationType.Pedestrian;
 }

@@ -1,4 +1,5 @@
+// Events that advance market missions.
 public enum MissionEnums
 {
-    None,
+    PaySuccess = 1,
 }

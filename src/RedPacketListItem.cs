@@ -31,7 +31,7 @@ public class RedPacketListItem : MonoBehaviour
 		fe.onPress = true;
 		fe.target = zone;
 
-		if (rpi.uid != SocialNet.UserID)
+		if (rpi.uid != (long)SocialNet.UserID)
 		{
 			playerIcon.spriteName = IconManager.getIconById (rpi.face).iconname;
 			string url= string.Format("logic=Friend&type=5&fid={0}", rpi.uid);

@@ -14,7 +14,19 @@ public class SeafarerScrollCell : MonoBehaviour
     public CommitValueHandler CommitValue;
 
     private int _value;
+    private int _scale = 1;
     private bool _buttonsEnabled = true;
+
+    // The label shows the value times the scale (e.g. a unit price times the amount).
+    public int Scale
+    {
+        get { return _scale; }
+        set
+        {
+            _scale = value;
+            ShowValue();
+        }
+    }
 
     public int Value
     {
@@ -31,13 +43,18 @@ public class SeafarerScrollCell : MonoBehaviour
             CheckValue(wanted, out bounded);
         }
         _value = bounded;
-        if (ValueLabel != null)
-        {
-            ValueLabel.text = bounded.ToString();
-        }
+        ShowValue();
         if (CommitValue != null)
         {
             CommitValue(wanted, bounded);
+        }
+    }
+
+    private void ShowValue()
+    {
+        if (ValueLabel != null)
+        {
+            ValueLabel.text = (_value * _scale).ToString();
         }
     }
 

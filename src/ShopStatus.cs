@@ -1,4 +1,6 @@
+// State of an open shop; the value is MarketShopData.state (0 not open).
 public enum ShopStatus
 {
-    None,
+    Closed = 0,
+    Opended = 1,
 }

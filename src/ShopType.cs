@@ -1,4 +1,5 @@
+// Gift packages of the cash shop; the value is the gift id (3 the family luxury gift).
 public enum ShopType
 {
-    None,
+    Cash = 3,
 }

@@ -150,6 +150,26 @@ public class WorkshopCollect : MonoBehaviour, IUserBlobCallbacks2
         });
     }
 
+    // Offers to finish the running job at once; once it is finished, then runs.
+    public void PopGenericFastFinishDialog(System.Action then)
+    {
+        FastFinish fastFinish = GetComponent<FastFinish>();
+        if (fastFinish == null)
+        {
+            fastFinish = gameObject.AddComponent<FastFinish>();
+        }
+        string id = GetId();
+        fastFinish.OnFastFinish = delegate(int remaining, int total, int cost)
+        {
+            CraftingManager.Instance.FastFinishJob(id);
+            if (then != null)
+            {
+                then();
+            }
+        };
+        fastFinish.ShowFastFinishPrompt(fastFinish.PromptPrefab);
+    }
+
     public bool IsDialogOpen
     {
         get { return _dialogOpen; }

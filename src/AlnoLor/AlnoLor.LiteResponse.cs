@@ -141,11 +141,11 @@ namespace AlnoLor
 		private void HandlerUIModule(DataStream reader)
 		{
 			ushort num = reader.ReadUInt16();
-			if (FriendSystemManager.HandleModule((uint)num, reader))
+			if (FriendSystemManager.HandleModule(num, reader))
 			{
 				return;
 			}
-			if (LTComm.Singleton<ParkSystemManager>.Instance.HandleModule((uint)num, reader))
+			if (LTComm.Singleton<ParkSystemManager>.Instance.HandleModule(num, reader))
 			{
 				return;
 			}
@@ -207,7 +207,7 @@ namespace AlnoLor
 				}
 				if (FamilyNetTip.instance != null && FamilyNetTip.instance.finishCallback != null)
 				{
-					FamilyNetTip.instance.finishCallback(751u);
+					FamilyNetTip.instance.finishCallback(751);
 				}
 				break;
 			case 755:

@@ -204,7 +204,7 @@ namespace AlnoLor
 			}
 			if (FamilyNetTip.instance != null && FamilyNetTip.instance.finishCallback != null)
 			{
-				FamilyNetTip.instance.finishCallback(805u);
+				FamilyNetTip.instance.finishCallback(805);
 			}
 			FamilyNetTip.Close();
 		}

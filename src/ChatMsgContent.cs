@@ -1,0 +1,9 @@
+// One line of a chat: who said it, its kind (normal or red packet), when, the text, and whether the red packet was opened.
+public class ChatMsgContent
+{
+    public ulong srcUserId;
+    public int type;
+    public string time = string.Empty;
+    public string content = string.Empty;
+    public int redPacketOpen;
+}
