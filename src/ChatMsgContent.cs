@@ -1,4 +1,4 @@
-// One line of a chat: who said it, its kind (normal or red packet), when, the text, and whether the red packet was opened.
+// One line of a chat: who said it, its kind (normal or red packet), when, the text, whether its red packet was opened and whether it was translated.
 public class ChatMsgContent
 {
     public ulong srcUserId;
@@ -6,4 +6,5 @@ public class ChatMsgContent
     public string time = string.Empty;
     public string content = string.Empty;
     public int redPacketOpen;
+    public bool translated;
 }

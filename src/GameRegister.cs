@@ -1005,10 +1005,10 @@ public class GameRegister : MonoBehaviour
         int[] payinfo = PayConstant.GetPayByRole(selectCard._icon);
         int price = payinfo[1] / 100;
         string str = string.Format("是否花费{0}元购买{1}？", price, selectCard._icon.name);
-        PaymentSDK.getInstance.PaymentSecondComfirm(4, str, string.Empty, successPayFun: () =>
+        PaymentSDK.getInstance.PaymentSecondComfirm(4, str, string.Empty, callback: () =>
         {
             OnStartGame();
-        }, cancelPayFun: () =>
+        }, cancelCallback: () =>
         {
             CharacterCard card = null;
             foreach (CharacterCard characterCard in characterCardList[_curSex])

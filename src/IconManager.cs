@@ -119,7 +119,7 @@ public class IconManager : MonoBehaviour
 		}
 	}
   
-	public void PopulateFriendHead (FriendInfo friInfo, UISprite spriteIcon, UITexture textureIcon, GameObject normalFrame, GameObject vipFrame)
+	public void PopulateFriendHead (FriendInfo friInfo, UISprite spriteIcon, UITexture textureIcon, GameObject normalFrame = null, GameObject vipFrame = null)
 	{   
 		int iconType = friInfo.faceType;
 		

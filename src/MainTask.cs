@@ -97,7 +97,7 @@ public class MainTask
 						for (int i=0;i<SuperMarket.Instance.shelfList.Count;i++)
 						{
 								MarketShelf ms=SuperMarket.Instance.shelfList[i].GetComponent<MarketShelf>();
-								if(ms.Level >= targetNum)
+								if((int)ms.Level >= targetNum)
 								{
 										isEarnFive_Inner=true;
 										break;

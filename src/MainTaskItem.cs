@@ -131,7 +131,7 @@ public class MainTaskItem:MonoBehaviour
 					for (int j=0;j<SuperMarket.Instance.shelfList.Count;j++)
 					{
 							MarketShelf ms=SuperMarket.Instance.shelfList[j].GetComponent<MarketShelf>();
-							if(ms.Level >= task.targetNum)
+							if((int)ms.Level >= task.targetNum)
 							{
 									isEarnFive=true;
 									break;

@@ -120,7 +120,7 @@ public class SVEngineNotifications
     }
 
     // Asks for more premium currency (the shop listens); callback runs once the player has it.
-    public static void RaiseNeedMorePremiumCurrency(string source, string action, int amount, Action callback = null, bool showDialog = true, string currency = "key")
+    public static void RaiseNeedMorePremiumCurrency(string source, string action, int amount = 0, Action callback = null, bool showDialog = true, string currency = "key")
     {
         if (NeedMorePremiumCurrency != null) NeedMorePremiumCurrency(source, action, amount, callback, showDialog, currency);
     }

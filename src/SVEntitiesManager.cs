@@ -4,6 +4,15 @@ using UnityEngine;
 
 public class SVEntitiesManager
 {
+    // A list of entities that can also be taken as a set.
+    public class EntityList : List<GameObject>
+    {
+        public static implicit operator HashSet<GameObject>(EntityList list)
+        {
+            return new HashSet<GameObject>(list);
+        }
+    }
+
     private static SVEntitiesManager _instance;
 
     private readonly Dictionary<GameObject, string> _protoIds = new Dictionary<GameObject, string>();
@@ -42,9 +51,9 @@ public class SVEntitiesManager
         return go;
     }
 
-    public static List<GameObject> GetWorldEntitiesByProtoId(string protoId)
+    public static EntityList GetWorldEntitiesByProtoId(string protoId)
     {
-        List<GameObject> result = new List<GameObject>();
+        EntityList result = new EntityList();
         foreach (KeyValuePair<GameObject, string> entity in Instance.Alive())
         {
             if (entity.Value == protoId)

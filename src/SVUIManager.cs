@@ -139,6 +139,7 @@ public class SVUIManager : MonoBehaviour
             Debug.LogError("SVUIManager.OpenDialog: no prefab");
             return null;
         }
+        CompletePlaceholderPrefab(prefab);
         GameObject go = (GameObject)Instantiate(prefab.gameObject);
         go.name = prefab.gameObject.name;
         go.transform.parent = DialogRoot != null ? DialogRoot : transform;
@@ -191,7 +192,7 @@ public class SVUIManager : MonoBehaviour
         return prefab;
     }
 
-    // Opens a dialog by name: a registered prefab, a prefab in Resources, or one made from a component type of that name.
+    // Opens a dialog by name: a registered prefab, one made from the component type of that name, or the prefab in Resources.
     public GameObject OpenDialogByName(string dialogName)
     {
         SVDialog prefab = DialogPrefabs.FirstOrDefault(p => p != null && p.name == dialogName);
@@ -207,29 +208,48 @@ public class SVUIManager : MonoBehaviour
         {
             prefab = Resources.Load<SVDialog>(dialogName);
         }
-        if (prefab == null)
-        {
-            GameObject template = new GameObject(dialogName);
-            template.SetActive(false);
-            template.transform.parent = transform;
-            prefab = template.AddComponent<SVDialog>();
-            Placeholders.Fill(prefab);
-            DialogPrefabs.Add(prefab);
-        }
         return OpenDialog(prefab);
     }
 
+    private static Dictionary<string, Type> _componentTypes;
+
+    // The game's component type of that name (case aside), or null.
     private static Type FindComponentType(string typeName)
     {
-        foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+        if (_componentTypes == null)
         {
-            Type t = asm.GetType(typeName, false);
-            if (t != null && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
+            _componentTypes = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
+            foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
             {
-                return t;
+                Type[] types;
+                try { types = asm.GetTypes(); }
+                catch (System.Reflection.ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+                foreach (Type t in types)
+                {
+                    if (t.Namespace == null && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType && !_componentTypes.ContainsKey(t.Name))
+                    {
+                        _componentTypes[t.Name] = t;
+                    }
+                }
             }
         }
-        return null;
+        Type found;
+        return typeName != null && _componentTypes.TryGetValue(typeName, out found) ? found : null;
+    }
+
+    // A prefab with blank art holds only its SVDialog: it gets the dialog script named like it, as the real prefab has.
+    private static void CompletePlaceholderPrefab(SVDialog prefab)
+    {
+        GameObject go = prefab.gameObject;
+        if (go.activeInHierarchy || go.GetComponents<MonoBehaviour>().Any(c => !(c is SVDialog)))
+        {
+            return;
+        }
+        Type type = FindComponentType(go.name);
+        if (type != null && type != typeof(SVDialog))
+        {
+            Placeholders.Fill(go.AddComponent(type));
+        }
     }
 
     // Opens the dialog once no other dialog is open; the callback gets the opened dialog.

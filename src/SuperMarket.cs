@@ -312,7 +312,7 @@ public class SuperMarket : MonoBehaviour, IGestureListener {
         }
         if (lstShelf != null && lstShelf.Count > 0) {
             for (int j = 0; j < lstShelf.Count; j++) {
-                if (lstShelf[j].shelfOffer.level == targetLevel - 1) {
+                if ((int)lstShelf[j].shelfOffer.level == targetLevel - 1) {
                     _shelf = lstShelf[j];
                     break;
                 }

@@ -10,6 +10,6 @@ namespace RalmeBex
         public int level;
         public int job = (int)FamilyJob.NORMAL;
         public int prosperity;
-        public long timeLastLogin;
+        public int timeLastLogin;
     }
 }

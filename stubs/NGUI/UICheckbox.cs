@@ -8,7 +8,7 @@ public class UICheckbox : MonoBehaviour
     public UISprite checkSprite;
     public Transform radioButtonRoot;
     public OnStateChange onStateChange;
-    [SerializeField] bool startsChecked = true;
+    public bool startsChecked = true;
 
     bool mChecked;
     bool mStarted;
