@@ -104,7 +104,7 @@ public static class GMGSDKAssist
 
     public static event Action OnVideoSuccess;
 
-    public static void ShowCommonDomobVideo(int pos, Action successCallback, string successTostText = "")
+    public static void ShowCommonDomobVideo(int pos, Action successCallback = null, string successTostText = "")
     {
         if (pos > 0 && FTUEManager.IsOnRails()) return;
         if (!GoogleSymble.isGoogle) return;

@@ -1452,7 +1452,7 @@ public class GameCenter : MonoBehaviour
         }
     }
 
-    public void SetRanksT(RankType rank_type, float score, float score_ext, string black_ext_rules) //上报排行榜
+    public void SetRanksT(RankType rank_type, float score, float score_ext = 0f, string black_ext_rules = "") //上报排行榜
     {
     }
     private void IOSRankCallback(string data)

@@ -4,7 +4,6 @@ using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using AlnoLor;
 using UnityEngine;
-using GMGSDK;
 using LTComm;
 using RalmeBex;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GMGSDK;
 using UnityEngine;
 
 public class HaoYouBangZhuTiao : MonoBehaviour

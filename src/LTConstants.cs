@@ -1,3 +1,6 @@
+using CYRINO.Dravalin;
+using UnityEngine;
+
 // Values that identify this game to the publisher's services.
 public static class LTConstants
 {
@@ -7,4 +10,6 @@ public static class LTConstants
     public static string DeviceName = "android";
     public static string gameTitle = "Super Market";
     public static string MecoClientReceiptKey = "meco-receipt";
+    // The store build running: the iOS one on an iPhone, the Android one everywhere else.
+    public static readonly ZDKClientID ClientId = Application.platform == RuntimePlatform.IPhonePlayer ? ZDKClientID.IOS : ZDKClientID.ANDROID;
 }

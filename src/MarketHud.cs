@@ -1703,7 +1703,7 @@ public class MarketHud : MonoBehaviour
         return go;
     }
 
-    public void ShowSkillInfoTips(GameObject _Parent, SkillEffectType skilltype, Vector3 InfoPos, float data = 0f)
+    public void ShowSkillInfoTips(GameObject _Parent, SkillEffectType skilltype, Vector3 InfoPos = default(Vector3), float data = 0f)
     {
         if (!MarketSkillManager.Instance.JudgeSkillIsLevelUp(skilltype))
         {

@@ -14,7 +14,7 @@ public class MarketLevelUpShow : MonoBehaviour
     public GameObject ShouQuanContent;
     public UILabel labelShouquan;
 
-    public void SetUp(TrucksEffectType type, string desc)
+    public void SetUp(TrucksEffectType type, string desc = "")
     {
         switch (type)
         {

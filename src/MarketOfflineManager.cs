@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 
-using UnityEvent;
 
 
 public class MarketOfflineManager : MonoBehaviour

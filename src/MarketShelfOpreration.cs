@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using GMGSDK;
 
 public class MarketShelfOpreration : MonoBehaviour
 {

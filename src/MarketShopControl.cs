@@ -410,7 +410,7 @@ public class MarketShopControl : MonoBehaviour
 	private void MarketShopUpGradeCallback (MarketShopData data, JzUpgradeType type)
 	{
 		if (data.id.Equals (ShopData.id)) {
-			GameCenter.Instance.SendPageTypeLog (2, ((int)PageType.MarketShopBuild).ToString (), string.Format ("商铺:{0} 等级:{1}", LanguageConfManager.Instance.GetStrByLanguage (ShopData.CurShopConf.name), ShopData.curLevel), string.Empty);
+			GameCenter.Instance.SendPageTypeLog (2, ((int)PageType.MarketShopBuild).ToString (), string.Format ("商铺:{0} 等级:{1}", LanguageConfManager.Instance.GetStrByLanguage (ShopData.CurShopConf.name, SystemLanguage.Chinese), ShopData.curLevel), string.Empty);
 			ShopsMissionProcessChanged (ShopData);
 			RandomMission dayMission = RandomMissionManager.instance.dailyMissionDatas.Find (v => v.missionType == (int)QuestType.SuperMarketUpgradeShops);
 			if (dayMission != null) {

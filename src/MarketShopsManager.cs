@@ -32,7 +32,7 @@ public class MarketShopsManager : MonoBehaviour
 		if(MarketHud.isVisitMode && MarketVisitOthersManager.Instance.FocusArea == VisitFocusArea.Shops)
 		{
             //商铺数据初始化后 镜头进行聚焦
-            MarketVisitOthersManager.Instance.CameraFocusArea(gameObject, 1f, followSelf: false, time: 2f, offset: 1.1f);
+            MarketVisitOthersManager.Instance.CameraFocusArea(gameObject, 1f, lockTarget: false, oldCameraSize: 2f, targetCameraSize: 1.1f);
         }
 		if (!MarketHud.isVisitMode) {
 			SVGameNotifications.GetServerTime += GetServerTime;

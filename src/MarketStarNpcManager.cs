@@ -478,7 +478,7 @@ public class MarketStarNpcManager : MonoBehaviour, IUserBlobCallbacks2
             return;
         }
         int index = UnityEngine.Random.Range(0, list.Count);
-        list[index].ShowBubble(NpcBubbleType.Buyer, NpcBubbleKey.FansWelcome, true);
+        list[index].ShowBubble(NpcBubbleType.Buyer, NpcBubbleKey.FansWelcome, true, string.Empty, false);
         list[index].Bubble.desc.text = list[index].Bubble.desc.text.Replace("XXX", list[index].curStar.getNpcConfig().name);
     }
 

@@ -403,7 +403,7 @@ public class MarketTools
         return ret;
     }
 	
-	public static void TweenScale(GameObject obj, Vector3 targetScale, float duration, TweenDelegate.TweenCallback callback)
+	public static void TweenScale(GameObject obj, Vector3 targetScale, float duration, TweenDelegate.TweenCallback callback = null)
     {
         TweenParms parms = null;
         parms = new TweenParms().Prop("localScale", targetScale).OnComplete(callback);

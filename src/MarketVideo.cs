@@ -10,7 +10,7 @@ public class MarketVideo : MonoBehaviour
     {
         bool active = true;
 
-        active = GMGSDK.GMGSDKAssist.HasPosVideo(GMGSDK.GMGSDKAssist.GPADPosition.Video_ShelfUpgradeSpeedup);
+        active = GMGSDKAssist.HasPosVideo(GMGSDKAssist.GPADPosition.Video_ShelfUpgradeSpeedup);
         gameObject.SetActive(active);
 
         if (!gameObject.activeSelf)
@@ -69,7 +69,7 @@ public class MarketVideo : MonoBehaviour
         }
         else if (GoogleSymble.isGoogle)
         {
-            GMGSDK.GMGSDKAssist.ShowCommonDomobVideo(-6
+            GMGSDKAssist.ShowCommonDomobVideo(-6
                 , delegate()
                 {                
                     call();                    

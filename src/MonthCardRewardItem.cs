@@ -1,5 +1,4 @@
 using UnityEngine;
-using GMGSDK;
 
 // 月卡
 public class MonthCardRewardItem

@@ -354,7 +354,7 @@ public class NewChatMessageUIItem  : MonoBehaviour {
 		{
 			if(FriendSystemManager.FriendList.Count <= 1)
 			{
-				FmRequest.SendWithReconnect(657665u,657665,(p)=>{OpenSkillPanel();});
+				AlnoLor.FmRequest.SendWithReconnect(657665u,657665,(p)=>{OpenSkillPanel();});
 			}
 			else
 			{

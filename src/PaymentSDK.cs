@@ -60,7 +60,7 @@ public class PaymentSDK
 		}
 	}
 
-    public void doCharge(int chargeIndex,int chargePos)
+    public void doCharge(int chargeIndex,int chargePos = 0)
     {
         if (GoogleSymble.isGoogle)
         {

@@ -1,8 +1,6 @@
 // The game's event hub: every Raise* method hands its event to every handler registered.
 using System;
 
-public delegate void ItemIdEventHandler(string id, string action);
-
 public class SVGameNotifications
 {
     public delegate void HeroRosterUpdateHandler();

@@ -53,10 +53,10 @@ public abstract class SVProtoActionController
         return int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out result) ? result : 0;
     }
 
-    protected float GetFloat(string value)
+    protected float GetFloat(string value, float defaultValue = 0f)
     {
         float result;
-        return float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result) ? result : 0f;
+        return float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result) ? result : defaultValue;
     }
 
     protected bool GetBool(string value)

@@ -28,7 +28,7 @@ public abstract class SVProtoDatabase : MonoBehaviour
 
     protected abstract void Load();
 
-    public static T GetDataByTypeAndId<T>(string id) where T : class
+    public static T GetDataByTypeAndId<T>(string id, bool exactType = false) where T : class
     {
         if (instance == null || instance._datas == null || id == null)
         {
@@ -36,7 +36,7 @@ public abstract class SVProtoDatabase : MonoBehaviour
         }
         ProtoData data;
         instance._datas.TryGetValue(id, out data);
-        return data as T;
+        return exactType && data != null && data.GetType() != typeof(T) ? null : data as T;
     }
 
     // All entries of class T (exactType) or of T and its subclasses / implementers, by id.

@@ -100,7 +100,12 @@ public class SVTouchManager : MonoBehaviour
             _drag.Gesture.Position = position;
             SendDrag(GesturePhase.GE_PROGRESS, position);
         }
-        else if (!_held && Time.realtimeSinceStartup - _downTime >= holdTime)
+        else
+        {
+            long elapsed = (long)((Time.realtimeSinceStartup - _downTime) * 1000f);
+            Dispatch(new SVFingerHoverEvent { Phase = GesturePhase.GE_PROGRESS, Position = position, Selection = _downSelection, ElapsedTime = elapsed });
+        }
+        if (_drag == null && !_held && Time.realtimeSinceStartup - _downTime >= holdTime)
         {
             _held = true;
             var press = new POLAndroidGesture<LongPressGesture>(new LongPressGesture { Position = position });

@@ -34,7 +34,25 @@ public class SVUIManager : MonoBehaviour
     public bool isGameTampered;
     public int _activeDialogCount;
 
-    public SVHud CurrentHud { get; set; }
+    private SVHud _currentHud;
+
+    // The HUD shown now (set by whoever shows a HUD; else the active HUD found in the scene).
+    public SVHud CurrentHud
+    {
+        get
+        {
+            if (_currentHud == null || !_currentHud.gameObject.activeInHierarchy)
+            {
+                SVHud found = FindObjectOfType<SVHud>();
+                if (found != null)
+                {
+                    _currentHud = found;
+                }
+            }
+            return _currentHud;
+        }
+        set { _currentHud = value; }
+    }
     public SVHud CurrentMarketHud { get; set; }
     public JZHud CurrentJzHud { get; set; }
 

@@ -12,7 +12,6 @@ using AlnoLor.NetworkManager.Lockstep;
 using AlnoLor.NetworkManager;
 using HTTP;
 using MK.Talrario.Share;
-using GMGSDK;
 
 public class SocialNet:MonoBehaviour
 {
@@ -120,7 +119,7 @@ public class SocialNet:MonoBehaviour
 		SVEngineNotifications.InventoryCurrencyChangedEvent += OnInventoryCurrencyChanged;
 	}
     
-	public static void log(int logId, string info) {
+	public static void log(int logId, string info = "") {
 	}
 	private void OnInventoryCurrencyChanged(string reason,string currency ,int amount)
 	{
@@ -343,6 +342,7 @@ public class SocialNet:MonoBehaviour
     }
 	// http链接
 	public static void send(Action<Request> requestHandler, string paramStr, params object[] args) {
+		new Request("GET", WEB_URL + "?" + string.Format(paramStr, args) + "&uid=" + UserID).Send(requestHandler);
 	}
 
     public static bool sendWithCheck(Action<HTTP.Request> requestHandler, string paramStr, params object[] args) {

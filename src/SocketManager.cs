@@ -146,10 +146,6 @@ public class SocketManager : MonoBehaviour
 		LtLog.Info("socket", "SocketManager Start: joyId=" + GameCenter.Instance.joyId);
 		if(GameCenter.Instance.joyId > 0)
 		{
-			while(AlnoLor.NetworkManager.Connector == null)
-			{
-				yield return null;
-			}
             //增加网络状态判断
 			if ( PaymentSDK.getInstance.IsNetworkOpen())
 			    Connect();

@@ -7,7 +7,14 @@ public class StatManager
     private static StatManager _instance;
 
     public static bool CountryCodeFetched = true;
-    public static string CountryCode = System.Globalization.RegionInfo.CurrentRegion.TwoLetterISORegionName;
+    // The device's region (from its culture, e.g. "zh-CN" gives "CN").
+    public static string CountryCode = RegionOf(System.Globalization.CultureInfo.CurrentCulture.Name);
+
+    private static string RegionOf(string culture)
+    {
+        int dash = culture == null ? -1 : culture.LastIndexOf('-');
+        return dash < 0 ? "US" : culture.Substring(dash + 1).ToUpperInvariant();
+    }
 
     public readonly List<string> Tracked = new List<string>();
 

@@ -105,7 +105,7 @@ public class TinyFarmShopItem : MonoBehaviour
                 requirements.Add(cost_name,cost_num);
                 string title = string.Empty;
                 string log = "你没有足够金币购买" + tinyFarmAnimalsCategory.name;
-                Hashtable ext = null;
+                BuyThroughDialog ext = null;
                 int cost = InventoryHelper.GetRemainingItemsCost(requirements, InventoryHelper.Currency);
                 BuyThroughDialog.Open(title, log, "购买", cost.ToString(), () =>
                 {

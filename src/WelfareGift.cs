@@ -288,9 +288,9 @@ public class WelfareGiftPackageDialog : MonoBehaviour
                         if (unbuyed_obj != null) unbuyed_obj.SetActive(true);
                         if (btn_buy_label != null)
                         {
-                            if (btn_buy_label is NGUIExt.UILabel_Formated)
+                            if (btn_buy_label is UILabel_Formated)
                             {
-                                (btn_buy_label as NGUIExt.UILabel_Formated).TextFormat = "{0}";
+                                (btn_buy_label as UILabel_Formated).TextFormat = "{0}";
                             }
                             if ((Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.Android) && GoogleSymble.isGoogle)
                             {
@@ -342,9 +342,9 @@ public class WelfareGiftPackageDialog : MonoBehaviour
                 }
                 break;
             case GiftLayout.Horzion:
-                if (btn_buy_label is NGUIExt.UILabel_Formated)
+                if (btn_buy_label is UILabel_Formated)
                 {
-                    (btn_buy_label as NGUIExt.UILabel_Formated).TextFormat = "{0}";
+                    (btn_buy_label as UILabel_Formated).TextFormat = "{0}";
                 }
                 if (GameCenter.Instance.GameLanguage == SystemLanguage.Chinese)
                 {
@@ -479,9 +479,9 @@ public class WelfareGiftPackageDialog : MonoBehaviour
                 if (buyed_obj != null) buyed_obj.SetActive(false);
                 if (unbuyed_obj != null) unbuyed_obj.SetActive(true);
                 alreadyGet_obj.SetActive(false);
-                if (btn_buy_label is NGUIExt.UILabel_Formated)
+                if (btn_buy_label is UILabel_Formated)
                 {
-                    (btn_buy_label as NGUIExt.UILabel_Formated).TextFormat = "{0}";
+                    (btn_buy_label as UILabel_Formated).TextFormat = "{0}";
                 }
                 if ((Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.Android) && GoogleSymble.isGoogle)
                 {
@@ -529,9 +529,9 @@ public class WelfareGiftPackageDialog : MonoBehaviour
             {
                 buy_obj.SetActive(true);
                 alreadyGet_obj.SetActive(false);
-                if (btn_buy_label is NGUIExt.UILabel_Formated)
+                if (btn_buy_label is UILabel_Formated)
                 {
-                    (btn_buy_label as NGUIExt.UILabel_Formated).TextFormat = "{0}";
+                    (btn_buy_label as UILabel_Formated).TextFormat = "{0}";
                 }
                 if ((Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.Android) && GoogleSymble.isGoogle)
                 {

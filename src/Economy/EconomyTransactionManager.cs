@@ -7,24 +7,34 @@ namespace Economy
     {
         private static readonly EconomyTransactionManager instance = new EconomyTransactionManager();
 
-        public PlayerData LastServerPlayerData { get; private set; }
-
         public static EconomyTransactionManager GetInstance()
         {
             return instance;
         }
 
-        // The server state is the new base; local transactions it has not seen stay pending, to be sent again.
-        public void ApplyTransactionsLocally(PlayerData playerData)
+        // The server state is the new base; local transactions it has not seen stay pending, to be sent again, and their
+        // adjustments are applied on top of it. Returns the player data so adjusted (the same object).
+        public PlayerData ApplyTransactionsLocally(PlayerData playerData)
         {
-            LastServerPlayerData = playerData;
+            if (playerData == null)
+            {
+                return null;
+            }
             LocalStorage storage = LocalStorageFactory.GetInstance();
             List<TransactionRecord> unsent = storage.GetPendingOrIncurredVirtualTransactions();
             foreach (TransactionRecord record in unsent)
             {
                 storage.UpdateTransactionStatus(record.TransactionIdentifier, TransactionStatus.Pending, true);
+                foreach (AccountAdjustmentRecord a in record.Adjustments)
+                {
+                    Dictionary<string, long> target = a.IsCurrencyAdjustment() ? playerData.Balances : playerData.Goods;
+                    long current;
+                    target.TryGetValue(a.Code, out current);
+                    target[a.Code] = current + a.GetAmountPlusOrMinus();
+                }
             }
             EconomyLog.d("EconomyTransactionManager", unsent.Count + " local transactions wait to be sent on top of the server state");
+            return playerData;
         }
     }
 }

@@ -31,7 +31,6 @@ namespace Economy
         private readonly List<Counter> counters = new List<Counter>();
         private List<PlayerMessage> playerMessages = new List<PlayerMessage>();
         private GameConfigData gameConfig;
-        private PlayerData playerData;
         private bool initialized;
 
         public void Initialize()
@@ -412,10 +411,9 @@ namespace Economy
             return goods;
         }
 
-        // Goods are kept as the server sent them, without an index by code.
         public Good GetGood(string goodCode)
         {
-            return null;
+            return goods.Find(g => g.Code == goodCode);
         }
 
         public void SetGoodsTimestamp(DateTime dateTime)
@@ -635,10 +633,17 @@ namespace Economy
             }
         }
 
+        // The player data (server state with the unsent local transactions applied) becomes the local balances and inventory.
         public bool StorePlayerData(PlayerData data, bool ignoreConfigs)
         {
-            playerData = data;
-            return data != null;
+            if (data == null)
+            {
+                return false;
+            }
+            balances = new Dictionary<string, long>(data.Balances);
+            inventory = new Dictionary<string, long>(data.Goods);
+            Save();
+            return true;
         }
 
         // ---- persistence

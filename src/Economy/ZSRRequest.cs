@@ -48,18 +48,26 @@ namespace Economy
             {
                 int status;
                 string text;
+                HTTP.LTEconomyHeaders headers = new HTTP.LTEconomyHeaders();
                 try
                 {
                     HttpResponseMessage response = task.Result;
                     status = (int)response.StatusCode;
                     text = response.Content.ReadAsStringAsync().Result;
+                    foreach (KeyValuePair<string, IEnumerable<string>> h in response.Headers)
+                    {
+                        foreach (string v in h.Value)
+                        {
+                            headers.Add(h.Key, v);
+                        }
+                    }
                 }
                 catch (Exception e)
                 {
                     status = -2;
                     text = (e.InnerException ?? e).Message;
                 }
-                EngineLoop.Post(() => callback.Handle(status, new HTTP.LTEconomyHeaders(), text, this));
+                EngineLoop.Post(() => callback.Handle(status, headers, text, this));
             });
         }
 
