@@ -580,7 +580,7 @@ public class AllianceInfo
         }
     }
 
-    public void RefreshRequesters(AllianceResultCallback callback, bool force = false)
+    public void RefreshRequesters(AllianceResultCallback callback = null, bool force = false)
     {
         if (!LocalPlayerIsLeader)
         {

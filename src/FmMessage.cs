@@ -53,6 +53,21 @@ public class FmMessage
     // Token: 0x04000180 RID: 384
     public static byte MSG_TYPE_FAMILY_INVITE_RESULT = 12;
 
+    // Names the notice pages use for the types above, and the types only they know.
+    public const int MSG_TYPE_ADD_FRIEND_INVITE = MSG_TYPE_FRIEND;
+    public const int MSG_TYPE_TREE_BEGGER = MSG_TYPE_MONEY_TREE;
+    public const int MSG_TYPE_SYSTEM = MSG_TYPE_SYSTEM_REWARD;
+    public const int MSG_SYSTEM = MSG_TYPE_SYSTEM;
+    public const int MSG_TYPE_FAMILY_IKILL = MSG_TYPE_FAMILY_SELFEXIT;
+    public const int MSG_TYPE_FAMILY_KILLED = MSG_TYPE_FAMILY_FORCEEXIT;
+    public const int MSG_TYPE_FAMILY_KILLED_PROMTE = MSG_TYPE_FAMILY_PROMOTION;
+    public const int MSG_TYPE_FAMILY_KILLED_DE_PROMTE = MSG_TYPE_FAMILY_DEMOTION;
+    public const int MSG_TYPE_TASK = MSG_TYPE_FAMILY_INVITE;
+    public const int MSG_TYPE_FAMILY = 13;
+    public const int MSG_TYPE_NOTIFY = 14;
+    public const int MSG_TYPE_TEST = 15;
+    public enum MSG_TYPE { M2U = MSG_TYPE_CHAT }
+
     // Token: 0x04000181 RID: 385
     public const string SPLIT_CH = "#";
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SuperMarketMessage;
 
 public class FriendDetails : MonoBehaviour {
     MarketFriend marketFriend = null;

@@ -59,6 +59,7 @@ public enum ModuleKey
 public enum MonthCardCMType
 {
     Normal,
+    Default = Normal,
     Juese,
     LiBao,
     Xingxiang,
@@ -99,6 +100,7 @@ public enum NewsType
     GONGGAO,
     TONGZHI,
     TISHI,
+    HAOWEN,
 }
 
 public enum NotificationAggregation
@@ -300,6 +302,7 @@ public enum ProgressTextType
 {
     BILI,
     BAIFENBI,
+    curValue = BILI,
 }
 
 public enum PromotionPos
@@ -343,6 +346,9 @@ public enum RandomMissionType
     设置热卖,
     升级商店,
     升级住宅,
+    每日首次热卖 = 设置热卖,
+    进账好评度 = 住宅获得好评,
+    对每间住宅升级一次 = 升级住宅,
 }
 
 public enum RankType
@@ -453,6 +459,7 @@ public enum StarNpcTaskState
     Running = 2,
     WalkBuy = 5,
     PayItem = 10,
+    Visited = PayItem,
     PayCash = 14,
     Done = 20,
     DoneSuccess = 21,
@@ -579,6 +586,7 @@ public enum WTipsType
     TabGrowUp,
     TabFresh,
     TabSign,
+    AllTabTip = BtnWelfare,
 }
 
 public enum WalkState

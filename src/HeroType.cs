@@ -1,4 +1,7 @@
+// Kind of a hero (ProtoHero.heroType, stored as int in the game data): a knight who explores, or a pet.
 public enum HeroType
 {
-    None,
+    Knight = 0,
+    Dog = 1,
+    Cat = 2,
 }

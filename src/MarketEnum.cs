@@ -77,7 +77,9 @@ public enum MarketLevel
 public enum MarketMode
 {
     Normal,     //普通状态
-    Burst       //爆满状态
+    Burst,      //爆满状态
+    INIT = Normal,
+    SlowMotion = Normal,
 }
 
 public enum MarketResourceType

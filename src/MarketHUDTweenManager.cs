@@ -25,7 +25,7 @@ public class MarketHUDTweenManager
     // true while the HUD is tweened out
     public bool beenTweenOut;
 
-    public void RaiseTween(HUDTweenType t, float duration, Vector2? vector)
+    public void RaiseTween(HUDTweenType t, float duration, Vector2? vector = null)
     {
         beenTweenOut = true;
         if (Tween != null)
@@ -34,7 +34,7 @@ public class MarketHUDTweenManager
         }
     }
 
-    public void RaiseReset(HUDTweenType t, float duration, Vector2? vector)
+    public void RaiseReset(HUDTweenType t, float duration, Vector2? vector = null)
     {
         beenTweenOut = false;
         if (Reset != null)

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using DefinitionMarket;
 using LTComm;
-using SSTools;
 using UnityEngine;
 
 public class MarketHouseUpGradeItem : MonoBehaviour

@@ -1,6 +1,5 @@
 using UnityEngine;
 using AlnoLor;
-using self;
 
 /// <summary>
 /// 商城建筑升级提示

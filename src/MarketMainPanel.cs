@@ -1,8 +1,6 @@
 using UnityEngine;
-using ClientServices.Monitor;
 using LTComm;
 using AlnoLor;
-using SpawnPool = DragonSpires.SpawnPool;
 
 public class MarketMainPanel : MonoBehaviour
 {

@@ -148,7 +148,7 @@ public class MarketNpcRobot : MonoBehaviour, ICharacter
             {
                 RestockCallback = null;
                 if (targetRestockShelf.shelfOffer != null && targetRestockShelf.shelfOffer.cur_goodId == -1 &&
-                    targetRestockShelf.shelfOffer.state == MarketShelfState.normal && RestockCondition())
+                    targetRestockShelf.shelfOffer.state == MarketShelfState.NONE && RestockCondition())
                 {
                     MarketShelfGoodData goodData = SuperMarketMgr.GetGoodData2ShelfData(targetRestockGoods.id, targetRestockShelf.shelfConf.id);
                     if (goodData != null)

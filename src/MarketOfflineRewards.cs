@@ -2,7 +2,6 @@ using UnityEngine;
 
 using System;
 
-using EventLibrary;
 
 
 public class MarketOfflineRewards : MonoBehaviour
@@ -44,12 +43,12 @@ public class MarketOfflineRewards : MonoBehaviour
     /// <param name="coins">Coins.</param>
     /// <param name="energy">Energy.</param>
     public void SetUp(int prise,int coins,int energy, Action confirmCallback=null,Action closeCallback=null
-        , MarketRewardType type = MarketRewardType.Offline) {
+        , MarketRewardType type = MarketRewardType.OFFLINE) {
 
         m_prise = prise;
         m_coins = coins;
         switch (type) {
-            case MarketRewardType.Offline:
+            case MarketRewardType.OFFLINE:
                 if (GameCenter.Instance.GameLanguage == SystemLanguage.English)
                 {
                     label_title.text = "Offline Income";

@@ -1,4 +1,3 @@
-using HelpTools;
 public class MisLogModel
 {
     public int id;

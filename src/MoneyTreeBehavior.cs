@@ -1,6 +1,4 @@
 using UnityEngine;
-using SuperMarketMessage;
-using TencentImageAndroidPlugin;
 
 public class MoneyTreeBehavior : MonoBehaviour {
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using CYRINO.Dravalin;
 using CYRINO.Dravalin.ZMiniJSON;
-using MMH.RO.Zdk;
 
 public class NearByManager : MonoBehaviour
 {

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Collections;
 using Holoville.HOTween;
 using RalmeBex;
-using GMDammu;
 
 public class NewChatDialog : MonoBehaviour
 {

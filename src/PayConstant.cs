@@ -1,6 +1,5 @@
 using UnityEngine;
 using CYRINO.Dravalin;
-using MMH.RO.Zdk;
 
 public class PayConstant
 {

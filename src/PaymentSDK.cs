@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using CYRINO.Dravalin;
-using MMH.RO.Zdk;
 public class PaymentSDK
 {
 	private static PaymentSDK mInstance = null;

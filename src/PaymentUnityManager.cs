@@ -1,8 +1,6 @@
 using UnityEngine;
 using CYRINO.Dravalin;
 using System;
-using MMH.RO.Zdk;
-using TelbeRiaApi.Interface;
 
 public class PaymentUnityManager : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MMH.RO.Zdk;
 
 public class RecoverOrderDialog : MonoBehaviour 
 {

@@ -22,6 +22,14 @@ public class SVActionManager : MonoBehaviour
         {
             get { return current; }
         }
+
+        // Runs the sequence again from its first action; the running actions are dropped.
+        public void Restart()
+        {
+            next = 0;
+            current = null;
+            background.Clear();
+        }
     }
 
     private readonly List<Sequence> _sequences = new List<Sequence>();
@@ -107,6 +115,10 @@ public class SVActionManager : MonoBehaviour
                 {
                     Debug.LogError("SVActionManager: " + action.actionType + " failed to set up: " + e);
                     controller = null;
+                }
+                if (controller != null)
+                {
+                    controller.Sequence = sequence;
                 }
                 if (controller == null || Run(controller, true))
                 {

@@ -18,6 +18,9 @@ public abstract class SVProtoActionController
         get { return _data; }
     }
 
+    // The sequence this action runs in (set by SVActionManager); an action may restart it.
+    public SVActionManager.Sequence Sequence { get; internal set; }
+
     public bool IsComplete
     {
         get { return _isComplete; }

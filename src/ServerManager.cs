@@ -75,6 +75,7 @@ public class ServerManager : MonoBehaviour
 		// Token: 0x0400065C RID: 1628
 		模拟便利店_线上服,
 		// Token: 0x0400065D RID: 1629
-		模拟便利店_调试服
+		模拟便利店_调试服,
+		自动选择
 	}
 }

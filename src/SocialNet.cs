@@ -8,10 +8,8 @@ using System.IO;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using System.Runtime.InteropServices;
-using AlnoLor.NetworkManager.Lockstep;
 using AlnoLor.NetworkManager;
 using HTTP;
-using MK.Talrario.Share;
 
 public class SocialNet:MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using SavingData;
 using RalmeBex;
 using System.Collections.Generic;
 using System;

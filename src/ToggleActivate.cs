@@ -9,7 +9,7 @@ public class ToggleActivate : MonoBehaviour {
     private void Start()
     {
         MarketNotifications.MarketPraise += PriseChange;
-        if(ToogleType == ToogleResourceType.marketPraise)
+        if(ToogleType == ToogleResourceType.PriseLevel)
             PriseChange(LTComm.Singleton<SuperMarketMgr>.Instance.mPrise);
     }
 
@@ -20,7 +20,7 @@ public class ToggleActivate : MonoBehaviour {
 
     private void PriseChange(int value)
     {
-        if (ToogleType == ToogleResourceType.marketPraise)
+        if (ToogleType == ToogleResourceType.PriseLevel)
         {
             int _value = MarketConfManager.instance.GetPriseLevel(value);
             this.gameObject.SetActive(_value >= amount);

@@ -80,7 +80,7 @@ public static class UIHelper
         }
     }
 
-    public static void RemoveAllChildren(GameObject parent)
+    public static void RemoveAllChildren(this GameObject parent)
     {
         if (parent == null)
         {
@@ -96,7 +96,7 @@ public static class UIHelper
     }
 
     // The child named by the number (layout anchors are named 1, 2, 3...), else the child at that place.
-    public static GameObject GetChildByNumber(GameObject parent, int number)
+    public static GameObject GetChildByNumber(this GameObject parent, int number)
     {
         if (parent == null)
         {

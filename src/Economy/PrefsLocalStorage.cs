@@ -29,6 +29,7 @@ namespace Economy
         private List<Good> goods = new List<Good>();
         private List<Cohort> cohorts = new List<Cohort>();
         private readonly List<Counter> counters = new List<Counter>();
+        private CountersCollection collatedCounters = new CountersCollection();
         private List<PlayerMessage> playerMessages = new List<PlayerMessage>();
         private GameConfigData gameConfig;
         private bool initialized;
@@ -189,6 +190,7 @@ namespace Economy
             goods.Clear();
             cohorts.Clear();
             counters.Clear();
+            collatedCounters = new CountersCollection();
             playerMessages.Clear();
             Save();
         }
@@ -454,27 +456,35 @@ namespace Economy
         public void WipeCountersCollection()
         {
             counters.Clear();
-        }
-
-        public void PersistCountersCollection()
-        {
+            collatedCounters = new CountersCollection();
             Save();
         }
 
-        // There is no counter service to sync with: no collection is ever prepared.
+        // The active counters are added into the collated totals, which are saved.
+        public void PersistCountersCollection()
+        {
+            foreach (Counter counter in counters)
+            {
+                collatedCounters.Add(counter);
+            }
+            counters.Clear();
+            Save();
+        }
+
         public CountersCollection GetCountersCollection()
         {
-            return null;
+            return collatedCounters;
         }
 
         public bool IsCountersCollectionEmpty()
         {
-            return counters.Count == 0;
+            return collatedCounters.Totals.Count == 0;
         }
 
         public CountersCollection PrepareCountersForSync()
         {
-            return null;
+            PersistCountersCollection();
+            return collatedCounters;
         }
 
         // ---- player messages
@@ -674,6 +684,7 @@ namespace Economy
                 { "serverTimeOffset", serverTimeOffset.Ticks },
                 { "track", track },
                 { "acknowledged", new List<object>(acknowledged) },
+                { "counters", ToObjects(collatedCounters.Totals) },
             };
             PlayerPrefs.SetString(PrefsKey, MiniJSON.Json.Serialize(doc));
             PlayerPrefs.Save();
@@ -710,6 +721,10 @@ namespace Economy
             foreach (string code in LTUtil.GetList<string>(doc, "acknowledged"))
             {
                 acknowledged.Add(code);
+            }
+            foreach (KeyValuePair<string, long> total in ToLongs(LTUtil.GetDictionary(doc, "counters")))
+            {
+                collatedCounters.Totals[total.Key] = total.Value;
             }
         }
 

@@ -1,6 +1,5 @@
 using RalmeBex;
 using LTComm;
-using LTTCPClient.Command.FamilyCmd;
 
 namespace RalmeBex
 {

@@ -41,12 +41,12 @@ namespace RalmeBex
             info.SetUp(LTComm.Singleton<RalmeBex.FamilyInfoMgr>.Instance.mFamilyInfo);
             SVUIManager.Instance.CurrentJzHud = GetComponent<JZHud>();
 
-            RalmeBex.FamilyTaskContent.openBoxCallback += ShowBonusWarning;
+            FamilyTaskContent.openBoxCallback += ShowBonusWarning;
         }
 
         void OnDestroy()
         {
-            RalmeBex.FamilyTaskContent.openBoxCallback -= ShowBonusWarning;
+            FamilyTaskContent.openBoxCallback -= ShowBonusWarning;
             FamilyMainPanel.curPage = string.Empty;
         }
 
@@ -107,7 +107,7 @@ namespace RalmeBex
 
         public void ShowBonusWarning()
         {
-            bool show = LTComm.Singleton<RalmeBex.FamilyDataSaveMgr>.Instance.TaskRewardDate != DateTime.Now.Year.ToString()+DateTime.Now.Month.ToString()+DateTime.Now.Day.ToString();
+            bool show = LTComm.Singleton<FamilyDataSaveMgr>.Instance.TaskRewardDate != DateTime.Now.Year.ToString()+DateTime.Now.Month.ToString()+DateTime.Now.Day.ToString();
             tabTaskSelect.warningTips.SetActive(show);
         }
 

@@ -62,6 +62,8 @@ namespace UnityEngine
     public partial class AssetBundle : Object
     {
         public Object mainAsset { get; set; }
+        // The bundle's asset of that name (a stand-in bundle holds only its main asset), or null.
+        public Object LoadAsset(string name) { return mainAsset != null && mainAsset.name == name ? mainAsset : null; }
         public void Unload(bool unloadAllLoadedObjects) { }
     }
 

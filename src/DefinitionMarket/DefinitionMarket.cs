@@ -1,0 +1,4 @@
+// Namespace of market definitions that MarketHouseUpGradeItem imports; the game uses none of its types.
+namespace DefinitionMarket
+{
+}

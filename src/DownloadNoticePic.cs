@@ -1,0 +1,40 @@
+using System.IO;
+using UnityEngine;
+
+// Checks the game notice after the save reached the server: a notice list with a version not seen yet lights the
+// notice button's tip. Its pictures are the PNG files beside the list in persistentDataPath/Notice.
+public class DownloadNoticePic : MonoBehaviour
+{
+    public static DownloadNoticePic instance;
+
+    private const string kSeenVersionKey = "NoticeVersionSeen";
+
+    void Awake()
+    {
+        instance = this;
+        Directory.CreateDirectory(ReadNoticeXML.NoticeDir);
+    }
+
+    void OnDestroy()
+    {
+        if (instance == this)
+        {
+            instance = null;
+        }
+    }
+
+    public void noticeVersionCheck()
+    {
+        ReadNoticeXML notices = ReadNoticeXML.instance;
+        notices.Load();
+        bool hasNew = notices.NoticeCurrencyList.Count > 0 && notices.version != PlayerPrefs.GetInt(kSeenVersionKey, -1);
+        if (hasNew)
+        {
+            PlayerPrefs.SetInt(kSeenVersionKey, notices.version);
+        }
+        if (TapOpenNotice.instance != null && hasNew)
+        {
+            TapOpenNotice.instance.SetNewNotice(true);
+        }
+    }
+}
