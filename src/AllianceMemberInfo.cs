@@ -18,9 +18,4 @@ public class AllianceMemberInfo
         Id = user.PlayerId;
         Roles = user.Roles;
     }
-
-    public bool IsLeader
-    {
-        get { return Roles.Contains("LEADER") || Roles.Contains("CREATOR"); }
-    }
 }

@@ -1,7 +1,8 @@
+using System;
 using System.Collections.Generic;
 
 // A player as the game server describes them (friend lists, search, visits, chat partners).
-public class FriendInfo
+public class FriendInfo : IComparable<FriendInfo>
 {
     public string id = "0";
     public string name = string.Empty;
@@ -85,5 +86,19 @@ public class FriendInfo
         vip = cmd.vip;
         faceType = 0;
         isNpc = false;
+    }
+
+    // Friend list order: online players first, then by level, then by VIP level.
+    public int CompareTo(FriendInfo other)
+    {
+        if (other == null)
+        {
+            return 1;
+        }
+        if (online != other.online)
+        {
+            return online ? 1 : -1;
+        }
+        return level != other.level ? level.CompareTo(other.level) : vip.CompareTo(other.vip);
     }
 }

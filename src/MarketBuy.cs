@@ -1,5 +1,6 @@
-using UnityEngine;
-
-public class MarketBuy : MonoBehaviour
+// A guided purchase in the farm market: when set, the market opened next points at this item.
+public static class MarketBuy
 {
+    public static bool shouldBeActive;
+    public static string itemName;
 }

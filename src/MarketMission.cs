@@ -8,6 +8,12 @@ public class MarketMission
     public int id;
     // the game event that advances it (see MarketMissionManager)
     public int missionType;
+    // the same, as the mission log reads it
+    public int type
+    {
+        get { return missionType; }
+    }
+
     // for shop missions the shop category, otherwise -1
     public int target = -1;
     public string icon;

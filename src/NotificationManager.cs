@@ -11,16 +11,6 @@ public class NotificationManager : LTComm.UnitySingleton<NotificationManager>
     private readonly List<NotificationItem> scheduled = new List<NotificationItem>();
     public readonly LocalNotifDebugDialogDataTracker DebugTracker = new LocalNotifDebugDialogDataTracker();
 
-    public IList<NotificationItem> ScheduledNotifications
-    {
-        get { return scheduled.AsReadOnly(); }
-    }
-
-    public static bool PushNotificationsEnabled
-    {
-        get { return PlayerPrefs.GetInt(kPushEnabledKey, 0) == 1; }
-    }
-
     public void AddLocalNotification(NotificationSubtype subtype, NotificationType type, string uniqueId, string message, long fireTimeSeconds,
         NotificationAggregation aggregation, string trackingPhylum = "", string trackingClass = "")
     {

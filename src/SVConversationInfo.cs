@@ -12,7 +12,6 @@ public class SVConversationInfo
     public readonly string ConversationId;
     public readonly List<SVConversationMessage> Messages = new List<SVConversationMessage>();
     public long MarkedReadMessageID;
-    public event Action<List<SVConversationMessage>> MessagesReceived;
 
     private SVConversationInfo(string id)
     {
@@ -55,7 +54,7 @@ public class SVConversationInfo
         });
     }
 
-    // Fetches the messages after the last one known; new ones (from senders not hidden) go to MessagesReceived.
+    // Fetches the messages after the last one known; the callback gets the new ones from senders not hidden.
     public void FetchNewMessages(Action<List<SVConversationMessage>> callback)
     {
         Dictionary<string, object> args = new Dictionary<string, object> { { "conversationId", ConversationId }, { "afterId", LastMessageID } };
@@ -77,10 +76,6 @@ public class SVConversationInfo
                         }
                     }
                 }
-            }
-            if (fresh.Count > 0 && MessagesReceived != null)
-            {
-                MessagesReceived(fresh);
             }
             if (callback != null)
             {

@@ -13,12 +13,9 @@ namespace RalmeBex
         public float minY = -150f;
         public float maxY = 250f;
 
-        private ulong senderId;
-
         // Shows who said the line; the player's own lines are coloured.
         public void SetName(ulong uid)
         {
-            senderId = uid;
             string name = uid.ToString();
             FriendInfo fi;
             if (uid == SocialNet.UserID)
@@ -45,11 +42,6 @@ namespace RalmeBex
             {
                 lable.color = uid == SocialNet.UserID ? Color.yellow : Color.white;
             }
-        }
-
-        public ulong SenderId
-        {
-            get { return senderId; }
         }
 
         // Puts the line back at the right edge at a random height.
