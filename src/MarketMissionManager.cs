@@ -5,11 +5,12 @@ using System.Collections.Generic;
 // can be collected, and saves the progress in the user blob.
 // Mission types: 0 clean rubbish, 1-5 sell goods of that kind (good id / 1000), 6 restock, 7 log-in days,
 // 8 burst, 9 star visit, 10 market level, 11 shelf upgrade, 12 reputation level, 13 income,
-// 14-17 skill levels, 18 shop level (target = shop category), 19 paid purchase.
+// 14-17 skill levels, 18 shop level (target = shop category), 19 paid purchase (MissionEnums.PaySuccess), 20 hot sale.
 public class MarketMissionManager : IUserBlobCallbacks2
 {
     public const int LogInType = 7;
     public const int ShopLevelType = 18;
+    public const int HotSellType = 20;
 
     private static MarketMissionManager _instance;
 
@@ -45,9 +46,18 @@ public class MarketMissionManager : IUserBlobCallbacks2
         }
     }
 
-    public void OnMissionProcessChanged(Enum missionType, int num = 1)
+    public void OnMissionProcessChanged(MissionEnums missionType, int num = 1)
     {
-        OnMissionProcessChanged(Convert.ToInt32(missionType), num);
+        OnMissionProcessChanged((int)missionType, num);
+    }
+
+    // A shelf set to hot sale.
+    public void OnMissionProcessChanged(TitlesType title, int num = 1)
+    {
+        if (title == TitlesType.热卖)
+        {
+            OnMissionProcessChanged(HotSellType, num);
+        }
     }
 
     public void OnMissionSellGoods(int goodsKind, int num)

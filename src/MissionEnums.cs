@@ -1,5 +1,5 @@
-// Events that advance market missions.
+// Events that advance market missions; the value is the mission type (see MarketMissionManager).
 public enum MissionEnums
 {
-    PaySuccess = 1,
+    PaySuccess = 19,
 }

@@ -58,7 +58,7 @@ public class RandomMissionManager : IUserBlobCallbacks2
         foreach (RandomMissionType type in Enum.GetValues(typeof(RandomMissionType)))
         {
             int kind = (int)type;
-            if (dailyMissionDatas.Exists(v => v.missionType == kind))
+            if (kinds.Contains(kind) || dailyMissionDatas.Exists(v => v.missionType == kind))
             {
                 continue;
             }

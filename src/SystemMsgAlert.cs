@@ -1,4 +1,3 @@
-using SuperMarketMessage;
 using UnityEngine;
 using System.Collections.Generic;
 

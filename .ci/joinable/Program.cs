@@ -30,7 +30,8 @@ while (true)
         .Where(x => x.errs.Count > 0).ToList();
     var global = comp.GetDiagnostics().Where(d => d.Severity == DiagnosticSeverity.Error && d.Location.SourceTree == null).ToList();
     foreach (var (f, errs) in bad) if (!firstErrors.ContainsKey(f)) firstErrors[f] = errs;
-    Console.Error.WriteLine($"{inBuild.Count} files, {bad.Count} with errors, {global.Count} global");
+    Console.Error.WriteLine($"{inBuild.Count} files, {bad.Count} with errors, {global.Count} global"
+        + (inBuild.Count == files.Count ? ": " + string.Join(" ", bad.Select(b => Path.GetFileName(b.f))) : ""));
     if (bad.Count == 0) break;
     foreach (var (f, _) in bad) inBuild.Remove(f);
 }
