@@ -11,7 +11,7 @@ public static class FirstScene
         typeof(SVBootstrap), typeof(SocialNet), typeof(LanguageConfManager), typeof(MarketConfManager),
         typeof(FamilyConfManager), typeof(IAPManager_New), typeof(MarketGiftManager), typeof(MarketSkillManager),
         typeof(MarketVisitOthersManager), typeof(MoneyTreeManager), typeof(NameManager), typeof(PetManager),
-        typeof(PlayerSuitClothConfManager), typeof(RoleAssetReader), typeof(SeafarerManager_New),
+        typeof(PlayerSuitClothHelper.PlayerSuitClothConfManager), typeof(RoleAssetReader), typeof(SeafarerManager_New),
         typeof(WelfareGiftManager), typeof(IconManager), typeof(FontManager),
     };
 
