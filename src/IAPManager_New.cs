@@ -4,7 +4,6 @@ using System;
 using UnityEngine;
 using System.Text;
 using System.Security.Policy;
-using Raindrop;
 public partial class IAPManager_New : MonoBehaviour
 {
     public TextAsset Asset_MonthCardRewrad;

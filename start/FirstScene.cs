@@ -21,8 +21,9 @@ public static class FirstScene
         var uiRoot = SceneObject("UI Root", typeof(UIRoot), typeof(SVUIManager), typeof(Camera), typeof(AudioSource));
         var holder = new GameObject("[Prefabs]");
         holder.SetActive(false);
-        var newManager = Fill(new GameObject("NewManager"), Managers);
+        var newManager = new GameObject("NewManager");
         newManager.transform.SetParent(holder.transform, false);
+        Fill(newManager, Managers).SetActive(true);
 
         var loading = new GameObject("LoadingScreen");
         loading.SetActive(false);

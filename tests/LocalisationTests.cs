@@ -7,7 +7,7 @@ public class LocalisationTests : Scene
     {
         Spawn<LanguageMgr>();
         var conf = Spawn<LanguageConfManager>();
-        conf.Language_Conf_Text = Resources.Load<TextAsset>("Localization/LanguageConf");
+        conf.Language_Conf_Text = Resources.Load<TextAsset>("LanguageConfManager/Language_Conf_Text");
         EngineLoop.Step();
 
         LanguageMgr.Instance.CurLanguageType = SystemLanguage.English;

@@ -14,8 +14,10 @@ for (int i = 1; i < args.Length; i++)
     if (args[i] == "--errors") errorsOut = args[++i];
     else dlls.AddRange(Directory.GetFiles(args[i], "*.dll", SearchOption.AllDirectories));
 }
+// Files the project file keeps out on purpose: <!-- joinable:out FILE (why) -->
+var kept = Regex.Matches(File.ReadAllText(proj), @"<!-- joinable:out (\S+)").Select(m => Path.Combine(srcDir, m.Groups[1].Value)).ToHashSet();
 var files = Directory.GetFiles(srcDir, "*.cs", SearchOption.AllDirectories)
-    .Where(f => !Regex.IsMatch(f, @"[/\\](bin|obj)[/\\]")).OrderBy(f => f, StringComparer.Ordinal).ToList();
+    .Where(f => !Regex.IsMatch(f, @"[/\\](bin|obj)[/\\]") && !kept.Contains(f)).OrderBy(f => f, StringComparer.Ordinal).ToList();
 var trees = files.ToDictionary(f => f, f => CSharpSyntaxTree.ParseText(File.ReadAllText(f), path: f));
 var refs = ((string)AppContext.GetData("TRUSTED_PLATFORM_ASSEMBLIES")!).Split(Path.PathSeparator)
     .Concat(dlls).GroupBy(Path.GetFileName).Select(g => MetadataReference.CreateFromFile(g.First())).ToList();

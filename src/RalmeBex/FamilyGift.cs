@@ -4,6 +4,26 @@ using RalmeBex;
 using UnityEngine;
 using System.Collections;
 
+namespace RalmeBex
+{
+
+    public enum FamilyGiftType
+    {
+        [EnumRec(EnumRecType.Lang, "FWGNotice5")]
+        WelfareGift = 1,
+        ADConGift=3,
+       
+        [EnumRec(EnumRecType.Lang, "FWTContent1")]
+        SigninGift = 2,
+
+        [EnumRec(EnumRecType.Lang, "jiazu34")]
+        RankingGift = 4,
+        [EnumRec(EnumRecType.Lang, "FWGNotice5")]
+        ConGift=5,//贡献值兑换
+        ConWeekGift=6//每周贡献礼包
+    }
+}
+
 //一般一周一次的领取的礼包
 public class FamilyGift : MonoBehaviour
 {
