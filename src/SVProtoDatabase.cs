@@ -23,6 +23,7 @@ public abstract class SVProtoDatabase : MonoBehaviour
     {
         instance = this;
         Load();
+        Debug.Log(GetType().Name + ": " + _datas.Count + " game data entries loaded");
         ExperimentManager.OnDatabaseLoaded();
     }
 

@@ -24,7 +24,31 @@ public static class Program
         FirstScene.Create();
         bool done = EngineLoop.RunUntil(() => loaded && LoadingScreenController.loadingClosed, frames);
         Debug.Log(done ? "game loaded" : "stopped after " + frames + " frames, game " + (loaded ? "loaded" : "not loaded"));
+        if (done)
+        {
+            var market = MarketConfManager.instance;
+            Debug.Log("loaded: language texts " + LanguageConfManager.Instance.LanguageConfList.Count + " (" + LanguageMgr.Instance.CurLanguageType
+                + "), market config " + market.markeLevels.Count + " market levels, " + market.markeGoods.Count + " goods, "
+                + market.marketShelfLevels.Count + " shelf levels; player " + SocialNet.UserID);
+        }
+        if (done && GameRegister.Instance != null)
+        {
+            // The player's one tap: the registration dialog's start button, confirming the role shown.
+            Debug.Log("start: the player confirms the registration dialog");
+            GameRegister.Instance.SendMessage("OnStartGame");
+            RealTime(3f);
+        }
         server.Stop();
         return 0;
+    }
+
+    // Frames at their real pace, so that the server's answers arrive.
+    static void RealTime(float seconds)
+    {
+        for (int i = 0; i < seconds * 30; i++)
+        {
+            EngineLoop.Step();
+            System.Threading.Thread.Sleep(33);
+        }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the publisher's GMGSDK (account, banners, ads and videos, Google billing, logs): answers as a device without
-// the service: no signed-in account, no banner, no ad, purchases cancelled. Only a test sets SimulatePaid / SimulateAd.
+// the service: a guest account only, no banner, no ad, purchases cancelled. Only a test sets SimulatePaid / SimulateAd.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -79,10 +79,23 @@ public static class GMGSDK
     public static void jumpToFBPage(string address) { Debug.Log("GMGSDK: no Facebook app on this device: " + address); }
     public static void ExitGame() { Application.Quit(); }
 
-    // The signed-in publisher account: there is none.
+    // The publisher account: no sign-in on this device, so the SDK's guest account, made once and kept on the device.
     public static class user
     {
-        public static string getUid() { return string.Empty; }
+        const string GuestUidKey = "GMGSDK.guestUid";
+
+        public static string getUid()
+        {
+            string uid = PlayerPrefs.GetString(GuestUidKey, string.Empty);
+            if (uid.Length == 0)
+            {
+                uid = new System.Random().Next(100000000, 200000000).ToString();
+                PlayerPrefs.SetString(GuestUidKey, uid);
+                PlayerPrefs.Save();
+            }
+            return uid;
+        }
+
         public static string getChannelId() { return string.Empty; }
         public static int getNeverReadMailNum() { return 0; }
         public static void showMailDialog() { }

@@ -62,6 +62,7 @@ namespace CYRINO.Dravalin.ZLocalization
         {
             Locale = locale;
             Load(text);
+            Debug.Log("ZLoc: localisation " + locale + " loaded, " + packages.Count + " packages");
         }
 
         private void Load(string text)
