@@ -803,6 +803,7 @@ public class GameRegister : MonoBehaviour
 
     public void requestRegist()
     {
+        long playerId = SocialNet.createUserID();
         string addressKey = PlayerPrefs.GetString(PLAYERKEY_ADDRESSKEY, "-1");
         string uaa = PlayerPrefs.GetString(PLAYERKEY_UUID, string.Empty);
 

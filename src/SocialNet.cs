@@ -59,6 +59,16 @@ public class SocialNet:MonoBehaviour
         }
     }
 
+    // The player's id, made from the account's address key when the player has none yet.
+    public static long createUserID() {
+        if (UserID == 0) {
+            ulong id;
+            ulong.TryParse(PlayerPrefs.GetString(GameRegister.PLAYERKEY_ADDRESSKEY, "0"), out id);
+            UserID = id;
+        }
+        return (long)UserID;
+    }
+
     public static bool isOnline = false;
     
     public static Action ToRegisterEvent;

@@ -103,6 +103,9 @@ namespace RalmeBex
             {
                 RalmeBex.FamilyNetTip.ShowTip(true, LanguageConfManager.Instance.GetLanguageStrByKey("GNotice15"));
             };
+            LTNet.DataStream writer = new LTNet.DataStream();
+            familyMsg.Serialize(writer);
+            AlnoLor.NetworkManager.Connector.Send(NetProtocols.FAMILY_CREATE, writer.ToArray());
 
         }
 
