@@ -1,4 +1,5 @@
-// A mode of play (market HUD, visit, move, tutorial flow): shows its HUD while current and holds the gesture listeners.
+// A mode of play (market HUD, visit, move, tutorial flow): shows its HUD (made once by the UI manager) while current
+// and holds the gesture listeners.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -29,22 +30,19 @@ public abstract class SVGameState : MonoBehaviour
         _listeners.Clear();
         Setup();
         GameObject prefab = GetHUDPrefab();
-        if (_hudInstance != null)
+        GameObject hud = prefab != null ? SVUIManager.Instance.ShowHud(prefab) : null;
+        if (_hudInstance != null && _hudInstance != hud)
         {
-            Destroy(_hudInstance);
-            _hudInstance = null;
+            _hudInstance.SetActive(false);
         }
-        if (prefab != null)
-        {
-            _hudInstance = (GameObject)Instantiate(prefab);
-        }
+        _hudInstance = hud;
     }
 
     public virtual void OnExitState()
     {
         if (_hudInstance != null)
         {
-            Destroy(_hudInstance);
+            _hudInstance.SetActive(false);
             _hudInstance = null;
         }
         _listeners.Clear();

@@ -1,5 +1,7 @@
 // The boot objects of the game's first scene, made from the game's own classes as the Unity player would load them.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -13,7 +15,7 @@ public static class FirstScene
         typeof(MarketVisitOthersManager), typeof(MoneyTreeManager), typeof(NameManager), typeof(PetManager),
         typeof(PlayerSuitClothHelper.PlayerSuitClothConfManager), typeof(RoleAssetReader), typeof(SeafarerManager_New),
         typeof(WelfareGiftManager), typeof(IconManager), typeof(FontManager), typeof(SocketManager),
-        typeof(EverydayWorkConfigManager), typeof(EverydayWorkManager),
+        typeof(EverydayWorkConfigManager), typeof(EverydayWorkManager), typeof(MarketDataManager), typeof(MarketOfflineManager),
     };
 
     public static void Create()
@@ -46,6 +48,132 @@ public static class FirstScene
         register.transform.SetParent(uiRoot.transform, false);
         Register(register.GetComponent<GameRegister>());
         register.SetActive(true);
+        MarketState();
+    }
+
+    // The market state with the market HUD as its HUD prefab; the scene enters it once the game has loaded, when the
+    // market prefabs (Resources supermarket/Market_LV_n) are made with the shelves that the market config lists.
+    static void MarketState()
+    {
+        var hud = Prefab("MarketHud", typeof(SVHud), typeof(MarketHud));
+        var m = hud.GetComponent<MarketHud>();
+        Blank(m, "cur_Market");
+        foreach (var name in new[] { "coin", "key" }) Display(Child<UISprite>(m, name).gameObject, name, typeof(SVHudResourceDisplay));
+        Display(Child<UISprite>(m, "market_prise").gameObject, "market_prise", typeof(HudPriseDisplay));
+        Display(m.normalEnergyProgress.gameObject, "market_energy", typeof(HudEnergyDisplay));
+        // The market's people are animated models.
+        foreach (var role in MarketTools.roleBasePrefabs.Concat(MarketTools.roleSpecialPrefabs).Concat(MarketTools.arrCashierPrefabs))
+        {
+            Resources.Load<GameObject>("prefabs/characters/" + role).AddComponent<Animation>();
+        }
+        // The game's settings prefab.
+        Fill(Resources.Load("GlobalConfig") as GameObject, typeof(GlobalConfigSingleton)).SetActive(true);
+        m.burstEffectBg.AddComponent<MParticleScaler>();
+        m.shangxintip.AddComponent<UIForwardEvents>();
+        // The shelves' skin-change button.
+        var change = Resources.Load<GameObject>("prefab_res/Resources/supermarket/change");
+        change.AddComponent<UIEventListener>();
+        Fill(change, typeof(ShelfDecrationChange)).SetActive(true);
+        var state = SceneObject("MarketHudState", typeof(MarketHudState)).GetComponent<MarketHudState>();
+        state.HudPrefab = hud;
+        SVEngineNotifications.GameDidLoad += () =>
+        {
+            for (int level = 1; level <= 10; level++) Market((MarketLevel)level);
+            SVGameStateManager.Instance.PushGameState(state);
+        };
+    }
+
+    // A HUD counter of one resource.
+    static void Display(GameObject go, string resource, Type type)
+    {
+        var d = (SVHudResourceDisplay)go.AddComponent(type);
+        Placeholders.Fill(d);
+        d.ResourceName = resource;
+    }
+
+    // A market prefab: the market dialog with its drag background, its paths (door, cashier, born and back points)
+    // and one shelf for each shelf of the config open at this market level.
+    static void Market(MarketLevel level)
+    {
+        var go = Resources.Load<SVDialog>(MarketConfManager.instance.GetMarketPrebpath(level)).gameObject;
+        var market = go.AddComponent<SuperMarket>();
+        market.marketLevel = level;
+        market.PathMgr = Child<MarketPathMgr>(market, "Paths");
+        market.Bg = Child<MarketDragBg>(market, "Bg");
+        var door = Point(market.PathMgr, "Men", MarketLocation.Men);
+        Point(market.PathMgr, "ShouYinTai", MarketLocation.ShouYinTai);
+        // Buyers are born at the door (the near-born points as many as are made at once) and leave by it.
+        market.BornPos.Add(door);
+        for (int i = 0; i < MarketConst.immediatelyGenNpcNum; i++) market.NearBornPos.Add(door);
+        market.BurstBornPos.Add(door);
+        market.BackPos.Add(door);
+        market.buyer = Npc("Buyer", typeof(MarketNpcBuyer));
+        market.buyer.GetComponent<MarketNpcBuyer>().startState = BuyState.Null;   // a new buyer: chooses what to buy
+        market.Pedestrian = Npc("Pedestrian", typeof(MarketNpcPedestrain));
+        // The pedestrians' points outside, as many as the shipped pedestrian paths name (0-3); no truck paths.
+        for (int i = 0; i < 4; i++) market.mPedestrianPos.Add(Point(market.PathMgr, "Pedestrian" + i, MarketLocation.Out));
+        market.truckpath = new CTruckPath[0];
+        foreach (var conf in MarketConfManager.instance.marketShelfLevels)
+        {
+            if (conf.level != 1 || conf.marketLevel > (int)level) continue;
+            var shelf = Child<MarketShelf>(market, "Shelf_" + conf.id);
+            shelf.shelfId = conf.id;
+            shelf.wayPoint = Point(market.PathMgr, "ShelfPoint_" + conf.id, MarketLocation.Out);
+            // The shelf's art that the decoration skins by kind.
+            foreach (var part in ShelfParts[conf.kind - 1].Split(' ')) Child<UISprite>(shelf, part);
+            Fill(shelf.gameObject, typeof(MarketShelf)).SetActive(true);
+        }
+        // The buyers' first route (tutorial) starts at the transfer point Transfer3; every point reaches every other.
+        Child<MarketTransferpoint>(market.PathMgr, "Transfer3").mCanArrivedPoint = new List<MarketPathWaypoint>();
+        var points = market.PathMgr.GetComponentsInChildren<MarketPathWaypoint>(true);
+        foreach (var p in points) p.mCanArrivedPoint.AddRange(Array.FindAll(points, q => q != p));
+        market.rubbish = Prefab("Rubbish", typeof(MarketRubbish)).GetComponent<MarketRubbish>();
+        FillDeep(Fill(go, typeof(SuperMarket), typeof(MarketDecorationSetting))).SetActive(true);
+    }
+
+    static readonly string[] ShelfParts = { "Guizi bingxiangjia Boli", "Guizi Boli", "Huojia Boli geban", "Huojia Boli geban", "Shuiguo ShuiguoBg" };
+
+    static MarketWaypoint Point(MarketPathMgr paths, string name, MarketLocation location)
+    {
+        var p = Child<MarketWaypoint>(paths, name);
+        p.Location = location;
+        p.mCanArrivedPoint = new List<MarketPathWaypoint>();
+        return p;
+    }
+
+    // An NPC prefab: its market and targets are set when it is made, not in the prefab.
+    static GameObject Npc(string name, Type type)
+    {
+        return FillDeep(Prefab(name, type));
+    }
+
+    // Fills the fields of the game's scripts of a prefab's blank parts too (a few levels down), except the links to the
+    // market's own pieces (the market, its shelves and shops, people and waypoints, the HUD), which are set when the game runs.
+    static readonly Type[] RunTimeLinks = { typeof(SuperMarket), typeof(MarketShelf), typeof(MarketShopControl), typeof(MarketHud),
+        typeof(MarketNpcBuyer), typeof(MarketNpcPedestrain), typeof(MarketPathWaypoint) };
+    static GameObject FillDeep(GameObject root)
+    {
+        for (int pass = 0; pass < 3; pass++)
+        {
+            foreach (var c in root.GetComponentsInChildren<MonoBehaviour>(true))
+            {
+                if (!c || c.GetType().Assembly != typeof(SuperMarket).Assembly) continue;   // skips the placeholders blanked just now
+                Placeholders.Fill(c);
+                foreach (var f in c.GetType().GetFields())
+                {
+                    if (Array.Exists(RunTimeLinks, t => t.IsAssignableFrom(f.FieldType)) && f.GetValue(c) is Component p && p.transform.parent == c.transform && p.name == f.Name) Blank(c, f.Name);
+                }
+            }
+        }
+        return root;
+    }
+
+    // Leaves a field that the prefab holds empty (its placeholder made by Fill goes again).
+    static void Blank(Component c, string field)
+    {
+        var f = c.GetType().GetField(field);
+        if (f.GetValue(c) is Component placeholder) UnityEngine.Object.DestroyImmediate(placeholder.gameObject);
+        f.SetValue(c, null);
     }
 
     // What the registration dialog's scene holds beyond blank art: a role grid for each sex (0 male, 1 female),

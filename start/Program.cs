@@ -30,6 +30,12 @@ public static class Program
             Debug.Log("loaded: language texts " + LanguageConfManager.Instance.LanguageConfList.Count + " (" + LanguageMgr.Instance.CurLanguageType
                 + "), market config " + market.markeLevels.Count + " market levels, " + market.markeGoods.Count + " goods, "
                 + market.marketShelfLevels.Count + " shelf levels; player " + SocialNet.UserID);
+            // The HUD that the market state shows, and the market that it opened.
+            var hud = SVUIManager.Instance.CurrentHud;
+            Func<string, string> shown = r => hud.GetHudDisplayForResourceName(r).AmountLabel.text;
+            Debug.Log("HUD up: " + (hud != null && hud == MarketHud.Instance.GetComponent<SVHud>() && hud.gameObject.activeInHierarchy)
+                + ", coin " + shown("coin") + ", key " + shown("key") + ", level " + ((HudPriseDisplay)hud.GetHudDisplayForResourceName("market_prise")).LevelLabel.text
+                + "; market " + SuperMarket.Instance.marketLevel + " with " + SuperMarket.Instance.shelfList.Count + " shelves");
         }
         if (done && GameRegister.Instance != null)
         {
