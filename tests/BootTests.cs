@@ -17,6 +17,7 @@ public class BootTests
         Assert.Contains("GameProtoDatabase:", first);
         Assert.Contains("GameRegist.PlayerRegister response=", first);
         Assert.Contains("game loaded", first);
+        Assert.Contains("HUD up: True", first);
         string player = Regex.Match(first, @"player (\d+)").Groups[1].Value;
         Assert.NotEqual("", player);
         Assert.Contains("GameRegist.PlayerRegister response=" + player, first);
