@@ -100,7 +100,9 @@ public partial class IAPManager_New : MonoBehaviour
         ReadStoreCurrencyXml();
         ReadStoreMaterialXml();
         readPrizeWheelRewardXml();
-
+        readTinyFarmXml();
+        ReadTinyFarmMoodXml();
+        ReadTinyFarmExpXml();
     }
 
     // Update is called once per frame

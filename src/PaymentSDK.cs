@@ -335,6 +335,10 @@ public class PaymentSDK
 
     public bool IsMobile()
     {
+        if (GoogleSymble.isGoogle)
+        {
+            return false;
+        }
         return mJavaClass.CallStatic<string>("getPcardType", curActivity).Equals("CM");
     }
 

@@ -88,6 +88,7 @@ public class RankAwardList : MonoBehaviour {
 			{
 				var panel = SVUIManager.Instance.OpenDialog(awardPrefab);
 				var info = panel.GetComponent<RankAwardPanle>();
+				info.conf = conf;
 				if(type.Equals(5))
 				{
 					info.numlabel.text = string.Format(LanguageConfManager.Instance.GetLanguageStrByKey("RankPlace"), rank);//"你贡献排行第" + rank;

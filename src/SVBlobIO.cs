@@ -78,6 +78,12 @@ public class SVBlobIO : ISVLocalBlobStorageImmediate
         return useBackup && TryRead(FilePath + ".bak");
     }
 
+    // The backup of the save before, for a stored blob whose contents turned out broken.
+    public bool ReadBackupImmediate()
+    {
+        return _keepBackup && TryRead(FilePath + ".bak");
+    }
+
     public IEnumerable ReadContentsFromLocalStorageCoroutine(bool useBackup)
     {
         yield return ReadContentsFromLocalStorageImmediate(useBackup);

@@ -295,7 +295,12 @@ public class SVGameManager : MonoBehaviour
         {
             return null;
         }
-        return ReadMembersFromJson(io.Contents);
+        Dictionary<string, object> members = ReadMembersFromJson(io.Contents);
+        if (members == null && io.ReadBackupImmediate())
+        {
+            members = ReadMembersFromJson(io.Contents);
+        }
+        return members;
     }
 
     private static Dictionary<string, object> ReadMembersFromJson(string json)

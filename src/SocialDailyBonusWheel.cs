@@ -22,6 +22,12 @@ public class SocialDailyBonusWheel : MonoBehaviour
         {
             return;
         }
+        // The spin controls are hidden once the day's spins are used.
+        SocialDailyBonusDialog dialog = SocialDailyBonusDialog.Instance;
+        if (dialog != null && dialog.leftPanel != null && !dialog.leftPanel.activeSelf)
+        {
+            return;
+        }
         int slot = SocialDailyBonusManager_New.Instance.ChoosePrize();
         Transform disc = Disc != null ? Disc : transform;
         startAngle = disc.localEulerAngles.z;

@@ -52,11 +52,18 @@ namespace GameServer
                 Console.WriteLine("GameServer: web request failed: " + e.Message);
                 a = Text(e.Message, 500);
             }
-            ctx.Response.StatusCode = a.Status;
-            foreach (KeyValuePair<string, string> h in a.Headers) ctx.Response.AddHeader(h.Key, h.Value);
-            ctx.Response.ContentLength64 = a.Body.Length;
-            ctx.Response.OutputStream.Write(a.Body, 0, a.Body.Length);
-            ctx.Response.Close();
+            try
+            {
+                ctx.Response.StatusCode = a.Status;
+                foreach (KeyValuePair<string, string> h in a.Headers) ctx.Response.AddHeader(h.Key, h.Value);
+                ctx.Response.ContentLength64 = a.Body.Length;
+                ctx.Response.OutputStream.Write(a.Body, 0, a.Body.Length);
+                ctx.Response.Close();
+            }
+            catch (Exception e) when (e is ObjectDisposedException || e is HttpListenerException)
+            {
+                // the server was stopped or the client went away meanwhile
+            }
         }
 
         // Query and form fields; a field named "setName,String" is kept as "setName".

@@ -9,6 +9,8 @@ namespace GameServer
     public class LocalServer
     {
         public readonly ServerState State = new ServerState();
+        // The publisher's API at BaseUrl + "/dapi" (LTConstants.DapiUrl): the guilds of the alliances.
+        public readonly DapiApi Dapi = new DapiApi();
         // Served for logic=LoadHotsellsFile when set.
         public string HotsellsXml;
         public int Port { get; private set; }
@@ -87,7 +89,8 @@ namespace GameServer
                 {
                     return;
                 }
-                ThreadPool.QueueUserWorkItem(_ => web.Serve(ctx));
+                if (ctx.Request.Url.AbsolutePath == "/dapi") ThreadPool.QueueUserWorkItem(_ => Dapi.Serve(ctx));
+                else ThreadPool.QueueUserWorkItem(_ => web.Serve(ctx));
             }
         }
     }

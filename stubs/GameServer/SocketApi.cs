@@ -267,7 +267,11 @@ namespace GameServer
                 case FamilyCreate:
                     string familyName = r.Str16();
                     if (familyName == "" || state.Families.Values.Any(f => f.Name == familyName)) answer.Result = 1;
-                    else state.CreateFamily(me, familyName);
+                    else
+                    {
+                        state.CreateFamily(me, familyName);
+                        answer.Module(805, w => WriteRank(w, me, 0));   // the family list, the new family in it
+                    }
                     break;
                 case FamilyJoin:
                     if (!state.JoinFamily(me, r.Int())) answer.Result = 1;

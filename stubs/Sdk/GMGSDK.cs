@@ -70,8 +70,10 @@ public static class GMGSDK
     // Google Play billing: cancelled unless a test set SimulatePaid.
     public static void DoCharge(int chargeIndex, bool consumable, int targetId, int chargePos, Action<bool> result)
     {
-        Debug.Log("GMGSDK: charge " + chargeIndex + (SimulatePaid ? " paid (test)" : " cancelled: no store on this device"));
-        if (result != null) result(SimulatePaid);
+        bool paid = SimulatePaid;
+        Debug.Log("GMGSDK: charge " + chargeIndex + (paid ? " paid (test)" : " cancelled: no store on this device"));
+        // The store answers after its own page, on a later frame, as the device's billing does.
+        if (result != null) EngineLoop.Post(() => result(paid));
     }
 
     public static void ShareFacebookDynmic(Action<bool> result) { if (result != null) result(false); }

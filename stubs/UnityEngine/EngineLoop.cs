@@ -68,8 +68,10 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var go in GameObject.all.ToArray())
-                if (!go.destroyed && go.transform.parentT == null) Object.DestroyImmediate(go);
+            // OnDestroy handlers may make objects anew (a lazy singleton asked for on the way out): those go too.
+            for (int pass = 0; pass < 4; pass++)
+                foreach (var go in GameObject.all.ToArray())
+                    if (!go.destroyed && go.transform.parentT == null) Object.DestroyImmediate(go);
             GameObject.all.Clear();
             behaviours.Clear();
             coroutines.Clear();

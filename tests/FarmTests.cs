@@ -1,0 +1,522 @@
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+
+// Farm jobs: crafting, money tree, trade stalls, orderboard, pets, tiny farm, land, the catch-the-cow game, daily bonus wheel.
+public class FarmTests : Scene
+{
+    static SVInventory Currency
+    {
+        get { return SVPlayer.Instance.GetInventory("currency"); }
+    }
+
+    // The game data and the player, as the managers' prefab brings them up.
+    static void Boot()
+    {
+        Spawn<LanguageMgr>();
+        Spawn<GameProtoDatabase>();
+        EngineLoop.Step();
+    }
+
+    // A scene component whose serialized fields are set before it wakes: its TextAssets from Resources/<Type>/<field>.
+    static T Make<T>() where T : Component
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        var c = go.AddComponent<T>();
+        foreach (var f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+        {
+            if (f.FieldType == typeof(TextAsset)) f.SetValue(c, Resources.Load<TextAsset>(typeof(T).Name + "/" + f.Name));
+        }
+        Placeholders.Fill(c);
+        go.SetActive(true);
+        return c;
+    }
+
+    // Frames until the condition holds, letting real time pass for the server's answers.
+    static void Until(System.Func<bool> done, int frames = 300)
+    {
+        EngineLoop.RunUntil(() => { Thread.Sleep(10); return done(); }, frames);
+    }
+
+    // A dialog prefab holding the named component (filled in when the UI manager opens it).
+    static SVDialog DialogPrefab(string component)
+    {
+        var go = new GameObject(component);
+        go.SetActive(false);
+        return go.AddComponent<SVDialog>();
+    }
+
+    // The loopback game server with a registered player, the client pointed at it.
+    static GameServer.Player Online(GameServer.LocalServer server)
+    {
+        server.Start();
+        GameServerAddress.Web = server.BaseUrl;
+        GameServerAddress.Socket = server.SocketAddress;
+        var me = server.State.Register((300000000 + new System.Random().Next(1000000)).ToString());
+        // The uid the publisher SDK gave on an earlier start, which GameCenter keeps.
+        PlayerPrefs.SetString("LtUid", me.Uid);
+        PlayerPrefs.SetString("LtAddressKey", me.Uid);
+        SocialNet.UserID = (ulong)me.Id;
+        return me;
+    }
+
+    // Started as the first scene starts them: online, with the game data, the game centre, the socket and the UI.
+    static GameServer.Player OnlineBoot(GameServer.LocalServer server)
+    {
+        var me = Online(server);
+        Boot();
+        Spawn<GameCenter>();
+        Spawn<SocketManager>();
+        Spawn<SVUIManager>();
+        return me;
+    }
+
+    // What another player's client asks of the server.
+    static string Ask(GameServer.LocalServer server, GameServer.Player who, string query)
+    {
+        using (var http = new System.Net.Http.HttpClient())
+        {
+            return http.GetStringAsync(server.BaseUrl + "/BearFarm/Bear?" + query + "&uid=" + who.Id).Result;
+        }
+    }
+
+    [Fact]
+    public void BuyingATradeOfferPaysItsPriceAndTheStallShowsItSold()
+    {
+        var server = new GameServer.LocalServer();
+        var me = OnlineBoot(server);
+        var seller = server.State.Register("300999999");
+        Ask(server, seller, "logic=Shop&type=1&json=" + System.Uri.EscapeDataString("{\"itemId\":\"wheat\",\"amount\":5,\"price\":4,\"index\":0}"));
+        Make<EverydayWorkConfigManager>();
+        Make<EverydayWorkManager>();
+        Make<SeafarerManager_New>();
+        var panel = Make<TradeBuyPanel_New>();
+        EngineLoop.RunUntil(() => SVGameManager.Instance.getScenesLoadPorgress() >= 1f, 300);
+        Currency.SetCount("coin", 100);
+        var offer = new SeafarerOffer { itemId = "wheat", amount = 5, price = 4, costItem = "coin", status = 3, index = 0, seller = seller.Id.ToString() };
+        var cell = Make<TradeBuyOfferCell_New>();
+
+        // The cell's buy button, once the storage has room, hands the offer to its panel.
+        panel.SetSold(cell, offer);
+        Until(() => Currency.GetCount("coin") != 100);
+        Assert.Equal(80, Currency.GetCount("coin"));
+        Assert.Equal(5, Currency.GetCount("wheat"));
+        Assert.Contains("\"status\":1", Ask(server, seller, "logic=Shop&type=8&fId=" + seller.Id));
+        Assert.Contains("\"buyer\":\"" + me.Id + "\"", Ask(server, seller, "logic=Shop&type=8&fId=" + seller.Id));
+
+        // The same offer bought again is refused by the server and costs nothing.
+        panel.SetSold(cell, offer);
+        Until(() => false, 20);
+        Assert.Equal(80, Currency.GetCount("coin"));
+        server.Stop();
+    }
+
+    [Fact]
+    public void GoodsPutOnTheStallLeaveTheBarnAndTheSoldStallPaysItsTakings()
+    {
+        var server = new GameServer.LocalServer();
+        var me = OnlineBoot(server);
+        var buyer = server.State.Register("300888888");
+        var seafarer = Make<SeafarerManager_New>();
+        EngineLoop.RunUntil(() => SVGameManager.Instance.getScenesLoadPorgress() >= 1f, 300);
+        seafarer.Request_GetMine();
+        Until(() => seafarer.ServerTime > 0);
+        Currency.SetCount("wheat", 10);
+        Currency.SetCount("coin", 0);
+
+        var dials = Make<TradeDialsDialog>();
+        dials.saleOffer = seafarer.SetOffer(new SeafarerOffer(), "wheat", 5, 4, 0);
+        dials.Request_Sale();
+        Until(() => Currency.GetCount("wheat") != 10);
+        Assert.Equal(5, Currency.GetCount("wheat"));
+        Assert.StartsWith("[{\"id\":\"" + me.Id + "_0\",\"index\":0,\"status\":3", Ask(server, me, "logic=Shop&type=8&fId=" + me.Id));
+
+        // Another player buys it; the seller taps the sold cell and collects the takings once.
+        Assert.Contains("\"status\":1", Ask(server, buyer, "logic=Shop&type=5&seller=" + me.Id + "&index=0"));
+        var cell = Make<TradeSellOfferCell_New>();
+        dials.saleOffer.status = 1;
+        cell.Setup(Make<TradeSellPanel>(), dials.saleOffer);
+        cell.OnClick();
+        Until(() => Currency.GetCount("coin") == 20);
+        Assert.Equal(20, Currency.GetCount("coin"));
+        Assert.Equal(0, dials.saleOffer.status);
+        Assert.StartsWith("[{\"id\":\"" + me.Id + "_0\",\"index\":0,\"status\":0", Ask(server, me, "logic=Shop&type=8&fId=" + me.Id));
+
+        // A stale "sold" cell tapped again: the server has nothing to pay out.
+        dials.saleOffer.status = 1;
+        cell.OnClick();
+        Until(() => false, 20);
+        Assert.Equal(20, Currency.GetCount("coin"));
+        server.Stop();
+    }
+
+    [Fact]
+    public void MoneyTreeSeedCostsCoinsAndTheRipeTreeBringsItsOutputHome()
+    {
+        var server = new GameServer.LocalServer();
+        PlayerPrefs.SetInt("firstMoneyTree", 1);
+        var me = OnlineBoot(server);
+        var trees = Make<MoneyTreeManager>();
+        var tree = Make<MoneyTreeScript>();
+        tree.MoneyTreeTipsDialog = DialogPrefab("MoneyTreeTips");
+        EngineLoop.RunUntil(() => trees.QiangState != null, 300);
+        tree.Setup(trees.MyState);
+        Currency.SetCount("coin", 1000);
+        int seedCost = trees.GetConfig(SVLevelManager.Instance.Level).seedCoin;
+
+        tree.OnInteract("coin");
+        EngineLoop.RunUntil(() => trees.MyState.state == 1, 300);
+        Assert.Equal(1, me.Tree.Status);
+        Assert.Equal(1000 - seedCost, Currency.GetCount("coin"));
+
+        // Ripe on the server: the harvest brings the tree's output home and leaves a seed.
+        me.Tree.RipeAt = 0;
+        trees.MyState.SetState(2);
+        int coins = Currency.GetCount("coin"), output = me.Tree.Output;
+        tree.OnInteract("Water_01");
+        EngineLoop.RunUntil(() => Currency.GetCount("coin") == coins + output, 600);
+        Assert.Equal(0, trees.MyState.state);
+        Assert.Equal(0, me.Tree.Status);
+        Assert.Equal(coins + output, Currency.GetCount("coin"));
+
+        // Planted meanwhile from another device: the server refuses the seed, nothing is paid, the tree is resynced.
+        server.State.Plant(me, 1, 80, 0);
+        coins = Currency.GetCount("coin");
+        tree.OnInteract("coin");
+        EngineLoop.RunUntil(() => trees.MyState.state == 1, 600);
+        Assert.Equal(1, trees.MyState.state);
+        Assert.Equal(coins, Currency.GetCount("coin"));
+        server.Stop();
+    }
+
+    [Fact]
+    public void WorkshopJobTakesIngredientsAndYieldsTheProductWhenDone()
+    {
+        Boot();
+        var workshops = Spawn<WorkshopManager>();
+        EngineLoop.Step();
+        Currency.SetCount("wheat", 7);
+
+        workshops.StartCrafting("Workshop_Bakery#1", "bread", 2, 1);
+        Assert.Equal(1, Currency.GetCount("wheat"));
+        Assert.Equal(CraftingState.Working, CraftingManager.Instance.GetState("Workshop_Bakery#1"));
+        Assert.Equal(0, Currency.GetCount("bread"));
+
+        // A second job waits its turn; one with too few ingredients (and no keys to buy them) takes nothing.
+        Currency.SetCount("wheat", 6);
+        workshops.StartCrafting("Workshop_Bakery#1", "bread", 2, 1);
+        workshops.StartCrafting("Workshop_Bakery#1", "bread", 1, 1);
+        Assert.Equal(0, Currency.GetCount("wheat"));
+        Assert.Single(CraftingManager.Instance.GetWaitingJobs("Workshop_Bakery#1"));
+        workshops.StartCrafting("Workshop_Bakery#1", "muffin", 1, 1);
+        Assert.Single(CraftingManager.Instance.GetWaitingJobs("Workshop_Bakery#1"));
+
+        EngineLoop.RunUntil(() => { Thread.Sleep(20); return Currency.GetCount("bread") == 4; }, 200);
+        Assert.Equal(4, Currency.GetCount("bread"));
+        Assert.Equal(CraftingState.Ground, CraftingManager.Instance.GetState("Workshop_Bakery#1"));
+    }
+
+    [Fact]
+    public void LandPlotIsBoughtForItsCoinsOnlyNextToOwnedLandAndAtItsLevel()
+    {
+        Boot();
+        var land = Make<LandExpansionManager>();
+        Currency.SetCount("coin", 250);
+
+        Assert.True(land.CompleteExpansion("Land_1_0"));
+        Assert.Equal(150, Currency.GetCount("coin"));
+        Assert.True(land.IsPurchased("Land_1_0"));
+
+        // Not next to owned land; under its level; already owned: all refused, nothing paid.
+        Assert.False(land.CompleteExpansion("Land_3_0"));
+        Assert.False(land.CompleteExpansion("Land_2_0"));
+        Assert.False(land.CompleteExpansion("Land_1_0"));
+        Assert.Equal(150, Currency.GetCount("coin"));
+
+        // The level bought through (the toaster's "level" choice) gives the plot; it is kept in the save.
+        land.LevelUnlocked.Add("Land_2_0");
+        Assert.False(land.CompleteExpansion("Land_2_0"));
+        Currency.SetCount("coin", 200);
+        Assert.True(land.CompleteExpansion("Land_2_0"));
+        var again = Make<LandExpansionManager>();
+        again.RestoreFromBlobData(land.GetBlobDataToSave());
+        Assert.True(again.IsPurchased("Land_2_0") && again.IsExpansionPossible(again.GetLandExpansion("Land_3_0")));
+    }
+
+    // The wheel dialog as its prefab holds it: a collider on the dialog and its buttons, twelve prize slots on the wheel.
+    static SVDialog WheelDialogPrefab()
+    {
+        var go = new GameObject("SocialDailyBonusDialog");
+        go.SetActive(false);
+        var prefab = go.AddComponent<SVDialog>();
+        go.AddComponent<BoxCollider>();
+        var dialog = go.AddComponent<SocialDailyBonusDialog>();
+        Placeholders.Fill(dialog);
+        dialog.AddFriendsBtn.AddComponent<BoxCollider>();
+        dialog.PrizePanel.SetActive(false);
+        dialog.Wheel.Slots = new GameObject[12];
+        for (int i = 0; i < 12; i++)
+        {
+            dialog.Wheel.Slots[i] = new GameObject("Slot" + i);
+            dialog.Wheel.Slots[i].transform.SetParent(dialog.Wheel.transform, false);
+            Placeholders.Fill(dialog.Wheel.Slots[i].AddComponent<SocialDailyBonusWheelSlot>());
+        }
+        return prefab;
+    }
+
+    static int Goods()
+    {
+        int sum = 0;
+        foreach (var item in Currency.Items) sum += item.Value;
+        return sum;
+    }
+
+    [Fact]
+    public void DailyBonusWheelGrantsEachSpinsPrizeOnceAndStopsAfterTheDaysSpins()
+    {
+        Boot();
+        Spawn<GameCenter>();
+        Spawn<SVUIManager>().DialogPrefabs.Add(WheelDialogPrefab());
+        Make<IAPManager_New>();
+        var bonus = Make<SocialDailyBonusManager_New>();
+        EngineLoop.Run(3);
+        bonus.BringUpDialog(true);
+        EngineLoop.RunUntil(() => bonus.SDBStatus == SocialDailyBonusStatus.InProgress, 30);
+        EngineLoop.Step();
+        var dialog = SocialDailyBonusDialog.Instance;
+
+        for (int spin = 1; spin <= 3; spin++)
+        {
+            int before = Goods();
+            dialog.Wheel.SendMessage("OnClick");
+            Assert.True(EngineLoop.RunUntil(() => dialog.PrizePanel.activeSelf, 300));
+            int amount = int.Parse(dialog.PrizeLabel.text.Substring(dialog.PrizeLabel.text.LastIndexOf('x') + 1));
+            dialog.SendMessage("OnCollectPrize");
+            dialog.SendMessage("OnCollectPrize");
+            Assert.Equal(before + amount, Goods());
+            EngineLoop.RunUntil(() => bonus.SDBStatus == SocialDailyBonusStatus.Done, 30);
+            EngineLoop.RunUntil(() => bonus.SDBStatus == SocialDailyBonusStatus.InProgress, 30);
+            EngineLoop.Step();
+            Assert.Equal((3 - spin).ToString(), dialog.SpinsLeftLabel.text);
+        }
+
+        // The day's spins are used: the wheel gives way to the countdown and does not turn again.
+        Assert.True(dialog.timeCountPanel.activeSelf);
+        Assert.False(dialog.leftPanel.activeSelf);
+        int after = Goods();
+        dialog.Wheel.SendMessage("OnClick");
+        EngineLoop.Run(200);
+        Assert.False(dialog.PrizePanel.activeSelf);
+        Assert.Equal(after, Goods());
+    }
+
+    // A prefab: an inactive template with the component, its fields filled.
+    static GameObject Prefab<T>() where T : Component
+    {
+        var holder = new GameObject("[Prefab]");
+        holder.SetActive(false);
+        var go = new GameObject(typeof(T).Name);
+        go.transform.SetParent(holder.transform, false);
+        Placeholders.Fill(go.AddComponent<T>());
+        return go;
+    }
+
+    [Fact]
+    public void LockedPetIsUnlockedOnlyWhenItsPaymentGoesThrough()
+    {
+        Boot();
+        Spawn<GameCenter>();
+        Spawn<SVUIManager>();
+        Spawn<NearByManager>();
+        Make<LanguageConfManager>();
+        Make<IAPManager_New>();
+        PetManager.allPetList.Clear();
+        Make<PetManager>();
+        EngineLoop.Step();
+        var go = new GameObject("BuyPetDialog");
+        go.SetActive(false);
+        var dialog = go.AddComponent<BuyPetDialog>();
+        Placeholders.Fill(dialog);
+        dialog.item = Prefab<BuyPetItem>();
+        dialog.appearSounds = new[] { "pet_dog", "pet_cat", "pet_rabbit" };
+        go.SetActive(true);
+        EngineLoop.Step();
+        dialog.SendMessage("OnArrowRight");
+        var cat = PetManager.GetPetById(1);
+        Assert.Equal(cat.name, dialog.nameLabel.text);
+        Assert.True(cat.IsLock);
+
+        // The store cancels (no billing on this device): the pet stays locked.
+        dialog.SendMessage("OnBuyButtonClick");
+        EngineLoop.Run(5);
+        Assert.True(cat.IsLock);
+
+        GMGSDK.SimulatePaid = true;
+        try
+        {
+            dialog.SendMessage("OnBuyButtonClick");
+            EngineLoop.Run(5);
+        }
+        finally
+        {
+            GMGSDK.SimulatePaid = false;
+        }
+        Assert.False(cat.IsLock);
+        Assert.False(System.Convert.ToBoolean(PlayerPrefs.GetString(cat.lockMemory, "true")));
+    }
+
+    [Fact]
+    public void TinyFarmShopSellsAnAnimalForItsPriceAndNothingWhenShort()
+    {
+        Boot();
+        Spawn<GameCenter>();
+        Make<IAPManager_New>();
+        Make<TinyFarmManager>();
+        TinyFarmManager.tinyFarmAnimals.Clear();
+        var animal = Prefab<TinyFarmAnimals>();
+        animal.GetComponent<TinyFarmAnimals>().sprite.gameObject.AddComponent<UISpriteAnimation>();
+        Make<TinyFarm>().animalPrefab = animal;
+        var go = new GameObject("TinyFarmShop");
+        go.SetActive(false);
+        var shop = go.AddComponent<TinyFarmShop>();
+        Placeholders.Fill(shop);
+        shop.shopItem = Prefab<TinyFarmShopItem>();
+        shop.shopItem.GetComponent<TinyFarmShopItem>().iconSprite.gameObject.AddComponent<UISpriteAnimation>();
+        go.SetActive(true);
+        EngineLoop.Step();
+        var items = shop.shopTable.GetComponentsInChildren<TinyFarmShopItem>();
+        Assert.Equal(new[] { "小鸡", "小羊" }, System.Array.ConvertAll(items, i => i.nameLabel.text));
+        Currency.SetCount("coin", 150);
+
+        items[0].SendMessage("OnBuyButtonClick");
+        Assert.Equal(50, Currency.GetCount("coin"));
+        var chick = Assert.Single(TinyFarmManager.tinyFarmAnimals.Values);
+        Assert.Equal("小鸡", chick.category.name);
+        Assert.NotNull(TinyFarm.Instance.GetTinyFarmAnimalsByObj(chick));
+
+        // The lamb costs keys the player does not have: nothing is taken, no animal comes.
+        items[1].SendMessage("OnBuyButtonClick");
+        Assert.Single(TinyFarmManager.tinyFarmAnimals);
+        Assert.Equal(50, Currency.GetCount("coin"));
+    }
+
+    [Fact]
+    public void OrderBoardOfferIsSoldOnceTheGoodsAreThereForItsCoinsAndXp()
+    {
+        Boot();
+        Spawn<SVUIManager>();
+        Make<MerchantManager>();
+        var cell = Make<MerchantOfferCell>();
+        cell.TitleLabel = null;
+        cell.Icon2 = cell.Icon3 = null;
+        MerchantOfferCell sold = null;
+        cell.Sold += c => sold = c;
+        cell.SoldCount += () => { };
+        Currency.SetCount("bread", 1);
+        var offer = new ProtoMerchantOffer { items = new[] { new MerchantOfferItem("bread", 2) }, coinPrice = 40, xp = 6, merchantId = "OrderBoard_01" };
+
+        // Too little bread: the order shows what is missing and cannot be sold.
+        cell.Setup(offer);
+        Assert.False(cell.SellButton.gameObject.activeSelf);
+        Assert.Equal("1", cell.InventoryNotEnoughLabel1.text);
+
+        Currency.SetCount("bread", 3);
+        Assert.True(cell.SellButton.gameObject.activeSelf);
+        cell.SellButton.SendMessage("OnClick");
+        Assert.Same(cell, sold);
+        Assert.Equal(1, Currency.GetCount("bread"));
+        EngineLoop.RunUntil(() => Currency.GetCount("coin") == 40 && Currency.GetCount("xp") == 6, 600);
+        Assert.Equal(40, Currency.GetCount("coin"));
+        Assert.Equal(6, Currency.GetCount("xp"));
+    }
+
+    // The catch-the-cow field as its prefab holds it: three lives, animated rope and catcher, a cow prefab.
+    static CatchCowiOS CatchCowField()
+    {
+        var go = new GameObject("CatchCow");
+        go.SetActive(false);
+        var game = go.AddComponent<CatchCowiOS>();
+        Placeholders.Fill(game);
+        game.cowPrefab = Prefab<CowBehaivor>();
+        game.lifeObjs = new[] { new GameObject("Life1"), new GameObject("Life2"), new GameObject("Life3") };
+        game.catchObj.AddComponent<Animation>();
+        game.catchedRole.AddComponent<Animation>();
+        game.waitTime = 100f;
+        go.SetActive(true);
+        EngineLoop.Step();
+        return game;
+    }
+
+    [Fact]
+    public void CaughtCowPaysItsKeysAndTheDayHasThreeFreeThrows()
+    {
+        Boot();
+        Spawn<SVUIManager>();
+        var game = CatchCowField();
+
+        // A cow worth 5 keys runs within reach of the rope; the player throws, then pulls until it gives in.
+        var cow = (GameObject)Object.Instantiate(game.cowPrefab);
+        cow.transform.parent = game.animalsParent.transform;
+        cow.transform.localPosition = new Vector3(60f, 0f, 0f);
+        EngineLoop.Step();
+        cow.GetComponent<CowBehaivor>().scoreLabel.text = "5";
+        game.SendMessage("OnCatchClick");
+        Assert.True(EngineLoop.RunUntil(() => game.state == CatchCowState.CATCHED, 60));
+        for (int pull = 0; pull < 20 && game.state == CatchCowState.CATCHED; pull++) game.SendMessage("OnCatchedClick");
+        Assert.Equal(CatchCowState.SUCCESS, game.state);
+        EngineLoop.RunUntil(() => Currency.GetCount("key") == 5, 300);
+        Assert.Equal(5, Currency.GetCount("key"));
+
+        // Two more throws (missed) use the day's free throws; a fourth is refused, and so on reopening.
+        for (int i = 0; i < 2; i++)
+        {
+            Assert.True(EngineLoop.RunUntil(() => game.state == CatchCowState.READY, 300));
+            game.SendMessage("OnCatchClick");
+            EngineLoop.Step();
+        }
+        Assert.True(EngineLoop.RunUntil(() => game.state == CatchCowState.READY, 300));
+        Assert.True(game.btnVideoObj.activeSelf);
+        game.SendMessage("OnCatchClick");
+        EngineLoop.Step();
+        Assert.Equal(CatchCowState.READY, game.state);
+        Object.Destroy(game.gameObject);
+        EngineLoop.Step();
+        var again = CatchCowField();
+        Assert.True(again.btnVideoObj.activeSelf);
+        Assert.All(again.lifeObjs, life => Assert.False(life.activeSelf));
+        Assert.Equal(5, Currency.GetCount("key"));
+    }
+
+    [Fact]
+    public void BeehiveHarvestFillsTheBarnUpToItsCapAndWaitsForRoomAndTime()
+    {
+        Boot();
+        Spawn<GameCenter>();
+        Spawn<SVUIManager>();
+        Make<IAPManager_New>();
+        Make<FarmStorageManager>();
+        EngineLoop.RunUntil(() => SVGameManager.Instance.getScenesLoadPorgress() >= 1f, 300);
+        var go = new GameObject("Beehive");
+        go.SetActive(false);
+        go.AddComponent<SVDataScript>().ProtoInstanceName = "Beehive";
+        var hive = go.AddComponent<MillCollect>();
+        go.SetActive(true);
+        EngineLoop.Step();
+
+        // The barn (10) holds 8 bread: the hive's 3 honey do not fit, nothing is taken from it.
+        Currency.SetCount("bread", 8);
+        hive.OnTouch(new SVTapEvent());
+        EngineLoop.Run(60);
+        Assert.Equal(0, Currency.GetCount("honey"));
+
+        // With room, a tap brings the hive's cap of honey; the next tap finds it still growing.
+        Currency.SetCount("bread", 0);
+        hive.OnTouch(new SVTapEvent());
+        EngineLoop.RunUntil(() => Currency.GetCount("honey") == 3, 600);
+        Assert.Equal(3, Currency.GetCount("honey"));
+        hive.OnTouch(new SVTapEvent());
+        EngineLoop.Run(60);
+        Assert.Equal(3, Currency.GetCount("honey"));
+    }
+}
