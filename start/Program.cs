@@ -17,6 +17,7 @@ public static class Program
         server.Start();
         GameServerAddress.Web = server.BaseUrl;
         GameServerAddress.Socket = server.SocketAddress;
+        LTConstants.DapiUrl = server.BaseUrl + "/dapi";
         Debug.Log("game server stand-in at " + server.BaseUrl + ", socket " + server.SocketAddress);
 
         bool loaded = false;
