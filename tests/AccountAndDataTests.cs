@@ -6,27 +6,6 @@ using UnityEngine;
 
 public class AccountAndDataTests : Scene
 {
-    // Frames until done, letting real time pass for the loopback server's answers.
-    static bool Pump(Func<bool> done, int maxMs = 5000)
-    {
-        var until = DateTime.UtcNow.AddMilliseconds(maxMs);
-        while (!done() && DateTime.UtcNow < until)
-        {
-            EngineLoop.Step();
-            Thread.Sleep(2);
-        }
-        return done();
-    }
-
-    static LocalServer Server()
-    {
-        var server = new LocalServer();
-        server.Start();
-        GameServerAddress.Web = server.BaseUrl;
-        GameServerAddress.Socket = server.SocketAddress;
-        return server;
-    }
-
     // The managers of the first scene that the login reads (the market's level from its config data).
     static void MarketManagers()
     {
@@ -46,7 +25,7 @@ public class AccountAndDataTests : Scene
     [Fact]
     public void RegisteringThenLoggingInReachesTheSamePlayer()
     {
-        var server = Server();
+        var server = StartServer();
         SocialNet.UserID = 0;
         // A signed-in device as the SDK leaves it, and the name chosen on the role page.
         PlayerPrefs.SetString("LtUid", "7");
@@ -84,7 +63,7 @@ public class AccountAndDataTests : Scene
     [Fact]
     public void TheHeartbeatAnswerDecidesOnlineAndAFailedRegistrationLeavesThePlayerUnregistered()
     {
-        var server = Server();
+        var server = StartServer();
         Spawn<LanguageMgr>();
         Spawn<GameCenter>();
         var net = Spawn<SocialNet>();

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Threading;
+using GameServer;
 using UnityEngine;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -18,6 +20,28 @@ public abstract class Scene : IDisposable
     {
         var go = new GameObject(name ?? typeof(T).Name);
         return go.AddComponent<T>();
+    }
+
+    // The loopback game server, the game pointed at it.
+    protected static LocalServer StartServer()
+    {
+        var server = new LocalServer();
+        server.Start();
+        GameServerAddress.Web = server.BaseUrl;
+        GameServerAddress.Socket = server.SocketAddress;
+        return server;
+    }
+
+    // Frames until done, letting real time pass for the loopback server's answers.
+    protected static bool Pump(Func<bool> done, int maxMs = 5000)
+    {
+        var until = DateTime.UtcNow.AddMilliseconds(maxMs);
+        while (!done() && DateTime.UtcNow < until)
+        {
+            EngineLoop.Step();
+            Thread.Sleep(2);
+        }
+        return done();
     }
 
     public void Dispose()

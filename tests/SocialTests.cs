@@ -10,13 +10,10 @@ using UnityEngine;
 public class SocialTests : Scene, IDisposable
 {
     const long Me = 300000002, Other = 300000003;
-    readonly LocalServer server = new LocalServer();
+    readonly LocalServer server = StartServer();
 
     public SocialTests()
     {
-        server.Start();
-        GameServerAddress.Web = server.BaseUrl;
-        GameServerAddress.Socket = server.SocketAddress;
         // A signed-in device as the SDK leaves it.
         PlayerPrefs.SetString("LtUid", "2");
         PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, Me.ToString());
@@ -28,18 +25,6 @@ public class SocialTests : Scene, IDisposable
     {
         server.Stop();
         base.Dispose();
-    }
-
-    // Frames until done, letting real time pass for the loopback server's answers.
-    static bool Pump(Func<bool> done, int maxMs = 5000)
-    {
-        var until = DateTime.UtcNow.AddMilliseconds(maxMs);
-        while (!done() && DateTime.UtcNow < until)
-        {
-            EngineLoop.Step();
-            Thread.Sleep(2);
-        }
-        return done();
     }
 
     // A component as a prefab holds it: serialized fields filled before it comes alive.

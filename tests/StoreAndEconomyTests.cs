@@ -302,25 +302,10 @@ public class StoreAndEconomyTests : Scene
         Assert.Equal(videos + 1, SuperMarketMgr.Instance.VideoNum);
     }
 
-    // Frames until done, letting real time pass for the loopback server's answers.
-    static bool Pump(Func<bool> done, int maxMs = 5000)
-    {
-        var until = DateTime.UtcNow.AddMilliseconds(maxMs);
-        while (!done() && DateTime.UtcNow < until)
-        {
-            EngineLoop.Step();
-            Thread.Sleep(2);
-        }
-        return done();
-    }
-
     // The game online on the loopback server's socket, as a signed-in device, with the scene's HUD.
     static LocalServer Online()
     {
-        var server = new LocalServer();
-        server.Start();
-        GameServerAddress.Web = server.BaseUrl;
-        GameServerAddress.Socket = server.SocketAddress;
+        var server = StartServer();
         PlayerPrefs.SetString("LtUid", "5");
         PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, "300000005");
         Shop();
