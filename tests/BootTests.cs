@@ -18,6 +18,7 @@ public class BootTests
         Assert.Contains("GameRegist.PlayerRegister response=", first);
         Assert.Contains("game loaded", first);
         Assert.Contains("HUD up: True", first);
+        Assert.Matches(@"market config [1-9]\d* market levels, [1-9]\d* goods, [1-9]\d* shelf levels", first);
         string player = Regex.Match(first, @"player (\d+)").Groups[1].Value;
         Assert.NotEqual("", player);
         Assert.Contains("GameRegist.PlayerRegister response=" + player, first);
