@@ -1,0 +1,75 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using GameServer;
+using UnityEngine;
+
+public class EmployeeTests : Scene, IDisposable
+{
+    const long Me = 300000002, Friend = 300000003;
+    readonly LocalServer server = StartServer();
+
+    public new void Dispose()
+    {
+        server.Stop();
+        base.Dispose();
+    }
+
+    // The game online on the socket as player Me (the managers' prefab part as SocialTests sets it up).
+    void Online()
+    {
+        PlayerPrefs.SetString("LtUid", "2");
+        PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, Me.ToString());
+        Spawn<LanguageMgr>();
+        Spawn<GameCenter>();
+        Spawn<SVUIManager>();
+        Spawn<SVGameManager>();
+        Spawn<MarketDataManager>();
+        var go = new GameObject("NewManager");
+        go.SetActive(false);
+        foreach (var type in new[] { typeof(LanguageConfManager), typeof(MarketConfManager), typeof(NameManager), typeof(FamilyConfManager) })
+        {
+            var c = go.AddComponent(type);
+            foreach (var f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
+                if (f.FieldType == typeof(TextAsset))
+                    f.SetValue(c, Resources.Load<TextAsset>(type.Name + "/" + f.Name));
+            Placeholders.Fill(c);
+        }
+        go.SetActive(true);
+        ((GameObject)Resources.Load("GlobalConfig")).AddComponent<GlobalConfigSingleton>();
+        Placeholders.Fill(Resources.Load<SVDialog>("ui-prefabs-f2m/family/jz_NetTip").gameObject.AddComponent<RalmeBex.FamilyNetTip>());
+        Spawn<SocketManager>().Connect();
+        Assert.True(Pump(() => SocketManager.IsOnline() && server.IsOnline(Me)));
+        Pump(() => false, 300);
+    }
+
+    // A star of mine sent to work at a friend's shop (the request MarketStarNpcPanelCell sends), then the work handed in
+    // when its time is up (EmployeeBtn's request): the server keeps the work, the game its busy star, and the pay comes back.
+    [Fact]
+    public void StarWorksAtFriendsShopAndIsPaid()
+    {
+        server.State.Get(Friend).Name = "Bob";
+        EmployeeNetAssist.workStarList = null;
+        Online();
+        int hired = -1;
+        AlnoLor.FmRequest.SendWithReconnect(657778, 657778, r => hired = r, null, "liii", Friend, 301, 7, 2);
+        Assert.True(Pump(() => hired == 657778));
+
+        var work = Assert.Single(server.State.Works);
+        Assert.Equal((Friend, Me, 301, 7, 2), (work.Employer, work.Employee, work.ShopId, work.StarId, work.StarLevel));
+        var star = Assert.Single(EmployeeNetAssist.workStarList);
+        Assert.Equal((Friend, 7, 301), (star.EmployerID, star.starID, star.shopID));
+        Assert.InRange(star.endTimeStamp - DateTimeOffset.UtcNow.ToUnixTimeSeconds(), 3590, 3610);
+
+        // The same star cannot take a second job; handing in the first pays 100 a star level.
+        hired = -1;
+        AlnoLor.FmRequest.SendWithReconnect(657778, 657778, r => hired = r, null, "liii", Friend, 601, 7, 2);
+        ShopAwardInfo award = null;
+        EmployeeNetAssist.UpdateAward += a => award = a;
+        AlnoLor.FmRequest.Send(FmCode.EmployeeComplete, "bli", 1, Friend, 7);
+        Assert.True(Pump(() => award != null));
+        Assert.Equal(-1, hired);
+        Assert.Equal((Friend, 301, 200, Me), (award.EmployerID, award.ShopId, award.Count, award.EmployeeID));
+        Assert.Empty(server.State.Works);
+    }
+}
