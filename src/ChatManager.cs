@@ -113,6 +113,21 @@ public class ChatManager
         }
     }
 
+    // One line of a chat: an emoticon line shows as its icon.
+    static ChatMsgContent Content(ChatMsg chat, string time)
+    {
+        ChatMsgContent cmc = new ChatMsgContent();
+        cmc.srcUserId = chat.srcUserId;
+        cmc.type = chat.type;
+        cmc.content = chat.msg;
+        if (cmc.content.Contains("[表情]") && !string.IsNullOrEmpty(chat.srcIcon))
+        {
+            cmc.content = "[表情]#" + chat.srcIcon;
+        }
+        cmc.time = time;
+        return cmc;
+    }
+
     // Adds a private chat line (sent or received) to the chat with the other player.
     public void AddChat(ChatMsg chat)
     {
@@ -137,15 +152,7 @@ public class ChatManager
             cmd.vip = chat.vip;
         }
 
-        ChatMsgContent cmc = new ChatMsgContent();
-        cmc.srcUserId = chat.srcUserId;
-        cmc.type = chat.type;
-        cmc.content = chat.msg;
-        if (cmc.content.Contains("[表情]") && !string.IsNullOrEmpty(chat.srcIcon))
-        {
-            cmc.content = "[表情]#" + chat.srcIcon;
-        }
-        cmc.time = SVTime.getServerTime().ToString("yyyy-MM-dd HH:mm");
+        ChatMsgContent cmc = Content(chat, SVTime.getServerTime().ToString("yyyy-MM-dd HH:mm"));
         cmd.msgs.Add(cmc);
         cmd.date = SVTime.getServerTime();
         if (cmc.srcUserId != SocialNet.UserID)
@@ -176,15 +183,7 @@ public class ChatManager
         cmd.skillLevel = chat.skillLevel;
         cmd.date = chat.date;
 
-        ChatMsgContent cmc = new ChatMsgContent();
-        cmc.srcUserId = chat.srcUserId;
-        cmc.type = chat.type;
-        cmc.content = chat.msg;
-        if (cmc.content.Contains("[表情]") && !string.IsNullOrEmpty(chat.srcIcon))
-        {
-            cmc.content = "[表情]#" + chat.srcIcon;
-        }
-        cmc.time = chat.date.ToString("HH:mm");
+        ChatMsgContent cmc = Content(chat, chat.date.ToString("HH:mm"));
         cmd.msgs.Add(cmc);
 
         if (worldMsgDatas.Count >= MAX_WORLD_CHAT_COUNT)
