@@ -376,7 +376,6 @@ public class RanklistPanel : MonoBehaviour
         if (type == RankType.FARMLEVEL)
         {
             this.Farm.GetComponent<TabSelect>().Select();
-            ShowAward(RankType.FARMLEVEL);
         }
         else if (type == RankType.MARKETLEVEL)
         {

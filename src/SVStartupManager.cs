@@ -61,7 +61,8 @@ public static class SVStartupManager
     // Runs every registered initializer; started by the bootstrap on its own object.
     public static IEnumerator Run(MonoBehaviour runner)
     {
-        if (running)
+        // A run whose host is gone (its scene torn down) is over.
+        if (running && host != null)
         {
             yield break;
         }

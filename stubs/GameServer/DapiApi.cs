@@ -1,4 +1,5 @@
 // Stand-in for the game server: the publisher's API (/dapi), the Guilds ops that the alliances send, from an in-memory guild list.
+// The player of a call is the session's zid.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,26 +14,36 @@ namespace GameServer
     {
         // Each guild as the guild service describes it: guildId, name, description, inviteStatus, memberCount, meta.
         public readonly List<Dictionary<string, object>> Guilds = new List<Dictionary<string, object>>();
+        // Each guild's members and the players asking to join it: player id -> roles.
+        public readonly Dictionary<string, Dictionary<string, List<string>>> Members = new Dictionary<string, Dictionary<string, List<string>>>();
+        public readonly Dictionary<string, List<string>> Pending = new Dictionary<string, List<string>>();
+        // Each player's currencies (stars, knights donated); a guild's are its members' summed.
+        public readonly Dictionary<string, Dictionary<string, long>> Currencies = new Dictionary<string, Dictionary<string, long>>();
         private int nextId = 1;
 
         public void Serve(HttpListenerContext ctx)
         {
-            object answer;
+            string answer;
             try
             {
                 string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
                 JsonElement req = JsonDocument.Parse(body).RootElement;
-                lock (Guilds) answer = Handle(req.GetProperty("method").GetString(), req.GetProperty("args"));
+                // Written out under the lock: the guilds it holds change with the next call.
+                lock (Guilds) answer = JsonSerializer.Serialize(Handle(req.GetProperty("method").GetString(), req.GetProperty("args"), Str(req, "zid")));
             }
             catch (Exception e)
             {
-                answer = Error("CLIENT_CLIENT_ERROR", e.Message);
+                answer = JsonSerializer.Serialize(Error("CLIENT_CLIENT_ERROR", e.Message));
             }
-            byte[] bytes = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(answer));
-            ctx.Response.ContentType = "application/json";
-            ctx.Response.ContentLength64 = bytes.Length;
-            ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            ctx.Response.Close();
+            byte[] bytes = Encoding.UTF8.GetBytes(answer);
+            try
+            {
+                ctx.Response.ContentType = "application/json";
+                ctx.Response.ContentLength64 = bytes.Length;
+                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                ctx.Response.Close();
+            }
+            catch (Exception) { }   // the server was stopped or the client went away meanwhile
         }
 
         private static Dictionary<string, object> Error(string code, string message)
@@ -51,32 +62,96 @@ namespace GameServer
             return args.TryGetProperty(key, out v) && v.ValueKind == JsonValueKind.String ? v.GetString() : "";
         }
 
-        private object Handle(string method, JsonElement args)
+        private Dictionary<string, object> Find(string id)
         {
+            return Guilds.FirstOrDefault(g => (string)g["guildId"] == id);
+        }
+
+        private Dictionary<string, object> GuildOf(string player)
+        {
+            return Guilds.FirstOrDefault(g => Members[(string)g["guildId"]].ContainsKey(player));
+        }
+
+        // A guild with its members, as "get" and "startPlayer" give it.
+        private Dictionary<string, object> Full(Dictionary<string, object> guild)
+        {
+            Dictionary<string, List<string>> members = Members[(string)guild["guildId"]];
+            guild["memberCount"] = members.Count;
+            guild["currencies"] = members.Keys.Where(Currencies.ContainsKey).SelectMany(p => Currencies[p])
+                .GroupBy(c => c.Key).ToDictionary(c => c.Key, c => c.Sum(x => x.Value));
+            return new Dictionary<string, object>
+            {
+                { "guild", guild },
+                { "members", members.Select(m => new Dictionary<string, object> { { "playerId", m.Key }, { "roles", m.Value } }).ToList() },
+            };
+        }
+
+        private object Handle(string method, JsonElement args, string zid)
+        {
+            string player = Str(args, "playerId") == "" ? zid : Str(args, "playerId");
+            Dictionary<string, object> mine = GuildOf(zid), guild = Find(Str(args, "guildId"));
             switch (method)
             {
                 case "Guilds.create":
                 {
                     string name = Str(args, "name");
                     if (name == "" || Guilds.Any(g => (string)g["name"] == name)) return Error("GUILD_NAME_TAKEN", "name taken");
-                    JsonElement meta;
-                    Dictionary<string, object> guild = new Dictionary<string, object>
+                    if (mine != null) return Error("CLIENT_CLIENT_ERROR", "already in a guild");
+                    JsonElement m;
+                    Dictionary<string, object> made = new Dictionary<string, object>
                     {
                         { "guildId", "g" + nextId++ }, { "name", name }, { "description", Str(args, "description") },
                         { "inviteStatus", Str(args, "inviteStatus") }, { "memberCount", 1 },
-                        { "meta", args.TryGetProperty("meta", out meta) ? JsonSerializer.Deserialize<Dictionary<string, object>>(meta.GetRawText()) : new Dictionary<string, object>() },
+                        { "meta", args.TryGetProperty("meta", out m) ? JsonSerializer.Deserialize<Dictionary<string, object>>(m.GetRawText()) : new Dictionary<string, object>() },
                     };
-                    Guilds.Add(guild);
-                    return Data(new Dictionary<string, object> { { "guild", guild } });
+                    Guilds.Add(made);
+                    Members[(string)made["guildId"]] = new Dictionary<string, List<string>> { { zid, new List<string> { "CREATOR", "LEADER", "MEMBER" } } };
+                    Pending[(string)made["guildId"]] = new List<string>();
+                    return Data(Full(made));
                 }
-                case "Guilds.get":
-                {
-                    string id = Str(args, "guildId");
-                    Dictionary<string, object> guild = Guilds.FirstOrDefault(g => (string)g["guildId"] == id);
-                    return guild == null ? Error("GUILD_NOT_FOUND", "no such guild") : Data(new Dictionary<string, object> { { "guild", guild } });
-                }
+                case "Guilds.getPlayer":
+                    return Data(new Dictionary<string, object> { { "guilds", Guilds.Where(g => Members[(string)g["guildId"]].ContainsKey(player))
+                        .Select(g => new Dictionary<string, object> { { "guildId", g["guildId"] }, { "roles", Members[(string)g["guildId"]][player] } }).ToList() } });
+                case "Guilds.startPlayer":
+                    return GuildOf(player) == null ? Error("NotInGuild", "not in a guild") : Data(new Dictionary<string, object> { { "fullGuild", Full(GuildOf(player)) } });
+                case "Guilds.putPlayerCurrencies":
+                    if (!Currencies.ContainsKey(player)) Currencies[player] = new Dictionary<string, long>();
+                    foreach (JsonProperty c in args.GetProperty("currencies").EnumerateObject()) Currencies[player][c.Name] = c.Value.GetInt64();
+                    return Data(Currencies[player]);
                 case "Guilds.search":
                     return Data(new Dictionary<string, object> { { "resultSet", Search(args) } });
+            }
+            if (!method.StartsWith("Guilds.")) return Error("SERVER_SERVICE_UNAVAILABLE", "unknown method " + method);
+            if (guild == null) return Error("GUILD_NOT_FOUND", "no such guild");
+            Dictionary<string, object> meta = (Dictionary<string, object>)guild["meta"];
+            string gid = (string)guild["guildId"];
+            switch (method)
+            {
+                case "Guilds.get":
+                    return Data(Full(guild));
+                case "Guilds.getMeta":
+                    return Data(args.GetProperty("keys").EnumerateArray().Select(k => k.GetString()).Where(meta.ContainsKey).ToDictionary(k => k, k => meta[k]));
+                case "Guilds.putMetaGroup":
+                {
+                    object old;
+                    Dictionary<string, object> group = meta.TryGetValue(Str(args, "group"), out old) ? JsonSerializer.Deserialize<Dictionary<string, object>>(JsonSerializer.Serialize(old)) : new Dictionary<string, object>();
+                    foreach (JsonProperty v in args.GetProperty("values").EnumerateObject()) group[v.Name] = v.Value;
+                    meta[Str(args, "group")] = group;
+                    return Data(group);
+                }
+                case "Guilds.getPending":
+                    return Data(new Dictionary<string, object> { { "users", Pending[gid].Select(p => new Dictionary<string, object> { { "playerId", p } }).ToList() } });
+                case "Guilds.postPending":
+                    // Oneself: joins an open guild at once, else asks; a leader for someone asking: lets them in.
+                    if (player == zid ? mine != null : mine != guild || !Members[gid][zid].Contains("LEADER") || !Pending[gid].Contains(player))
+                        return Error("CLIENT_CLIENT_ERROR", "not allowed");
+                    if (player == zid && (string)guild["inviteStatus"] != "OPEN") Pending[gid].Add(zid);
+                    else
+                    {
+                        Pending[gid].Remove(player);
+                        Members[gid][player] = new List<string> { "MEMBER" };
+                    }
+                    return Data(Full(guild));
             }
             return Error("SERVER_SERVICE_UNAVAILABLE", "unknown method " + method);
         }

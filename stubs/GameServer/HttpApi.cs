@@ -60,7 +60,7 @@ namespace GameServer
                 ctx.Response.OutputStream.Write(a.Body, 0, a.Body.Length);
                 ctx.Response.Close();
             }
-            catch (Exception e) when (e is ObjectDisposedException || e is HttpListenerException)
+            catch (Exception e) when (e is ObjectDisposedException || e is HttpListenerException || e is InvalidOperationException)
             {
                 // the server was stopped or the client went away meanwhile
             }

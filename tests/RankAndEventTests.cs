@@ -1,0 +1,184 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using GameServer;
+using UnityEngine;
+
+public class RankAndEventTests : Scene, IDisposable
+{
+    const long Me = 300000002, Other = 300000003;
+    readonly LocalServer server = StartServer();
+
+    public RankAndEventTests()
+    {
+        PlayerPrefs.SetString("LtUid", "2");
+        PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, Me.ToString());
+    }
+
+    public new void Dispose()
+    {
+        server.Stop();
+        SocialNet.isOnline = false;
+        base.Dispose();
+    }
+
+    static T Make<T>() where T : Component
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        var c = go.AddComponent<T>();
+        Placeholders.Fill(c);
+        go.SetActive(true);
+        return c;
+    }
+
+    // The managers as the first scene holds them (and the given ones), the game data loaded, then online on the socket as player Me.
+    void Online(params Type[] more)
+    {
+        Spawn<LanguageMgr>();
+        Spawn<GameCenter>();
+        Spawn<SVUIManager>();
+        Spawn<SVGameManager>();
+        Spawn<MarketDataManager>();
+        var go = new GameObject("NewManager");
+        go.SetActive(false);
+        foreach (var type in new[] { typeof(LanguageConfManager), typeof(MarketConfManager), typeof(NameManager), typeof(FamilyConfManager) })
+        {
+            var c = go.AddComponent(type);
+            foreach (var f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
+                if (f.FieldType == typeof(TextAsset))
+                    f.SetValue(c, Resources.Load<TextAsset>(type.Name + "/" + f.Name));
+            Placeholders.Fill(c);
+        }
+        go.SetActive(true);
+        ((GameObject)Resources.Load("GlobalConfig")).AddComponent<GlobalConfigSingleton>();
+        Placeholders.Fill(Resources.Load<SVDialog>("ui-prefabs-f2m/family/jz_NetTip").gameObject.AddComponent<RalmeBex.FamilyNetTip>());
+        Spawn<GameProtoDatabase>();
+        foreach (var type in more) new GameObject(type.Name).AddComponent(type);
+        Spawn<SocketManager>().Connect();
+        Assert.True(Pump(() => SocketManager.IsOnline() && server.IsOnline(Me)));
+        Pump(() => false, 300);
+    }
+
+    static RanklistPanel RankDialog()
+    {
+        var panel = Make<RanklistPanel>();
+        panel.ditlePrefab = Make<RankTitle>();
+        panel.tipLable.gameObject.AddComponent<LanguageLocalization>();
+        Placeholders.Fill(panel.offRank);
+        foreach (var tab in new[] { panel.Farm, panel.Family, panel.Persengongxian, panel.PersonHongbao, panel.SuperMarket, panel.SuperMarketSell })
+        {
+            Placeholders.Fill(tab);
+            tab.gameObject.AddComponent<SVTab>();
+            tab.gameObject.AddComponent<RalmeBex.TabSelect>();
+        }
+        return panel;
+    }
+
+    static RankTitle[] Rows(RanklistPanel panel, RankType type)
+    {
+        return panel.grid.GetComponentsInChildren<RankTitle>().Where(r => r.rantype == type).ToArray();
+    }
+
+    [Fact]
+    public void FamilyRankTabsListTheFamiliesAndTheMembersContributions()
+    {
+        Online();
+        var state = server.State;
+        state.CreateFamily(state.Get(Other), "Otters");
+        state.Get(Other).Name = "Bob";
+        state.Get(Other).Contribution = 2500;
+        state.CreateFamily(state.Find(Me), "Cubs");
+        state.Find(Me).Contribution = 100;
+        state.JoinFamily(state.Get(Other + 1), state.Find(Me).FamilyId);
+        state.Get(Other + 1).Contribution = 700;
+        InventoryHelper.Currency.Add("level", 4, "test");
+        var panel = RankDialog();
+        Assert.True(Pump(() => Rows(panel, RankType.FARMLEVEL).Length == 3));
+
+        // Below level 5 the family ranks stay closed: nothing is asked.
+        panel.SendMessage("OnTabFamilySelect");
+        Pump(() => false, 300);
+        Assert.False(panel.offRank.gameObject.activeSelf);
+        Assert.Empty(Rows(panel, RankType.FAMILYLEVEL));
+
+        InventoryHelper.Currency.Add("level", 1, "test");
+        panel.SendMessage("OnTabFamilySelect");
+        Assert.True(Pump(() => Rows(panel, RankType.FAMILYLEVEL).Length == 2 && Rows(panel, RankType.FARMLEVEL).Length == 0));
+        var rows = Rows(panel, RankType.FAMILYLEVEL);
+        Assert.Equal(new[] { "Otters", "Cubs" }, rows.Select(r => r.tileJiazuming.text));
+        Assert.Equal("3", rows[0].tileJiazudengji.text);
+        Assert.Equal("Bob", rows[0].tileFanrongdu.text);
+        Assert.Equal("2", panel.offRank.tilePaiming.text);
+        Assert.Equal("Cubs", panel.offRank.tileJiazuming.text);
+
+        // The members' contributions within one's own family.
+        panel.SendMessage("OnPersonContri");
+        Assert.True(Pump(() => Rows(panel, RankType.FAMILYPERSONCONTRIBUTTION).Length == 2 && Rows(panel, RankType.FAMILYLEVEL).Length == 0));
+        Assert.Equal(new[] { "700", "100" }, Rows(panel, RankType.FAMILYPERSONCONTRIBUTTION).Select(r => r.tileFanrongdu.text));
+        Assert.Equal("2", panel.offRank.tilePaiming.text);
+        Assert.Equal("100", panel.offRank.tileFanrongdu.text);
+    }
+
+    [Fact]
+    public void RankListOpensOnLastWeeksAwardAndCollectingItClearsTheTabsMark()
+    {
+        NotifyManager.Instance.RemoveRankMessage();
+        server.State.Get(Me).PendingMessages.Add(new Wire().Long(0).Long(Me).Byte(FmMessage.MSG_TYPE_RANK).Str16("1|2").ToArray());
+        Online();
+        Assert.True(Pump(() => NotifyManager.Instance.GetAllRankMessages().Count == 1));
+        new GameObject("UI Camera", typeof(Camera), typeof(UICamera));
+        var panel = RankDialog();
+        Placeholders.Fill(panel.awardPrefab.gameObject.AddComponent<RankAwardPanle>());
+        EngineLoop.Step();
+
+        var award = SVUIManager.Instance.GetOpenDialogs().Select(d => d.GetComponent<RankAwardPanle>()).Single(p => p != null);
+        Assert.Equal(string.Format(LanguageConfManager.Instance.GetLanguageStrByKey("RankPlace"), 2), award.numlabel.text);
+        Assert.True(panel.Farm.sprite.gameObject.activeSelf);
+        award.OnCollect(null);
+        Assert.Empty(NotifyManager.Instance.GetAllRankMessages());
+        Assert.False(panel.Farm.sprite.gameObject.activeSelf);
+        EngineLoop.Run(300);
+        Assert.Equal(5000, InventoryHelper.Currency.GetCount("coin"));
+    }
+
+    [Fact]
+    public void AllianceMadeOnTheCreateScreenBecomesThePlayersOwn()
+    {
+        LTConstants.DapiUrl = server.BaseUrl + "/dapi";
+        SocialNet.isOnline = true;
+        Online(typeof(AllianceManager), typeof(SVBootstrap));   // the startup opens the publisher session
+        var go = new GameObject("AllianceV2ManagerDialog");
+        go.SetActive(false);
+        var dialog = go.AddComponent<AllianceV2ManagerDialog>();
+        dialog.InitiallyDisplayedPanel = AllianceV2ManagerDialog.PanelType.Create;
+        Placeholders.Fill(dialog);
+        Placeholders.Fill(dialog.EditPanel);
+        var create = dialog.CreatePanel;
+        Placeholders.Fill(create);
+        create.FlagSelector.CellPrefab = Make<AllianceV2FlagSelectorCell>().gameObject;
+        Placeholders.Fill(create.FlagSelector);
+        go.SetActive(true);
+        EngineLoop.Run(2);
+
+        create.NameInput.text = "Knights";
+        create.FlagSelector.ItemGrid.GetComponentsInChildren<AllianceV2FlagSelectorCell>()[2].Button.SendMessage("OnClick");
+        // Without the coins it costs, nothing is asked of the guild service.
+        create.CreateButton.SendMessage("OnClick");
+        Pump(() => false, 300);
+        Assert.Empty(server.Dapi.Guilds);
+
+        int cost = AllianceManager.AllianceCreationCost;
+        InventoryHelper.Currency.Add("coin", cost + 5, "test");
+        create.CreateButton.SendMessage("OnClick");
+        Assert.True(Pump(() => dialog.EditPanel.gameObject.activeSelf));
+        Assert.False(create.gameObject.activeSelf);
+        Assert.Equal(5, InventoryHelper.Currency.GetCount("coin"));
+        var mine = AllianceManager.CurrentAlliance;
+        Assert.Equal("Knights", mine.Name);
+        Assert.Equal("alliancesFlag_03", mine.BannerIcon);
+        Assert.True(mine.LocalPlayerIsLeader);
+        var zid = LTUsersessionManager.Singleton.CurrentSession.PlayerId;
+        Assert.Contains("LEADER", server.Dapi.Members[mine.Id][zid]);
+    }
+}
