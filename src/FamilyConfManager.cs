@@ -59,6 +59,8 @@ public class FamilyConfManager : MonoBehaviour {
 			RankBonusConf con = RankBonusConf.Load(node);
 			rankBonusConf.Add(con);
 		}
+		foreach (XMLNode node in parser.Parse(leveAsset.text).GetNodeList("FamilyLevels>0>FamilyLevel")) levelConf.Add(FamilyLevelConf.Load(node));
+		foreach (XMLNode node in parser.Parse(taskReward.text).GetNodeList("FamilyTaskRewards>0>FamilyTaskReward")) taskRewardConf.Add(FamilyTaskRewardConf.Load(node));
 	}
 	public FamilySkillConf getData(int level) {
 		return skillConf.Find(v => v.level == level);

@@ -156,7 +156,7 @@ public class FamilyDataManager : MonoBehaviour, IUserBlobCallbacks2
                     Dictionary<string, object> item = (Dictionary<string, object>)skill[key];
                     RalmeBex.FamilyMateAddition add = new FamilyMateAddition();
                     add.level = item.GetOrDefault("level", 1);
-                    add.feature = (SkillFeature)item.GetOrDefault("level", 1);
+                    add.feature = (SkillFeature)item.GetOrDefault("feature", 1);
                     add.acce_Num = item.GetOrDefault("acce_Num", 0);
                     FamilyInfoMgr.Instance.mMateAdditions.Add(add);
                 }

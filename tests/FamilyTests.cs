@@ -1,0 +1,176 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using GameServer;
+using UnityEngine;
+
+public class FamilyTests : Scene, IDisposable
+{
+    const long Me = 300000002;
+    readonly LocalServer server = StartServer();
+
+    public FamilyTests()
+    {
+        PlayerPrefs.SetString("LtUid", "2");
+        PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, Me.ToString());
+    }
+
+    public new void Dispose()
+    {
+        server.Stop();
+        base.Dispose();
+    }
+
+    // A component as a prefab holds it: serialized fields filled before it comes alive.
+    static T Make<T>(Action<T> setup = null) where T : Component
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        var c = go.AddComponent<T>();
+        Placeholders.Fill(c);
+        setup?.Invoke(c);
+        go.SetActive(true);
+        return c;
+    }
+
+    // The managers' prefab part (shipped data files, blank art).
+    static void Managers()
+    {
+        Spawn<LanguageMgr>();
+        Spawn<GameCenter>();
+        Spawn<SVUIManager>();
+        Spawn<SVGameManager>();
+        Spawn<GameProtoDatabase>();
+        var go = new GameObject("NewManager");
+        go.SetActive(false);
+        foreach (var type in new[] { typeof(LanguageConfManager), typeof(MarketConfManager), typeof(NameManager), typeof(FamilyConfManager) })
+        {
+            var c = go.AddComponent(type);
+            foreach (var f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
+                if (f.FieldType == typeof(TextAsset))
+                    f.SetValue(c, Resources.Load<TextAsset>(type.Name + "/" + f.Name));
+            Placeholders.Fill(c);
+        }
+        go.SetActive(true);
+        Spawn<FamilyChatManager>();
+        EngineLoop.Step();
+    }
+
+    [Fact]
+    public void FamilyChatLineShowsAndTheNextWaitsForTheCooldown()
+    {
+        Managers();
+        var chat = Make<FamilyChatScript>(c => c.ScrollableHitZone.AddComponent<SVSnappedPanel>());
+        chat.chatItemPrefab = Make<ChatItemScript>().gameObject;
+        EngineLoop.Step();
+
+        chat.msgInput.text = " hello family ";
+        chat.OnSend();
+        var row = Assert.Single(chat.grid.GetComponentsInChildren<ChatItemScript>());
+        Assert.Equal("hello family", row.contentLabel.text);
+        Assert.Equal("", chat.msgInput.text);
+
+        // A second line within the cooldown is not said; after it, it is.
+        chat.msgInput.text = "again";
+        chat.OnSend();
+        Assert.Single(chat.grid.GetComponentsInChildren<ChatItemScript>());
+        Assert.True(chat.lblCDTips.gameObject.activeSelf);
+        EngineLoop.Run(70);
+        chat.msgInput.text = "again";
+        chat.OnSend();
+        Assert.Equal(2, chat.grid.GetComponentsInChildren<ChatItemScript>().Length);
+    }
+
+    [Fact]
+    public void FamilySkillsOpenUpToTheFamilyLevelAndStayInTheSave()
+    {
+        Managers();
+        RalmeBex.FamilyInfoMgr.Instance.ClearInfo();
+        var data = Make<FamilyDataManager>();
+        data.RestoreFromBlobData(new Dictionary<string, object> { { "Farm_Family", new Dictionary<string, object> {
+            { "_family_id", 1 }, { "_family_name", "Bears" }, { "_family_level", 3 }, { "_family_leaderName", "Bob" },
+            { "_family_memberAmount", 2 }, { "_family_amountLimit", 20 }, { "_family_prosperity", 4500 }, { "_self_job", 4 }, { "_self_contribution", 60 } } } });
+        var info = Make<RalmeBex.FamilyInfoContent>(c => c.dragPanel.AddComponent<UIDraggablePanel>());
+        var skills = new[] { (SkillOpenLevel.LEVEL3, RalmeBex.SkillFeature.Anim, 10), (SkillOpenLevel.LEVEL5, RalmeBex.SkillFeature.Crop, 20) }
+            .Select(k => Make<FamilySkill>(s => { s.level = k.Item1; s.feature = k.Item2; s.Accer_or_Add_value = k.Item3; s.transform.SetParent(info.grid.transform); })).ToArray();
+
+        // The family panel shows the saved family; its level opens the level-3 skill, not the level-5 one.
+        info.SetUp(RalmeBex.FamilyInfoMgr.Instance.mFamilyInfo);
+        Assert.Equal("Bears", info.familyName.text);
+        Assert.Equal("4500/6000", info.familyExp.text);
+        Assert.True(skills[0].skillOpen.activeSelf);
+        Assert.True(skills[1].skillClose.activeSelf);
+        var skill = Assert.Single(RalmeBex.FamilyInfoMgr.Instance.mMateAdditions);
+        Assert.Equal((RalmeBex.SkillFeature.Anim, 3, 10), (skill.feature, skill.level, skill.acce_Num));
+
+        // Saved and loaded again, the player keeps the same skill.
+        var saved = data.GetBlobDataToSave();
+        RalmeBex.FamilyInfoMgr.Instance.ClearInfo();
+        data.RestoreFromBlobData(saved);
+        skill = Assert.Single(RalmeBex.FamilyInfoMgr.Instance.mMateAdditions);
+        Assert.Equal((RalmeBex.SkillFeature.Anim, 3, 10), (skill.feature, skill.level, skill.acce_Num));
+        Assert.Equal("Bears", RalmeBex.FamilyInfoMgr.Instance.mFamilyInfo.name);
+    }
+
+    [Fact]
+    public void FamilyTaskChestsOpenForTheirKeysAndGiveTheirCoins()
+    {
+        Managers();
+        new GameObject("UI Camera", typeof(Camera), typeof(UICamera));
+        InventoryHelper.Currency.Add("key", 15, "test");
+        var chests = Make<FamilyTaskBonusRewardsDialog>();
+        var first = Make<FamilyTaskBonusReward>();
+        var second = Make<FamilyTaskBonusReward>();
+        EngineLoop.Step();
+
+        // The first chest is free and gives 500 coins; the next one costs 10 keys.
+        first.SendMessage("OnClick");
+        Assert.True(first.boxOpenObj.activeSelf);
+        Assert.Equal("消耗10现金开启宝箱", chests.labelOpenDesc.text);
+        first.SendMessage("OnClick");
+        Assert.Equal(2, chests.curOpenTime);
+        second.SendMessage("OnClick");
+        Assert.Equal(5, InventoryHelper.Currency.GetCount("key"));
+        Assert.Equal(3, chests.curOpenTime);
+        EngineLoop.Run(300);
+        Assert.Equal(1500, InventoryHelper.Currency.GetCount("coin"));
+    }
+
+    [Fact]
+    public void FamilyRedPacketCostsItsKeysOnlineAfterTheConfirm()
+    {
+        Managers();
+        Spawn<SVBootstrap>();
+        var confirm = (GameObject)Resources.Load("prefab_res/Resources/ui/prefabs/friend/erciqueren");
+        confirm.AddComponent<SVDialog>();
+        Placeholders.Fill(confirm.AddComponent<CharacterConfirm>());
+        var chat = Make<FamilyChatScript>(c => c.ScrollableHitZone.AddComponent<SVSnappedPanel>());
+        InventoryHelper.Currency.Add("key", 200, "test");
+
+        // Offline no packet is offered.
+        var socket = Spawn<SocketManager>();
+        socket.Disconnect();    // a socket left by an earlier test
+        chat.SendMessage("OnClickSendFamilyRedPack");
+        Assert.Empty(SVUIManager.Instance.GetOpenDialogs());
+
+        Spawn<MarketDataManager>();
+        ((GameObject)Resources.Load("GlobalConfig")).AddComponent<GlobalConfigSingleton>();
+        socket.Connect();
+        Assert.True(Pump(() => SocketManager.IsOnline() && server.IsOnline(Me)));
+        chat.SendMessage("OnClickSendFamilyRedPack");
+        SVUIManager.Instance.GetOpenDialogs().Single(d => d.GetComponent<CharacterConfirm>() != null).SendMessage("OnConfirm");
+        Assert.Equal(80, InventoryHelper.Currency.GetCount("key"));
+        EngineLoop.Step();
+
+        // Short of keys: the game asks for more instead.
+        int asked = 0;
+        SVEngineNotifications.NeedMorePremiumCurrencyHandler more = (src, act, amount, cb, show, cur) => asked = amount;
+        SVEngineNotifications.NeedMorePremiumCurrency += more;
+        chat.SendMessage("OnClickSendFamilyRedPack");
+        SVUIManager.Instance.GetOpenDialogs().Single(d => d.GetComponent<CharacterConfirm>() != null).SendMessage("OnConfirm");
+        SVEngineNotifications.NeedMorePremiumCurrency -= more;
+        Assert.Equal(120, asked);
+        Assert.Equal(80, InventoryHelper.Currency.GetCount("key"));
+    }
+}
