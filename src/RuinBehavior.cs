@@ -114,10 +114,10 @@ public class RuinBehavior : MonoBehaviour, IUserBlobCallbacks2
         }
     }
 
-    // Sends the farm hands out: the entry items are taken and the exploration clock starts.
+    // Sends the farm hands out and starts the exploration clock (the dialog has taken the entry items).
     public bool StartExploration(List<string> heroIDs)
     {
-        if (IsExploring || !InventoryHelper.DeductRequirements(GetEntryRequirements(), InventoryHelper.Currency, "PrizedAnimalStart"))
+        if (IsExploring)
         {
             return false;
         }

@@ -36,6 +36,8 @@ public class SVDialog : MonoBehaviour
     public event Action DismissedOnTap;
 
     public bool IsOpen { get; private set; }
+    // the frame it opened in: closing "all dialogs" in that frame spares it (it opened in their place)
+    internal int OpenedFrame = -1;
     public bool IsClosing { get; private set; }
 
     void Awake()
@@ -76,6 +78,7 @@ public class SVDialog : MonoBehaviour
     {
         IsOpen = true;
         IsClosing = false;
+        OpenedFrame = Time.frameCount;
         SVToaster toaster = GetComponent<SVToaster>();
         if (toaster != null)
         {

@@ -341,7 +341,7 @@ public class SVUIManager : MonoBehaviour
         _queued.Clear();
         foreach (SVDialog dialog in _openDialogs.ToArray())
         {
-            if (dialog != null && !dialog.IgnoreOpen)
+            if (dialog != null && !dialog.IgnoreOpen && dialog.OpenedFrame != Time.frameCount)
             {
                 dialog.CloseDialog(false, tween);
             }

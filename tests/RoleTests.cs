@@ -1,0 +1,265 @@
+using System.Collections.Generic;
+using System.Reflection;
+using PlayerSuitClothHelper;
+using UnityEngine;
+
+// Roles: choosing one at registration or from a VIP level, levelling the farm's characters, dressing the player.
+public class RoleTests : Scene
+{
+    // A scene component whose serialized fields are set before it wakes: its TextAssets from Resources/<Type>/<field>.
+    static T Make<T>() where T : Component
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        var c = go.AddComponent<T>();
+        foreach (var f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+        {
+            if (f.FieldType == typeof(TextAsset)) f.SetValue(c, Resources.Load<TextAsset>(typeof(T).Name + "/" + f.Name));
+        }
+        Placeholders.Fill(c);
+        go.SetActive(true);
+        return c;
+    }
+
+    // A prefab: an inactive template with the components, their fields filled.
+    static GameObject Prefab<T>(params System.Type[] more) where T : Component
+    {
+        var holder = new GameObject("[Prefab]");
+        holder.SetActive(false);
+        var go = new GameObject(typeof(T).Name);
+        go.transform.SetParent(holder.transform, false);
+        Placeholders.Fill(go.AddComponent<T>());
+        foreach (var t in more) go.AddComponent(t);
+        return go;
+    }
+
+    // A child "Label" of a prefab part holding the component.
+    static T Part<T>(GameObject parent) where T : Component
+    {
+        var go = new GameObject("Label");
+        go.transform.SetParent(parent.transform, false);
+        return go.AddComponent<T>();
+    }
+
+    static void Boot()
+    {
+        Spawn<LanguageMgr>();
+        Spawn<GameProtoDatabase>();
+        Spawn<GameCenter>();
+        Spawn<SVUIManager>();
+        Spawn<SVBootstrap>();
+        Make<LanguageConfManager>();
+        Make<IconManager>();
+        EngineLoop.Step();
+    }
+
+    // The registration dialog as the first scene holds it: a role grid a sex, the role card prefab, animated models.
+    static GameRegister RegisterDialog()
+    {
+        var go = new GameObject("GameRegister");
+        go.SetActive(false);
+        go.AddComponent<SVDialog>();
+        var r = go.AddComponent<GameRegister>();
+        Placeholders.Fill(r);
+        r.iconGridList = new[] { new GameObject("MaleGrid").AddComponent<UIGrid>(), new GameObject("FemaleGrid").AddComponent<UIGrid>() };
+        r.iconPrefab = Prefab<CharacterCard>(typeof(UIButtonPlayAnimation), typeof(Animation));
+        r.startBtn.AddComponent<ShowOrHideUI>();
+        r.roleNameObj.AddComponent<Animation>();
+        r.modelPos.transform.SetParent(new GameObject("ModelPanel").transform, false);
+        foreach (var icon in IconManager.maleIconList)
+        {
+            var model = Resources.Load<GameObject>(icon.modelUI);
+            if (model != null && model.GetComponent<Animation>() == null) model.AddComponent<Animation>();
+        }
+        go.SetActive(true);
+        EngineLoop.Step();
+        return r;
+    }
+
+    [Fact]
+    public void LockedRoleIsChosenOnlyOnceBoughtAndTheServerRegistersIt()
+    {
+        var server = StartServer();
+        Boot();
+        Make<NameManager>();
+        var dialog = RegisterDialog();
+        var pilot = System.Array.Find(dialog.iconGridList[0].GetComponentsInChildren<CharacterCard>(), c => c._icon.id == 3);
+        Assert.True(pilot._icon.IsLock);
+
+        // The player taps the locked pilot and starts: the store cancels, nothing is registered; then it is paid.
+        pilot.SendMessage("OnClick");
+        Assert.Same(pilot, dialog.currentSelectCard);
+        for (int paid = 0; paid < 2; paid++)
+        {
+            GMGSDK.SimulatePaid = paid == 1;
+            try
+            {
+                dialog.SendMessage("OnStartGame");
+                EngineLoop.Run(5);
+            }
+            finally
+            {
+                GMGSDK.SimulatePaid = false;
+            }
+            Assert.Equal(paid == 0, pilot._icon.IsLock);
+            Assert.Empty(server.State.Players);
+        }
+
+        // Bought, the role starts the game: kept on the device and registered as the player's face.
+        dialog.SendMessage("OnStartGame");
+        Assert.True(Pump(() => server.State.Players.Count == 1));
+        Assert.Equal(3, PlayerPrefs.GetInt(GameRegister.PLAYERKEY_ICON_ID));
+        Assert.Equal(3, Assert.Single(server.State.Players.Values).Face);
+        server.Stop();
+    }
+
+    // The role that a new VIP level unlocks, shown as the store opens it after a recharge, then put on.
+    [Fact]
+    public void RoleUnlockedByVipIsPutOnAndTheServerShowsIt()
+    {
+        var server = StartServer();
+        var me = server.State.Register("300000022");
+        PlayerPrefs.SetString("LtUid", me.Uid);
+        PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, me.Uid);
+        SocialNet.UserID = (ulong)me.Id;
+        Boot();
+        Make<IAPManager_New>();
+        Resources.Load<GameObject>("Characters/Male_3_UI").AddComponent<Animation>();
+        var prefab = new GameObject("UnLockRoleDialog");
+        prefab.SetActive(false);
+        prefab.AddComponent<SVDialog>();
+        Placeholders.Fill(prefab.AddComponent<UnLockRoleDialog>());
+        int modelUpdates = 0;
+        UnLockRoleDialog.UpdatePlayerModel = () => modelUpdates++;
+        UnLockRoleDialog.Index = 0;
+        EngineLoop.Step();
+        var dialog = SVUIManager.Instance.OpenDialog(prefab.GetComponent<SVDialog>()).GetComponent<UnLockRoleDialog>();
+        dialog.SetUp(new List<VipPrivilege> { IAPManager_New.Instance.VipPrivilegeList[1] });
+        Assert.Equal("vip1", dialog.label_desc.text);
+
+        dialog.SendMessage("OnChangeRole");
+        Assert.Equal(3, PlayerPrefs.GetInt(GameRegister.PLAYERKEY_ICON_ID));
+        Assert.Equal(1, modelUpdates);
+        Assert.True(Pump(() => me.Face == 3));
+        UnLockRoleDialog.UpdatePlayerModel = null;
+        server.Stop();
+    }
+
+    [Fact]
+    public void CharacterLevelsUpForItsCoinsOrAPaymentWhenShort()
+    {
+        Boot();
+        Spawn<NearByManager>();
+        Spawn<ForcedQuestFlowState>();
+        PetManager.allPetList.Clear();
+        Make<IAPManager_New>();
+        Make<PetManager>();
+        Make<MoneyTreeManager>();
+        // The level-up dialog's prefab: its cost labels, the three feed items' icons and slots, effects.
+        var go = new GameObject("JueseUpDialog");
+        go.SetActive(false);
+        var dialog = go.AddComponent<JueseUpDialog>();
+        Placeholders.Fill(dialog);
+        dialog.item2 = Prefab<PetUpItem>();
+        dialog.appearSounds = new string[0];
+        dialog.levelUpCost = new[] { Part<UILabel>(go), Part<UILabel>(go) };
+        dialog.levelUpSpCost = new[] { Part<UILabel>(go), Part<UILabel>(go) };
+        dialog.label_buyCost = new[] { Part<UILabel>(go), Part<UILabel>(go) };
+        dialog.itemIcon = new[] { Part<UISprite>(go), Part<UISprite>(go), Part<UISprite>(go) };
+        System.Func<Transform> slot = () => Part<UILabel>(new GameObject("Slot")).transform.parent;
+        dialog.itemBuy = new[] { slot(), slot(), slot() };
+        dialog.itemKey = new[] { slot(), slot(), slot() };
+        dialog.levelupBtn.gameObject.AddComponent<ShowOrHideUI>();
+        dialog.levelupSpBtn.gameObject.AddComponent<ShowOrHideUI>();
+        dialog.levelupEffect.AddComponent<ParticleSystem>();
+        dialog.emotionEffect.AddComponent<ParticleSystem>();
+        go.SetActive(true);
+        // The "pay instead?" confirmation prefab, its icon in a panel of its own.
+        var confirm = (GameObject)Resources.Load("prefab_res/Resources/ui/prefabs/friend/erciqueren");
+        confirm.AddComponent<SVDialog>();
+        Placeholders.Fill(confirm.AddComponent<CharacterConfirm>());
+        confirm.GetComponent<CharacterConfirm>().sprite_Icon.transform.SetParent(new GameObject("IconPanel").transform, false);
+        EngineLoop.Step();
+        var dog = PetManager.GetPetById(0);
+        Assert.Equal("0", dialog.label_level.text);
+        InventoryHelper.Currency.SetCount("coin", 250);
+
+        dialog.levelup();
+        Assert.Equal(1, dog.Level);
+        Assert.Equal(50, InventoryHelper.Currency.GetCount("coin"));
+        Assert.Equal("1", dialog.label_level.text);
+
+        // The next level's 400 coins are short: the player takes the offer to pay instead; only a paid store raises the level.
+        for (int paid = 0; paid < 2; paid++)
+        {
+            GMGSDK.SimulatePaid = paid == 1;
+            try
+            {
+                dialog.levelup();
+                Object.FindObjectOfType<CharacterConfirm>().SendMessage("OnConfirm");
+                EngineLoop.Run(5);
+            }
+            finally
+            {
+                GMGSDK.SimulatePaid = false;
+            }
+            Assert.Equal(1 + paid, dog.Level);
+            Assert.Equal(50, InventoryHelper.Currency.GetCount("coin"));
+        }
+        Assert.Equal("2", dialog.label_level.text);
+    }
+
+    // The player's model as its prefab holds it: two hair styles, two faces, two clothes, skin renderers.
+    static void SuitModel(string path)
+    {
+        var model = Resources.Load<GameObject>(path);
+        var suit = model.AddComponent<PlayerSuitCloth>();
+        Placeholders.Fill(suit);
+        suit.hairList = new List<Hair>();
+        suit.clothList = new List<Cloth>();
+        suit.faceTexList = new List<Face> { new Face(), new Face() };
+        suit.faceRenderList = new List<Renderer>();
+        for (int i = 0; i < 2; i++)
+        {
+            suit.hairList.Add(new Hair { hairPart = Part<MeshRenderer>(model).transform });
+            suit.clothList.Add(new Cloth { clothPart = Part<MeshRenderer>(model).transform });
+        }
+    }
+
+    [Fact]
+    public void ChosenOutfitDressesTheModelAndIsKeptForTheGame()
+    {
+        Boot();
+        Make<PlayerSuitClothConfManager>();
+        RegisterDialog();
+        SuitModel("Characters/Player_Boy_UI");
+        // The dress-up page with its hair tab (styles and colours).
+        var go = new GameObject("LTCharactor");
+        go.SetActive(false);
+        var page = go.AddComponent<LTCharactor>();
+        Placeholders.Fill(page);
+        var hairTab = new GameObject("HairTab").AddComponent<PlayerSuitClothElementOperation>();
+        hairTab.transform.SetParent(go.transform, false);
+        Placeholders.Fill(hairTab);
+        hairTab.ClothEnum = PlyerClothConfEnum.Hair;
+        hairTab.clothPartOperationList = new List<PlayerSuitClothElementOperation>();
+        hairTab.partPrefab = Prefab<PlayerSuitClothElement>();
+        hairTab.skinPrefab = Prefab<PlayerSuitClothSkinElement>();
+        go.SetActive(true);
+        EngineLoop.Step();
+
+        // The player picks the man, then the second hair style.
+        page.OnMenGender(true);
+        EngineLoop.Step();
+        var hair = page.m_RoleObj.GetComponent<PlayerSuitCloth>().hairList;
+        Assert.True(hair[0].hairPart.gameObject.activeSelf);
+        hairTab.playerSuitClothElements.Find(e => e.plyerSuitClothConf.id == 2002).SendMessage("OnClick");
+        Assert.False(hair[0].hairPart.gameObject.activeSelf);
+        Assert.True(hair[1].hairPart.gameObject.activeSelf);
+        Assert.Equal(new[] { false, true }, hairTab.playerSuitClothElements.ConvertAll(e => e.selected.activeSelf));
+
+        page.OnStartNewGame();
+        Assert.Equal("2002|4001|6001|8003|10002", PlayerPrefs.GetString(GameRegister.PLAYERKEY_ROLESUIT));
+        Assert.Equal(0, PlayerPrefs.GetInt(GameRegister.PLAYERKEY_SEX));
+    }
+}
