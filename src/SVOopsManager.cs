@@ -8,9 +8,10 @@ public static class SVOopsManager
 {
     private const string BlobKey = "SVOopsBlob";
 
+    // The grant is read from the device's own store, so there is no fetch to wait for: no blob means no grant.
     public static bool HasOopsConfigurationArrived()
     {
-        return PlayerPrefs.HasKey(BlobKey);
+        return true;
     }
 
     // The stored grant if it is newer than the last accepted one and meant for this player or country (empty lists: everyone).
