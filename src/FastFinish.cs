@@ -89,15 +89,6 @@ public class FastFinish : MonoBehaviour
     public void ShowFastFinishPrompt(string promptPrefab)
     {
         PromptPrefab = promptPrefab;
-        bool idle = false;
-        if (IsIdle != null)
-        {
-            IsIdle(out idle);
-        }
-        if (idle)
-        {
-            return;
-        }
         int duration;
         long endTime;
         GetTimes(out duration, out endTime);

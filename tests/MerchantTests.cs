@@ -1,0 +1,281 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+// Merchants, seafaring stalls, mills and the market's own level.
+public class MerchantTests : Scene
+{
+    static SVInventory Currency
+    {
+        get { return SVPlayer.Instance.GetInventory("currency"); }
+    }
+
+    // A scene component whose serialized fields are set before it wakes: its TextAssets from Resources/<Type>/<field>.
+    static T Make<T>(System.Action<T> setup = null) where T : Component
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        var c = go.AddComponent<T>();
+        foreach (var f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+        {
+            if (f.FieldType == typeof(TextAsset)) f.SetValue(c, Resources.Load<TextAsset>(typeof(T).Name + "/" + f.Name));
+        }
+        Placeholders.Fill(c);
+        setup?.Invoke(c);
+        go.SetActive(true);
+        return c;
+    }
+
+    static void Boot()
+    {
+        Spawn<LanguageMgr>();
+        Spawn<GameProtoDatabase>();
+        EngineLoop.Step();
+    }
+
+    [Fact]
+    public void EventMerchantOffersComeFromItsSourcesAndASoldOfferIsReplacedByANewItem()
+    {
+        Boot();
+        Spawn<GameCenter>();
+        Spawn<SVUIManager>();
+        Make<IAPManager_New>();
+        Make<FarmStorageManager>();
+        Make<PetManager>();
+        Make<MoneyTreeManager>();
+        Make<MerchantManager>();
+        var merchant = Make<EventMerchantComponent>();
+        var events = Spawn<SVEventManager>();
+        EngineLoop.Step();
+
+        // The event starts: its merchant offers the unlocked items of its sources (bread is above the level), sized to the points aimed at.
+        events.StartEvent("Event001", SVTime.CurrentUnix() - 1, SVTime.CurrentUnix() + 86400);
+        var offers = merchant.GetOffers();
+        var sources = new List<string> { "wheat", "honey", "egg" };
+        Assert.Equal(2, offers.Count);
+        Assert.NotEqual(offers[0].itemId, offers[1].itemId);
+        Assert.All(offers, o => Assert.Contains(o.itemId, sources));
+        Assert.All(offers, o => Assert.Equal(10, o.points));
+        var sold = offers[0];
+        Assert.Equal(sold.protoItem.offerPrice * sold.amount, sold.coinPrice);
+        sources.RemoveAll(id => offers.Exists(o => o.itemId == id));
+
+        // The goods are delivered through the offer's cell: its points are added and the slot gets the item not yet offered.
+        var go = new GameObject("EventOfferCell");
+        go.SetActive(false);
+        go.AddComponent<Animation>();
+        var cell = go.AddComponent<EventOfferCell>();
+        Placeholders.Fill(cell);
+        cell.TitleLabel = null;
+        cell.Icon2 = cell.Icon3 = null;
+        cell.SoldCount += () => { };
+        go.SetActive(true);
+        cell.Setup(sold);
+        Currency.SetCount(sold.itemId, sold.amount);
+        cell.SellButton.SendMessage("OnClick");
+        Assert.Equal(0, Currency.GetCount(sold.itemId));
+        Assert.Equal(10, merchant.TotalPoints);
+        Assert.Equal(sources[0], offers[0].itemId);
+        Assert.Same(offers[0], cell.data);
+    }
+
+    // The market's config and managers, as the loading screen leaves them, over a market of no praise.
+    static void MarketManagers()
+    {
+        Spawn<LanguageMgr>();
+        Spawn<GameCenter>();
+        Spawn<GameProtoDatabase>();
+        var go = new GameObject("NewManager");
+        go.SetActive(false);
+        foreach (var type in new[] { typeof(LanguageConfManager), typeof(MarketConfManager) })
+        {
+            var c = go.AddComponent(type);
+            foreach (var f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
+                if (f.FieldType == typeof(TextAsset))
+                    f.SetValue(c, Resources.Load<TextAsset>(type.Name + "/" + f.Name) ?? Resources.Load<TextAsset>("MarketConf/" + f.Name));
+            Placeholders.Fill(c);
+        }
+        go.SetActive(true);
+        Spawn<SVUIManager>();
+        Make<MarketDataManager>();
+        Make<MarketOfflineManager>();
+        SuperMarketMgr.Instance.mPrise = 0;
+        SuperMarketMgr.Instance.mMarketLevel = MarketLevel.Market_LV_1;
+        EngineLoop.Step();
+        SVGameManager.Instance.StartGame();
+        EngineLoop.RunUntil(() => SVGameManager.Instance.IsLoaded, 20);
+    }
+
+    // The market scene: its managers, then its HUD waking.
+    static MarketHud MarketScene()
+    {
+        MarketManagers();
+        // The HUD prefab and the market prefab it opens, blank art but their scripts.
+        var market = Resources.Load<SVDialog>(MarketConfManager.instance.GetMarketPrebpath(MarketLevel.Market_LV_1)).gameObject;
+        if (market.GetComponent<SuperMarket>() == null) Placeholders.Fill(market.AddComponent<SuperMarket>());
+        market.GetComponent<SuperMarket>().marketLevel = MarketLevel.Market_LV_1;
+        var hud = Make<MarketHud>(h =>
+        {
+            h.gameObject.AddComponent<SVHud>();
+            h.LevelUpShow.SetActive(false);
+            Placeholders.Fill(h.LevelUpShow.AddComponent<MarketLevelUpShow>());
+        });
+        EngineLoop.Step();
+        return hud;
+    }
+
+    [Fact]
+    public void PraiseReachingTheNextLevelRaisesTheMarketsLevelOnceAndShowsIt()
+    {
+        var hud = MarketScene();
+        int raised = 0;
+        MarketNotifications.MarketPriseLevelHandler counted = level => raised = level;
+        MarketNotifications.MarketPriseLevel += counted;
+        try
+        {
+            int next = MarketConfManager.instance.GetPriseDataByPriseLevel(2);
+            SuperMarketMgr.AddPrise(next - 1);
+            Assert.False(hud.LevelUpShow.activeSelf);
+            Assert.Equal(0, raised);
+
+            SuperMarketMgr.AddPrise(1);
+            Assert.Equal(2, SuperMarketMgr.Instance.curPriseLevel);
+            Assert.Equal(2, raised);
+            Assert.True(hud.LevelUpShow.activeSelf);
+            var show = hud.LevelUpShow.GetComponent<MarketLevelUpShow>();
+            Assert.Equal("ZPriseLevel_2", show.labelLevel.text);
+            Assert.Equal("2", show.levelNum.text);
+
+            // More praise within the level: no second level-up.
+            raised = 0;
+            SuperMarketMgr.AddPrise(1);
+            Assert.Equal(0, raised);
+        }
+        finally
+        {
+            MarketNotifications.MarketPriseLevel -= counted;
+            Object.DestroyImmediate(hud.gameObject);
+        }
+    }
+
+    // What another player's client asks of the server.
+    static string Ask(GameServer.LocalServer server, GameServer.Player who, string query)
+    {
+        using (var http = new System.Net.Http.HttpClient())
+        {
+            return http.GetStringAsync(server.BaseUrl + "/BearFarm/Bear?" + query + "&uid=" + who.Id).Result;
+        }
+    }
+
+    static void Sell(GameServer.LocalServer server, GameServer.Player who, string item, int index)
+    {
+        Ask(server, who, "logic=Shop&type=1&json=" + System.Uri.EscapeDataString("{\"itemId\":\"" + item + "\",\"amount\":5,\"price\":4,\"index\":" + index + "}"));
+    }
+
+    [Fact]
+    public void WorldStallsAreFetchedOnceAnHourUnlessKeysSkipTheWait()
+    {
+        var server = StartServer();
+        var me = server.State.Register("300555001");
+        PlayerPrefs.SetString("LtUid", me.Uid);
+        PlayerPrefs.SetString("LtAddressKey", me.Uid);
+        SocialNet.UserID = (ulong)me.Id;
+        Boot();
+        Spawn<GameCenter>();
+        Spawn<SocketManager>();
+        Spawn<SVUIManager>();
+        var seller = server.State.Register("300555002");
+        Sell(server, seller, "wheat", 0);
+        Sell(server, me, "bread", 0);
+        var seafarer = Make<SeafarerManager_New>();
+        var panel = Make<TradeBuyPanel_New>();
+        EngineLoop.RunUntil(() => SVGameManager.Instance.getScenesLoadPorgress() >= 1f, 300);
+
+        // The world tab lists the other players' goods on sale, not the player's own stall.
+        List<object> got = null;
+        panel.PerformFetch(list => got = list);
+        Assert.True(Pump(() => got != null));
+        var stall = (SellerOffers)Assert.Single(got);
+        Assert.Equal("wheat", Assert.Single(stall.offers).itemId);
+        Assert.InRange(seafarer.SecondsUntilNextSync(), 3590, 3600);
+
+        // A new stall within the hour: the listing stays as fetched, and skipping the wait needs the keys.
+        Sell(server, server.State.Register("300555003"), "bread", 0);
+        panel.PerformFetch(list => got = list);
+        Assert.Single(got);
+        panel.SendMessage("OnSpeedUpClick", panel.gameObject);
+        Assert.True(seafarer.SecondsUntilNextSync() > 0);
+
+        Currency.SetCount("key", 5);
+        panel.SendMessage("OnSpeedUpClick", panel.gameObject);
+        Assert.Equal(0, Currency.GetCount("key"));
+        EngineLoop.Step();
+        got = null;
+        panel.PerformFetch(list => got = list);
+        Assert.True(Pump(() => got != null));
+        Assert.Equal(2, got.Count);
+        server.Stop();
+    }
+
+    [Fact]
+    public void GrowingHivesFastFinishCostsKeysAndBringsItsHoneyNow()
+    {
+        Boot();
+        Spawn<GameCenter>();
+        Spawn<SVUIManager>();
+        Make<IAPManager_New>();
+        Make<FarmStorageManager>();
+        EngineLoop.RunUntil(() => SVGameManager.Instance.getScenesLoadPorgress() >= 1f, 300);
+        var go = new GameObject("Beehive");
+        go.SetActive(false);
+        go.AddComponent<SVDataScript>().ProtoInstanceName = "Beehive";
+        var hive = go.AddComponent<MillCollect>();
+        hive.FastFinishWhenInitialized = false;
+        go.SetActive(true);
+        EngineLoop.Step();
+
+        // Just placed, the hive grows: a tap offers the fast finish, refused without the keys, paid on the player's confirmation.
+        hive.OnTouch(new SVTapEvent());
+        EngineLoop.Run(60);
+        Assert.Equal(0, Currency.GetCount("honey"));
+
+        Currency.SetCount("key", 10);
+        hive.OnTouch(new SVTapEvent());
+        EngineLoop.Step();
+        Assert.Equal(10, Currency.GetCount("key"));
+        Object.FindObjectOfType<SpendConfirmDialog>().ConfirmButton.SendMessage("OnClick");
+        Assert.Equal(8, Currency.GetCount("key"));
+        EngineLoop.RunUntil(() => Currency.GetCount("honey") == 1, 600);
+        Assert.Equal(1, Currency.GetCount("honey"));
+    }
+
+    [Fact]
+    public void HouseProducesPraiseForItsTimeUpToTwoHoursCollectedFromItsBubble()
+    {
+        MarketManagers();
+        var market = new GameObject("Market_LV_1");
+        market.SetActive(false);
+        SuperMarket.Instance = market.AddComponent<SuperMarket>();
+        SuperMarketMgr.Instance.houseDatas.Clear();
+        var house = SuperMarketMgr.AddHouseData(1);
+        house.level = 1;
+        house.state = 1;
+        house.produceStartTime = SVTime.ServerTimeUnix() - 100;
+        var holder = new GameObject("[Prefab]");
+        holder.SetActive(false);
+        var bubble = new GameObject("Bubble");
+        bubble.transform.SetParent(holder.transform, false);
+        Placeholders.Fill(bubble.AddComponent<MarketHouseBubble>());
+        var control = Make<MarketHouseControl>(c => { c.HouseID = 1; c.bubblePrefab = bubble; });
+        EngineLoop.Run(3);
+        Assert.Null(control.GetComponentInChildren<MarketHouseBubble>());
+
+        // Producing for ten hours: the bubble holds two hours' praise, a tap brings it home and production starts anew.
+        house.produceStartTime = SVTime.ServerTimeUnix() - 36000;
+        EngineLoop.Run(3);
+        control.GetComponentInChildren<MarketHouseBubble>().SendMessage("OnClick");
+        EngineLoop.RunUntil(() => SuperMarketMgr.Instance.mPrise > 0, 600);
+        Assert.Equal(7200 / house.CurHouseConf.ProduceTime * house.CurHouseConf.haoping, SuperMarketMgr.Instance.mPrise);
+        Assert.InRange(SVTime.ServerTimeUnix() - house.produceStartTime, 0, 2);
+    }
+}
