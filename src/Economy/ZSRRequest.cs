@@ -6,8 +6,10 @@ using UnityEngine;
 
 namespace Economy
 {
-    // A call of the economy's service methods over the publisher's API (DAPI): posts {method, params, token} as JSON to
+    // A call of the economy's service methods over the publisher's API (DAPI): posts {method, args, sessionToken} as JSON to
     // LTConstants.DapiUrl and hands status, headers and body to the callback on the main thread (status -2: no answer).
+    // The body handed on is a JSON string of JSON: the answer's "data", or the whole answer when it is an error
+    // ({"error", "message"}: status 400 with the Error-Category and Error-Message headers).
     public class ZSRRequest
     {
         private static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
@@ -40,8 +42,8 @@ namespace Economy
             Dictionary<string, object> body = new Dictionary<string, object>
             {
                 { "method", method },
-                { "params", parameters },
-                { "token", token },
+                { "args", parameters },
+                { "sessionToken", token },
             };
             string json = MiniJSON.Json.Serialize(body);
             http.PostAsync(uri, new StringContent(json, Encoding.UTF8, "application/json")).ContinueWith(task =>
@@ -54,13 +56,14 @@ namespace Economy
                     HttpResponseMessage response = task.Result;
                     status = (int)response.StatusCode;
                     text = response.Content.ReadAsStringAsync().Result;
-                    foreach (KeyValuePair<string, IEnumerable<string>> h in response.Headers)
+                    Dictionary<string, object> answer = MiniJSON.Json.Deserialize(text) as Dictionary<string, object>;
+                    if (answer != null && answer.ContainsKey("error"))
                     {
-                        foreach (string v in h.Value)
-                        {
-                            headers.Add(h.Key, v);
-                        }
+                        status = 400;
+                        headers.Add("Error-Category", "400");
+                        headers.Add("Error-Message", answer["error"] + ": " + answer["message"]);
                     }
+                    text = MiniJSON.Json.Serialize(answer != null && answer.ContainsKey("data") ? MiniJSON.Json.Serialize(answer["data"]) : text);
                 }
                 catch (Exception e)
                 {
