@@ -16,6 +16,7 @@ public static class FirstScene
         typeof(PlayerSuitClothHelper.PlayerSuitClothConfManager), typeof(RoleAssetReader), typeof(SeafarerManager_New),
         typeof(WelfareGiftManager), typeof(IconManager), typeof(FontManager), typeof(SocketManager),
         typeof(EverydayWorkConfigManager), typeof(EverydayWorkManager), typeof(MarketDataManager), typeof(MarketOfflineManager),
+        typeof(FamilyDataManager),
     };
 
     public static void Create()
@@ -49,6 +50,9 @@ public static class FirstScene
         Register(register.GetComponent<GameRegister>());
         register.SetActive(true);
         MarketState();
+        // The scene's other game states, entered when the game pushes them.
+        SceneObject("VisitState", typeof(VisitState));
+        SceneObject("ForcedQuestFlowState", typeof(ForcedQuestFlowState));
     }
 
     // The market state with the market HUD as its HUD prefab; the scene enters it once the game has loaded, when the

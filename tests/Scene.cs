@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using GameServer;
 using UnityEngine;
@@ -12,6 +13,9 @@ public abstract class Scene : IDisposable
     protected Scene()
     {
         EngineLoop.Reset();
+        // As in a fresh process: the market's plain singleton is made again on first use, its HUD shows the doobers.
+        typeof(LTComm.Singleton<SuperMarketMgr>).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        MarketHud.showAllDoober = true;
         Application.SetPersistentDataPath(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
     }
 
