@@ -20,10 +20,11 @@ public class LTUsersessionManager
         return sessions.TryGetValue(snid, out session) ? session : null;
     }
 
-    // The device keeps its anonymous zid across runs; each run gets a new session token.
+    // The device keeps its anonymous zid across runs, the game's player id once the game has one (the game keys its
+    // alliance members by it); each run gets a new session token.
     public LTUserSession OpenAnonymousSession()
     {
-        string stored = PlayerPrefs.GetString(ZidKey, string.Empty);
+        string stored = SocialNet.UserID > 0 ? SocialNet.UserID.ToString() : PlayerPrefs.GetString(ZidKey, string.Empty);
         long zid;
         if (!long.TryParse(stored, out zid) || zid <= 0)
         {

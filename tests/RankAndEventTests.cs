@@ -178,7 +178,7 @@ public class RankAndEventTests : Scene, IDisposable
         Assert.Equal("Knights", mine.Name);
         Assert.Equal("alliancesFlag_03", mine.BannerIcon);
         Assert.True(mine.LocalPlayerIsLeader);
-        var zid = LTUsersessionManager.Singleton.CurrentSession.PlayerId;
-        Assert.Contains("LEADER", server.Dapi.Members[mine.Id][zid]);
+        Assert.NotNull(mine.LocalPlayer);
+        Assert.Contains("LEADER", server.Dapi.Members[mine.Id][SVGameManager.PlayerID.ToString()]);
     }
 }
