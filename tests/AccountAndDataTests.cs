@@ -10,16 +10,7 @@ public class AccountAndDataTests : Scene
     static void MarketManagers()
     {
         Spawn<MarketDataManager>();
-        var go = new GameObject("NewManager");
-        go.SetActive(false);
-        foreach (var type in new[] { typeof(LanguageConfManager), typeof(MarketConfManager) })
-        {
-            var c = go.AddComponent(type);
-            foreach (var f in type.GetFields())
-                if (f.FieldType == typeof(TextAsset)) f.SetValue(c, Resources.Load<TextAsset>(type.Name + "/" + f.Name));
-            Placeholders.Fill(c);
-        }
-        go.SetActive(true);
+        Managers(typeof(LanguageConfManager), typeof(MarketConfManager));
     }
 
     [Fact]

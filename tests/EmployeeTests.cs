@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using GameServer;
 using UnityEngine;
 
@@ -15,34 +14,6 @@ public class EmployeeTests : Scene, IDisposable
         base.Dispose();
     }
 
-    // The game online on the socket as player Me (the managers' prefab part as SocialTests sets it up).
-    void Online()
-    {
-        PlayerPrefs.SetString("LtUid", "2");
-        PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, Me.ToString());
-        Spawn<LanguageMgr>();
-        Spawn<GameCenter>();
-        Spawn<SVUIManager>();
-        Spawn<SVGameManager>();
-        Spawn<MarketDataManager>();
-        var go = new GameObject("NewManager");
-        go.SetActive(false);
-        foreach (var type in new[] { typeof(LanguageConfManager), typeof(MarketConfManager), typeof(NameManager), typeof(FamilyConfManager) })
-        {
-            var c = go.AddComponent(type);
-            foreach (var f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
-                if (f.FieldType == typeof(TextAsset))
-                    f.SetValue(c, Resources.Load<TextAsset>(type.Name + "/" + f.Name));
-            Placeholders.Fill(c);
-        }
-        go.SetActive(true);
-        ((GameObject)Resources.Load("GlobalConfig")).AddComponent<GlobalConfigSingleton>();
-        Placeholders.Fill(Resources.Load<SVDialog>("ui-prefabs-f2m/family/jz_NetTip").gameObject.AddComponent<RalmeBex.FamilyNetTip>());
-        Spawn<SocketManager>().Connect();
-        Assert.True(Pump(() => SocketManager.IsOnline() && server.IsOnline(Me)));
-        Pump(() => false, 300);
-    }
-
     // A star of mine sent to work at a friend's shop (the request MarketStarNpcPanelCell sends), then the work handed in
     // when its time is up (EmployeeBtn's request): the server keeps the work, the game its busy star, and the pay comes back.
     [Fact]
@@ -50,7 +21,7 @@ public class EmployeeTests : Scene, IDisposable
     {
         server.State.Get(Friend).Name = "Bob";
         EmployeeNetAssist.workStarList = null;
-        Online();
+        Online(server, Me);
         int hired = -1;
         AlnoLor.FmRequest.SendWithReconnect(657778, 657778, r => hired = r, null, "liii", Friend, 301, 7, 2);
         Assert.True(Pump(() => hired == 657778));

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using GameServer;
 using UnityEngine;
 
@@ -22,37 +21,15 @@ public class FamilyTests : Scene, IDisposable
         base.Dispose();
     }
 
-    // A component as a prefab holds it: serialized fields filled before it comes alive.
-    static T Make<T>(Action<T> setup = null) where T : Component
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        var c = go.AddComponent<T>();
-        Placeholders.Fill(c);
-        setup?.Invoke(c);
-        go.SetActive(true);
-        return c;
-    }
-
     // The managers' prefab part (shipped data files, blank art).
-    static void Managers()
+    static void FamilyManagers()
     {
         Spawn<LanguageMgr>();
         Spawn<GameCenter>();
         Spawn<SVUIManager>();
         Spawn<SVGameManager>();
         Spawn<GameProtoDatabase>();
-        var go = new GameObject("NewManager");
-        go.SetActive(false);
-        foreach (var type in new[] { typeof(LanguageConfManager), typeof(MarketConfManager), typeof(NameManager), typeof(FamilyConfManager) })
-        {
-            var c = go.AddComponent(type);
-            foreach (var f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
-                if (f.FieldType == typeof(TextAsset))
-                    f.SetValue(c, Resources.Load<TextAsset>(type.Name + "/" + f.Name));
-            Placeholders.Fill(c);
-        }
-        go.SetActive(true);
+        Managers(typeof(LanguageConfManager), typeof(MarketConfManager), typeof(NameManager), typeof(FamilyConfManager));
         Spawn<FamilyChatManager>();
         EngineLoop.Step();
     }
@@ -60,7 +37,7 @@ public class FamilyTests : Scene, IDisposable
     [Fact]
     public void FamilyChatLineShowsAndTheNextWaitsForTheCooldown()
     {
-        Managers();
+        FamilyManagers();
         var chat = Make<FamilyChatScript>(c => c.ScrollableHitZone.AddComponent<SVSnappedPanel>());
         chat.chatItemPrefab = Make<ChatItemScript>().gameObject;
         EngineLoop.Step();
@@ -85,7 +62,7 @@ public class FamilyTests : Scene, IDisposable
     [Fact]
     public void FamilySkillsOpenUpToTheFamilyLevelAndStayInTheSave()
     {
-        Managers();
+        FamilyManagers();
         RalmeBex.FamilyInfoMgr.Instance.ClearInfo();
         var data = Make<FamilyDataManager>();
         data.RestoreFromBlobData(new Dictionary<string, object> { { "Farm_Family", new Dictionary<string, object> {
@@ -116,7 +93,7 @@ public class FamilyTests : Scene, IDisposable
     [Fact]
     public void FamilyTaskChestsOpenForTheirKeysAndGiveTheirCoins()
     {
-        Managers();
+        FamilyManagers();
         new GameObject("UI Camera", typeof(Camera), typeof(UICamera));
         InventoryHelper.Currency.Add("key", 15, "test");
         var chests = Make<FamilyTaskBonusRewardsDialog>();
@@ -140,7 +117,7 @@ public class FamilyTests : Scene, IDisposable
     [Fact]
     public void FamilyRedPacketCostsItsKeysOnlineAfterTheConfirm()
     {
-        Managers();
+        FamilyManagers();
         Spawn<SVBootstrap>();
         var confirm = (GameObject)Resources.Load("prefab_res/Resources/ui/prefabs/friend/erciqueren");
         confirm.AddComponent<SVDialog>();

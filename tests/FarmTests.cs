@@ -1,4 +1,3 @@
-using System.Reflection;
 using System.Threading;
 using UnityEngine;
 
@@ -16,21 +15,6 @@ public class FarmTests : Scene
         Spawn<LanguageMgr>();
         Spawn<GameProtoDatabase>();
         EngineLoop.Step();
-    }
-
-    // A scene component whose serialized fields are set before it wakes: its TextAssets from Resources/<Type>/<field>.
-    static T Make<T>() where T : Component
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        var c = go.AddComponent<T>();
-        foreach (var f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
-        {
-            if (f.FieldType == typeof(TextAsset)) f.SetValue(c, Resources.Load<TextAsset>(typeof(T).Name + "/" + f.Name));
-        }
-        Placeholders.Fill(c);
-        go.SetActive(true);
-        return c;
     }
 
     // Frames until the condition holds, letting real time pass for the server's answers.

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -16,19 +15,6 @@ public class FriendTests : Scene, IDisposable
         server.Stop();
         SVGameStateManager.Instance.PopGameState(VisitState.Instance);    // home from the friend's farm
         base.Dispose();
-    }
-
-    // A scene component whose serialized fields are set before it wakes: its TextAssets from Resources/<Type>/<field>.
-    static T Make<T>() where T : Component
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        var c = go.AddComponent<T>();
-        foreach (var f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
-            if (f.FieldType == typeof(TextAsset)) f.SetValue(c, Resources.Load<TextAsset>(typeof(T).Name + "/" + f.Name));
-        Placeholders.Fill(c);
-        go.SetActive(true);
-        return c;
     }
 
     // Signed in as Me with the game loaded and the money tree on the farm; the friend's farm uploaded.

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 // Merchants, seafaring stalls, mills and the market's own level.
@@ -8,22 +7,6 @@ public class MerchantTests : Scene
     static SVInventory Currency
     {
         get { return SVPlayer.Instance.GetInventory("currency"); }
-    }
-
-    // A scene component whose serialized fields are set before it wakes: its TextAssets from Resources/<Type>/<field>.
-    static T Make<T>(System.Action<T> setup = null) where T : Component
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        var c = go.AddComponent<T>();
-        foreach (var f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
-        {
-            if (f.FieldType == typeof(TextAsset)) f.SetValue(c, Resources.Load<TextAsset>(typeof(T).Name + "/" + f.Name));
-        }
-        Placeholders.Fill(c);
-        setup?.Invoke(c);
-        go.SetActive(true);
-        return c;
     }
 
     static void Boot()
@@ -85,17 +68,7 @@ public class MerchantTests : Scene
         Spawn<LanguageMgr>();
         Spawn<GameCenter>();
         Spawn<GameProtoDatabase>();
-        var go = new GameObject("NewManager");
-        go.SetActive(false);
-        foreach (var type in new[] { typeof(LanguageConfManager), typeof(MarketConfManager) })
-        {
-            var c = go.AddComponent(type);
-            foreach (var f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
-                if (f.FieldType == typeof(TextAsset))
-                    f.SetValue(c, Resources.Load<TextAsset>(type.Name + "/" + f.Name) ?? Resources.Load<TextAsset>("MarketConf/" + f.Name));
-            Placeholders.Fill(c);
-        }
-        go.SetActive(true);
+        Managers(typeof(LanguageConfManager), typeof(MarketConfManager));
         Spawn<SVUIManager>();
         Make<MarketDataManager>();
         Make<MarketOfflineManager>();

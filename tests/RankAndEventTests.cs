@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using GameServer;
 using UnityEngine;
 
@@ -9,55 +8,11 @@ public class RankAndEventTests : Scene, IDisposable
     const long Me = 300000002, Other = 300000003;
     readonly LocalServer server = StartServer();
 
-    public RankAndEventTests()
-    {
-        PlayerPrefs.SetString("LtUid", "2");
-        PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, Me.ToString());
-    }
-
     public new void Dispose()
     {
         server.Stop();
         SocialNet.isOnline = false;
         base.Dispose();
-    }
-
-    static T Make<T>() where T : Component
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        var c = go.AddComponent<T>();
-        Placeholders.Fill(c);
-        go.SetActive(true);
-        return c;
-    }
-
-    // The managers as the first scene holds them (and the given ones), the game data loaded, then online on the socket as player Me.
-    void Online(params Type[] more)
-    {
-        Spawn<LanguageMgr>();
-        Spawn<GameCenter>();
-        Spawn<SVUIManager>();
-        Spawn<SVGameManager>();
-        Spawn<MarketDataManager>();
-        var go = new GameObject("NewManager");
-        go.SetActive(false);
-        foreach (var type in new[] { typeof(LanguageConfManager), typeof(MarketConfManager), typeof(NameManager), typeof(FamilyConfManager) })
-        {
-            var c = go.AddComponent(type);
-            foreach (var f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
-                if (f.FieldType == typeof(TextAsset))
-                    f.SetValue(c, Resources.Load<TextAsset>(type.Name + "/" + f.Name));
-            Placeholders.Fill(c);
-        }
-        go.SetActive(true);
-        ((GameObject)Resources.Load("GlobalConfig")).AddComponent<GlobalConfigSingleton>();
-        Placeholders.Fill(Resources.Load<SVDialog>("ui-prefabs-f2m/family/jz_NetTip").gameObject.AddComponent<RalmeBex.FamilyNetTip>());
-        Spawn<GameProtoDatabase>();
-        foreach (var type in more) new GameObject(type.Name).AddComponent(type);
-        Spawn<SocketManager>().Connect();
-        Assert.True(Pump(() => SocketManager.IsOnline() && server.IsOnline(Me)));
-        Pump(() => false, 300);
     }
 
     static RanklistPanel RankDialog()
@@ -83,7 +38,7 @@ public class RankAndEventTests : Scene, IDisposable
     [Fact]
     public void FamilyRankTabsListTheFamiliesAndTheMembersContributions()
     {
-        Online();
+        Online(server, Me);
         var state = server.State;
         state.CreateFamily(state.Get(Other), "Otters");
         state.Get(Other).Name = "Bob";
@@ -125,7 +80,7 @@ public class RankAndEventTests : Scene, IDisposable
     {
         NotifyManager.Instance.RemoveRankMessage();
         server.State.Get(Me).PendingMessages.Add(new Wire().Long(0).Long(Me).Byte(FmMessage.MSG_TYPE_RANK).Str16("1|2").ToArray());
-        Online();
+        Online(server, Me);
         Assert.True(Pump(() => NotifyManager.Instance.GetAllRankMessages().Count == 1));
         new GameObject("UI Camera", typeof(Camera), typeof(UICamera));
         var panel = RankDialog();
@@ -147,7 +102,7 @@ public class RankAndEventTests : Scene, IDisposable
     {
         LTConstants.DapiUrl = server.BaseUrl + "/dapi";
         SocialNet.isOnline = true;
-        Online(typeof(AllianceManager), typeof(SVBootstrap));   // the startup opens the publisher session
+        Online(server, Me, typeof(AllianceManager), typeof(SVBootstrap));   // the startup opens the publisher session
         var go = new GameObject("AllianceV2ManagerDialog");
         go.SetActive(false);
         var dialog = go.AddComponent<AllianceV2ManagerDialog>();

@@ -1,26 +1,10 @@
 using System.Collections.Generic;
-using System.Reflection;
 using PlayerSuitClothHelper;
 using UnityEngine;
 
 // Roles: choosing one at registration or from a VIP level, levelling the farm's characters, dressing the player.
 public class RoleTests : Scene
 {
-    // A scene component whose serialized fields are set before it wakes: its TextAssets from Resources/<Type>/<field>.
-    static T Make<T>() where T : Component
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        var c = go.AddComponent<T>();
-        foreach (var f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
-        {
-            if (f.FieldType == typeof(TextAsset)) f.SetValue(c, Resources.Load<TextAsset>(typeof(T).Name + "/" + f.Name));
-        }
-        Placeholders.Fill(c);
-        go.SetActive(true);
-        return c;
-    }
-
     // A prefab: an inactive template with the components, their fields filled.
     static GameObject Prefab<T>(params System.Type[] more) where T : Component
     {

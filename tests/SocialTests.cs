@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Threading;
 using GameServer;
 using UnityEngine;
@@ -14,9 +13,6 @@ public class SocialTests : Scene, IDisposable
 
     public SocialTests()
     {
-        // A signed-in device as the SDK leaves it.
-        PlayerPrefs.SetString("LtUid", "2");
-        PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, Me.ToString());
         FriendSystemManager.FriendList.Clear();
         FriendSystemManager.InviteRequestList.Clear();
     }
@@ -25,43 +21,6 @@ public class SocialTests : Scene, IDisposable
     {
         server.Stop();
         base.Dispose();
-    }
-
-    // A component as a prefab holds it: serialized fields filled before it comes alive.
-    static T Make<T>() where T : Component
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        var c = go.AddComponent<T>();
-        Placeholders.Fill(c);
-        go.SetActive(true);
-        return c;
-    }
-
-    // The managers' prefab part (shipped data files, blank art), then the game online on the socket as player Me.
-    void Online()
-    {
-        Spawn<LanguageMgr>();
-        Spawn<GameCenter>();
-        Spawn<SVUIManager>();
-        Spawn<SVGameManager>();
-        Spawn<MarketDataManager>();
-        var go = new GameObject("NewManager");
-        go.SetActive(false);
-        foreach (var type in new[] { typeof(LanguageConfManager), typeof(MarketConfManager), typeof(NameManager), typeof(FamilyConfManager) })
-        {
-            var c = go.AddComponent(type);
-            foreach (var f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
-                if (f.FieldType == typeof(TextAsset))
-                    f.SetValue(c, Resources.Load<TextAsset>(type.Name + "/" + f.Name));
-            Placeholders.Fill(c);
-        }
-        go.SetActive(true);
-        ((GameObject)Resources.Load("GlobalConfig")).AddComponent<GlobalConfigSingleton>();
-        Prefab<RalmeBex.FamilyNetTip>("ui-prefabs-f2m/family/jz_NetTip");
-        Spawn<SocketManager>().Connect();
-        Assert.True(Pump(() => SocketManager.IsOnline() && server.IsOnline(Me)));
-        Pump(() => false, 300);    // the answers to the requests sent on coming online
     }
 
     // A dialog prefab as shipped: its script on the loaded dialog, serialized fields blank.
@@ -122,7 +81,7 @@ public class SocialTests : Scene, IDisposable
     [Fact]
     public void FriendInvitationArrivesAndAcceptingMakesFriends()
     {
-        Online();
+        Online(server, Me);
         var other = new RawPlayer(server, Other);
         other.Send(657667, new Wire().Long(Me).Str16("AddQuestMsg"));
         Assert.True(Pump(() => FriendSystemManager.InviteRequestList.Any(f => f.uid == (ulong)Other)));
@@ -141,7 +100,7 @@ public class SocialTests : Scene, IDisposable
     [Fact]
     public void FriendListShowsFriendsAndDeletingOneDropsIt()
     {
-        Online();
+        Online(server, Me);
         server.State.AddFriend(server.State.Find(Me), server.State.Get(Other));
         var list = Make<FriendListContent>();
         list.CellPrefab = Make<FriendSystemCell>().gameObject;
@@ -160,7 +119,7 @@ public class SocialTests : Scene, IDisposable
     [Fact]
     public void SearchedPlayerGetsAFriendInvitation()
     {
-        Online();
+        Online(server, Me);
         server.State.Get(Other).Name = "Bob";
         Prefab<FriendQuestMessage>("uiprefabfolder/FriendQuestMessage");
         var tab = Make<FriendSearchContent>();
@@ -186,7 +145,7 @@ public class SocialTests : Scene, IDisposable
     [Fact]
     public void WorldChatLineReachesTheOtherPlayer()
     {
-        Online();
+        Online(server, Me);
         var other = new RawPlayer(server, Other);
         var dialog = Make<NewChatDialog>();
         dialog.FamilyChatPage.SetActive(false);
@@ -205,7 +164,7 @@ public class SocialTests : Scene, IDisposable
     [Fact]
     public void EmoticonTappedInTheChatGoesToTheWorld()
     {
-        Online();
+        Online(server, Me);
         var other = new RawPlayer(server, Other);
         var dialog = Make<NewChatDialog>();
         dialog.FamilyChatPage.SetActive(false);
@@ -228,7 +187,7 @@ public class SocialTests : Scene, IDisposable
     [Fact]
     public void WorldLineFliesAcrossTheHudWhenDanmuIsOn()
     {
-        Online();
+        Online(server, Me);
         SuperMarketMgr.Instance.mPrise = 3000;    // the chat opens at prosperity level 7
         Spawn<FamilyChatManager>();
         GlobalDammuManager.WorldDammuSwitchState = 1;
@@ -263,7 +222,7 @@ public class SocialTests : Scene, IDisposable
             other.Send(656904, new Wire().Raw(w.ToArray()));
             other.ReadModule(43);
         }
-        Online();
+        Online(server, Me);
         ChatManager.Instance.ClearChatData();
         NewChatManager.Instance.TryEnterWorldChatRoom(true);
 
@@ -276,7 +235,7 @@ public class SocialTests : Scene, IDisposable
     [Fact]
     public void CreatedFamilyShowsInTheServersFamilyList()
     {
-        Online();
+        Online(server, Me);
         Spawn<GameProtoDatabase>();
         EngineLoop.Step();
         InventoryHelper.Currency.Add("level", 5, "test");
@@ -296,7 +255,7 @@ public class SocialTests : Scene, IDisposable
     [Fact]
     public void RankDialogOpensOnTheFarmLevelRanks()
     {
-        Online();
+        Online(server, Me);
         server.State.Get(Other).Level = 50;
         server.State.Get(Other + 1).Level = 20;
         var panel = Make<RanklistPanel>();
@@ -321,7 +280,7 @@ public class SocialTests : Scene, IDisposable
     [Fact]
     public void PrivateChatGoesBothWaysBetweenFriends()
     {
-        Online();
+        Online(server, Me);
         var other = new RawPlayer(server, Other);
         var chat = Make<PrivateChatScript>();
         var row = Make<ChatItemScript>();
@@ -350,7 +309,7 @@ public class SocialTests : Scene, IDisposable
     [Fact]
     public void FamilyCreationNeedsLevelFiveAndAFreeName()
     {
-        Online();
+        Online(server, Me);
         Spawn<GameProtoDatabase>();
         EngineLoop.Step();
         server.State.CreateFamily(server.State.Get(Other), "Bears");
@@ -381,7 +340,7 @@ public class SocialTests : Scene, IDisposable
         // The server's weekly rank notice waits for the player: 2nd in the farm level ranks.
         NotifyManager.Instance.RemoveRankMessage();
         server.State.Get(Me).PendingMessages.Add(new Wire().Long(0).Long(Me).Byte(FmMessage.MSG_TYPE_RANK).Str16("1|2").ToArray());
-        Online();
+        Online(server, Me);
         Assert.True(Pump(() => NotifyManager.Instance.GetAllRankMessages().Count == 1));
 
         var list = Make<RankAwardList>();

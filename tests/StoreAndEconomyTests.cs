@@ -1,36 +1,21 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using System.Threading;
 using GameServer;
 using UnityEngine;
 
 public class StoreAndEconomyTests : Scene
 {
-    // A scene object: its TextAsset fields handed the shipped data (Resources/<Type>/<field>), blank art, then brought to life.
-    static T Obj<T>(Action<T> setup = null) where T : Component
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        var c = go.AddComponent<T>();
-        foreach (var f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
-            if (f.FieldType == typeof(TextAsset)) f.SetValue(c, Resources.Load<TextAsset>(typeof(T).Name + "/" + f.Name));
-        Placeholders.Fill(c);
-        setup?.Invoke(c);
-        go.SetActive(true);
-        return c;
-    }
-
     // The boot managers that the shop reads: language, game centre, game data, dialogs and the IAP config.
     static IAPManager_New Shop()
     {
         Spawn<LanguageMgr>();
         Spawn<GameCenter>();
         Spawn<GameProtoDatabase>();
-        Obj<LanguageConfManager>();
+        Make<LanguageConfManager>();
         Spawn<SVUIManager>();
-        var iap = Obj<IAPManager_New>(m => m.giftPayFailPrefab = Prefab("GiftPayFailDialog"));
-        Obj<MarketRewardsManager>(r => r.EarnRewardsDialog = Prefab("EarnRewards"));
+        var iap = Make<IAPManager_New>(m => m.giftPayFailPrefab = Prefab("GiftPayFailDialog"));
+        Make<MarketRewardsManager>(r => r.EarnRewardsDialog = Prefab("EarnRewards"));
         // The billing hooks are process-wide: no purchase of an earlier test is still waiting.
         PaymentUnityManager.PaymentCallback = null;
         PaymentUnityManager.FailCallback = null;
@@ -100,7 +85,7 @@ public class StoreAndEconomyTests : Scene
         panel.panelTrans = new GameObject("Panel").transform;
         panel.panelTrans.SetParent(new GameObject("UIRoot").transform, false);
         panel.IntroArrow.arrowTips = new GameObject("arrow");
-        var cell = Obj<shopItemGrid>(c =>
+        var cell = Make<shopItemGrid>(c =>
         {
             c.justshowLab = new ShowLab { sailCount = new GameObject("count").AddComponent<UILabel>() };
             c.pricelabel.transform.SetParent(new GameObject("price").transform, false);
@@ -160,11 +145,11 @@ public class StoreAndEconomyTests : Scene
     public void MonthCardPaysOnPurchaseThenOnceADay()
     {
         Shop();
-        var welfare = Obj<WelfareGiftManager>();
+        var welfare = Make<WelfareGiftManager>();
         EngineLoop.Step();
         var card = welfare.GetGiftByType(WelfareGiftType.Zuanshi);
         var award = welfare.getAwardItemsByGiftId(card.id)[0];
-        var dialog = Obj<WelfareGiftPackageDialog>();
+        var dialog = Make<WelfareGiftPackageDialog>();
         dialog.SetUp(card, WelfareGiftType.Zuanshi, null, GiftLayout.Center, award);
         int keys = Count("key");
 
@@ -210,7 +195,7 @@ public class StoreAndEconomyTests : Scene
     // The welfare page's growth-gift tab: the gift's own cell on top, a cell for each level's reward below.
     static WelfareDialog_GiftPackage GrowthTab()
     {
-        var tab = Obj<WelfareDialog_GiftPackage>(t =>
+        var tab = Make<WelfareDialog_GiftPackage>(t =>
         {
             t.mGiftType = WelfareGiftType.Chengzhang;
             t.top_prefab = Template<WelfareGiftPackageDialog>();
@@ -235,8 +220,8 @@ public class StoreAndEconomyTests : Scene
         var market = new GameObject("Market_LV_1");
         market.SetActive(false);
         SuperMarket.Instance = market.AddComponent<SuperMarket>();
-        Obj<MarketConfManager>();
-        var welfare = Obj<WelfareGiftManager>();
+        Make<MarketConfManager>();
+        var welfare = Make<WelfareGiftManager>();
         EngineLoop.Step();
         int prise = SuperMarketMgr.Instance.mPrise;
         SuperMarketMgr.Instance.mPrise = 1000000;    // every level's reward reached
@@ -311,8 +296,8 @@ public class StoreAndEconomyTests : Scene
         Shop();
         Spawn<SVGameManager>();
         Spawn<MarketDataManager>();
-        Obj<MarketConfManager>();
-        Obj<NameManager>();
+        Make<MarketConfManager>();
+        Make<NameManager>();
         ((GameObject)Resources.Load("GlobalConfig")).AddComponent<GlobalConfigSingleton>();
         var hud = new GameObject("HUD");
         hud.AddComponent<SVHud>();
@@ -325,7 +310,7 @@ public class StoreAndEconomyTests : Scene
     // The sign-in dialog opened, once the server's answer (the week's rewards and today's date) is in.
     static SignInEveryDay SignInDialog()
     {
-        var dialog = Obj<SignInEveryDay>(d =>
+        var dialog = Make<SignInEveryDay>(d =>
         {
             GameObject[] Row(bool anim) { var r = new GameObject[7]; for (int i = 0; i < 7; i++) { r[i] = new GameObject("d" + i); if (anim) r[i].AddComponent<Animation>(); } return r; }
             d.days = Row(true);

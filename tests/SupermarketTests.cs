@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 public class SupermarketTests : Scene
@@ -11,31 +10,9 @@ public class SupermarketTests : Scene
         Spawn<LanguageMgr>();
         Spawn<GameCenter>();
         Spawn<GameProtoDatabase>();
-        var go = new GameObject("NewManager");
-        go.SetActive(false);
-        foreach (var type in new[] { typeof(LanguageConfManager), typeof(MarketConfManager) })
-        {
-            var c = go.AddComponent(type);
-            foreach (var f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
-                if (f.FieldType == typeof(TextAsset))
-                    f.SetValue(c, Resources.Load<TextAsset>(type.Name + "/" + f.Name) ?? Resources.Load<TextAsset>("MarketConf/" + f.Name));
-            Placeholders.Fill(c);
-        }
-        go.SetActive(true);
+        var go = Managers(typeof(LanguageConfManager), typeof(MarketConfManager));
         EngineLoop.Step();
         return go.GetComponent<MarketConfManager>();
-    }
-
-    // A scene object: its serialized fields filled (blank art, then the given setup) before Awake.
-    static T Obj<T>(Action<T> setup = null, bool active = true) where T : Component
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        var c = go.AddComponent<T>();
-        Placeholders.Fill(c);
-        setup?.Invoke(c);
-        go.SetActive(active);
-        return c;
     }
 
     // The market scene's managers over a fresh market state (the market's data singleton outlives a test).
@@ -53,17 +30,17 @@ public class SupermarketTests : Scene
         new GameObject("Camera").AddComponent<Camera>();
         var config = (GameObject)Resources.Load("GlobalConfig");
         if (config.GetComponent<GlobalConfigSingleton>() == null) Placeholders.Fill(config.AddComponent<GlobalConfigSingleton>());
-        Obj<MarketDataManager>();
+        Make<MarketDataManager>();
         mgr.mPrise = 0;
-        Obj<MarketSkillManager>(m =>
+        Make<MarketSkillManager>(m =>
         {
             m.Asset_MarketSkill = Resources.Load<TextAsset>("MarketSkillManager/Asset_MarketSkill");
             m.Asset_MarketSkillAddition = Resources.Load<TextAsset>("MarketSkillManager/Asset_MarketSkillAddition");
         });
-        Obj<EverydayWorkConfigManager>();
-        Obj<EverydayWorkManager>();
-        Obj<MarketOfflineManager>();
-        Obj<MainTaskManager>();
+        Make<EverydayWorkConfigManager>();
+        Make<EverydayWorkManager>();
+        Make<MarketOfflineManager>();
+        Make<MainTaskManager>();
         // The open market (its shelves and buyers come with the scene; none here).
         var market = new GameObject("Market_LV_1");
         market.SetActive(false);
@@ -98,7 +75,7 @@ public class SupermarketTests : Scene
     // The market's reward dialog, as the scene's rewards manager holds it.
     static void Rewards()
     {
-        Obj<MarketRewardsManager>(r => r.EarnRewardsDialog = Prefab<EarnRewards>().GetComponent<SVDialog>());
+        Make<MarketRewardsManager>(r => r.EarnRewardsDialog = Prefab<EarnRewards>().GetComponent<SVDialog>());
     }
 
     [Fact]
@@ -107,7 +84,7 @@ public class SupermarketTests : Scene
         var conf = Market();
         Rewards();
         var rubbish = conf.marketMisssionList.Find(m => m.missionType == 0);
-        var panel = Obj<MarketAchievementMissionsPanel>(p =>
+        var panel = Make<MarketAchievementMissionsPanel>(p =>
         {
             p.MissionItemPrefab = Prefab<missionItem>();
             p.MissionItemPrefab.GetComponent<missionItem>().AchieveRewardPrefab = Prefab<maintaskRewardItem>();
@@ -137,7 +114,7 @@ public class SupermarketTests : Scene
         Rewards();
         var first = conf.GetMainMission(1, 0);
         MainTaskManager.instance.SetTaskLevelBykind(1, first.targetNum);
-        var panel = Obj<MarketMainMissionsPanel>(p => p.taskItem = Obj<MainTaskItem>(i => i.rewardPrefab = Prefab<maintaskRewardItem>()));
+        var panel = Make<MarketMainMissionsPanel>(p => p.taskItem = Make<MainTaskItem>(i => i.rewardPrefab = Prefab<maintaskRewardItem>()));
         panel.UpdateMainMissionItem(1);
         Assert.True(panel.taskItem.btnCollect.activeSelf);
 
@@ -157,7 +134,7 @@ public class SupermarketTests : Scene
     {
         Market();
         int prise = SuperMarketMgr.Instance.mPrise, income = SuperMarketMgr.Instance.mTodayIncome;
-        var dialog = Obj<MarketOfflineRewards>(d => d.gameObject.AddComponent<SVDialog>());
+        var dialog = Make<MarketOfflineRewards>(d => d.gameObject.AddComponent<SVDialog>());
         dialog.SetUp(10, 500, 0);
         Assert.Equal("500", dialog.label_coins.text);
 
@@ -177,7 +154,7 @@ public class SupermarketTests : Scene
         var work = EverydayWorkManager.instance;
         var skill = skills.GetMarketSkill((int)SkillEffectType.JinhuoShijian);
         var cost = skills.GetMarketSkillAdditionList(skill.id, 0)[0].costItems[0];
-        var item = Obj<MarketSkillItem>(i =>
+        var item = Make<MarketSkillItem>(i =>
         {
             i.arrEffectDescLabel = new[] { new GameObject().AddComponent<UILabel>() };
             i.arrEffectValueLabel = new[] { new GameObject().AddComponent<UILabel>() };
@@ -207,7 +184,7 @@ public class SupermarketTests : Scene
         var work = EverydayWorkManager.instance;
         var restock = config.workConfig[(int)EverydayWorkManager.EverydayWorkType.超市上货];
         var reward = config.workReward[1];
-        var cell = Obj<EverydayWorkRweardUIItem>(c =>
+        var cell = Make<EverydayWorkRweardUIItem>(c =>
         {
             c.rewardId = reward.id;
             c.transform.SetParent(new GameObject("Grid").transform, false);
@@ -241,7 +218,7 @@ public class SupermarketTests : Scene
     // The market scene: its HUD (with the prefabs the shelves use), the decoration layer and one shelf.
     static MarketShelf Shelf(int shelfId)
     {
-        var hud = Obj<MarketHud>(null, false);
+        var hud = Make<MarketHud>(null, false);
         MarketHud.Instance = hud;
         Holds(hud.shelfUpgradeDialog.gameObject, typeof(MarketUpgradepanel));
         var panel = hud.shelfUpgradeDialog.GetComponent<MarketUpgradepanel>();
@@ -259,8 +236,8 @@ public class SupermarketTests : Scene
         var restock = hud.goodDialog.GetComponent<MarketRestockPanel>();
         restock.goodPrefab = Prefab<MarketGoodItem>(false);
         UnityEngine.Object.DestroyImmediate(restock.CurClickRestoreGood.gameObject); // set at run time, none in the prefab
-        Obj<MarketDecorationSetting>();
-        var shelf = Obj<MarketShelf>(s =>
+        Make<MarketDecorationSetting>();
+        var shelf = Make<MarketShelf>(s =>
         {
             s.shelfId = shelfId;
             Holds(s.gameObject, typeof(TapReactionBehaviour));
@@ -353,7 +330,7 @@ public class SupermarketTests : Scene
     {
         var conf = Market();
         var floors = new GameObject[9];
-        var setting = Obj<MarketDecorationSetting>(d =>
+        var setting = Make<MarketDecorationSetting>(d =>
         {
             for (int i = 0; i < floors.Length; i++) floors[i] = new GameObject("Floor" + i);
             d.arrFloorContainer = floors;
@@ -387,7 +364,7 @@ public class SupermarketTests : Scene
         var shop = SuperMarketMgr.AddShopData(1, 0);
         shop.curLevel = 1;
         var cost = shop.CurShopConf.upgradeConsume;
-        var item = Obj<MarketShopUpGradeItem>(i => i.Stars = new[] { new GameObject("Star1"), new GameObject("Star2"), new GameObject("Star3") });
+        var item = Make<MarketShopUpGradeItem>(i => i.Stars = new[] { new GameObject("Star1"), new GameObject("Star2"), new GameObject("Star3") });
         item.SetUp(shop, null);
         Assert.Equal(cost.amount.ToString(), item.lblCost.text);
 
@@ -413,16 +390,16 @@ public class SupermarketTests : Scene
         Stock(shelf, cola, 50);
         int onShelf = shelf.cur_GoodsOffer.remainNum, income = SuperMarketMgr.Instance.mTodayIncome;
         // The market scene: the cashier and its waypoint, where buyers queue and pay, and the way out.
-        Obj<MarketPathMgr>(p =>
+        Make<MarketPathMgr>(p =>
         {
             var desk = new GameObject("ShouYinTai").AddComponent<MarketWaypoint>();
             desk.Location = MarketLocation.ShouYinTai;
             desk.transform.SetParent(p.transform, false);
         });
         SuperMarket.Instance.BackPos.Add(new GameObject("Exit").AddComponent<MarketWaypoint>());
-        Obj<MarketCashier>();
+        Make<MarketCashier>();
         // A buyer who has walked up to the shelf for a cola.
-        var buyer = Obj<MarketNpcBuyer>(b =>
+        var buyer = Make<MarketNpcBuyer>(b =>
         {
             b.targetShelf = shelf;
             b.targetBuy = cola;
@@ -481,7 +458,7 @@ public class SupermarketTests : Scene
         Assert.Equal(RandomMissionManager.DailyCount, daily.dailyMissionDatas.Count);
         var mission = daily.dailyMissionDatas[0];
         var reward = conf.dailyRandomMissionRewards.Find(r => r.kind == mission.missionType && r.grade == mission.rewardgrade);
-        var item = Obj<DailyRandomMissin>(i =>
+        var item = Make<DailyRandomMissin>(i =>
         {
             i.rewardPrefab = Prefab<maintaskRewardItem>(false);
             i.rewardGrid.AddComponent<UITable>();
@@ -512,7 +489,7 @@ public class SupermarketTests : Scene
         SuperMarket.Instance.robotBornPos = new GameObject("RobotBorn").AddComponent<MarketWaypoint>();
         SuperMarket.Instance.robotBornPos.transform.localPosition = new Vector3(300, 0, 0);
         SuperMarket.Instance.allowRestock = true;
-        var robot = Obj<MarketNpcRobot>(r =>
+        var robot = Make<MarketNpcRobot>(r =>
         {
             Holds(r.robotPrefab, typeof(Animation));
             Placeholders.Fill(r.Bubble);
@@ -528,7 +505,7 @@ public class SupermarketTests : Scene
     public void StarNpcUnlocksOnceReputationAndPriceAreMet()
     {
         var conf = Market();
-        Obj<MarketStarNpcManager>();
+        Make<MarketStarNpcManager>();
         MarketStarNpcManager.NpcRecord.Clear();
         var star = conf.marketStarNpcs[2];
         var price = star.unlockNeedItemValue;
@@ -540,7 +517,7 @@ public class SupermarketTests : Scene
         Placeholders.Fill(MarketHud.Instance.starIncomming_Cn);
         Placeholders.Fill(MarketHud.Instance.starIncomming_En);
         // The star panel as the HUD opens it: one cell a star.
-        var panel = Obj<MarketStarNpcPanel>(p =>
+        var panel = Make<MarketStarNpcPanel>(p =>
         {
             Holds(p.cellPrefab, typeof(MarketStarNpcPanelCell)).GetComponent<MarketStarNpcPanelCell>().dialog = p.gameObject;
             p.starCamera = p.gameObject.AddComponent<Camera>();
@@ -568,7 +545,7 @@ public class SupermarketTests : Scene
         var house = SuperMarketMgr.AddHouseData(1);
         house.level = 1;
         var cost = house.CurHouseConf.upGradeCost;
-        var item = Obj<MarketHouseUpGradeItem>();
+        var item = Make<MarketHouseUpGradeItem>();
         item.SetUp(house, null);
 
         InventoryHelper.Currency.Add(cost.key, cost.amount - 1, "test");
@@ -623,7 +600,7 @@ public class SupermarketTests : Scene
         var park = ParkSystemManager.Instance.GetParkById(1);
         var cost = conf.GetParkConf(park.id, park.level).upgradeCurrency;
         InventoryHelper.Currency.Add(cost.key, cost.amount, "test");
-        var panel = Obj<MarketParkUpGradePanel>(p =>
+        var panel = Make<MarketParkUpGradePanel>(p =>
         {
             p.CurMsg = new MarketParkUpGradePanel.ParkUpGradeMsg { lblLevel = new GameObject().AddComponent<UILabel>(), lblEarn = new GameObject().AddComponent<UILabel>() };
             p.NextMsg = new MarketParkUpGradePanel.ParkUpGradeMsg { lblLevel = new GameObject().AddComponent<UILabel>(), lblEarn = new GameObject().AddComponent<UILabel>() };
@@ -641,7 +618,7 @@ public class SupermarketTests : Scene
     {
         var car = conf.marketCarsStore[0];
         InventoryHelper.Currency.Add(car.upgradeCurrency.key, car.upgradeCurrency.amount, "test");
-        var item = Obj<MarketCarItem>();
+        var item = Make<MarketCarItem>();
         item.SetUp(null, CarsOrigin.Store, car);
 
         item.SendMessage("OnBuyCar");
@@ -650,7 +627,6 @@ public class SupermarketTests : Scene
         Assert.True(Pump(() => InventoryHelper.Currency.GetCount(car.upgradeCurrency.key) == 0));
         Assert.Equal(car.id, server.State.Find(Me).Cars[0].Id);
     });
-
 
     [Fact]
     public void CurrencyAddAndDeductChangeTheBalanceAndRaiseTheEvent()
@@ -686,7 +662,7 @@ public class SupermarketTests : Scene
     {
         var conf = Conf();
         var goods = conf.GetGoodDataById(1001);
-        var panel = Obj<MarketGoodsUpGradeDetails>(d => d.gameObject.AddComponent<SVDialog>());
+        var panel = Make<MarketGoodsUpGradeDetails>(d => d.gameObject.AddComponent<SVDialog>());
         panel.CurrentInfo = new GoodsUpgradeInfo { icon = new GameObject().AddComponent<UISprite>(), lblSellPrice = new GameObject().AddComponent<UILabel>() };
         panel.NextInfo = new GoodsUpgradeInfo { icon = new GameObject().AddComponent<UISprite>(), lblSellPrice = new GameObject().AddComponent<UILabel>() };
         int upgraded = 0;

@@ -2,26 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 
 public class WelfareTests : Scene
 {
-    // A scene object: its TextAsset fields handed the shipped data (Resources/<Type>/<field>), blank art, then brought to life.
-    static T Obj<T>(Action<T> setup = null, bool active = true) where T : Component
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        var c = go.AddComponent<T>();
-        foreach (var f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
-            if (f.FieldType == typeof(TextAsset))
-                f.SetValue(c, Resources.Load<TextAsset>(typeof(T).Name + "/" + f.Name) ?? Resources.Load<TextAsset>("MarketConf/" + f.Name));
-        Placeholders.Fill(c);
-        setup?.Invoke(c);
-        go.SetActive(active);
-        return c;
-    }
-
     // A prefab: an inactive template holding the given script, its fields filled.
     static GameObject Prefab<T>(Action<T> setup = null) where T : Component
     {
@@ -42,14 +26,14 @@ public class WelfareTests : Scene
         Spawn<LanguageMgr>();
         Spawn<GameCenter>();
         Spawn<GameProtoDatabase>();
-        Obj<LanguageConfManager>();
-        Obj<MarketConfManager>();
+        Make<LanguageConfManager>();
+        Make<MarketConfManager>();
         Spawn<SVUIManager>();
         Spawn<MusicManager>();
-        Obj<MarketDataManager>();
-        Obj<WelfareGiftManager>();
-        Obj<EverydayWorkConfigManager>();
-        Obj<EverydayWorkManager>();
+        Make<MarketDataManager>();
+        Make<WelfareGiftManager>();
+        Make<EverydayWorkConfigManager>();
+        Make<EverydayWorkManager>();
         var market = new GameObject("Market_LV_1");
         market.SetActive(false);
         SuperMarket.Instance = market.AddComponent<SuperMarket>();
@@ -96,13 +80,13 @@ public class WelfareTests : Scene
     {
         Market();
         // The HUD's welfare badge counts what is left: the growth and newcomer gifts and today's card reward.
-        var badge = Obj<WelfareTips>(t => t.lblAlert = t._alertBadge.AddComponent<UILabel>());
+        var badge = Make<WelfareTips>(t => t.lblAlert = t._alertBadge.AddComponent<UILabel>());
         EngineLoop.Step();
         Assert.Equal("3", badge.lblAlert.text);
         WelfareGiftManager.Instance.GetGiftByType(WelfareGiftType.Chengzhang).IsBuyed = true;
         SVEngineNotifications.RaiseAlertManagerUpdate();    // as a paid gift raises it
         Assert.Equal("2", badge.lblAlert.text);
-        var hud = Obj<MarketHud>(h => h.WelfareDialog = WelfarePrefab().GetComponent<SVDialog>(), false);
+        var hud = Make<MarketHud>(h => h.WelfareDialog = WelfarePrefab().GetComponent<SVDialog>(), false);
         MarketHud.Instance = hud;
 
         hud.OpenWelfareDialog();
@@ -132,7 +116,7 @@ public class WelfareTests : Scene
     public void SweptRubbishDropsAnExtraRewardButNoEnergyWhenTheEnergyIsFull()
     {
         Market();
-        Obj<MarketExtraRewardsManager>(m => m.lstExtrarewards = new List<ExtraReward>
+        Make<MarketExtraRewardsManager>(m => m.lstExtrarewards = new List<ExtraReward>
         {
             new ExtraReward { itemKey = "market_energy", itemValue = 5, categoryRate = 1000 },
             new ExtraReward { itemKey = "coin", itemValue = 25, categoryRate = 1 },
@@ -140,7 +124,7 @@ public class WelfareTests : Scene
         EngineLoop.Step();
         SuperMarketMgr.Instance.mEnergy = MarketConst.burstNeedEnergy;
         // A rubbish lying in the market, as the market drops it, which the robot sweeps.
-        var rubbish = Obj<MarketRubbish>(null, false);
+        var rubbish = Make<MarketRubbish>(null, false);
         SuperMarket.Instance.marketRubbishPool.Add(rubbish);
         SuperMarket.Instance.cur_RubbishNum = 1;
         int coin = Count("coin");
@@ -163,7 +147,7 @@ public class WelfareTests : Scene
             + "<Notice id=\"0\" picName=\"a\"/><Notice id=\"1\" picName=\"b\" type=\"JHM\" desc=\"Code inside\"/>"
             + "<Notice id=\"2\" picName=\"c\"/><Notice id=\"3\" picName=\"d\" type=\"Dialog\"/></Notices>");
         Spawn<SVUIManager>();
-        var button = Obj<TapOpenNotice>(t => t.noticeDialogPrefab = Prefab<NoticeManeger>(n =>
+        var button = Make<TapOpenNotice>(t => t.noticeDialogPrefab = Prefab<NoticeManeger>(n =>
         {
             n.noticePrefab = new GameObject("NoticePage");
             var group = new GameObject("noticeGroup");
@@ -194,7 +178,7 @@ public class WelfareTests : Scene
     public void ServerNotificationCrossesTheScreenAndRestsInTheMiddleForItsPause()
     {
         Spawn<SVUIManager>();
-        var bar = Obj<GlobalNotification>(g =>
+        var bar = Make<GlobalNotification>(g =>
         {
             g.InfoText.gameObject.AddComponent<SVLabelFit>();
             g.Root.localPosition = new Vector3(0, 200, 0);
@@ -226,9 +210,9 @@ public class WelfareTests : Scene
             Spawn<LanguageMgr>();
             Spawn<GameCenter>();
             Spawn<GameProtoDatabase>();
-            Obj<LanguageConfManager>();
+            Make<LanguageConfManager>();
             Spawn<SVUIManager>();
-            Obj<IAPManager_New>();
+            Make<IAPManager_New>();
             // A channel build: its payment SDK answers a charge through PaymentUnityManager.
             GoogleSymble.isGoogle = false;
             PaymentSDK.getInstance.curPayId = -1;
@@ -277,17 +261,17 @@ public class WelfareTests : Scene
             Spawn<SVUIManager>();
             Spawn<SVGameManager>();
             Spawn<MarketDataManager>();
-            Obj<LanguageConfManager>();
-            Obj<MarketConfManager>();
-            Obj<NameManager>();
-            Obj<IconManager>();
+            Make<LanguageConfManager>();
+            Make<MarketConfManager>();
+            Make<NameManager>();
+            Make<IconManager>();
             ((GameObject)Resources.Load("GlobalConfig")).AddComponent<GlobalConfigSingleton>();
             Spawn<SocketManager>().Connect();
             Assert.True(Pump(() => NotifyManager.Instance.GetAllMessages().Count == 1));
 
             // The notice page lists it; receiving pays the coins and the notice goes.
             new GameObject("UI Camera", typeof(Camera), typeof(UICamera));
-            var page = Obj<NotifyPageScript>(p => p.notifyItemPrefab = Prefab<NotifyItemScript>());
+            var page = Make<NotifyPageScript>(p => p.notifyItemPrefab = Prefab<NotifyItemScript>());
             EngineLoop.Step();
             var item = Assert.Single(page.grid.GetComponentsInChildren<NotifyItemScript>());
             Assert.Equal("Sorry for the outage", item.labelMessage.text);
@@ -309,7 +293,7 @@ public class WelfareTests : Scene
         EngineLoop.Step();
         InventoryHelper.Currency.Add("xp", 100, "test");    // level 3, past the MOTD's level gate
         SVLevelManager.Instance.CheckLevelUp();
-        var icon = Obj<MotdHudIcon>();
+        var icon = Make<MotdHudIcon>();
         var part = new GameObject("Button");
         part.transform.SetParent(icon.transform, false);
         Spawn<MotdManager>();
