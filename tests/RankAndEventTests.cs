@@ -36,6 +36,21 @@ public class RankAndEventTests : Scene, IDisposable
     }
 
     [Fact]
+    public void RankDialogOpensOnTheFarmLevelRanks()
+    {
+        Online(server, Me);
+        server.State.Get(Other).Level = 50;
+        server.State.Get(Other + 1).Level = 20;
+        var panel = RankDialog();
+        Assert.True(Pump(() => panel.grid.GetComponentsInChildren<RankTitle>().Length == 3));
+        var rows = panel.grid.GetComponentsInChildren<RankTitle>();
+        Assert.Equal(new[] { "1", "2", "3" }, rows.Select(r => r.tilePaiming.text));
+        Assert.Equal(Other.ToString(), rows[0].tileJiazudengji.text);
+        Assert.Equal("50", rows[0].tileFanrongdu.text);
+        Assert.Equal("3", panel.offRank.tilePaiming.text);
+    }
+
+    [Fact]
     public void FamilyRankTabsListTheFamiliesAndTheMembersContributions()
     {
         Online(server, Me);

@@ -253,31 +253,6 @@ public class SocialTests : Scene, IDisposable
     }
 
     [Fact]
-    public void RankDialogOpensOnTheFarmLevelRanks()
-    {
-        Online(server, Me);
-        server.State.Get(Other).Level = 50;
-        server.State.Get(Other + 1).Level = 20;
-        var panel = Make<RanklistPanel>();
-        panel.ditlePrefab = Make<RankTitle>();
-        panel.tipLable.gameObject.AddComponent<LanguageLocalization>();
-        Placeholders.Fill(panel.offRank);
-        foreach (var tab in new[] { panel.Farm, panel.Family, panel.Persengongxian, panel.PersonHongbao, panel.SuperMarket, panel.SuperMarketSell })
-        {
-            Placeholders.Fill(tab);
-            tab.gameObject.AddComponent<SVTab>();
-            tab.gameObject.AddComponent<RalmeBex.TabSelect>();
-        }
-
-        Assert.True(Pump(() => panel.grid.GetComponentsInChildren<RankTitle>().Length == 3));
-        var rows = panel.grid.GetComponentsInChildren<RankTitle>();
-        Assert.Equal(new[] { "1", "2", "3" }, rows.Select(r => r.tilePaiming.text));
-        Assert.Equal(Other.ToString(), rows[0].tileJiazudengji.text);
-        Assert.Equal("50", rows[0].tileFanrongdu.text);
-        Assert.Equal("3", panel.offRank.tilePaiming.text);
-    }
-
-    [Fact]
     public void PrivateChatGoesBothWaysBetweenFriends()
     {
         Online(server, Me);
