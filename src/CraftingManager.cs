@@ -3,24 +3,10 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class CraftingManager : MonoBehaviour, IUserBlobCallbacks2
+public class CraftingManager : LTComm.UnitySingleton<CraftingManager>, IUserBlobCallbacks2
 {
-    private static CraftingManager _instance;
-
     private readonly Dictionary<string, CraftingJob> _current = new Dictionary<string, CraftingJob>();
     private readonly Dictionary<string, List<CraftingJob>> _waiting = new Dictionary<string, List<CraftingJob>>();
-
-    public static CraftingManager Instance
-    {
-        get
-        {
-            if (_instance == null)
-            {
-                _instance = new GameObject("CraftingManager").AddComponent<CraftingManager>();
-            }
-            return _instance;
-        }
-    }
 
     // An instance id "Workshop#2" belongs to the workshop "Workshop".
     public static string GetBaseId(string id)
@@ -33,14 +19,12 @@ public class CraftingManager : MonoBehaviour, IUserBlobCallbacks2
         return mark < 0 ? id : id.Substring(0, mark);
     }
 
-    private void Awake()
+    protected override void Awake()
     {
-        if (_instance != null && _instance != this)
+        if (!KeepOnlyOne())
         {
-            Destroy(this);
             return;
         }
-        _instance = this;
         DontDestroyOnLoad(gameObject);
         SVGameManager.Instance.RegisterComponentForUserBlob(this);
     }

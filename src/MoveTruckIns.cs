@@ -2,7 +2,7 @@ using UnityEngine;
 
 // The farm's merchant truck: whether it is parked, on the road or gone, and its engine sound
 // (silenced while visiting a friend).
-public class MoveTruckIns : MonoBehaviour
+public class MoveTruckIns : LTComm.UnitySingleton<MoveTruckIns>
 {
     public enum TruckState
     {
@@ -11,34 +11,12 @@ public class MoveTruckIns : MonoBehaviour
         OutRoad,
     }
 
-    private static MoveTruckIns _instance;
-
     public TruckState truckstate = TruckState.Parked;
     public AudioSource truckAudio;
 
     public static MoveTruckIns GetInstance()
     {
-        if (_instance == null)
-        {
-            _instance = new GameObject("MoveTruckIns").AddComponent<MoveTruckIns>();
-        }
-        return _instance;
-    }
-
-    void Awake()
-    {
-        if (_instance == null)
-        {
-            _instance = this;
-        }
-    }
-
-    void OnDestroy()
-    {
-        if (_instance == this)
-        {
-            _instance = null;
-        }
+        return Instance;
     }
 
     public void setTruckMusic(bool isVisit, bool play)

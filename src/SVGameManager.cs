@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using CYRINO.Dravalin.ZMiniJSON;
 using UnityEngine;
 
-public class SVGameManager : MonoBehaviour
+public class SVGameManager : LTComm.UnitySingleton<SVGameManager>
 {
     public delegate void VisitModeHandler(bool visitMode);
 
@@ -21,7 +21,6 @@ public class SVGameManager : MonoBehaviour
     public static bool shouldSaveBlob = true;
     public static string lastTimeStamp = string.Empty;
 
-    private static SVGameManager _instance;
     private static bool _saveRequested;
     private static int _savePauseCount;
 
@@ -34,18 +33,6 @@ public class SVGameManager : MonoBehaviour
     private bool _loaded;
     private float _loadProgress;
 
-    public static SVGameManager Instance
-    {
-        get
-        {
-            if (_instance == null)
-            {
-                _instance = new GameObject("SVGameManager").AddComponent<SVGameManager>();
-            }
-            return _instance;
-        }
-    }
-
     public static long PlayerID
     {
         get { return (long)SocialNet.UserID; }
@@ -56,14 +43,12 @@ public class SVGameManager : MonoBehaviour
         get { return _loaded; }
     }
 
-    private void Awake()
+    protected override void Awake()
     {
-        if (_instance != null && _instance != this)
+        if (!KeepOnlyOne())
         {
-            Destroy(this);
             return;
         }
-        _instance = this;
         DontDestroyOnLoad(gameObject);
     }
 

@@ -2,32 +2,16 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class SVGameStateManager : MonoBehaviour
+public class SVGameStateManager : LTComm.UnitySingleton<SVGameStateManager>
 {
-    private static SVGameStateManager _instance;
-
     private readonly List<SVGameState> _stack = new List<SVGameState>();
 
-    public static SVGameStateManager Instance
+    protected override void Awake()
     {
-        get
+        if (!KeepOnlyOne())
         {
-            if (_instance == null)
-            {
-                _instance = new GameObject("SVGameStateManager").AddComponent<SVGameStateManager>();
-            }
-            return _instance;
-        }
-    }
-
-    private void Awake()
-    {
-        if (_instance != null && _instance != this)
-        {
-            Destroy(this);
             return;
         }
-        _instance = this;
     }
 
     public SVGameState CurrentState()

@@ -1,23 +1,9 @@
 // The player's level: rises (checked whenever xp is gained) when the "xp" currency reaches the next level's xpRequirement; kept as the "level" currency.
 using UnityEngine;
 
-public class SVLevelManager : MonoBehaviour
+public class SVLevelManager : LTComm.UnitySingleton<SVLevelManager>
 {
     public static event LevelUpHandler LevelUp;
-
-    private static SVLevelManager _instance;
-
-    public static SVLevelManager Instance
-    {
-        get
-        {
-            if (_instance == null)
-            {
-                _instance = new GameObject("SVLevelManager").AddComponent<SVLevelManager>();
-            }
-            return _instance;
-        }
-    }
 
     public static int CurLevel
     {
@@ -34,14 +20,12 @@ public class SVLevelManager : MonoBehaviour
         get { return CurLevel; }
     }
 
-    private void Awake()
+    protected override void Awake()
     {
-        if (_instance != null && _instance != this)
+        if (!KeepOnlyOne())
         {
-            Destroy(this);
             return;
         }
-        _instance = this;
         DontDestroyOnLoad(gameObject);
     }
 

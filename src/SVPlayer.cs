@@ -3,32 +3,16 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class SVPlayer : MonoBehaviour, IUserBlobCallbacks2
+public class SVPlayer : LTComm.UnitySingleton<SVPlayer>, IUserBlobCallbacks2
 {
-    private static SVPlayer _instance;
-
     private readonly Dictionary<string, SVInventory> _inventories = new Dictionary<string, SVInventory>();
 
-    public static SVPlayer Instance
+    protected override void Awake()
     {
-        get
+        if (!KeepOnlyOne())
         {
-            if (_instance == null)
-            {
-                _instance = new GameObject("SVPlayer").AddComponent<SVPlayer>();
-            }
-            return _instance;
-        }
-    }
-
-    private void Awake()
-    {
-        if (_instance != null && _instance != this)
-        {
-            Destroy(this);
             return;
         }
-        _instance = this;
         DontDestroyOnLoad(gameObject);
         SVGameManager.Instance.RegisterComponentForUserBlob(this);
     }

@@ -3,40 +3,24 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class SVQuestManager : MonoBehaviour, IUserBlobCallbacks2
+public class SVQuestManager : LTComm.UnitySingleton<SVQuestManager>, IUserBlobCallbacks2
 {
     public static event Action<string> QuestStartEvent;
     public static event Action<string> QuestCompeleEvent;
 
-    private static SVQuestManager _instance;
-
     private readonly SODictionary<SVQuestEventType> _questEvents = new SODictionary<SVQuestEventType>();
-
-    public static SVQuestManager Instance
-    {
-        get
-        {
-            if (_instance == null)
-            {
-                _instance = new GameObject("SVQuestManager").AddComponent<SVQuestManager>();
-            }
-            return _instance;
-        }
-    }
 
     public static bool isQuestCompleted(string questId)
     {
         return Instance.GetState(questId) == ProtoQuestState.Completed;
     }
 
-    private void Awake()
+    protected override void Awake()
     {
-        if (_instance != null && _instance != this)
+        if (!KeepOnlyOne())
         {
-            Destroy(this);
             return;
         }
-        _instance = this;
         DontDestroyOnLoad(gameObject);
         SVGameManager.Instance.RegisterComponentForUserBlob(this);
         SVEngineNotifications.ResourceChanged += OnResourceChanged;
@@ -48,12 +32,9 @@ public class SVQuestManager : MonoBehaviour, IUserBlobCallbacks2
         SVLevelManager.LevelUp += OnLevelUp;
     }
 
-    private void OnDestroy()
+    protected override void OnDestroy()
     {
-        if (_instance != this)
-        {
-            return;
-        }
+        base.OnDestroy();
         SVEngineNotifications.ResourceChanged -= OnResourceChanged;
         SVEngineNotifications.GameDidLoad -= ProcessAllQuests;
         QuestHooks.GenericEvent -= OnGenericEvent;

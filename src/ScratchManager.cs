@@ -1,40 +1,10 @@
 using UnityEngine;
 
 // The scratch-card button of the market HUD and the request for a store review that goes with it.
-public class ScratchManager : MonoBehaviour
+public class ScratchManager : LTComm.UnitySingleton<ScratchManager>
 {
-    private static ScratchManager _instance;
-
-    public static ScratchManager Instance
-    {
-        get
-        {
-            if (_instance == null)
-            {
-                _instance = new GameObject("ScratchManager").AddComponent<ScratchManager>();
-            }
-            return _instance;
-        }
-    }
-
     public GameObject ScratchButton;
     public SVDialog CommentDialog;
-
-    void Awake()
-    {
-        if (_instance == null)
-        {
-            _instance = this;
-        }
-    }
-
-    void OnDestroy()
-    {
-        if (_instance == this)
-        {
-            _instance = null;
-        }
-    }
 
     public void Show()
     {

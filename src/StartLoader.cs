@@ -4,40 +4,8 @@ using UnityEngine;
 
 // Loads the downloadable character, animal and icon assets for the game: from a bundle already in memory,
 // else from the game's resources, reporting progress and handing the loaded object to the caller.
-public class StartLoader : MonoBehaviour
+public class StartLoader : LTComm.UnitySingleton<StartLoader>
 {
-    private static StartLoader _instance;
-
-    public static StartLoader Instance
-    {
-        get
-        {
-            if (_instance == null)
-            {
-                GameObject go = new GameObject("StartLoader");
-                DontDestroyOnLoad(go);
-                _instance = go.AddComponent<StartLoader>();
-            }
-            return _instance;
-        }
-    }
-
-    void Awake()
-    {
-        if (_instance == null)
-        {
-            _instance = this;
-        }
-    }
-
-    void OnDestroy()
-    {
-        if (_instance == this)
-        {
-            _instance = null;
-        }
-    }
-
     // Loads the asset, fetching its bundle first when it is not on the device.
     public void LoadAssetbyName(string assetName, string bundleName, Action<float> progress, Action<GameObject> complete = null, Action<string> error = null)
     {

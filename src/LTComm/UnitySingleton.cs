@@ -33,6 +33,18 @@ namespace LTComm
             }
         }
 
+        // For a manager of which only one may run: a later one destroys itself and answers false.
+        protected bool KeepOnlyOne()
+        {
+            if (_instance != null && _instance != this)
+            {
+                Destroy(this);
+                return false;
+            }
+            _instance = this as T;
+            return true;
+        }
+
         protected virtual void OnDestroy()
         {
             if (_instance == this)
