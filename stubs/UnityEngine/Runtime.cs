@@ -86,13 +86,22 @@ namespace UnityEngine
     {
         static string persistentPath, createdPath;
 
-        // The stand-in runs as a Linux player (no store, no Java, no Objective-C behind it) of the game's main package.
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        // The stand-in device is an Android phone of the game's main package (its Java side: AndroidJavaClass).
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isPlaying { get { return true; } }
         public static bool isEditor { get { return false; } }
         public static string version { get { return "1.0.0"; } }
         public static string identifier { get { return "com.lv.supermaket"; } }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+        // The machine's language, as the device's settings give it.
+        public static SystemLanguage systemLanguage { get { return Language(System.Globalization.CultureInfo.CurrentUICulture); } }
+        internal static SystemLanguage Language(System.Globalization.CultureInfo culture)
+        {
+            var code = culture.TwoLetterISOLanguageName;
+            if (code == "zh") return culture.Name.Contains("Hant") || culture.Name.EndsWith("TW") || culture.Name.EndsWith("HK") ? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified;
+            if (code == "iv") return SystemLanguage.English;   // a machine with no locale set (C): its messages are English ones
+            SystemLanguage found;
+            return Enum.TryParse(new System.Globalization.CultureInfo(code).EnglishName.Split(' ')[0], out found) ? found : SystemLanguage.Unknown;
+        }
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
         public static string persistentDataPath
