@@ -13,17 +13,8 @@ public static class Program
     public static int Main(string[] args)
     {
         int frames = args.Length > 0 ? int.Parse(args[0]) : 9000;
-        var server = new GameServer.LocalServer();
-        server.Start();
-        GameServerAddress.Web = server.BaseUrl;
-        GameServerAddress.Socket = server.SocketAddress;
-        LTConstants.DapiUrl = server.BaseUrl + "/dapi";
-        Debug.Log("game server stand-in at " + server.BaseUrl + ", socket " + server.SocketAddress);
-
-        bool loaded = false;
-        SVEngineNotifications.GameDidLoad += () => loaded = true;
-        FirstScene.Create();
-        bool done = EngineLoop.RunUntil(() => loaded && LoadingScreenController.loadingClosed, frames);
+        var server = StartServer();
+        bool done = Boot(frames);
         Debug.Log(done ? "game loaded" : "stopped after " + frames + " frames, game " + (loaded ? "loaded" : "not loaded"));
         if (done)
         {
@@ -49,8 +40,30 @@ public static class Program
         return 0;
     }
 
+    // The game-server stand-in on loopback, the game pointed at it.
+    public static GameServer.LocalServer StartServer()
+    {
+        var server = new GameServer.LocalServer();
+        server.Start();
+        GameServerAddress.Web = server.BaseUrl;
+        GameServerAddress.Socket = server.SocketAddress;
+        LTConstants.DapiUrl = server.BaseUrl + "/dapi";
+        Debug.Log("game server stand-in at " + server.BaseUrl + ", socket " + server.SocketAddress);
+        return server;
+    }
+
+    // The first scene, then frames until the game has loaded and the loading screen is gone.
+    static bool loaded;
+    public static bool Boot(int frames = 9000)
+    {
+        loaded = false;
+        SVEngineNotifications.GameDidLoad += () => loaded = true;
+        FirstScene.Create();
+        return EngineLoop.RunUntil(() => loaded && LoadingScreenController.loadingClosed, frames);
+    }
+
     // Frames at their real pace, so that the server's answers arrive.
-    static void RealTime(float seconds)
+    public static void RealTime(float seconds)
     {
         for (int i = 0; i < seconds * 30; i++)
         {

@@ -13,8 +13,9 @@ public abstract class Scene : IDisposable
     protected Scene()
     {
         EngineLoop.Reset();
-        // As in a fresh process: the market's plain singleton is made again on first use, its HUD shows the doobers.
-        typeof(LTComm.Singleton<SuperMarketMgr>).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        AlnoLor.NetworkManager.Connector.Disconnect();
+        Statics.Reset();
+        // The market's HUD shows the doobers.
         MarketHud.showAllDoober = true;
         Application.SetPersistentDataPath(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
     }
@@ -56,6 +57,14 @@ public abstract class Scene : IDisposable
             if (f.FieldType == typeof(TextAsset))
                 f.SetValue(c, Resources.Load<TextAsset>(type.Name + "/" + f.Name) ?? Resources.Load<TextAsset>("MarketConf/" + f.Name));
         Placeholders.Fill(c);
+    }
+
+    // The program as the start runs it: the server stand-in, the first scene, frames until the game has loaded.
+    protected static LocalServer Boot()
+    {
+        var server = Program.StartServer();
+        Assert.True(Program.Boot());
+        return server;
     }
 
     // The loopback game server, the game pointed at it.

@@ -11,8 +11,6 @@ namespace AlnoLor.NetworkManager
     {
         private static NetSocket socket;
         private static readonly List<Action<object>> connectCallbacks = new List<Action<object>>();
-        // Counts connections, so that frames and close notices of an older one are dropped.
-        private static int generation;
         private static readonly MessageHandler dispatch = Dispatch;
 
         // Connect on a worker thread instead of blocking the caller.
@@ -37,24 +35,24 @@ namespace AlnoLor.NetworkManager
                 connectCallbacks.Add(callback);
             }
             NetSocket s = socket;
-            int gen = ++generation;
             if (UsingAsync)
             {
-                Task.Run(() => Open(s, gen));
+                Task.Run(() => Open(s));
             }
             else
             {
-                Open(s, gen);
+                Open(s);
             }
         }
 
-        private static void Open(NetSocket s, int gen)
+        // Frames and notices of a socket that is no longer the bound one (an older connection) are dropped.
+        private static void Open(NetSocket s)
         {
             string error = null;
             try
             {
-                s.Connect(frame => EngineLoop.Post(() => OnFrame(gen, frame)),
-                          reason => EngineLoop.Post(() => OnClosed(gen, reason)));
+                s.Connect(frame => EngineLoop.Post(() => OnFrame(s, frame)),
+                          reason => EngineLoop.Post(() => OnClosed(s, reason)));
             }
             catch (Exception e)
             {
@@ -62,17 +60,17 @@ namespace AlnoLor.NetworkManager
             }
             if (UsingAsync)
             {
-                EngineLoop.Post(() => OnOpened(gen, error));
+                EngineLoop.Post(() => OnOpened(s, error));
             }
             else
             {
-                OnOpened(gen, error);
+                OnOpened(s, error);
             }
         }
 
-        private static void OnOpened(int gen, string error)
+        private static void OnOpened(NetSocket s, string error)
         {
-            if (gen != generation)
+            if (s != socket)
             {
                 return;
             }
@@ -98,17 +96,17 @@ namespace AlnoLor.NetworkManager
             Send((uint)FmTransCode.Login_Req, writer.ToArray());
         }
 
-        private static void OnFrame(int gen, byte[] frame)
+        private static void OnFrame(NetSocket s, byte[] frame)
         {
-            if (gen == generation)
+            if (s == socket)
             {
                 dispatch(new Message(frame));
             }
         }
 
-        private static void OnClosed(int gen, string reason)
+        private static void OnClosed(NetSocket s, string reason)
         {
-            if (gen == generation)
+            if (s == socket)
             {
                 LtLog.Info("net", "socket closed: " + reason);
             }
@@ -136,10 +134,10 @@ namespace AlnoLor.NetworkManager
 
         public static void Disconnect()
         {
-            generation++;
             if (socket != null)
             {
                 socket.Close();
+                socket = null;
             }
         }
 

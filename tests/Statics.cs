@@ -1,0 +1,81 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+// The game's static state as a fresh process has it: every static field of the game, the start and the SDK and server
+// stand-ins is put back to the value it had before the first test ran (a collection it held gets its first contents
+// back), so that each test boots the program anew. The engine's own state is reset by EngineLoop.Reset.
+static class Statics
+{
+    sealed class Saved
+    {
+        public FieldInfo Field;
+        public object Value;
+        public object[] Contents;
+    }
+
+    static List<Saved> saved;
+
+    public static void Reset()
+    {
+        if (saved == null)
+        {
+            saved = new List<Saved>();
+            foreach (var f in Fields())
+            {
+                try { saved.Add(Save(f)); }
+                catch (TargetInvocationException) { }   // a type whose initializer fails here (an editor tool's log file): the program never uses it
+            }
+            return;
+        }
+        foreach (var s in saved)
+        {
+            if (!s.Field.IsInitOnly && !ReferenceEquals(s.Field.GetValue(null), s.Value)) s.Field.SetValue(null, s.Value);
+            if (s.Contents != null) Refill(s.Value, s.Contents);
+        }
+    }
+
+    static Saved Save(FieldInfo f)
+    {
+        object v = f.GetValue(null);
+        object[] contents = null;
+        if (v is IDictionary d)
+        {
+            var entries = new List<object>();
+            for (var i = d.GetEnumerator(); i.MoveNext(); ) entries.Add(i.Entry);
+            contents = entries.ToArray();
+        }
+        else if (v is IEnumerable e && !(v is string) && !(v is Array) && v.GetType().GetMethod("Clear", Type.EmptyTypes) != null) contents = e.Cast<object>().ToArray();
+        return new Saved { Field = f, Value = v, Contents = contents };
+    }
+
+    static void Refill(object collection, object[] contents)
+    {
+        var type = collection.GetType();
+        type.GetMethod("Clear", Type.EmptyTypes).Invoke(collection, null);
+        if (collection is IDictionary d)
+        {
+            foreach (DictionaryEntry entry in contents) d[entry.Key] = entry.Value;
+            return;
+        }
+        var add = type.GetMethods().FirstOrDefault(m => (m.Name == "Add" || m.Name == "Enqueue" || m.Name == "Push") && m.GetParameters().Length == 1);
+        foreach (var item in type.Name.StartsWith("Stack") ? contents.Reverse() : contents) add?.Invoke(collection, new[] { item });
+    }
+
+    static IEnumerable<FieldInfo> Fields()
+    {
+        var assemblies = new[] { typeof(SVBootstrap).Assembly, typeof(FirstScene).Assembly, typeof(GameServer.LocalServer).Assembly };
+        var types = new HashSet<Type>();
+        foreach (var t in assemblies.SelectMany(a => a.GetTypes()))
+        {
+            // The engine's own state, the server stand-in, and the run's settings (the server's address) are not the game's.
+            if (t.Namespace == "UnityEngine" || t.Namespace == "GameServer" || t == typeof(GameServerAddress) || t == typeof(LTConstants)) continue;
+            for (var b = t; b != null && b != typeof(object); b = b.BaseType)
+                if (!b.ContainsGenericParameters) types.Add(b);
+        }
+        return types.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            .Where(f => !f.IsLiteral && !f.FieldType.IsPointer && !f.IsDefined(typeof(ThreadStaticAttribute)));
+    }
+}
