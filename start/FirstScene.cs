@@ -17,17 +17,34 @@ public static class FirstScene
         typeof(WelfareGiftManager), typeof(IconManager), typeof(FontManager), typeof(SocketManager),
         typeof(EverydayWorkConfigManager), typeof(EverydayWorkManager), typeof(MarketDataManager), typeof(MarketOfflineManager),
         typeof(FamilyDataManager),
+        // The managers that the game reaches by their static instance; the storage ones before the game loads (they
+        // take their share of the loaded save and of its first setup).
+        typeof(FarmStorageManager), typeof(StoreHouseManager), typeof(MainTaskManager), typeof(MarketStarNpcManager),
+        typeof(SVEventManager), typeof(MerchantManager), typeof(DecksOfCardsManager), typeof(WorkshopManager), typeof(TinyFarmManager),
+        typeof(MarketRewardsManager), typeof(MarketExtraRewardsManager), typeof(FreeVideoManager), typeof(MusicManager),
+        typeof(SocialDailyBonusManager_New), typeof(MotdManager), typeof(LandExpansionManager), typeof(DownloadNoticePic),
+        typeof(FriendAppendBlobManager), typeof(FamilyChatManager), typeof(SVActionManager), typeof(DialogManager), typeof(MarketUIManager),
     };
 
     public static void Create()
     {
         SceneObject("LanguageMgr", typeof(LanguageMgr));
         var uiRoot = SceneObject("UI Root", typeof(UIRoot), typeof(SVUIManager), typeof(Camera), typeof(AudioSource));
+        // The banner of the server's notices and the danmu layer lie over every screen.
+        var banner = Fill(new GameObject("GlobalNotification"), typeof(GlobalNotification));
+        banner.GetComponent<GlobalNotification>().InfoText.gameObject.AddComponent<SVLabelFit>();
+        foreach (var part in new[] { banner, Fill(new GameObject("GlobalDammuManager"), typeof(GlobalDammuManager)) })
+        {
+            part.transform.SetParent(uiRoot.transform, false);
+            part.SetActive(true);
+        }
         var holder = new GameObject("[Prefabs]");
         holder.SetActive(false);
         var newManager = new GameObject("NewManager");
         newManager.transform.SetParent(holder.transform, false);
         Fill(newManager, Managers).SetActive(true);
+        // The rewards dialog that the rewards manager opens holds the rewards script.
+        newManager.GetComponent<MarketRewardsManager>().EarnRewardsDialog = Prefab("EarnRewardsDialog", typeof(SVDialog), typeof(EarnRewards)).GetComponent<SVDialog>();
         // The general font of the prefab is a dynamic one.
         var fonts = newManager.GetComponent<FontManager>();
         fonts.baseFont.dynamicFont = new Font();
@@ -53,6 +70,9 @@ public static class FirstScene
         // The scene's other game states, entered when the game pushes them.
         SceneObject("VisitState", typeof(VisitState));
         SceneObject("ForcedQuestFlowState", typeof(ForcedQuestFlowState));
+        SceneObject("MiniHudState", typeof(MiniHudState));
+        // The tool interaction of the board (tutorial steps ask for its tool window).
+        SceneObject("ToolInteractController", typeof(ToolInteractController));
     }
 
     // The market state with the market HUD as its HUD prefab; the scene enters it once the game has loaded, when the
@@ -65,6 +85,9 @@ public static class FirstScene
         foreach (var name in new[] { "coin", "key" }) Display(Child<UISprite>(m, name).gameObject, name, typeof(SVHudResourceDisplay));
         Display(Child<UISprite>(m, "market_prise").gameObject, "market_prise", typeof(HudPriseDisplay));
         Display(m.normalEnergyProgress.gameObject, "market_energy", typeof(HudEnergyDisplay));
+        // The HUD's mini chat (its cell the template of the lines) and its notice button.
+        Fill(Child<HUDChatMiniUI>(m, "ChatMini").gameObject, typeof(HUDChatMiniUI)).SetActive(true);
+        Fill(Child<TapOpenNotice>(m, "Notice").gameObject, typeof(TapOpenNotice)).SetActive(true);
         // The market's people are animated models.
         foreach (var role in MarketTools.roleBasePrefabs.Concat(MarketTools.roleSpecialPrefabs).Concat(MarketTools.arrCashierPrefabs))
         {
@@ -230,7 +253,8 @@ public static class FirstScene
     }
 
     // Adds the components to an inactive object and hands their TextAsset fields the shipped file
-    // Resources/<Type>/<field>, their other Unity-object fields blank placeholders.
+    // Resources/<Type>/<field>, their other serialized data fields the value in that file (JSON) where one ships,
+    // their other Unity-object fields blank placeholders.
     static GameObject Fill(GameObject go, params Type[] components)
     {
         go.SetActive(false);
@@ -242,6 +266,11 @@ public static class FirstScene
                 if (f.FieldType == typeof(TextAsset) && f.GetValue(c) == null)
                 {
                     f.SetValue(c, Resources.Load<TextAsset>(type.Name + "/" + f.Name));
+                }
+                else if (!typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && (f.IsPublic || f.IsDefined(typeof(SerializeField)))
+                    && Resources.Load<TextAsset>(type.Name + "/" + f.Name) is TextAsset data)
+                {
+                    f.SetValue(c, Newtonsoft.Json.JsonConvert.DeserializeObject(data.text, f.FieldType));
                 }
             }
             Placeholders.Fill(c);
