@@ -21,14 +21,33 @@ public static class FirstScene
         // take their share of the loaded save and of its first setup).
         typeof(FarmStorageManager), typeof(StoreHouseManager), typeof(MainTaskManager), typeof(MarketStarNpcManager),
         typeof(SVEventManager), typeof(MerchantManager), typeof(DecksOfCardsManager), typeof(WorkshopManager), typeof(TinyFarmManager),
-        typeof(MarketRewardsManager), typeof(MarketExtraRewardsManager), typeof(FreeVideoManager), typeof(MusicManager),
+        typeof(MarketRewardsManager), typeof(MarketExtraRewardsManager), typeof(FreeVideoManager),
         typeof(SocialDailyBonusManager_New), typeof(MotdManager), typeof(LandExpansionManager), typeof(DownloadNoticePic),
         typeof(FriendAppendBlobManager), typeof(FamilyChatManager), typeof(SVActionManager), typeof(DialogManager), typeof(MarketUIManager),
+        typeof(ToasterHelper),
+    };
+
+    // The toasters of the toaster helper, each prefab with its script (the dialog kind opens as a dialog).
+    static readonly (string field, Type script)[] Toasters =
+    {
+        ("infoToasterPrefab", typeof(InfoToaster)), ("mdsToasterPrefab", typeof(InfoToaster)), ("infoToasterWithBuyoutPrefab", typeof(InfoToaster)),
+        ("storageToasterPrefab", typeof(CombinedStorageToaster)), ("barnToasterPrefab", typeof(BarnToaster)), ("waterToasterPrefab", typeof(WaterToaster)),
+        ("genericActionToasterPrefab", typeof(GenericActionToaster)), ("buyoutToasterPrefab", typeof(BuyoutToaster)),
+        ("buyoutToasterTopPrefab", typeof(BuyoutToaster)), ("buyoutToasterPrefab_Small", typeof(BuyoutToaster_Small)),
+        ("requirementsToasterPrefab", typeof(RequirementsToaster)), ("orderboardBonusToasterPrefab", typeof(OrderboardBonusToaster)),
+        ("xpToasterPrefab", typeof(XpToaster)), ("MoneyTreeInfoToasterPrefab", typeof(MoneyTreeInfoToaster)),
+        ("CraftingBuyOutToaster", typeof(CraftingBuyoutToaster)),
     };
 
     public static void Create()
     {
         SceneObject("LanguageMgr", typeof(LanguageMgr));
+        // The scene's sound object: the market's music (its looping ambience, whose pitch the market's mode sets) and
+        // the music manager.
+        var sound = Fill(new GameObject("SoundManager"), typeof(AudioSource), typeof(MusicManager));
+        sound.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>("Sounds/FV2M_Music_Ambience_Short_Mono");
+        sound.GetComponent<AudioSource>().loop = true;
+        sound.SetActive(true);
         var uiRoot = SceneObject("UI Root", typeof(UIRoot), typeof(SVUIManager), typeof(Camera), typeof(AudioSource));
         // The banner of the server's notices and the danmu layer lie over every screen.
         var banner = Fill(new GameObject("GlobalNotification"), typeof(GlobalNotification));
@@ -45,6 +64,13 @@ public static class FirstScene
         Fill(newManager, Managers).SetActive(true);
         // The rewards dialog that the rewards manager opens holds the rewards script.
         newManager.GetComponent<MarketRewardsManager>().EarnRewardsDialog = Prefab("EarnRewardsDialog", typeof(SVDialog), typeof(EarnRewards)).GetComponent<SVDialog>();
+        var toasters = newManager.GetComponent<ToasterHelper>();
+        foreach (var (field, script) in Toasters)
+        {
+            var f = typeof(ToasterHelper).GetField(field);
+            f.SetValue(toasters, Prefab(field, f.FieldType, script).GetComponent(f.FieldType));
+        }
+        toasters.orderboardBonusToasterPrefab.gameObject.AddComponent<InfoToaster>();
         // The general font of the prefab is a dynamic one.
         var fonts = newManager.GetComponent<FontManager>();
         fonts.baseFont.dynamicFont = new Font();
@@ -154,7 +180,17 @@ public static class FirstScene
         Child<MarketTransferpoint>(market.PathMgr, "Transfer3").mCanArrivedPoint = new List<MarketPathWaypoint>();
         var points = market.PathMgr.GetComponentsInChildren<MarketPathWaypoint>(true);
         foreach (var p in points) p.mCanArrivedPoint.AddRange(Array.FindAll(points, q => q != p));
-        market.rubbish = Prefab("Rubbish", typeof(MarketRubbish)).GetComponent<MarketRubbish>();
+        // The rubbish spots, as many as the market level lets lie at once, each with the point the robot sweeps it
+        // from; the rubbish is animated and its broom is a prefab of its own.
+        for (int i = 0; i < MarketConst.arrRubbishNum[(int)level - 1]; i++)
+        {
+            var spot = Child<MarketRubbishContainer>(market, "RubbishSpot" + i);
+            spot.wayPoint = Point(market.PathMgr, "RubbishPoint" + i, MarketLocation.Out);
+            market.poses.Add(spot.transform);
+        }
+        market.rubbish = Prefab("Rubbish", typeof(MarketRubbish), typeof(Animation)).GetComponent<MarketRubbish>();
+        Blank(market.rubbish, "rubbishTool");
+        market.rubbish.rubbishTool = Prefab("RubbishTool", typeof(RubbishToolCtrl));
         FillDeep(Fill(go, typeof(SuperMarket), typeof(MarketDecorationSetting))).SetActive(true);
     }
 
