@@ -1,3 +1,4 @@
+using CYRINO.Dravalin.ZLocalization;
 using UnityEngine;
 
 public class LanguageMgr : MonoBehaviour
@@ -13,6 +14,9 @@ public class LanguageMgr : MonoBehaviour
 			CurLanguageType = SystemLanguage.Chinese;
 		} else {
 			CurLanguageType = Application.systemLanguage;
+		}
+		if (PlayerPrefs.HasKey (ZLocManager.PickedLocaleKey)) {
+			CurLanguageType = ZLocManager.LanguageOf (ZLocManager.DefaultLocale);
 		}
 		DontDestroyOnLoad (gameObject);
 		Instance = this;

@@ -1,4 +1,5 @@
-// The supermarket's music and the bear's little story clips; music and effects pause while a video plays.
+// The supermarket's music and the bear's little story clips; music and effects pause while a video plays, and the music
+// follows the player's setting.
 using System;
 using UnityEngine;
 
@@ -16,10 +17,24 @@ public class MusicManager : MonoBehaviour
 
     public bool SoundEnabled { get; private set; }
 
+    // The settings' music switch: kept as PlayerPrefs "mutemusic", which the game's music players read.
+    public static bool MusicMuted
+    {
+        get { return PlayerPrefs.GetInt("mutemusic", 0) != 0; }
+        set
+        {
+            PlayerPrefs.SetInt("mutemusic", value ? 1 : 0);
+            if (Instance != null)
+            {
+                Instance.MusicAndSfxControlVideo(Instance.SoundEnabled);
+            }
+        }
+    }
+
     private void Awake()
     {
         Instance = this;
-        SoundEnabled = true;
+        MusicAndSfxControlVideo(true);
     }
 
     private void OnDestroy()
@@ -30,14 +45,20 @@ public class MusicManager : MonoBehaviour
         }
     }
 
-    // false while a video plays: music and sound effects are muted; true gives them back.
+    // false while a video plays: music and sound effects are muted; true gives them back (the music unless the player
+    // muted it).
     public void MusicAndSfxControlVideo(bool enable)
     {
         SoundEnabled = enable;
+        bool muted = !enable || MusicMuted;
         SVSoundManager sounds = SVSoundManager.Instance;
         if (sounds.musicSoundEventId != null)
         {
-            sounds.SetSoundMute(ProtoSoundGroup.Music, sounds.musicSoundEventId, !enable || PlayerPrefs.GetInt("mutemusic", 0) != 0);
+            sounds.SetSoundMute(ProtoSoundGroup.Music, sounds.musicSoundEventId, muted);
+        }
+        foreach (AudioSource music in GetComponents<AudioSource>())
+        {
+            music.mute = muted;
         }
         AudioListener.pause = !enable;
     }

@@ -30,31 +30,53 @@ namespace CYRINO.Dravalin.ZLocalization
 
         public string Locale { get; private set; }
 
-        // The locale of the device language; English when the game has no text for it.
+        // PlayerPrefs key of the locale the player picked in the settings, kept for the next start.
+        public const string PickedLocaleKey = "PickedLocale";
+
+        // The locale the player picked, else the one of the device language.
         public static string DefaultLocale
         {
-            get
+            get { return PlayerPrefs.GetString(PickedLocaleKey, LocaleOf(Application.systemLanguage)); }
+        }
+
+        // The language of a locale (the first one whose locale it is; English for English's).
+        public static SystemLanguage LanguageOf(string locale)
+        {
+            if (locale != "en_US")
             {
-                switch (Application.systemLanguage)
+                foreach (SystemLanguage language in Enum.GetValues(typeof(SystemLanguage)))
                 {
-                    case SystemLanguage.Chinese:
-                    case SystemLanguage.ChineseSimplified: return "zh_CN";
-                    case SystemLanguage.ChineseTraditional: return "zh_TW";
-                    case SystemLanguage.Japanese: return "ja_JP";
-                    case SystemLanguage.German: return "de_DE";
-                    case SystemLanguage.Spanish: return "es_ES";
-                    case SystemLanguage.French: return "fr_FR";
-                    case SystemLanguage.Italian: return "it_IT";
-                    case SystemLanguage.Norwegian: return "nb_NO";
-                    case SystemLanguage.Dutch: return "nl_NL";
-                    case SystemLanguage.Portuguese: return "pt_BR";
-                    case SystemLanguage.Turkish: return "tr_TR";
-                    case SystemLanguage.Danish: return "da_DK";
-                    case SystemLanguage.Swedish: return "sv_SE";
-                    case SystemLanguage.Russian: return "ru_RU";
-                    case SystemLanguage.Indonesian: return "id_ID";
-                    default: return "en_US";
+                    if (LocaleOf(language) == locale)
+                    {
+                        return language;
+                    }
                 }
+            }
+            return SystemLanguage.English;
+        }
+
+        // The locale of a language; English when the game has no text for it.
+        public static string LocaleOf(SystemLanguage language)
+        {
+            switch (language)
+            {
+                case SystemLanguage.Chinese:
+                case SystemLanguage.ChineseSimplified: return "zh_CN";
+                case SystemLanguage.ChineseTraditional: return "zh_TW";
+                case SystemLanguage.Japanese: return "ja_JP";
+                case SystemLanguage.German: return "de_DE";
+                case SystemLanguage.Spanish: return "es_ES";
+                case SystemLanguage.French: return "fr_FR";
+                case SystemLanguage.Italian: return "it_IT";
+                case SystemLanguage.Norwegian: return "nb_NO";
+                case SystemLanguage.Dutch: return "nl_NL";
+                case SystemLanguage.Portuguese: return "pt_BR";
+                case SystemLanguage.Turkish: return "tr_TR";
+                case SystemLanguage.Danish: return "da_DK";
+                case SystemLanguage.Swedish: return "sv_SE";
+                case SystemLanguage.Russian: return "ru_RU";
+                case SystemLanguage.Indonesian: return "id_ID";
+                default: return "en_US";
             }
         }
 

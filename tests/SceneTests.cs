@@ -1,0 +1,90 @@
+using System;
+using GameServer;
+using UnityEngine;
+
+// Jobs of the first scene's managers, HUD parts and settings, on the program as the start boots it.
+public class SceneTests : Scene, IDisposable
+{
+    const long Me = 300000002;
+    LocalServer server;
+
+    public new void Dispose()
+    {
+        server?.Stop();
+        base.Dispose();
+    }
+
+    // A player from before the socket flag (prefs with the publisher's uid and the address key, no needOpenNetModule).
+    static void PlayerFromBefore()
+    {
+        PlayerPrefs.SetString("LtUid", "2");
+        PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, Me.ToString());
+    }
+
+    // The start again in the same data folder, as a new process of the program.
+    void Restart()
+    {
+        server.Stop();
+        EngineLoop.Reset();
+        AlnoLor.NetworkManager.Connector.Disconnect();
+        Statics.Reset();
+        server = Boot();
+    }
+
+    static AudioSource Music
+    {
+        get { return GameObject.Find("SoundManager").GetComponent<AudioSource>(); }
+    }
+
+    [Fact]
+    public void SocketVerificationAtBootUploadsTheSave()
+    {
+        PlayerFromBefore();
+        server = Boot();
+        Assert.True(Pump(() => SocketManager.Game_Verification && server.State.Get(Me).Record != null));
+        Assert.True(SocketManager.IsOnline());
+    }
+
+    [Fact]
+    public void SweptRubbishGivesAnExtraReward()
+    {
+        server = Boot();
+        Assert.True(EngineLoop.RunUntil(() => SuperMarket.Instance.marketRubbishPool.Count > 0, 3000));
+        int coins = InventoryHelper.Currency.GetCount("coin"), energy = SuperMarketMgr.Instance.mEnergy;
+        var rubbish = SuperMarket.Instance.marketRubbishPool[0];
+        rubbish.SendMessage("OnClick");
+        EngineLoop.Run(5);
+        Assert.True(rubbish == null);
+        Assert.True(InventoryHelper.Currency.GetCount("coin") == coins + 20 || SuperMarketMgr.Instance.mEnergy == energy + 1);
+    }
+
+    [Fact]
+    public void FreeVideoAnsweredNoAdGivesNothingAndGivesTheMusicBack()
+    {
+        server = Boot();
+        int keys = InventoryHelper.Currency.GetCount("key");
+        MarketHud.Instance.SendMessage("OnVideoGift");
+        Assert.NotNull(InfoToaster.Instance);
+        Assert.Equal(keys, InventoryHelper.Currency.GetCount("key"));
+        Assert.False(AudioListener.pause);
+        Assert.False(Music.mute);
+    }
+
+    [Fact]
+    public void SettingsMusicMuteIsKeptForTheNextStart()
+    {
+        server = Boot();
+        GameSettingsDialog.ShowPlayerSupportPage();
+        EngineLoop.Run(2);
+        var settings = GameSettingsDialog.Current;
+        Assert.True(settings.musicCheckbox.isChecked);
+        settings.musicCheckbox.SendMessage("OnClick");
+        Assert.True(Music.mute);
+
+        Restart();
+        Assert.True(Music.mute);
+        GameSettingsDialog.ShowPlayerSupportPage();
+        EngineLoop.Run(2);
+        Assert.False(GameSettingsDialog.Current.musicCheckbox.isChecked);
+    }
+}
