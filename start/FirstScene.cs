@@ -63,11 +63,14 @@ public static class FirstScene
         newManager.transform.SetParent(holder.transform, false);
         Fill(newManager, Managers).SetActive(true);
         // The rewards dialog that the rewards manager opens holds the rewards script.
-        newManager.GetComponent<MarketRewardsManager>().EarnRewardsDialog = Prefab("EarnRewardsDialog", typeof(SVDialog), typeof(EarnRewards)).GetComponent<SVDialog>();
+        var rewards = newManager.GetComponent<MarketRewardsManager>();
+        Blank(rewards, "EarnRewardsDialog");
+        rewards.EarnRewardsDialog = Prefab("EarnRewardsDialog", typeof(SVDialog), typeof(EarnRewards)).GetComponent<SVDialog>();
         var toasters = newManager.GetComponent<ToasterHelper>();
         foreach (var (field, script) in Toasters)
         {
             var f = typeof(ToasterHelper).GetField(field);
+            Blank(toasters, field);
             f.SetValue(toasters, Prefab(field, f.FieldType, script).GetComponent(f.FieldType));
         }
         toasters.orderboardBonusToasterPrefab.gameObject.AddComponent<InfoToaster>();
@@ -93,6 +96,7 @@ public static class FirstScene
         Register(register.GetComponent<GameRegister>());
         register.SetActive(true);
         MarketState();
+        RankDialog();
         // The scene's other game states, entered when the game pushes them.
         SceneObject("VisitState", typeof(VisitState));
         SceneObject("ForcedQuestFlowState", typeof(ForcedQuestFlowState));
@@ -113,7 +117,10 @@ public static class FirstScene
         Display(m.normalEnergyProgress.gameObject, "market_energy", typeof(HudEnergyDisplay));
         // The HUD's mini chat (its cell the template of the lines) and its notice button.
         Fill(Child<HUDChatMiniUI>(m, "ChatMini").gameObject, typeof(HUDChatMiniUI)).SetActive(true);
-        Fill(Child<TapOpenNotice>(m, "Notice").gameObject, typeof(TapOpenNotice)).SetActive(true);
+        var notice = Fill(Child<TapOpenNotice>(m, "Notice").gameObject, typeof(TapOpenNotice)).GetComponent<TapOpenNotice>();
+        Blank(notice, "noticeDialogPrefab");
+        notice.noticeDialogPrefab = Prefab("NoticeDialog", typeof(SVDialog), typeof(NoticeManeger)).GetComponent<SVDialog>();
+        notice.gameObject.SetActive(true);
         // The market's people are animated models.
         foreach (var role in MarketTools.roleBasePrefabs.Concat(MarketTools.roleSpecialPrefabs).Concat(MarketTools.arrCashierPrefabs))
         {
@@ -134,6 +141,27 @@ public static class FirstScene
             for (int level = 1; level <= 10; level++) Market((MarketLevel)level);
             SVGameStateManager.Instance.PushGameState(state);
         };
+    }
+
+    // The rank dialog: each tab holds the marker of its rank type, and RankSort puts the tabs of the current game
+    // state's ranks first.
+    static void RankDialog()
+    {
+        var go = Resources.Load<SVDialog>("ui-prefabs-f2m/family/paihangbang/UI_Rakinglists").gameObject;
+        var panel = Fill(go, typeof(RanklistPanel), typeof(RankSort)).GetComponent<RanklistPanel>();
+        var tabs = new[]
+        {
+            (panel.Farm, RankType.FARMLEVEL), (panel.Family, RankType.FAMILYLEVEL), (panel.Persengongxian, RankType.FAMILYPERSONCONTRIBUTTION),
+            (panel.PersonHongbao, RankType.FAMILYREDPACK), (panel.Taoniu, RankType.TAONIU), (panel.Cointree, RankType.COINTREE),
+            (panel.SuperMarket, RankType.MARKETLEVEL), (panel.SuperMarketSell, RankType.MARKETSELL),
+        };
+        foreach (var (tab, type) in tabs)
+        {
+            tab.type = type;
+            Fill(tab.gameObject, typeof(RankBonusTip), typeof(SVTab), typeof(RalmeBex.TabSelect)).SetActive(true);
+        }
+        go.GetComponent<RankSort>().BonusItems = tabs.Select(t => t.Item1).ToList();
+        go.SetActive(true);
     }
 
     // A HUD counter of one resource.
@@ -188,6 +216,10 @@ public static class FirstScene
             spot.wayPoint = Point(market.PathMgr, "RubbishPoint" + i, MarketLocation.Out);
             market.poses.Add(spot.transform);
         }
+        // The cashier's desk, its art a sprite that the decoration skins.
+        var cashier = Child<MarketCashier>(market, "Cashier");
+        Child<UISprite>(cashier, "Sprite");
+        Fill(cashier.gameObject, typeof(MarketCashier)).SetActive(true);
         market.rubbish = Prefab("Rubbish", typeof(MarketRubbish), typeof(Animation)).GetComponent<MarketRubbish>();
         Blank(market.rubbish, "rubbishTool");
         market.rubbish.rubbishTool = Prefab("RubbishTool", typeof(RubbishToolCtrl));
