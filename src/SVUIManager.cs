@@ -157,7 +157,6 @@ public class SVUIManager : MonoBehaviour
             Debug.LogError("SVUIManager.OpenDialog: no prefab");
             return null;
         }
-        CompletePlaceholderPrefab(prefab);
         GameObject go = (GameObject)Instantiate(prefab.gameObject);
         go.name = prefab.gameObject.name;
         go.transform.parent = DialogRoot != null ? DialogRoot : transform;
@@ -253,21 +252,6 @@ public class SVUIManager : MonoBehaviour
         }
         Type found;
         return typeName != null && _componentTypes.TryGetValue(typeName, out found) ? found : null;
-    }
-
-    // A prefab with blank art holds only its SVDialog: it gets the dialog script named like it, as the real prefab has.
-    private static void CompletePlaceholderPrefab(SVDialog prefab)
-    {
-        GameObject go = prefab.gameObject;
-        if (go.activeInHierarchy || go.GetComponents<MonoBehaviour>().Any(c => !(c is SVDialog)))
-        {
-            return;
-        }
-        Type type = FindComponentType(go.name);
-        if (type != null && type != typeof(SVDialog))
-        {
-            Placeholders.Fill(go.AddComponent(type));
-        }
     }
 
     // Opens the dialog once no other dialog is open; the callback gets the opened dialog.

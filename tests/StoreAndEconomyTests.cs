@@ -14,22 +14,14 @@ public class StoreAndEconomyTests : Scene
         Spawn<GameProtoDatabase>();
         Make<LanguageConfManager>();
         Spawn<SVUIManager>();
-        var iap = Make<IAPManager_New>(m => m.giftPayFailPrefab = Prefab("GiftPayFailDialog"));
-        Make<MarketRewardsManager>(r => r.EarnRewardsDialog = Prefab("EarnRewards"));
+        var iap = Make<IAPManager_New>();
+        Make<MarketRewardsManager>();
         // The billing hooks are process-wide: no purchase of an earlier test is still waiting.
         PaymentUnityManager.PaymentCallback = null;
         PaymentUnityManager.FailCallback = null;
         PaymentSDK.getInstance.curPayId = -1;
         EngineLoop.Step();
         return iap;
-    }
-
-    // A dialog prefab known by its script's name (the dialog manager gives it that script when opened).
-    static SVDialog Prefab(string name)
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        return go.AddComponent<SVDialog>();
     }
 
     // A dialog prefab holding its script, its fields filled as the prefab has them.

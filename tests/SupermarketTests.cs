@@ -621,6 +621,7 @@ public class SupermarketTests : Scene
         var item = Make<MarketCarItem>();
         item.SetUp(null, CarsOrigin.Store, car);
 
+        Assert.True(Pump(() => ParkSystemManager.Instance.CarCountLimit > 0));   // the car places the server gives
         item.SendMessage("OnBuyCar");
         UnityEngine.Object.FindObjectOfType<SVGenericMultifunctionDialog>().PressButton(1);
         Assert.True(Pump(() => server.State.Find(Me).Cars.Count == 1));

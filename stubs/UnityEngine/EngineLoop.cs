@@ -126,12 +126,32 @@ namespace UnityEngine
 
     public static partial class Placeholders
     {
+        const int Depth = 3;   // how many levels of a prefab's scripts below a filled one have their own parts filled
+        static readonly Dictionary<(Type, string), Type[]> heldScripts = new Dictionary<(Type, string), Type[]>();
+        static readonly Dictionary<(Type, string), Func<int>> heldCounts = new Dictionary<(Type, string), Func<int>>();
+
+        // What a prefab holds that no code asks of it: the scripts on the part of a field (declared by owner) ...
+        public static void Hold(Type owner, string field, params Type[] scripts) { heldScripts[(owner, field)] = scripts; }
+        // ... and as many parts in an array field as the data that indexes it has entries.
+        public static void Hold(Type owner, string field, Func<int> count) { heldCounts[(owner, field)] = count; }
+
         // Gives every null serialized field of Unity-object type a blank stand-in, as a prefab with blank art would.
-        public static void Fill(object component)
+        public static void Fill(object component) { Fill(component, 0); }
+
+        static void Fill(object component, int depth)
         {
             if (component == null) return;
             var owner = (component as Component)?.gameObject;
-            for (var t = component.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+            // The scripts that hold this one (on its object and up its parents): a field of their type is a link back to
+            // an owner, which the game sets when it runs, not a part of its own.
+            var owners = owner == null ? new Type[0] : owner.SelfAndAncestors().SelectMany(g => g.components).Select(c => c.GetType()).ToArray();
+            Fill(component, owner, owners, depth);
+        }
+
+        // The fields of a script or of a serializable class that it holds (whose parts belong to the script's object).
+        static void Fill(object target, GameObject owner, Type[] owners, int depth)
+        {
+            for (var t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
             {
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
@@ -140,30 +160,85 @@ namespace UnityEngine
                     // The stand-ins' own components (NGUI, ...) keep their defaults; only the game's scripts come from prefabs.
                     if (f.DeclaringType.Assembly == typeof(Placeholders).Assembly) continue;
                     var ft = f.FieldType;
-                    if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()))
+                    // Arrays and lists come empty, as Unity deserializes them, or with as many parts as the data indexes.
+                    if (ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
                     {
-                        if (f.GetValue(component) == null) f.SetValue(component, Array.CreateInstance(ft.GetElementType(), 0));
+                        if (f.GetValue(target) != null || !Object.Serializable(ft)) continue;
+                        var et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
+                        int n = typeof(Object).IsAssignableFrom(et) && heldCounts.TryGetValue((t, f.Name), out var count) ? count() : 0;
+                        var list = (IList)(ft.IsArray ? Array.CreateInstance(et, n) : Activator.CreateInstance(ft));
+                        for (int i = 0; i < n; i++)
+                        {
+                            var part = Make(et, f.Name + i, owner, depth, null);
+                            if (ft.IsArray) list[i] = part; else list.Add(part);
+                        }
+                        f.SetValue(target, list);
                         continue;
                     }
-                    if (!typeof(Object).IsAssignableFrom(ft) || !Object.IsNull(f.GetValue(component) as Object)) continue;
-                    var v = Make(ft, f.Name, owner);
-                    if (v != null) f.SetValue(component, v);
+                    // A serializable class of the game's is never null in a prefab: it is made with its own parts.
+                    if (ft.IsClass && !ft.IsAbstract && ft.Assembly == t.Assembly && !typeof(Object).IsAssignableFrom(ft) && Object.Serializable(ft))
+                    {
+                        if (f.GetValue(target) != null || depth > Depth || ft.GetConstructor(Type.EmptyTypes) == null) continue;
+                        var data = Activator.CreateInstance(ft);
+                        Fill(data, owner, owners, depth + 1);
+                        f.SetValue(target, data);
+                        continue;
+                    }
+                    if (!typeof(Object).IsAssignableFrom(ft) || !Object.IsNull(f.GetValue(target) as Object)) continue;
+                    if (Array.Exists(owners, o => ft.IsAssignableFrom(o) && IsScript(o))) continue;
+                    heldScripts.TryGetValue((t, f.Name), out var scripts);
+                    var v = Make(ft, f.Name, owner, depth, scripts);
+                    if (v != null) f.SetValue(target, v);
                 }
             }
         }
 
-        internal static Object Make(Type ft, string name, GameObject owner)
+        internal static Object Make(Type ft, string name, GameObject owner, int depth = 0, Type[] scripts = null)
         {
             if (ft.IsAbstract) return null;
             if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
             {
                 var go = new GameObject(name);
                 if (owner != null) go.transform.SetParent(owner.transform, false);
-                return ft == typeof(GameObject) ? go : (Object)go.AddComponent(ft);
+                var c = ft == typeof(GameObject) ? null : Add(go, ft, depth + 1);
+                go.blank = true;   // the script of the field's type does not count
+                foreach (var s in scripts ?? Type.EmptyTypes) Add(go, s, depth + 1);
+                return c ?? (Object)go;
             }
             var o = Object.CreateBlank(ft);
             if (o != null) o.name = name;
             return o;
+        }
+
+        // A game script of the game's own code (not a stand-in's component).
+        static bool IsScript(Type t) { return typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly != typeof(Placeholders).Assembly; }
+
+        static bool AskedBySibling(GameObject go)
+        {
+            foreach (var frame in new System.Diagnostics.StackTrace(false).GetFrames())
+            {
+                var t = frame.GetMethod()?.DeclaringType;
+                if (t == null || t.Assembly == typeof(Placeholders).Assembly) continue;
+                while (t.DeclaringType != null) t = t.DeclaringType;   // a script's lambdas and coroutines
+                return go.components.Exists(c => t.IsInstanceOfType(c));
+            }
+            return false;
+        }
+
+        // A game script added to an object with its parts filled (a few levels down) before it wakes.
+        static Component Add(GameObject go, Type type, int depth)
+        {
+            return go.AddComponent(type, c => { if (IsScript(type) && depth <= Depth) Fill(c, depth); });
+        }
+
+        // A blank object asked for a game script that it lacks holds it, as the prefab did: it is added, filled, to the
+        // object and to the blank prefab it was copied from (so that the next copy has it from the start).
+        // A script that asks its own object for another one probes for a part the prefab may lack: it gets none.
+        internal static Component Provide(GameObject go, Type type)
+        {
+            if (type.IsAbstract || !IsScript(type) || go.destroyed || AskedBySibling(go)) return null;
+            if (go.prefab != null && go.prefab.blank && !go.prefab.destroyed) Provide(go.prefab, type);
+            return Add(go, type, 0);
         }
     }
 }

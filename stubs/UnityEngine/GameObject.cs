@@ -12,6 +12,10 @@ namespace UnityEngine
         internal static int building;
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfFlag = true;
+        // A placeholder or a blank prefab (or a copy of one) that holds no game script beyond the one it was made for: it
+        // holds the game script that the game asks of it first (Placeholders.Provide); one added closes it.
+        internal bool blank;
+        internal GameObject prefab;   // the blank object this one was copied from
         Transform tr;
 
         public GameObject() : this("New Game Object") { }
@@ -93,7 +97,9 @@ namespace UnityEngine
         }
 
         // ---- components ----
-        public Component AddComponent(Type type)
+        public Component AddComponent(Type type) { return AddComponent(type, null); }
+        // prepare runs on the new component before it wakes (a prefab's fields are filled before Awake).
+        internal Component AddComponent(Type type, Action<Component> prepare)
         {
             if (destroyed) return null;
             if (type.IsAbstract || !typeof(Component).IsAssignableFrom(type))
@@ -105,10 +111,12 @@ namespace UnityEngine
             if (building == 0)
                 foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
                     foreach (var rt in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                        if (rt != null && GetComponent(rt) == null) AddComponent(rt);
+                        if (rt != null && Owned(rt) == null) AddComponent(rt);
             var c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
             components.Add(c);
+            if (c is MonoBehaviour && type.Assembly != typeof(GameObject).Assembly) blank = false;
+            prepare?.Invoke(c);
             if (c is MonoBehaviour mb)
             {
                 EngineLoop.behaviours.Add(mb);
@@ -118,7 +126,8 @@ namespace UnityEngine
         }
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-        public Component GetComponent(Type type)
+        public Component GetComponent(Type type) { return Owned(type) ?? (blank ? Placeholders.Provide(this, type) : null); }
+        internal Component Owned(Type type)
         {
             foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
             return null;
@@ -148,7 +157,7 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
-            foreach (var g in SelfAndDescendants(includeInactive)) { var c = g.GetComponent(type); if (c != null) return c; }
+            foreach (var g in SelfAndDescendants(includeInactive)) { var c = g.Owned(type); if (c != null) return c; }
             return null;
         }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
@@ -162,7 +171,7 @@ namespace UnityEngine
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
         public Component GetComponentInParent(Type type)
         {
-            foreach (var g in SelfAndAncestors()) { var c = g.GetComponent(type); if (c != null) return c; }
+            foreach (var g in SelfAndAncestors()) { var c = g.Owned(type); if (c != null) return c; }
             return null;
         }
         public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }

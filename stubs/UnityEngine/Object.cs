@@ -90,6 +90,7 @@ namespace UnityEngine
                 var nc = go.AddComponent(c.GetType());
                 map[c] = nc;
             }
+            if (src.blank) { go.blank = true; go.prefab = src; }
             foreach (var child in st.children)
             {
                 var cg = CloneTree(child.gameObject, map);

@@ -69,9 +69,9 @@ namespace UnityEngine
             else if (typeof(Component).IsAssignableFrom(type))
             {
                 if (type.IsAbstract) return null;
-                var c = Template(name).AddComponent(type);
-                Placeholders.Fill(c);
-                o = c;
+                var go = Template(name);
+                o = go.GetComponent(type) ?? go.AddComponent(type);
+                go.blank = true;   // the script it was loaded as does not count
             }
             else o = Object.CreateBlank(type);
             if (o == null) return null;
@@ -89,7 +89,7 @@ namespace UnityEngine
                 holder.SetActive(false);
                 holder.keepOnLoad = true;
             }
-            var go = new GameObject(name);
+            var go = new GameObject(name) { blank = true };
             go.transform.SetParent(holder.transform, false);
             return go;
         }
