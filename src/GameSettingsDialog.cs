@@ -17,6 +17,7 @@ public class GameSettingsDialog : MonoBehaviour
     private void Awake()
     {
         Current = this;
+        languagePickerPrefab.gameObject.SetActive(false);   // the picker's template lies hidden in the dialog
     }
 
     private void Start()

@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using CYRINO.Dravalin.ZLocalization;
 using GameServer;
 using UnityEngine;
 
@@ -29,6 +31,14 @@ public class SceneTests : Scene, IDisposable
         AlnoLor.NetworkManager.Connector.Disconnect();
         Statics.Reset();
         server = Boot();
+    }
+
+    // The settings dialog, as its support page opens it.
+    static GameSettingsDialog Settings()
+    {
+        GameSettingsDialog.ShowPlayerSupportPage();
+        EngineLoop.Run(2);
+        return GameSettingsDialog.Current;
     }
 
     static AudioSource Music
@@ -74,17 +84,33 @@ public class SceneTests : Scene, IDisposable
     public void SettingsMusicMuteIsKeptForTheNextStart()
     {
         server = Boot();
-        GameSettingsDialog.ShowPlayerSupportPage();
-        EngineLoop.Run(2);
-        var settings = GameSettingsDialog.Current;
+        var settings = Settings();
         Assert.True(settings.musicCheckbox.isChecked);
         settings.musicCheckbox.SendMessage("OnClick");
         Assert.True(Music.mute);
 
         Restart();
         Assert.True(Music.mute);
-        GameSettingsDialog.ShowPlayerSupportPage();
+        Assert.False(Settings().musicCheckbox.isChecked);
+    }
+
+    [Fact]
+    public void LanguagePickedIsAppliedAndKeptForTheNextStart()
+    {
+        server = Boot();
+        var settings = Settings();
+        settings.SendMessage("OnLanguage");
         EngineLoop.Run(2);
-        Assert.False(GameSettingsDialog.Current.musicCheckbox.isChecked);
+        var cells = settings.GetComponentsInChildren<LanguagePickerCell>().Where(c => c.LanguageCode != null).ToArray();
+        Assert.Equal(new[] { "en_US", "zh_CN" }, cells.Select(c => c.LanguageCode));   // the languages whose texts ship
+        var other = cells.First(c => c.LanguageCode != ZLocManager.Instance.Locale);
+        other.SendMessage("OnClick");
+        var picked = ZLocManager.LanguageOf(other.LanguageCode);
+        Assert.Equal(other.LanguageName, settings.languageLabel.text);
+        Assert.Equal((picked, other.LanguageCode), (LanguageMgr.Instance.CurLanguageType, ZLocManager.Instance.Locale));
+        Assert.Equal(picked == SystemLanguage.Chinese ? "确定" : "OK", LanguageConfManager.Instance.GetLanguageStrByKey("OK"));
+
+        Restart();
+        Assert.Equal((picked, other.LanguageCode), (LanguageMgr.Instance.CurLanguageType, ZLocManager.Instance.Locale));
     }
 }
