@@ -49,6 +49,9 @@ public static class FirstScene
         sound.GetComponent<AudioSource>().loop = true;
         sound.SetActive(true);
         var uiRoot = SceneObject("UI Root", typeof(UIRoot), typeof(SVUIManager), typeof(Camera), typeof(AudioSource));
+        // The UI camera, whose depth the market HUD and the offline rewards raise over the market's while they show.
+        var camera = SceneObject("Camera", typeof(Camera));
+        camera.transform.SetParent(uiRoot.transform, false);
         // The banner of the server's notices and the danmu layer lie over every screen.
         var banner = Fill(new GameObject("GlobalNotification"), typeof(GlobalNotification));
         banner.GetComponent<GlobalNotification>().InfoText.gameObject.AddComponent<SVLabelFit>();
