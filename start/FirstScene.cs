@@ -65,6 +65,7 @@ public static class FirstScene
         foreach (var name in new[] { "coin", "key" }) Display(Child<UISprite>(m, name).gameObject, name, typeof(SVHudResourceDisplay));
         Display(Child<UISprite>(m, "market_prise").gameObject, "market_prise", typeof(HudPriseDisplay));
         Display(m.normalEnergyProgress.gameObject, "market_energy", typeof(HudEnergyDisplay));
+        Placeholders.Fill(Child<HUDChatMiniUI>(m, "HUDChatMiniUI"));   // the HUD's mini chat, shown once chat opens
         // The market's people are animated models.
         foreach (var role in MarketTools.roleBasePrefabs.Concat(MarketTools.roleSpecialPrefabs).Concat(MarketTools.arrCashierPrefabs))
         {

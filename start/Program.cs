@@ -3,8 +3,11 @@
 // fields handed the files shipped under src/Resources/, their other Unity-object fields blank placeholders, as a
 // scene with blank art would have them), and runs the frame loop, printing the game's log, until the game has
 // loaded and the loading screen is gone.
-// Usage: dotnet run --project start [frames]   (default: until loaded, at most 9000 frames, 30 a second)
+// Usage: dotnet run --project start [china] [frames]   (default: the Google channel, until loaded, at most 9000 frames,
+// 30 a second; `china` or GAME_CHANNEL=china: the China channel, with the publisher's Java SDK, its data in run/china)
 using System;
+using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -12,9 +15,12 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        int frames = args.Length > 0 ? int.Parse(args[0]) : 9000;
+        string count = args.FirstOrDefault(a => a.Length > 0 && a.All(char.IsDigit));
+        int frames = count != null ? int.Parse(count) : 9000;
+        bool china = args.Contains("china") || Environment.GetEnvironmentVariable("GAME_CHANNEL") == "china";
+        if (china) Application.SetPersistentDataPath(Path.Combine(Environment.CurrentDirectory, "run", "china"));
         var server = StartServer();
-        bool done = Boot(frames);
+        bool done = Boot(frames, china);
         Debug.Log(done ? "game loaded" : "stopped after " + frames + " frames, game " + (loaded ? "loaded" : "not loaded"));
         if (done)
         {
@@ -52,14 +58,23 @@ public static class Program
         return server;
     }
 
-    // The first scene, then frames until the game has loaded and the loading screen is gone.
+    // The first scene of the channel's build, then frames until the game has loaded and the loading screen is gone.
     static bool loaded;
-    public static bool Boot(int frames = 9000)
+    public static bool Boot(int frames = 9000, bool china = false)
     {
+        Channel(china);
         loaded = false;
         SVEngineNotifications.GameDidLoad += () => loaded = true;
         FirstScene.Create();
         return EngineLoop.RunUntil(() => loaded && LoadingScreenController.loadingClosed, frames);
+    }
+
+    // The build's channel: Google Play, or China (GoogleSymble.isGoogle false), whose device has the publisher's Java SDK.
+    static void Channel(bool china)
+    {
+        GoogleSymble.isGoogle = !china;
+        AndroidJavaObject.Install(china ? DortezaSdk.Classes : null);
+        Debug.Log("channel: " + (china ? "China, the publisher's Java SDK on the device" : "Google Play"));
     }
 
     // Frames at their real pace, so that the server's answers arrive.

@@ -69,6 +69,7 @@ namespace GameServer
         public string Uid = "", Uuid = "", Name = "", ChannelId = "", AppId = "", Birthday = "", SkillData = "", Language = "";
         public int Sex, Face = 1, FaceType, AgeGroup, Vip, Level, FarmLevel, Prise, TodayIncome, Coin, Key, VideoNum, Contribution, RedPack;
         public byte[] Record;                       // the uploaded "MarketRecord" save blob
+        public int Logins;                          // socket logins
         public readonly HashSet<long> Friends = new HashSet<long>();
         public readonly List<Invite> Invites = new List<Invite>();
         public int FamilyId;

@@ -174,6 +174,8 @@ namespace GameServer
                 p.Level = level;
                 int face;
                 if (int.TryParse(icon, out face)) p.Face = face;
+                p.Logins++;
+                Console.WriteLine("GameServer: socket login of player " + uid + " (" + p.Logins + ")");
                 s.Player = p;
                 s.Send(LOGIN, new byte[] { 0 });
                 foreach (byte[] msg in p.PendingMessages) s.Send(new Lite(0).Module(47, w => w.Raw(msg)));

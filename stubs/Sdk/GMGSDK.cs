@@ -1,5 +1,6 @@
-// Stand-in for the publisher's GMGSDK (account, banners, ads and videos, Google billing, logs): answers as a device without
-// the service: a guest account only, no banner, no ad, purchases cancelled. Only a test sets SimulatePaid / SimulateAd.
+// Stand-in for the publisher's GMGSDK (account, banners, ads and videos, Google billing, logs, remote parameters): answers as a
+// device without the service: a guest account only, no banner, no ad, purchases cancelled; remote parameters from the
+// run's file. Only a test sets SimulatePaid / SimulateAd.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -30,11 +31,11 @@ public static class GMGSDK
     public static void SendConsumeLog(bool online, int amount, int currency, int page, int distance) { Debug.Log("GMGSDK: consume log"); }
     public static void sendJoinGroupPageShowLog() { Debug.Log("GMGSDK: join-group page log"); }
 
-    // No remote configuration on this device: every parameter keeps the caller's default.
-    public static int GetServerParamI(string key, int defaultValue) { return defaultValue; }
-    public static string GetServerParamS(string key, string defaultValue) { return defaultValue; }
-    public static bool GetServerParamB(string key, bool defaultValue) { return defaultValue; }
-    public static string getRemoteStringParam(string key, string defaultValue) { return defaultValue; }
+    // The publisher's remote configuration: the run's parameters file (RemoteParams); a key not set keeps the caller's default.
+    public static int GetServerParamI(string key, int defaultValue) { int v; return int.TryParse(RemoteParams.Get(key), out v) ? v : defaultValue; }
+    public static string GetServerParamS(string key, string defaultValue) { return RemoteParams.Get(key) ?? defaultValue; }
+    public static bool GetServerParamB(string key, bool defaultValue) { string v = RemoteParams.Get(key); return v == null ? defaultValue : v == "true" || v == "1"; }
+    public static string getRemoteStringParam(string key, string defaultValue) { return RemoteParams.Get(key) ?? defaultValue; }
 
     public static void ShowBanner(int position, string color, bool show, Action<bool> result) { if (result != null) result(false); }
     public static void ShowBanner(GMGSDK30.Entities.DefaultPosition position, string color, bool show, Action<bool> result) { if (result != null) result(false); }
