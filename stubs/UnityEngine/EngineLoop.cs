@@ -83,6 +83,7 @@ namespace UnityEngine
             PlayerPrefs.Flush();
             PlayerPrefs.Unload();
             Application.loadedLevelName = "";
+            AndroidJavaObject.Install(null);
         }
 
         static void Call(MonoBehaviour[] snap, string method)
