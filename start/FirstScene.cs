@@ -49,6 +49,8 @@ public static class FirstScene
         sound.GetComponent<AudioSource>().loop = true;
         sound.SetActive(true);
         var uiRoot = SceneObject("UI Root", typeof(UIRoot), typeof(SVUIManager), typeof(Camera), typeof(AudioSource));
+        // The main camera, on the map (the camera controller comes with it on first use).
+        SceneObject("Main Camera", typeof(Camera)).tag = "MainCamera";
         // The UI camera, whose depth the market HUD and the offline rewards raise over the market's while they show.
         var camera = SceneObject("Camera", typeof(Camera));
         camera.transform.SetParent(uiRoot.transform, false);
@@ -104,6 +106,7 @@ public static class FirstScene
         SceneObject("VisitState", typeof(VisitState));
         SceneObject("ForcedQuestFlowState", typeof(ForcedQuestFlowState));
         SceneObject("MiniHudState", typeof(MiniHudState));
+        MoneyTree();
         // The tool interaction of the board (tutorial steps ask for its tool window).
         SceneObject("ToolInteractController", typeof(ToolInteractController));
     }
@@ -144,6 +147,23 @@ public static class FirstScene
             for (int level = 1; level <= 10; level++) Market((MarketLevel)level);
             SVGameStateManager.Instance.PushGameState(state);
         };
+    }
+
+    // The money tree on the map: its looks (seed, growing, ripe) are rendered art, it turns a Christmas tree on its days
+    // (data); the money-tree thief walks his ways in and out of it, as an animated model.
+    static void MoneyTree()
+    {
+        var tree = Fill(new GameObject("MoneyTree"), typeof(MoneyTreeScript)).GetComponent<MoneyTreeScript>();
+        foreach (var look in new[] { tree.SeedGroup, tree.GrowingGroup, tree.MatureGroup }) look.AddComponent<MeshRenderer>();
+        var thief = Fill(new GameObject("MoneyTreeThief"), typeof(MoneyTreeBehavior)).GetComponent<MoneyTreeBehavior>();
+        foreach (var way in new[] { thief.PathInController, thief.PathOutController })
+        {
+            way.WayPoints = new[] { new GameObject("From"), new GameObject("To") };
+            foreach (var point in way.WayPoints) point.transform.SetParent(way.transform, false);
+        }
+        Resources.Load<GameObject>("prefabs/characters/xiong_touzhai").AddComponent<Animation>();
+        tree.gameObject.SetActive(true);
+        thief.gameObject.SetActive(true);
     }
 
     // The rank dialog: each tab holds the marker of its rank type, and RankSort puts the tabs of the current game
