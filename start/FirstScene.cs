@@ -48,41 +48,8 @@ public static class FirstScene
         sound.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>("Sounds/FV2M_Music_Ambience_Short_Mono");
         sound.GetComponent<AudioSource>().loop = true;
         sound.SetActive(true);
-        var uiRoot = SceneObject("UI Root", typeof(UIRoot), typeof(SVUIManager), typeof(Camera), typeof(AudioSource));
-        // The main camera, on the map (the camera controller comes with it on first use).
-        SceneObject("Main Camera", typeof(Camera)).tag = "MainCamera";
-        // The UI camera, whose depth the market HUD and the offline rewards raise over the market's while they show.
-        var camera = SceneObject("Camera", typeof(Camera));
-        camera.transform.SetParent(uiRoot.transform, false);
-        // The banner of the server's notices and the danmu layer lie over every screen.
-        var banner = Fill(new GameObject("GlobalNotification"), typeof(GlobalNotification));
-        banner.GetComponent<GlobalNotification>().InfoText.gameObject.AddComponent<SVLabelFit>();
-        foreach (var part in new[] { banner, Fill(new GameObject("GlobalDammuManager"), typeof(GlobalDammuManager)) })
-        {
-            part.transform.SetParent(uiRoot.transform, false);
-            part.SetActive(true);
-        }
-        var holder = new GameObject("[Prefabs]");
-        holder.SetActive(false);
-        var newManager = new GameObject("NewManager");
-        newManager.transform.SetParent(holder.transform, false);
-        Fill(newManager, Managers).SetActive(true);
-        // The rewards dialog that the rewards manager opens holds the rewards script.
-        var rewards = newManager.GetComponent<MarketRewardsManager>();
-        Blank(rewards, "EarnRewardsDialog");
-        rewards.EarnRewardsDialog = Prefab("EarnRewardsDialog", typeof(SVDialog), typeof(EarnRewards)).GetComponent<SVDialog>();
-        var toasters = newManager.GetComponent<ToasterHelper>();
-        foreach (var (field, script) in Toasters)
-        {
-            var f = typeof(ToasterHelper).GetField(field);
-            Blank(toasters, field);
-            f.SetValue(toasters, Prefab(field, f.FieldType, script).GetComponent(f.FieldType));
-        }
-        toasters.orderboardBonusToasterPrefab.gameObject.AddComponent<InfoToaster>();
-        // The general font of the prefab is a dynamic one.
-        var fonts = newManager.GetComponent<FontManager>();
-        fonts.baseFont.dynamicFont = new Font();
-        fonts.baseFont.material = new Material();
+        var uiRoot = UiRoot();
+        var newManager = ManagersPrefab();
 
         // The loading screen has a root of its own (camera, music), which it destroys when it has played out.
         var loadingRoot = SceneObject("LoadingScreenRoot", typeof(Camera), typeof(AudioSource));
@@ -109,6 +76,54 @@ public static class FirstScene
         MoneyTree();
         // The tool interaction of the board (tutorial steps ask for its tool window).
         SceneObject("ToolInteractController", typeof(ToolInteractController));
+    }
+
+    // The UI root with the UI manager and camera, and what lies over every screen.
+    static GameObject UiRoot()
+    {
+        var uiRoot = SceneObject("UI Root", typeof(UIRoot), typeof(SVUIManager), typeof(Camera), typeof(AudioSource));
+        // The main camera, on the map (the camera controller comes with it on first use).
+        SceneObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+        // The UI camera, whose depth the market HUD and the offline rewards raise over the market's while they show.
+        var camera = SceneObject("Camera", typeof(Camera));
+        camera.transform.SetParent(uiRoot.transform, false);
+        // The banner of the server's notices, the danmu layer and the tutorial's focus frame.
+        var banner = Fill(new GameObject("GlobalNotification"), typeof(GlobalNotification));
+        banner.GetComponent<GlobalNotification>().InfoText.gameObject.AddComponent<SVLabelFit>();
+        var danmu = Fill(new GameObject("GlobalDammuManager"), typeof(GlobalDammuManager));
+        foreach (var part in new[] { banner, danmu, Fill(new GameObject("FTUEFocusEffectBinder"), typeof(FTUEFocusEffectBinder)) })
+        {
+            part.transform.SetParent(uiRoot.transform, false);
+            part.SetActive(true);
+        }
+        return uiRoot;
+    }
+
+    // The managers' prefab, with the dialogs and toasters that its managers open.
+    static GameObject ManagersPrefab()
+    {
+        var holder = new GameObject("[Prefabs]");
+        holder.SetActive(false);
+        var newManager = new GameObject("NewManager");
+        newManager.transform.SetParent(holder.transform, false);
+        Fill(newManager, Managers).SetActive(true);
+        // The rewards dialog that the rewards manager opens holds the rewards script.
+        var rewards = newManager.GetComponent<MarketRewardsManager>();
+        Blank(rewards, "EarnRewardsDialog");
+        rewards.EarnRewardsDialog = Prefab("EarnRewardsDialog", typeof(SVDialog), typeof(EarnRewards)).GetComponent<SVDialog>();
+        var toasters = newManager.GetComponent<ToasterHelper>();
+        foreach (var (field, script) in Toasters)
+        {
+            var f = typeof(ToasterHelper).GetField(field);
+            Blank(toasters, field);
+            f.SetValue(toasters, Prefab(field, f.FieldType, script).GetComponent(f.FieldType));
+        }
+        toasters.orderboardBonusToasterPrefab.gameObject.AddComponent<InfoToaster>();
+        // The general font of the prefab is a dynamic one.
+        var fonts = newManager.GetComponent<FontManager>();
+        fonts.baseFont.dynamicFont = new Font();
+        fonts.baseFont.material = new Material();
+        return newManager;
     }
 
     // The market state with the market HUD as its HUD prefab; the scene enters it once the game has loaded, when the
