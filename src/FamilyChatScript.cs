@@ -313,6 +313,7 @@ public class FamilyChatScript : MonoBehaviour
 		chatMsg.msg = msg;
 		chatMsg.srcIcon = string.Empty;
 		
+		FamilyHelper.SendWithoutCallback(NetProtocols.FAMILY_CHAT_SEND, "w", chatMsg.ToString());
 		FamilyChatManager.Instance.AddFamilyChat(chatMsg);
 	}
 	
@@ -330,6 +331,7 @@ public class FamilyChatScript : MonoBehaviour
 	
 	private void TryEnterFamilyChatRoom()
 	{
+		FamilyHelper.Send(NetProtocols.FAMILY_CHAT_ENTER);
 	}
 
 	public static void SEnterShow(string playerName, string showName)
@@ -372,6 +374,7 @@ public class FamilyChatScript : MonoBehaviour
 			
 			string msg = "[表情]" + "|" + index.ToString();
 			
+			FamilyHelper.SendWithoutCallback(NetProtocols.FAMILY_CHAT_SEND, "w", chatMsg.ToString());
 			FamilyChatManager.Instance.AddFamilyChat(chatMsg);
 		}
 		return true;
@@ -393,14 +396,24 @@ public class FamilyChatScript : MonoBehaviour
 		{
 			price = 666;
 		}
+		chatMsg.msg = price.ToString();
+		chatMsg.type = ChatManager.CHAT_TYPE_RED_PACKET;
+		FamilyHelper.SendWithoutCallback(NetProtocols.FAMILY_CHAT_SEND, "w", chatMsg.ToString());
+		chatMsg.type = ChatManager.CHAT_TYPE_NORMAL;
 	}
 	
 	void RushResponse(int _id)
 	{
+		if (mRedPacketInfo.got > 0)
+		{
+			createDoober(mRedPacketInfo.got, mRedPacketInfo.type == 1);
+		}
+		GotRedPacket();
 	}
 
 	void OnRush()
 	{
+		FamilyHelper.Send(NetProtocols.FAMILY_REDPACK_RUSH, RushResponse, null);
 	}
 
 	public void GotRedPacket()
@@ -518,6 +531,7 @@ public class FamilyChatScript : MonoBehaviour
 			if (SVPlayer.Instance.GetInventory("currency").GetCount("key") >= amount)
 			{
 				SVPlayer.Instance.GetInventory("currency").Remove("key", amount, "SendFamilyRedPacket");
+				OnRedPacketConfirm(1);
 				
 				if (RedPacketList.instance != null)
 					SVUIManager.Instance.CloseDialog(RedPacketList.instance.gameObject, false, false);

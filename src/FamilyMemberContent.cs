@@ -70,6 +70,7 @@ public class FamilyMemberContent : MonoBehaviour
     void OnEnable()
     {
         RalmeBex.FamilyMainPanel.curPage = "家族成员界面";    
+        RalmeBex.FamilyHelper.SendWithoutCallback(NetProtocols.FAMILY_INFO);
     }
 
     void OnDestroy()

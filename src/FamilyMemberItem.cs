@@ -275,6 +275,6 @@ public class FamilyMemberItem : MonoBehaviour
 
     public void leaveFamily()
     {
-
+        RalmeBex.FamilyHelper.Send(NetProtocols.FAMILY_LEAVE, code => SVUIManager.Instance.CloseAllDialogs(), null);
     }
 }

@@ -126,5 +126,6 @@ public class FamilyTouchTap : SVTouchBehavior
 	}
 	private void TryEnterFamily()
 	{	
+		RalmeBex.FamilyHelper.TryEnterFamily();
 	}
 }

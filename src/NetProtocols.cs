@@ -22,6 +22,13 @@ public class NetProtocols
     public static uint FAMILY_CREATE = 657409u;
     public static uint FAMILY_JOIN = 657410u;
     public static uint FAMILY_LEAVE = 657411u;
+    // The families to join (module 820), the player's family with its members (821), its chat ("w" a ChatMsg; lines come
+    // as module 822), grabbing its last red packet (823).
+    public static uint FAMILY_LIST = 657412u;
+    public static uint FAMILY_INFO = 657413u;
+    public static uint FAMILY_CHAT_ENTER = 657414u;
+    public static uint FAMILY_CHAT_SEND = 657415u;
+    public static uint FAMILY_REDPACK_RUSH = 657416u;
     public static uint RANK_LIST = 657418u;
     public static uint SERVER_TIME = 657430u;
     public static uint FRIEND_LIST = 657665u;

@@ -32,7 +32,7 @@ public class SocialTests : Scene, IDisposable
     }
 
     // Another player on a raw connection of their own (the game's socket client is one a process).
-    sealed class RawPlayer : IDisposable
+    internal sealed class RawPlayer : IDisposable
     {
         readonly TcpClient tcp = new TcpClient();
         public RawPlayer(LocalServer server, long uid)

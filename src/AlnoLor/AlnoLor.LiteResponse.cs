@@ -80,6 +80,10 @@ namespace AlnoLor
 			{
 				return;
 			}
+			if (FamilyHelper.HandleMsg(msgCode, this.mResult))
+			{
+				return;
+			}
 			switch (msgCode)
 			{
 			case 657785u:
@@ -154,6 +158,10 @@ namespace AlnoLor
 				return;
 			}
 			if (AwardNetAssist.HandleModule((uint)num, reader))
+			{
+				return;
+			}
+			if (FamilyHelper.HandleModule(num, reader))
 			{
 				return;
 			}

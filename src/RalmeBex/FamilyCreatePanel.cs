@@ -130,7 +130,7 @@ namespace RalmeBex
 
         private void OpenFamilymain()
         {
-
+            FamilyHelper.TryEnterFamily();
         }
 
         private static System.Action pendingAction;

@@ -3,6 +3,7 @@ using System;
 using CYRINO.Dravalin.ZMiniJSON;
 using LTComm;
 using HTTP;
+using LTNet;
 
 namespace RalmeBex
 {
@@ -117,12 +118,148 @@ namespace RalmeBex
         }
         #endregion
 
+        #region 家族协议应答
+        /// <summary>
+        /// 家族协议的应答：成功时交给等待中的回调
+        /// </summary>
+        internal static bool HandleMsg(uint msgCode, byte mResult)
+        {
+            if (msgCode != NetProtocols.FAMILY_JOIN && msgCode != NetProtocols.FAMILY_LEAVE && msgCode != NetProtocols.FAMILY_LIST
+                && msgCode != NetProtocols.FAMILY_INFO && msgCode != NetProtocols.FAMILY_CHAT_ENTER && msgCode != NetProtocols.FAMILY_REDPACK_RUSH)
+            {
+                return false;
+            }
+            if (mResult == 0 && FamilyNetTip.instance != null && FamilyNetTip.instance.finishCallback != null)
+            {
+                FamilyNetTip.instance.timeoutCallback = null;
+                FamilyNetTip.instance.finishCallback((int)msgCode);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// 家族数据：家族列表(820)，自己的家族和成员(821)，家族聊天(822)，抢红包(823)
+        /// </summary>
+        internal static bool HandleModule(ushort code, DataStream reader)
+        {
+            FamilyInfoMgr mgr = FamilyInfoMgr.Instance;
+            switch (code)
+            {
+                case 820:
+                    mgr.mFamilyItem.Clear();
+                    for (int n = reader.ReadInt32(); n > 0; n--)
+                    {
+                        FamilyItem item = new FamilyItem();
+                        item.Deserialize(reader);
+                        mgr.mFamilyItem.Add(item);
+                    }
+                    if (FamilyListPanel.instance != null)
+                    {
+                        FamilyListPanel.instance.GotFamilyList();
+                    }
+                    return true;
+                case 821:
+                    FamilyInfo info = new FamilyInfo();
+                    info.id = reader.ReadInt32();
+                    if (info.id == 0)
+                    {
+                        if (mgr.mFamilyInfo.id != 0 && mgr.QuitOrRemoveFamily != null)
+                        {
+                            mgr.QuitOrRemoveFamily();
+                        }
+                        return true;
+                    }
+                    info.familyRank = reader.ReadInt32();
+                    info.name = reader.ReadString16();
+                    info.level = reader.ReadByte();
+                    info.leaderId = reader.ReadUInt64();
+                    info.leaderName = reader.ReadString16();
+                    info.memberAmount = reader.ReadInt32();
+                    info.memberAmountLimit = reader.ReadInt32();
+                    info.prosperity = reader.ReadInt32();
+                    mgr.RefreshInfo(info);
+                    mgr.mFamilyMember.Clear();
+                    for (int n = reader.ReadByte(); n > 0; n--)
+                    {
+                        FamilyMember m = new FamilyMember();
+                        m.id = reader.ReadUInt64();
+                        m.name = reader.ReadString16();
+                        m.faceIcon = reader.ReadInt32();
+                        m.vip = reader.ReadInt32();
+                        m.level = reader.ReadInt32();
+                        m.job = reader.ReadByte();
+                        m.prosperity = reader.ReadInt32();
+                        m.timeLastLogin = reader.ReadInt32();
+                        mgr.mFamilyMember.Add(m);
+                    }
+                    if (mgr.openFamilMemberCallback != null)
+                    {
+                        mgr.openFamilMemberCallback(mgr.mFamilyMember);
+                    }
+                    if (mgr.refreshFamilyInfoCallback != null)
+                    {
+                        mgr.refreshFamilyInfoCallback(mgr.mFamilyInfo);
+                    }
+                    return true;
+                case 822:
+                    ChatMsg chat = ChatMsg.Parse(reader.ReadString16());
+                    if (chat != null && FamilyChatManager.Instance != null)
+                    {
+                        if (chat.type == ChatManager.CHAT_TYPE_RED_PACKET)
+                        {
+                            FamilyChatManager.Instance.mFamilyRedpackId = chat.srcUserId == 0 ? 1 : 2;
+                        }
+                        else
+                        {
+                            FamilyChatManager.Instance.AddFamilyChat(chat, false);
+                        }
+                    }
+                    return true;
+                case 823:
+                    FamilyRedPack pack = new FamilyRedPack();
+                    pack.id = reader.ReadInt32();
+                    pack.joyId = reader.ReadUInt64();
+                    pack.name = reader.ReadString16();
+                    pack.type = reader.ReadByte();
+                    pack.maxGold = reader.ReadInt32();
+                    pack.maxNum = reader.ReadInt32();
+                    for (int n = reader.ReadByte(); n > 0; n--)
+                    {
+                        FamilyRedRole role = new FamilyRedRole();
+                        role.joyId = reader.ReadUInt64();
+                        role.name = reader.ReadString16();
+                        role.faceIcon = reader.ReadInt32();
+                        role.gold = reader.ReadInt32();
+                        pack.redRoles.Add(role);
+                    }
+                    pack.curLingqu = pack.redRoles.Count;
+                    pack.got = reader.ReadInt32();
+                    if (FamilyChatScript.instance != null)
+                    {
+                        FamilyChatScript.instance.mRedPacketInfo = pack;
+                    }
+                    return true;
+            }
+            return false;
+        }
+        #endregion
+
         /// <summary>
         /// 尝试进入家族界面
         /// </summary>
         public static void TryEnterFamily()
         {
-            
+            Send(NetProtocols.FAMILY_INFO, code =>
+            {
+                if (FamilyInfoMgr.Instance.mFamilyInfo.id != 0)
+                {
+                    SVUIManager.Instance.OpenCustomDialog<FamilyMainPanel>();
+                }
+                else
+                {
+                    SVUIManager.Instance.OpenCustomDialog<FamilyListPanel>();
+                }
+            }, null);
         }
     }
 }

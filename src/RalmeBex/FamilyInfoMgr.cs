@@ -138,6 +138,7 @@ namespace RalmeBex
 
         public void RefreshInfo(FamilyInfo info)
         {
+            mFamilyInfo.id = info.id;
             mFamilyInfo.familyRank = info.familyRank;
             mFamilyInfo.name = info.name;
             mFamilyInfo.level = info.level;

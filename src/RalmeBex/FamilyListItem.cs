@@ -21,7 +21,12 @@ namespace RalmeBex
 
         private void OnApply()
         {
-            
+            FamilyHelper.Send(NetProtocols.FAMILY_JOIN, code =>
+            {
+                LTComm.Singleton<FamilyInfoMgr>.Instance.SaveHasApplies(_info);
+                SVUIManager.Instance.CloseAllDialogs();
+                SVUIManager.Instance.OpenCustomDialog<FamilyMainPanel>();
+            }, null, "i", _info.id);
         }
 
         public void SetUp(FamilyItem itemData)

@@ -114,6 +114,7 @@ namespace RalmeBex
                         spinnerSun.SetActive(true);
                         LtLog.Info("net", "to request family list");
                         StartCoroutine(GetFamilyListTimeOut());
+                        FamilyHelper.SendWithoutCallback(NetProtocols.FAMILY_LIST);
                     }
                     else
                     {
@@ -148,6 +149,23 @@ namespace RalmeBex
                 lblNetError.gameObject.SetActive(true);
                 lblNetError.text = content;
             }
+        }
+
+        /// <summary>
+        /// 收到家族列表：重新填充
+        /// </summary>
+        public void GotFamilyList()
+        {
+            gettedList = 1;
+            StopAllCoroutines();
+            spinnerSun.SetActive(false);
+            foreach (FamilyListItem old in grid.GetComponentsInChildren<FamilyListItem>())
+            {
+                NGUITools.Destroy(old.gameObject);
+            }
+            unFullFamilyList.Clear();
+            InitFamilyList(LTComm.Singleton<FamilyInfoMgr>.Instance.mFamilyItem, familyCount);
+            Start();
         }
 
         /// <summary>

@@ -13,5 +13,6 @@ namespace RalmeBex
         public int maxNum;
         public int curLingqu;
         public List<FamilyRedRole> redRoles = new List<FamilyRedRole>();
+        public int got;     // this player's share from the last grab, 0 when it was refused
     }
 }

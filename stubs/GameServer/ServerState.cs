@@ -61,12 +61,26 @@ namespace GameServer
         public string Name = "";
         public long Leader;
         public readonly List<long> Members = new List<long>();
+        public readonly List<string> Chat = new List<string>();        // the family chat's last lines (ChatMsg strings)
+        public readonly List<RedPack> RedPacks = new List<RedPack>();
+    }
+
+    // A red packet sent in a family chat: its gold is shared out among the first Shares members who grab it, once each.
+    public class RedPack
+    {
+        public int Id;
+        public long Sender;
+        public int Type;            // 0 keys, 1 coins
+        public int Gold;
+        public int Shares;
+        public readonly List<KeyValuePair<long, int>> Grabs = new List<KeyValuePair<long, int>>();
     }
 
     public class Player
     {
         public long Id;
         public string Uid = "", Uuid = "", Name = "", ChannelId = "", AppId = "", Birthday = "", SkillData = "", Language = "";
+        public long LoginAt;                        // unix ms of the last socket login
         public int Sex, Face = 1, FaceType, AgeGroup, Vip, Level, FarmLevel, Prise, TodayIncome, Coin, Key, VideoNum, Contribution, RedPack;
         public byte[] Record;                       // the uploaded "MarketRecord" save blob
         public readonly HashSet<long> Friends = new HashSet<long>();
@@ -100,6 +114,8 @@ namespace GameServer
         public const int ChatKept = 30;
         public const int TreeGrowSeconds = 2 * 3600;
         public const int WorkSeconds = 3600;
+        public const int FamilyMemberLimit = 20;
+        public const int RedPackShares = 10;
         private long nextId = 100000001;
         private int nextFamilyId = 1;
 
@@ -270,7 +286,7 @@ namespace GameServer
         public bool JoinFamily(Player p, int familyId)
         {
             Family f;
-            if (!Families.TryGetValue(familyId, out f)) return false;
+            if (!Families.TryGetValue(familyId, out f) || f.Members.Count >= FamilyMemberLimit) return false;
             LeaveFamily(p);
             f.Members.Add(p.Id);
             p.FamilyId = f.Id;
@@ -285,6 +301,17 @@ namespace GameServer
             p.FamilyId = 0;
             if (f.Members.Count == 0) Families.Remove(f.Id);
             else if (f.Leader == p.Id) f.Leader = f.Members[0];
+        }
+
+        // A grab of the packet: the grabber's share (the rest of the gold over the shares left), 0 when it was grabbed
+        // already by this player or is all gone.
+        public int Grab(RedPack pack, Player p)
+        {
+            int left = pack.Shares - pack.Grabs.Count;
+            if (left <= 0 || pack.Grabs.Any(g => g.Key == p.Id)) return 0;
+            int share = (pack.Gold - pack.Grabs.Sum(g => g.Value)) / left;
+            pack.Grabs.Add(new KeyValuePair<long, int>(p.Id, share));
+            return share;
         }
 
         public int FamilyContribution(Family f)

@@ -1,4 +1,4 @@
-// Stand-in for the game server: the binary socket (login, user info, friends, chat, ranks, parks and cars, employees, families).
+// Stand-in for the game server: the binary socket (login, user info, friends, chat, ranks, parks and cars, employees, families, their chat and red packets).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -70,7 +70,8 @@ namespace GameServer
         public const uint Login = 1704448, EnterServer = 1704454, EnterServerResp = 1704455, Channel = 1704453,
             Verification = 1704449, UserInfo = 1704457, HeartBeat = 268763155, HeartBeatResp = 268763156,
             WorldChatEnter = 656903, WorldChatSend = 656904, PrivateMessage = 656905,
-            FamilyCreate = 657409, FamilyJoin = 657410, FamilyLeave = 657411, RankList = 657418, ServerTime = 657430;
+            FamilyCreate = 657409, FamilyJoin = 657410, FamilyLeave = 657411, FamilyList = 657412, FamilyInfo = 657413,
+            FamilyChatEnter = 657414, FamilyChatSend = 657415, FamilyRedPackRush = 657416, RankList = 657418, ServerTime = 657430;
 
         private readonly ServerState state;
         private readonly List<Session> sessions = new List<Session>();
@@ -175,6 +176,7 @@ namespace GameServer
                 int face;
                 if (int.TryParse(icon, out face)) p.Face = face;
                 s.Player = p;
+                p.LoginAt = ServerState.NowMs();
                 s.Send(LOGIN, new byte[] { 0 });
                 foreach (byte[] msg in p.PendingMessages) s.Send(new Lite(0).Module(47, w => w.Raw(msg)));
                 p.PendingMessages.Clear();
@@ -271,13 +273,16 @@ namespace GameServer
                     {
                         state.CreateFamily(me, familyName);
                         answer.Module(805, w => WriteRank(w, me, 0));   // the family list, the new family in it
+                        answer.Module(821, w => WriteFamilyInfo(w, me));
                     }
                     break;
                 case FamilyJoin:
                     if (!state.JoinFamily(me, r.Int())) answer.Result = 1;
+                    else answer.Module(821, w => WriteFamilyInfo(w, me));
                     break;
                 case FamilyLeave:
                     state.LeaveFamily(me);
+                    answer.Module(821, w => WriteFamilyInfo(w, me));
                     break;
                 case 657196:                       // market prosperity and name
                     me.Prise = r.Int();
@@ -301,7 +306,7 @@ namespace GameServer
                     me.PayOrders.Add(r.Str8() + "|" + r.Float() + "|" + r.Str8());
                     break;
                 default:
-                    if (!HandleFriends(me, id, r, answer) && !HandleParks(me, id, r, answer) && !HandleWork(me, id, r, answer))
+                    if (!HandleFriends(me, id, r, answer) && !HandleFamily(me, id, r, answer) && !HandleParks(me, id, r, answer) && !HandleWork(me, id, r, answer))
                     {
                         answer.Result = 1;
                         Console.WriteLine("GameServer: unknown socket request " + id);
@@ -599,6 +604,102 @@ namespace GameServer
                 case 657784:                       // award messages
                 case 657785:                       // award taken
                     return true;
+            }
+            return false;
+        }
+
+        // The player's family and its members (id 0: none).
+        private void WriteFamilyInfo(Wire w, Player me)
+        {
+            Family f = FamilyOf(me);
+            if (f == null)
+            {
+                w.Int(0);
+                return;
+            }
+            Player leader = state.Find(f.Leader);
+            List<Player> members = f.Members.Select(state.Find).Where(p => p != null).ToList();
+            int rank = state.Families.Values.OrderByDescending(state.FamilyContribution).ToList().IndexOf(f) + 1;
+            w.Int(f.Id).Int(rank).Str16(f.Name).Byte(state.FamilyLevel(f)).Long(f.Leader).Str16(leader == null ? "" : leader.Name)
+                .Int(members.Count).Int(ServerState.FamilyMemberLimit).Int(state.FamilyContribution(f)).Byte(members.Count);
+            foreach (Player p in members)
+            {
+                int away = IsOnline(p.Id) ? -1 : (int)((ServerState.NowMs() - p.LoginAt) / 1000);
+                w.Long(p.Id).Str16(p.Name).Int(p.Face).Int(p.Vip).Int(p.Level).Byte(p.Id == f.Leader ? 0 : 4).Int(p.Contribution).Int(away);
+            }
+        }
+
+        // The families to join: id, name, level, members and their limit.
+        private void WriteFamilyList(Wire w)
+        {
+            w.Int(state.Families.Count);
+            foreach (Family f in state.Families.Values)
+            {
+                w.Int(f.Id).Str16(f.Name).Byte(state.FamilyLevel(f)).Int(f.Members.Count).Int(ServerState.FamilyMemberLimit);
+            }
+        }
+
+        private bool HandleFamily(Player me, uint id, Wire r, Lite answer)
+        {
+            Family fam = FamilyOf(me);
+            switch (id)
+            {
+                case FamilyList:
+                    answer.Module(820, w => WriteFamilyList(w));
+                    return true;
+                case FamilyInfo:
+                    answer.Module(821, w => WriteFamilyInfo(w, me));
+                    if (fam == null) answer.Module(820, w => WriteFamilyList(w));
+                    return true;
+                case FamilyChatEnter:
+                    if (fam == null) answer.Result = 1;
+                    else foreach (string line in fam.Chat) answer.Module(822, w => w.Str16(line));
+                    return true;
+                case FamilyChatSend:
+                {
+                    // A ChatMsg line ("|"-separated: type 5th, text from the 11th); a red packet's text is its gold.
+                    string line = r.Str16();
+                    string[] f = line.Split('|');
+                    int type, gold = 0;
+                    if (fam == null || f.Length < 11 || !int.TryParse(f[4], out type) || (type == 1 && !int.TryParse(string.Join("|", f.Skip(10)), out gold)))
+                    {
+                        answer.Result = 1;
+                        return true;
+                    }
+                    if (type == 1)
+                    {
+                        fam.RedPacks.Add(new RedPack { Id = fam.RedPacks.Count + 1, Sender = me.Id, Gold = gold, Shares = ServerState.RedPackShares });
+                        me.RedPack += gold;
+                    }
+                    fam.Chat.Add(line);
+                    if (fam.Chat.Count > ServerState.ChatKept) fam.Chat.RemoveAt(0);
+                    Lite said = new Lite(FamilyChatSend).Module(822, w => w.Str16(line));
+                    foreach (long other in fam.Members.Where(m => m != me.Id)) SendTo(other, said);
+                    return true;
+                }
+                case FamilyRedPackRush:
+                {
+                    RedPack pack = fam == null ? null : fam.RedPacks.LastOrDefault();
+                    if (pack == null)
+                    {
+                        answer.Result = 1;
+                        return true;
+                    }
+                    int got = state.Grab(pack, me);
+                    Player sender = state.Find(pack.Sender);
+                    answer.Module(823, w =>
+                    {
+                        w.Int(pack.Id).Long(pack.Sender).Str16(sender == null ? "" : sender.Name).Byte(pack.Type).Int(pack.Gold).Int(pack.Shares)
+                            .Byte(pack.Grabs.Count);
+                        foreach (KeyValuePair<long, int> g in pack.Grabs)
+                        {
+                            Player p = state.Find(g.Key);
+                            w.Long(g.Key).Str16(p == null ? "" : p.Name).Int(p == null ? 0 : p.Face).Int(g.Value);
+                        }
+                        w.Int(got);
+                    });
+                    return true;
+                }
             }
             return false;
         }
