@@ -32,6 +32,7 @@ public class FamilyMemberContent : MonoBehaviour
 	void Start ()
     {
         LTComm.Singleton<RalmeBex.FamilyInfoMgr>.Instance.openFamilMemberCallback += SetUpMember;
+        RalmeBex.FamilyHelper.SendWithoutCallback(NetProtocols.FAMILY_INFO);
 
         instance = this;
 	}
@@ -70,7 +71,6 @@ public class FamilyMemberContent : MonoBehaviour
     void OnEnable()
     {
         RalmeBex.FamilyMainPanel.curPage = "家族成员界面";    
-        RalmeBex.FamilyHelper.SendWithoutCallback(NetProtocols.FAMILY_INFO);
     }
 
     void OnDestroy()

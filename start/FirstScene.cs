@@ -28,6 +28,10 @@ public static class FirstScene
 
     public static void Create()
     {
+        // The family main panel's chat tab holds the family chat; its member rows and info page scroll.
+        Placeholders.Hold(typeof(RalmeBex.FamilyMainPanel), "liaotian", typeof(FamilyChatScript));
+        Placeholders.Hold(typeof(FamilyMemberContent), "memberItemPrefab", typeof(UIForwardEvents));
+        Placeholders.Hold(typeof(RalmeBex.FamilyInfoContent), "dragPanel", typeof(UIDraggablePanel));
         SceneObject("LanguageMgr", typeof(LanguageMgr));
         var uiRoot = SceneObject("UI Root", typeof(UIRoot), typeof(SVUIManager), typeof(Camera), typeof(AudioSource));
         // The banner of the server's notices and the danmu layer lie over every screen.

@@ -34,6 +34,73 @@ public class FamilyTests : Scene, IDisposable
         EngineLoop.Step();
     }
 
+    static T Open<T>() where T : Component
+    {
+        return SVUIManager.Instance.GetOpenDialogs().Select(d => d.GetComponent<T>()).Single(c => c != null);
+    }
+
+    // The data of a family red packet answer: its share for the grabber.
+    static int Share(LTNet.DataStream r)
+    {
+        r.ReadInt32(); r.ReadUInt64(); r.ReadString16(); r.ReadByte(); r.ReadInt32(); r.ReadInt32();
+        for (int n = r.ReadByte(); n > 0; n--) { r.ReadUInt64(); r.ReadString16(); r.ReadInt32(); r.ReadInt32(); }
+        return r.ReadInt32();
+    }
+
+    [Fact]
+    public void JoinedFamilyChatsAndSharesARedPacketOnceEachThenIsLeft()
+    {
+        const long A = 300000003;
+        var game = Boot();    // player Me, from before the socket flag: online at boot
+        Assert.True(Pump(() => SocketManager.IsOnline() && game.IsOnline(Me)));
+        game.State.CreateFamily(game.State.Get(A), "Bears");
+        using var a = new SocialTests.RawPlayer(game, A);
+
+        // The family entrance lists A's family; applying joins it and its panel lists both members.
+        RalmeBex.FamilyHelper.TryEnterFamily();
+        Assert.True(Pump(() => SVUIManager.Instance.GetOpenDialogs().Any(d => d.GetComponent<RalmeBex.FamilyListPanel>() != null)));
+        var item = Open<RalmeBex.FamilyListPanel>().grid.GetComponentsInChildren<RalmeBex.FamilyListItem>().Single();
+        Assert.Equal(("Bears", "1/20"), (item.familyName.text, item.familyCount.text));
+        item.SendMessage("OnApply");
+        Assert.True(Pump(() => SVUIManager.Instance.GetOpenDialogs().Any(d => d.GetComponent<RalmeBex.FamilyMainPanel>() != null)));
+        var main = Open<RalmeBex.FamilyMainPanel>();
+        Assert.True(Pump(() => main.chengyuan.grid.GetComponentsInChildren<FamilyMemberItem>().Length == 2));
+        Assert.Contains(main.chengyuan.grid.GetComponentsInChildren<FamilyMemberItem>(), m => m.roleName.text == "Other" + A && m.roleJob.text == "族长");
+
+        // A line said in the family chat reaches A.
+        var chat = main.liaotian.GetComponent<FamilyChatScript>();
+        chat.msgInput.text = "hello bears";
+        chat.OnSend();
+        Assert.Equal("hello bears", ChatMsg.Parse(a.ReadModule(822).ReadString16()).msg);
+
+        // A red packet of 120 keys (the confirm's handler): A is told and grabs a share once.
+        InventoryHelper.Currency.Add("key", 200, "test");
+        chat.SendMessage("SendFamilyRedPacket");
+        Assert.Equal(80, InventoryHelper.Currency.GetCount("key"));
+        Assert.Equal(ChatManager.CHAT_TYPE_RED_PACKET, ChatMsg.Parse(a.ReadModule(822).ReadString16()).type);
+        a.Send(NetProtocols.FAMILY_REDPACK_RUSH, new Wire());
+        Assert.Equal(12, Share(a.ReadModule(823)));
+        a.Send(NetProtocols.FAMILY_REDPACK_RUSH, new Wire());
+        Assert.Equal(0, Share(a.ReadModule(823)));
+        // The sender grabs too: the keys come once, a second grab gives none.
+        chat.SendMessage("OnRush");
+        Assert.True(Pump(() => chat.mRedPacketInfo.redRoles.Count == 2));
+        EngineLoop.Run(300);
+        Assert.Equal(92, InventoryHelper.Currency.GetCount("key"));
+        chat.SendMessage("OnRush");
+        Pump(() => false, 300);
+        EngineLoop.Run(300);
+        Assert.Equal(92, InventoryHelper.Currency.GetCount("key"));
+
+        // Leaving: B's own row asks, the tip confirms; the server and the game drop the family.
+        main = Open<RalmeBex.FamilyMainPanel>();
+        main.chengyuan.grid.GetComponentsInChildren<FamilyMemberItem>().Single(m => m.role.id == (ulong)Me).SendMessage("QuitFamily");
+        Open<RalmeBex.FamilyInfoTip>().SendMessage("OnOk");
+        Assert.True(Pump(() => RalmeBex.FamilyInfoMgr.Instance.mFamilyInfo.id == 0));
+        Assert.Equal(new[] { A }, game.State.Families.Values.Single().Members);
+        game.Stop();
+    }
+
     [Fact]
     public void FamilyChatLineShowsAndTheNextWaitsForTheCooldown()
     {

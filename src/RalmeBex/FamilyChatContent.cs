@@ -2,8 +2,7 @@ using UnityEngine;
 
 namespace RalmeBex
 {
-    // The chat tab of the family main panel: the family chat (its content comes from the prefab).
-    [RequireComponent(typeof(FamilyChatScript))]
+    // The chat tab of the family main panel (its content comes from the prefab).
     public class FamilyChatContent : MonoBehaviour
     {
     }
