@@ -83,6 +83,7 @@ namespace GameServer
         public long LoginAt;                        // unix ms of the last socket login
         public int Sex, Face = 1, FaceType, AgeGroup, Vip, Level, FarmLevel, Prise, TodayIncome, Coin, Key, VideoNum, Contribution, RedPack;
         public byte[] Record;                       // the uploaded "MarketRecord" save blob
+        public int Logins;                          // socket logins
         public readonly HashSet<long> Friends = new HashSet<long>();
         public readonly List<Invite> Invites = new List<Invite>();
         public int FamilyId;

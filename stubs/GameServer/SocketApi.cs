@@ -175,6 +175,8 @@ namespace GameServer
                 p.Level = level;
                 int face;
                 if (int.TryParse(icon, out face)) p.Face = face;
+                p.Logins++;
+                Console.WriteLine("GameServer: socket login of player " + uid + " (" + p.Logins + ")");
                 s.Player = p;
                 p.LoginAt = ServerState.NowMs();
                 s.Send(LOGIN, new byte[] { 0 });
