@@ -41,6 +41,10 @@ public static class FirstScene
 
     public static void Create()
     {
+        // The family main panel's chat tab holds the family chat; its member rows and info page scroll.
+        Placeholders.Hold(typeof(RalmeBex.FamilyMainPanel), "liaotian", typeof(FamilyChatScript));
+        Placeholders.Hold(typeof(FamilyMemberContent), "memberItemPrefab", typeof(UIForwardEvents));
+        Placeholders.Hold(typeof(RalmeBex.FamilyInfoContent), "dragPanel", typeof(UIDraggablePanel));
         SceneObject("LanguageMgr", typeof(LanguageMgr));
         // The scene's sound object: the market's music (its looping ambience, whose pitch the market's mode sets) and
         // the music manager.
