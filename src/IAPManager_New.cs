@@ -103,6 +103,14 @@ public partial class IAPManager_New : MonoBehaviour
         readTinyFarmXml();
         ReadTinyFarmMoodXml();
         ReadTinyFarmExpXml();
+        readLevelupCard();
+        readTuJian();
+        readStorageXml();
+        readInviteRewardXml();
+        readHongBaoXml();
+        readGamesXml();
+        readNumberXml();
+        readMagicCard();
     }
 
     // Update is called once per frame
