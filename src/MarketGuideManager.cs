@@ -5,7 +5,7 @@ using System.Collections.Generic;
 public static class MarketGuideManager
 {
     // The main guide chain of the market, in order; the other guides (shops, house, factory, storage)
-    // are started by the objects they explain.
+    // are started by the objects they explain, and the energy guide (_07) is finished by the HUD at the first full energy.
     static readonly string[] guideChain =
     {
         "QST_FTUE_SuperMarket_01",
@@ -14,7 +14,6 @@ public static class MarketGuideManager
         "QST_FTUE_SuperMarket_04",
         "QST_FTUE_SuperMarket_05",
         "QST_FTUE_SuperMarket_06",
-        "QST_FTUE_SuperMarket_07",
         "QST_FTUE_SuperMarket_Robot",
         "QST_FTUE_SuperMarket_RobotEnd",
     };

@@ -21,6 +21,11 @@ public abstract class SVGameState : MonoBehaviour
         return HudPrefab;
     }
 
+    public bool HasOwnHud
+    {
+        get { return GetHUDPrefab() != null; }
+    }
+
     public virtual void Setup()
     {
     }

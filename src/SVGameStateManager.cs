@@ -30,7 +30,8 @@ public class SVGameStateManager : LTComm.UnitySingleton<SVGameStateManager>
         {
             return;
         }
-        if (current != null)
+        // A state without a HUD of its own (the tutorial's forced flow) lies over the current one, whose HUD stays up.
+        if (current != null && state.HasOwnHud)
         {
             current.OnExitState();
         }

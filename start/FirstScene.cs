@@ -69,7 +69,8 @@ public static class FirstScene
         MarketState();
         // The scene's other game states, entered when the game pushes them.
         SceneObject("VisitState", typeof(VisitState));
-        SceneObject("ForcedQuestFlowState", typeof(ForcedQuestFlowState));
+        // The tutorial's flow lies over the market state: it has no HUD of its own.
+        SceneObject("ForcedQuestFlowState", typeof(ForcedQuestFlowState)).GetComponent<ForcedQuestFlowState>().HudPrefab = null;
         SceneObject("MiniHudState", typeof(MiniHudState));
         // The tool interaction of the board (tutorial steps ask for its tool window).
         SceneObject("ToolInteractController", typeof(ToolInteractController));
@@ -143,7 +144,9 @@ public static class FirstScene
         foreach (var conf in MarketConfManager.instance.marketShelfLevels)
         {
             if (conf.level != 1 || conf.marketLevel > (int)level) continue;
-            var shelf = Child<MarketShelf>(market, "Shelf_" + conf.id);
+            // The tutorial's racks (kinds 3 and 4) carry the names its guides point at; a shelf takes taps.
+            var shelf = Child<MarketShelf>(market, conf.kind == 3 ? "LanHuojia_FTUE01" : conf.kind == 4 ? "MuHuojia_FTUE02" : "Shelf_" + conf.id);
+            shelf.gameObject.AddComponent<BoxCollider>();
             shelf.shelfId = conf.id;
             shelf.wayPoint = Point(market.PathMgr, "ShelfPoint_" + conf.id, MarketLocation.Out);
             // The shelf's art that the decoration skins by kind.
