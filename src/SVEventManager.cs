@@ -63,12 +63,47 @@ public class SVEventManager : MonoBehaviour, IUserBlobCallbacks2
 
     private void Update()
     {
+        if (SVGameManager.Instance != null && SVGameManager.Instance.IsLoaded && !SVGameManager.VisitMode)
+        {
+            StartScheduledEvents();
+        }
         CheckEvents();
+    }
+
+    // The events' clock (the "events" feature offset moves it, as other features' clocks move).
+    public static long Now()
+    {
+        return SVTime.CurrentUnixWithFeatureOffset(FeatureTime);
+    }
+
+    public const string FeatureTime = "events";
+
+    // The time span of an event in its data: its bonus quest starts after startAfter and finishes by finishBy.
+    public static bool GetScheduledTime(ProtoEvent proto, out long startTime, out long endTime)
+    {
+        ProtoQuest quest = proto == null ? null : SVProtoDatabase.GetDataByTypeAndId<ProtoQuest>(proto.bonusQuestID);
+        startTime = quest == null || quest.startAfter == null ? 0L : quest.startAfter.EvaluateOrDefault(0L);
+        endTime = quest == null || quest.finishBy == null ? 0L : quest.finishBy.EvaluateOrDefault(0L);
+        return endTime > startTime;
+    }
+
+    // Starts each event of the game data that is within its time span and not yet known to the player.
+    private void StartScheduledEvents()
+    {
+        long now = Now();
+        foreach (ProtoEvent proto in SVProtoDatabase.GetDataByType<ProtoEvent>().Values)
+        {
+            long startTime, endTime;
+            if (!_events.ContainsKey(proto.id) && GetScheduledTime(proto, out startTime, out endTime) && now >= startTime && now < endTime)
+            {
+                StartEvent(proto.id, startTime, endTime);
+            }
+        }
     }
 
     private void CheckEvents()
     {
-        long now = SVTime.CurrentUnix();
+        long now = Now();
         foreach (SVEvent evt in new List<SVEvent>(_events.Values))
         {
             if (!evt.isEventStarted && IsEventActive(evt.id))
@@ -102,7 +137,7 @@ public class SVEventManager : MonoBehaviour, IUserBlobCallbacks2
     public bool IsEventActive(string eventId)
     {
         SVEvent evt = GetEventById(eventId);
-        long now = SVTime.CurrentUnix();
+        long now = Now();
         return evt != null && !evt.isCollected && now >= evt.startTime && now < evt.endTime && SVLevelManager.CurLevel >= evt.GetLevelUnlock();
     }
 
@@ -121,7 +156,7 @@ public class SVEventManager : MonoBehaviour, IUserBlobCallbacks2
     public List<SVEvent> GetExpiredEventsPreviouslyStarted()
     {
         List<SVEvent> expired = new List<SVEvent>();
-        long now = SVTime.CurrentUnix();
+        long now = Now();
         foreach (SVEvent evt in _events.Values)
         {
             if (evt.isEventStarted && now >= evt.endTime)
@@ -247,7 +282,7 @@ public class SVEventManager : MonoBehaviour, IUserBlobCallbacks2
         }
     }
 
-    // Opens the event's manager dialog (named by the event data).
+    // Opens the event's manager dialog (named by the event data) and sets it up with the event.
     public void ShowEventManagerDialog(string eventId)
     {
         SVEvent evt = GetEventById(eventId);
@@ -255,7 +290,12 @@ public class SVEventManager : MonoBehaviour, IUserBlobCallbacks2
         {
             return;
         }
-        SVUIManager.Instance.OpenDialogByName(evt.Data.managerDialogName);
+        GameObject dialog = SVUIManager.Instance.OpenDialogByName(evt.Data.managerDialogName);
+        ISVEventUI ui = dialog == null ? null : dialog.GetComponentInChildren(typeof(ISVEventUI)) as ISVEventUI;
+        if (ui != null)
+        {
+            ui.Setup(evt);
+        }
     }
 
     public BlobSaveDictionary GetBlobDataToSave()

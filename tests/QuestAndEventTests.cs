@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using CYRINO.Dravalin.LeaderboardsV2Model;
 using GameServer;
 using UnityEngine;
 
@@ -14,6 +16,7 @@ public class QuestAndEventTests : Scene, IDisposable
 
     public new void Dispose()
     {
+        SVTime.FeatureOffsets.Remove(SVEventManager.FeatureTime);
         server.Stop();
         base.Dispose();
     }
@@ -37,5 +40,52 @@ public class QuestAndEventTests : Scene, IDisposable
         Assert.Equal(ProtoQuestState.Completed, Quest("QST_FTUE_SuperMarket_01").runtimeState);
         Assert.Equal(ProtoQuestState.Active, Quest("QST_FTUE_SuperMarket_02").runtimeState);
         Assert.Same(Quest("QST_FTUE_SuperMarket_02"), SuperMarket.Instance._quest);
+    }
+
+    // The events' clock at a time of the event data.
+    static void EventClockAt(long unixTime)
+    {
+        SVTime.FeatureOffsets[SVEventManager.FeatureTime] = unixTime - SVTime.CurrentUnix();
+        EngineLoop.Run(2);
+    }
+
+    [Fact]
+    public void EventRunsInTheTimeOfItsDataAndRanksThePlayersOnItsLeaderboard()
+    {
+        var events = SVEventManager.Instance;
+        long start, end;
+        Assert.True(SVEventManager.GetScheduledTime(SVProtoDatabase.GetDataByTypeAndId<ProtoEvent>("Event001"), out start, out end));
+        var ended = new List<string>();
+        SVEventManager.EventEndHandler onEnd = e => ended.Add(e.id);
+        SVEventManager.OnEventEnd += onEnd;
+        try
+        {
+            EventClockAt(start - 60);
+            Assert.Null(events.GetFirstActiveEventId());
+
+            EventClockAt(start + 3600);
+            Assert.Equal("Event001", events.GetFirstActiveEventId());
+            var evt = events.GetEventById("Event001");
+            Assert.Equal(end, evt.endTime);
+
+            // Its leaderboard (what the event's leaderboard panel lists) holds the player's points.
+            var board = Assert.IsAssignableFrom<IEventLeaderboard>(evt);
+            bool posted = false;
+            List<LeaderboardPlayerData> rows = null;
+            board.SetScore(120, ok => posted = ok);
+            Assert.True(Pump(() => posted));
+            board.GetScoreboard((ok, data) => rows = data);
+            Assert.True(Pump(() => rows != null));
+            Assert.Equal(SVGameManager.PlayerID.ToString(), Assert.Single(rows).PlayerId);
+            Assert.Equal(120, rows[0].Score);
+
+            EventClockAt(end);
+            Assert.Null(events.GetFirstActiveEventId());
+            Assert.Equal(new[] { "Event001" }, ended);
+        }
+        finally
+        {
+            SVEventManager.OnEventEnd -= onEnd;
+        }
     }
 }

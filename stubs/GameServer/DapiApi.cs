@@ -1,4 +1,5 @@
-// Stand-in for the game server: the publisher's API (/dapi), the Guilds ops that the alliances send, from an in-memory guild list.
+// Stand-in for the game server: the publisher's API (/dapi), the Guilds ops that the alliances send, from an in-memory guild list,
+// and the LeaderboardsV2 ops of the event leaderboards, from in-memory scores.
 // The player of a call is the session's zid.
 using System;
 using System.Collections.Generic;
@@ -20,6 +21,8 @@ namespace GameServer
         // Each player's currencies (stars, knights donated); a guild's are its members' summed.
         public readonly Dictionary<string, Dictionary<string, long>> Currencies = new Dictionary<string, Dictionary<string, long>>();
         private int nextId = 1;
+        // Each event leaderboard ("key/tier"): player id -> its score and the extra data sent with it.
+        public readonly Dictionary<string, Dictionary<string, KeyValuePair<long, string>>> Scores = new Dictionary<string, Dictionary<string, KeyValuePair<long, string>>>();
 
         public void Serve(HttpListenerContext ctx)
         {
@@ -121,6 +124,7 @@ namespace GameServer
                 case "Guilds.search":
                     return Data(new Dictionary<string, object> { { "resultSet", Search(args) } });
             }
+            if (method.StartsWith("LeaderboardsV2.")) return Leaderboard(method.Substring(15), args, zid);
             if (!method.StartsWith("Guilds.")) return Error("SERVER_SERVICE_UNAVAILABLE", "unknown method " + method);
             if (guild == null) return Error("GUILD_NOT_FOUND", "no such guild");
             Dictionary<string, object> meta = (Dictionary<string, object>)guild["meta"];
@@ -154,6 +158,32 @@ namespace GameServer
                     return Data(Full(guild));
             }
             return Error("SERVER_SERVICE_UNAVAILABLE", "unknown method " + method);
+        }
+
+        // A leaderboard's rows, best first: playerId, score, rank (0-based), extra.
+        private object Leaderboard(string op, JsonElement args, string zid)
+        {
+            string key = Str(args, "leaderboard") + "/" + Str(args, "tier");
+            if (!Scores.ContainsKey(key)) Scores[key] = new Dictionary<string, KeyValuePair<long, string>>();
+            Dictionary<string, KeyValuePair<long, string>> board = Scores[key];
+            List<Dictionary<string, object>> rows = board.OrderByDescending(p => p.Value.Key).Select((p, i) => new Dictionary<string, object>
+                { { "playerId", p.Key }, { "score", p.Value.Key }, { "rank", i }, { "extra", p.Value.Value } }).ToList();
+            switch (op)
+            {
+                case "setScore":
+                    board[zid] = new KeyValuePair<long, string>(args.GetProperty("score").GetInt64(), Str(args, "extra"));
+                    return Data(true);
+                case "getCardinality":
+                    return Data(board.Count);
+                case "getPlayer":
+                    return board.ContainsKey(zid) ? Data(rows.First(r => (string)r["playerId"] == zid)) : Error("NOT_FOUND", "no score");
+                case "getScoreboard":
+                    return Data(rows);
+                case "getScores":
+                    HashSet<string> ids = new HashSet<string>(args.GetProperty("playerIds").EnumerateArray().Select(x => x.ToString()));
+                    return Data(rows.Where(r => ids.Contains((string)r["playerId"])).ToList());
+            }
+            return Error("SERVER_SERVICE_UNAVAILABLE", "unknown method LeaderboardsV2." + op);
         }
 
         // By name ("*" with prefix match: every guild), then the numeric ranges on memberCount or a meta value.
