@@ -30,7 +30,7 @@ public class MerchantDialog : MonoBehaviour
         {
             return;
         }
-        foreach (ProtoMerchantOffer offer in merchant.GetOffers())
+        foreach (ProtoMerchantOffer offer in merchant.GetRefreshedOffers())
         {
             MerchantOfferCell cell = NewOfferCell(offer);
             if (cell != null)

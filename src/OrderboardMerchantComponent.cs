@@ -23,4 +23,35 @@ public class OrderboardMerchantComponent : MerchantMangerComponent
             return _firstProduction;
         }
     }
+
+    // The board holds as many orders as its merchant data offers (maxOffers), each for another item.
+    public override void RefreshOffers()
+    {
+        if (_merchantData == null)
+        {
+            return;
+        }
+        bool changed = false;
+        while (_merchantOffers.Count < _merchantData.maxOffers)
+        {
+            ProtoMerchantOffer offer = GetNewOffer();
+            if (offer == null)
+            {
+                break;
+            }
+            offer.index = _merchantOffers.Count;
+            _merchantOffers.Add(offer);
+            changed = true;
+        }
+        if (changed)
+        {
+            UpdateOfferData();
+        }
+    }
+
+    // An order asks for some of an item not yet on the board.
+    protected override bool ValidateOffer(ProtoMerchantOffer offer)
+    {
+        return offer.amount > 0 && !_merchantOffers.Exists(o => o.id == offer.id);
+    }
 }
