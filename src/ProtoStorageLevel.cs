@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Newtonsoft.Json;
 using ProtoBuf;
 
 // A level of a storage (barn or silo): capacity and upgrade costs.
@@ -8,7 +9,8 @@ public class ProtoStorageLevel : ProtoData
 {
     [ProtoMember(2, IsRequired = false)] public int level { get; set; }
     [ProtoMember(3, IsRequired = false)] public int totalItems { get; set; }
-    [ProtoMember(5, IsRequired = false)] public FarmStorageType type { get; set; }
+    // In the data file "type" names the data class, so the storage's own type is read from "storageType".
+    [ProtoMember(5, IsRequired = false)] [JsonProperty("storageType")] public FarmStorageType type { get; set; }
     [ProtoMember(4, IsRequired = false)] public KeyValuePair<string, int>[] upgradeCosts { get; set; }
 
     public ProtoStorageLevel()
