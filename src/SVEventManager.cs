@@ -41,6 +41,7 @@ public class SVEventManager : MonoBehaviour, IUserBlobCallbacks2
     }
 
     // Starts the event of the game data for the given time span; it becomes active once the player's level allows it.
+    // Nothing is saved here: the span comes from the data again at the next start (its end is saved).
     public SVEvent StartEvent(string eventId, long startTime, long endTime)
     {
         ProtoEvent proto = SVProtoDatabase.GetDataByTypeAndId<ProtoEvent>(eventId);
@@ -57,7 +58,6 @@ public class SVEventManager : MonoBehaviour, IUserBlobCallbacks2
             OnEventEligible(evt);
         }
         CheckEvents();
-        SVGameManager.RequestSaveUserBlob();
         return evt;
     }
 

@@ -94,7 +94,8 @@ public static class FirstScene
         Fill(Child<HUDChatMiniUI>(m, "ChatMini").gameObject, typeof(HUDChatMiniUI)).SetActive(true);
         Fill(Child<TapOpenNotice>(m, "Notice").gameObject, typeof(TapOpenNotice)).SetActive(true);
         // The market's people are animated models.
-        foreach (var role in MarketTools.roleBasePrefabs.Concat(MarketTools.roleSpecialPrefabs).Concat(MarketTools.arrCashierPrefabs))
+        // (with the tutorial's teacher, whom its speech bubble shows)
+        foreach (var role in MarketTools.roleBasePrefabs.Concat(MarketTools.roleSpecialPrefabs).Concat(MarketTools.arrCashierPrefabs).Append("Role_Canglaoshi_Girl"))
         {
             Resources.Load<GameObject>("prefabs/characters/" + role).AddComponent<Animation>();
         }
