@@ -23,6 +23,18 @@ public class SceneTests : Scene, IDisposable
         PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, Me.ToString());
     }
 
+    // The new player's tutorial, each step's guided tap made, until the game lets go of the player.
+    static void PastTheTutorial()
+    {
+        for (int step = 0; step < 10 && FTUEManager.IsOnRails(); step++)
+        {
+            var tap = SuperMarket.Instance._quest.onStartActions.First(a => a.actionType == "MarketLimitInteraction");
+            GameObject.Find(tap.param1).SendMessage("OnClick");
+            EngineLoop.Run(120);
+        }
+        Assert.False(FTUEManager.IsOnRails());
+    }
+
     // The start again in the same data folder, as a new process of the program.
     void Restart()
     {
@@ -59,6 +71,7 @@ public class SceneTests : Scene, IDisposable
     public void SweptRubbishGivesAnExtraReward()
     {
         server = Boot();
+        PastTheTutorial();
         Assert.True(EngineLoop.RunUntil(() => SuperMarket.Instance.marketRubbishPool.Count > 0, 3000));
         int coins = InventoryHelper.Currency.GetCount("coin"), energy = SuperMarketMgr.Instance.mEnergy;
         var rubbish = SuperMarket.Instance.marketRubbishPool[0];
@@ -72,6 +85,7 @@ public class SceneTests : Scene, IDisposable
     public void FreeVideoAnsweredNoAdGivesNothingAndGivesTheMusicBack()
     {
         server = Boot();
+        PastTheTutorial();
         int keys = InventoryHelper.Currency.GetCount("key");
         MarketHud.Instance.SendMessage("OnVideoGift");
         Assert.NotNull(InfoToaster.Instance);
