@@ -237,11 +237,11 @@ public class EverydayWorkManager : MonoBehaviour, IUserBlobCallbacks2
         _taskData.point = dictionary.GetOrDefault("point", 0);
         for (int i = 1; i < ((int)EverydayWorkType.End); i++)
         {
-            _taskData.tasks.Add(i, dictionary.GetOrDefault("task" + i, 0));
+            _taskData.tasks[i] = dictionary.GetOrDefault("task" + i, 0);
         }    
         foreach (KeyValuePair<int, EverydayWorkReward> item in EverydayWorkConfigManager.instance.workReward)
         {            
-           _taskData.tasksRwdGet.Add(item.Value.id, dictionary.GetOrDefault("taskRwdGet" + item.Value.id, -1));           
+           _taskData.tasksRwdGet[item.Value.id] = dictionary.GetOrDefault("taskRwdGet" + item.Value.id, -1);           
         }
         List<string> list = dictionary.GetList<string>("visitNeigborHomeList");
         _taskData.visitList = list;

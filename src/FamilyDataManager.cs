@@ -176,6 +176,7 @@ public class FamilyDataManager : MonoBehaviour, IUserBlobCallbacks2
                 {
                     Dictionary<string, object> item = (Dictionary<string, object>)task[key];
                     FamilyTaskSubmit tasks = new FamilyTaskSubmit();
+                    tasks.id = item.GetOrDefault("id", 0);
                     tasks.submitNum = item.GetOrDefault("submitNum", 0);
                     FamilyInfoMgr.Instance.mTaskSubmited.Add(tasks);
                 }

@@ -43,7 +43,8 @@ public class SVBootstrap : MonoBehaviour
         }
     }
 
-    // Called when the login answer arrives; the load waits for the startup initializers.
+    // Called when the login answer arrives; the load waits for the startup initializers (a game already loaded takes
+    // the server's save at once, before its next save).
     public static void StartLoadGlobal()
     {
         if (globalLoadRequested)
@@ -59,7 +60,7 @@ public class SVBootstrap : MonoBehaviour
 
     private IEnumerator LoadGlobal()
     {
-        while (!SVStartupManager.IsComplete)
+        while (!SVStartupManager.IsComplete && !SVGameManager.Instance.IsLoaded)
         {
             yield return null;
         }

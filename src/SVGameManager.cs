@@ -89,15 +89,25 @@ public class SVGameManager : LTComm.UnitySingleton<SVGameManager>
             _loadStarted = true;
             StartCoroutine(LoadGame());
         }
+        else if (_loaded && !VisitMode)
+        {
+            // The server's save arrived after the load (a login on a new device): the game goes on from it, the HUD shows it.
+            _ownMembers = ReadMembers(UserBlobName) ?? _ownMembers;
+            RestoreAll(_ownMembers);
+            foreach (KeyValuePair<string, int> item in InventoryHelper.Currency.Items)
+            {
+                SVEngineNotifications.RaiseResourceChanged("currency", item.Key, item.Value, 0);
+            }
+        }
     }
 
     private IEnumerator LoadGame()
     {
         _loadProgress = 0.1f;
         yield return null;
-        _ownMembers = ReadMembers(UserBlobName) ?? new Dictionary<string, object>();
         _loadProgress = 0.5f;
         yield return null;
+        _ownMembers = ReadMembers(UserBlobName) ?? new Dictionary<string, object>();
         SVEngineNotifications.RaiseGameWillLoad();
         _loaded = true;
         RestoreAll(_ownMembers);

@@ -1,0 +1,85 @@
+using System;
+using GameServer;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+
+// The booted program: the cloud save on a new device, land plots, game data overrides, purchases.
+public class RewardsAndSaveTests : Scene, IDisposable
+{
+    const long Me = 300000051;
+    LocalServer server;
+
+    public new void Dispose()
+    {
+        server?.Stop();
+        base.Dispose();
+    }
+
+    static int Count(string key) { return InventoryHelper.Currency.GetCount(key); }
+
+    // A player from before the socket switch (as Scene.Online sets them), new on this device: the login brings the
+    // cloud's save after the game has loaded from the empty one; the game goes on from the cloud's and keeps it.
+    [Fact]
+    public void ANewDeviceContinuesFromTheCloudSave()
+    {
+        PlayerPrefs.SetString("LtUid", "2");
+        PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, Me.ToString());
+        PlayerPrefs.SetInt(GameRegister.PLAYER_SERVERREGISTER, 1);
+        server = Program.StartServer();
+        server.State.Get(Me).Record = new SVBlobIO("cloud") { Contents = @"{""entities"":{""static"":[{""members"":{
+            ""SVPlayer"":{""currency"":{""coin"":2500,""key"":7,""level"":3}},
+            ""EverydayWorkManager"":{""data"":""" + SVTime.getServerTime().Date + @""",""point"":30,""task8"":5,""task17"":1},
+            ""FamilyDataManager"":{""Farm_FamilyTaskSubmited"":{""_Farm_familyTaskSubmited_3"":{""id"":3,""submitNum"":2}}}}}]}}" }.CompressedContents;
+        Assert.True(Program.Boot());
+        Assert.True(Pump(() => server.IsOnline(Me) && Count("coin") == 2500));
+        SVGameManager.Instance.SaveUserBlob(true);
+
+        Assert.Equal("2,500", SVUIManager.Instance.CurrentHud.GetHudDisplayForResourceName("coin").AmountLabel.text);
+        Assert.Equal(7, Count("key"));
+        Assert.Equal(30, EverydayWorkManager.instance.getPoint());
+        Assert.Equal(2, RalmeBex.FamilyInfoMgr.Instance.GetTaskSubmited(3).submitNum);
+        var saved = new SVBlobIO(SVGameManager.UserBlobName);
+        Assert.True(saved.ReadContentsFromLocalStorageImmediate(false));
+        Assert.Contains("\"coin\":2500", saved.Contents);
+    }
+
+    // With no plot bought, only a plot next to the starting land (0,0) may be bought: the first plot stays open.
+    [Fact]
+    public void FirstLandPlotIsTheOneNextToTheStartingLand()
+    {
+        server = Boot();
+        var land = LandExpansionManager.Instance;
+        InventoryHelper.Currency.SetCount("coin", 300);
+
+        Assert.False(land.CompleteExpansion("Land_3_0"));
+        Assert.True(land.CompleteExpansion("Land_1_0"));
+        Assert.Equal(200, Count("coin"));
+    }
+
+    // An override of an item that costs nothing keeps its empty cost list (the shop reads it).
+    [Fact]
+    public void OverriddenItemKeepsItsEmptyPurchaseCosts()
+    {
+        server = Boot();
+        ProtoEditorData.getInstance().ApplyOverride("ProtoInventoryItemOverride", "speedseed", JObject.Parse("{\"hardCashPrice\": 6}"));
+        var item = SVProtoDatabase.GetDataByTypeAndId<ProtoInventoryItem>("speedseed");
+        Assert.Equal(6, item.hardCashPrice);
+        Assert.Empty(item.purchaseCosts);
+    }
+
+    // A purchase of a code the store does not sell is no purchase: the next one is still answered (unpaid here).
+    [Fact]
+    public void PurchaseAfterAnUnknownCodeIsStillAnswered()
+    {
+        server = Boot();
+        var results = new System.Collections.Generic.List<string>();
+        CYRINO.Dravalin.GameMECOManager.OnPurchaseIAPProductCallback += (result, sku, data, info) => results.Add(result + " " + sku);
+        var meco = CYRINO.Dravalin.GameMECOManager.Singleton;
+        meco.PurchaseItem("no_such_pack");
+        Assert.False(meco.Purchasing);
+        meco.PurchaseItem("key_pack_1");
+        Assert.True(Pump(() => results.Count > 0));
+        Assert.Equal(new[] { "failure com.supermarket.keys.small" }, results);
+        Assert.False(meco.Purchasing);
+    }
+}
