@@ -22,7 +22,6 @@ public class CowBehaivor : MonoBehaviour
             haveSmall = false;
         }
         int score = small ? 10 : Random.Range(1, 4);
-        score = Mathf.Max(1, Mathf.RoundToInt(score * CatchCowiOS.ratio));
         if (scoreLabel != null)
         {
             scoreLabel.text = score.ToString();

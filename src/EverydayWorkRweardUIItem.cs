@@ -145,8 +145,8 @@ public class EverydayWorkRweardUIItem : MonoBehaviour
             GameCenter.Instance.SendPageTypeLog(2, 4.ToString(), "领取按钮_" + showReward.id, string.Empty);
 
             MarketRewardsManager.Instance.ShowRewards(showReward.rewardItem, showReward.rewardCount);
+            EverydayWorkManager.instance.SetWrokRewardGet(showReward.id);
         }
-        EverydayWorkManager.instance.SetWrokRewardGet(showReward.id);
         Init();
         SVGameManager.Instance.SaveUserBlob();
     }

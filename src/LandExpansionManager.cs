@@ -96,14 +96,14 @@ public class LandExpansionManager : MonoBehaviour, IUserBlobCallbacks2
         return ids;
     }
 
-    // A plot can be bought when not yet bought and next to a bought one (or when none is bought yet).
+    // A plot can be bought when not yet bought and next to owned land: a bought plot or the starting land at 0,0.
     public bool IsExpansionPossible(ProtoLandExpansion expansion)
     {
         if (expansion == null || IsPurchased(expansion.id))
         {
             return false;
         }
-        if (_purchased.Count == 0)
+        if (Math.Abs(expansion.x) + Math.Abs(expansion.y) == 1)
         {
             return true;
         }

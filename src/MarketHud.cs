@@ -1246,7 +1246,7 @@ public class MarketHud : MonoBehaviour
         SVBlobIO blob = new SVBlobIO("FriendBlob", false);
         blob.CompressedContents = data;
         blob.WriteContentsToLocalStorageImmediate();
-        MarketDataManager.Instance.LoadFriendBlob(string.Empty);
+        MarketDataManager.Instance.LoadFriendBlob("FriendBlob");
     }
 
     public static void SetResourcesNum(string resourceType, int num)

@@ -146,7 +146,7 @@ public abstract class ProtoOverride
     protected KeyValuePair<string, int>[] CreatePairArray(string str)
     {
         string[] splitStr = str.Split('>');
-        KeyValuePair<string, int>[] arr = null;
+        KeyValuePair<string, int>[] arr = new KeyValuePair<string, int>[0];
 
         if (splitStr.Length > 1)
         {

@@ -29,7 +29,7 @@ public static class FirstScene
     public static void Create()
     {
         SceneObject("LanguageMgr", typeof(LanguageMgr));
-        var uiRoot = SceneObject("UI Root", typeof(UIRoot), typeof(SVUIManager), typeof(Camera), typeof(AudioSource));
+        var uiRoot = SceneObject("UI Root", typeof(UIRoot), typeof(SVUIManager), typeof(Camera), typeof(UICamera), typeof(AudioSource));
         // The banner of the server's notices and the danmu layer lie over every screen.
         var banner = Fill(new GameObject("GlobalNotification"), typeof(GlobalNotification));
         banner.GetComponent<GlobalNotification>().InfoText.gameObject.AddComponent<SVLabelFit>();

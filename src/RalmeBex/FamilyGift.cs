@@ -293,7 +293,7 @@ public class FamilyGift : MonoBehaviour
     {
         {
             int welfareLevel = 0;
-            int rank = testSetRank;
+            int rank = int.Parse(msg.content.Split('|')[1]);
 
             RalmeBex.RankBonusConf rankingGiftConf = FamilyConfManager.instance.getRankingGiftConf(welfareLevel, rank);
 

@@ -458,9 +458,9 @@ namespace CYRINO.Dravalin {
             if (itemCode == null || itemCode.Length < 1){
             }
             else if (!purchasing){
-                purchasing = true;
                 Item itemToPurchase = economymanager.GetCatalog().ItemByCode(itemCode);
                 if (itemToPurchase != null){
+                    purchasing = true;
                     string[] buttonLocKeys = { "OK" };
                     multifunctiondialog = SVGenericMultifunctionDialog.OpenLocalized(
                         "MECO_PurchaseTitle",
