@@ -82,4 +82,28 @@ public class RewardsAndSaveTests : Scene, IDisposable
         Assert.Equal(new[] { "failure com.supermarket.keys.small" }, results);
         Assert.False(meco.Purchasing);
     }
+
+    // In the market, a friend card's visit (MarketHud.VisiteFriendMarket) opens the friend's market from their upload.
+    [Fact]
+    public void VisitFromTheMarketOpensTheFriendsMarket()
+    {
+        const long Friend = Me + 1;
+        PlayerPrefs.SetString("LtUid", "2");
+        PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, Me.ToString());
+        server = Boot();
+        Assert.True(Pump(() => server.IsOnline(Me)));
+        LTComm.Singleton<SuperMarketMgr>.Instance.mPrise = 120;
+        SVGameManager.Instance.SaveUserBlob(true);
+        var saved = new SVBlobIO(SVGameManager.UserBlobName);
+        saved.ReadContentsFromLocalStorageImmediate(false);
+        server.State.Get(Friend).Record = saved.CompressedContents;
+        LTComm.Singleton<SuperMarketMgr>.Instance.mPrise = 0;
+
+        MarketHud.otherId = Friend;
+        MarketHud.VisiteFriendMarket();
+        Assert.True(Pump(() => MarketHud.isVisitMode));
+        Assert.Equal(120, MarketHud.cur_Prise);
+        Assert.NotNull(MarketHud.Instance.friend_Market);
+        Assert.NotNull(VisiteHudDialog.instance);
+    }
 }
