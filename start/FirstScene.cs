@@ -28,6 +28,10 @@ public static class FirstScene
 
     public static void Create()
     {
+        // The family main panel's chat tab holds the family chat; its member rows and info page scroll.
+        Placeholders.Hold(typeof(RalmeBex.FamilyMainPanel), "liaotian", typeof(FamilyChatScript));
+        Placeholders.Hold(typeof(FamilyMemberContent), "memberItemPrefab", typeof(UIForwardEvents));
+        Placeholders.Hold(typeof(RalmeBex.FamilyInfoContent), "dragPanel", typeof(UIDraggablePanel));
         SceneObject("LanguageMgr", typeof(LanguageMgr));
         var uiRoot = SceneObject("UI Root", typeof(UIRoot), typeof(SVUIManager), typeof(Camera), typeof(UICamera), typeof(AudioSource));
         // The banner of the server's notices and the danmu layer lie over every screen.
@@ -69,7 +73,8 @@ public static class FirstScene
         MarketState();
         // The scene's other game states, entered when the game pushes them.
         SceneObject("VisitState", typeof(VisitState));
-        SceneObject("ForcedQuestFlowState", typeof(ForcedQuestFlowState));
+        // The tutorial's flow lies over the market state: it has no HUD of its own.
+        SceneObject("ForcedQuestFlowState", typeof(ForcedQuestFlowState)).GetComponent<ForcedQuestFlowState>().HudPrefab = null;
         SceneObject("MiniHudState", typeof(MiniHudState));
         // The tool interaction of the board (tutorial steps ask for its tool window).
         SceneObject("ToolInteractController", typeof(ToolInteractController));
@@ -89,7 +94,8 @@ public static class FirstScene
         Fill(Child<HUDChatMiniUI>(m, "ChatMini").gameObject, typeof(HUDChatMiniUI)).SetActive(true);
         Fill(Child<TapOpenNotice>(m, "Notice").gameObject, typeof(TapOpenNotice)).SetActive(true);
         // The market's people are animated models.
-        foreach (var role in MarketTools.roleBasePrefabs.Concat(MarketTools.roleSpecialPrefabs).Concat(MarketTools.arrCashierPrefabs))
+        // (with the tutorial's teacher, whom its speech bubble shows)
+        foreach (var role in MarketTools.roleBasePrefabs.Concat(MarketTools.roleSpecialPrefabs).Concat(MarketTools.arrCashierPrefabs).Append("Role_Canglaoshi_Girl"))
         {
             Resources.Load<GameObject>("prefabs/characters/" + role).AddComponent<Animation>();
         }
@@ -143,7 +149,9 @@ public static class FirstScene
         foreach (var conf in MarketConfManager.instance.marketShelfLevels)
         {
             if (conf.level != 1 || conf.marketLevel > (int)level) continue;
-            var shelf = Child<MarketShelf>(market, "Shelf_" + conf.id);
+            // The tutorial's racks (kinds 3 and 4) carry the names its guides point at; a shelf takes taps.
+            var shelf = Child<MarketShelf>(market, conf.kind == 3 ? "LanHuojia_FTUE01" : conf.kind == 4 ? "MuHuojia_FTUE02" : "Shelf_" + conf.id);
+            shelf.gameObject.AddComponent<BoxCollider>();
             shelf.shelfId = conf.id;
             shelf.wayPoint = Point(market.PathMgr, "ShelfPoint_" + conf.id, MarketLocation.Out);
             // The shelf's art that the decoration skins by kind.
