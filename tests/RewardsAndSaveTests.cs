@@ -106,4 +106,29 @@ public class RewardsAndSaveTests : Scene, IDisposable
         Assert.NotNull(MarketHud.Instance.friend_Market);
         Assert.NotNull(VisiteHudDialog.instance);
     }
+
+    // A visit of a friend's farm (a friend row's visitFriend) shows their day's tasks, not the player's.
+    [Fact]
+    public void VisitedFriendsDailyTasksShow()
+    {
+        const long Friend = Me + 2;
+        PlayerPrefs.SetString("LtUid", "2");
+        PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, Me.ToString());
+        server = Boot();
+        Assert.True(Pump(() => server.IsOnline(Me)));
+        var work = EverydayWorkManager.instance;
+        for (int i = 0; i < 5; i++) work.RaiseWorkTaskDone(EverydayWorkManager.EverydayWorkType.超市上货);
+        SVGameManager.Instance.SaveUserBlob(true);
+        var saved = new SVBlobIO(SVGameManager.UserBlobName);
+        saved.ReadContentsFromLocalStorageImmediate(false);
+        server.State.Get(Friend).Record = saved.CompressedContents;
+        work.RaiseWorkTaskDone(EverydayWorkManager.EverydayWorkType.设置热卖);
+        int own = work.getPoint();
+
+        NeighborVisitManager.curFriendInfo = new FriendInfo { id = Friend.ToString(), name = "Bob" };
+        SocialNet.sendWithCheck(Haoyou.VisitFriendHandle, "logic=Access&fid={0}", Friend);
+        Assert.True(Pump(() => SVGameManager.VisitMode));
+        Assert.Equal(own - 5, work.getPoint());
+        Assert.Equal(0, work.getTaskDoneTimes((int)EverydayWorkManager.EverydayWorkType.设置热卖));
+    }
 }
