@@ -86,7 +86,7 @@ public static class FirstScene
     // The UI root with the UI manager and camera, and what lies over every screen.
     static GameObject UiRoot()
     {
-        var uiRoot = SceneObject("UI Root", typeof(UIRoot), typeof(SVUIManager), typeof(Camera), typeof(AudioSource));
+        var uiRoot = SceneObject("UI Root", typeof(UIRoot), typeof(SVUIManager), typeof(Camera), typeof(UICamera), typeof(AudioSource));
         // The main camera, on the map (the camera controller comes with it on first use).
         SceneObject("Main Camera", typeof(Camera)).tag = "MainCamera";
         // The UI camera, whose depth the market HUD and the offline rewards raise over the market's while they show.
