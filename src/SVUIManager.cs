@@ -179,7 +179,7 @@ public class SVUIManager : MonoBehaviour
         return go == null ? null : go.GetComponent<T>();
     }
 
-    // The prefab of a dialog known by its component type: a registered prefab, or a template made once from the type.
+    // The prefab of a dialog known by its component type: a registered prefab, or the one in Resources named as it.
     public SVDialog GetCustomDialogPrefab<T>() where T : Component
     {
         return GetCustomDialogPrefab(typeof(T));
@@ -196,16 +196,11 @@ public class SVUIManager : MonoBehaviour
         {
             return prefab;
         }
-        GameObject template = new GameObject(type.Name);
-        template.SetActive(false);
-        template.transform.parent = transform;
-        prefab = template.AddComponent<SVDialog>();
-        if (type != typeof(SVDialog))
+        prefab = Resources.Load<SVDialog>(type.Name);
+        if (prefab != null && prefab.GetComponent(type) != null)
         {
-            Placeholders.Fill(template.AddComponent(type));
+            _customPrefabs[type] = prefab;
         }
-        Placeholders.Fill(prefab);
-        _customPrefabs[type] = prefab;
         return prefab;
     }
 

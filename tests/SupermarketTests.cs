@@ -235,7 +235,6 @@ public class SupermarketTests : Scene
         Holds(hud.goodDialog.gameObject, typeof(MarketRestockPanel));
         var restock = hud.goodDialog.GetComponent<MarketRestockPanel>();
         restock.goodPrefab = Prefab<MarketGoodItem>(false);
-        UnityEngine.Object.DestroyImmediate(restock.CurClickRestoreGood.gameObject); // set at run time, none in the prefab
         Make<MarketDecorationSetting>();
         var shelf = Make<MarketShelf>(s =>
         {
@@ -405,7 +404,6 @@ public class SupermarketTests : Scene
             b.targetBuy = cola;
             b.currentPoint = shelf.wayPoint;
             b.cur_State = new BuyerBuy();
-            UnityEngine.Object.DestroyImmediate(b.CurMarket.gameObject);
             b.CurMarket = SuperMarket.Instance;
             Holds(b.wallet.gameObject, typeof(MarketNpcWallet));
             Placeholders.Fill(b.Bubble);

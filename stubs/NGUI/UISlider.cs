@@ -1,7 +1,7 @@
 // Stand-in for NGUI: UISlider, a 0..1 value (optionally in steps) shown by the width of its foreground and reported on change.
 using UnityEngine;
 
-public class UISlider : MonoBehaviour
+public class UISlider : MonoBehaviour, IPrefabParts
 {
     public delegate void OnValueChange(float val);
 
@@ -31,5 +31,10 @@ public class UISlider : MonoBehaviour
             }
             if (before != now && onValueChange != null) onValueChange(now);
         }
+    }
+
+    void IPrefabParts.MakeParts()
+    {
+        if (foreground == null) foreground = (Transform)Placeholders.Make(typeof(Transform), "Foreground", gameObject);
     }
 }

@@ -5,6 +5,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 
 namespace UnityEngine
 {
@@ -125,6 +126,12 @@ namespace UnityEngine
         }
     }
 
+    // A stand-in's component whose prefab holds parts of its own (made when it is a placeholder's).
+    internal interface IPrefabParts
+    {
+        void MakeParts();
+    }
+
     public static partial class Placeholders
     {
         const int Depth = 3;   // how many levels of a prefab's scripts below a filled one have their own parts filled
@@ -161,12 +168,20 @@ namespace UnityEngine
                     // The stand-ins' own components (NGUI, ...) keep their defaults; only the game's scripts come from prefabs.
                     if (f.DeclaringType.Assembly == typeof(Placeholders).Assembly) continue;
                     var ft = f.FieldType;
+                    // A value that the prefab holds ships as Resources/<Type>/<field> (a data file, or the value in JSON).
+                    if ((ft == typeof(TextAsset) || !typeof(Object).IsAssignableFrom(ft)) && Resources.Shipped(target.GetType(), f.Name) is string file)
+                    {
+                        f.SetValue(target, ft == typeof(TextAsset) ? Resources.Load<TextAsset>(file)
+                            : System.Text.Json.JsonSerializer.Deserialize(Resources.Load<TextAsset>(file).text, ft, new System.Text.Json.JsonSerializerOptions { IncludeFields = true }));
+                        continue;
+                    }
                     // Arrays and lists come empty, as Unity deserializes them, or with as many parts as the data indexes.
                     if (ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
                     {
-                        if (f.GetValue(target) != null || !Object.Serializable(ft)) continue;
                         var et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
-                        int n = typeof(Object).IsAssignableFrom(et) && heldCounts.TryGetValue((t, f.Name), out var count) ? count() : 0;
+                        bool held = typeof(Object).IsAssignableFrom(et) && heldCounts.ContainsKey((t, f.Name));
+                        if (f.GetValue(target) is IList had && (had.Count > 0 || !held) || !Object.Serializable(ft)) continue;
+                        int n = held ? heldCounts[(t, f.Name)]() : 0;
                         var list = (IList)(ft.IsArray ? Array.CreateInstance(et, n) : Activator.CreateInstance(ft));
                         for (int i = 0; i < n; i++)
                         {
@@ -186,6 +201,7 @@ namespace UnityEngine
                         continue;
                     }
                     if (!typeof(Object).IsAssignableFrom(ft) || !Object.IsNull(f.GetValue(target) as Object)) continue;
+                    if ((ft == typeof(GameObject) || IsScript(ft)) && SetByCode(f)) continue;
                     if (Array.Exists(owners, o => ft.IsAssignableFrom(o) && IsScript(o))) continue;
                     heldScripts.TryGetValue((t, f.Name), out var scripts);
                     var v = Make(ft, f.Name, owner, depth, scripts);
@@ -199,8 +215,10 @@ namespace UnityEngine
             if (ft.IsAbstract) return null;
             if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
             {
-                var go = new GameObject(name);
-                if (owner != null) go.transform.SetParent(owner.transform, false);
+                // A part lies in its owner (a copy of the owner has its own); a prefab whose scripts are known is an
+                // asset of its own, which every copy of the owner shares.
+                var go = scripts != null ? Resources.Template(name) : new GameObject(name) { placeholder = true };
+                if (owner != null && scripts == null) go.transform.SetParent(owner.transform, false);
                 var c = ft == typeof(GameObject) ? null : Add(go, ft, depth + 1);
                 go.blank = true;   // the script of the field's type does not count
                 foreach (var s in scripts ?? Type.EmptyTypes) Add(go, s, depth + 1);
@@ -211,34 +229,139 @@ namespace UnityEngine
             return o;
         }
 
+        // An object or script field that the game's code sets holds what the game makes or finds when it runs (the shelf
+        // a panel is opened for, the bubble shown now, a fallback made when empty): the prefab leaves it empty.
+        static readonly Dictionary<Module, HashSet<int>> setFields = new Dictionary<Module, HashSet<int>>();
+        static bool SetByCode(FieldInfo f)
+        {
+            var module = f.Module;
+            lock (setFields)
+                if (!setFields.TryGetValue(module, out var set)) setFields[module] = set = StoredFields(module);
+            return setFields[module].Contains(f.MetadataToken);
+        }
+
+        static OpCode[] oneByte, twoByte;
+        static readonly OpCode[] linkSources = { OpCodes.Call, OpCodes.Callvirt, OpCodes.Newobj, OpCodes.Ldarg_1, OpCodes.Ldarg_2, OpCodes.Ldarg_3, OpCodes.Ldarg_S, OpCodes.Ldarg };
+        // The fields of the module that its methods store to (stfld in their IL).
+        static HashSet<int> StoredFields(Module module)
+        {
+            if (oneByte == null)
+            {
+                oneByte = new OpCode[256];
+                twoByte = new OpCode[256];
+                foreach (var fi in typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static))
+                {
+                    var op = (OpCode)fi.GetValue(null);
+                    if (op.Size == 1) oneByte[op.Value & 0xff] = op; else twoByte[op.Value & 0xff] = op;
+                }
+            }
+            var set = new HashSet<int>();
+            const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            Type[] types;
+            try { types = module.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+            foreach (var t in types)
+                foreach (var m in t.GetMethods(all))   // constructors only give fields their initial values
+                {
+                    byte[] il;
+                    try { il = m.GetMethodBody()?.GetILAsByteArray(); } catch (Exception) { continue; }
+                    var last = OpCodes.Nop;
+                    for (int i = 0; il != null && i < il.Length; )
+                    {
+                        var op = il[i] == 0xfe ? twoByte[il[i + 1]] : oneByte[il[i]];
+                        i += op.Size;
+                        if (op == OpCodes.Stfld && last != OpCodes.Ldnull)   // clearing a field is no link
+                        {
+                            try
+                            {
+                                var f = module.ResolveField(BitConverter.ToInt32(il, i), t.IsGenericType ? t.GetGenericArguments() : null, m.IsGenericMethod ? m.GetGenericArguments() : null);
+                                // Another class hands the script a link; the script itself keeps what a call made or found,
+                                // or what it was handed (a part of its own put in another's place is no link).
+                                bool handed = !f.DeclaringType.IsAssignableFrom(Outer(t)) || Array.IndexOf(linkSources, last) >= 0;
+                                if (f.Module == module && handed) set.Add(f.MetadataToken);
+                            }
+                            catch (Exception) { }
+                        }
+                        i += op.OperandType == OperandType.InlineNone ? 0
+                            : op.OperandType == OperandType.ShortInlineBrTarget || op.OperandType == OperandType.ShortInlineI || op.OperandType == OperandType.ShortInlineVar ? 1
+                            : op.OperandType == OperandType.InlineVar ? 2
+                            : op.OperandType == OperandType.InlineI8 || op.OperandType == OperandType.InlineR ? 8
+                            : op.OperandType == OperandType.InlineSwitch ? 4 + 4 * BitConverter.ToInt32(il, i) : 4;
+                        last = op;
+                    }
+                }
+            return set;
+        }
+
         // A game script of the game's own code (not a stand-in's component).
         static bool IsScript(Type t) { return typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly != typeof(Placeholders).Assembly; }
 
-        static bool AskedBySibling(GameObject go)
+        // The game's code that asks (the frames from the first caller outside the engine's lookups), or null when the
+        // engine itself looks (NGUI searching its parents, ...), which finds only what is there.
+        static MethodBase[] Asker()
         {
-            foreach (var frame in new System.Diagnostics.StackTrace(false).GetFrames())
-            {
-                var t = frame.GetMethod()?.DeclaringType;
-                if (t == null || t.Assembly == typeof(Placeholders).Assembly) continue;
-                while (t.DeclaringType != null) t = t.DeclaringType;   // a script's lambdas and coroutines
-                return go.components.Exists(c => t.IsInstanceOfType(c));
-            }
-            return false;
+            var frames = new System.Diagnostics.StackTrace(false).GetFrames().Select(f => f.GetMethod()).Where(m => m?.DeclaringType != null)
+                .SkipWhile(m => m.DeclaringType == typeof(GameObject) || m.DeclaringType == typeof(Component) || m.DeclaringType == typeof(Transform) || m.DeclaringType == typeof(Placeholders))
+                .ToArray();
+            return frames.Length == 0 || frames[0].DeclaringType.Assembly == typeof(Placeholders).Assembly ? null : frames;
         }
 
-        // A game script added to an object with its parts filled (a few levels down) before it wakes.
+        static Type Outer(Type t)
+        {
+            while (t.DeclaringType != null) t = t.DeclaringType;   // a script's lambdas and coroutines
+            return t;
+        }
+
+        // A kind of component stands for its one concrete kind (a collider is a box collider); of several (a widget: a
+        // label, a sprite, ...) a prefab holds none as such.
+        static readonly Dictionary<Type, Type> concrete = new Dictionary<Type, Type>();
+        static Type Concrete(Type t)
+        {
+            if (!concrete.TryGetValue(t, out var c))
+            {
+                var kinds = t.Assembly.GetTypes().Where(d => t.IsAssignableFrom(d) && !d.IsAbstract).ToArray();
+                concrete[t] = c = kinds.Length == 1 ? t : kinds.Length == 2 && kinds.Contains(t) ? kinds.First(d => d != t) : null;
+            }
+            return c;
+        }
+
+        // A game script added to an object with its parts filled (a few levels down) before it wakes; a stand-in's
+        // component with the parts that its prefab holds (a slider's foreground).
         static Component Add(GameObject go, Type type, int depth)
         {
-            return go.AddComponent(type, c => { if (IsScript(type) && depth <= Depth) Fill(c, depth); });
+            return go.AddComponent(type, c =>
+            {
+                if (IsScript(type) && depth <= Depth) Fill(c, depth);
+                (c as IPrefabParts)?.MakeParts();
+            });
         }
 
-        // A blank object asked for a game script that it lacks holds it, as the prefab did: it is added, filled, to the
-        // object and to the blank prefab it was copied from (so that the next copy has it from the start).
-        // A script that asks its own object for another one probes for a part the prefab may lack: it gets none.
+        // The child of that path of a placeholder, asked for by the game: a prefab holds the children its scripts look up.
+        internal static Transform ProvideChild(Transform t, string path)
+        {
+            if (Asker() == null) return null;
+            foreach (var part in path.Split('/'))
+            {
+                if (part.Length == 0) continue;
+                t = t.Lookup(part) ?? ((GameObject)Make(typeof(GameObject), part, t.gameObject)).transform;
+            }
+            return t;
+        }
+
+        // A placeholder asked by the game for a component that it lacks holds it, as the prefab did: it is added (a game
+        // script filled) to the object and to the blank prefab it was copied from (an inactive one: a placeholder in a live
+        // object is a live part), so that the next copy has it from the start. Of the game's scripts, a blank one holds the
+        // first that others ask of it; a script asks its own object for the scripts it needs when it wakes or starts
+        // (later it probes for one that the prefab may lack, and gets none).
         internal static Component Provide(GameObject go, Type type)
         {
-            if (type.IsAbstract || !IsScript(type) || go.destroyed || AskedBySibling(go)) return null;
-            if (go.prefab != null && go.prefab.blank && !go.prefab.destroyed) Provide(go.prefab, type);
+            if (go.destroyed || type.IsAbstract || !typeof(Component).IsAssignableFrom(type) || type == typeof(Transform)) return null;
+            var asker = Asker();
+            if (asker == null) return null;
+            if (!IsScript(type) && (type = Concrete(type)) == null) return null;
+            Func<MethodBase, bool> ownScript = m => go.components.Exists(c => Outer(m.DeclaringType).IsInstanceOfType(c));
+            if (IsScript(type) && (ownScript(asker[0]) ? !asker.Any(m => (m.Name == "Awake" || m.Name == "Start") && ownScript(m)) : !go.blank)) return null;
+            var prefab = go.prefab;
+            if (prefab != null && !prefab.destroyed && !prefab.activeInHierarchy && prefab.Owned(type) == null) Provide(prefab, type);
             return Add(go, type, 0);
         }
     }

@@ -12,10 +12,11 @@ namespace UnityEngine
         internal static int building;
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfFlag = true;
-        // A placeholder or a blank prefab (or a copy of one) that holds no game script beyond the one it was made for: it
-        // holds the game script that the game asks of it first (Placeholders.Provide); one added closes it.
-        internal bool blank;
-        internal GameObject prefab;   // the blank object this one was copied from
+        // A placeholder: made for a prefab's part or a blank prefab (or a copy of one). It holds the components and
+        // children that the game asks of it (Placeholders.Provide); while blank (no game script beyond the one it was made
+        // for), the game script that others ask of it first.
+        internal bool placeholder, blank;
+        internal GameObject prefab;   // the placeholder this one was copied from
         Transform tr;
 
         public GameObject() : this("New Game Object") { }
@@ -126,7 +127,7 @@ namespace UnityEngine
         }
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-        public Component GetComponent(Type type) { return Owned(type) ?? (blank ? Placeholders.Provide(this, type) : null); }
+        public Component GetComponent(Type type) { return Owned(type) ?? (placeholder ? Placeholders.Provide(this, type) : null); }
         internal Component Owned(Type type)
         {
             foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
@@ -230,7 +231,7 @@ namespace UnityEngine
             {
                 if (g.destroyed || g.name != parts[0] || !g.activeInHierarchy || (rootOnly && g.tr.parentT != null)) continue;
                 if (parts.Length == 1) return g;
-                var t = g.tr.Find(parts[1]);
+                var t = g.tr.Lookup(parts[1]);
                 if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
             }
             return null;

@@ -90,7 +90,8 @@ namespace UnityEngine
                 var nc = go.AddComponent(c.GetType());
                 map[c] = nc;
             }
-            if (src.blank) { go.blank = true; go.prefab = src; }
+            go.blank = src.blank;
+            if (src.placeholder) { go.placeholder = true; go.prefab = src; }
             foreach (var child in st.children)
             {
                 var cg = CloneTree(child.gameObject, map);

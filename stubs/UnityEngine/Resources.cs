@@ -54,6 +54,14 @@ namespace UnityEngine
             return null;
         }
 
+        // The path of the file shipped for a field of a type (<Type>/<field>), if any.
+        static readonly Dictionary<Type, bool> shipsFor = new Dictionary<Type, bool>();
+        internal static string Shipped(Type type, string field)
+        {
+            if (!shipsFor.TryGetValue(type, out var any)) shipsFor[type] = any = Directory.Exists(Path.Combine(RootPath, type.Name));
+            return any && FindFile(type.Name + "/" + field) != null ? type.Name + "/" + field : null;
+        }
+
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static Object Load(string path, Type type)
@@ -65,13 +73,16 @@ namespace UnityEngine
             string file = type == typeof(Object) || type == typeof(TextAsset) ? FindFile(path) : null;
             if (file != null) o = new TextAsset(File.ReadAllBytes(file));
             else if (type == typeof(TextAsset)) return null;
-            else if (type == typeof(Object) || type == typeof(GameObject)) o = Template(name);
+            else if (type == typeof(Object) || type == typeof(GameObject)) o = Named(Template(name));
             else if (typeof(Component).IsAssignableFrom(type))
             {
                 if (type.IsAbstract) return null;
                 var go = Template(name);
-                o = go.GetComponent(type) ?? go.AddComponent(type);
+                var c = go.AddComponent(type);
+                Placeholders.Fill(c);
                 go.blank = true;   // the script it was loaded as does not count
+                Named(go);
+                o = c;
             }
             else o = Object.CreateBlank(type);
             if (o == null) return null;
@@ -81,7 +92,7 @@ namespace UnityEngine
         }
 
         // A prefab stand-in: a GameObject kept under an inactive holder, so it only comes alive when instantiated.
-        static GameObject Template(string name)
+        internal static GameObject Template(string name)
         {
             if (!holder)
             {
@@ -89,8 +100,23 @@ namespace UnityEngine
                 holder.SetActive(false);
                 holder.keepOnLoad = true;
             }
-            var go = new GameObject(name) { blank = true };
+            var go = new GameObject(name) { blank = true, placeholder = true };
             go.transform.SetParent(holder.transform, false);
+            return go;
+        }
+
+        // A prefab named as a game script holds that script.
+        static Dictionary<string, Type> scripts;
+        static GameObject Named(GameObject go)
+        {
+            if (scripts == null)
+            {
+                var all = AppDomain.CurrentDomain.GetAssemblies().Where(a => a != typeof(Resources).Assembly && !a.IsDynamic)
+                    .SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
+                    .Where(t => typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType);
+                scripts = all.GroupBy(t => t.Name).Where(g => g.Count() == 1).ToDictionary(g => g.Key, g => g.First());
+            }
+            if (scripts.TryGetValue(go.name, out var script) && go.Owned(script) == null) Placeholders.Fill(go.AddComponent(script));
             return go;
         }
 

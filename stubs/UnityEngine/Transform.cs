@@ -127,7 +127,8 @@ namespace UnityEngine
         }
         public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null, true); }
 
-        public Transform Find(string path)
+        public Transform Find(string path) { return Lookup(path) ?? (go.placeholder ? Placeholders.ProvideChild(this, path) : null); }
+        internal Transform Lookup(string path)
         {
             var t = this;
             foreach (var part in path.Split('/'))
