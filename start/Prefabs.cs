@@ -12,6 +12,8 @@ static class Prefabs
     [ModuleInitializer]
     internal static void Hold()
     {
+        // Every dialog's prefab holds the dialog frame (SVDialog), every toaster's the toaster, beside its own script.
+        Placeholders.Shell(typeof(SVDialog), typeof(SVToaster));
         // The market HUD's dialogs that its buttons open.
         Placeholders.Hold(typeof(MarketHud), "settingDialog", typeof(GameSettingsDialog));
         Placeholders.Hold(typeof(MarketHud), "everydayWrokDialogPrefab", typeof(EverydayWorkDialog));
@@ -20,21 +22,43 @@ static class Prefabs
         Placeholders.Hold(typeof(MarketHud), "DecorateDialog", typeof(MarketDecoratePanel));
         Placeholders.Hold(typeof(MarketHud), "GoodsUpGradeDialog", typeof(MarketGoodsUpGradePanel));
         Placeholders.Hold(typeof(MarketHud), "MarketJzUpGradeDialog", typeof(MarketJzUpGradePanel));
+        Placeholders.Hold(typeof(MarketHud), "starNpcDialog", typeof(MarketStarNpcPanel));
+        Placeholders.Hold(typeof(MarketHud), "CarDialog", typeof(MarketCarsPanel));
+        Placeholders.Hold("uiprefabfolder/friendPanel", typeof(FriendMainDialog));
 
         // The market's decoration places, one for each container id of the config (of any market level).
         Placeholders.Hold(typeof(MarketDecorationSetting), "arrFloorContainer", () => Containers(DecorateType.Floor));
         Placeholders.Hold(typeof(MarketDecorationSetting), "arrWallContainer", () => Containers(DecorateType.Wall));
         Placeholders.Hold(typeof(MarketDecorationSetting), "arrGuaContainer", () => Containers(DecorateType.Guajian));
         Placeholders.Hold(typeof(MarketDecorationSetting), "arrBaiContainer", () => Containers(DecorateType.Baijian));
-        // The storehouse's goods kind tabs (by the kind's number) and their red points (by the kind's number - 1); the
-        // welfare dialog's tabs by their type's number.
+        // The storehouse's goods kind tabs (by the kind's number) and their red points (by the kind's number - 1).
         Placeholders.Hold(typeof(StoreHousePanel), "ItemTable", () => Enum.GetValues(typeof(MarketGoodsKind)).Cast<int>().Max() + 1);
         Placeholders.Hold(typeof(StoreHousePanel), "RedPoint", () => Enum.GetValues(typeof(MarketGoodsKind)).Length);
-        Placeholders.Hold(typeof(WelfareDialog), "arrTabs", () => Enum.GetValues(typeof(EnumTabType)).Cast<int>().Max() + 1);
+        // The welfare dialog's tabs by their type's number; the growth and newbie tabs show their gift's page.
+        Placeholders.Hold(typeof(WelfareDialog), "arrTabs", () => Enum.GetValues(typeof(EnumTabType)).Cast<int>().Max() + 1, (tab, i) =>
+        {
+            if (i != (int)EnumTabType.GrowUp && i != (int)EnumTabType.FreshMan) return;
+            var page = ((GameObject)tab).GetComponent<RalmeBex.TabSelect>().targetPrefab.GetComponent<WelfareDialog_GiftPackage>();
+            page.mGiftType = i == (int)EnumTabType.GrowUp ? WelfareGiftType.Chengzhang : WelfareGiftType.Xinshou;
+        });
+        // The time-limited gift dialog's gifts, one of each kind.
+        Placeholders.Hold(typeof(TimeLimitMgr), "arrGifts", () => Enum.GetValues(typeof(LimitType)).Length, (gift, i) => ((GiftTimeLimit)gift).CurType = (LimitType)(i + 1));
+        // The market upgrade dialog's figures of this level and the next (area; each shelf kind's title, now, next) and
+        // its shelf kinds' arrows, the reputation stars of the next level; a skill's additions at its level.
+        Placeholders.Hold(typeof(UpgradeMarket), "arrLblArea", () => 2);
+        foreach (var shelf in new[] { "arrLblIce", "arrLblDrank", "arrLblSnacks", "arrLblDaily", "arrLblFruits" })
+            Placeholders.Hold(typeof(UpgradeMarket), shelf, () => 4);
+        Placeholders.Hold(typeof(UpgradeMarket), "arrObjArrowUpTips", () => Enum.GetValues(typeof(MarketGoodsKind)).Length);
+        Placeholders.Hold(typeof(UpgradeMarket), "iconObjArr", () => MarketConfManager.instance.marketPriseLevels.Max(l => l.smallLevel));
+        Func<int> additions = () => MarketSkillManager.Instance.MarketSkillAdditionList.GroupBy(a => (a.id, a.level)).Max(g => g.Count());
+        Placeholders.Hold(typeof(MarketSkillItem), "arrEffectDescLabel", additions);
+        Placeholders.Hold(typeof(MarketSkillItem), "arrEffectValueLabel", additions);
         // The daily bonus wheel's slots, one for each prize it assigns (2 coin, 2 key and 8 goods prizes).
         Placeholders.Hold(typeof(SocialDailyBonusWheel), "Slots", () => 2 + 2 + 8);
-        // The small gift dialog's buy and collect buttons.
+        // The small gift dialog's buy and collect buttons, and its rows for a gift of two items and of three.
         Placeholders.Hold(typeof(GiftPackageDialog_Small), "clickBtnObj", () => 2);
+        Placeholders.Hold(typeof(GiftPackageDialog_Small), "itemList_2", () => 2);
+        Placeholders.Hold(typeof(GiftPackageDialog_Small), "itemList_3", () => 3);
     }
 
     static int Containers(DecorateType kind)

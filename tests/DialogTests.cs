@@ -1,27 +1,223 @@
+using System;
+using System.Linq;
+using GameServer;
 using UnityEngine;
 
-public class DialogTests : Scene
+// The market HUD's buttons and the dialogs they open, on the program as the start boots it: each dialog comes up as its
+// prefab would (its script, its grids with their cells, its labels and buttons) and its buttons do their job.
+public class DialogTests : Scene, IDisposable
 {
-    // The friends dialog opened and closed through the UI manager, as the HUD's friends button does.
-    [Fact]
-    public void FriendsDialogOpensAndClosesThroughTheUIManager()
+    readonly LocalServer server;
+
+    public DialogTests()
     {
-        var prefab = new GameObject("FriendMainDialog");
-        prefab.SetActive(false);
-        prefab.AddComponent<SVDialog>();
-        Placeholders.Fill(prefab.AddComponent<FriendMainDialog>());
-        Spawn<SVUIManager>();
+        server = Boot();
+    }
 
-        var dialog = SVUIManager.Instance.OpenDialog(prefab.GetComponent<SVDialog>());
-        EngineLoop.Run(2);
-        Assert.Same(dialog.GetComponent<FriendMainDialog>(), FriendMainDialog.Instance);
-        Assert.True(SVUIManager.Instance.AnyOpenDialogs());
-        Assert.True(MarketHUDTweenManager.Instance.beenTweenOut);
+    public new void Dispose()
+    {
+        server.Stop();
+        base.Dispose();
+    }
 
-        SVUIManager.Instance.CloseDialog(dialog);
+    // A tap on a HUD button: the handler that the button calls.
+    static void Tap(string handler)
+    {
+        MarketHud.Instance.SendMessage(handler);
+        EngineLoop.Run(3);
+    }
+
+    static MarketShelf FirstShelf()
+    {
+        return SuperMarket.Instance.shelfList.OrderBy(s => s.shelfId).First();
+    }
+
+    // The shelf's own tap, then a button of the operation bubble that it shows.
+    static void ShelfOperation(MarketShelf shelf, string button)
+    {
+        shelf.OnClickShelf(shelf.gameObject);
         EngineLoop.Run(2);
-        Assert.Null(FriendMainDialog.Instance);
-        Assert.False(SVUIManager.Instance.AnyOpenDialogs());
-        Assert.False(MarketHUDTweenManager.Instance.beenTweenOut);
+        MarketShelfOpreration.Instance.SendMessage(button);
+        EngineLoop.Run(3);
+    }
+
+    [Fact]
+    public void SettingsButtonOpensTheSettingsDialog()
+    {
+        Tap("OnSetting");
+        Assert.NotNull(GameSettingsDialog.Current);
+        Assert.Contains(SVUIManager.Instance.GetOpenDialogs(), d => d.gameObject == GameSettingsDialog.Current.gameObject);
+    }
+
+    [Fact]
+    public void KeyShopListsItsOffersWithTheirPrices()
+    {
+        Tap("OnShopKeyButtonClick");
+        var offers = IAPManager_New.Instance.StoreCurrencyList.Where(o => o.tab == (int)TabType.duanxin - 1).ToList();
+        var cells = StorePanel.Instance.shopcreator.currencyBigGrid.GetComponentsInChildren<shopItemGrid>();
+        Assert.NotEmpty(offers);
+        Assert.Equal(offers.Select(o => "$ " + o.price), cells.Select(c => c.pricelabel.text));
+    }
+
+    [Fact]
+    public void RestockPanelPutsAStoredGoodOnTheShelf()
+    {
+        var shelf = FirstShelf();
+        ShelfOperation(shelf, "OnRestock");
+        Func<MarketGoodItem, int> stored = g => StoreHouseManager.StoreHouseStorageList.Find(s => s.GoodsId == g.cur_conf.id)?.GoodsCount ?? 0;
+        var good = MarketRestockPanel.Instance.grid.GetComponentsInChildren<MarketGoodItem>().First(g => stored(g) > 0);
+        int before = stored(good);
+
+        good.SendMessage("OnClick");
+        EngineLoop.Run(3);
+        Assert.Equal(good.cur_conf.id, shelf.shelfOffer.cur_goodId);
+        Assert.True(stored(good) < before);
+        Assert.Null(MarketRestockPanel.Instance);
+    }
+
+    [Fact]
+    public void ShelfUpgradePanelPaysAndStartsTheUpgrade()
+    {
+        var shelf = FirstShelf();
+        InventoryHelper.Currency.Add("coin", 100000, "test");
+        int coin = InventoryHelper.Currency.GetCount("coin");
+        ShelfOperation(shelf, "OnUpgrade");
+        Assert.Same(shelf, MarketUpgradepanel.Instance.cur_shelf);
+
+        MarketUpgradepanel.Instance.SendMessage("OnConfirm");
+        EngineLoop.Run(3);
+        Assert.Equal(MarketShelfState.Upgrade, shelf.shelfOffer.state);
+        Assert.True(InventoryHelper.Currency.GetCount("coin") < coin);
+    }
+
+    [Fact]
+    public void StorehouseTabListsTheGoodsOfItsKind()
+    {
+        Tap("OnStoreHouse");
+        var panel = StoreHousePanel.instance;
+        panel.UpdateItemForType((int)MarketGoodsKind.Juice);
+        EngineLoop.Run(2);
+        Assert.Equal(MarketConfManager.instance.GetGoodsDatasByKind((int)MarketGoodsKind.Juice).Select(g => g.id),
+            panel.StoreHouseMenuCreator.itemList.Select(c => c.cur_conf.id));
+    }
+
+    [Fact]
+    public void EverydayWorkListsItsTasks()
+    {
+        Tap("OnEverydayWork");
+        var items = UnityEngine.Object.FindObjectsOfType<EverydayWorkUIItem>().Where(i => i.item != null).ToList();
+        // Task 24 is left out of the Google build.
+        Assert.Equal(EverydayWorkManager.instance.configData.Keys.Where(id => id != 24).OrderBy(id => id), items.Select(i => i.item.id).OrderBy(id => id));
+        Assert.All(items, i => Assert.Equal(EverydayWorkManager.instance.getTaskDoneTimes(i.item.id) + "/" + i.item.times, i.countText.text));
+    }
+
+    [Fact]
+    public void WelfareOpensOnAGiftPageWithItsRows()
+    {
+        Tap("OpenWelfareDialog");
+        var page = UnityEngine.Object.FindObjectOfType<WelfareDialog_GiftPackage>();
+        Assert.NotNull(page);
+        Assert.NotEmpty(page.GetComponentsInChildren<WelfareGiftPackageDialog>());
+    }
+
+    [Fact]
+    public void MonthCardOpensItsGiftWithARowForEachItem()
+    {
+        Tap("OnMonthCard");
+        var dialog = UnityEngine.Object.FindObjectOfType<GiftPackageDialog_Small>();
+        var items = IAPManager_New.Instance.GetGift(6).items;
+        var rows = items.Count == 2 ? dialog.itemList_2 : dialog.itemList_3;
+        Assert.Equal(items.Select(i => SVProtoDatabase.GetDataByTypeAndId<ProtoInventoryItem>(i.key).icon),
+            rows.Select(r => r.transform.Find("icon").GetComponent<UISprite>().spriteName));
+    }
+
+    [Fact]
+    public void TimeLimitedGiftShowsTheCurrentGift()
+    {
+        Tap("OnGiftLimit");
+        var shown = TimeLimitMgr.Instance.arrGifts.Where(g => g.gameObject.activeSelf).ToList();
+        Assert.Single(shown);
+        Assert.Equal(GameCenter.Instance.CurLimit, shown[0].CurType);
+        Assert.StartsWith("$ ", shown[0].lblCurPrece.text);
+    }
+
+    [Fact]
+    public void DecorationBoughtInTheDecorateDialogIsPlacedInTheMarket()
+    {
+        SuperMarketMgr.AddPrise(MarketConfManager.instance.GetPriseDataByPriseLevel(6));   // the level that opens decorating
+        InventoryHelper.Currency.Add("coin", 100000, "test");
+        Tap("OpenDecorateDialog");
+        var panel = MarketDecoratePanel.Instance;
+        panel.SendMessage("OnFloorTabSelected", panel.FloorTab);
+        EngineLoop.Run(2);
+        var item = panel.itemContainer.GetComponentsInChildren<MarketDecorateItem>()[0];
+
+        item.SendMessage("OnClick");
+        EngineLoop.Run(2);
+        MarketDecorateEditorTools.instance.SendMessage("OnSetting");
+        EngineLoop.Run(2);
+        var placed = SuperMarketMgr.Instance.decorateLoadDatas.Single();
+        var floor = MarketConfManager.instance.GetDecorations(DecorateType.Floor)[0];
+        Assert.Equal(floor.id, placed.DecorateId);
+        Assert.Equal((int)DecorateType.Floor + 1, placed.ContainerId / 1000);
+        Assert.NotNull(MarketDecorationSetting.Instance.arrFloorContainer[placed.ContainerId % 1000].GetComponentInChildren<DecorateItem>());
+    }
+
+    [Fact]
+    public void NameGivenInTheRenameDialogIsRegisteredWithTheServer()
+    {
+        GameRegister.Instance.SendMessage("OnRename");
+        EngineLoop.Run(2);
+        var rename = UnityEngine.Object.FindObjectOfType<GiveNameDialog>();
+        rename.nameInput.text = "Bobby";
+        rename.SendMessage("OnConfirm");
+        EngineLoop.Run(2);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<GiveNameDialog>());
+
+        GameRegister.Instance.SendMessage("OnStartGame");
+        Assert.True(Pump(() => server.State.Find((long)SocialNet.UserID)?.Name == "Bobby"));
+    }
+
+    [Fact]
+    public void PaidRoleAsksToConfirmThePriceAndCancelGoesBackToAFreeRole()
+    {
+        var paid = UnityEngine.Object.FindObjectsOfType<CharacterCard>().First(c => c._icon.IsLock);
+        paid.SendMessage("OnClick");
+        GameRegister.Instance.SendMessage("OnNext");
+        EngineLoop.Run(2);
+        var confirm = UnityEngine.Object.FindObjectOfType<CharacterConfirm>();
+        Assert.Equal(string.Format("是否花费{0}元购买{1}？", PayConstant.GetPayByRole(paid._icon)[1] / 100, paid._icon.name), confirm.label_desc.text);
+
+        confirm.SendMessage("OnCancel");
+        EngineLoop.Run(2);
+        Assert.False(GameRegister.Instance.currentSelectCard._icon.IsLock);
+    }
+
+    [Fact]
+    public void AnimalTooDearForTheCoinsOffersToBuyThroughWithKeys()
+    {
+        Tap("OnShopKeyButtonClick");
+        StorePanel.Instance.SendMessage("OnAnimalsTabSelected", StorePanel.Instance.animalsTab);
+        EngineLoop.Run(2);
+        var animals = TinyFarmManager.GetBuyableAnimalsList();
+        int i = animals.FindIndex(a => a.buyPrice.key == "coin" && a.buyPrice.amount > InventoryHelper.Currency.GetCount("coin"));
+
+        StorePanel.Instance.shopcreator.animalsGrid.GetComponentsInChildren<TinyFarmShopItem>()[i].SendMessage("OnBuyButtonClick");
+        EngineLoop.Run(2);
+        var buy = SVUIManager.Instance.GetOpenDialogs().Last().GetComponent<BuyThroughDialog>();
+        Assert.Equal("你没有足够金币购买" + animals[i].name, buy.descriptionLabel.text);
+        var missing = new System.Collections.Generic.Dictionary<string, int> { { "coin", animals[i].buyPrice.amount } };
+        Assert.Equal(InventoryHelper.GetRemainingItemsCost(missing, InventoryHelper.Currency).ToString(), buy.amountLabel.text);
+    }
+
+    [Fact]
+    public void ReachingTheNextReputationLevelShowsTheLevelUp()
+    {
+        int level = SuperMarketMgr.Instance.curPriseLevel;
+        SuperMarketMgr.AddPrise(MarketConfManager.instance.GetPriseDataByPriseLevel(level + 1) - SuperMarketMgr.Instance.mPrise);
+        EngineLoop.Run(2);
+        Assert.True(MarketHud.Instance.LevelUpShow.activeSelf);
+        Assert.NotNull(MarketHud.Instance.LevelUpShow.GetComponent<MarketLevelUpShow>());
+        Assert.Equal((level + 1).ToString(), ((HudPriseDisplay)SVUIManager.Instance.CurrentHud.GetHudDisplayForResourceName("market_prise")).LevelLabel.text);
     }
 }

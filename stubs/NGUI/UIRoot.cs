@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-public class UIRoot : MonoBehaviour
+public class UIRoot : MonoBehaviour, IPrefabParts
 {
     public static UIRoot instance;
     public static event Action YunDispearCallback;
@@ -18,6 +18,14 @@ public class UIRoot : MonoBehaviour
     public float pixelSizeAdjustment { get { return (float)activeHeight / Mathf.Max(Screen.height, 1); } }
 
     void Awake() { instance = this; }
+
+    // The scene's root holds its cloud cover and tutorial backdrop (both hidden until shown) and the tutorial caption.
+    void IPrefabParts.MakeParts()
+    {
+        if (yun == null) (yun = (GameObject)Placeholders.Make(typeof(GameObject), "yun", gameObject)).SetActive(false);
+        if (ftueBg == null) (ftueBg = (GameObject)Placeholders.Make(typeof(GameObject), "ftueBg", gameObject)).SetActive(false);
+        if (label == null) label = (UILabel)Placeholders.Make(typeof(UILabel), "label", gameObject);
+    }
     void OnDestroy() { if (instance == this) instance = null; }
 
     // Covers the screen with clouds, then calls back after `time` seconds.

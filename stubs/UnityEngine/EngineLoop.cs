@@ -137,22 +137,40 @@ namespace UnityEngine
         const int Depth = 3;   // how many levels of a prefab's scripts below a filled one have their own parts filled
         static readonly Dictionary<(Type, string), Type[]> heldScripts = new Dictionary<(Type, string), Type[]>();
         static readonly Dictionary<(Type, string), Func<int>> heldCounts = new Dictionary<(Type, string), Func<int>>();
+        static readonly Dictionary<(Type, string), Action<Object, int>> heldEach = new Dictionary<(Type, string), Action<Object, int>>();
 
-        // What a prefab holds that no code asks of it: the scripts on the part of a field (declared by owner) ...
+        // What a prefab holds that no code asks of it: the scripts on the part of a field (declared by owner), or of the
+        // prefab at a Resources path ...
         public static void Hold(Type owner, string field, params Type[] scripts) { heldScripts[(owner, field)] = scripts; }
+        public static void Hold(string path, params Type[] scripts) { heldScripts[(typeof(Resources), path)] = scripts; }
+        internal static Type[] HeldAt(string path) { return heldScripts.TryGetValue((typeof(Resources), path), out var s) ? s : Type.EmptyTypes; }
         // ... and as many parts in an array field as the data that indexes it has entries.
-        public static void Hold(Type owner, string field, Func<int> count) { heldCounts[(owner, field)] = count; }
+        // (each sets what the prefab holds in the part of that index, before it wakes.)
+        public static void Hold(Type owner, string field, Func<int> count, Action<Object, int> each = null)
+        {
+            heldCounts[(owner, field)] = count;
+            if (each != null) heldEach[(owner, field)] = each;
+        }
+
+        // Game scripts that many prefabs hold beside their own script (a dialog's frame): holding one leaves a prefab blank.
+        static readonly HashSet<Type> shells = new HashSet<Type>();
+        public static void Shell(params Type[] scripts) { shells.UnionWith(scripts); }
+        internal static bool IsShell(Type t) { return shells.Contains(t); }
 
         // Gives every null serialized field of Unity-object type a blank stand-in, as a prefab with blank art would.
-        public static void Fill(object component) { Fill(component, 0); }
+        public static void Fill(object component)
+        {
+            Fill(component, 0);
+            (component as IPrefabParts)?.MakeParts();
+        }
 
         static void Fill(object component, int depth)
         {
             if (component == null) return;
             var owner = (component as Component)?.gameObject;
-            // The scripts that hold this one (on its object and up its parents): a field of their type is a link back to
-            // an owner, which the game sets when it runs, not a part of its own.
-            var owners = owner == null ? new Type[0] : owner.SelfAndAncestors().SelectMany(g => g.components).Select(c => c.GetType()).ToArray();
+            // The scripts that hold this one (up its parents): a field of their type is a link back to an owner, which the
+            // game sets when it runs, not a part of its own.
+            var owners = owner == null ? new Type[0] : owner.SelfAndAncestors().Skip(1).SelectMany(g => g.components).Select(c => c.GetType()).ToArray();
             Fill(component, owner, owners, depth);
         }
 
@@ -183,9 +201,11 @@ namespace UnityEngine
                         if (f.GetValue(target) is IList had && (had.Count > 0 || !held) || !Object.Serializable(ft)) continue;
                         int n = held ? heldCounts[(t, f.Name)]() : 0;
                         var list = (IList)(ft.IsArray ? Array.CreateInstance(et, n) : Activator.CreateInstance(ft));
+                        heldEach.TryGetValue((t, f.Name), out var each);
                         for (int i = 0; i < n; i++)
                         {
-                            var part = Make(et, f.Name + i, owner, depth, null);
+                            int index = i;
+                            var part = Make(et, f.Name + i, owner, depth, null, each == null ? null : (Action<Object>)(o => each(o, index)));
                             if (ft.IsArray) list[i] = part; else list.Add(part);
                         }
                         f.SetValue(target, list);
@@ -210,18 +230,21 @@ namespace UnityEngine
             }
         }
 
-        internal static Object Make(Type ft, string name, GameObject owner, int depth = 0, Type[] scripts = null)
+        internal static Object Make(Type ft, string name, GameObject owner, int depth = 0, Type[] scripts = null, Action<Object> init = null)
         {
             if (ft.IsAbstract) return null;
             if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
             {
-                // A part lies in its owner (a copy of the owner has its own); a prefab whose scripts are known is an
-                // asset of its own, which every copy of the owner shares.
+                // A part lies in its owner, in a place of its own (a copy of the owner has its own); a prefab whose scripts
+                // are known is an asset of its own, which every copy of the owner shares. It comes alive when it is whole.
                 var go = scripts != null ? Resources.Template(name) : new GameObject(name) { placeholder = true };
-                if (owner != null && scripts == null) go.transform.SetParent(owner.transform, false);
+                go.activeSelfFlag = false;
+                if (owner != null && scripts == null) go.transform.SetParent(Child(owner.transform, name), false);
                 var c = ft == typeof(GameObject) ? null : Add(go, ft, depth + 1);
                 go.blank = true;   // the script of the field's type does not count
                 foreach (var s in scripts ?? Type.EmptyTypes) Add(go, s, depth + 1);
+                init?.Invoke(c ?? (Object)go);
+                go.SetActive(true);
                 return c ?? (Object)go;
             }
             var o = Object.CreateBlank(ft);
@@ -326,13 +349,19 @@ namespace UnityEngine
 
         // A game script added to an object with its parts filled (a few levels down) before it wakes; a stand-in's
         // component with the parts that its prefab holds (a slider's foreground).
+        static readonly HashSet<Type> adding = new HashSet<Type>();
         static Component Add(GameObject go, Type type, int depth)
         {
-            return go.AddComponent(type, c =>
+            bool outer = adding.Add(type);
+            try
             {
-                if (IsScript(type) && depth <= Depth) Fill(c, depth);
-                (c as IPrefabParts)?.MakeParts();
-            });
+                return go.AddComponent(type, c =>
+                {
+                    if (IsScript(type) && depth <= Depth) Fill(c, depth);
+                    (c as IPrefabParts)?.MakeParts();
+                });
+            }
+            finally { if (outer) adding.Remove(type); }
         }
 
         // The child of that path of a placeholder, asked for by the game: a prefab holds the children its scripts look up.
@@ -340,11 +369,15 @@ namespace UnityEngine
         {
             if (Asker() == null) return null;
             foreach (var part in path.Split('/'))
-            {
-                if (part.Length == 0) continue;
-                t = t.Lookup(part) ?? ((GameObject)Make(typeof(GameObject), part, t.gameObject)).transform;
-            }
+                if (part.Length > 0) t = t.Lookup(part) ?? Child(t, part);
             return t;
+        }
+
+        static Transform Child(Transform parent, string name)
+        {
+            var go = new GameObject(name) { placeholder = true, blank = true };
+            go.transform.SetParent(parent, false);
+            return go.transform;
         }
 
         // A placeholder asked by the game for a component that it lacks holds it, as the prefab did: it is added (a game
@@ -356,7 +389,8 @@ namespace UnityEngine
         {
             if (go.destroyed || type.IsAbstract || !typeof(Component).IsAssignableFrom(type) || type == typeof(Transform)) return null;
             var asker = Asker();
-            if (asker == null) return null;
+            // (a script that is being added asks for one of its own kind: its own prefab, which it does not hold)
+            if (asker == null || adding.Contains(type)) return null;
             if (!IsScript(type) && (type = Concrete(type)) == null) return null;
             Func<MethodBase, bool> ownScript = m => go.components.Exists(c => Outer(m.DeclaringType).IsInstanceOfType(c));
             if (IsScript(type) && (ownScript(asker[0]) ? !asker.Any(m => (m.Name == "Awake" || m.Name == "Start") && ownScript(m)) : !go.blank)) return null;

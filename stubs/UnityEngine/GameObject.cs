@@ -14,7 +14,7 @@ namespace UnityEngine
         internal bool activeSelfFlag = true;
         // A placeholder: made for a prefab's part or a blank prefab (or a copy of one). It holds the components and
         // children that the game asks of it (Placeholders.Provide); while blank (no game script beyond the one it was made
-        // for), the game script that others ask of it first.
+        // for and the shells that many prefabs hold), the game script that others ask of it first.
         internal bool placeholder, blank;
         internal GameObject prefab;   // the placeholder this one was copied from
         Transform tr;
@@ -116,7 +116,7 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
             components.Add(c);
-            if (c is MonoBehaviour && type.Assembly != typeof(GameObject).Assembly) blank = false;
+            if (c is MonoBehaviour && type.Assembly != typeof(GameObject).Assembly && !Placeholders.IsShell(type)) blank = false;
             prepare?.Invoke(c);
             if (c is MonoBehaviour mb)
             {

@@ -73,7 +73,7 @@ namespace UnityEngine
             string file = type == typeof(Object) || type == typeof(TextAsset) ? FindFile(path) : null;
             if (file != null) o = new TextAsset(File.ReadAllBytes(file));
             else if (type == typeof(TextAsset)) return null;
-            else if (type == typeof(Object) || type == typeof(GameObject)) o = Named(Template(name));
+            else if (type == typeof(Object) || type == typeof(GameObject)) o = Named(Template(name), path);
             else if (typeof(Component).IsAssignableFrom(type))
             {
                 if (type.IsAbstract) return null;
@@ -81,7 +81,7 @@ namespace UnityEngine
                 var c = go.AddComponent(type);
                 Placeholders.Fill(c);
                 go.blank = true;   // the script it was loaded as does not count
-                Named(go);
+                Named(go, path);
                 o = c;
             }
             else o = Object.CreateBlank(type);
@@ -105,10 +105,11 @@ namespace UnityEngine
             return go;
         }
 
-        // A prefab named as a game script holds that script.
+        // A prefab named as a game script holds that script (as do those that the start's table names).
         static Dictionary<string, Type> scripts;
-        static GameObject Named(GameObject go)
+        static GameObject Named(GameObject go, string path)
         {
+            foreach (var held in Placeholders.HeldAt(path)) Placeholders.Fill(go.AddComponent(held));
             if (scripts == null)
             {
                 var all = AppDomain.CurrentDomain.GetAssemblies().Where(a => a != typeof(Resources).Assembly && !a.IsDynamic)
