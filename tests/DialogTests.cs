@@ -9,9 +9,14 @@ public class DialogTests : Scene, IDisposable
 {
     readonly LocalServer server;
 
+    // A player who has played through the market's tutorial.
     public DialogTests()
     {
         server = Boot();
+        foreach (var quest in new[] { "01", "02", "03", "04", "05", "06", "Robot", "RobotEnd" })
+            SVQuestManager.Instance.CompleteQuest(SVQuestManager.Instance.GetQuest("QST_FTUE_SuperMarket_" + quest), false);
+        SVUIManager.Instance.CloseAllDialogs(false);
+        Assert.True(EngineLoop.RunUntil(() => !FTUEManager.IsOnRails() && !SVUIManager.Instance.AnyOpenDialogs(), 100));
     }
 
     public new void Dispose()

@@ -235,11 +235,13 @@ namespace UnityEngine
             if (ft.IsAbstract) return null;
             if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
             {
-                // A part lies in its owner, in a place of its own (a copy of the owner has its own); a prefab whose scripts
-                // are known is an asset of its own, which every copy of the owner shares. It comes alive when it is whole.
-                var go = scripts != null ? Resources.Template(name) : new GameObject(name) { placeholder = true };
+                // A part lies in its owner, in a place of its own (a copy of the owner has its own); a field of a shell's
+                // type (a dialog's frame) holds another prefab, an asset that every copy of the owner shares. It comes
+                // alive when it is whole.
+                bool asset = shells.Contains(ft);
+                var go = asset ? Resources.Template(name) : new GameObject(name) { placeholder = true };
                 go.activeSelfFlag = false;
-                if (owner != null && scripts == null) go.transform.SetParent(Child(owner.transform, name), false);
+                if (owner != null && !asset) go.transform.SetParent(Child(owner.transform, name), false);
                 var c = ft == typeof(GameObject) ? null : Add(go, ft, depth + 1);
                 go.blank = true;   // the script of the field's type does not count
                 foreach (var s in scripts ?? Type.EmptyTypes) Add(go, s, depth + 1);
