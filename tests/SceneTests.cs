@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using CYRINO.Dravalin.ZLocalization;
 using GameServer;
@@ -45,10 +46,10 @@ public class SceneTests : Scene, IDisposable
         server = Boot();
     }
 
-    // The settings dialog, as its support page opens it.
+    // The settings dialog, opened by the HUD's settings button.
     static GameSettingsDialog Settings()
     {
-        GameSettingsDialog.ShowPlayerSupportPage();
+        MarketHud.Instance.SendMessage("OnSetting");
         EngineLoop.Run(2);
         return GameSettingsDialog.Current;
     }
@@ -92,6 +93,68 @@ public class SceneTests : Scene, IDisposable
         Assert.Equal(keys, InventoryHelper.Currency.GetCount("key"));
         Assert.False(AudioListener.pause);
         Assert.False(Music.mute);
+    }
+
+    static int Stored(int goods)
+    {
+        return StoreHouseManager.StoreHouseStorageList.Where(g => g.GoodsId == goods).Sum(g => g.GoodsCount);
+    }
+
+    [Fact]
+    public void StorehouseStockOrderIsPaidLandsAndIsKept()
+    {
+        server = Boot();
+        PastTheTutorial();
+        InventoryHelper.Currency.Add("coin", 1000, "test");
+        var cola = MarketConfManager.instance.markeGoods.First(g => !g.needAuthorize);
+        int stored = Stored(cola.id), coins = InventoryHelper.Currency.GetCount("coin");
+        MarketHud.Instance.SendMessage("OnStoreHouse");
+        EngineLoop.Run(3);
+        StoreHousePanel.instance.UpdateItemForType(cola.kind);   // the tab of its kind
+        EngineLoop.Run(2);
+        StoreHousePanel.instance.StoreHouseMenuCreator.itemList.First(c => c.cur_conf.id == cola.id).SendMessage("OnClick");
+        EngineLoop.Run(2);
+        StockConfirmDialog.instance.SendMessage("OnConfirm");
+        EngineLoop.Run(2);
+        int brings = StoreHouseManager.StockCount;
+        Assert.True(brings > 0);
+        Assert.Equal(coins - brings * cola.restockPrice, InventoryHelper.Currency.GetCount("coin"));
+
+        // The order is kept by the save and lands when its time is up (real time: the good's stocking time).
+        Restart();
+        var order = Assert.Single(StoreHouseManager.StoreHouseStockList);
+        Assert.Equal(cola.id, order.GoodsId);
+        Assert.True(Pump(() => Stored(cola.id) == stored + brings, (cola.timeConsuming + 5) * 1000));
+        Restart();
+        Assert.Equal(stored + brings, Stored(cola.id));
+        Assert.Empty(StoreHouseManager.StoreHouseStockList);
+    }
+
+    // Every currency and good the player holds.
+    static int Holdings()
+    {
+        return InventoryHelper.Currency.Items.Sum(i => i.Value);
+    }
+
+    [Fact]
+    public void WheelOpenedByThePublisherSpinsFromTheHud()
+    {
+        RemoteParams.File = Path.Combine(Application.persistentDataPath, "params.json");
+        Directory.CreateDirectory(Application.persistentDataPath);
+        File.WriteAllText(RemoteParams.File, "{ \"firebase_wheel\": 1 }");
+        server = Boot();
+        PastTheTutorial();
+        Assert.True(MarketHud.Instance.btnWheel.activeSelf);
+        MarketHud.Instance.SendMessage("OnWheel");
+        Assert.True(EngineLoop.RunUntil(() => SocialDailyBonusManager_New.Instance.SDBStatus == SocialDailyBonusStatus.InProgress, 30));
+        EngineLoop.Step();
+        var dialog = SocialDailyBonusDialog.Instance;
+        int before = Holdings();
+        dialog.Wheel.SendMessage("OnClick");
+        Assert.True(EngineLoop.RunUntil(() => dialog.PrizeLabel.text.Contains(" x"), 300));
+        int amount = int.Parse(dialog.PrizeLabel.text.Substring(dialog.PrizeLabel.text.LastIndexOf('x') + 1));
+        dialog.SendMessage("OnCollectPrize");
+        Assert.Equal(before + amount, Holdings());
     }
 
     [Fact]
