@@ -27,18 +27,6 @@ public static class FirstScene
         typeof(ToasterHelper),
     };
 
-    // The toasters of the toaster helper, each prefab with its script (the dialog kind opens as a dialog).
-    static readonly (string field, Type script)[] Toasters =
-    {
-        ("infoToasterPrefab", typeof(InfoToaster)), ("mdsToasterPrefab", typeof(InfoToaster)), ("infoToasterWithBuyoutPrefab", typeof(InfoToaster)),
-        ("storageToasterPrefab", typeof(CombinedStorageToaster)), ("barnToasterPrefab", typeof(BarnToaster)), ("waterToasterPrefab", typeof(WaterToaster)),
-        ("genericActionToasterPrefab", typeof(GenericActionToaster)), ("buyoutToasterPrefab", typeof(BuyoutToaster)),
-        ("buyoutToasterTopPrefab", typeof(BuyoutToaster)), ("buyoutToasterPrefab_Small", typeof(BuyoutToaster_Small)),
-        ("requirementsToasterPrefab", typeof(RequirementsToaster)), ("orderboardBonusToasterPrefab", typeof(OrderboardBonusToaster)),
-        ("xpToasterPrefab", typeof(XpToaster)), ("MoneyTreeInfoToasterPrefab", typeof(MoneyTreeInfoToaster)),
-        ("CraftingBuyOutToaster", typeof(CraftingBuyoutToaster)),
-    };
-
     public static void Create()
     {
         // The family main panel's chat tab holds the family chat; its member rows and info page scroll.
@@ -112,18 +100,6 @@ public static class FirstScene
         var newManager = new GameObject("NewManager");
         newManager.transform.SetParent(holder.transform, false);
         Fill(newManager, Managers).SetActive(true);
-        // The rewards dialog that the rewards manager opens holds the rewards script.
-        var rewards = newManager.GetComponent<MarketRewardsManager>();
-        Blank(rewards, "EarnRewardsDialog");
-        rewards.EarnRewardsDialog = Prefab("EarnRewardsDialog", typeof(SVDialog), typeof(EarnRewards)).GetComponent<SVDialog>();
-        var toasters = newManager.GetComponent<ToasterHelper>();
-        foreach (var (field, script) in Toasters)
-        {
-            var f = typeof(ToasterHelper).GetField(field);
-            Blank(toasters, field);
-            f.SetValue(toasters, Prefab(field, f.FieldType, script).GetComponent(f.FieldType));
-        }
-        toasters.orderboardBonusToasterPrefab.gameObject.AddComponent<InfoToaster>();
         // The general font of the prefab is a dynamic one.
         var fonts = newManager.GetComponent<FontManager>();
         fonts.baseFont.dynamicFont = new Font();
@@ -143,10 +119,8 @@ public static class FirstScene
         Display(m.normalEnergyProgress.gameObject, "market_energy", typeof(HudEnergyDisplay));
         // The HUD's mini chat (its cell the template of the lines) and its notice button.
         Fill(Child<HUDChatMiniUI>(m, "ChatMini").gameObject, typeof(HUDChatMiniUI)).SetActive(true);
-        var notice = Fill(Child<TapOpenNotice>(m, "Notice").gameObject, typeof(TapOpenNotice)).GetComponent<TapOpenNotice>();
-        Blank(notice, "noticeDialogPrefab");
-        notice.noticeDialogPrefab = Prefab("NoticeDialog", typeof(SVDialog), typeof(NoticeManeger)).GetComponent<SVDialog>();
-        notice.gameObject.SetActive(true);
+        Placeholders.Hold(typeof(TapOpenNotice), "noticeDialogPrefab", typeof(NoticeManeger));
+        Fill(Child<TapOpenNotice>(m, "Notice").gameObject, typeof(TapOpenNotice)).SetActive(true);
         // The market's people are animated models.
         // (with the tutorial's teacher, whom its speech bubble shows)
         foreach (var role in MarketTools.roleBasePrefabs.Concat(MarketTools.roleSpecialPrefabs).Concat(MarketTools.arrCashierPrefabs).Append("Role_Canglaoshi_Girl"))
@@ -263,12 +237,8 @@ public static class FirstScene
             market.poses.Add(spot.transform);
         }
         // The cashier's desk, its art a sprite that the decoration skins.
-        var cashier = Child<MarketCashier>(market, "Cashier");
-        Child<UISprite>(cashier, "Sprite");
-        Fill(cashier.gameObject, typeof(MarketCashier)).SetActive(true);
+        Fill(Child<MarketCashier>(market, "Cashier").gameObject, typeof(MarketCashier)).SetActive(true);
         market.rubbish = Prefab("Rubbish", typeof(MarketRubbish), typeof(Animation)).GetComponent<MarketRubbish>();
-        Blank(market.rubbish, "rubbishTool");
-        market.rubbish.rubbishTool = Prefab("RubbishTool", typeof(RubbishToolCtrl));
         FillDeep(Fill(go, typeof(SuperMarket), typeof(MarketDecorationSetting))).SetActive(true);
     }
 
@@ -367,8 +337,7 @@ public static class FirstScene
     }
 
     // Adds the components to an inactive object and hands their TextAsset fields the shipped file
-    // Resources/<Type>/<field>, their other serialized data fields the value in that file (JSON) where one ships,
-    // their other Unity-object fields blank placeholders.
+    // Resources/<Type>/<field>, their other Unity-object fields blank placeholders.
     static GameObject Fill(GameObject go, params Type[] components)
     {
         go.SetActive(false);
@@ -380,11 +349,6 @@ public static class FirstScene
                 if (f.FieldType == typeof(TextAsset) && f.GetValue(c) == null)
                 {
                     f.SetValue(c, Resources.Load<TextAsset>(type.Name + "/" + f.Name));
-                }
-                else if (!typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && (f.IsPublic || f.IsDefined(typeof(SerializeField)))
-                    && Resources.Load<TextAsset>(type.Name + "/" + f.Name) is TextAsset data)
-                {
-                    f.SetValue(c, Newtonsoft.Json.JsonConvert.DeserializeObject(data.text, f.FieldType));
                 }
             }
             Placeholders.Fill(c);
