@@ -13,10 +13,9 @@ public class DialogTests : Scene, IDisposable
     public DialogTests()
     {
         server = Boot();
-        foreach (var quest in new[] { "01", "02", "03", "04", "05", "06", "Robot", "RobotEnd" })
-            SVQuestManager.Instance.CompleteQuest(SVQuestManager.Instance.GetQuest("QST_FTUE_SuperMarket_" + quest), false);
+        PastTheTutorial();
         SVUIManager.Instance.CloseAllDialogs(false);
-        Assert.True(EngineLoop.RunUntil(() => !FTUEManager.IsOnRails() && !SVUIManager.Instance.AnyOpenDialogs(), 100));
+        Assert.True(EngineLoop.RunUntil(() => !SVUIManager.Instance.AnyOpenDialogs(), 100));
     }
 
     public new void Dispose()

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using GameServer;
@@ -65,6 +66,36 @@ public abstract class Scene : IDisposable
         var server = Program.StartServer();
         Assert.True(Program.Boot());
         return server;
+    }
+
+    // The start again in the same data folder, as a new process of the program (the server goes on).
+    protected static void Restart()
+    {
+        EngineLoop.Reset();
+        AlnoLor.NetworkManager.Connector.Disconnect();
+        Statics.Reset();
+        Assert.True(Program.Boot());
+    }
+
+    // A player from before the socket flag (prefs with the publisher's uid and the address key, no needOpenNetModule):
+    // the Google channel's program logs such a player in on the socket at boot.
+    protected const long Me = 300000002;
+    protected static void PlayerFromBefore(long me = Me)
+    {
+        PlayerPrefs.SetString("LtUid", (me - 300000000).ToString());
+        PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, me.ToString());
+    }
+
+    // The new player's tutorial, each step's guided tap made, until the game lets go of the player.
+    protected static void PastTheTutorial()
+    {
+        for (int step = 0; step < 10 && FTUEManager.IsOnRails(); step++)
+        {
+            var tap = SuperMarket.Instance._quest.onStartActions.First(a => a.actionType == "MarketLimitInteraction");
+            GameObject.Find(tap.param1).SendMessage("OnClick");
+            EngineLoop.Run(120);
+        }
+        Assert.False(FTUEManager.IsOnRails());
     }
 
     // The loopback game server, the game pointed at it.

@@ -8,42 +8,12 @@ using UnityEngine;
 // Jobs of the first scene's managers, HUD parts and settings, on the program as the start boots it.
 public class SceneTests : Scene, IDisposable
 {
-    const long Me = 300000002;
     LocalServer server;
 
     public new void Dispose()
     {
         server?.Stop();
         base.Dispose();
-    }
-
-    // A player from before the socket flag (prefs with the publisher's uid and the address key, no needOpenNetModule).
-    static void PlayerFromBefore()
-    {
-        PlayerPrefs.SetString("LtUid", "2");
-        PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, Me.ToString());
-    }
-
-    // The new player's tutorial, each step's guided tap made, until the game lets go of the player.
-    static void PastTheTutorial()
-    {
-        for (int step = 0; step < 10 && FTUEManager.IsOnRails(); step++)
-        {
-            var tap = SuperMarket.Instance._quest.onStartActions.First(a => a.actionType == "MarketLimitInteraction");
-            GameObject.Find(tap.param1).SendMessage("OnClick");
-            EngineLoop.Run(120);
-        }
-        Assert.False(FTUEManager.IsOnRails());
-    }
-
-    // The start again in the same data folder, as a new process of the program.
-    void Restart()
-    {
-        server.Stop();
-        EngineLoop.Reset();
-        AlnoLor.NetworkManager.Connector.Disconnect();
-        Statics.Reset();
-        server = Boot();
     }
 
     // The settings dialog, opened by the HUD's settings button.
