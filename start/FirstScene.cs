@@ -66,6 +66,8 @@ public static class FirstScene
         // The tutorial's flow lies over the market state: it has no HUD of its own.
         SceneObject("ForcedQuestFlowState", typeof(ForcedQuestFlowState)).GetComponent<ForcedQuestFlowState>().HudPrefab = null;
         SceneObject("MiniHudState", typeof(MiniHudState));
+        // The farm's builders, hidden while the player visits a friend and shown again on coming home.
+        SceneObject("BuildingHeroController", typeof(BuildingHeroController));
         MoneyTree();
         // The tool interaction of the board (tutorial steps ask for its tool window).
         SceneObject("ToolInteractController", typeof(ToolInteractController));

@@ -193,6 +193,12 @@ namespace UnityEngine
                             : System.Text.Json.JsonSerializer.Deserialize(Resources.Load<TextAsset>(file).text, ft, new System.Text.Json.JsonSerializerOptions { IncludeFields = true }));
                         continue;
                     }
+                    // A text field is blank ("") as Unity stores it.
+                    if (ft == typeof(string))
+                    {
+                        if (f.GetValue(target) == null) f.SetValue(target, "");
+                        continue;
+                    }
                     // Arrays and lists come empty, as Unity deserializes them, or with as many parts as the data indexes.
                     if (ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
                     {
