@@ -53,6 +53,10 @@ static class Prefabs
         Func<int> additions = () => MarketSkillManager.Instance.MarketSkillAdditionList.GroupBy(a => (a.id, a.level)).Max(g => g.Count());
         Placeholders.Hold(typeof(MarketSkillItem), "arrEffectDescLabel", additions);
         Placeholders.Hold(typeof(MarketSkillItem), "arrEffectValueLabel", additions);
+        // The catch-the-cow game (daily work's TinyGame/CatchCow): its cows run, and it shows the day's three free throws.
+        Placeholders.Hold("TinyGame/CatchCow", typeof(CatchCow));
+        Placeholders.Hold(typeof(CatchCowiOS), "cowPrefab", typeof(CowBehaivor));
+        Placeholders.Hold(typeof(CatchCowiOS), "lifeObjs", () => 3);
         // The daily bonus wheel's slots, one for each prize it assigns (2 coin, 2 key and 8 goods prizes).
         Placeholders.Hold(typeof(SocialDailyBonusWheel), "Slots", () => 2 + 2 + 8);
         // The small gift dialog's buy and collect buttons, and its rows for a gift of two items and of three.

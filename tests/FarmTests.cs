@@ -1,16 +1,211 @@
+using System.IO;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 
-// Farm jobs: crafting, money tree, trade stalls, orderboard, pets, tiny farm, land, the catch-the-cow game, daily bonus wheel.
+// Farm jobs on the program as the start boots it: the daily bonus wheel from the HUD, the money tree on the map,
+// workshops and land on the booted managers, the catch-the-cow game as the daily work opens it.
 public class FarmTests : Scene
 {
     static SVInventory Currency
     {
-        get { return SVPlayer.Instance.GetInventory("currency"); }
+        get { return InventoryHelper.Currency; }
     }
 
+    static int Goods()
+    {
+        return Currency.Items.Sum(i => i.Value);
+    }
+
+    [Fact]
+    public void DailyBonusWheelGrantsEachSpinsPrizeOnceAndStopsAfterTheDaysSpins()
+    {
+        RemoteParams.File = Path.Combine(Application.persistentDataPath, "params.json");
+        Directory.CreateDirectory(Application.persistentDataPath);
+        File.WriteAllText(RemoteParams.File, "{ \"firebase_wheel\": 1 }");
+        var server = Boot();
+        PastTheTutorial();
+        var bonus = SocialDailyBonusManager_New.Instance;
+        MarketHud.Instance.SendMessage("OnWheel");
+        Assert.True(EngineLoop.RunUntil(() => bonus.SDBStatus == SocialDailyBonusStatus.InProgress, 30));
+        EngineLoop.Step();
+        var dialog = SocialDailyBonusDialog.Instance;
+
+        for (int spin = 1; spin <= 3; spin++)
+        {
+            int before = Goods();
+            dialog.Wheel.SendMessage("OnClick");
+            Assert.True(EngineLoop.RunUntil(() => dialog.PrizePanel.activeSelf && dialog.PrizeLabel.text.Contains(" x"), 300));
+            int amount = int.Parse(dialog.PrizeLabel.text.Substring(dialog.PrizeLabel.text.LastIndexOf('x') + 1));
+            dialog.SendMessage("OnCollectPrize");
+            dialog.SendMessage("OnCollectPrize");
+            Assert.Equal(before + amount, Goods());
+            EngineLoop.RunUntil(() => bonus.SDBStatus == SocialDailyBonusStatus.Done, 30);
+            EngineLoop.RunUntil(() => bonus.SDBStatus == SocialDailyBonusStatus.InProgress, 30);
+            EngineLoop.Step();
+            Assert.Equal((3 - spin).ToString(), dialog.SpinsLeftLabel.text);
+        }
+
+        // The day's spins are used: the wheel gives way to the countdown and does not turn again.
+        Assert.True(dialog.timeCountPanel.activeSelf);
+        Assert.False(dialog.leftPanel.activeSelf);
+        int after = Goods();
+        dialog.Wheel.SendMessage("OnClick");
+        EngineLoop.Run(200);
+        Assert.False(dialog.PrizePanel.activeSelf);
+        Assert.Equal(after, Goods());
+        server.Stop();
+    }
+
+    // The money tree on the map takes the coin tool (the handler the tool window's drag calls).
+    [Fact]
+    public void MoneyTreeSeedCostsCoinsAndTheRipeTreeBringsItsOutputHome()
+    {
+        PlayerFromBefore();
+        PlayerPrefs.SetInt("firstMoneyTree", 1);   // the first harvest, made on this device before, was local
+        var server = Boot();
+        PastTheTutorial();
+        var trees = MoneyTreeManager.Instance;
+        var tree = MoneyTreeScript.instance;
+        Assert.True(Pump(() => SocketManager.IsOnline() && trees.MyState != null, 10000));
+        var me = server.State.Find(Me);
+        Currency.Add("coin", 1000, "test");
+        int coins = Currency.GetCount("coin"), seedCost = trees.GetConfig(SVLevelManager.Instance.Level).seedCoin;
+
+        tree.OnInteract("coin");
+        Assert.True(Pump(() => trees.MyState.state == 1, 10000));
+        Assert.Equal(1, me.Tree.Status);
+        Assert.Equal(coins - seedCost, Currency.GetCount("coin"));
+
+        // Ripe on the server: the harvest brings the tree's output home and leaves a seed.
+        me.Tree.RipeAt = 0;
+        trees.MyState.SetState(2);
+        coins = Currency.GetCount("coin");
+        int output = me.Tree.Output;
+        tree.OnInteract("Water_01");
+        Assert.True(Pump(() => Currency.GetCount("coin") == coins + output, 10000));
+        Assert.Equal(0, trees.MyState.state);
+        Assert.Equal(0, me.Tree.Status);
+
+        // Planted meanwhile from another device: the server refuses the seed, nothing is paid, the tree is resynced.
+        server.State.Plant(me, 1, 80, 0);
+        coins = Currency.GetCount("coin");
+        tree.OnInteract("coin");
+        Assert.True(Pump(() => trees.MyState.state == 1, 10000));
+        Assert.Equal(coins, Currency.GetCount("coin"));
+        server.Stop();
+    }
+
+    [Fact]
+    public void WorkshopJobTakesIngredientsAndYieldsTheProductWhenDone()
+    {
+        var server = Boot();
+        PastTheTutorial();
+        var workshops = WorkshopManager.Instance;
+        Currency.SetCount("wheat", 7);
+
+        workshops.StartCrafting("Workshop_Bakery#1", "bread", 2, 1);
+        Assert.Equal(1, Currency.GetCount("wheat"));
+        Assert.Equal(CraftingState.Working, CraftingManager.Instance.GetState("Workshop_Bakery#1"));
+        Assert.Equal(0, Currency.GetCount("bread"));
+
+        // A second job waits its turn; one with too few ingredients (and no keys to buy them) takes nothing.
+        Currency.SetCount("wheat", 6);
+        Currency.SetCount("key", 0);
+        workshops.StartCrafting("Workshop_Bakery#1", "bread", 2, 1);
+        workshops.StartCrafting("Workshop_Bakery#1", "bread", 1, 1);
+        Assert.Equal(0, Currency.GetCount("wheat"));
+        Assert.Single(CraftingManager.Instance.GetWaitingJobs("Workshop_Bakery#1"));
+        workshops.StartCrafting("Workshop_Bakery#1", "muffin", 1, 1);
+        Assert.Single(CraftingManager.Instance.GetWaitingJobs("Workshop_Bakery#1"));
+
+        Assert.True(EngineLoop.RunUntil(() => { Thread.Sleep(20); return Currency.GetCount("bread") == 4; }, 300));
+        Assert.Equal(CraftingState.Ground, CraftingManager.Instance.GetState("Workshop_Bakery#1"));
+        server.Stop();
+    }
+
+    [Fact]
+    public void LandPlotIsBoughtForItsCoinsOnlyNextToOwnedLandAndAtItsLevel()
+    {
+        var server = Boot();
+        PastTheTutorial();
+        var land = LandExpansionManager.Instance;
+        Currency.SetCount("coin", 250);
+
+        Assert.True(land.CompleteExpansion("Land_1_0"));
+        Assert.Equal(150, Currency.GetCount("coin"));
+        Assert.True(land.IsPurchased("Land_1_0"));
+
+        // Not next to owned land; under its level; already owned: all refused, nothing paid.
+        Assert.False(land.CompleteExpansion("Land_3_0"));
+        Assert.False(land.CompleteExpansion("Land_2_0"));
+        Assert.False(land.CompleteExpansion("Land_1_0"));
+        Assert.Equal(150, Currency.GetCount("coin"));
+
+        // The level bought through (the toaster's "level" choice) gives the plot; it is kept by the save over a restart.
+        land.LevelUnlocked.Add("Land_2_0");
+        Assert.False(land.CompleteExpansion("Land_2_0"));
+        Currency.SetCount("coin", 200);
+        Assert.True(land.CompleteExpansion("Land_2_0"));
+        SVGameManager.Instance.SaveUserBlob();
+        Restart();
+        land = LandExpansionManager.Instance;
+        Assert.True(land.IsPurchased("Land_2_0") && land.IsExpansionPossible(land.GetLandExpansion("Land_3_0")));
+        server.Stop();
+    }
+
+    // The catch-the-cow game as the daily work's "catch the cow" task opens it (that task is in neither channel's
+    // daily work data, and the game centre that also opens it is opened by nothing).
+    static CatchCowiOS CatchCow()
+    {
+        SVUIManager.Instance.OpenDialog(Resources.Load<SVDialog>("TinyGame/CatchCow"));
+        EngineLoop.Step();
+        return CatchCowiOS.Instance;
+    }
+
+    [Fact]
+    public void CaughtCowPaysItsKeysAndTheDayHasThreeFreeThrows()
+    {
+        var server = Boot();
+        PastTheTutorial();
+        SVUIManager.Instance.CloseAllDialogs(false);
+        var game = CatchCow();
+        int keys = Currency.GetCount("key");
+
+        // The player throws when a cow runs within reach of the rope, then pulls until it gives in.
+        Assert.True(EngineLoop.RunUntil(() => game.GetCatchedCow() != null, 600));
+        game.SendMessage("OnCatchClick");
+        Assert.True(EngineLoop.RunUntil(() => game.state != CatchCowState.CATCH, 60));
+        Assert.Equal(CatchCowState.CATCHED, game.state);
+        int worth = int.Parse(game.GetCatchedCow().GetComponent<CowBehaivor>().scoreLabel.text);
+        for (int pull = 0; pull < 100 && game.state == CatchCowState.CATCHED; pull++) game.SendMessage("OnCatchedClick");
+        Assert.Equal(CatchCowState.SUCCESS, game.state);
+        Assert.True(EngineLoop.RunUntil(() => Currency.GetCount("key") == keys + worth, 300));
+
+        // Two more throws use the day's free throws; a fourth is refused, and so on reopening.
+        for (int i = 0; i < 2; i++)
+        {
+            Assert.True(EngineLoop.RunUntil(() => game.state == CatchCowState.READY, 300));
+            game.SendMessage("OnCatchClick");
+            EngineLoop.Step();
+        }
+        Assert.True(EngineLoop.RunUntil(() => game.state == CatchCowState.READY, 300));
+        Assert.True(game.btnVideoObj.activeSelf);
+        game.SendMessage("OnCatchClick");
+        EngineLoop.Step();
+        Assert.Equal(CatchCowState.READY, game.state);
+        SVUIManager.Instance.CloseAllDialogs(false);
+        EngineLoop.Run(3);
+        var again = CatchCow();
+        Assert.True(again.btnVideoObj.activeSelf);
+        Assert.All(again.lifeObjs, life => Assert.False(life.activeSelf));
+        server.Stop();
+    }
+
+    // Jobs whose parts the booted market does not hold (the farm's world objects, the trading dialog's panels): on
+    // parts made here until the program holds them.
     // The game data and the player, as the managers' prefab brings them up.
-    static void Boot()
+    static void Data()
     {
         Spawn<LanguageMgr>();
         Spawn<GameProtoDatabase>();
@@ -21,14 +216,6 @@ public class FarmTests : Scene
     static void Until(System.Func<bool> done, int frames = 300)
     {
         EngineLoop.RunUntil(() => { Thread.Sleep(10); return done(); }, frames);
-    }
-
-    // A dialog prefab holding the named component (filled in when the UI manager opens it).
-    static SVDialog DialogPrefab(string component)
-    {
-        var go = new GameObject(component);
-        go.SetActive(false);
-        return go.AddComponent<SVDialog>();
     }
 
     // The loopback game server with a registered player, the client pointed at it.
@@ -49,7 +236,7 @@ public class FarmTests : Scene
     static GameServer.Player OnlineBoot(GameServer.LocalServer server)
     {
         var me = Online(server);
-        Boot();
+        Data();
         Spawn<GameCenter>();
         Spawn<SocketManager>();
         Spawn<SVUIManager>();
@@ -135,166 +322,6 @@ public class FarmTests : Scene
         server.Stop();
     }
 
-    [Fact]
-    public void MoneyTreeSeedCostsCoinsAndTheRipeTreeBringsItsOutputHome()
-    {
-        var server = new GameServer.LocalServer();
-        PlayerPrefs.SetInt("firstMoneyTree", 1);
-        var me = OnlineBoot(server);
-        var trees = Make<MoneyTreeManager>();
-        var tree = Make<MoneyTreeScript>();
-        tree.MoneyTreeTipsDialog = DialogPrefab("MoneyTreeTips");
-        EngineLoop.RunUntil(() => trees.QiangState != null, 300);
-        tree.Setup(trees.MyState);
-        Currency.SetCount("coin", 1000);
-        int seedCost = trees.GetConfig(SVLevelManager.Instance.Level).seedCoin;
-
-        tree.OnInteract("coin");
-        EngineLoop.RunUntil(() => trees.MyState.state == 1, 300);
-        Assert.Equal(1, me.Tree.Status);
-        Assert.Equal(1000 - seedCost, Currency.GetCount("coin"));
-
-        // Ripe on the server: the harvest brings the tree's output home and leaves a seed.
-        me.Tree.RipeAt = 0;
-        trees.MyState.SetState(2);
-        int coins = Currency.GetCount("coin"), output = me.Tree.Output;
-        tree.OnInteract("Water_01");
-        EngineLoop.RunUntil(() => Currency.GetCount("coin") == coins + output, 600);
-        Assert.Equal(0, trees.MyState.state);
-        Assert.Equal(0, me.Tree.Status);
-        Assert.Equal(coins + output, Currency.GetCount("coin"));
-
-        // Planted meanwhile from another device: the server refuses the seed, nothing is paid, the tree is resynced.
-        server.State.Plant(me, 1, 80, 0);
-        coins = Currency.GetCount("coin");
-        tree.OnInteract("coin");
-        EngineLoop.RunUntil(() => trees.MyState.state == 1, 600);
-        Assert.Equal(1, trees.MyState.state);
-        Assert.Equal(coins, Currency.GetCount("coin"));
-        server.Stop();
-    }
-
-    [Fact]
-    public void WorkshopJobTakesIngredientsAndYieldsTheProductWhenDone()
-    {
-        Boot();
-        var workshops = Spawn<WorkshopManager>();
-        EngineLoop.Step();
-        Currency.SetCount("wheat", 7);
-
-        workshops.StartCrafting("Workshop_Bakery#1", "bread", 2, 1);
-        Assert.Equal(1, Currency.GetCount("wheat"));
-        Assert.Equal(CraftingState.Working, CraftingManager.Instance.GetState("Workshop_Bakery#1"));
-        Assert.Equal(0, Currency.GetCount("bread"));
-
-        // A second job waits its turn; one with too few ingredients (and no keys to buy them) takes nothing.
-        Currency.SetCount("wheat", 6);
-        workshops.StartCrafting("Workshop_Bakery#1", "bread", 2, 1);
-        workshops.StartCrafting("Workshop_Bakery#1", "bread", 1, 1);
-        Assert.Equal(0, Currency.GetCount("wheat"));
-        Assert.Single(CraftingManager.Instance.GetWaitingJobs("Workshop_Bakery#1"));
-        workshops.StartCrafting("Workshop_Bakery#1", "muffin", 1, 1);
-        Assert.Single(CraftingManager.Instance.GetWaitingJobs("Workshop_Bakery#1"));
-
-        EngineLoop.RunUntil(() => { Thread.Sleep(20); return Currency.GetCount("bread") == 4; }, 200);
-        Assert.Equal(4, Currency.GetCount("bread"));
-        Assert.Equal(CraftingState.Ground, CraftingManager.Instance.GetState("Workshop_Bakery#1"));
-    }
-
-    [Fact]
-    public void LandPlotIsBoughtForItsCoinsOnlyNextToOwnedLandAndAtItsLevel()
-    {
-        Boot();
-        var land = Make<LandExpansionManager>();
-        Currency.SetCount("coin", 250);
-
-        Assert.True(land.CompleteExpansion("Land_1_0"));
-        Assert.Equal(150, Currency.GetCount("coin"));
-        Assert.True(land.IsPurchased("Land_1_0"));
-
-        // Not next to owned land; under its level; already owned: all refused, nothing paid.
-        Assert.False(land.CompleteExpansion("Land_3_0"));
-        Assert.False(land.CompleteExpansion("Land_2_0"));
-        Assert.False(land.CompleteExpansion("Land_1_0"));
-        Assert.Equal(150, Currency.GetCount("coin"));
-
-        // The level bought through (the toaster's "level" choice) gives the plot; it is kept in the save.
-        land.LevelUnlocked.Add("Land_2_0");
-        Assert.False(land.CompleteExpansion("Land_2_0"));
-        Currency.SetCount("coin", 200);
-        Assert.True(land.CompleteExpansion("Land_2_0"));
-        var again = Make<LandExpansionManager>();
-        again.RestoreFromBlobData(land.GetBlobDataToSave());
-        Assert.True(again.IsPurchased("Land_2_0") && again.IsExpansionPossible(again.GetLandExpansion("Land_3_0")));
-    }
-
-    // The wheel dialog as its prefab holds it: a collider on the dialog and its buttons, twelve prize slots on the wheel.
-    static SVDialog WheelDialogPrefab()
-    {
-        var go = new GameObject("SocialDailyBonusDialog");
-        go.SetActive(false);
-        var prefab = go.AddComponent<SVDialog>();
-        go.AddComponent<BoxCollider>();
-        var dialog = go.AddComponent<SocialDailyBonusDialog>();
-        Placeholders.Fill(dialog);
-        dialog.AddFriendsBtn.AddComponent<BoxCollider>();
-        dialog.PrizePanel.SetActive(false);
-        dialog.Wheel.Slots = new GameObject[12];
-        for (int i = 0; i < 12; i++)
-        {
-            dialog.Wheel.Slots[i] = new GameObject("Slot" + i);
-            dialog.Wheel.Slots[i].transform.SetParent(dialog.Wheel.transform, false);
-            Placeholders.Fill(dialog.Wheel.Slots[i].AddComponent<SocialDailyBonusWheelSlot>());
-        }
-        return prefab;
-    }
-
-    static int Goods()
-    {
-        int sum = 0;
-        foreach (var item in Currency.Items) sum += item.Value;
-        return sum;
-    }
-
-    [Fact]
-    public void DailyBonusWheelGrantsEachSpinsPrizeOnceAndStopsAfterTheDaysSpins()
-    {
-        Boot();
-        Spawn<GameCenter>();
-        Spawn<SVUIManager>().DialogPrefabs.Add(WheelDialogPrefab());
-        Make<IAPManager_New>();
-        var bonus = Make<SocialDailyBonusManager_New>();
-        EngineLoop.Run(3);
-        bonus.BringUpDialog(true);
-        EngineLoop.RunUntil(() => bonus.SDBStatus == SocialDailyBonusStatus.InProgress, 30);
-        EngineLoop.Step();
-        var dialog = SocialDailyBonusDialog.Instance;
-
-        for (int spin = 1; spin <= 3; spin++)
-        {
-            int before = Goods();
-            dialog.Wheel.SendMessage("OnClick");
-            Assert.True(EngineLoop.RunUntil(() => dialog.PrizePanel.activeSelf, 300));
-            int amount = int.Parse(dialog.PrizeLabel.text.Substring(dialog.PrizeLabel.text.LastIndexOf('x') + 1));
-            dialog.SendMessage("OnCollectPrize");
-            dialog.SendMessage("OnCollectPrize");
-            Assert.Equal(before + amount, Goods());
-            EngineLoop.RunUntil(() => bonus.SDBStatus == SocialDailyBonusStatus.Done, 30);
-            EngineLoop.RunUntil(() => bonus.SDBStatus == SocialDailyBonusStatus.InProgress, 30);
-            EngineLoop.Step();
-            Assert.Equal((3 - spin).ToString(), dialog.SpinsLeftLabel.text);
-        }
-
-        // The day's spins are used: the wheel gives way to the countdown and does not turn again.
-        Assert.True(dialog.timeCountPanel.activeSelf);
-        Assert.False(dialog.leftPanel.activeSelf);
-        int after = Goods();
-        dialog.Wheel.SendMessage("OnClick");
-        EngineLoop.Run(200);
-        Assert.False(dialog.PrizePanel.activeSelf);
-        Assert.Equal(after, Goods());
-    }
-
     // A prefab: an inactive template with the component, its fields filled.
     static GameObject Prefab<T>() where T : Component
     {
@@ -309,7 +336,7 @@ public class FarmTests : Scene
     [Fact]
     public void LockedPetIsUnlockedOnlyWhenItsPaymentGoesThrough()
     {
-        Boot();
+        Data();
         Spawn<GameCenter>();
         Spawn<SVUIManager>();
         Spawn<NearByManager>();
@@ -353,7 +380,7 @@ public class FarmTests : Scene
     [Fact]
     public void TinyFarmShopSellsAnAnimalForItsPriceAndNothingWhenShort()
     {
-        Boot();
+        Data();
         Spawn<GameCenter>();
         Make<IAPManager_New>();
         Make<TinyFarmManager>();
@@ -388,7 +415,7 @@ public class FarmTests : Scene
     [Fact]
     public void OrderBoardOfferIsSoldOnceTheGoodsAreThereForItsCoinsAndXp()
     {
-        Boot();
+        Data();
         Spawn<SVUIManager>();
         Make<MerchantManager>();
         var cell = Make<MerchantOfferCell>();
@@ -415,67 +442,10 @@ public class FarmTests : Scene
         Assert.Equal(6, Currency.GetCount("xp"));
     }
 
-    // The catch-the-cow field as its prefab holds it: three lives, animated rope and catcher, a cow prefab.
-    static CatchCowiOS CatchCowField()
-    {
-        var go = new GameObject("CatchCow");
-        go.SetActive(false);
-        var game = go.AddComponent<CatchCowiOS>();
-        Placeholders.Fill(game);
-        game.cowPrefab = Prefab<CowBehaivor>();
-        game.lifeObjs = new[] { new GameObject("Life1"), new GameObject("Life2"), new GameObject("Life3") };
-        game.catchObj.AddComponent<Animation>();
-        game.catchedRole.AddComponent<Animation>();
-        game.waitTime = 100f;
-        go.SetActive(true);
-        EngineLoop.Step();
-        return game;
-    }
-
-    [Fact]
-    public void CaughtCowPaysItsKeysAndTheDayHasThreeFreeThrows()
-    {
-        Boot();
-        Spawn<SVUIManager>();
-        var game = CatchCowField();
-
-        // A cow worth 5 keys runs within reach of the rope; the player throws, then pulls until it gives in.
-        var cow = (GameObject)Object.Instantiate(game.cowPrefab);
-        cow.transform.parent = game.animalsParent.transform;
-        cow.transform.localPosition = new Vector3(60f, 0f, 0f);
-        EngineLoop.Step();
-        cow.GetComponent<CowBehaivor>().scoreLabel.text = "5";
-        game.SendMessage("OnCatchClick");
-        Assert.True(EngineLoop.RunUntil(() => game.state == CatchCowState.CATCHED, 60));
-        for (int pull = 0; pull < 20 && game.state == CatchCowState.CATCHED; pull++) game.SendMessage("OnCatchedClick");
-        Assert.Equal(CatchCowState.SUCCESS, game.state);
-        EngineLoop.RunUntil(() => Currency.GetCount("key") == 5, 300);
-        Assert.Equal(5, Currency.GetCount("key"));
-
-        // Two more throws (missed) use the day's free throws; a fourth is refused, and so on reopening.
-        for (int i = 0; i < 2; i++)
-        {
-            Assert.True(EngineLoop.RunUntil(() => game.state == CatchCowState.READY, 300));
-            game.SendMessage("OnCatchClick");
-            EngineLoop.Step();
-        }
-        Assert.True(EngineLoop.RunUntil(() => game.state == CatchCowState.READY, 300));
-        Assert.True(game.btnVideoObj.activeSelf);
-        game.SendMessage("OnCatchClick");
-        EngineLoop.Step();
-        Assert.Equal(CatchCowState.READY, game.state);
-        Object.Destroy(game.gameObject);
-        EngineLoop.Step();
-        var again = CatchCowField();
-        Assert.True(again.btnVideoObj.activeSelf);
-        Assert.All(again.lifeObjs, life => Assert.False(life.activeSelf));
-        Assert.Equal(5, Currency.GetCount("key"));
-    }
-
     [Fact]
     public void BeehiveHarvestFillsTheBarnUpToItsCapAndWaitsForRoomAndTime()
     {
-        Boot();
+        Data();
         Spawn<GameCenter>();
         Spawn<SVUIManager>();
         Make<IAPManager_New>();
@@ -502,5 +472,4 @@ public class FarmTests : Scene
         hive.OnTouch(new SVTapEvent());
         EngineLoop.Run(60);
         Assert.Equal(3, Currency.GetCount("honey"));
-    }
-}
+    }}

@@ -9,7 +9,7 @@ public class MerchantTests : Scene
         get { return SVPlayer.Instance.GetInventory("currency"); }
     }
 
-    static void Boot()
+    static void Data()
     {
         Spawn<LanguageMgr>();
         Spawn<GameProtoDatabase>();
@@ -19,7 +19,7 @@ public class MerchantTests : Scene
     [Fact]
     public void EventMerchantOffersComeFromItsSourcesAndASoldOfferIsReplacedByANewItem()
     {
-        Boot();
+        Data();
         Spawn<GameCenter>();
         Spawn<SVUIManager>();
         Make<IAPManager_New>();
@@ -79,56 +79,36 @@ public class MerchantTests : Scene
         EngineLoop.RunUntil(() => SVGameManager.Instance.IsLoaded, 20);
     }
 
-    // The market scene: its managers, then its HUD waking.
-    static MarketHud MarketScene()
-    {
-        MarketManagers();
-        // The HUD prefab and the market prefab it opens, blank art but their scripts.
-        var market = Resources.Load<SVDialog>(MarketConfManager.instance.GetMarketPrebpath(MarketLevel.Market_LV_1)).gameObject;
-        if (market.GetComponent<SuperMarket>() == null) Placeholders.Fill(market.AddComponent<SuperMarket>());
-        market.GetComponent<SuperMarket>().marketLevel = MarketLevel.Market_LV_1;
-        var hud = Make<MarketHud>(h =>
-        {
-            h.gameObject.AddComponent<SVHud>();
-            h.LevelUpShow.SetActive(false);
-            Placeholders.Fill(h.LevelUpShow.AddComponent<MarketLevelUpShow>());
-        });
-        EngineLoop.Step();
-        return hud;
-    }
-
+    // Praise comes in (the market's own call as buyers praise it) up to the next level: the HUD raises the level once
+    // and shows it.
     [Fact]
     public void PraiseReachingTheNextLevelRaisesTheMarketsLevelOnceAndShowsIt()
     {
-        var hud = MarketScene();
+        var server = Boot();
+        PastTheTutorial();
+        var hud = MarketHud.Instance;
         int raised = 0;
         MarketNotifications.MarketPriseLevelHandler counted = level => raised = level;
         MarketNotifications.MarketPriseLevel += counted;
-        try
-        {
-            int next = MarketConfManager.instance.GetPriseDataByPriseLevel(2);
-            SuperMarketMgr.AddPrise(next - 1);
-            Assert.False(hud.LevelUpShow.activeSelf);
-            Assert.Equal(0, raised);
+        int now = SuperMarketMgr.Instance.curPriseLevel;
+        int next = MarketConfManager.instance.GetPriseDataByPriseLevel(now + 1);
+        SuperMarketMgr.AddPrise(next - 1 - SuperMarketMgr.Instance.mPrise);
+        Assert.False(hud.LevelUpShow.activeSelf);
+        Assert.Equal(0, raised);
 
-            SuperMarketMgr.AddPrise(1);
-            Assert.Equal(2, SuperMarketMgr.Instance.curPriseLevel);
-            Assert.Equal(2, raised);
-            Assert.True(hud.LevelUpShow.activeSelf);
-            var show = hud.LevelUpShow.GetComponent<MarketLevelUpShow>();
-            Assert.Equal("ZPriseLevel_2", show.labelLevel.text);
-            Assert.Equal("2", show.levelNum.text);
+        SuperMarketMgr.AddPrise(1);
+        Assert.Equal(now + 1, SuperMarketMgr.Instance.curPriseLevel);
+        Assert.Equal(now + 1, raised);
+        Assert.True(hud.LevelUpShow.activeSelf);
+        var show = hud.LevelUpShow.GetComponent<MarketLevelUpShow>();
+        Assert.Equal((now + 1).ToString(), show.levelNum.text);
 
-            // More praise within the level: no second level-up.
-            raised = 0;
-            SuperMarketMgr.AddPrise(1);
-            Assert.Equal(0, raised);
-        }
-        finally
-        {
-            MarketNotifications.MarketPriseLevel -= counted;
-            Object.DestroyImmediate(hud.gameObject);
-        }
+        // More praise within the level: no second level-up.
+        raised = 0;
+        SuperMarketMgr.AddPrise(1);
+        Assert.Equal(0, raised);
+        MarketNotifications.MarketPriseLevel -= counted;
+        server.Stop();
     }
 
     // What another player's client asks of the server.
@@ -153,7 +133,7 @@ public class MerchantTests : Scene
         PlayerPrefs.SetString("LtUid", me.Uid);
         PlayerPrefs.SetString("LtAddressKey", me.Uid);
         SocialNet.UserID = (ulong)me.Id;
-        Boot();
+        Data();
         Spawn<GameCenter>();
         Spawn<SocketManager>();
         Spawn<SVUIManager>();
@@ -193,7 +173,7 @@ public class MerchantTests : Scene
     [Fact]
     public void GrowingHivesFastFinishCostsKeysAndBringsItsHoneyNow()
     {
-        Boot();
+        Data();
         Spawn<GameCenter>();
         Spawn<SVUIManager>();
         Make<IAPManager_New>();

@@ -123,6 +123,39 @@ public class MiniGameTests : Scene
         return prefab;
     }
 
+    // The operator's catch-the-cow ratio (China channel's packs answer) makes a cow harder to pull in, not worth more keys.
+    [Fact]
+    public void CatchCowRatioScalesThePullsButNotTheKeys()
+    {
+        RemoteParams.File = System.IO.Path.Combine(Application.persistentDataPath, "params.json");
+        System.IO.Directory.CreateDirectory(Application.persistentDataPath);
+        System.IO.File.WriteAllText(RemoteParams.File, "{ \"CatchCowRatio\": 300 }");
+        var server = Program.StartServer();
+        Assert.True(Program.Boot(china: true));
+        Assert.True(Pump(() => GameCenter.Instance.param != null));
+        Assert.Equal(3f, CatchCow.ratio);
+        SVUIManager.Instance.OpenDialog(Resources.Load<SVDialog>("TinyGame/CatchCow"));
+        EngineLoop.Step();
+        var game = CatchCowiOS.Instance;
+        int keys = Currency.GetCount("key");
+
+        Assert.True(EngineLoop.RunUntil(() => game.GetCatchedCow() != null, 600));
+        game.SendMessage("OnCatchClick");
+        Assert.True(EngineLoop.RunUntil(() => game.state == CatchCowState.CATCHED, 60));
+        int worth = int.Parse(game.GetCatchedCow().GetComponent<CowBehaivor>().scoreLabel.text);
+        Assert.Contains(worth, new[] { 1, 2, 3, 10 });
+        int pulls = 0;
+        while (pulls < 200 && game.state == CatchCowState.CATCHED)
+        {
+            game.SendMessage("OnCatchedClick");
+            pulls++;
+        }
+        int needed = (worth < 10 ? 2 * worth : 31) * 3;
+        Assert.InRange(pulls, needed, needed + 1);
+        Assert.True(EngineLoop.RunUntil(() => Currency.GetCount("key") == keys + worth, 300));
+        server.Stop();
+    }
+
     [Fact]
     public void CastleKeepShowsThePrizedAnimalsByLevelAndTheInvitedFriendsKnights()
     {
