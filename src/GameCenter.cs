@@ -1454,6 +1454,8 @@ public class GameCenter : MonoBehaviour
 
     public void SetRanksT(RankType rank_type, float score, float score_ext = 0f, string black_ext_rules = "") //上报排行榜
     {
+        SocialNet.send(req => SetRanksTCallback(score, score_ext, SocialNet.checkRequestForErrors(req, false) ? string.Empty : req.response.Text),
+            "logic=SetRanksT&type={0}{1}&score={2}", RankTypePrefix, (int)rank_type, (long)score);
     }
     private void IOSRankCallback(string data)
     {
@@ -1467,6 +1469,8 @@ public class GameCenter : MonoBehaviour
 
     public void GetRanksT(RankType rank_type, int limit, string black_ext_rules)                 //获取排行榜
     {
+        SocialNet.send(req => GetRanksTCallback(SocialNet.checkRequestForErrors(req, false) ? string.Empty : req.response.Text),
+            "logic=GetRanksT&type={0}{1}&limit={2}", RankTypePrefix, (int)rank_type, limit);
     }
     private void GetRanksTCallback(String rankData)
     {

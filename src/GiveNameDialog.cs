@@ -118,6 +118,12 @@ public class GiveNameDialog : MonoBehaviour, IHardwareBackButtonHandler {
     }
 
     void Response_Rename(HTTP.Request req) {
+        if (SocialNet.checkRequestForErrors(req)) {
+            return;
+        }
+        Dictionary<string, object> answer = CYRINO.Dravalin.ZMiniJSON.Json.Deserialize(req.response.Text) as Dictionary<string, object>;
+        object error;
+        ToasterHelper.ShowInfoToaster(answer.TryGetValue("error", out error) ? error as string : "改名成功：" + answer.GetOrDefault("name", _name));
     }
 
     void OnRandomName() {

@@ -269,7 +269,11 @@ public class IconManager : MonoBehaviour
 
 	public bool OpenReplaceDialog (int openPos)
 	{
-
+		List<Icon> lockRoleList = getLockRoleList ();
+		if (lockRoleList.Count == 0) {
+			return false;
+		}
+		SVUIManager.Instance.OpenDialog (replaceRolePrefab).GetComponent<ReplaceRoleDialog> ().Setup (lockRoleList, openPos);
 		return true;
 	}
 

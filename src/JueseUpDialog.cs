@@ -66,6 +66,7 @@ public class JueseUpDialog : MonoBehaviour {
 	public Transform forbid;
 	
 	private const int BEATLEVEL = 80;
+	private const int FEEDEMOTION = 5;     // mood that one feed of the first item gives (the second twice, the third three times)
 	private float jueseSpeed = 500f;
 
     private float _preTime;
@@ -418,8 +419,13 @@ public class JueseUpDialog : MonoBehaviour {
 	{
 		if (openBuyRoleDialog && !PaymentSDK.getInstance.IsCP())
 		{
-
+			Invoke("OpenBuyRoleDialog", 5f);
 		}
+	}
+
+	public void OpenBuyRoleDialog()
+	{
+		SVUIManager.Instance.OpenDialog(buyRoleDialogPrefab);
 	}
 
     void OnDestroy()
@@ -674,14 +680,20 @@ public class JueseUpDialog : MonoBehaviour {
 	
 	public void feedItem1()
 	{
+		JueseCurrency node = JueseDataManager.instance.GetJuese(jueseDialog);
+		deductItem(0, node.item1ID, FEEDEMOTION, node.item1Cost);
 	}
 	
 	public void feedItem2()
 	{
+		JueseCurrency node = JueseDataManager.instance.GetJuese(jueseDialog);
+		deductItem(1, node.item2ID, FEEDEMOTION * 2, node.item2Cost);
 	}
 	
 	public void feedItem3()
 	{
+		JueseCurrency node = JueseDataManager.instance.GetJuese(jueseDialog);
+		deductItem(2, node.item3ID, FEEDEMOTION * 3, node.item3Cost);
 	}
 	
 	public void deductItem(int index, string id, int emotionValue, int itemCost)
@@ -730,6 +742,13 @@ public class JueseUpDialog : MonoBehaviour {
 	
 	private void feedCompleted(int index, string id, int emotionValue)
 	{
+		setEmotionOffs(emotionValue);
+		int value = jueseDialog == JueseEnum.bearDa1 ? JueseDataManager.instance.emotionValueBearda
+			: jueseDialog == JueseEnum.bearEr1 ? JueseDataManager.instance.emotionValueBearer : JueseDataManager.instance.emotionValueGTQ;
+		emotion.sliderValue = value / 100f;
+		emotionValueLabel.text = value.ToString();
+		emotionEffect.GetComponent<ParticleSystem>().Play();
+		instantiateRole();
 	}
 	
 	void FlyIn(GameObject gb)

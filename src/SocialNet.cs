@@ -384,6 +384,9 @@ public class SocialNet:MonoBehaviour
 	}
 
     public static void sendUserBlob() {
+        SVBlobIO file = new SVBlobIO(SVGameManager.UserBlobName, true);
+        file.ReadContentsFromLocalStorageImmediate(false);
+        new Request("POST", WEB_URL + "?logic=UserBlob&uid=" + UserID, file.CompressedContents).Send(CheckUserBlobRequestCallback);
     }
 
     private static void request_GetShopMaterailXml() {
@@ -552,6 +555,7 @@ public class SocialNet:MonoBehaviour
         int coin = inventory.GetCount(costCurrency);
         log(1, (coin != null) ? (coin.ToString()) : (string.Empty));
         HaoYouBangZhuDialog.loadSteal();
+        send(stealHelpResponse, "logic=StealHelp");
         sendUserBlob();
         request_GetShopMaterailXml();
         send(loadFrindForSteal, "logic=Friend&type=2");

@@ -79,7 +79,7 @@ public static class FirstScene
     // market prefabs (Resources supermarket/Market_LV_n) are made with the shelves that the market config lists.
     static void MarketState()
     {
-        var hud = Prefab("MarketHud", typeof(SVHud), typeof(MarketHud));
+        var hud = Prefab("MarketHud", typeof(SVHud), typeof(MarketHud), typeof(HUD));
         var m = hud.GetComponent<MarketHud>();
         Blank(m, "cur_Market");
         foreach (var name in new[] { "coin", "key" }) Display(Child<UISprite>(m, name).gameObject, name, typeof(SVHudResourceDisplay));

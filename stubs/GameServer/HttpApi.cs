@@ -37,14 +37,15 @@ namespace GameServer
             Answer a;
             try
             {
-                NameValueCollection p = ReadParams(ctx.Request);
+                byte[] body;
+                NameValueCollection p = ReadParams(ctx.Request, out body);
                 if (!ctx.Request.Url.AbsolutePath.EndsWith("/BearFarm/Bear"))
                 {
                     a = Text("not found", 404);
                 }
                 else
                 {
-                    lock (state) a = Handle(p);
+                    lock (state) a = Handle(p, body);
                 }
             }
             catch (Exception e)
@@ -66,19 +67,21 @@ namespace GameServer
             }
         }
 
-        // Query and form fields; a field named "setName,String" is kept as "setName".
-        private static NameValueCollection ReadParams(HttpListenerRequest req)
+        // Query and form fields; a field named "setName,String" is kept as "setName". A body that is no form (a save blob) is
+        // handed on as it is.
+        private static NameValueCollection ReadParams(HttpListenerRequest req, out byte[] body)
         {
             NameValueCollection result = new NameValueCollection();
             Add(result, HttpUtility.ParseQueryString(req.Url.Query));
+            body = null;
             if (!req.HasEntityBody) return result;
-            byte[] body;
             using (MemoryStream ms = new MemoryStream())
             {
                 req.InputStream.CopyTo(ms);
                 body = ms.ToArray();
             }
             string type = req.ContentType ?? "";
+            if (type.StartsWith("application/octet-stream")) return result;
             int b = type.IndexOf("boundary=", StringComparison.Ordinal);
             if (b < 0)
             {
@@ -147,7 +150,7 @@ namespace GameServer
             };
         }
 
-        private Answer Handle(NameValueCollection p)
+        private Answer Handle(NameValueCollection p, byte[] body)
         {
             string logic = p["logic"] ?? "";
             Player me = state.Find(Long(p, "uid") != 0 ? Long(p, "uid") : Long(p, "id"));
@@ -200,7 +203,7 @@ namespace GameServer
                     if (p["name"] != null) me.Name = p["name"];
                     if (p["ageGroup"] != null) me.AgeGroup = Int(p, "ageGroup");
                     if (p["face"] != null) me.Face = Int(p, "face");
-                    return Text("ok");
+                    return Json(Info(me));
                 case "Vip":
                     me.Vip = Int(p, "vip");
                     return Text("ok");
@@ -253,7 +256,7 @@ namespace GameServer
                 case "Shop":
                     return Shop(me, Int(p, "type"), p);
             }
-            return Text("unknown logic " + logic, 404);
+            return Social(me, logic, p, body) ?? Text("unknown logic " + logic, 404);
         }
 
         private Answer Friend(Player me, int type, Player other)
@@ -282,6 +285,44 @@ namespace GameServer
                     return Json(new Dictionary<string, object>());
             }
             return Error("unknown type");
+        }
+
+        // The player's save, friends' help on the player's mills since last asked, and the rank boards.
+        private Answer Social(Player me, string logic, NameValueCollection p, byte[] body)
+        {
+            switch (logic)
+            {
+                case "UserBlob":                   // the player's save ("MarketRecord"), for friends' visits
+                    if (body != null && body.Length > 0) me.Record = body;
+                    return Text("ok");
+                case "StealHelp":
+                {
+                    List<object> helpers = me.Helps.GroupBy(h => h.From).Where(g => state.Find(g.Key) != null).Select(g =>
+                    {
+                        Dictionary<string, object> d = Info(state.Find(g.Key));
+                        d["stealers"] = g.Select(h => new Dictionary<string, object> { { "buildKey", h.BuildKey }, { "num", h.Num } }).ToList();
+                        return (object)d;
+                    }).ToList();
+                    me.Helps.Clear();
+                    return Json(helpers);
+                }
+                case "SetRanksT":
+                    me.Ranks[p["type"] ?? ""] = Long(p, "score");
+                    return Json(new Dictionary<string, object> { { "status", 1 } });
+                case "GetRanksT":
+                {
+                    string board = p["type"] ?? "";
+                    List<Player> ranked = state.Players.Values.Where(o => o.Ranks.ContainsKey(board)).OrderByDescending(o => o.Ranks[board]).ToList();
+                    Func<Player, Dictionary<string, object>> row = o => new Dictionary<string, object>
+                    {
+                        { "rank", ranked.IndexOf(o) + 1 }, { "uid", o.Id }, { "nickname", o.Name }, { "score", o.Ranks.GetValueOrDefault(board) },
+                    };
+                    Dictionary<string, object> mine = row(me);
+                    if (!ranked.Contains(me)) mine["rank"] = -1;
+                    return Json(new Dictionary<string, object> { { "status", 1 }, { "myRank", mine }, { "data", ranked.Take(Int(p, "limit")).Select(row).ToList() } });
+                }
+            }
+            return null;
         }
 
         private static Answer TreeError(string message)

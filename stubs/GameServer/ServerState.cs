@@ -55,6 +55,14 @@ namespace GameServer
         public long EndAt;          // unix ms
     }
 
+    // What a friend took from one of the player's mills while helping there ("Type_01|object" key), until the player is told.
+    public class Help
+    {
+        public long From;
+        public string BuildKey = "";
+        public int Num;
+    }
+
     public class Family
     {
         public int Id;
@@ -80,6 +88,8 @@ namespace GameServer
         public readonly HashSet<string> Rewards = new HashSet<string>();
         public readonly List<byte[]> PendingMessages = new List<byte[]>();  // private messages kept until the player is online
         public readonly List<string> PayOrders = new List<string>();
+        public readonly List<Help> Helps = new List<Help>();
+        public readonly Dictionary<string, long> Ranks = new Dictionary<string, long>();   // scores by rank board (SetRanksT)
 
         public Player()
         {
