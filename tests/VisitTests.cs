@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Linq;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -62,5 +64,32 @@ public class VisitTests : Scene, IDisposable
         SVGameStateManager.Instance.PopGameState(VisitState.Instance);
         Assert.False(SVGameManager.VisitMode);
         Assert.Equal(2, FreeVideoManager.LastCollectCount);
+    }
+
+    // A new player's save goes to the server as they register (their socket stays off); a friend on another device
+    // (a player from before the socket switch) visits their market from it.
+    [Fact]
+    public void NewPlayersSaveIsUploadedAtRegistrationAndAFriendVisitsIt()
+    {
+        Assert.True(Program.Boot());
+        GameRegister.Instance.SendMessage("OnStartGame");
+        Assert.True(Pump(() => server.State.Players.Values.Any(p => p.Record != null)));
+        var player = server.State.Players.Values.Single();
+        var saved = new SVBlobIO(SVGameManager.UserBlobName);
+        saved.ReadContentsFromLocalStorageImmediate(false);
+        Assert.Equal(saved.CompressedContents, player.Record);
+
+        // The friend's device: a fresh process with its own save folder.
+        EngineLoop.Reset();
+        AlnoLor.NetworkManager.Connector.Disconnect();
+        Statics.Reset();
+        Application.SetPersistentDataPath(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
+        PlayerPrefs.SetString("LtUid", "2");
+        PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, Friend.ToString());
+        Assert.True(Program.Boot());
+        Assert.True(Pump(() => SocketManager.IsOnline()));
+        MarketVisitOthersManager.Instance.Visit((ulong)player.Id, VisitFocusArea.Market);   // as the friend list's visit button asks
+        Assert.True(Pump(() => MarketHud.isVisitMode));
+        Assert.Equal((ulong)player.Id, LTComm.Singleton<ParkSystemManager>.Instance.FriendUid);
     }
 }
