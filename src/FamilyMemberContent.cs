@@ -32,6 +32,7 @@ public class FamilyMemberContent : MonoBehaviour
 	void Start ()
     {
         LTComm.Singleton<RalmeBex.FamilyInfoMgr>.Instance.openFamilMemberCallback += SetUpMember;
+        RalmeBex.FamilyHelper.SendWithoutCallback(NetProtocols.FAMILY_INFO);
 
         instance = this;
 	}
