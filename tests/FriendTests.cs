@@ -119,4 +119,21 @@ public class FriendTests : Scene, IDisposable
         Assert.False(qiang.canSteal);
         Assert.Equal(1, qiang.stealCount);
     }
+
+    // What friends took from the player's mills while helping there is listed when the game loads, and told once.
+    [Fact]
+    public void FriendsHelpOnTheMillsIsListedWhenTheGameLoads()
+    {
+        server.State.Get(Friend).Name = "Bob";
+        server.State.Get(Me).Helps.Add(new Help { From = Friend, BuildKey = "Wheat_Crop_01|Wheat_Crop_01", Num = 2 });
+        PlayerPrefs.SetString("LtUid", "2");
+        PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, Me.ToString());
+        Assert.True(Program.Boot());
+        Assert.True(Pump(() => HaoYouBangZhuDialog.instance != null && HaoYouBangZhuDialog.instance.itemTable.GetComponentsInChildren<HaoYouBangZhuTiao>().Length == 1));
+        var row = HaoYouBangZhuDialog.instance.itemTable.GetComponentInChildren<HaoYouBangZhuTiao>();
+        Assert.Equal("Bob", row.name.text);
+        Assert.Equal(Friend.ToString(), row.id);
+        Assert.Equal(2, HaoYouBangZhuDialog.stealNum["Wheat_Crop_01|Wheat_Crop_01"]);
+        Assert.Empty(server.State.Find(Me).Helps);
+    }
 }
