@@ -84,18 +84,8 @@ public static class FirstScene
     // market prefabs (Resources supermarket/Market_LV_n) are made with the shelves that the market config lists.
     static void MarketState()
     {
-        // The HUD holds the friends' help dialog (its list); the character button's dialog is the role dialog (its
-        // effects, three feed items' slots and two cost labels), whose buy-role button opens the buy-role dialog.
-        Placeholders.Hold(typeof(HUD), "stealHelpPrefab", typeof(SVDialog), typeof(HaoYouBangZhuDialog));
-        foreach (var effect in new[] { "levelupEffect", "emotionEffect" }) Placeholders.Hold(typeof(JueseUpDialog), effect, typeof(ParticleSystem));
-        foreach (var item in new[] { "itemIcon", "itemBuy", "itemKey" }) Placeholders.Hold(typeof(JueseUpDialog), item, () => 3);
-        foreach (var cost in new[] { "levelUpCost", "levelUpSpCost", "label_buyCost" }) Placeholders.Hold(typeof(JueseUpDialog), cost, () => 2);
         var hud = Prefab("MarketHud", typeof(SVHud), typeof(MarketHud), typeof(HUD));
         var m = hud.GetComponent<MarketHud>();
-        var roles = Prefab("CharacterDialog", typeof(SVDialog), typeof(JueseUpDialog)).GetComponent<JueseUpDialog>();
-        roles.buyRoleDialogPrefab = Prefab("BuyRoleDialog", typeof(SVDialog), typeof(BuyRoleDialog)).GetComponent<SVDialog>();
-        Blank(m, "CharacterDialog");
-        m.CharacterDialog = roles.GetComponent<SVDialog>();
         Blank(m, "cur_Market");
         foreach (var name in new[] { "coin", "key" }) Display(Child<UISprite>(m, name).gameObject, name, typeof(SVHudResourceDisplay));
         Display(Child<UISprite>(m, "market_prise").gameObject, "market_prise", typeof(HudPriseDisplay));
@@ -228,7 +218,6 @@ public static class FirstScene
         r.iconGridList = new[] { Child<UIGrid>(r, "MaleGrid"), Child<UIGrid>(r, "FemaleGrid") };
         r.iconPrefab = Prefab("CharacterCard", typeof(CharacterCard), typeof(UIButtonPlayAnimation), typeof(Animation));
         r.httpmanager = null;   // left empty in the scene: the dialog adds its own and starts it
-        r.renamePrefab = Prefab("GiveNameDialog", typeof(SVDialog), typeof(GiveNameDialog)).GetComponent<SVDialog>();
         r.startBtn.AddComponent<ShowOrHideUI>();
         r.roleNameObj.AddComponent<Animation>();
         r.netNameObj.AddComponent<Animation>();

@@ -25,6 +25,12 @@ static class Prefabs
         Placeholders.Hold(typeof(MarketHud), "starNpcDialog", typeof(MarketStarNpcPanel));
         Placeholders.Hold(typeof(MarketHud), "CarDialog", typeof(MarketCarsPanel));
         Placeholders.Hold("uiprefabfolder/friendPanel", typeof(FriendMainDialog));
+        // The character button's role dialog, whose buy-role button opens the buy-role dialog; its three feed items'
+        // icon, owned and price slots, and the two labels of each cost.
+        Placeholders.Hold(typeof(MarketHud), "CharacterDialog", typeof(JueseUpDialog));
+        Placeholders.Hold(typeof(JueseUpDialog), "buyRoleDialogPrefab", typeof(BuyRoleDialog));
+        foreach (var item in new[] { "itemIcon", "itemBuy", "itemKey" }) Placeholders.Hold(typeof(JueseUpDialog), item, () => 3);
+        foreach (var cost in new[] { "levelUpCost", "levelUpSpCost", "label_buyCost" }) Placeholders.Hold(typeof(JueseUpDialog), cost, () => 2);
 
         // The market's decoration places, one for each container id of the config (of any market level).
         Placeholders.Hold(typeof(MarketDecorationSetting), "arrFloorContainer", () => Containers(DecorateType.Floor));

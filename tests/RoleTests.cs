@@ -246,4 +246,27 @@ public class RoleTests : Scene
         Assert.Equal("2002|4001|6001|8003|10002", PlayerPrefs.GetString(GameRegister.PLAYERKEY_ROLESUIT));
         Assert.Equal(0, PlayerPrefs.GetInt(GameRegister.PLAYERKEY_SEX));
     }
+
+    // The market's character button: the first pet is fed (its mood rises) and levelled, and the buy-role button opens its dialog.
+    [Fact]
+    public void PetIsFedAndLevelledAndTheBuyRoleButtonOpensItsDialog()
+    {
+        var server = Scene.Boot();
+        MarketHud.Instance.SendMessage("OnChangeRole");
+        EngineLoop.Step();
+        var dialog = JueseUpDialog.instance;
+        int mood = JueseDataManager.instance.emotionValueGTQ;
+        dialog.SendMessage("feedItem1");
+        Assert.Equal(mood + 5, JueseDataManager.instance.emotionValueGTQ);
+        Assert.Equal((mood + 5).ToString(), dialog.emotionValueLabel.text);
+
+        InventoryHelper.Currency.SetCount("coin", 250);
+        dialog.levelup();
+        Assert.Equal(1, PetManager.GetPetById(0).Level);
+        Assert.Equal("1", dialog.label_level.text);
+
+        dialog.SendMessage("OpenBuyRoleDialog");
+        Assert.NotNull(Object.FindObjectOfType<BuyRoleDialog>());
+        server.Stop();
+    }
 }
