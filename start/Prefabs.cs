@@ -25,6 +25,8 @@ static class Prefabs
         Placeholders.Hold(typeof(MarketHud), "starNpcDialog", typeof(MarketStarNpcPanel));
         Placeholders.Hold(typeof(MarketHud), "CarDialog", typeof(MarketCarsPanel));
         Placeholders.Hold("uiprefabfolder/friendPanel", typeof(FriendMainDialog));
+        // The HUD's dialog of the friends' help (asked for its SVDialog first).
+        Placeholders.Hold(typeof(HUD), "stealHelpPrefab", typeof(HaoYouBangZhuDialog));
         // The character button's role dialog, whose buy-role button opens the buy-role dialog; its three feed items'
         // icon, owned and price slots, and the two labels of each cost.
         Placeholders.Hold(typeof(MarketHud), "CharacterDialog", typeof(JueseUpDialog));
