@@ -21,9 +21,10 @@ public static class FirstScene
         // take their share of the loaded save and of its first setup).
         typeof(FarmStorageManager), typeof(StoreHouseManager), typeof(MainTaskManager), typeof(MarketStarNpcManager),
         typeof(SVEventManager), typeof(MerchantManager), typeof(DecksOfCardsManager), typeof(WorkshopManager), typeof(TinyFarmManager),
-        typeof(MarketRewardsManager), typeof(MarketExtraRewardsManager), typeof(FreeVideoManager), typeof(MusicManager),
+        typeof(MarketRewardsManager), typeof(MarketExtraRewardsManager), typeof(FreeVideoManager),
         typeof(SocialDailyBonusManager_New), typeof(MotdManager), typeof(LandExpansionManager), typeof(DownloadNoticePic),
         typeof(FriendAppendBlobManager), typeof(FamilyChatManager), typeof(SVActionManager), typeof(DialogManager), typeof(MarketUIManager),
+        typeof(ToasterHelper),
     };
 
     public static void Create()
@@ -33,26 +34,14 @@ public static class FirstScene
         Placeholders.Hold(typeof(FamilyMemberContent), "memberItemPrefab", typeof(UIForwardEvents));
         Placeholders.Hold(typeof(RalmeBex.FamilyInfoContent), "dragPanel", typeof(UIDraggablePanel));
         SceneObject("LanguageMgr", typeof(LanguageMgr));
-        var uiRoot = SceneObject("UI Root", typeof(UIRoot), typeof(SVUIManager), typeof(Camera), typeof(UICamera), typeof(AudioSource));
-        // The banner of the server's notices and the danmu layer lie over every screen.
-        var banner = Fill(new GameObject("GlobalNotification"), typeof(GlobalNotification));
-        banner.GetComponent<GlobalNotification>().InfoText.gameObject.AddComponent<SVLabelFit>();
-        foreach (var part in new[] { banner, Fill(new GameObject("GlobalDammuManager"), typeof(GlobalDammuManager)) })
-        {
-            part.transform.SetParent(uiRoot.transform, false);
-            part.SetActive(true);
-        }
-        var holder = new GameObject("[Prefabs]");
-        holder.SetActive(false);
-        var newManager = new GameObject("NewManager");
-        newManager.transform.SetParent(holder.transform, false);
-        Fill(newManager, Managers).SetActive(true);
-        // The rewards dialog that the rewards manager opens holds the rewards script.
-        newManager.GetComponent<MarketRewardsManager>().EarnRewardsDialog = Prefab("EarnRewardsDialog", typeof(SVDialog), typeof(EarnRewards)).GetComponent<SVDialog>();
-        // The general font of the prefab is a dynamic one.
-        var fonts = newManager.GetComponent<FontManager>();
-        fonts.baseFont.dynamicFont = new Font();
-        fonts.baseFont.material = new Material();
+        // The scene's sound object: the market's music (its looping ambience, whose pitch the market's mode sets) and
+        // the music manager.
+        var sound = Fill(new GameObject("SoundManager"), typeof(AudioSource), typeof(MusicManager));
+        sound.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>("Sounds/FV2M_Music_Ambience_Short_Mono");
+        sound.GetComponent<AudioSource>().loop = true;
+        sound.SetActive(true);
+        var uiRoot = UiRoot();
+        var newManager = ManagersPrefab();
 
         // The loading screen has a root of its own (camera, music), which it destroys when it has played out.
         var loadingRoot = SceneObject("LoadingScreenRoot", typeof(Camera), typeof(AudioSource));
@@ -71,13 +60,51 @@ public static class FirstScene
         Register(register.GetComponent<GameRegister>());
         register.SetActive(true);
         MarketState();
+        RankDialog();
         // The scene's other game states, entered when the game pushes them.
         SceneObject("VisitState", typeof(VisitState));
         // The tutorial's flow lies over the market state: it has no HUD of its own.
         SceneObject("ForcedQuestFlowState", typeof(ForcedQuestFlowState)).GetComponent<ForcedQuestFlowState>().HudPrefab = null;
         SceneObject("MiniHudState", typeof(MiniHudState));
+        MoneyTree();
         // The tool interaction of the board (tutorial steps ask for its tool window).
         SceneObject("ToolInteractController", typeof(ToolInteractController));
+    }
+
+    // The UI root with the UI manager and camera, and what lies over every screen.
+    static GameObject UiRoot()
+    {
+        var uiRoot = SceneObject("UI Root", typeof(UIRoot), typeof(SVUIManager), typeof(Camera), typeof(UICamera), typeof(AudioSource));
+        // The main camera, on the map (the camera controller comes with it on first use).
+        SceneObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+        // The UI camera, whose depth the market HUD and the offline rewards raise over the market's while they show.
+        var camera = SceneObject("Camera", typeof(Camera));
+        camera.transform.SetParent(uiRoot.transform, false);
+        // The banner of the server's notices, the danmu layer and the tutorial's focus frame.
+        var banner = Fill(new GameObject("GlobalNotification"), typeof(GlobalNotification));
+        banner.GetComponent<GlobalNotification>().InfoText.gameObject.AddComponent<SVLabelFit>();
+        var danmu = Fill(new GameObject("GlobalDammuManager"), typeof(GlobalDammuManager));
+        foreach (var part in new[] { banner, danmu, Fill(new GameObject("FTUEFocusEffectBinder"), typeof(FTUEFocusEffectBinder)) })
+        {
+            part.transform.SetParent(uiRoot.transform, false);
+            part.SetActive(true);
+        }
+        return uiRoot;
+    }
+
+    // The managers' prefab, with the dialogs and toasters that its managers open.
+    static GameObject ManagersPrefab()
+    {
+        var holder = new GameObject("[Prefabs]");
+        holder.SetActive(false);
+        var newManager = new GameObject("NewManager");
+        newManager.transform.SetParent(holder.transform, false);
+        Fill(newManager, Managers).SetActive(true);
+        // The general font of the prefab is a dynamic one.
+        var fonts = newManager.GetComponent<FontManager>();
+        fonts.baseFont.dynamicFont = new Font();
+        fonts.baseFont.material = new Material();
+        return newManager;
     }
 
     // The market state with the market HUD as its HUD prefab; the scene enters it once the game has loaded, when the
@@ -92,6 +119,7 @@ public static class FirstScene
         Display(m.normalEnergyProgress.gameObject, "market_energy", typeof(HudEnergyDisplay));
         // The HUD's mini chat (its cell the template of the lines) and its notice button.
         Fill(Child<HUDChatMiniUI>(m, "ChatMini").gameObject, typeof(HUDChatMiniUI)).SetActive(true);
+        Placeholders.Hold(typeof(TapOpenNotice), "noticeDialogPrefab", typeof(NoticeManeger));
         Fill(Child<TapOpenNotice>(m, "Notice").gameObject, typeof(TapOpenNotice)).SetActive(true);
         // The market's people are animated models.
         // (with the tutorial's teacher, whom its speech bubble shows)
@@ -114,6 +142,44 @@ public static class FirstScene
             for (int level = 1; level <= 10; level++) Market((MarketLevel)level);
             SVGameStateManager.Instance.PushGameState(state);
         };
+    }
+
+    // The money tree on the map: its looks (seed, growing, ripe) are rendered art, it turns a Christmas tree on its days
+    // (data); the money-tree thief walks his ways in and out of it, as an animated model.
+    static void MoneyTree()
+    {
+        var tree = Fill(new GameObject("MoneyTree"), typeof(MoneyTreeScript)).GetComponent<MoneyTreeScript>();
+        foreach (var look in new[] { tree.SeedGroup, tree.GrowingGroup, tree.MatureGroup }) look.AddComponent<MeshRenderer>();
+        var thief = Fill(new GameObject("MoneyTreeThief"), typeof(MoneyTreeBehavior)).GetComponent<MoneyTreeBehavior>();
+        foreach (var way in new[] { thief.PathInController, thief.PathOutController })
+        {
+            way.WayPoints = new[] { new GameObject("From"), new GameObject("To") };
+            foreach (var point in way.WayPoints) point.transform.SetParent(way.transform, false);
+        }
+        Resources.Load<GameObject>("prefabs/characters/xiong_touzhai").AddComponent<Animation>();
+        tree.gameObject.SetActive(true);
+        thief.gameObject.SetActive(true);
+    }
+
+    // The rank dialog: each tab holds the marker of its rank type, and RankSort puts the tabs of the current game
+    // state's ranks first.
+    static void RankDialog()
+    {
+        var go = Resources.Load<SVDialog>("ui-prefabs-f2m/family/paihangbang/UI_Rakinglists").gameObject;
+        var panel = Fill(go, typeof(RanklistPanel), typeof(RankSort)).GetComponent<RanklistPanel>();
+        var tabs = new[]
+        {
+            (panel.Farm, RankType.FARMLEVEL), (panel.Family, RankType.FAMILYLEVEL), (panel.Persengongxian, RankType.FAMILYPERSONCONTRIBUTTION),
+            (panel.PersonHongbao, RankType.FAMILYREDPACK), (panel.Taoniu, RankType.TAONIU), (panel.Cointree, RankType.COINTREE),
+            (panel.SuperMarket, RankType.MARKETLEVEL), (panel.SuperMarketSell, RankType.MARKETSELL),
+        };
+        foreach (var (tab, type) in tabs)
+        {
+            tab.type = type;
+            Fill(tab.gameObject, typeof(RankBonusTip), typeof(SVTab), typeof(RalmeBex.TabSelect)).SetActive(true);
+        }
+        go.GetComponent<RankSort>().BonusItems = tabs.Select(t => t.Item1).ToList();
+        go.SetActive(true);
     }
 
     // A HUD counter of one resource.
@@ -162,7 +228,17 @@ public static class FirstScene
         Child<MarketTransferpoint>(market.PathMgr, "Transfer3").mCanArrivedPoint = new List<MarketPathWaypoint>();
         var points = market.PathMgr.GetComponentsInChildren<MarketPathWaypoint>(true);
         foreach (var p in points) p.mCanArrivedPoint.AddRange(Array.FindAll(points, q => q != p));
-        market.rubbish = Prefab("Rubbish", typeof(MarketRubbish)).GetComponent<MarketRubbish>();
+        // The rubbish spots, as many as the market level lets lie at once, each with the point the robot sweeps it
+        // from; the rubbish is animated and its broom is a prefab of its own.
+        for (int i = 0; i < MarketConst.arrRubbishNum[(int)level - 1]; i++)
+        {
+            var spot = Child<MarketRubbishContainer>(market, "RubbishSpot" + i);
+            spot.wayPoint = Point(market.PathMgr, "RubbishPoint" + i, MarketLocation.Out);
+            market.poses.Add(spot.transform);
+        }
+        // The cashier's desk, its art a sprite that the decoration skins.
+        Fill(Child<MarketCashier>(market, "Cashier").gameObject, typeof(MarketCashier)).SetActive(true);
+        market.rubbish = Prefab("Rubbish", typeof(MarketRubbish), typeof(Animation)).GetComponent<MarketRubbish>();
         FillDeep(Fill(go, typeof(SuperMarket), typeof(MarketDecorationSetting))).SetActive(true);
     }
 
@@ -261,8 +337,7 @@ public static class FirstScene
     }
 
     // Adds the components to an inactive object and hands their TextAsset fields the shipped file
-    // Resources/<Type>/<field>, their other serialized data fields the value in that file (JSON) where one ships,
-    // their other Unity-object fields blank placeholders.
+    // Resources/<Type>/<field>, their other Unity-object fields blank placeholders.
     static GameObject Fill(GameObject go, params Type[] components)
     {
         go.SetActive(false);
@@ -274,11 +349,6 @@ public static class FirstScene
                 if (f.FieldType == typeof(TextAsset) && f.GetValue(c) == null)
                 {
                     f.SetValue(c, Resources.Load<TextAsset>(type.Name + "/" + f.Name));
-                }
-                else if (!typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && (f.IsPublic || f.IsDefined(typeof(SerializeField)))
-                    && Resources.Load<TextAsset>(type.Name + "/" + f.Name) is TextAsset data)
-                {
-                    f.SetValue(c, Newtonsoft.Json.JsonConvert.DeserializeObject(data.text, f.FieldType));
                 }
             }
             Placeholders.Fill(c);
