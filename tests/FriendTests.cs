@@ -126,8 +126,7 @@ public class FriendTests : Scene, IDisposable
     {
         server.State.Get(Friend).Name = "Bob";
         server.State.Get(Me).Helps.Add(new Help { From = Friend, BuildKey = "Wheat_Crop_01|Wheat_Crop_01", Num = 2 });
-        PlayerPrefs.SetString("LtUid", "2");
-        PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, Me.ToString());
+        PlayerFromBefore(Me);
         Assert.True(Program.Boot());
         Assert.True(Pump(() => HaoYouBangZhuDialog.instance != null && HaoYouBangZhuDialog.instance.itemTable.GetComponentsInChildren<HaoYouBangZhuTiao>().Length == 1));
         var row = HaoYouBangZhuDialog.instance.itemTable.GetComponentInChildren<HaoYouBangZhuTiao>();

@@ -151,4 +151,32 @@ public class RankAndEventTests : Scene, IDisposable
         Assert.NotNull(mine.LocalPlayer);
         Assert.Contains("LEADER", server.Dapi.Members[mine.Id][SVGameManager.PlayerID.ToString()]);
     }
+
+    // The market's rank button: the market-level tab lists the boards' players by market value, the sales tab by sales.
+    [Fact]
+    public void MarketRankTabsListThePlayersByMarketValueAndBySales()
+    {
+        foreach (var (id, name, prise, sales) in new[] { (Other, "Bob", 900L, 70L), (Other + 1, "Ann", 300L, 200L) })
+        {
+            server.State.Get(id).Name = name;
+            server.State.Get(id).Ranks["AF4"] = prise;
+            server.State.Get(id).Ranks["AF5"] = sales;
+        }
+        // A player from before the socket flag who played through the tutorial in an earlier session (in that session
+        // the tutorial's flow state stays over the market's, where the rank list shows the farm's ranks).
+        PlayerFromBefore(Me);
+        Assert.True(Program.Boot());
+        PastTheTutorial();
+        Restart();
+
+        MarketHud.Instance.SendMessage("OnPaimingClick");
+        Assert.True(Pump(() => RanklistPanel.instance != null && Rows(RanklistPanel.instance, RankType.MARKETLEVEL).Length == 3));
+        var panel = RanklistPanel.instance;
+        Assert.Equal(new[] { "Bob", "Ann", GameRegister.getPlayerName() }, Rows(panel, RankType.MARKETLEVEL).Select(r => r.tileJiazuming.text));
+        Assert.Equal("3", panel.offRank.tilePaiming.text);
+
+        panel.SendMessage("OnTabMarketSellSelect");
+        Assert.True(Pump(() => Rows(panel, RankType.MARKETSELL).Length >= 2 && Rows(panel, RankType.MARKETLEVEL).Length == 0));
+        Assert.Equal(new[] { "200", "70" }, Rows(panel, RankType.MARKETSELL).Take(2).Select(r => r.tileFanrongdu.text));
+    }
 }

@@ -269,4 +269,20 @@ public class RoleTests : Scene
         Assert.NotNull(Object.FindObjectOfType<BuyRoleDialog>());
         server.Stop();
     }
+
+    // The registration dialog's rename button: the name goes to the server, and its answer is shown.
+    [Fact]
+    public void RenameShowsTheServersAnswer()
+    {
+        PlayerFromBefore();
+        var server = Scene.Boot();
+        GameRegister.Instance.SendMessage("OnRename");
+        var dialog = Object.FindObjectOfType<GiveNameDialog>();
+        dialog.nameInput.text = "Kate";
+        dialog.SendMessage("OnConfirm");
+        Assert.True(Pump(() => InfoToaster.Instance != null));
+        Assert.Equal("改名成功：Kate", InfoToaster.Instance.Description);
+        Assert.Equal("Kate", server.State.Find(Me).Name);
+        server.Stop();
+    }
 }

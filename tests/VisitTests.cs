@@ -84,8 +84,7 @@ public class VisitTests : Scene, IDisposable
         AlnoLor.NetworkManager.Connector.Disconnect();
         Statics.Reset();
         Application.SetPersistentDataPath(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
-        PlayerPrefs.SetString("LtUid", "2");
-        PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, Friend.ToString());
+        PlayerFromBefore(Friend);
         Assert.True(Program.Boot());
         Assert.True(Pump(() => SocketManager.IsOnline()));
         MarketVisitOthersManager.Instance.Visit((ulong)player.Id, VisitFocusArea.Market);   // as the friend list's visit button asks
