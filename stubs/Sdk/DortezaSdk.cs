@@ -54,17 +54,7 @@ public static class DortezaSdk
         }
 
         // The SDK's guest account, made once and kept on the device.
-        public static string getUid()
-        {
-            string uid = PlayerPrefs.GetString(GuestUidKey, string.Empty);
-            if (uid.Length == 0)
-            {
-                uid = new System.Random().Next(100000000, 200000000).ToString();
-                PlayerPrefs.SetString(GuestUidKey, uid);
-                PlayerPrefs.Save();
-            }
-            return uid;
-        }
+        public static string getUid() { return GMGSDK.user.GuestId(GuestUidKey); }
 
         public static string getToken() { return token; }
 

@@ -87,13 +87,16 @@ public static class GMGSDK
     {
         const string GuestUidKey = "GMGSDK.guestUid";
 
-        public static string getUid()
+        public static string getUid() { return GuestId(GuestUidKey); }
+
+        // A guest account's id: made once and kept on the device under the SDK's key.
+        internal static string GuestId(string key)
         {
-            string uid = PlayerPrefs.GetString(GuestUidKey, string.Empty);
+            string uid = PlayerPrefs.GetString(key, string.Empty);
             if (uid.Length == 0)
             {
                 uid = new System.Random().Next(100000000, 200000000).ToString();
-                PlayerPrefs.SetString(GuestUidKey, uid);
+                PlayerPrefs.SetString(key, uid);
                 PlayerPrefs.Save();
             }
             return uid;
