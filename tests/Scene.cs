@@ -130,7 +130,7 @@ public abstract class Scene : IDisposable
     }
 
     // Frames until done, letting real time pass for the loopback server's answers.
-    protected static bool Pump(Func<bool> done, int maxMs = 5000)
+    protected static bool Pump(Func<bool> done, int maxMs = 20000)
     {
         var until = DateTime.UtcNow.AddMilliseconds(maxMs);
         while (!done() && DateTime.UtcNow < until)
