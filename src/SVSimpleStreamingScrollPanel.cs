@@ -27,9 +27,13 @@ public class SVSimpleStreamingScrollPanel : MonoBehaviour
         }
     }
 
+    // (its owner may have filled it already when it started)
     void Start()
     {
-        Fetch();
+        if (_cells.Count == 0)
+        {
+            Fetch();
+        }
     }
 
     // Drops the rows and fetches them again.

@@ -82,6 +82,7 @@ public class SeafarerManager_New : MonoBehaviour, IUserBlobCallbacks2 {
 		buyDialog = SVUIManager.Instance.OpenCustomDialog<CommunityDialog>();
 		if(openSell)
 			buyDialog.SetDefaultTab(buyDialog.TradeSellTab);
+		Request_GetMine();
     }
 
     public void CloseBuyDialog()

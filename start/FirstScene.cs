@@ -69,6 +69,7 @@ public static class FirstScene
         // The farm's builders, hidden while the player visits a friend and shown again on coming home.
         SceneObject("BuildingHeroController", typeof(BuildingHeroController));
         MoneyTree();
+        TradingDialog();
         // The tool interaction of the board (tutorial steps ask for its tool window).
         SceneObject("ToolInteractController", typeof(ToolInteractController));
     }
@@ -161,6 +162,30 @@ public static class FirstScene
         Resources.Load<GameObject>("prefabs/characters/xiong_touzhai").AddComponent<Animation>();
         tree.gameObject.SetActive(true);
         thief.gameObject.SetActive(true);
+    }
+
+    // The trading dialog (opened by its type): its tabs show the world's and the friends' stalls (each in a scroll list
+    // that it fills), then the player's own stall (the stall tab).
+    static void TradingDialog()
+    {
+        var go = Resources.Load<SVDialog>("CommunityDialog").gameObject;
+        var dialog = Fill(go, typeof(CommunityDialog)).GetComponent<CommunityDialog>();
+        var tabs = dialog.TradeSellTab.transform.parent;
+        dialog.Tabs = new[] { Child<GameSettingsTab>(tabs, "WorldTab"), Child<GameSettingsTab>(tabs, "FriendsTab"), dialog.TradeSellTab };
+        foreach (var tab in new[] { TradeBuyPanel_New.TradingTab.Global, TradeBuyPanel_New.TradingTab.Friends })
+        {
+            var stalls = Child<TradeBuyPanel_New>(dialog, tab + "Panel");
+            stalls.TabType = tab;
+            dialog.Tabs[(int)tab].target = Fill(stalls.gameObject, typeof(TradeBuyPanel_New), typeof(SVSimpleStreamingScrollPanel));
+            // A stall's row: its name, the grid of its offers and the place of its owner's card.
+            var row = Prefab("StallRow");
+            Child<UILabel>(row.transform, "ShopName");
+            Child<UIGrid>(row.transform, "Offers");
+            new GameObject("FriendCardAnchor").transform.SetParent(row.transform, false);
+            stalls.GetComponent<SVSimpleStreamingScrollPanel>().CellPrefab = row;
+        }
+        dialog.TradeSellTab.target = Fill(Child<TradeSellPanel>(dialog, "StallPanel").gameObject, typeof(TradeSellPanel));
+        go.SetActive(true);
     }
 
     // The rank dialog: each tab holds the marker of its rank type, and RankSort puts the tabs of the current game

@@ -202,6 +202,122 @@ public class FarmTests : Scene
         server.Stop();
     }
 
+    // The player trading from the booted game: a player from before the socket flag, online.
+    static GameServer.LocalServer Trader()
+    {
+        PlayerFromBefore();
+        var server = Boot();
+        PastTheTutorial();
+        Assert.True(Pump(() => SocketManager.IsOnline() && server.IsOnline(Me), 20000));
+        return server;
+    }
+
+    // The offer cells of the trading dialog's world tab that show a buy button, once fetched.
+    static TradeBuyOfferCell_New[] WorldOffers()
+    {
+        return TradeBuyPanel_New.Instance.GetComponentsInChildren<TradeBuyOfferCell_New>().Where(c => c.BuyButton.gameObject.activeSelf).ToArray();
+    }
+
+    [Fact]
+    public void BuyingAWorldStallsOfferPaysItsPriceAndTheStallShowsItSold()
+    {
+        var server = Trader();
+        var seller = server.State.Register("300999999");
+        Sell(server, seller, "wheat");
+        Currency.SetCount("coin", 100);
+        int wheat = Currency.GetCount("wheat");
+
+        // The world tab lists the other players' stalls; the offer's buy button pays its price for its goods.
+        WorldTab();
+        var cell = Assert.Single(WorldOffers());
+        Assert.Equal(("x5", "20"), (cell.Count.text, cell.Price.text));
+        cell.SendMessage("OnBuy");
+        Assert.True(Pump(() => Currency.GetCount("coin") != 100, 20000));
+        Assert.Equal(80, Currency.GetCount("coin"));
+        Assert.Equal(wheat + 5, Currency.GetCount("wheat"));
+        Assert.Contains("\"status\":1", Ask(server, seller, "logic=Shop&type=8&fId=" + seller.Id));
+        Assert.Contains("\"buyer\":\"" + Me + "\"", Ask(server, seller, "logic=Shop&type=8&fId=" + seller.Id));
+
+        Assert.True(cell.RibbonBought.gameObject.activeSelf);
+
+        // The same offer bought again (a second tap before the cell turned) is refused by the server and costs nothing.
+        cell.SendMessage("OnBuy");
+        Pump(() => false, 500);
+        Assert.Equal(80, Currency.GetCount("coin"));
+        server.Stop();
+    }
+
+    static void Sell(GameServer.LocalServer server, GameServer.Player who, string item)
+    {
+        Ask(server, who, "logic=Shop&type=1&json=" + System.Uri.EscapeDataString("{\"itemId\":\"" + item + "\",\"amount\":5,\"price\":4,\"index\":0}"));
+    }
+
+    // The world tab of the trading dialog, opened anew.
+    static void WorldTab()
+    {
+        SVUIManager.Instance.CloseAllDialogs(false);
+        EngineLoop.Run(2);
+        SeafarerManager_New.Instance.OpenBuyDialog();
+        EngineLoop.Step();
+        CommunityDialog.Instance.Tabs[0].SendMessage("OnClick");
+        Assert.True(Pump(() => WorldOffers().Length > 0, 20000));
+    }
+
+    [Fact]
+    public void WorldStallsAreFetchedOnceAnHourUnlessKeysSkipTheWait()
+    {
+        var server = Trader();
+        Sell(server, server.State.Register("300555002"), "wheat");
+        Sell(server, server.State.Find(Me), "bread");
+
+        // The world tab lists the other players' goods on sale, not the player's own stall.
+        WorldTab();
+        Assert.Equal(SVProtoDatabase.GetDataByTypeAndId<ProtoInventoryItem>("wheat").GetItemName(), Assert.Single(WorldOffers()).ItemName.text);
+        Assert.InRange(SeafarerManager_New.Instance.SecondsUntilNextSync(), 3590, 3600);
+
+        // A new stall within the hour: the listing stays as fetched, and skipping the wait needs the keys.
+        Sell(server, server.State.Register("300555003"), "honey");
+        WorldTab();
+        Pump(() => false, 500);
+        Assert.Single(WorldOffers());
+        var panel = TradeBuyPanel_New.Instance;
+        Currency.SetCount("key", 0);
+        panel.SendMessage("OnSpeedUpClick", panel.gameObject);
+        Assert.True(SeafarerManager_New.Instance.SecondsUntilNextSync() > 0);
+
+        Currency.SetCount("key", 5);
+        panel.SendMessage("OnSpeedUpClick", panel.gameObject);
+        Assert.Equal(0, Currency.GetCount("key"));
+        Assert.True(Pump(() => WorldOffers().Length == 2, 20000));
+        server.Stop();
+    }
+
+    // The trading dialog's stall tab lists the player's stall from the server; a sold slot, tapped, pays its takings once.
+    [Fact]
+    public void SoldStallSlotPaysItsTakingsOnceFromTheTradingDialog()
+    {
+        var server = Trader();
+        var me = server.State.Find(Me);
+        var buyer = server.State.Register("300888888");
+        Sell(server, me, "wheat");
+        Assert.Contains("\"status\":1", Ask(server, buyer, "logic=Shop&type=5&seller=" + me.Id + "&index=0"));
+        int coins = Currency.GetCount("coin");
+
+        SeafarerManager_New.Instance.OpenBuyDialog(true);
+        System.Func<TradeSellOfferCell_New> sold = () => CommunityDialog.Instance.TradeSellTab.target.GetComponentsInChildren<TradeSellOfferCell_New>().FirstOrDefault(c => c.Offer.index == 0);
+        Assert.True(Pump(() => sold() != null, 20000));
+        var cell = sold();
+        Assert.Equal(1, cell.Offer.status);
+        cell.OnClick();
+        Assert.True(Pump(() => Currency.GetCount("coin") == coins + 20, 20000));
+        Assert.Equal(0, cell.Offer.status);
+        Assert.StartsWith("[{\"id\":\"" + me.Id + "_0\",\"index\":0,\"status\":0", Ask(server, me, "logic=Shop&type=8&fId=" + me.Id));
+        cell.OnClick();
+        Pump(() => false, 500);
+        Assert.Equal(coins + 20, Currency.GetCount("coin"));
+        server.Stop();
+    }
+
     // Jobs whose parts the booted market does not hold (the farm's world objects, the trading dialog's panels): on
     // parts made here until the program holds them.
     // The game data and the player, as the managers' prefab brings them up.
@@ -250,37 +366,6 @@ public class FarmTests : Scene
         {
             return http.GetStringAsync(server.BaseUrl + "/BearFarm/Bear?" + query + "&uid=" + who.Id).Result;
         }
-    }
-
-    [Fact]
-    public void BuyingATradeOfferPaysItsPriceAndTheStallShowsItSold()
-    {
-        var server = new GameServer.LocalServer();
-        var me = OnlineBoot(server);
-        var seller = server.State.Register("300999999");
-        Ask(server, seller, "logic=Shop&type=1&json=" + System.Uri.EscapeDataString("{\"itemId\":\"wheat\",\"amount\":5,\"price\":4,\"index\":0}"));
-        Make<EverydayWorkConfigManager>();
-        Make<EverydayWorkManager>();
-        Make<SeafarerManager_New>();
-        var panel = Make<TradeBuyPanel_New>();
-        EngineLoop.RunUntil(() => SVGameManager.Instance.getScenesLoadPorgress() >= 1f, 300);
-        Currency.SetCount("coin", 100);
-        var offer = new SeafarerOffer { itemId = "wheat", amount = 5, price = 4, costItem = "coin", status = 3, index = 0, seller = seller.Id.ToString() };
-        var cell = Make<TradeBuyOfferCell_New>();
-
-        // The cell's buy button, once the storage has room, hands the offer to its panel.
-        panel.SetSold(cell, offer);
-        Until(() => Currency.GetCount("coin") != 100);
-        Assert.Equal(80, Currency.GetCount("coin"));
-        Assert.Equal(5, Currency.GetCount("wheat"));
-        Assert.Contains("\"status\":1", Ask(server, seller, "logic=Shop&type=8&fId=" + seller.Id));
-        Assert.Contains("\"buyer\":\"" + me.Id + "\"", Ask(server, seller, "logic=Shop&type=8&fId=" + seller.Id));
-
-        // The same offer bought again is refused by the server and costs nothing.
-        panel.SetSold(cell, offer);
-        Until(() => false, 20);
-        Assert.Equal(80, Currency.GetCount("coin"));
-        server.Stop();
     }
 
     [Fact]

@@ -111,65 +111,6 @@ public class MerchantTests : Scene
         server.Stop();
     }
 
-    // What another player's client asks of the server.
-    static string Ask(GameServer.LocalServer server, GameServer.Player who, string query)
-    {
-        using (var http = new System.Net.Http.HttpClient())
-        {
-            return http.GetStringAsync(server.BaseUrl + "/BearFarm/Bear?" + query + "&uid=" + who.Id).Result;
-        }
-    }
-
-    static void Sell(GameServer.LocalServer server, GameServer.Player who, string item, int index)
-    {
-        Ask(server, who, "logic=Shop&type=1&json=" + System.Uri.EscapeDataString("{\"itemId\":\"" + item + "\",\"amount\":5,\"price\":4,\"index\":" + index + "}"));
-    }
-
-    [Fact]
-    public void WorldStallsAreFetchedOnceAnHourUnlessKeysSkipTheWait()
-    {
-        var server = StartServer();
-        var me = server.State.Register("300555001");
-        PlayerPrefs.SetString("LtUid", me.Uid);
-        PlayerPrefs.SetString("LtAddressKey", me.Uid);
-        SocialNet.UserID = (ulong)me.Id;
-        Data();
-        Spawn<GameCenter>();
-        Spawn<SocketManager>();
-        Spawn<SVUIManager>();
-        var seller = server.State.Register("300555002");
-        Sell(server, seller, "wheat", 0);
-        Sell(server, me, "bread", 0);
-        var seafarer = Make<SeafarerManager_New>();
-        var panel = Make<TradeBuyPanel_New>();
-        EngineLoop.RunUntil(() => SVGameManager.Instance.getScenesLoadPorgress() >= 1f, 300);
-
-        // The world tab lists the other players' goods on sale, not the player's own stall.
-        List<object> got = null;
-        panel.PerformFetch(list => got = list);
-        Assert.True(Pump(() => got != null));
-        var stall = (SellerOffers)Assert.Single(got);
-        Assert.Equal("wheat", Assert.Single(stall.offers).itemId);
-        Assert.InRange(seafarer.SecondsUntilNextSync(), 3590, 3600);
-
-        // A new stall within the hour: the listing stays as fetched, and skipping the wait needs the keys.
-        Sell(server, server.State.Register("300555003"), "bread", 0);
-        panel.PerformFetch(list => got = list);
-        Assert.Single(got);
-        panel.SendMessage("OnSpeedUpClick", panel.gameObject);
-        Assert.True(seafarer.SecondsUntilNextSync() > 0);
-
-        Currency.SetCount("key", 5);
-        panel.SendMessage("OnSpeedUpClick", panel.gameObject);
-        Assert.Equal(0, Currency.GetCount("key"));
-        EngineLoop.Step();
-        got = null;
-        panel.PerformFetch(list => got = list);
-        Assert.True(Pump(() => got != null));
-        Assert.Equal(2, got.Count);
-        server.Stop();
-    }
-
     [Fact]
     public void GrowingHivesFastFinishCostsKeysAndBringsItsHoneyNow()
     {
