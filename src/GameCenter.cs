@@ -1370,7 +1370,7 @@ public class GameCenter : MonoBehaviour
     /// <returns></returns>
     public bool IsCMCC()
     {
-        string channel = NearByManager.Instance.ChannelId;
+        string channel = ChannelId;
         return PaymentSDK.getInstance.IsMobile() && channel != "2000000" && channel != "0002160" && channel != "0001582" && OpenMonthCardMobile;     //排除公版、游币支付、虫虫支付
         
     }

@@ -418,28 +418,16 @@ public class FarmTests : Scene
         return go;
     }
 
+    // The pets' shop (opened by no button of the market): the booted pets, paid through the store.
     [Fact]
     public void LockedPetIsUnlockedOnlyWhenItsPaymentGoesThrough()
     {
-        Data();
-        Spawn<GameCenter>();
-        Spawn<SVUIManager>();
-        Spawn<NearByManager>();
-        Make<LanguageConfManager>();
-        Make<IAPManager_New>();
-        PetManager.allPetList.Clear();
-        Make<PetManager>();
+        var server = Boot();
+        PastTheTutorial();
+        var dialog = SVUIManager.Instance.OpenCustomDialog<BuyPetDialog>();
         EngineLoop.Step();
-        var go = new GameObject("BuyPetDialog");
-        go.SetActive(false);
-        var dialog = go.AddComponent<BuyPetDialog>();
-        Placeholders.Fill(dialog);
-        dialog.item = Prefab<BuyPetItem>();
-        dialog.appearSounds = new[] { "pet_dog", "pet_cat", "pet_rabbit" };
-        go.SetActive(true);
-        EngineLoop.Step();
-        dialog.SendMessage("OnArrowRight");
         var cat = PetManager.GetPetById(1);
+        for (int i = 0; i < 3 && dialog.nameLabel.text != cat.name; i++) dialog.SendMessage("OnArrowRight");
         Assert.Equal(cat.name, dialog.nameLabel.text);
         Assert.True(cat.IsLock);
 
@@ -460,6 +448,7 @@ public class FarmTests : Scene
         }
         Assert.False(cat.IsLock);
         Assert.False(System.Convert.ToBoolean(PlayerPrefs.GetString(cat.lockMemory, "true")));
+        server.Stop();
     }
 
     [Fact]
