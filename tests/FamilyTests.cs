@@ -58,7 +58,7 @@ public class FamilyTests : Scene, IDisposable
 
         // The family entrance lists A's family; applying joins it and its panel lists both members.
         RalmeBex.FamilyHelper.TryEnterFamily();
-        Assert.True(Pump(() => SVUIManager.Instance.GetOpenDialogs().Any(d => d.GetComponent<RalmeBex.FamilyListPanel>() != null)));
+        Assert.True(Pump(() => SVUIManager.Instance.GetOpenDialogs().Any(d => d.GetComponent<RalmeBex.FamilyListPanel>()?.grid.GetComponentsInChildren<RalmeBex.FamilyListItem>().Length == 1)));
         var item = Open<RalmeBex.FamilyListPanel>().grid.GetComponentsInChildren<RalmeBex.FamilyListItem>().Single();
         Assert.Equal(("Bears", "1/20"), (item.familyName.text, item.familyCount.text));
         item.SendMessage("OnApply");
