@@ -98,6 +98,15 @@ public class SVGameManager : LTComm.UnitySingleton<SVGameManager>
             {
                 SVEngineNotifications.RaiseResourceChanged("currency", item.Key, item.Value, 0);
             }
+            // The market open was built from the device's save: it opens again from the server's, at its level (as the
+            // market's upgrade opens the market of a level when it has closed the one open, MarketHud.OnBuid).
+            MarketHud hud = MarketHud.Instance;
+            if (hud != null && hud.cur_Market != null && !MarketHud.isVisitMode)
+            {
+                MarketHud.cur_level = SuperMarketMgr.Instance.mMarketLevel;
+                hud.cur_Market.GetComponent<SVDialog>().CloseDelegate = () => hud.OpenSuperMarket(MarketHud.cur_level);
+                SVUIManager.Instance.CloseDialog(hud.cur_Market.gameObject);
+            }
         }
     }
 

@@ -129,6 +129,8 @@ public static class FirstScene
         }
         // The game's settings prefab.
         Fill(Resources.Load("GlobalConfig") as GameObject, typeof(GlobalConfigSingleton)).SetActive(true);
+        // The settings dialog's account tab shows the account page (a tab's page that code sets is the event dialog's).
+        m.settingDialog.GetComponent<GameSettingsDialog>().accountTab.targetPrefab = Prefab("AccountPage", typeof(GameSettingsAccountPage));
         m.burstEffectBg.AddComponent<MParticleScaler>();
         m.shangxintip.AddComponent<UIForwardEvents>();
         // The shelves' skin-change button.

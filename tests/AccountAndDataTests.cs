@@ -1,123 +1,82 @@
-using System;
-using System.Threading;
+using System.IO;
 using GameServer;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 
+// The account, the player's save, the game data and quests, on the program as the start boots it.
 public class AccountAndDataTests : Scene
 {
-    // The managers of the first scene that the login reads (the market's level from its config data).
-    static void MarketManagers()
-    {
-        Spawn<MarketDataManager>();
-        Managers(typeof(LanguageConfManager), typeof(MarketConfManager));
-    }
-
     [Fact]
-    public void RegisteringThenLoggingInReachesTheSamePlayer()
+    public void ChinaPlayerWhoRegisteredLogsInAsTheSamePlayerOnTheNextStart()
     {
-        var server = StartServer();
-        SocialNet.UserID = 0;
-        // A signed-in device as the SDK leaves it, and the name chosen on the role page.
-        PlayerPrefs.SetString("LtUid", "7");
-        PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, "300000007");
-        PlayerPrefs.SetString(GameRegister.PLAYERKEY_NAME, "Anna");
-        Spawn<LanguageMgr>();
-        Spawn<GameCenter>();
-        EngineLoop.Step();
+        var server = Program.StartServer();
+        Assert.True(Program.Boot(china: true));
+        long me = (long)SocialNet.UserID;
+        GameRegister.Instance.SendMessage("OnStartGame");
+        Assert.True(Pump(() => PlayerPrefs.GetInt(GameRegister.PLAYERKEY_REGISTER) == GameRegister.REGISTER_CUCCESS));
 
-        bool registered = false;
-        GameCenter.Instance.WebRegist(() => registered = true);
-        Assert.True(Pump(() => registered));
-
-        var p = Assert.Single(server.State.Players.Values);
-        Assert.Equal(300000007L, p.Id);
-        Assert.Equal("Anna", p.Name);
-        Assert.Equal(GameRegister.REGISTER_CUCCESS, PlayerPrefs.GetInt(GameRegister.PLAYERKEY_REGISTER));
-        Assert.Equal(300000007UL, SocialNet.UserID);
-
-        // The socket login of the same device lands on that player.
-        MarketManagers();
-        Spawn<SocketManager>().Connect();
-        Assert.True(Pump(() => SocketManager.socketState == SocketManager.SOCKET_ONLINE));
-        Assert.True(server.IsOnline(p.Id));
+        EngineLoop.Reset();
+        AlnoLor.NetworkManager.Connector.Disconnect();
+        Statics.Reset();
+        Assert.True(Program.Boot(china: true));
+        Assert.Equal(me, (long)SocialNet.UserID);
+        Assert.True(Pump(() => server.State.Find(me).Logins == 2 && server.IsOnline(me)));
         Assert.Single(server.State.Players.Values);
         server.Stop();
     }
 
-    // SocialNet lives for the whole game; its wait for the farm's load must not outlive the test.
-    static void Forget(SocialNet net)
-    {
-        SVEntityChunkManager.LoadAddedEntitiesComplete -= (Action)Delegate.CreateDelegate(typeof(Action), net, "allEntityLoaded");
-    }
-
     [Fact]
-    public void TheHeartbeatAnswerDecidesOnlineAndAFailedRegistrationLeavesThePlayerUnregistered()
+    public void HeartbeatAnswerDecidesOnlineAndARegistrationThatFailsLeavesThePlayerUnregistered()
     {
-        var server = StartServer();
-        Spawn<LanguageMgr>();
-        Spawn<GameCenter>();
-        var net = Spawn<SocialNet>();
-        Assert.True(Pump(() => SocialNet.isOnline));
-        Assert.True(SVNetStatus.IsOnline());
-        Forget(net);
+        var server = Boot();
+        Assert.True(Pump(() => SVNetStatus.IsOnline()));
 
+        // The server is gone when the game starts again: its heartbeat gets no answer, nor does the registration.
         server.Stop();
-        UnityEngine.Object.DestroyImmediate(net.gameObject);
-        net = Spawn<SocialNet>();
-        Assert.True(Pump(() => !SocialNet.isOnline));
-        Forget(net);
-
-        bool called = false;
-        PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, "300000008");
-        GameRegister.PlayerRegister(() => called = true);
-        Assert.True(Pump(() => called));
+        Restart();
+        GameRegister.Instance.SendMessage("OnStartGame");
+        Assert.True(Pump(() => PlayerPrefs.GetInt("SVBootstrapFirstTime") == 1));
+        EngineLoop.Run(30);
+        Assert.False(SVNetStatus.IsOnline());
         Assert.False(PlayerPrefs.HasKey(GameRegister.PLAYERKEY_REGISTER));
     }
 
     [Fact]
-    public void ThePlayersSavedDataAndPrefsComeBackAfterARestart()
+    public void PlayedTutorialIsKeptOverARestart()
     {
-        Spawn<FreeVideoManager>();
-        Assert.True(Pump(() => SVGameManager.Instance.IsLoaded, 1000));
-        FreeVideoManager.LastCollectCount = 3;
-        FreeVideoManager.LastVideoTime = "2026-12-10";
-        GameRegister.PlayerBirthday = "2001-2-3";
-        SVGameManager.Instance.SaveUserBlob(true);
+        var server = Boot();
+        PastTheTutorial();
+        EngineLoop.Run(10);
+        var goods = SuperMarketMgr.Instance.shelfGoodsDatas.Count;
 
-        EngineLoop.Reset();         // the app is closed; its save folder stays
-        Spawn<FreeVideoManager>();
-        Assert.True(Pump(() => SVGameManager.Instance.IsLoaded, 1000));
-        Assert.Equal(3, FreeVideoManager.LastCollectCount);
-        Assert.Equal("2026-12-10", FreeVideoManager.LastVideoTime);
-        Assert.Equal("2001-2-3", GameRegister.PlayerBirthday);
+        Restart();
+        Assert.False(FTUEManager.IsOnRails());
+        Assert.Equal(ProtoQuestState.Completed, SVQuestManager.Instance.GetState("QST_FTUE_SuperMarket_06"));
+        Assert.Equal(goods, SuperMarketMgr.Instance.shelfGoodsDatas.Count);
+        server.Stop();
     }
 
     [Fact]
-    public void ABrokenSaveFileFallsBackToThePreviousSave()
+    public void BrokenSaveFileFallsBackToTheSaveBefore()
     {
-        Spawn<FreeVideoManager>();
-        Assert.True(Pump(() => SVGameManager.Instance.IsLoaded, 1000));
-        FreeVideoManager.LastCollectCount = 1;
-        SVGameManager.Instance.SaveUserBlob(true);
-        FreeVideoManager.LastCollectCount = 2;
-        SVGameManager.Instance.SaveUserBlob(true);
+        var server = Boot();
+        PastTheTutorial();
+        EngineLoop.Run(10);
+        SVGameManager.Instance.SendMessage("OnApplicationPause", true);     // the player leaves the app: it saves
         var file = new SVBlobIO(SVGameManager.UserBlobName).FilePath;
-        System.IO.File.WriteAllBytes(file, System.IO.File.ReadAllBytes(file)[..40]);      // cut short
+        File.WriteAllBytes(file, File.ReadAllBytes(file)[..40]);            // cut short
 
-        EngineLoop.Reset();
-        Spawn<FreeVideoManager>();
-        Assert.True(Pump(() => SVGameManager.Instance.IsLoaded, 1000));
-        Assert.Equal(1, FreeVideoManager.LastCollectCount);
+        Restart();
+        Assert.False(FTUEManager.IsOnRails());
+        Assert.Equal(ProtoQuestState.Completed, SVQuestManager.Instance.GetState("QST_FTUE_SuperMarket_06"));
+        server.Stop();
     }
 
     [Fact]
-    public void TheShippedGameDataIsFoundByTypeAndIdWithItsOverridesApplied()
+    public void ShippedGameDataIsFoundByTypeAndIdWithItsOverridesApplied()
     {
-        Spawn<GameProtoDatabase>();
-
-        var wheat = SVProtoDatabase.GetDataByTypeAndId<ProtoInventoryItem>("wheat");
-        Assert.Equal(2, wheat.sellPrice);
+        var server = Boot();
+        Assert.Equal(2, SVProtoDatabase.GetDataByTypeAndId<ProtoInventoryItem>("wheat").sellPrice);
         Assert.Equal(100, SVProtoDatabase.GetProtoLevelForLevel(3).xpRequirement);
         Assert.Equal("key", GameProtoDatabase.GetHardCostCurrencyName());
         Assert.True(GameProtoDatabase.IsSpecialCurrency("speedseed"));
@@ -128,133 +87,68 @@ public class AccountAndDataTests : Scene
         Assert.Equal(15, bread.sellPrice);
         Assert.Equal(20, bread.offerPrice);
         Assert.Equal("wheat", bread.purchaseCosts[0].Key);
-    }
 
-    [Fact]
-    public void TheSettingsManagerServesLoadedSettingsAndAnOverrideChangesThem()
-    {
-        Spawn<GameProtoDatabase>();
-        var settings = Spawn<GameSettingManager>();
+        // An override of an item that costs nothing keeps its empty cost list; a setting's override is what it reads.
+        ProtoEditorData.getInstance().ApplyOverride("ProtoInventoryItemOverride", "speedseed", JObject.Parse("{\"hardCashPrice\": 6}"));
+        var seed = SVProtoDatabase.GetDataByTypeAndId<ProtoInventoryItem>("speedseed");
+        Assert.Equal(6, seed.hardCashPrice);
+        Assert.Empty(seed.purchaseCosts);
         ProtoEditorData.getInstance().ApplyOverride("ProtoSettingOverride", "MotdLevelGate", JObject.Parse("{\"stringValue\": \"4\"}"));
-        ProtoEditorData.getInstance().ApplyOverride("ProtoSettingOverride", "NewSetting", JObject.Parse("{\"stringValue\": \"9\"}"));
-        SVEngineNotifications.RaiseGameDidLoad();
-
-        Assert.Equal("3", settings.Get("GiftingLevelGate").stringValue);
-        Assert.Equal("4", settings.Get("MotdLevelGate").stringValue);
-        Assert.Equal("9", settings.Get("NewSetting").stringValue);
+        Assert.Equal("4", SVProtoDatabase.GetSetting("MotdLevelGate").stringValue);
+        server.Stop();
     }
 
     [Fact]
-    public void TheAccountPageChecksThePasswordsAndClosesOnCancel()
+    public void AccountPageOfTheSettingsChecksThePasswordsAndClosesOnCancel()
     {
-        var go = new GameObject("AccountPage");
-        go.SetActive(false);
-        var page = go.AddComponent<GameSettingsAccountPage>();
-        Placeholders.Fill(page);
-        foreach (var box in go.GetComponentsInChildren<LabelledTextBox>(true)) Placeholders.Fill(box);
-        go.SetActive(true);
-        bool closed = false;
-        page.Closed += p => closed = true;
+        var server = Boot();
+        PastTheTutorial();
+        MarketHud.Instance.SendMessage("OnSetting");
+        EngineLoop.Run(2);
+        var tab = GameSettingsDialog.Current.accountTab;
+        tab.SendMessage("OnClick");
+        var page = tab.target.GetComponent<GameSettingsAccountPage>();
+        Assert.True(page.gameObject.activeInHierarchy);
+        Assert.Equal(GameSettingsAccountPage.NetworkType.WithFriendsNetwork, page.Network);
+
         page.Password.Text = "secret";
         page.PasswordAgain.Text = "secrets";
-        page.ConnectButton.gameObject.SendMessage("OnClick");
-        Assert.NotNull(SVUIManager.Instance.GetOpenDialogs().Find(d => d.GetComponent<SVGenericDialog>() != null));
+        page.ConnectButton.SendMessage("OnClick");
+        EngineLoop.Run(2);
+        var error = UnityEngine.Object.FindObjectOfType<SVGenericDialog>();
+        Assert.Equal(("Error", "The passwords do not match."), (error.TitleLabel.text, error.BodyLabel.text));
 
         // Matching passwords: no network account can be made on this device, so the page stays.
         page.PasswordAgain.Text = "secret";
-        page.ConnectButton.gameObject.SendMessage("OnClick");
+        page.ConnectButton.SendMessage("OnClick");
         Assert.True(page.gameObject.activeSelf);
-        Assert.False(closed);
 
-        page.CancelButton.gameObject.SendMessage("OnClick");
+        page.CancelButton.SendMessage("OnClick");
         Assert.False(page.gameObject.activeSelf);
-        Assert.True(closed);
+        server.Stop();
     }
 
-    // The game's data and quest managers as the first scene holds them, loaded.
-    static SVQuestManager LoadedQuests()
-    {
-        Spawn<LanguageMgr>();
-        Spawn<GameCenter>();
-        Spawn<GameProtoDatabase>();
-        Spawn<SVActionManager>();
-        var quests = SVQuestManager.Instance;
-        InventoryHelper.Currency.GetCount("coin");     // the player and its inventories are there before the load
-        Assert.True(Pump(() => SVGameManager.Instance.IsLoaded, 1000));
-        EngineLoop.Step();
-        return quests;
-    }
-
+    // A player whose save on this device holds 10 coins: the welcome quest's task (have 10 coins) is done at load; its
+    // reward comes when its dialog is closed, and both stay after a restart.
     [Fact]
-    public void AQuestStartsOnLoadCompletesOnItsTaskAndRewardsWhenItsDialogIsClosed()
+    public void QuestDoneAtLoadRewardsWhenItsDialogIsClosedAndStaysDone()
     {
-        var quests = LoadedQuests();
-        string completed = null;
-        Action<string> onComplete = id => completed = id;
-        SVQuestManager.QuestCompeleEvent += onComplete;
-        try
-        {
-            Assert.Equal(ProtoQuestState.Active, quests.GetState("QST_Welcome"));
+        Directory.CreateDirectory(Application.persistentDataPath);
+        new SVBlobIO(SVGameManager.UserBlobName) { Contents = @"{""entities"":{""static"":[{""members"":{""SVPlayer"":{""currency"":{""coin"":10}}}}]}}" }
+            .WriteContentsToLocalStorageImmediate();
+        var server = Boot();
+        Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<QuestCompleteDialog>() != null, 300));
+        Assert.Equal(ProtoQuestState.Complete, SVQuestManager.Instance.GetState("QST_Welcome"));
 
-            InventoryHelper.Currency.Add("coin", 5, "test");
-            Assert.Equal(ProtoQuestState.Active, quests.GetState("QST_Welcome"));
-            InventoryHelper.Currency.Add("coin", 5, "test");
-            Assert.Equal(ProtoQuestState.Complete, quests.GetState("QST_Welcome"));
-
-            var dialog = SVUIManager.Instance.GetOpenDialogs().Find(d => d.GetComponent<QuestCompleteDialog>() != null);
-            dialog.gameObject.SendMessage("OnContinueButtonClick");
-            Assert.True(Pump(() => completed != null, 3000));
-            Assert.Equal("QST_Welcome", completed);
-            Assert.True(SVQuestManager.isQuestCompleted("QST_Welcome"));
-            Assert.Equal(30, InventoryHelper.Currency.GetCount("coin"));
-        }
-        finally
-        {
-            SVQuestManager.QuestCompeleEvent -= onComplete;
-        }
-    }
-
-    [Fact]
-    public void AFinishedQuestAndItsRewardStayFinishedAfterARestart()
-    {
-        var quests = LoadedQuests();
-        Assert.Equal(ProtoQuestState.Active, quests.GetState("QST_Welcome"));
-        quests.CompleteQuest(quests.GetQuest("QST_Welcome"));
-        EngineLoop.Step();          // the requested save is written
-
-        EngineLoop.Reset();
-        quests = LoadedQuests();
-        Assert.Equal(ProtoQuestState.Completed, quests.GetState("QST_Welcome"));
-        Assert.Equal(20, InventoryHelper.Currency.GetCount("coin"));
+        Object.FindObjectOfType<QuestCompleteDialog>().SendMessage("OnContinueButtonClick");
+        Assert.True(EngineLoop.RunUntil(() => SVQuestManager.isQuestCompleted("QST_Welcome"), 300));
+        Assert.Equal(30, InventoryHelper.Currency.GetCount("coin"));
         Assert.Equal(10, InventoryHelper.Currency.GetCount("xp"));
-    }
 
-    [Fact]
-    public void ATutorialSequenceWaitsOpensADialogUntilClosedThenHandsOn()
-    {
-        var actions = Spawn<SVActionManager>();
-        bool done = false;
-        var sequence = actions.Execute(new[]
-        {
-            new SVProtoAction { actionType = "Wait", param1 = "1" },
-            new SVProtoAction { actionType = "OpenDialog", param1 = "SVGenericDialog", param2 = "true" },
-            new SVProtoAction { actionType = "MarketWaitAction", param1 = "0.5" },
-        }, "tutorial");
-        sequence.onComplete = () => done = true;
-
-        EngineLoop.Run(15);
-        Assert.IsType<WaitAction>(sequence.Current);
-        EngineLoop.Run(20);
-        Assert.IsType<OpenDialogAction>(sequence.Current);
-        var dialog = Assert.Single(SVUIManager.Instance.GetOpenDialogs());
-
-        EngineLoop.Run(30);         // stays until the player closes the dialog
-        Assert.IsType<OpenDialogAction>(sequence.Current);
-        SVUIManager.Instance.CloseDialog(dialog.gameObject);
-        EngineLoop.Run(3);
-        Assert.IsType<MarketWaitAction>(sequence.Current);
-        EngineLoop.Run(20);
-        Assert.True(done);
-        Assert.True(sequence.IsComplete);
+        EngineLoop.Run(10);
+        Restart();
+        Assert.Equal(ProtoQuestState.Completed, SVQuestManager.Instance.GetState("QST_Welcome"));
+        Assert.Equal(30, InventoryHelper.Currency.GetCount("coin"));
+        server.Stop();
     }
 }

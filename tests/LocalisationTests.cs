@@ -1,29 +1,29 @@
+using System.Globalization;
 using CYRINO.Dravalin.ZLocalization;
-using CYRINO.Dravalin.ZLocalization.Command;
-using UnityEngine;
 
 public class LocalisationTests : Scene
 {
+    // A phone set to Chinese: the game starts in Chinese (the loading screen's locale file, the language table), and
+    // the settings show it as the language. (The language picked in the settings: SceneTests.)
     [Fact]
-    public void LanguageTableAnswersInTheChosenLanguage()
+    public void ChinesePhoneStartsTheGameInChinese()
     {
-        Spawn<LanguageMgr>();
-        var conf = Spawn<LanguageConfManager>();
-        conf.Language_Conf_Text = Resources.Load<TextAsset>("LanguageConfManager/Language_Conf_Text");
-        EngineLoop.Step();
-
-        LanguageMgr.Instance.CurLanguageType = SystemLanguage.English;
-        Assert.Equal("Cancel", conf.GetLanguageStrByKey("Cancel"));
-        LanguageMgr.Instance.CurLanguageType = SystemLanguage.Chinese;
-        Assert.Equal("取消", conf.GetLanguageStrByKey("Cancel"));
-    }
-
-    // The loading screen configures ZLoc with the locale's file and lists hints until a key is missing.
-    [Fact]
-    public void LocalisedTextComesFromTheLoadedLocaleFile()
-    {
-        new ConfigureLocalization().Execute("zh_CN", Resources.Load<TextAsset>("Localization/zh_CN").text, null);
-        Assert.Equal("早高峰之前先把货架摆满。", ZLoc.T("BootstrapIntro", "Hint_01"));
-        Assert.Contains("Hint_99", ZLoc.T("BootstrapIntro", "Hint_99"));
+        var culture = CultureInfo.CurrentUICulture;
+        CultureInfo.CurrentUICulture = new CultureInfo("zh-CN");
+        try
+        {
+            var server = Boot();
+            Assert.Equal("zh_CN", ZLocManager.Instance.Locale);
+            Assert.Equal("早高峰之前先把货架摆满。", ZLoc.T("BootstrapIntro", "Hint_01"));
+            Assert.Equal("取消", LanguageConfManager.Instance.GetLanguageStrByKey("Cancel"));
+            MarketHud.Instance.SendMessage("OnSetting");
+            UnityEngine.EngineLoop.Run(2);
+            Assert.Equal("简体中文", GameSettingsDialog.Current.languageLabel.text);
+            server.Stop();
+        }
+        finally
+        {
+            CultureInfo.CurrentUICulture = culture;
+        }
     }
 }

@@ -17,21 +17,29 @@ public class RewardsAndSaveTests : Scene, IDisposable
 
     static int Count(string key) { return InventoryHelper.Currency.GetCount(key); }
 
-    // A player from before the socket switch (as Scene.Online sets them), new on this device: the login brings the
-    // cloud's save after the game has loaded from the empty one; the game goes on from the cloud's and keeps it.
+    // A player from before the socket switch, new on this device, whose network comes when the game has loaded from the
+    // empty save and opened its market: the login brings the cloud's save; the game, its HUD and its market go on from it.
     [Fact]
     public void ANewDeviceContinuesFromTheCloudSave()
     {
-        PlayerPrefs.SetString("LtUid", "2");
-        PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, Me.ToString());
+        PlayerFromBefore(Me);
         PlayerPrefs.SetInt(GameRegister.PLAYER_SERVERREGISTER, 1);
         server = Program.StartServer();
         server.State.Get(Me).Record = new SVBlobIO("cloud") { Contents = @"{""entities"":{""static"":[{""members"":{
             ""SVPlayer"":{""currency"":{""coin"":2500,""key"":7,""level"":3}},
             ""EverydayWorkManager"":{""data"":""" + SVTime.getServerTime().Date + @""",""point"":30,""task8"":5,""task17"":1},
-            ""FamilyDataManager"":{""Farm_FamilyTaskSubmited"":{""_Farm_familyTaskSubmited_3"":{""id"":3,""submitNum"":2}}}}}]}}" }.CompressedContents;
+            ""FamilyDataManager"":{""Farm_FamilyTaskSubmited"":{""_Farm_familyTaskSubmited_3"":{""id"":3,""submitNum"":2}}},
+            ""MarketDataManager"":{""Farm_MarketData"":{""marketLevel"":2,""prise"":500},
+                ""Farm_MarketShelfData"":{""1001"":{""id"":1001,""kind"":1,""type"":10000,""level"":2,""cur_goodId"":-1}}}}}]}}" }.CompressedContents;
+        int web = server.Port, socket = server.SocketPort;
+        server.Stop();
         Assert.True(Program.Boot());
-        Assert.True(Pump(() => server.IsOnline(Me) && Count("coin") == 2500));
+        Assert.Equal(MarketLevel.Market_LV_1, SuperMarket.Instance.marketLevel);
+        server.Start(web, socket);
+        Assert.True(Pump(() => server.IsOnline(Me) && Count("coin") == 2500, 20000));
+        Assert.True(EngineLoop.RunUntil(() => SuperMarket.Instance != null && SuperMarket.Instance.marketLevel == MarketLevel.Market_LV_2, 300));
+        EngineLoop.Run(2);
+        Assert.Equal(MarketShelfLevel.LEVEL2, SuperMarket.Instance.shelfList.Find(s => s.shelfId == 1001).shelfOffer.level);
         SVGameManager.Instance.SaveUserBlob(true);
 
         Assert.Equal("2,500", SVUIManager.Instance.CurrentHud.GetHudDisplayForResourceName("coin").AmountLabel.text);
