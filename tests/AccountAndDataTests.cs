@@ -133,9 +133,7 @@ public class AccountAndDataTests : Scene
     [Fact]
     public void QuestDoneAtLoadRewardsWhenItsDialogIsClosedAndStaysDone()
     {
-        Directory.CreateDirectory(Application.persistentDataPath);
-        new SVBlobIO(SVGameManager.UserBlobName) { Contents = @"{""entities"":{""static"":[{""members"":{""SVPlayer"":{""currency"":{""coin"":10}}}}]}}" }
-            .WriteContentsToLocalStorageImmediate();
+        SavedOnThisDevice("{\"SVPlayer\":{\"currency\":{\"coin\":10}}}");
         var server = Boot();
         Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<QuestCompleteDialog>() != null, 300));
         Assert.Equal(ProtoQuestState.Complete, SVQuestManager.Instance.GetState("QST_Welcome"));

@@ -7,6 +7,7 @@ public class DataTests : Scene
     [Fact]
     public void FullBarnOffersItsUpgradeAtTheConfiguredPriceAndTheNextLevelHoldsMore()
     {
+        SavedOnThisDevice("{\"SVPlayer\":{\"currency\":{\"key\":10}}}");
         LocalServer server = Boot();
         var storage = FarmStorageManager.Instance;
         Assert.Equal(10, storage.CurrentItemLimit(FarmStorageType.Barn));
@@ -17,7 +18,6 @@ public class DataTests : Scene
         var dialog = Object.FindObjectOfType<StorageUpgradeDialog>();
         Assert.Equal("10", dialog.CostLabel.text);
 
-        InventoryHelper.Currency.Add(InventoryHelper.HardCurrency, 10, "test");
         dialog.Upgrade();
         Assert.Equal(2, storage.CurrentLevel(FarmStorageType.Barn));
         Assert.Equal(20, storage.CurrentItemLimit(FarmStorageType.Barn));

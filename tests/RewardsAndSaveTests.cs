@@ -55,9 +55,9 @@ public class RewardsAndSaveTests : Scene, IDisposable
     [Fact]
     public void FirstLandPlotIsTheOneNextToTheStartingLand()
     {
+        SavedOnThisDevice("{\"SVPlayer\":{\"currency\":{\"coin\":300}}}");
         server = Boot();
         var land = LandExpansionManager.Instance;
-        InventoryHelper.Currency.SetCount("coin", 300);
 
         Assert.False(land.CompleteExpansion("Land_3_0"));
         Assert.True(land.CompleteExpansion("Land_1_0"));

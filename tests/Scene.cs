@@ -86,6 +86,13 @@ public abstract class Scene : IDisposable
         PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, me.ToString());
     }
 
+    // What the game saved on this device before this start: the save's members (JSON object of each part's data).
+    protected static void SavedOnThisDevice(string members)
+    {
+        Directory.CreateDirectory(Application.persistentDataPath);
+        new SVBlobIO(SVGameManager.UserBlobName) { Contents = "{\"entities\":{\"static\":[{\"members\":" + members + "}]}}" }.WriteContentsToLocalStorageImmediate();
+    }
+
     // The new player's tutorial, each step's guided tap made, until the game lets go of the player.
     protected static void PastTheTutorial()
     {
