@@ -40,6 +40,7 @@ public class RewardsAndSaveTests : Scene, IDisposable
         Assert.True(EngineLoop.RunUntil(() => SuperMarket.Instance != null && SuperMarket.Instance.marketLevel == MarketLevel.Market_LV_2, 300));
         EngineLoop.Run(2);
         Assert.Equal(MarketShelfLevel.LEVEL2, SuperMarket.Instance.shelfList.Find(s => s.shelfId == 1001).shelfOffer.level);
+        PastTheTutorial();          // the market reopened is the one played
         SVGameManager.Instance.SaveUserBlob(true);
 
         Assert.Equal("2,500", SVUIManager.Instance.CurrentHud.GetHudDisplayForResourceName("coin").AmountLabel.text);
