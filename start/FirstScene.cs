@@ -69,6 +69,7 @@ public static class FirstScene
         // The farm's builders, hidden while the player visits a friend and shown again on coming home.
         SceneObject("BuildingHeroController", typeof(BuildingHeroController));
         MoneyTree();
+        FarmObject("Beehive", typeof(MillCollect));
         TradingDialog();
         // The tool interaction of the board (tutorial steps ask for its tool window).
         SceneObject("ToolInteractController", typeof(ToolInteractController));
@@ -164,6 +165,14 @@ public static class FirstScene
         Resources.Load<GameObject>("prefabs/characters/xiong_touzhai").AddComponent<Animation>();
         tree.gameObject.SetActive(true);
         thief.gameObject.SetActive(true);
+    }
+
+    // A world object of the farm, tied to its game-data entry of the same name (the player taps it).
+    static void FarmObject(string id, Type behaviour)
+    {
+        var go = Fill(new GameObject(id), typeof(SVDataScript), behaviour);
+        go.GetComponent<SVDataScript>().ProtoInstanceName = id;
+        go.SetActive(true);
     }
 
     // The trading dialog (opened by its type): its tabs show the world's and the friends' stalls (each in a scroll list

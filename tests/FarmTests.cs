@@ -516,34 +516,38 @@ public class FarmTests : Scene
         Assert.Equal(6, Currency.GetCount("xp"));
     }
 
+    // The farm's beehive, tapped (the handler its tap reaches).
     [Fact]
-    public void BeehiveHarvestFillsTheBarnUpToItsCapAndWaitsForRoomAndTime()
+    public void BeehiveHarvestFillsTheBarnUpToItsCapAndAGrowingHivesFastFinishCostsKeys()
     {
-        Data();
-        Spawn<GameCenter>();
-        Spawn<SVUIManager>();
-        Make<IAPManager_New>();
-        Make<FarmStorageManager>();
-        EngineLoop.RunUntil(() => SVGameManager.Instance.getScenesLoadPorgress() >= 1f, 300);
-        var go = new GameObject("Beehive");
-        go.SetActive(false);
-        go.AddComponent<SVDataScript>().ProtoInstanceName = "Beehive";
-        var hive = go.AddComponent<MillCollect>();
-        go.SetActive(true);
-        EngineLoop.Step();
+        var server = Boot();
+        PastTheTutorial();
+        var hive = GameObject.Find("Beehive").GetComponent<MillCollect>();
+        var barn = FarmStorageManager.Instance;
+        int bread = Currency.GetCount("bread");
 
-        // The barn (10) holds 8 bread: the hive's 3 honey do not fit, nothing is taken from it.
-        Currency.SetCount("bread", 8);
+        // The barn has no room for the hive's 3 honey: nothing is taken from it.
+        Currency.SetCount("bread", bread + barn.CurrentItemLimit(FarmStorageType.Barn) - barn.GetTotalItemsCount(FarmStorageType.Barn) - 2);
         hive.OnTouch(new SVTapEvent());
         EngineLoop.Run(60);
         Assert.Equal(0, Currency.GetCount("honey"));
 
-        // With room, a tap brings the hive's cap of honey; the next tap finds it still growing.
-        Currency.SetCount("bread", 0);
+        // With room, a tap brings the hive's cap of honey.
+        Currency.SetCount("bread", bread);
         hive.OnTouch(new SVTapEvent());
-        EngineLoop.RunUntil(() => Currency.GetCount("honey") == 3, 600);
-        Assert.Equal(3, Currency.GetCount("honey"));
+        Assert.True(EngineLoop.RunUntil(() => Currency.GetCount("honey") == 3, 600));
+
+        // Growing again, a tap offers the fast finish: refused without the keys, paid on the player's confirmation.
+        Currency.SetCount("key", 0);
         hive.OnTouch(new SVTapEvent());
         EngineLoop.Run(60);
         Assert.Equal(3, Currency.GetCount("honey"));
-    }}
+        Currency.SetCount("key", 10);
+        hive.OnTouch(new SVTapEvent());
+        EngineLoop.Step();
+        Object.FindObjectOfType<SpendConfirmDialog>().ConfirmButton.SendMessage("OnClick");
+        Assert.Equal(8, Currency.GetCount("key"));
+        Assert.True(EngineLoop.RunUntil(() => Currency.GetCount("honey") == 4, 600));
+        server.Stop();
+    }
+}

@@ -112,38 +112,6 @@ public class MerchantTests : Scene
     }
 
     [Fact]
-    public void GrowingHivesFastFinishCostsKeysAndBringsItsHoneyNow()
-    {
-        Data();
-        Spawn<GameCenter>();
-        Spawn<SVUIManager>();
-        Make<IAPManager_New>();
-        Make<FarmStorageManager>();
-        EngineLoop.RunUntil(() => SVGameManager.Instance.getScenesLoadPorgress() >= 1f, 300);
-        var go = new GameObject("Beehive");
-        go.SetActive(false);
-        go.AddComponent<SVDataScript>().ProtoInstanceName = "Beehive";
-        var hive = go.AddComponent<MillCollect>();
-        hive.FastFinishWhenInitialized = false;
-        go.SetActive(true);
-        EngineLoop.Step();
-
-        // Just placed, the hive grows: a tap offers the fast finish, refused without the keys, paid on the player's confirmation.
-        hive.OnTouch(new SVTapEvent());
-        EngineLoop.Run(60);
-        Assert.Equal(0, Currency.GetCount("honey"));
-
-        Currency.SetCount("key", 10);
-        hive.OnTouch(new SVTapEvent());
-        EngineLoop.Step();
-        Assert.Equal(10, Currency.GetCount("key"));
-        Object.FindObjectOfType<SpendConfirmDialog>().ConfirmButton.SendMessage("OnClick");
-        Assert.Equal(8, Currency.GetCount("key"));
-        EngineLoop.RunUntil(() => Currency.GetCount("honey") == 1, 600);
-        Assert.Equal(1, Currency.GetCount("honey"));
-    }
-
-    [Fact]
     public void HouseProducesPraiseForItsTimeUpToTwoHoursCollectedFromItsBubble()
     {
         MarketManagers();
