@@ -70,6 +70,7 @@ public static class FirstScene
         SceneObject("BuildingHeroController", typeof(BuildingHeroController));
         MoneyTree();
         FarmObject("Beehive", typeof(MillCollect));
+        OrderBoard();
         TradingDialog();
         // The tool interaction of the board (tutorial steps ask for its tool window).
         SceneObject("ToolInteractController", typeof(ToolInteractController));
@@ -173,6 +174,21 @@ public static class FirstScene
         var go = Fill(new GameObject(id), typeof(SVDataScript), behaviour);
         go.GetComponent<SVDataScript>().ProtoInstanceName = id;
         go.SetActive(true);
+    }
+
+    // The farm's order board, which the HUD's shortcut and the daily work's order task lead to by its name: its merchant's
+    // offers open in its dialog.
+    static void OrderBoard()
+    {
+        var board = Fill(new GameObject("Order_Board_01"), typeof(OrderboardShortCut), typeof(MerchantBehavior), typeof(OrderboardMerchantComponent));
+        board.GetComponent<OrderboardMerchantComponent>().merchantId = "OrderBoard_01";
+        board.SetActive(true);
+        // Its dialog's order cell has one goods slot (an order asks for one item) and no title label (the cell's Setup
+        // would name an item it has not yet been given).
+        var cell = board.GetComponent<MerchantBehavior>().MerchantDialogPrefab.GetComponent<OrderBoardMerchantDialog>().MerchantOfferCellPrefab;
+        var order = Fill(cell, typeof(MerchantOfferCell)).GetComponent<MerchantOfferCell>();
+        foreach (var part in new[] { "TitleLabel", "Icon2", "Icon3" }) Blank(order, part);
+        cell.SetActive(true);
     }
 
     // The trading dialog (opened by its type): its tabs show the world's and the friends' stalls (each in a scroll list

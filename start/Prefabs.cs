@@ -67,6 +67,8 @@ static class Prefabs
         Placeholders.Hold(typeof(CatchCowiOS), "lifeObjs", () => 3);
         // The daily bonus wheel's slots, one for each prize it assigns (2 coin, 2 key and 8 goods prizes).
         Placeholders.Hold(typeof(SocialDailyBonusWheel), "Slots", () => 2 + 2 + 8);
+        // The order board's merchant dialog.
+        Placeholders.Hold(typeof(MerchantBehavior), "MerchantDialogPrefab", typeof(OrderBoardMerchantDialog));
         // The small gift dialog's buy and collect buttons, and its rows for a gift of two items and of three.
         Placeholders.Hold(typeof(GiftPackageDialog_Small), "clickBtnObj", () => 2);
         Placeholders.Hold(typeof(GiftPackageDialog_Small), "itemList_2", () => 2);

@@ -486,34 +486,37 @@ public class FarmTests : Scene
         Assert.Equal(50, Currency.GetCount("coin"));
     }
 
+    // The order board as its shortcut opens it: an offer sells once its goods are there, for its coins and xp.
     [Fact]
     public void OrderBoardOfferIsSoldOnceTheGoodsAreThereForItsCoinsAndXp()
     {
-        Data();
-        Spawn<SVUIManager>();
-        Make<MerchantManager>();
-        var cell = Make<MerchantOfferCell>();
-        cell.TitleLabel = null;
-        cell.Icon2 = cell.Icon3 = null;
-        MerchantOfferCell sold = null;
-        cell.Sold += c => sold = c;
-        cell.SoldCount += () => { };
-        Currency.SetCount("bread", 1);
-        var offer = new ProtoMerchantOffer { items = new[] { new MerchantOfferItem("bread", 2) }, coinPrice = 40, xp = 6, merchantId = "OrderBoard_01" };
+        var server = Boot();
+        PastTheTutorial();
+        GameObject.Find("Order_Board_01").SendMessage("OpenOrder");
+        EngineLoop.Step();
+        var cell = Object.FindObjectOfType<OrderBoardMerchantDialog>().GetComponentsInChildren<MerchantOfferCell>()[0];
+        var offer = cell.data;
+        var wanted = offer.items[0];
+        Assert.True(wanted.amount > 1);
 
-        // Too little bread: the order shows what is missing and cannot be sold.
-        cell.Setup(offer);
+        // Too few goods: the order shows what is missing and cannot be sold.
+        Currency.SetCount(wanted.itemId, wanted.amount - 1);
         Assert.False(cell.SellButton.gameObject.activeSelf);
         Assert.Equal("1", cell.InventoryNotEnoughLabel1.text);
 
-        Currency.SetCount("bread", 3);
+        Currency.SetCount(wanted.itemId, wanted.amount + 1);
+        var before = Object.FindObjectsOfType<SVDoober>();
+        var worth = new[] { ("coin", offer.coinPrice + offer.bonus), ("xp", offer.xp + offer.xpBonus) };
         Assert.True(cell.SellButton.gameObject.activeSelf);
         cell.SellButton.SendMessage("OnClick");
-        Assert.Same(cell, sold);
-        Assert.Equal(1, Currency.GetCount("bread"));
-        EngineLoop.RunUntil(() => Currency.GetCount("coin") == 40 && Currency.GetCount("xp") == 6, 600);
-        Assert.Equal(40, Currency.GetCount("coin"));
-        Assert.Equal(6, Currency.GetCount("xp"));
+        Assert.Equal(1, Currency.GetCount(wanted.itemId));
+        // The coins and xp fly to the HUD as doobers (beside the market's own takings) and are added on arriving.
+        var paid = Object.FindObjectsOfType<SVDoober>().Except(before).ToArray();
+        Assert.Equal(worth, paid.Select(d => (d.resourceType, d.amount)));
+        int xp = Currency.GetCount("xp");
+        Assert.True(EngineLoop.RunUntil(() => paid.All(d => d == null), 600));
+        Assert.Equal(xp + worth[1].Item2, Currency.GetCount("xp"));
+        server.Stop();
     }
 
     // The farm's beehive, tapped (the handler its tap reaches).
