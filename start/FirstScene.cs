@@ -24,7 +24,7 @@ public static class FirstScene
         typeof(MarketRewardsManager), typeof(MarketExtraRewardsManager), typeof(FreeVideoManager),
         typeof(SocialDailyBonusManager_New), typeof(MotdManager), typeof(LandExpansionManager), typeof(DownloadNoticePic),
         typeof(FriendAppendBlobManager), typeof(FamilyChatManager), typeof(SVActionManager), typeof(DialogManager), typeof(MarketUIManager),
-        typeof(ToasterHelper),
+        typeof(ToasterHelper), typeof(EventMerchantComponent),
     };
 
     public static void Create()
@@ -183,11 +183,17 @@ public static class FirstScene
         var board = Fill(new GameObject("Order_Board_01"), typeof(OrderboardShortCut), typeof(MerchantBehavior), typeof(OrderboardMerchantComponent));
         board.GetComponent<OrderboardMerchantComponent>().merchantId = "OrderBoard_01";
         board.SetActive(true);
-        // Its dialog's order cell has one goods slot (an order asks for one item) and no title label (the cell's Setup
-        // would name an item it has not yet been given).
-        var cell = board.GetComponent<MerchantBehavior>().MerchantDialogPrefab.GetComponent<OrderBoardMerchantDialog>().MerchantOfferCellPrefab;
-        var order = Fill(cell, typeof(MerchantOfferCell)).GetComponent<MerchantOfferCell>();
-        foreach (var part in new[] { "TitleLabel", "Icon2", "Icon3" }) Blank(order, part);
+        OrderCell(board.GetComponent<MerchantBehavior>().MerchantDialogPrefab.GetComponent<OrderBoardMerchantDialog>().MerchantOfferCellPrefab, typeof(MerchantOfferCell));
+        // The event's orders tab (its prefab, named in the event's data) holds the same order cells.
+        OrderCell(Resources.Load<GameObject>("EventOfferPanel").GetComponent<EventOfferPanel>().OfferCellPrefab, typeof(EventOfferCell));
+    }
+
+    // A merchant's order cell has one goods slot (an order asks for one item), no title label (the cell's Setup would
+    // name an item it has not yet been given) and no merchant dialog of its own (it finds the order board's on starting).
+    static void OrderCell(GameObject cell, Type script)
+    {
+        var order = Fill(cell, script).GetComponent<MerchantOfferCell>();
+        foreach (var part in new[] { "TitleLabel", "Icon2", "Icon3", "MerchantUI" }) Blank(order, part);
         cell.SetActive(true);
     }
 

@@ -69,6 +69,11 @@ static class Prefabs
         Placeholders.Hold(typeof(SocialDailyBonusWheel), "Slots", () => 2 + 2 + 8);
         // The order board's merchant dialog.
         Placeholders.Hold(typeof(MerchantBehavior), "MerchantDialogPrefab", typeof(OrderBoardMerchantDialog));
+        // The event dialog's tabs, one for each tab of an event's data.
+        Placeholders.Hold(typeof(EventMainDialog), "Tabs", () => SVProtoDatabase.GetDataByType<ProtoEvent>().Values.Max(e => e.gemTabs.Length));
+        // The event's orders tab: a place for each order that an event's merchant holds.
+        Placeholders.Hold(typeof(EventOfferPanel), "OfferCellAnchors", () => SVProtoDatabase.GetDataByType<ProtoMerchant>()
+            .Where(m => m.Key.StartsWith(EventMerchantComponent.EventMerchantIDPrefix)).Max(m => m.Value.maxOffers));
         // The small gift dialog's buy and collect buttons, and its rows for a gift of two items and of three.
         Placeholders.Hold(typeof(GiftPackageDialog_Small), "clickBtnObj", () => 2);
         Placeholders.Hold(typeof(GiftPackageDialog_Small), "itemList_2", () => 2);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 // Merchants, seafaring stalls, mills and the market's own level.
@@ -16,26 +17,28 @@ public class MerchantTests : Scene
         EngineLoop.Step();
     }
 
+    // The event's orders tab, as the event's HUD and building open the event dialog, within the event's time.
     [Fact]
     public void EventMerchantOffersComeFromItsSourcesAndASoldOfferIsReplacedByANewItem()
     {
-        Data();
-        Spawn<GameCenter>();
-        Spawn<SVUIManager>();
-        Make<IAPManager_New>();
-        Make<FarmStorageManager>();
-        Make<PetManager>();
-        Make<MoneyTreeManager>();
-        Make<MerchantManager>();
-        var merchant = Make<EventMerchantComponent>();
-        var events = Spawn<SVEventManager>();
+        var server = Boot();
+        PastTheTutorial();
+        long start, end;
+        Assert.True(SVEventManager.GetScheduledTime(SVProtoDatabase.GetDataByTypeAndId<ProtoEvent>("Event001"), out start, out end));
+        SVTime.FeatureOffsets[SVEventManager.FeatureTime] = start + 3600 - SVTime.CurrentUnix();
+        EngineLoop.Run(2);
+        var merchant = EventMerchantComponent.Instance;
+        SVEventManager.Instance.ShowEventManagerDialog("Event001");
         EngineLoop.Step();
+        Object.FindObjectOfType<EventMainDialog>().Tabs[0].SendMessage("OnClick");
+        EngineLoop.Step();
+        var cells = Object.FindObjectOfType<EventOfferPanel>().OfferCellAnchors.Select(a => a.GetComponentInChildren<EventOfferCell>()).ToArray();
 
-        // The event starts: its merchant offers the unlocked items of its sources (bread is above the level), sized to the points aimed at.
-        events.StartEvent("Event001", SVTime.CurrentUnix() - 1, SVTime.CurrentUnix() + 86400);
+        // The merchant offers the unlocked items of its sources (bread is above the level), sized to the points aimed at.
         var offers = merchant.GetOffers();
         var sources = new List<string> { "wheat", "honey", "egg" };
         Assert.Equal(2, offers.Count);
+        Assert.Equal(offers, cells.Select(c => c.data));
         Assert.NotEqual(offers[0].itemId, offers[1].itemId);
         Assert.All(offers, o => Assert.Contains(o.itemId, sources));
         Assert.All(offers, o => Assert.Equal(10, o.points));
@@ -44,22 +47,14 @@ public class MerchantTests : Scene
         sources.RemoveAll(id => offers.Exists(o => o.itemId == id));
 
         // The goods are delivered through the offer's cell: its points are added and the slot gets the item not yet offered.
-        var go = new GameObject("EventOfferCell");
-        go.SetActive(false);
-        go.AddComponent<Animation>();
-        var cell = go.AddComponent<EventOfferCell>();
-        Placeholders.Fill(cell);
-        cell.TitleLabel = null;
-        cell.Icon2 = cell.Icon3 = null;
-        cell.SoldCount += () => { };
-        go.SetActive(true);
-        cell.Setup(sold);
+        var cell = cells[0];
         Currency.SetCount(sold.itemId, sold.amount);
         cell.SellButton.SendMessage("OnClick");
         Assert.Equal(0, Currency.GetCount(sold.itemId));
         Assert.Equal(10, merchant.TotalPoints);
         Assert.Equal(sources[0], offers[0].itemId);
         Assert.Same(offers[0], cell.data);
+        server.Stop();
     }
 
     // The market's config and managers, as the loading screen leaves them, over a market of no praise.
