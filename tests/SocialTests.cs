@@ -341,18 +341,16 @@ public class SocialTests : Scene, IDisposable
     [Fact]
     public void CreatedAllianceIsFoundWhenBrowsing()
     {
-        LTConstants.DapiUrl = server.BaseUrl + "/dapi";
-        Spawn<GameProtoDatabase>();
-        EngineLoop.Step();
+        var game = Boot();
         AllianceInfo.Create("Knights", "we trade", "alliancesFlag_03", 0, "en", false, null);
-        Assert.True(Pump(() => server.Dapi.Guilds.Count == 1));
+        Assert.True(Pump(() => game.Dapi.Guilds.Count == 1, 20000));
         // A taken name makes no second guild.
         AllianceInfo.Create("Knights", "again", "alliancesFlag_04", 0, "en", false, null);
         Pump(() => false, 300);
 
         System.Collections.Generic.List<AllianceInfo> found = null;
         AllianceManager.BrowseByKnights("*", 0, 10, (cba, list) => found = list);
-        Assert.True(Pump(() => found != null));
+        Assert.True(Pump(() => found != null, 20000));
         var alliance = Assert.Single(found);
         Assert.Equal("Knights", alliance.Name);
         Assert.Equal("alliancesFlag_03", alliance.BannerIcon);

@@ -12,8 +12,10 @@ static class Statics
     sealed class Saved
     {
         public FieldInfo Field;
+        public object Owner;
         public object Value;
         public object[] Contents;
+        public List<Saved> Members;
     }
 
     static List<Saved> saved;
@@ -30,16 +32,26 @@ static class Statics
             }
             return;
         }
-        foreach (var s in saved)
+        Restore(saved);
+    }
+
+    static void Restore(List<Saved> fields)
+    {
+        foreach (var s in fields)
         {
-            if (!s.Field.IsInitOnly && !ReferenceEquals(s.Field.GetValue(null), s.Value)) s.Field.SetValue(null, s.Value);
+            if (!s.Field.IsInitOnly && !ReferenceEquals(s.Field.GetValue(s.Owner), s.Value)) s.Field.SetValue(s.Owner, s.Value);
             if (s.Contents != null) Refill(s.Value, s.Contents);
+            if (s.Members != null) Restore(s.Members);
         }
     }
 
-    static Saved Save(FieldInfo f)
+    // (a read-only field's object of the game, such as a singleton, gets its own fields' first values back)
+    static Saved Save(FieldInfo f, object owner = null)
     {
-        object v = f.GetValue(null);
+        object v = f.GetValue(owner);
+        List<Saved> members = null;
+        if (owner == null && f.IsInitOnly && v != null && !v.GetType().IsValueType && !(v is IEnumerable) && Assemblies.Contains(v.GetType().Assembly))
+            members = v.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Select(m => Save(m, v)).ToList();
         object[] contents = null;
         if (v is IDictionary d)
         {
@@ -48,7 +60,7 @@ static class Statics
             contents = entries.ToArray();
         }
         else if (v is IEnumerable e && !(v is string) && !(v is Array) && v.GetType().GetMethod("Clear", Type.EmptyTypes) != null) contents = e.Cast<object>().ToArray();
-        return new Saved { Field = f, Value = v, Contents = contents };
+        return new Saved { Field = f, Owner = owner, Value = v, Contents = contents, Members = members };
     }
 
     static void Refill(object collection, object[] contents)
@@ -64,11 +76,12 @@ static class Statics
         foreach (var item in type.Name.StartsWith("Stack") ? contents.Reverse() : contents) add?.Invoke(collection, new[] { item });
     }
 
+    static readonly Assembly[] Assemblies = { typeof(SVBootstrap).Assembly, typeof(FirstScene).Assembly, typeof(GameServer.LocalServer).Assembly };
+
     static IEnumerable<FieldInfo> Fields()
     {
-        var assemblies = new[] { typeof(SVBootstrap).Assembly, typeof(FirstScene).Assembly, typeof(GameServer.LocalServer).Assembly };
         var types = new HashSet<Type>();
-        foreach (var t in assemblies.SelectMany(a => a.GetTypes()))
+        foreach (var t in Assemblies.SelectMany(a => a.GetTypes()))
         {
             // The engine's own state, the server stand-in, and the run's settings (the server's address) are not the game's.
             if (t.Namespace == "UnityEngine" || t.Namespace == "GameServer" || t == typeof(GameServerAddress) || t == typeof(LTConstants)) continue;

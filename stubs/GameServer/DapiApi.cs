@@ -91,6 +91,7 @@ namespace GameServer
 
         private object Handle(string method, JsonElement args, string zid)
         {
+            if (zid == "") return Error("CLIENT_AUTH_ERROR", "no session");
             string player = Str(args, "playerId") == "" ? zid : Str(args, "playerId");
             Dictionary<string, object> mine = GuildOf(zid), guild = Find(Str(args, "guildId"));
             switch (method)
