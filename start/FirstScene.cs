@@ -61,6 +61,7 @@ public static class FirstScene
         register.SetActive(true);
         MarketState();
         RankDialog();
+        NoticePage();
         // The scene's other game states, entered when the game pushes them.
         SceneObject("VisitState", typeof(VisitState));
         // The tutorial's flow lies over the market state: it has no HUD of its own.
@@ -121,6 +122,10 @@ public static class FirstScene
         Fill(Child<HUDChatMiniUI>(m, "ChatMini").gameObject, typeof(HUDChatMiniUI)).SetActive(true);
         Placeholders.Hold(typeof(TapOpenNotice), "noticeDialogPrefab", typeof(NoticeManeger));
         Fill(Child<TapOpenNotice>(m, "Notice").gameObject, typeof(TapOpenNotice)).SetActive(true);
+        // The welfare button's badge: how many of the welfare gifts and today's sign reward are left.
+        Fill(Child<WelfareTips>(m, "Welfare").gameObject, typeof(WelfareTips)).SetActive(true);
+        // The message-of-the-day button, shown while there are cards.
+        Fill(Child<MotdHudIcon>(m, "Motd").gameObject, typeof(MotdHudIcon)).SetActive(true);
         // The market's people are animated models.
         // (with the tutorial's teacher, whom its speech bubble shows)
         foreach (var role in MarketTools.roleBasePrefabs.Concat(MarketTools.roleSpecialPrefabs).Concat(MarketTools.arrCashierPrefabs).Append("Role_Canglaoshi_Girl"))
@@ -180,6 +185,14 @@ public static class FirstScene
         }
         go.GetComponent<RankSort>().BonusItems = tabs.Select(t => t.Item1).ToList();
         go.SetActive(true);
+    }
+
+    // The friends dialog's message tab: its page (a prefab of its own, made when the tab is first chosen) lists the
+    // notices that the server sent, each with its buttons.
+    static void NoticePage()
+    {
+        var friends = Resources.Load<SVDialog>("uiprefabfolder/friendPanel").GetComponent<FriendMainDialog>();
+        friends.messageTab.targetPrefab = Prefab("NotifyPage", typeof(NotifyPageScript));
     }
 
     // A HUD counter of one resource.

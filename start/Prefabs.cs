@@ -24,6 +24,7 @@ static class Prefabs
         Placeholders.Hold(typeof(MarketHud), "MarketJzUpGradeDialog", typeof(MarketJzUpGradePanel));
         Placeholders.Hold(typeof(MarketHud), "starNpcDialog", typeof(MarketStarNpcPanel));
         Placeholders.Hold(typeof(MarketHud), "CarDialog", typeof(MarketCarsPanel));
+        Placeholders.Hold(typeof(MarketHud), "WelfareDialog", typeof(WelfareDialog));
         Placeholders.Hold("uiprefabfolder/friendPanel", typeof(FriendMainDialog));
         // The HUD's dialog of the friends' help (asked for its SVDialog first).
         Placeholders.Hold(typeof(HUD), "stealHelpPrefab", typeof(HaoYouBangZhuDialog));
@@ -42,13 +43,22 @@ static class Prefabs
         // The storehouse's goods kind tabs (by the kind's number) and their red points (by the kind's number - 1).
         Placeholders.Hold(typeof(StoreHousePanel), "ItemTable", () => Enum.GetValues(typeof(MarketGoodsKind)).Cast<int>().Max() + 1);
         Placeholders.Hold(typeof(StoreHousePanel), "RedPoint", () => Enum.GetValues(typeof(MarketGoodsKind)).Length);
-        // The welfare dialog's tabs by their type's number; the growth and newbie tabs show their gift's page.
+        // The welfare dialog's tabs by their type's number, side by side in one row (a tab hides the others' pages); the
+        // sign tab (0) shows the month's daily sign rewards, the growth and newbie tabs their gift's page, the robot tab the robot shop. A page is a prefab of its own.
         Placeholders.Hold(typeof(WelfareDialog), "arrTabs", () => Enum.GetValues(typeof(EnumTabType)).Cast<int>().Max() + 1, (tab, i) =>
         {
+            var t = ((GameObject)tab).transform;
+            if (i > 0) t.SetParent(t.parent.parent.Find("arrTabs0"), false);
+            var page = t.GetComponent<RalmeBex.TabSelect>().targetPrefab;
+            page.SetActive(false);
+            if (i == 0) page.GetComponent<MonthCardRrwardDialog>();
+            if (i == (int)EnumTabType.Robot) page.GetComponent<WelfareRobot>();
             if (i != (int)EnumTabType.GrowUp && i != (int)EnumTabType.FreshMan) return;
-            var page = ((GameObject)tab).GetComponent<RalmeBex.TabSelect>().targetPrefab.GetComponent<WelfareDialog_GiftPackage>();
-            page.mGiftType = i == (int)EnumTabType.GrowUp ? WelfareGiftType.Chengzhang : WelfareGiftType.Xinshou;
+            page.GetComponent<WelfareDialog_GiftPackage>().mGiftType = i == (int)EnumTabType.GrowUp ? WelfareGiftType.Chengzhang : WelfareGiftType.Xinshou;
         });
+        Placeholders.Hold(typeof(WelfareRobot), "robotPayDialog", typeof(RobotPayUI));
+        // The sign page's calendar: a line of seven day cells (its grid) for each week shown.
+        Placeholders.Hold(typeof(MonthCardRrwardDialog), "GridListLinePrefab", typeof(UIGrid));
         // The time-limited gift dialog's gifts, one of each kind.
         Placeholders.Hold(typeof(TimeLimitMgr), "arrGifts", () => Enum.GetValues(typeof(LimitType)).Length, (gift, i) => ((GiftTimeLimit)gift).CurType = (LimitType)(i + 1));
         // The market upgrade dialog's figures of this level and the next (area; each shelf kind's title, now, next) and

@@ -1,90 +1,90 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using CYRINO.Dravalin;
 using Economy;
+using GameServer;
 using UnityEngine;
 
-// The Economy service as the game reaches it through GameMECOManager (billing unpaid).
+// The Economy service as the game reaches it through GameMECOManager, on the program as the start boots it (its publisher
+// session open): store front (billing unpaid), remote service (the server stand-in's /dapi), purchase sync, transaction
+// history and local storage.
 public class EconomyServiceTests : Scene, IDisposable
 {
-    readonly bool online = SocialNet.isOnline;
+    LocalServer server;
 
-    public EconomyServiceTests() { ResetMeco(); }
-
-    void IDisposable.Dispose()
+    public new void Dispose()
     {
-        ResetMeco();
-        SocialNet.isOnline = online;
-        Dispose();
+        server?.Stop();
+        base.Dispose();
     }
 
-    // GameMECOManager keeps its state in statics that outlive a scene: cleared as at a fresh start of the game.
-    static void ResetMeco()
-    {
-        foreach (var f in typeof(GameMECOManager).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
-            if (f.FieldType == typeof(bool) || f.FieldType == typeof(int) || f.FieldType == typeof(GameMECOManager))
-                f.SetValue(null, f.FieldType == typeof(GameMECOManager) ? null : Activator.CreateInstance(f.FieldType));
-        LocalStorageFactory.LocalStorage = null;
-    }
+    static int Count(string key) { return InventoryHelper.Currency.GetCount(key); }
 
-    // The game online with an anonymous session and its dialog manager; the economy started by the wrapper.
-    static GameMECOManager Meco()
+    static string PlayerId { get { return DapiClientV2.Singleton.CurrentSessionObject.PlayerId; } }
+
+    // The game's wrapper starts the economy for the signed-in player; the startup data comes from the service.
+    static GameMECOManager Started()
     {
-        Spawn<SVUIManager>();
-        SocialNet.isOnline = true;
-        LTUsersessionManager.Singleton.OpenAnonymousSession();
-        EngineLoop.Step();
         var meco = GameMECOManager.Singleton;
-        Assert.True(Pump(() => !EconomyManager.GetInstance().fetchingStartupData));
-        EngineLoop.Run(2);
+        Assert.True(Pump(() => LocalStorageFactory.GetInstance().GetCatalogTimestamp() > DateTime.UtcNow.AddMinutes(-5), 10000));
+        Assert.Equal(PlayerId, LocalStorageFactory.GetInstance().GetLoginIdentification());
         return meco;
     }
 
     [Fact]
-    public void StartupOffersTheStoredCatalogWhenTheServiceCannotSync()
+    public void StartupSyncsWithTheServiceAndAPurchaseMadeElsewhereIsGrantedOnce()
     {
-        var server = StartServer();
-        string dapi = LTConstants.DapiUrl;
-        LTConstants.DapiUrl = server.BaseUrl + "/dapi";
-        try
-        {
-            var meco = Meco();
-            // Started for the signed-in player: the local storage is theirs.
-            Assert.Equal(DapiClientV2.Singleton.CurrentSessionObject.PlayerId, LocalStorageFactory.GetInstance().GetLoginIdentification());
-            Assert.True(meco.IsCatalogAvailable());
-            var keys = meco.MECOItems["key_pack_1"];
-            Assert.Equal("com.supermarket.keys.small", keys.Sku);
-            Assert.Equal("$0.99", meco.GetPriceInStoreLocale(keys.Price));
-            // The service did not answer with player data: no balance is made up.
-            Assert.Empty(EconomyManager.GetInstance().GetVirtualBalances());
-        }
-        finally { server.Stop(); LTConstants.DapiUrl = dapi; }
+        server = Boot();
+        // The store reported a purchase of the small key pack for this player on another device.
+        server.Dapi.Purchased(PlayerId, "com.supermarket.keys.small");
+        int keys = Count("key");
+
+        var meco = Started();
+        Assert.True(meco.IsCatalogAvailable());
+        Assert.Equal("$0.99", meco.GetPriceInStoreLocale(meco.MECOItems["key_pack_1"].Price));
+        Assert.True(Pump(() => Count("key") == keys + 10, 10000));
+        var account = server.Dapi.EconomyOf(PlayerId);
+        Assert.True(Pump(() => account.Finished.Count == 1, 10000));
+
+        // The next start syncs again: the purchase is finished, nothing is granted twice.
+        Restart();
+        Started();
+        Pump(() => false, 1000);
+        Assert.Equal(keys + 10, Count("key"));
     }
 
     [Fact]
-    public void APurchaseInFlightBlocksOthersUntilTheStoreAnswers()
+    public void UnpaidPurchaseBlocksOthersUntilAnsweredGrantsNothingAndIsReportedAtTheNextSync()
     {
-        var meco = Meco();
+        server = Boot();
+        var meco = Started();
         var results = new List<string>();
         GameMECOManager.PurchaseIAPProductCallbackHandler h = (result, sku, data, info) => results.Add(result + " " + sku);
         GameMECOManager.OnPurchaseIAPProductCallback += h;
         try
         {
+            int keys = Count("key");
             meco.PurchaseItem("key_pack_1", 5);
             meco.PurchaseItem("coin_pack_1");
             Assert.True(meco.Purchasing);
             EngineLoop.Run(3);
             Assert.Equal(new[] { "failure com.supermarket.keys.small" }, results);
+            Assert.False(meco.Purchasing);
+            Assert.Equal(keys, Count("key"));
             Assert.False(PlayerPrefs.HasKey("MECO_BONUS_AMOUNT"));
             Assert.Equal(CYRINO.Dravalin.ZLocalization.ZLoc.T("Dialogs", "MECO_ErrorTitle"), SVGenericMultifunctionDialog.instance.TitleLabel.text);
-
-            // Answered: the next purchase goes to the store.
-            meco.PurchaseItem("coin_pack_1");
-            EngineLoop.Run(3);
-            Assert.Equal("failure com.supermarket.coins.small", results[1]);
-            Assert.Equal(2, LocalStorageFactory.GetInstance().GetFailedRealTransactions().Count);
         }
         finally { GameMECOManager.OnPurchaseIAPProductCallback -= h; }
+        // The failure is in the transaction history of the local storage, which the next start reads back and reports
+        // to the service at its sync.
+        var failed = Assert.Single(LocalStorageFactory.GetInstance().GetFailedRealTransactions());
+        Assert.Equal("com.supermarket.keys.small", ((RealMoneyPurchase)failed.Purchase).ItemSku);
+
+        Restart();
+        Started();
+        var account = server.Dapi.EconomyOf(PlayerId);
+        Assert.True(Pump(() => account.Failed.Count == 1, 10000));
+        Assert.Equal("com.supermarket.keys.small", account.Failed[0]);
+        Assert.True(Pump(() => LocalStorageFactory.GetInstance().GetFailedRealTransactions().Count == 0, 5000));
     }
 }

@@ -1,349 +1,226 @@
 using System;
-using System.Collections.Generic;
-using System.Threading;
+using System.Linq;
 using GameServer;
 using UnityEngine;
 
-public class StoreAndEconomyTests : Scene
+// The store, gift packages, month card, growth gift, store materials, free videos and VIP, on the program as the start
+// boots it: billing answers unpaid unless the test itself pays (GMGSDK.SimulatePaid, DortezaSdk.SimulatePaid).
+public class StoreAndEconomyTests : Scene, IDisposable
 {
-    // The boot managers that the shop reads: language, game centre, game data, dialogs and the IAP config.
-    static IAPManager_New Shop()
-    {
-        Spawn<LanguageMgr>();
-        Spawn<GameCenter>();
-        Spawn<GameProtoDatabase>();
-        Make<LanguageConfManager>();
-        Spawn<SVUIManager>();
-        var iap = Make<IAPManager_New>();
-        Make<MarketRewardsManager>();
-        // The billing hooks are process-wide: no purchase of an earlier test is still waiting.
-        PaymentUnityManager.PaymentCallback = null;
-        PaymentUnityManager.FailCallback = null;
-        PaymentSDK.getInstance.curPayId = -1;
-        EngineLoop.Step();
-        return iap;
-    }
+    LocalServer server;
 
-    // A dialog prefab holding its script, its fields filled as the prefab has them.
-    static SVDialog Prefab<T>(Action<T> setup) where T : Component
+    public new void Dispose()
     {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        var dialog = go.AddComponent<SVDialog>();
-        var c = go.AddComponent<T>();
-        Placeholders.Fill(c);
-        setup(c);
-        return dialog;
+        server?.Stop();
+        base.Dispose();
     }
 
     static int Count(string key) { return InventoryHelper.Currency.GetCount(key); }
 
-    [Fact]
-    public void GiftPackageIsGrantedOnlyWhenTheStoreAnswersPaid()
+    // A player who has played through the market's tutorial, no dialog open.
+    void Player()
     {
-        var iap = Shop();
-        iap.giftPackagePrefab = Prefab<GiftPackageDialog>(d =>
+        server = Boot();
+        PastTheTutorial();
+        Closed();
+    }
+
+    // Every dialog closed, the queued ones too (rewards, level-ups).
+    static void Closed()
+    {
+        Assert.True(EngineLoop.RunUntil(() =>
         {
-            d.WeixinTab.transform.SetParent(new GameObject("Tabs").transform, false);
-            d.label_curPrice.gameObject.AddComponent<SVLabelFit>();
-            d.ClickBuySoundName = new string[0];
-        });
-        var dialog = iap.OpenGiftDialog(2, 47, false, false).GetComponent<GiftPackageDialog>();
-        int coin = Count("coin");
+            SVUIManager.Instance.CloseAllDialogs(false);
+            return !SVUIManager.Instance.AnyOpenDialogs();
+        }, 300));
+    }
 
-        dialog.SendMessage("OnPay");
+    // A tap on a HUD button: the handler that the button calls (past the HUD's tap cooldown).
+    static void Tap(string handler)
+    {
+        MarketHud.Instance.clickCDTime = 0;
+        MarketHud.Instance.SendMessage(handler);
         EngineLoop.Run(3);
-        Assert.Equal(coin, Count("coin"));
-        Assert.NotNull(UnityEngine.Object.FindObjectOfType<GiftPayFailDialog>());
+    }
 
+    // A purchase that the player pays on the store's page.
+    static void Paid(Action buy)
+    {
         GMGSDK.SimulatePaid = true;
         try
         {
-            dialog.SendMessage("OnPay");
-            EngineLoop.Run(3);
+            buy();
+            EngineLoop.Run(5);
         }
         finally { GMGSDK.SimulatePaid = false; }
-        Assert.Equal(coin + 5000, Count("coin"));
+    }
+
+    static shopItemGrid[] Offers()
+    {
+        return StorePanel.Instance.GetComponentsInChildren<shopItemGrid>();
+    }
+
+    [Fact]
+    public void KeyPackAndGiftPackageAreGrantedOnlyWhenTheStoreAnswersPaid()
+    {
+        Player();
+        Tap("OnShopKeyButtonClick");
+        var pack = Offers().First(c => c._currencydata.type == "key");
+        int keys = Count("key");
+        pack.OnClickBuy();
+        EngineLoop.Run(5);
+        Assert.Equal(keys, Count("key"));
+        Paid(pack.OnClickBuy);
+        Assert.Equal(keys + pack._currencydata.items[0].amount, Count("key"));
+
+        // A gift offer opens its gift package: unpaid, the payment failed dialog; paid, the gift's items.
+        StorePanel.Instance.SendMessage("OnAnotherTabSelected", StorePanel.Instance.anotherTab);
+        EngineLoop.Run(3);
+        var offer = Offers().First(c => c._currencydata.type == "gift");
+        offer.OnClickBuy();
+        EngineLoop.Run(3);
+        var gift = UnityEngine.Object.FindObjectOfType<GiftPackageDialog>();
+        var items = IAPManager_New.Instance.GetGift(offer._currencydata.giftid).items;
+        int coin = Count("coin");
+        gift.SendMessage("OnPay");
+        EngineLoop.Run(5);
+        Assert.Equal(coin, Count("coin"));
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<GiftPayFailDialog>());
+        Paid(() => gift.SendMessage("OnPay"));
+        Assert.Equal(coin + items.Where(i => i.key == "coin").Sum(i => i.amount), Count("coin"));
     }
 
     [Fact]
     public void StoreMaterialIsBoughtWithCoinsOnceThenSoldOut()
     {
-        var iap = Shop();
-        var shop = new GameObject("StorePanel");
-        shop.SetActive(false);    // the shop scene's panel, not brought to life here
-        var panel = shop.AddComponent<StorePanel>();
-        Placeholders.Fill(panel);
-        panel.panelTrans = new GameObject("Panel").transform;
-        panel.panelTrans.SetParent(new GameObject("UIRoot").transform, false);
-        panel.IntroArrow.arrowTips = new GameObject("arrow");
-        var cell = Make<shopItemGrid>(c =>
-        {
-            c.justshowLab = new ShowLab { sailCount = new GameObject("count").AddComponent<UILabel>() };
-            c.pricelabel.transform.SetParent(new GameObject("price").transform, false);
-            c.disCount.transform.SetParent(new GameObject("discount").transform, false);
-        });
-        var wheat = iap.StoreMaterialList.Find(m => m.id == 1);
-        cell.SetGridData(panel, wheat);
-        InventoryHelper.Currency.Add("coin", (int)wheat.price + 50, "test");
-        int coin = Count("coin"), grain = Count("wheat");
+        Player();
+        InventoryHelper.Currency.Add("coin", 1000, "test");
+        Tap("OnShopKeyButtonClick");
+        StorePanel.Instance.SendMessage("OnToolsTabSelected", StorePanel.Instance.toolsTab);
+        EngineLoop.Run(3);
+        var cell = Offers().First(c => c._materialdata != null && c._materialdata.pricetype == 0);
+        var material = cell._materialdata;
+        Assert.Equal(material.price.ToString(), cell.pricelabel.text);
+        int coin = Count("coin"), got = Count(material.items[0].key);
 
         cell.OnClickBuy();
         EngineLoop.Run(3);
-        Assert.Equal(coin - (int)wheat.price, Count("coin"));
-        Assert.Equal(grain + 10, Count("wheat"));
+        Assert.Equal(coin - (int)material.price, Count("coin"));
+        Assert.Equal(got + material.items[0].amount, Count(material.items[0].key));
         Assert.True(cell.SailedOut.activeSelf);
-
         cell.OnClickBuy();
         EngineLoop.Run(3);
-        Assert.Equal(coin - (int)wheat.price, Count("coin"));
-        Assert.Equal(grain + 10, Count("wheat"));
-    }
-
-    [Fact]
-    public void UnpaidMecoPurchaseFailsGrantsNothingAndIsRecorded()
-    {
-        Shop();
-        Economy.LocalStorageFactory.LocalStorage = null;
-        bool online = SocialNet.isOnline;
-        SocialNet.isOnline = true;
-        LTUsersessionManager.Singleton.OpenAnonymousSession();
-        var results = new List<string>();
-        CYRINO.Dravalin.GameMECOManager.PurchaseIAPProductCallbackHandler h = (result, sku, data, info) => results.Add(result + " " + sku);
-        CYRINO.Dravalin.GameMECOManager.OnPurchaseIAPProductCallback += h;
-        try
-        {
-            var meco = CYRINO.Dravalin.GameMECOManager.Singleton;
-            int keys = Count("key");
-            meco.PurchaseItem("key_pack_1");
-            EngineLoop.Run(3);
-
-            Assert.Equal(new[] { "failure com.supermarket.keys.small" }, results);
-            Assert.False(meco.Purchasing);
-            Assert.Equal(keys, Count("key"));
-            // The failure is in the transaction history, and stays there after a restart of the local storage.
-            Economy.LocalStorageFactory.LocalStorage = null;
-            var failed = Assert.Single(Economy.LocalStorageFactory.GetInstance().GetFailedRealTransactions());
-            Assert.Equal("com.supermarket.keys.small", ((Economy.RealMoneyPurchase)failed.Purchase).ItemSku);
-        }
-        finally
-        {
-            CYRINO.Dravalin.GameMECOManager.OnPurchaseIAPProductCallback -= h;
-            SocialNet.isOnline = online;
-        }
+        Assert.Equal(coin - (int)material.price, Count("coin"));
     }
 
     [Fact]
     public void MonthCardPaysOnPurchaseThenOnceADay()
     {
-        Shop();
-        var welfare = Make<WelfareGiftManager>();
-        EngineLoop.Step();
-        var card = welfare.GetGiftByType(WelfareGiftType.Zuanshi);
-        var award = welfare.getAwardItemsByGiftId(card.id)[0];
-        var dialog = Make<WelfareGiftPackageDialog>();
-        dialog.SetUp(card, WelfareGiftType.Zuanshi, null, GiftLayout.Center, award);
+        Player();
+        Tap("OnMonthCard");
+        var card = GiftPackageDialog_Small.Instance;
+        var items = IAPManager_New.Instance.GetGift(6).items;
         int keys = Count("key");
-
-        dialog.SendMessage("OnConfirmClick");
-        EngineLoop.Run(3);
-        Assert.False(card.IsBuyed);
+        card.SendMessage("OnConfirm");
+        EngineLoop.Run(5);
+        Assert.False(GameCenter.Instance.MonthCardMarketBuyed);
         Assert.Equal(keys, Count("key"));
 
-        GMGSDK.SimulatePaid = true;
-        try
-        {
-            dialog.SendMessage("OnConfirmClick");
-            EngineLoop.Run(3);
-        }
-        finally { GMGSDK.SimulatePaid = false; }
-        Assert.True(card.IsBuyed);
-        Assert.Equal(30, card.LeftDays);
-        Assert.Equal(keys + 120, Count("key"));
+        Paid(() => card.SendMessage("OnConfirm"));
+        Assert.True(GameCenter.Instance.MonthCardMarketBuyed);
+        Assert.Equal(keys + items.Where(i => i.key == "key").Sum(i => i.amount), Count("key"));
 
-        // Today's share is claimed once; a second click is a new (unpaid) purchase, not a second claim.
-        dialog.SendMessage("OnConfirmClick");
-        EngineLoop.Run(3);
-        Assert.Equal(keys + 130, Count("key"));
-        dialog.SendMessage("OnConfirmClick");
-        EngineLoop.Run(3);
-        Assert.Equal(keys + 130, Count("key"));
-        Assert.False(card.CollectToday());
-    }
-
-    // A cell prefab: a template under an inactive holder, its script's fields filled.
-    static GameObject Template<T>(Action<T> setup = null) where T : Component
-    {
-        var holder = new GameObject("[Prefab]");
-        holder.SetActive(false);
-        var go = new GameObject(typeof(T).Name);
-        go.transform.SetParent(holder.transform, false);
-        var c = go.AddComponent<T>();
-        Placeholders.Fill(c);
-        setup?.Invoke(c);
-        return go;
-    }
-
-    // The welfare page's growth-gift tab: the gift's own cell on top, a cell for each level's reward below.
-    static WelfareDialog_GiftPackage GrowthTab()
-    {
-        var tab = Make<WelfareDialog_GiftPackage>(t =>
-        {
-            t.mGiftType = WelfareGiftType.Chengzhang;
-            t.top_prefab = Template<WelfareGiftPackageDialog>();
-            t.grow_prefab = Template<WelfareGrowUpDialog>(g =>
-            {
-                g.Horizon_cell = Template<WelfareHorizoncell>();
-                g.Horizon_cell_root.AddComponent<UITable>();
-            });
-            t.grow_parent.AddComponent<UITable>();
-        });
-        EngineLoop.Step();
-        return tab;
+        // Opened again the same day: today's share is taken, nothing to buy or claim.
+        Closed();
+        Tap("OnMonthCard");
+        Assert.False(GiftPackageDialog_Small.Instance.ClickBuy.activeSelf);
+        Assert.True(GiftPackageDialog_Small.Instance.AlreadyGeted.activeSelf);
     }
 
     [Fact]
     public void GrowthGiftRewardsNeedThePurchaseAndAreCollectedOnce()
     {
-        Shop();
-        // The market's state, as its scene holds it (it is saved with the rewards).
-        Spawn<MarketDataManager>();
-        Spawn<MarketOfflineManager>();
-        var market = new GameObject("Market_LV_1");
-        market.SetActive(false);
-        SuperMarket.Instance = market.AddComponent<SuperMarket>();
-        Make<MarketConfManager>();
-        var welfare = Make<WelfareGiftManager>();
-        EngineLoop.Step();
-        int prise = SuperMarketMgr.Instance.mPrise;
-        SuperMarketMgr.Instance.mPrise = 1000000;    // every level's reward reached
-        try
-        {
-            GrowthRewards(welfare);
-        }
-        finally { SuperMarketMgr.Instance.mPrise = prise; }
-    }
-
-    static void GrowthRewards(WelfareGiftManager welfare)
-    {
-        var tab = GrowthTab();
-        var gift = tab.top_parent.GetComponentInChildren<WelfareGiftPackageDialog>();
-        var first = tab.grow_parent.GetComponentsInChildren<WelfareGrowUpDialog>()[0];
+        Player();
+        // The market has reached the first reward's level: its reward waits for the purchase.
+        SuperMarketMgr.AddPrise(MarketConfManager.instance.GetPriseDataByPriseLevel(WelfareGiftManager.Instance.GrowUpRewardList[0].level));
+        Closed();
+        Tap("OpenWelfareDialog");
+        var tab = WelfareDialog.instance.arrTabs[(int)EnumTabType.GrowUp];
+        tab.SendMessage("OnClick");
+        EngineLoop.Run(2);
+        var page = tab.GetComponent<RalmeBex.TabSelect>().target.GetComponent<WelfareDialog_GiftPackage>();
+        var gift = page.top_parent.GetComponentInChildren<WelfareGiftPackageDialog>();
+        var first = page.grow_parent.GetComponentsInChildren<WelfareGrowUpDialog>()[0];
+        Assert.True(first.btn_Get_obj_NeedUnlock.activeSelf && !first.btn_Get_obj.activeSelf);
         int keys = Count("key");
-
         first.SendMessage("OnCollect");
         Assert.Equal(keys, Count("key"));
 
-        GMGSDK.SimulatePaid = true;
-        try
-        {
-            gift.SendMessage("OnConfirmClick");
-            EngineLoop.Run(3);
-        }
-        finally { GMGSDK.SimulatePaid = false; }
-        Assert.True(welfare.GiftBuyed(WelfareGiftType.Chengzhang));
-        Assert.Equal(keys + 280, Count("key"));
+        Paid(() => gift.SendMessage("OnConfirmClick"));
+        Assert.True(WelfareGiftManager.Instance.GiftBuyed(WelfareGiftType.Chengzhang));
+        keys = Count("key");
         Assert.True(first.btn_Get_obj.activeSelf);
-
         first.SendMessage("OnCollect");
-        Assert.Equal(keys + 280 + 50, Count("key"));
+        Assert.True(EngineLoop.RunUntil(() => Count("key") > keys, 300));
         Assert.False(first.gameObject.activeSelf);
 
         // The page opened again: the collected level's cell stays hidden.
-        var again = GrowthTab();
-        Assert.False(again.grow_parent.GetComponentsInChildren<WelfareGrowUpDialog>(true)[0].gameObject.activeSelf);
+        Closed();
+        Tap("OpenWelfareDialog");
+        tab = WelfareDialog.instance.arrTabs[(int)EnumTabType.GrowUp];
+        tab.SendMessage("OnClick");
+        page = tab.GetComponent<RalmeBex.TabSelect>().target.GetComponent<WelfareDialog_GiftPackage>();
+        Assert.False(page.grow_parent.GetComponentsInChildren<WelfareGrowUpDialog>(true)[0].gameObject.activeSelf);
     }
 
     [Fact]
-    public void FreeVideoRewardsOnlyAWatchedAd()
+    public void FreeVideoFromTheHudCountsOnlyAWatchedAdAndWaitsItsTwoMinutes()
     {
-        Shop();
-        Spawn<MusicManager>();
-        EngineLoop.Step();
-        int rewarded = 0;
+        Player();
         int videos = SuperMarketMgr.Instance.VideoNum;
-
-        MarketVideo.PlayVideo(() => rewarded++);
-        EngineLoop.Run(2);
-        Assert.Equal(0, rewarded);
+        Tap("OnVideoGift");
+        Assert.Equal(LanguageConfManager.Instance.GetLanguageStrByKey("VideoPlayNoData"), InfoToaster.Instance.GetComponentInChildren<UILabel>().text);
+        Assert.NotEmpty(InfoToaster.Instance.GetComponentInChildren<UILabel>().text);
         Assert.Equal(videos, SuperMarketMgr.Instance.VideoNum);
 
         GMGSDK.SimulateAd = true;
         try
         {
-            MarketVideo.PlayVideo(() => rewarded++);
-            EngineLoop.Run(2);
+            Tap("OnVideoGift");
+            Assert.Equal(videos + 1, SuperMarketMgr.Instance.VideoNum);
+            Tap("OnVideoGift");    // the next video only after two minutes
+            Assert.Equal(videos + 1, SuperMarketMgr.Instance.VideoNum);
         }
         finally { GMGSDK.SimulateAd = false; }
-        Assert.Equal(1, rewarded);
-        Assert.Equal(videos + 1, SuperMarketMgr.Instance.VideoNum);
-    }
-
-    // The game online on the loopback server's socket, as a signed-in device, with the scene's HUD.
-    static LocalServer Online()
-    {
-        var server = StartServer();
-        PlayerPrefs.SetString("LtUid", "5");
-        PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, "300000005");
-        Shop();
-        Spawn<SVGameManager>();
-        Spawn<MarketDataManager>();
-        Make<MarketConfManager>();
-        Make<NameManager>();
-        ((GameObject)Resources.Load("GlobalConfig")).AddComponent<GlobalConfigSingleton>();
-        var hud = new GameObject("HUD");
-        hud.AddComponent<SVHud>();
-        hud.AddComponent<HUD>().signBtnAnim = hud.AddComponent<Animation>();
-        Spawn<SocketManager>().Connect();
-        Assert.True(Pump(() => SocketManager.IsOnline()));
-        return server;
-    }
-
-    // The sign-in dialog opened, once the server's answer (the week's rewards and today's date) is in.
-    static SignInEveryDay SignInDialog()
-    {
-        var dialog = Make<SignInEveryDay>(d =>
-        {
-            GameObject[] Row(bool anim) { var r = new GameObject[7]; for (int i = 0; i < 7; i++) { r[i] = new GameObject("d" + i); if (anim) r[i].AddComponent<Animation>(); } return r; }
-            d.days = Row(true);
-            d.selects = Row(false);
-            d.backgrounds = Row(false);
-            d.gots = Row(false);
-            d.rewardSprites = new UISprite[3];
-            d.rewardNames = new UILabel[3];
-            for (int i = 0; i < 3; i++)
-            {
-                d.rewardSprites[i] = new GameObject("r" + i).AddComponent<UISprite>();
-                d.rewardSprites[i].gameObject.AddComponent<Animation>();
-                d.rewardNames[i] = new GameObject("n" + i).AddComponent<UILabel>();
-            }
-        });
-        EngineLoop.Step();
-        Assert.True(Pump(() => dialog.signButton.activeSelf));
-        return dialog;
     }
 
     [Fact]
-    public void DailySignInPaysTodaysRewardOnce()
+    public void PaidChinaRechargeRaisesTheVipByTheTotalPaidAndTellsTheServer()
     {
-        var server = Online();
+        server = Program.StartServer();
+        Assert.True(Program.Boot(china: true));
+        GameRegister.Instance.SendMessage("OnStartGame");
+        Assert.True(Pump(() => PlayerPrefs.GetInt(GameRegister.PLAYERKEY_REGISTER) == 1, 10000));
+        PastTheTutorial();
+        Closed();
+        var me = server.State.Get((long)SocialNet.UserID);
+        Tap("OnShopKeyButtonClick");
+        var pack = Offers().First(c => c._currencydata.type == "key");
+        var vip = IAPManager_New.Instance.VipPrivilegeList;
+
+        pack.OnClickBuy();
+        EngineLoop.Run(5);
+        Assert.Equal(0, PlayerPrefs.GetInt("LtVip"));
+        DortezaSdk.SimulatePaid = true;
         try
         {
-            var dialog = SignInDialog();
-            int coin = Count("coin");
-
-            dialog.SendMessage("signClick", dialog.signButton);
-            EngineLoop.Run(2);
-            Assert.Equal(coin + 100, Count("coin"));
-            Assert.Equal(1, PlayerPrefs.GetInt("signNum"));
-
-            // Opened again the same day: today is already signed, a click pays nothing.
-            var again = SignInDialog();
-            again.SendMessage("signClick", again.signButton);
-            EngineLoop.Run(2);
-            Assert.Equal(coin + 100, Count("coin"));
-            Assert.Equal(1, PlayerPrefs.GetInt("signNum"));
+            pack.OnClickBuy();
+            EngineLoop.Run(5);
         }
-        finally { server.Stop(); }
+        finally { DortezaSdk.SimulatePaid = false; }
+        int paid = PlayerPrefs.GetInt("LtRecharge");
+        Assert.True(paid > 0);
+        Assert.Equal(vip.FindLastIndex(v => v.recharge <= paid), PlayerPrefs.GetInt("LtVip"));
+        Assert.True(Pump(() => me.Vip == PlayerPrefs.GetInt("LtVip"), 10000));
     }
 }

@@ -1,173 +1,158 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using GameServer;
 using UnityEngine;
 
-public class WelfareTests : Scene
+// Welfare, sign-in, extra rewards, notices and notifications, VIP and the online gift, on the program as the start boots it.
+public class WelfareTests : Scene, IDisposable
 {
-    // A prefab: an inactive template holding the given script, its fields filled.
-    static GameObject Prefab<T>(Action<T> setup = null) where T : Component
-    {
-        var holder = new GameObject("[Prefab]");
-        holder.SetActive(false);
-        var go = new GameObject(typeof(T).Name);
-        go.transform.SetParent(holder.transform, false);
-        go.AddComponent<SVDialog>();
-        var c = go.AddComponent<T>();
-        Placeholders.Fill(c);
-        setup?.Invoke(c);
-        return go;
-    }
+    LocalServer server;
 
-    // The market's managers and a new player, as the market scene has them after loading.
-    static void Market()
+    public new void Dispose()
     {
-        Spawn<LanguageMgr>();
-        Spawn<GameCenter>();
-        Spawn<GameProtoDatabase>();
-        Make<LanguageConfManager>();
-        Make<MarketConfManager>();
-        Spawn<SVUIManager>();
-        Spawn<MusicManager>();
-        Make<MarketDataManager>();
-        Make<WelfareGiftManager>();
-        Make<EverydayWorkConfigManager>();
-        Make<EverydayWorkManager>();
-        var market = new GameObject("Market_LV_1");
-        market.SetActive(false);
-        SuperMarket.Instance = market.AddComponent<SuperMarket>();
-        EngineLoop.Step();
-        SVGameManager.Instance.StartGame();
-        EngineLoop.RunUntil(() => SVGameManager.Instance.IsLoaded, 20);
-        SuperMarketMgr.Instance.mPrise = 0;
-        SuperMarketMgr.Instance.RobotEndTime = 0;
+        server?.Stop();
+        base.Dispose();
     }
 
     static int Count(string key) { return InventoryHelper.Currency.GetCount(key); }
 
-    // The welfare dialog: four tabs (gift pages 0-2, the robot page 3), the robot page holding the robot shop.
-    static GameObject WelfarePrefab()
+    // A player who has played through the market's tutorial, no dialog open.
+    void Player()
     {
-        return Prefab<WelfareDialog>(d =>
-        {
-            var tabs = new GameObject("Tabs");
-            tabs.transform.SetParent(d.transform, false);
-            d.arrTabs = new GameObject[4];
-            for (int i = 0; i < 4; i++)
-            {
-                var tab = new GameObject("Tab" + i);
-                tab.transform.SetParent(tabs.transform, false);
-                tab.AddComponent<SVTab>();
-                var select = tab.AddComponent<RalmeBex.TabSelect>();
-                select.target = new GameObject("Page" + i);
-                select.target.transform.SetParent(d.transform, false);
-                select.target.SetActive(false);
-                d.arrTabs[i] = tab;
-            }
-            var robot = d.arrTabs[3].GetComponent<RalmeBex.TabSelect>().target.AddComponent<WelfareRobot>();
-            robot.root = robot.gameObject;
-            robot.robotPayDialog = Prefab<RobotPayUI>();
-            var pay = robot.robotPayDialog.GetComponent<RobotPayUI>();
-            pay.BuyDetails = new List<BuyRobotDetail> { new BuyRobotDetail { kind = BuyRobotKind.SevenDay, costKind = RobotCostKind.cash, cost = 30, hours = 168 } };
-        });
+        server = Boot();
+        PastTheTutorial();
+        SVUIManager.Instance.CloseAllDialogs(false);
+        Assert.True(EngineLoop.RunUntil(() => !SVUIManager.Instance.AnyOpenDialogs(), 100));
     }
 
-    static bool Shown(WelfareDialog d, int tab) { return d.arrTabs[tab].GetComponent<RalmeBex.TabSelect>().target.activeSelf; }
+    // A tap on a HUD button: the handler that the button calls (past the HUD's tap cooldown).
+    static void Tap(string handler)
+    {
+        MarketHud.Instance.clickCDTime = 0;
+        MarketHud.Instance.SendMessage(handler);
+        EngineLoop.Run(3);
+    }
+
+    static bool Shown(WelfareDialog d, int tab) { return d.arrTabs[tab].GetComponent<RalmeBex.TabSelect>().target?.activeSelf == true; }
+
+    static bool[] Pages(WelfareDialog d) { return Enumerable.Range(0, d.arrTabs.Length).Select(i => Shown(d, i)).ToArray(); }
 
     [Fact]
-    public void WelfareBadgeAndTabFollowTheGiftsBoughtAndTheRobotTabSellsTheRobot()
+    public void WelfareBadgeCountsWhatIsLeftAndTheDialogOpensOnAGiftNotBought()
     {
-        Market();
-        // The HUD's welfare badge counts what is left: the growth and newcomer gifts and today's card reward.
-        var badge = Make<WelfareTips>(t => t.lblAlert = t._alertBadge.AddComponent<UILabel>());
-        EngineLoop.Step();
+        Player();
+        // The HUD's welfare badge counts the growth and newcomer gifts and today's sign reward.
+        var badge = MarketHud.Instance.GetComponentInChildren<WelfareTips>();
         Assert.Equal("3", badge.lblAlert.text);
-        WelfareGiftManager.Instance.GetGiftByType(WelfareGiftType.Chengzhang).IsBuyed = true;
-        SVEngineNotifications.RaiseAlertManagerUpdate();    // as a paid gift raises it
-        Assert.Equal("2", badge.lblAlert.text);
-        var hud = Make<MarketHud>(h => h.WelfareDialog = WelfarePrefab().GetComponent<SVDialog>(), false);
-        MarketHud.Instance = hud;
 
-        hud.OpenWelfareDialog();
-        EngineLoop.Step();
+        Tap("OpenWelfareDialog");
         var dialog = WelfareDialog.instance;
-        Assert.Equal(new[] { false, false, true, false }, Enumerable.Range(0, 4).Select(i => Shown(dialog, i)));
-        Assert.False(dialog.arrTabs[3].activeSelf);    // no robot before the market's 7th prise level
+        var shown = Pages(dialog);
+        Assert.Single(shown.Where(s => s));
+        Assert.True(shown[(int)EnumTabType.GrowUp] || shown[(int)EnumTabType.FreshMan]);
+        Assert.False(dialog.arrTabs[(int)EnumTabType.Robot].activeSelf);    // no robot before the market's 7th prise level
 
-        // The robot tab shows the robot shop; seven days cost their keys, and nothing when short.
-        dialog.SetTab(EnumTabType.Robot);
-        EngineLoop.Step();
-        MarketGuideManager.ClearAll();    // the robot guide that the shop starts is not followed here
-        var pay = dialog.GetComponentInChildren<RobotPayUI>();
-        Assert.True(Shown(dialog, 3) && !Shown(dialog, 2));
-        InventoryHelper.Currency.Remove("key", Count("key"), "test");
-        InventoryHelper.Currency.Add("key", 29, "test");
-        pay.SendMessage("OnBuy");
-        Assert.False(SuperMarketMgr.Instance.RobotAlreadyBuy);
-        InventoryHelper.Currency.Add("key", 11, "test");
-        pay.SendMessage("OnBuy");
-        Assert.Equal(10, Count("key"));
-        Assert.True(SuperMarketMgr.Instance.RobotAlreadyBuy);
-        Assert.True(pay.alreadyBuyButton.activeSelf && !pay.buyButton.activeSelf);
-    }
-
-    [Fact]
-    public void SweptRubbishDropsAnExtraRewardButNoEnergyWhenTheEnergyIsFull()
-    {
-        Market();
-        Make<MarketExtraRewardsManager>(m => m.lstExtrarewards = new List<ExtraReward>
+        // The growth gift bought (paid) from its tab: the badge counts one less, and the dialog opens on the newcomer gift.
+        dialog.arrTabs[(int)EnumTabType.GrowUp].SendMessage("OnClick");
+        EngineLoop.Run(2);
+        Assert.Equal(new[] { false, true, false, false }, Pages(dialog));
+        var growth = dialog.arrTabs[(int)EnumTabType.GrowUp].GetComponent<RalmeBex.TabSelect>().target.GetComponent<WelfareDialog_GiftPackage>();
+        GMGSDK.SimulatePaid = true;
+        try
         {
-            new ExtraReward { itemKey = "market_energy", itemValue = 5, categoryRate = 1000 },
-            new ExtraReward { itemKey = "coin", itemValue = 25, categoryRate = 1 },
-        });
-        EngineLoop.Step();
-        SuperMarketMgr.Instance.mEnergy = MarketConst.burstNeedEnergy;
-        // A rubbish lying in the market, as the market drops it, which the robot sweeps.
-        var rubbish = Make<MarketRubbish>(null, false);
-        SuperMarket.Instance.marketRubbishPool.Add(rubbish);
-        SuperMarket.Instance.cur_RubbishNum = 1;
-        int coin = Count("coin");
-
-        rubbish.SweepByRobot();
-        EngineLoop.Step();
-        Assert.Equal(coin + 25, Count("coin"));
-        Assert.Equal(MarketConst.burstNeedEnergy, SuperMarketMgr.Instance.mEnergy);
-        Assert.Empty(SuperMarket.Instance.marketRubbishPool);
-        Assert.Equal(0, SuperMarket.Instance.cur_RubbishNum);
-        Assert.True(rubbish == null);
+            growth.top_parent.GetComponentInChildren<WelfareGiftPackageDialog>().SendMessage("OnConfirmClick");
+            EngineLoop.Run(3);
+        }
+        finally { GMGSDK.SimulatePaid = false; }
+        Assert.Equal("2", badge.lblAlert.text);
+        SVUIManager.Instance.CloseAllDialogs(false);
+        EngineLoop.Run(30);
+        SuperMarketMgr.AddPrise(MarketConfManager.instance.GetPriseDataByPriseLevel(MarketConst.RobotUnlockPriseLevel));
+        SVUIManager.Instance.CloseAllDialogs(false);
+        EngineLoop.Run(30);
+        Tap("OpenWelfareDialog");
+        dialog = WelfareDialog.instance;
+        Assert.Equal(new[] { false, false, true, false }, Pages(dialog));
+        Assert.True(dialog.arrTabs[(int)EnumTabType.Robot].activeSelf);
     }
 
     [Fact]
-    public void DownloadedNoticeOpensFromItsButtonAsPagesOfTwo()
+    public void TodaysSignRewardIsCollectedOnceFromTheWelfareSignPage()
     {
-        // The downloaded notice list: four halves, the second one a code button with its text.
+        Player();
+        var badge = MarketHud.Instance.GetComponentInChildren<WelfareTips>();
+        Tap("OpenWelfareDialog");
+        WelfareDialog.instance.arrTabs[0].SendMessage("OnClick");
+        EngineLoop.Run(2);
+        // The month's calendar from the Monday of its first week: today's cell holds today's reward.
+        var cells = WelfareDialog.instance.GetComponentsInChildren<MonthCardRewardItemCell>();
+        var today = cells[(DateTime.Today - MonthCardRewardManager.getShowStartDate(DateTime.Today).Date).Days];
+        var reward = MonthCardRewardManager.getRewradItem(DateTime.Today);
+        Assert.True(today.FingerTip.activeSelf);
+        Assert.Equal("x" + reward.rewardItemCount, today.ItemCountText.text);
+        int before = Count(reward.rewardItemKey);
+
+        today.SendMessage("OnRewardItemClicked");
+        Assert.True(EngineLoop.RunUntil(() => Count(reward.rewardItemKey) > before, 300));
+        Assert.True(today.GetUIObj.activeSelf && !today.FingerTip.activeSelf);
+        Assert.Equal("2", badge.lblAlert.text);
+        int after = Count(reward.rewardItemKey);
+        today.SendMessage("OnRewardItemClicked");
+        EngineLoop.Run(60);
+        Assert.Equal(after, Count(reward.rewardItemKey));
+    }
+
+    [Fact]
+    public void SweptRubbishGivesItsCoinsWhenTheEnergyCannotTakeMore()
+    {
+        Player();
+        SuperMarketMgr.AddEnergy(MarketConst.burstNeedEnergy - SuperMarketMgr.Instance.mEnergy);
+        Assert.True(EngineLoop.RunUntil(() => SuperMarket.Instance.marketRubbishPool.Count > 0, 3000));
+        Assert.False(SuperMarket.CanAddEnergy());
+        int coins = Count("coin"), energy = SuperMarketMgr.Instance.mEnergy;
+        var rubbish = SuperMarket.Instance.marketRubbishPool[0];
+
+        rubbish.SendMessage("OnClick");
+        Assert.True(EngineLoop.RunUntil(() => Count("coin") > coins, 300));
+        Assert.True(rubbish == null);
+        Assert.Equal(coins + 20, Count("coin"));
+        Assert.Equal(energy, SuperMarketMgr.Instance.mEnergy);
+    }
+}
+
+public class NoticeTests : Scene, IDisposable
+{
+    LocalServer server;
+
+    public new void Dispose()
+    {
+        server?.Stop();
+        base.Dispose();
+    }
+
+    static int Count(string key) { return InventoryHelper.Currency.GetCount(key); }
+
+    [Fact]
+    public void DownloadedNoticeLightsTheHudButtonAndOpensAsPagesOfTwo()
+    {
+        // The notice list that the last download left in the data folder: four halves, the second one a code button.
         Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "Notice"));
         File.WriteAllText(Path.Combine(Application.persistentDataPath, "Notice", "notice.xml"), "<Notices version=\"3\">"
             + "<Notice id=\"0\" picName=\"a\"/><Notice id=\"1\" picName=\"b\" type=\"JHM\" desc=\"Code inside\"/>"
             + "<Notice id=\"2\" picName=\"c\"/><Notice id=\"3\" picName=\"d\" type=\"Dialog\"/></Notices>");
-        Spawn<SVUIManager>();
-        var button = Make<TapOpenNotice>(t => t.noticeDialogPrefab = Prefab<NoticeManeger>(n =>
-        {
-            n.noticePrefab = new GameObject("NoticePage");
-            var group = new GameObject("noticeGroup");
-            group.transform.SetParent(n.noticePrefab.transform, false);
-            new GameObject("Texture1", typeof(UITexture)).transform.SetParent(group.transform, false);
-            new GameObject("Texture2", typeof(UITexture)).transform.SetParent(group.transform, false);
-            n.NoticeListLab.AddComponent<UILabel>();
-            n.scrollablePagesHitZone.AddComponent<SVSnappedPanel>();
-        }).GetComponent<SVDialog>());
-        // The notice check (after the save reached the server) lights the button's tip for a new version.
-        Spawn<DownloadNoticePic>().noticeVersionCheck();
-        Assert.True(button.newNoticeTip.activeSelf);
+        server = Boot();
+        // The notice check (after the save reached the server) lights the button's tip for a version not seen.
+        var button = TapOpenNotice.instance;
+        Assert.True(Pump(() => button.newNoticeTip.activeSelf, 10000));
 
         button.SendMessage("OnClick");
-        EngineLoop.Step();
+        EngineLoop.Run(3);
         var notice = UnityEngine.Object.FindObjectOfType<NoticeManeger>();
+        Assert.False(button.newNoticeTip.activeSelf);
         Assert.Equal("1/2", notice.label_Page.text);
         Assert.False(notice.leftNavigateButton.gameObject.activeSelf);
         Assert.Equal("Code inside", notice.noticeGrid.GetComponentInChildren<UILabel>().text);
-
         notice.rightNavigateButton.SendMessage("OnClick");
         Assert.Equal("2/2", notice.label_Page.text);
         Assert.False(notice.rightNavigateButton.gameObject.activeSelf);
@@ -175,141 +160,77 @@ public class WelfareTests : Scene
     }
 
     [Fact]
-    public void ServerNotificationCrossesTheScreenAndRestsInTheMiddleForItsPause()
+    public void OperatorsNoticeCrossesTheScreenAsABannerAndRestsInTheMiddle()
     {
-        Spawn<SVUIManager>();
-        var bar = Make<GlobalNotification>(g =>
-        {
-            g.InfoText.gameObject.AddComponent<SVLabelFit>();
-            g.Root.localPosition = new Vector3(0, 200, 0);
-            g.Speed = 3000;
-        });
-        float edge = SVUIManager.Instance.FullScreenDimensions.x * 0.5f + 1;
+        // A player on the socket (from before the socket flag); the operator posts a notice.
+        PlayerFromBefore();
+        server = Boot();
+        Assert.True(Pump(() => server.IsOnline(Me), 10000));
+        server.PostNotice("Maintenance at 5");
+        var bar = GlobalNotification.instance;
+        Assert.True(Pump(() => bar.InfoText.text == "Maintenance at 5", 10000));
+        float edge = SVUIManager.Instance.FullScreenDimensions.x * 0.5f;
 
-        // What the socket's module 755 hands over: the text, its font size and the pause.
-        GlobalNotification.instance.ShowNotification("Maintenance at 5", 30, 1);
+        // It comes in from the right edge, rests in the middle for the notice's pause, and leaves by the left edge.
         EngineLoop.Run(2);
-        Assert.Equal("Maintenance at 5", bar.InfoText.text);
-        Assert.InRange(bar.Root.localPosition.x, 1, edge);
-        Assert.Equal(200, bar.Root.localPosition.y);
-        Assert.True(EngineLoop.RunUntil(() => bar.Root.localPosition.x == 0, 30));
-        EngineLoop.Run(25);
+        Assert.InRange(bar.Root.localPosition.x, 1, edge + 1);
+        Assert.True(EngineLoop.RunUntil(() => bar.Root.localPosition.x == 0, 600));
+        EngineLoop.Run(server.State.NoticePause * 30 - 5);
         Assert.Equal(0, bar.Root.localPosition.x);
-        Assert.True(EngineLoop.RunUntil(() => bar.Root.localPosition.x <= -edge, 30));
-    }
-
-    [Fact]
-    public void PaidRechargeRaisesTheVipByTheTotalPaidAndTellsTheServer()
-    {
-        var server = StartServer();
-        bool google = GoogleSymble.isGoogle;
-        try
-        {
-            SocialNet.UserID = 300000007;
-            var me = server.State.Get(300000007);
-            Spawn<LanguageMgr>();
-            Spawn<GameCenter>();
-            Spawn<GameProtoDatabase>();
-            Make<LanguageConfManager>();
-            Spawn<SVUIManager>();
-            Make<IAPManager_New>();
-            // A channel build: its payment SDK answers a charge through PaymentUnityManager.
-            GoogleSymble.isGoogle = false;
-            PaymentSDK.getInstance.curPayId = -1;
-            var payment = Spawn<PaymentUnityManager>();
-            EngineLoop.Step();
-
-            PaymentSDK.getInstance.doCharge(11, 48);      // 28 yuan
-            payment.handleResult(PaymentResultCode.CHARGE_SUCCESS);
-            Assert.Equal(1, PlayerPrefs.GetInt("LtVip"));
-            Assert.True(Pump(() => me.Vip == 1));
-            PaymentSDK.getInstance.doCharge(104, 48);     // 50 yuan
-            payment.handleResult(PaymentResultCode.CHARGE_SUCCESS);
-            Assert.Equal(78, PlayerPrefs.GetInt("LtRecharge"));
-            Assert.Equal(2, PlayerPrefs.GetInt("LtVip"));
-            Assert.Equal(50, IAPManager_New.Instance.CurVip.barn);
-            Assert.True(Pump(() => me.Vip == 2));
-
-            // A charge that fails counts for nothing.
-            PaymentSDK.getInstance.doCharge(105, 48);     // 198 yuan
-            payment.handleResult("0");
-            Assert.Equal(78, PlayerPrefs.GetInt("LtRecharge"));
-            Assert.Equal(2, PlayerPrefs.GetInt("LtVip"));
-        }
-        finally
-        {
-            GoogleSymble.isGoogle = google;
-            server.Stop();
-        }
+        Assert.True(EngineLoop.RunUntil(() => bar.Root.localPosition.x < -edge, 600));
     }
 
     [Fact]
     public void SystemNoticeFromTheServerPaysItsCoinsWhenReceived()
     {
-        const long me = 300000008;
-        var server = StartServer();
-        try
-        {
-            // A signed-in device; the server keeps a system notice with 500 coins for the player.
-            PlayerPrefs.SetString("LtUid", "8");
-            PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, me.ToString());
-            NotifyManager.Instance.ClearAll();
-            server.State.Get(me).PendingMessages.Add(new GameServer.Wire().Long(0).Long(me).Byte(FmMessage.MSG_TYPE_SYSTEM).Str16("Sorry for the outage|0|500").ToArray());
-            Spawn<LanguageMgr>();
-            Spawn<GameCenter>();
-            Spawn<GameProtoDatabase>();
-            Spawn<SVUIManager>();
-            Spawn<SVGameManager>();
-            Spawn<MarketDataManager>();
-            Make<LanguageConfManager>();
-            Make<MarketConfManager>();
-            Make<NameManager>();
-            Make<IconManager>();
-            ((GameObject)Resources.Load("GlobalConfig")).AddComponent<GlobalConfigSingleton>();
-            Spawn<SocketManager>().Connect();
-            Assert.True(Pump(() => NotifyManager.Instance.GetAllMessages().Count == 1));
+        // A player on the socket, with a system notice of 500 coins kept for them on the server.
+        PlayerFromBefore();
+        server = Program.StartServer();
+        server.State.Get(Me).PendingMessages.Add(new Wire().Long(0).Long(Me).Byte(FmMessage.MSG_TYPE_SYSTEM).Str16("Sorry for the outage|0|500").ToArray());
+        Assert.True(Program.Boot());
+        Assert.True(Pump(() => NotifyManager.Instance.GetAllMessages().Count == 1, 10000));
+        PastTheTutorial();
+        SuperMarketMgr.AddPrise(MarketConfManager.instance.GetPriseDataByPriseLevel(MarketHud.HaoYouUnlockLevel));
+        SVUIManager.Instance.CloseAllDialogs(false);
+        EngineLoop.Run(30);
 
-            // The notice page lists it; receiving pays the coins and the notice goes.
-            new GameObject("UI Camera", typeof(Camera), typeof(UICamera));
-            var page = Make<NotifyPageScript>(p => p.notifyItemPrefab = Prefab<NotifyItemScript>());
-            EngineLoop.Step();
-            var item = Assert.Single(page.grid.GetComponentsInChildren<NotifyItemScript>());
-            Assert.Equal("Sorry for the outage", item.labelMessage.text);
-            int coin = Count("coin");
-            item.SendMessage("OnReceive");
-            EngineLoop.Run(300);
-            Assert.Equal(coin + 500, Count("coin"));
-            Assert.Empty(NotifyManager.Instance.GetAllMessages());
-            Assert.True(page.lblEmpty.gameObject.activeSelf);
-        }
-        finally { server.Stop(); }
+        // The friends dialog's message tab lists it; receiving pays the coins and the notice goes.
+        MarketHud.Instance.SendMessage("OnFriend");
+        EngineLoop.Run(3);
+        FriendMainDialog.Instance.messageTab.SendMessage("OnClick");
+        EngineLoop.Run(3);
+        var page = FriendMainDialog.Instance.GetComponentInChildren<NotifyPageScript>();
+        var item = Assert.Single(page.grid.GetComponentsInChildren<NotifyItemScript>());
+        Assert.Equal("Sorry for the outage", item.labelMessage.text);
+        int coin = Count("coin");
+        item.SendMessage("OnReceive");
+        Assert.True(EngineLoop.RunUntil(() => Count("coin") == coin + 500, 300));
+        Assert.Empty(NotifyManager.Instance.GetAllMessages());
+        Assert.True(page.lblEmpty.gameObject.activeSelf);
     }
 
     [Fact]
-    public void MotdHudIconShowsOnceTheCardsAreUpAndPopsUpTheWelcomeCard()
+    public void MotdButtonShowsFromItsLevelListsTheCardsAndTheWelcomeCardPopsUpAtTheNextStart()
     {
-        Spawn<GameProtoDatabase>();
-        Spawn<SVUIManager>();
-        EngineLoop.Step();
-        InventoryHelper.Currency.Add("xp", 100, "test");    // level 3, past the MOTD's level gate
-        SVLevelManager.Instance.CheckLevelUp();
-        var icon = Make<MotdHudIcon>();
-        var part = new GameObject("Button");
-        part.transform.SetParent(icon.transform, false);
-        Spawn<MotdManager>();
-        EngineLoop.Step();
-        Assert.False(part.activeSelf);    // no cards before the game's entities are loaded
+        server = Boot();
+        PastTheTutorial();
+        SVUIManager.Instance.CloseAllDialogs(false);
+        EngineLoop.Run(30);
+        var icon = MarketHud.Instance.GetComponentInChildren<MotdHudIcon>();
+        Func<bool> shown = () => icon.transform.Cast<Transform>().All(t => t.gameObject.activeSelf);
+        Assert.True(EngineLoop.RunUntil(() => !shown(), 60));    // below the MOTD's level gate
 
-        bool online = SocialNet.isOnline;
-        SocialNet.isOnline = true;    // the heartbeat answered: the cards are online-only
-        try
-        {
-            SVEntityChunkManager.RaiseAllEntitiesLoaded();
-            Assert.True(Pump(() => part.activeSelf, 3000));
-            var dialog = UnityEngine.Object.FindObjectOfType<MotdMainDialog>();
-            Assert.Equal("MOTD_Welcome", dialog.AutopopCard.id);
-            Assert.Equal(2, dialog.ItemGrid.transform.childCount);
-        }
-        finally { SocialNet.isOnline = online; }
+        InventoryHelper.Currency.Add("xp", 100, "test");    // level 3
+        SVLevelManager.Instance.CheckLevelUp();
+        Assert.True(Pump(shown, 5000));
+        icon.SendMessage("OnButtonClick");
+        EngineLoop.Run(3);
+        var dialog = UnityEngine.Object.FindObjectOfType<MotdMainDialog>();
+        Assert.Equal(MotdManager.Instance.ActiveCards.Count, dialog.ItemGrid.transform.childCount);
+
+        SVGameManager.Instance.SaveUserBlob();    // as the game saves on the player's next change
+        Restart();
+        Assert.True(Pump(() => UnityEngine.Object.FindObjectOfType<MotdMainDialog>()?.AutopopCard != null, 10000));
+        Assert.Equal("MOTD_Welcome", UnityEngine.Object.FindObjectOfType<MotdMainDialog>().AutopopCard.id);
     }
 }

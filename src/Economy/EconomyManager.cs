@@ -119,6 +119,21 @@ namespace Economy
             {
                 listener.OnSync(fullSync);
             }
+            if (fullSync)
+            {
+                SyncRealMoneyPurchases();
+            }
+        }
+
+        // With the service reached, the real-money purchases are synced: the failures recorded here are reported to it,
+        // and the purchases it holds that this device never finished (made on another, or cut off) are handled now.
+        public void SyncRealMoneyPurchases()
+        {
+            foreach (TransactionRecord record in LocalStorageFactory.GetInstance().GetFailedRealTransactions())
+            {
+                StoreFrontFactory.GetInstance().RecordFailedPurchase((RealMoneyPurchase)record.Purchase);
+            }
+            RemoteServiceFactory.GetInstance().FetchRealMoneyPurchases(new PurchaseHistoryListener(new RealMoneyPurchaseSyncer()));
         }
 
         public EconomyListener GetPrimaryListener()
@@ -255,6 +270,37 @@ namespace Economy
                     return false;
                 default:
                     return true;
+            }
+        }
+
+        // Turns the service's transaction history into the purchases it lists, each completed from the catalog item of its SKU.
+        private class PurchaseHistoryListener : RemoteRequestListener
+        {
+            private readonly RealMoneyPurchaseHistoryListener listener;
+
+            public PurchaseHistoryListener(RealMoneyPurchaseHistoryListener listener)
+            {
+                this.listener = listener;
+            }
+
+            public void OnError(int errorCode, string errorMessage, Dictionary<string, object> responseData)
+            {
+                listener.OnError(EconomyErrorCode.ServerCommunicationError, errorMessage);
+            }
+
+            public void OnSuccess(Dictionary<string, object> responseData)
+            {
+                List<RealMoneyPurchase> purchases = new List<RealMoneyPurchase>();
+                foreach (object entry in DictionaryUtils.GetList(responseData, JsonFields.TRANSACTIONS) ?? new List<object>())
+                {
+                    RealMoneyPurchase purchase = RealMoneyPurchase.FromDictionary(entry as Dictionary<string, object>);
+                    if (purchase != null)
+                    {
+                        purchase.PopulatePurchaseFromItem(GetInstance().GetCatalog().ItemBySkuAndVariantCode(purchase.ItemSku, purchase.ItemVariantCode));
+                        purchases.Add(purchase);
+                    }
+                }
+                listener.OnSuccess(purchases);
             }
         }
 

@@ -1,5 +1,6 @@
 // Stand-in for the game server: the publisher's API (/dapi), the Guilds ops that the alliances send, from an in-memory guild list,
-// and the LeaderboardsV2 ops of the event leaderboards, from in-memory scores.
+// the LeaderboardsV2 ops of the event leaderboards, from in-memory scores, and the economy service's VirtualGoods and
+// InAppPurchase ops, from in-memory accounts.
 // The player of a call is the session's zid.
 using System;
 using System.Collections.Generic;
@@ -23,6 +24,39 @@ namespace GameServer
         private int nextId = 1;
         // Each event leaderboard ("key/tier"): player id -> its score and the extra data sent with it.
         public readonly Dictionary<string, Dictionary<string, KeyValuePair<long, string>>> Scores = new Dictionary<string, Dictionary<string, KeyValuePair<long, string>>>();
+
+        // The economy service's account of each player (the call's userId): balances and goods, the real-money purchases
+        // that the stores reported paid for the player (listed until the game has finished them) and the failures that the
+        // game recorded (their SKUs).
+        public class EconomyAccount
+        {
+            public readonly Dictionary<string, long> Balances = new Dictionary<string, long>();
+            public readonly Dictionary<string, long> Goods = new Dictionary<string, long>();
+            public readonly List<Dictionary<string, object>> Purchases = new List<Dictionary<string, object>>();
+            public readonly HashSet<string> Finished = new HashSet<string>();
+            public readonly List<string> Failed = new List<string>();
+        }
+        public readonly Dictionary<string, EconomyAccount> Economy = new Dictionary<string, EconomyAccount>();
+
+        public EconomyAccount EconomyOf(string player)
+        {
+            lock (Guilds)
+            {
+                if (!Economy.ContainsKey(player)) Economy[player] = new EconomyAccount();
+                return Economy[player];
+            }
+        }
+
+        // A purchase of the item of this SKU that the store reported paid for the player (on any of their devices).
+        public void Purchased(string player, string sku)
+        {
+            EconomyAccount account = EconomyOf(player);
+            lock (Guilds) account.Purchases.Add(new Dictionary<string, object>
+            {
+                { "transactionIdentifier", Guid.NewGuid().ToString() }, { "itemSku", sku }, { "quantity", 1 },
+                { "timestamp", DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ") },
+            });
+        }
 
         public void Serve(HttpListenerContext ctx)
         {
@@ -125,6 +159,7 @@ namespace GameServer
                     return Data(new Dictionary<string, object> { { "resultSet", Search(args) } });
             }
             if (method.StartsWith("LeaderboardsV2.")) return Leaderboard(method.Substring(15), args, zid);
+            if (method.StartsWith("VirtualGoods.") || method.StartsWith("InAppPurchase.")) return EconomyCall(method, args);
             if (!method.StartsWith("Guilds.")) return Error("SERVER_SERVICE_UNAVAILABLE", "unknown method " + method);
             if (guild == null) return Error("GUILD_NOT_FOUND", "no such guild");
             Dictionary<string, object> meta = (Dictionary<string, object>)guild["meta"];
@@ -184,6 +219,38 @@ namespace GameServer
                     return Data(rows.Where(r => ids.Contains((string)r["playerId"])).ToList());
             }
             return Error("SERVER_SERVICE_UNAVAILABLE", "unknown method LeaderboardsV2." + op);
+        }
+
+        private object EconomyCall(string method, JsonElement args)
+        {
+            EconomyAccount account = EconomyOf(Str(args, "userId"));
+            JsonElement purchase;
+            args.TryGetProperty("purchase", out purchase);
+            switch (method)
+            {
+                case "VirtualGoods.getStartupData":
+                case "VirtualGoods.getUserState":
+                    return Data(new Dictionary<string, object> { { "player", Signed(account) } });
+                case "InAppPurchase.getTransactionHistory":
+                    return Data(new Dictionary<string, object> { { "transactions", account.Purchases.Where(p => !account.Finished.Contains((string)p["transactionIdentifier"])).ToList() } });
+                case "InAppPurchase.recordFailure":
+                    account.Failed.Add(Str(purchase, "sku"));
+                    return Data(new Dictionary<string, object>());
+                case "InAppPurchase.finish":
+                    account.Finished.Add(Str(purchase, "transaction_identifier"));
+                    return Data(new Dictionary<string, object>());
+            }
+            return Error("SERVER_SERVICE_UNAVAILABLE", "unknown method " + method);
+        }
+
+        // The player data as the service signs it: the lowercase hex SHA-256 of "code=amount" of the balances, then of the
+        // goods, each sorted by code, joined by ";".
+        private static Dictionary<string, object> Signed(EconomyAccount account)
+        {
+            string text = string.Join(";", account.Balances.OrderBy(b => b.Key, StringComparer.Ordinal).Concat(account.Goods.OrderBy(g => g.Key, StringComparer.Ordinal))
+                .Select(a => a.Key + "=" + a.Value));
+            string signature = Convert.ToHexString(System.Security.Cryptography.SHA256.HashData(Encoding.UTF8.GetBytes(text))).ToLowerInvariant();
+            return new Dictionary<string, object> { { "balances", account.Balances }, { "goods", account.Goods }, { "signature", signature } };
         }
 
         // By name ("*" with prefix match: every guild), then the numeric ranges on memberCount or a meta value.

@@ -61,6 +61,12 @@ namespace GameServer
             }
         }
 
+        // The operator's notice to the players (the banner of module 755).
+        public void PostNotice(string text)
+        {
+            socket.PostNotice(text);
+        }
+
         public bool IsOnline(long playerId)
         {
             return socket != null && socket.IsOnline(playerId);

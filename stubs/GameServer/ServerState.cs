@@ -121,6 +121,10 @@ namespace GameServer
         public readonly Dictionary<int, Family> Families = new Dictionary<int, Family>();
         public readonly List<Work> Works = new List<Work>();
         public readonly List<byte[]> WorldChat = new List<byte[]>();
+        // The operator's notice, the banner shown to every player on the socket (module 755): its text, font size and the
+        // seconds it rests in the middle of the screen. Null while the operator has none.
+        public string Notice;
+        public int NoticeSize = 30, NoticePause = 3;
         public const int FriendLimit = 40;
         public const int ChatKept = 30;
         public const int TreeGrowSeconds = 2 * 3600;

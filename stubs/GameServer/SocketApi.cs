@@ -154,6 +154,21 @@ namespace GameServer
             return b;
         }
 
+        // The operator posts a notice: it goes to every player on the socket now, and to each who logs in later.
+        public void PostNotice(string text)
+        {
+            lock (state) state.Notice = text;
+            lock (sessions)
+            {
+                foreach (Session s in sessions.Where(x => x.Player != null)) s.Send(NoticeBanner());
+            }
+        }
+
+        private Lite NoticeBanner()
+        {
+            return new Lite(0).Module(755, w => w.Int(state.NoticeSize).Str16(state.Notice).Int(state.NoticePause));
+        }
+
         private void SendTo(long playerId, Lite lite)
         {
             lock (sessions)
@@ -182,6 +197,7 @@ namespace GameServer
                 s.Send(LOGIN, new byte[] { 0 });
                 foreach (byte[] msg in p.PendingMessages) s.Send(new Lite(0).Module(47, w => w.Raw(msg)));
                 p.PendingMessages.Clear();
+                if (state.Notice != null) s.Send(NoticeBanner());
                 return;
             }
             Player me = s.Player;
