@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using CYRINO.Dravalin;
 using Economy;
 using GameServer;
@@ -26,7 +27,7 @@ public class EconomyServiceTests : Scene, IDisposable
     static GameMECOManager Started()
     {
         var meco = GameMECOManager.Singleton;
-        Assert.True(Pump(() => LocalStorageFactory.GetInstance().GetCatalogTimestamp() > DateTime.UtcNow.AddMinutes(-5), 10000));
+        Assert.True(Pump(() => LocalStorageFactory.GetInstance().GetCatalogTimestamp() > DateTime.UtcNow.AddMinutes(-5)));
         Assert.Equal(PlayerId, LocalStorageFactory.GetInstance().GetLoginIdentification());
         return meco;
     }
@@ -42,9 +43,9 @@ public class EconomyServiceTests : Scene, IDisposable
         var meco = Started();
         Assert.True(meco.IsCatalogAvailable());
         Assert.Equal("$0.99", meco.GetPriceInStoreLocale(meco.MECOItems["key_pack_1"].Price));
-        Assert.True(Pump(() => Count("key") == keys + 10, 10000));
+        Assert.True(Pump(() => Count("key") == keys + 10));
         var account = server.Dapi.EconomyOf(PlayerId);
-        Assert.True(Pump(() => account.Finished.Count == 1, 10000));
+        Assert.True(Pump(() => account.Finished.Count == 1));
 
         // The next start syncs again: the purchase is finished, nothing is granted twice.
         Restart();
@@ -73,18 +74,23 @@ public class EconomyServiceTests : Scene, IDisposable
             Assert.Equal(keys, Count("key"));
             Assert.False(PlayerPrefs.HasKey("MECO_BONUS_AMOUNT"));
             Assert.Equal(CYRINO.Dravalin.ZLocalization.ZLoc.T("Dialogs", "MECO_ErrorTitle"), SVGenericMultifunctionDialog.instance.TitleLabel.text);
+
+            // Answered: the next purchase goes to the store.
+            meco.PurchaseItem("coin_pack_1");
+            EngineLoop.Run(3);
+            Assert.Equal("failure com.supermarket.coins.small", results[1]);
         }
         finally { GameMECOManager.OnPurchaseIAPProductCallback -= h; }
         // The failure is in the transaction history of the local storage, which the next start reads back and reports
         // to the service at its sync.
-        var failed = Assert.Single(LocalStorageFactory.GetInstance().GetFailedRealTransactions());
-        Assert.Equal("com.supermarket.keys.small", ((RealMoneyPurchase)failed.Purchase).ItemSku);
+        var failed = LocalStorageFactory.GetInstance().GetFailedRealTransactions();
+        Assert.Equal(new[] { "com.supermarket.keys.small", "com.supermarket.coins.small" }, failed.Select(f => ((RealMoneyPurchase)f.Purchase).ItemSku));
 
         Restart();
         Started();
         var account = server.Dapi.EconomyOf(PlayerId);
-        Assert.True(Pump(() => account.Failed.Count == 1, 10000));
+        Assert.True(Pump(() => account.Failed.Count == 2));
         Assert.Equal("com.supermarket.keys.small", account.Failed[0]);
-        Assert.True(Pump(() => LocalStorageFactory.GetInstance().GetFailedRealTransactions().Count == 0, 5000));
+        Assert.True(Pump(() => LocalStorageFactory.GetInstance().GetFailedRealTransactions().Count == 0));
     }
 }

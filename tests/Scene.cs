@@ -136,6 +136,16 @@ public abstract class Scene : IDisposable
         Pump(() => false, 300);    // the answers to the requests sent on coming online
     }
 
+    // Every dialog closed, the queued ones too (rewards, level-ups).
+    protected static void Closed()
+    {
+        Assert.True(EngineLoop.RunUntil(() =>
+        {
+            SVUIManager.Instance.CloseAllDialogs(false);
+            return !SVUIManager.Instance.AnyOpenDialogs();
+        }, 300));
+    }
+
     // Frames until done, letting real time pass for the loopback server's answers.
     protected static bool Pump(Func<bool> done, int maxMs = 20000)
     {

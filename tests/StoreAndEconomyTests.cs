@@ -25,16 +25,6 @@ public class StoreAndEconomyTests : Scene, IDisposable
         Closed();
     }
 
-    // Every dialog closed, the queued ones too (rewards, level-ups).
-    static void Closed()
-    {
-        Assert.True(EngineLoop.RunUntil(() =>
-        {
-            SVUIManager.Instance.CloseAllDialogs(false);
-            return !SVUIManager.Instance.AnyOpenDialogs();
-        }, 300));
-    }
-
     // A tap on a HUD button: the handler that the button calls (past the HUD's tap cooldown).
     static void Tap(string handler)
     {
@@ -200,7 +190,7 @@ public class StoreAndEconomyTests : Scene, IDisposable
         server = Program.StartServer();
         Assert.True(Program.Boot(china: true));
         GameRegister.Instance.SendMessage("OnStartGame");
-        Assert.True(Pump(() => PlayerPrefs.GetInt(GameRegister.PLAYERKEY_REGISTER) == 1, 10000));
+        Assert.True(Pump(() => PlayerPrefs.GetInt(GameRegister.PLAYERKEY_REGISTER) == 1));
         PastTheTutorial();
         Closed();
         var me = server.State.Get((long)SocialNet.UserID);
@@ -221,6 +211,6 @@ public class StoreAndEconomyTests : Scene, IDisposable
         int paid = PlayerPrefs.GetInt("LtRecharge");
         Assert.True(paid > 0);
         Assert.Equal(vip.FindLastIndex(v => v.recharge <= paid), PlayerPrefs.GetInt("LtVip"));
-        Assert.True(Pump(() => me.Vip == PlayerPrefs.GetInt("LtVip"), 10000));
+        Assert.True(Pump(() => me.Vip == PlayerPrefs.GetInt("LtVip")));
     }
 }

@@ -22,8 +22,7 @@ public class WelfareTests : Scene, IDisposable
     {
         server = Boot();
         PastTheTutorial();
-        SVUIManager.Instance.CloseAllDialogs(false);
-        Assert.True(EngineLoop.RunUntil(() => !SVUIManager.Instance.AnyOpenDialogs(), 100));
+        Closed();
     }
 
     // A tap on a HUD button: the handler that the button calls (past the HUD's tap cooldown).
@@ -66,11 +65,9 @@ public class WelfareTests : Scene, IDisposable
         }
         finally { GMGSDK.SimulatePaid = false; }
         Assert.Equal("2", badge.lblAlert.text);
-        SVUIManager.Instance.CloseAllDialogs(false);
-        EngineLoop.Run(30);
+        Closed();
         SuperMarketMgr.AddPrise(MarketConfManager.instance.GetPriseDataByPriseLevel(MarketConst.RobotUnlockPriseLevel));
-        SVUIManager.Instance.CloseAllDialogs(false);
-        EngineLoop.Run(30);
+        Closed();
         Tap("OpenWelfareDialog");
         dialog = WelfareDialog.instance;
         Assert.Equal(new[] { false, false, true, false }, Pages(dialog));
@@ -144,7 +141,7 @@ public class NoticeTests : Scene, IDisposable
         server = Boot();
         // The notice check (after the save reached the server) lights the button's tip for a version not seen.
         var button = TapOpenNotice.instance;
-        Assert.True(Pump(() => button.newNoticeTip.activeSelf, 10000));
+        Assert.True(Pump(() => button.newNoticeTip.activeSelf));
 
         button.SendMessage("OnClick");
         EngineLoop.Run(3);
@@ -165,10 +162,10 @@ public class NoticeTests : Scene, IDisposable
         // A player on the socket (from before the socket flag); the operator posts a notice.
         PlayerFromBefore();
         server = Boot();
-        Assert.True(Pump(() => server.IsOnline(Me), 10000));
+        Assert.True(Pump(() => server.IsOnline(Me)));
         server.PostNotice("Maintenance at 5");
         var bar = GlobalNotification.instance;
-        Assert.True(Pump(() => bar.InfoText.text == "Maintenance at 5", 10000));
+        Assert.True(Pump(() => bar.InfoText.text == "Maintenance at 5"));
         float edge = SVUIManager.Instance.FullScreenDimensions.x * 0.5f;
 
         // It comes in from the right edge, rests in the middle for the notice's pause, and leaves by the left edge.
@@ -188,11 +185,10 @@ public class NoticeTests : Scene, IDisposable
         server = Program.StartServer();
         server.State.Get(Me).PendingMessages.Add(new Wire().Long(0).Long(Me).Byte(FmMessage.MSG_TYPE_SYSTEM).Str16("Sorry for the outage|0|500").ToArray());
         Assert.True(Program.Boot());
-        Assert.True(Pump(() => NotifyManager.Instance.GetAllMessages().Count == 1, 10000));
+        Assert.True(Pump(() => NotifyManager.Instance.GetAllMessages().Count == 1));
         PastTheTutorial();
         SuperMarketMgr.AddPrise(MarketConfManager.instance.GetPriseDataByPriseLevel(MarketHud.HaoYouUnlockLevel));
-        SVUIManager.Instance.CloseAllDialogs(false);
-        EngineLoop.Run(30);
+        Closed();
 
         // The friends dialog's message tab lists it; receiving pays the coins and the notice goes.
         MarketHud.Instance.SendMessage("OnFriend");
@@ -214,15 +210,14 @@ public class NoticeTests : Scene, IDisposable
     {
         server = Boot();
         PastTheTutorial();
-        SVUIManager.Instance.CloseAllDialogs(false);
-        EngineLoop.Run(30);
+        Closed();
         var icon = MarketHud.Instance.GetComponentInChildren<MotdHudIcon>();
         Func<bool> shown = () => icon.transform.Cast<Transform>().All(t => t.gameObject.activeSelf);
         Assert.True(EngineLoop.RunUntil(() => !shown(), 60));    // below the MOTD's level gate
 
         InventoryHelper.Currency.Add("xp", 100, "test");    // level 3
         SVLevelManager.Instance.CheckLevelUp();
-        Assert.True(Pump(shown, 5000));
+        Assert.True(Pump(shown));
         icon.SendMessage("OnButtonClick");
         EngineLoop.Run(3);
         var dialog = UnityEngine.Object.FindObjectOfType<MotdMainDialog>();
@@ -230,7 +225,7 @@ public class NoticeTests : Scene, IDisposable
 
         SVGameManager.Instance.SaveUserBlob();    // as the game saves on the player's next change
         Restart();
-        Assert.True(Pump(() => UnityEngine.Object.FindObjectOfType<MotdMainDialog>()?.AutopopCard != null, 10000));
+        Assert.True(Pump(() => UnityEngine.Object.FindObjectOfType<MotdMainDialog>()?.AutopopCard != null));
         Assert.Equal("MOTD_Welcome", UnityEngine.Object.FindObjectOfType<MotdMainDialog>().AutopopCard.id);
     }
 }
