@@ -62,6 +62,7 @@ public static class FirstScene
         MarketState();
         RankDialog();
         NoticePage();
+        FamilyWelfarePage();
         // The scene's other game states, entered when the game pushes them.
         SceneObject("VisitState", typeof(VisitState));
         // The tutorial's flow lies over the market state: it has no HUD of its own.
@@ -195,6 +196,15 @@ public static class FirstScene
     {
         var friends = Resources.Load<SVDialog>("uiprefabfolder/friendPanel").GetComponent<FriendMainDialog>();
         friends.messageTab.targetPrefab = Prefab("NotifyPage", typeof(NotifyPageScript));
+    }
+
+    // The family panel's welfare page: its ranking gift is the reward of the family's rank of last week, shown in the
+    // rank bonus dialog (a prefab of its own; the placeholders take a dialog field inside a dialog for its own frame).
+    static void FamilyWelfarePage()
+    {
+        var welfare = Resources.Load<SVDialog>("FamilyMainPanel").GetComponent<RalmeBex.FamilyMainPanel>().fuli;
+        welfare.rankGift.giftType = RalmeBex.FamilyGiftType.RankingGift;
+        welfare.jz_RankBonusDialog = Prefab("jz_RankBonusDialog", typeof(SVDialog), typeof(RankAwardPanle)).GetComponent<SVDialog>();
     }
 
     // A HUD counter of one resource.

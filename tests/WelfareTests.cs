@@ -101,6 +101,41 @@ public class WelfareTests : Scene, IDisposable
     }
 
     [Fact]
+    public void FamilyRankRewardIsCollectedOnceFromTheFamilyWelfarePage()
+    {
+        // A family chief whose family came second last week: the server keeps the rank's message for them.
+        PlayerFromBefore();
+        server = Program.StartServer();
+        server.State.CreateFamily(server.State.Get(Me), "Bears");
+        server.State.Get(Me).PendingMessages.Add(new Wire().Long(0).Long(Me).Byte(FmMessage.MSG_TYPE_RANK).Str16((int)RankType.FAMILYLEVEL + "|2|0").ToArray());
+        Assert.True(Program.Boot());
+        Assert.True(Pump(() => NotifyManager.Instance.GetRankMessageByType(RankType.FAMILYLEVEL) != null));
+        PastTheTutorial();
+        Closed();
+        RalmeBex.FamilyHelper.TryEnterFamily();
+        Assert.True(Pump(() => RalmeBex.FamilyMainPanel.instance != null));
+        RalmeBex.FamilyMainPanel.instance.OnFamilyWelfarer();
+        EngineLoop.Run(3);
+        var gift = RalmeBex.FamilyMainPanel.instance.fuli.rankGift;
+        Assert.True(gift.positveBtn.activeSelf);
+
+        // Collecting asks the server's date, then the rank's dialog pays the reward of ranks 1 to 3 when tapped.
+        int coin = Count("coin"), key = Count("key");
+        gift.SendMessage("OnCollect", gift.positveBtn);
+        Assert.True(Pump(() => UnityEngine.Object.FindObjectOfType<RankAwardPanle>() != null));
+        var panel = UnityEngine.Object.FindObjectOfType<RankAwardPanle>();
+        Assert.Equal("你的家族上周榜单排名为第2名", panel.numlabel.text);
+        panel.GetComponent<SVDialog>().dialogScrim.SendMessage("OnClick");
+        Assert.True(EngineLoop.RunUntil(() => Count("key") == key + 20, 300));
+        Assert.Equal(coin + 5000, Count("coin"));
+        Assert.True(gift.negtiveBtn.activeSelf && !gift.positveBtn.activeSelf);
+        Assert.Null(NotifyManager.Instance.GetRankMessageByType(RankType.FAMILYLEVEL));
+        gift.SendMessage("OnCollect", gift.positveBtn);
+        Assert.True(Pump(() => InfoToaster.Instance?.Description == "当前没有家族奖励"));
+        Assert.Equal(key + 20, Count("key"));
+    }
+
+    [Fact]
     public void SweptRubbishGivesItsCoinsWhenTheEnergyCannotTakeMore()
     {
         Player();

@@ -161,6 +161,8 @@ public class FamilyGift : MonoBehaviour
                 }
                 return;
             }
+            // The daily gifts and the family rank's reward go by the server's date: asked for, then given in GetServerDate.
+            RalmeBex.FamilyHelper.SendMsg(CmdType.Cmd_HeartBeat, GetServerDate, null);
         }
         else
         {
