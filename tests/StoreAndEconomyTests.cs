@@ -164,6 +164,27 @@ public class StoreAndEconomyTests : Scene, IDisposable
     }
 
     [Fact]
+    public void TimeLimitedGiftIsGrantedOnlyWhenPaidAndTheNextGiftTakesItsPlace()
+    {
+        Player();
+        Tap("OnGiftLimit");
+        var gift = TimeLimitMgr.Instance.arrGifts.Single(g => g.gameObject.activeSelf);
+        var type = gift.CurType;
+        var items = MarketGiftManager.Instance.GetMarketGiftConf((int)type).buyingItems;
+        int coin = Count("coin"), key = Count("key");
+        gift.SendMessage("OnConfirm");
+        EngineLoop.Run(5);
+        Assert.Equal((coin, key), (Count("coin"), Count("key")));
+        Assert.NotNull(TimeLimitMgr.Instance);
+
+        Paid(() => gift.SendMessage("OnConfirm"));
+        Assert.True(EngineLoop.RunUntil(() => Count("key") == key + items.Where(i => i.key == "key").Sum(i => i.amount), 300));
+        Assert.Equal(coin + items.Where(i => i.key == "coin").Sum(i => i.amount), Count("coin"));
+        Assert.True(TimeLimitMgr.Instance == null);
+        Assert.Equal(GameCenter.Instance.GetNextLimit(type), GameCenter.Instance.CurLimit);
+    }
+
+    [Fact]
     public void FreeVideoFromTheHudCountsOnlyAWatchedAdAndWaitsItsTwoMinutes()
     {
         Player();
