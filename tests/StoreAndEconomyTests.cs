@@ -83,8 +83,8 @@ public class StoreAndEconomyTests : Scene, IDisposable
     [Fact]
     public void StoreMaterialIsBoughtWithCoinsOnceThenSoldOut()
     {
+        SavedOnThisDevice("{\"SVPlayer\":{\"currency\":{\"coin\":1000}}}");
         Player();
-        InventoryHelper.Currency.Add("coin", 1000, "test");
         Tap("OnShopKeyButtonClick");
         StorePanel.Instance.SendMessage("OnToolsTabSelected", StorePanel.Instance.toolsTab);
         EngineLoop.Run(3);
