@@ -112,7 +112,7 @@ public class FamilyDataManager : MonoBehaviour, IUserBlobCallbacks2
         {
             feaDict.Add("_Farm_familySkills_" + feature.feature, feature.Save());
         }
-        foreach (FamilyTaskSubmit task in familyTaskSubmit)
+        foreach (FamilyTaskSubmit task in FamilyInfoMgr.Instance.mTaskSubmited)
         {
             taskDic.Add("_Farm_familyTaskSubmited_" + task.id, task.Save());
         }

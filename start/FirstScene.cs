@@ -29,10 +29,6 @@ public static class FirstScene
 
     public static void Create()
     {
-        // The family main panel's chat tab holds the family chat; its member rows and info page scroll.
-        Placeholders.Hold(typeof(RalmeBex.FamilyMainPanel), "liaotian", typeof(FamilyChatScript));
-        Placeholders.Hold(typeof(FamilyMemberContent), "memberItemPrefab", typeof(UIForwardEvents));
-        Placeholders.Hold(typeof(RalmeBex.FamilyInfoContent), "dragPanel", typeof(UIDraggablePanel));
         SceneObject("LanguageMgr", typeof(LanguageMgr));
         // The scene's sound object: the market's music (its looping ambience, whose pitch the market's mode sets) and
         // the music manager.
@@ -67,6 +63,8 @@ public static class FirstScene
         SceneObject("ForcedQuestFlowState", typeof(ForcedQuestFlowState)).GetComponent<ForcedQuestFlowState>().HudPrefab = null;
         SceneObject("MiniHudState", typeof(MiniHudState));
         MoneyTree();
+        // The family's house on the map: a tap enters the family (its main panel for a member, else the family list).
+        SceneObject("FamilyTouchTap", typeof(FamilyTouchTap));
         // The tool interaction of the board (tutorial steps ask for its tool window).
         SceneObject("ToolInteractController", typeof(ToolInteractController));
     }

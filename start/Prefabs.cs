@@ -25,6 +25,12 @@ static class Prefabs
         Placeholders.Hold(typeof(MarketHud), "starNpcDialog", typeof(MarketStarNpcPanel));
         Placeholders.Hold(typeof(MarketHud), "CarDialog", typeof(MarketCarsPanel));
         Placeholders.Hold("uiprefabfolder/friendPanel", typeof(FriendMainDialog));
+        // The family main panel's chat tab holds the family chat; its member rows and info page scroll.
+        Placeholders.Hold(typeof(RalmeBex.FamilyMainPanel), "liaotian", typeof(FamilyChatScript));
+        Placeholders.Hold(typeof(FamilyMemberContent), "memberItemPrefab", typeof(UIForwardEvents));
+        Placeholders.Hold(typeof(RalmeBex.FamilyInfoContent), "dragPanel", typeof(UIDraggablePanel));
+        // The pay confirm, a dialog opened as a GameObject (its frame asked for after its script).
+        Placeholders.Hold("prefab_res/Resources/ui/prefabs/friend/erciqueren", typeof(SVDialog), typeof(CharacterConfirm));
 
         // The market's decoration places, one for each container id of the config (of any market level).
         Placeholders.Hold(typeof(MarketDecorationSetting), "arrFloorContainer", () => Containers(DecorateType.Floor));

@@ -47,24 +47,53 @@ public class FamilyTests : Scene, IDisposable
         return r.ReadInt32();
     }
 
+    // The player's tap on the family's house on the map.
+    static void TapTheFamilyHouse()
+    {
+        Assert.True(SVTouchBehavior.DispatchToObject(new SVTapEvent(), GameObject.Find("FamilyTouchTap")));
+    }
+
+    static bool IsOpen<T>() where T : Component
+    {
+        return SVUIManager.Instance.GetOpenDialogs().Any(d => d.GetComponent<T>() != null);
+    }
+
+    // The family's panel once it has opened and listed the members (no family request of the game is then waiting: the
+    // family requests share one waiting answer).
+    static RalmeBex.FamilyMainPanel Family()
+    {
+        Assert.True(Pump(() => IsOpen<RalmeBex.FamilyMainPanel>(), 20000));
+        var main = Open<RalmeBex.FamilyMainPanel>();
+        Assert.True(Pump(() => main.chengyuan.grid.GetComponentsInChildren<FamilyMemberItem>().Length == RalmeBex.FamilyInfoMgr.Instance.mFamilyInfo.memberAmount, 20000));
+        return main;
+    }
+
+    // Back on the market, the family's house tapped again.
+    static RalmeBex.FamilyMainPanel FamilyAgain()
+    {
+        SVUIManager.Instance.CloseAllDialogs(false);
+        EngineLoop.Run(3);
+        TapTheFamilyHouse();
+        return Family();
+    }
+
     [Fact]
     public void JoinedFamilyChatsAndSharesARedPacketOnceEachThenIsLeft()
     {
         const long A = 300000003;
-        var game = Boot();    // player Me, from before the socket flag: online at boot
-        Assert.True(Pump(() => SocketManager.IsOnline() && game.IsOnline(Me)));
+        PlayerFromBefore();
+        var game = Boot();    // a player from before the socket flag: online at boot
+        Assert.True(Pump(() => SocketManager.IsOnline() && game.IsOnline(Me), 20000));
         game.State.CreateFamily(game.State.Get(A), "Bears");
         using var a = new SocialTests.RawPlayer(game, A);
 
-        // The family entrance lists A's family; applying joins it and its panel lists both members.
-        RalmeBex.FamilyHelper.TryEnterFamily();
-        Assert.True(Pump(() => SVUIManager.Instance.GetOpenDialogs().Any(d => d.GetComponent<RalmeBex.FamilyListPanel>() != null)));
+        // The family's house lists A's family; applying joins it and its panel lists both members.
+        TapTheFamilyHouse();
+        Assert.True(Pump(() => IsOpen<RalmeBex.FamilyListPanel>(), 20000));
         var item = Open<RalmeBex.FamilyListPanel>().grid.GetComponentsInChildren<RalmeBex.FamilyListItem>().Single();
         Assert.Equal(("Bears", "1/20"), (item.familyName.text, item.familyCount.text));
         item.SendMessage("OnApply");
-        Assert.True(Pump(() => SVUIManager.Instance.GetOpenDialogs().Any(d => d.GetComponent<RalmeBex.FamilyMainPanel>() != null)));
-        var main = Open<RalmeBex.FamilyMainPanel>();
-        Assert.True(Pump(() => main.chengyuan.grid.GetComponentsInChildren<FamilyMemberItem>().Length == 2));
+        var main = Family();
         Assert.Contains(main.chengyuan.grid.GetComponentsInChildren<FamilyMemberItem>(), m => m.roleName.text == "Other" + A && m.roleJob.text == "族长");
 
         // A line said in the family chat reaches A.
@@ -73,42 +102,54 @@ public class FamilyTests : Scene, IDisposable
         chat.OnSend();
         Assert.Equal("hello bears", ChatMsg.Parse(a.ReadModule(822).ReadString16()).msg);
 
-        // A red packet of 120 keys (the confirm's handler): A is told and grabs a share once.
+        // A red packet of 120 keys, confirmed in the pay confirm: A is told and grabs a share once.
         InventoryHelper.Currency.Add("key", 200, "test");
-        chat.SendMessage("SendFamilyRedPacket");
+        chat.SendMessage("OnClickSendFamilyRedPack");
+        Open<CharacterConfirm>().SendMessage("OnConfirm");
         Assert.Equal(80, InventoryHelper.Currency.GetCount("key"));
         Assert.Equal(ChatManager.CHAT_TYPE_RED_PACKET, ChatMsg.Parse(a.ReadModule(822).ReadString16()).type);
         a.Send(NetProtocols.FAMILY_REDPACK_RUSH, new Wire());
         Assert.Equal(12, Share(a.ReadModule(823)));
         a.Send(NetProtocols.FAMILY_REDPACK_RUSH, new Wire());
         Assert.Equal(0, Share(a.ReadModule(823)));
-        // The sender grabs too: the keys come once, a second grab gives none.
+        // The sender grabs too (the red packet title's tap): the keys come once and the list of shares shows; from the
+        // family's panel again, a second grab gives none.
         chat.SendMessage("OnRush");
-        Assert.True(Pump(() => chat.mRedPacketInfo.redRoles.Count == 2));
+        Assert.True(Pump(() => IsOpen<RedPacketList>(), 20000));
+        Assert.Equal("12", Open<RedPacketList>().diamondNum.text);
         EngineLoop.Run(300);
         Assert.Equal(92, InventoryHelper.Currency.GetCount("key"));
-        chat.SendMessage("OnRush");
-        Pump(() => false, 300);
+        main = FamilyAgain();
+        main.liaotian.GetComponent<FamilyChatScript>().SendMessage("OnRush");
+        Assert.True(Pump(() => IsOpen<RedPacketList>(), 20000));
         EngineLoop.Run(300);
         Assert.Equal(92, InventoryHelper.Currency.GetCount("key"));
 
-        // Leaving: B's own row asks, the tip confirms; the server and the game drop the family.
-        main = Open<RalmeBex.FamilyMainPanel>();
+        // Leaving: the player's own row asks, the tip confirms; the server and the game drop the family.
+        main = FamilyAgain();
         main.chengyuan.grid.GetComponentsInChildren<FamilyMemberItem>().Single(m => m.role.id == (ulong)Me).SendMessage("QuitFamily");
         Open<RalmeBex.FamilyInfoTip>().SendMessage("OnOk");
-        Assert.True(Pump(() => RalmeBex.FamilyInfoMgr.Instance.mFamilyInfo.id == 0));
+        Assert.True(Pump(() => RalmeBex.FamilyInfoMgr.Instance.mFamilyInfo.id == 0, 20000));
         Assert.Equal(new[] { A }, game.State.Families.Values.Single().Members);
         game.Stop();
+    }
+
+    // A player from before the socket flag, online at boot, who leads the family "Bears": its panel from the family's house.
+    static RalmeBex.FamilyMainPanel LeaderOfBears(out LocalServer game)
+    {
+        PlayerFromBefore();
+        game = Boot();
+        var server = game;
+        Assert.True(Pump(() => SocketManager.IsOnline() && server.IsOnline(Me), 20000));
+        game.State.CreateFamily(game.State.Get(Me), "Bears");
+        TapTheFamilyHouse();
+        return Family();
     }
 
     [Fact]
     public void FamilyChatLineShowsAndTheNextWaitsForTheCooldown()
     {
-        FamilyManagers();
-        var chat = Make<FamilyChatScript>(c => c.ScrollableHitZone.AddComponent<SVSnappedPanel>());
-        chat.chatItemPrefab = Make<ChatItemScript>().gameObject;
-        EngineLoop.Step();
-
+        var chat = LeaderOfBears(out var game).liaotian.GetComponent<FamilyChatScript>();
         chat.msgInput.text = " hello family ";
         chat.OnSend();
         var row = Assert.Single(chat.grid.GetComponentsInChildren<ChatItemScript>());
@@ -124,6 +165,8 @@ public class FamilyTests : Scene, IDisposable
         chat.msgInput.text = "again";
         chat.OnSend();
         Assert.Equal(2, chat.grid.GetComponentsInChildren<ChatItemScript>().Length);
+        Assert.True(Pump(() => game.State.Families.Values.Single().Chat.Count == 2));
+        game.Stop();
     }
 
     [Fact]
@@ -182,39 +225,28 @@ public class FamilyTests : Scene, IDisposable
     }
 
     [Fact]
-    public void FamilyRedPacketCostsItsKeysOnlineAfterTheConfirm()
+    public void FamilyRedPacketAsksForKeysWhenShortAndIsNotOfferedOffline()
     {
-        FamilyManagers();
-        Spawn<SVBootstrap>();
-        var confirm = (GameObject)Resources.Load("prefab_res/Resources/ui/prefabs/friend/erciqueren");
-        confirm.AddComponent<SVDialog>();
-        Placeholders.Fill(confirm.AddComponent<CharacterConfirm>());
-        var chat = Make<FamilyChatScript>(c => c.ScrollableHitZone.AddComponent<SVSnappedPanel>());
-        InventoryHelper.Currency.Add("key", 200, "test");
+        var chat = LeaderOfBears(out var game).liaotian.GetComponent<FamilyChatScript>();
+        int keys = InventoryHelper.Currency.GetCount("key");
+        Assert.True(keys < 120);
 
-        // Offline no packet is offered.
-        var socket = Spawn<SocketManager>();
-        socket.Disconnect();    // a socket left by an earlier test
-        chat.SendMessage("OnClickSendFamilyRedPack");
-        Assert.Empty(SVUIManager.Instance.GetOpenDialogs());
-
-        Spawn<MarketDataManager>();
-        ((GameObject)Resources.Load("GlobalConfig")).AddComponent<GlobalConfigSingleton>();
-        socket.Connect();
-        Assert.True(Pump(() => SocketManager.IsOnline() && server.IsOnline(Me)));
-        chat.SendMessage("OnClickSendFamilyRedPack");
-        SVUIManager.Instance.GetOpenDialogs().Single(d => d.GetComponent<CharacterConfirm>() != null).SendMessage("OnConfirm");
-        Assert.Equal(80, InventoryHelper.Currency.GetCount("key"));
-        EngineLoop.Step();
-
-        // Short of keys: the game asks for more instead.
+        // Short of keys: the game asks for more instead, and sends nothing.
         int asked = 0;
         SVEngineNotifications.NeedMorePremiumCurrencyHandler more = (src, act, amount, cb, show, cur) => asked = amount;
         SVEngineNotifications.NeedMorePremiumCurrency += more;
         chat.SendMessage("OnClickSendFamilyRedPack");
-        SVUIManager.Instance.GetOpenDialogs().Single(d => d.GetComponent<CharacterConfirm>() != null).SendMessage("OnConfirm");
+        Open<CharacterConfirm>().SendMessage("OnConfirm");
         SVEngineNotifications.NeedMorePremiumCurrency -= more;
         Assert.Equal(120, asked);
-        Assert.Equal(80, InventoryHelper.Currency.GetCount("key"));
+        Assert.Equal(keys, InventoryHelper.Currency.GetCount("key"));
+
+        // Offline no packet is offered.
+        game.Stop();
+        Assert.True(Pump(() => !SocketManager.IsOnline(), 20000));
+        EngineLoop.Run(3);
+        chat.SendMessage("OnClickSendFamilyRedPack");
+        Assert.False(IsOpen<CharacterConfirm>());
+        Assert.Empty(game.State.Families.Values.Single().RedPacks);
     }
 }

@@ -62,6 +62,11 @@ namespace GameServer
         {
             Send(SocketApi.LITE, lite.Build());
         }
+
+        public void Close()
+        {
+            stream.Close();
+        }
     }
 
     public class SocketApi
@@ -94,7 +99,12 @@ namespace GameServer
         public void Stop()
         {
             listener.Stop();
-            lock (sessions) sessions.Clear();
+            // (a stopped server drops its connections)
+            lock (sessions)
+            {
+                foreach (Session s in sessions) s.Close();
+                sessions.Clear();
+            }
         }
 
         public bool IsOnline(long id)

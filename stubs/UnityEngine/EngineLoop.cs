@@ -169,7 +169,7 @@ namespace UnityEngine
             if (component == null) return;
             var owner = (component as Component)?.gameObject;
             // The scripts that hold this one (up its parents): a field of their type is a link back to an owner, which the
-            // game sets when it runs, not a part of its own.
+            // game sets when it runs, not a part of its own (but a field of a shell's type is a prefab: a dialog it opens).
             var owners = owner == null ? new Type[0] : owner.SelfAndAncestors().Skip(1).SelectMany(g => g.components).Select(c => c.GetType()).ToArray();
             Fill(component, owner, owners, depth);
         }
@@ -222,7 +222,7 @@ namespace UnityEngine
                     }
                     if (!typeof(Object).IsAssignableFrom(ft) || !Object.IsNull(f.GetValue(target) as Object)) continue;
                     if ((ft == typeof(GameObject) || IsScript(ft)) && SetByCode(f)) continue;
-                    if (Array.Exists(owners, o => ft.IsAssignableFrom(o) && IsScript(o))) continue;
+                    if (!shells.Contains(ft) && Array.Exists(owners, o => ft.IsAssignableFrom(o) && IsScript(o))) continue;
                     heldScripts.TryGetValue((t, f.Name), out var scripts);
                     var v = Make(ft, f.Name, owner, depth, scripts);
                     if (v != null) f.SetValue(target, v);

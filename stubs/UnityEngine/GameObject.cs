@@ -75,10 +75,11 @@ namespace UnityEngine
         {
             if (go.destroyed) return;
             if (go.activeInHierarchy) Deactivate(go);
+            // (its scripts' OnDestroy still find their parts below)
+            foreach (var c in go.components.ToArray()) go.RemoveComponent(c);
             foreach (var child in go.tr.children.ToArray()) DestroyTree(child.gameObject, false);
             if (detach && go.tr.parentT != null) go.tr.parentT.children.Remove(go.tr);
             all.Remove(go);
-            foreach (var c in go.components.ToArray()) go.RemoveComponent(c);
             go.destroyed = true;
         }
 
