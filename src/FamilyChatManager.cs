@@ -345,11 +345,14 @@ public class FamilyChatManager : MonoBehaviour
 			worldMsgDatas.RemoveAt(0);
 		}
 		worldMsgDatas.Add(ch);
+		familyMsgDatas.Add(ch);    // the family's lines as the chat dialog and the HUD's mini chat read them
+		if (familyMsgDatas.Count > MAX_FAMILY_CHAT_COUNT) familyMsgDatas.RemoveAt(0);
 
 		if(GetWorldMsgCall != null)
 		{
 			GetWorldMsgCall();
 		}
+		if (GetFamilyMsgCall != null) GetFamilyMsgCall();
 	}
 
 	IEnumerator OpenDanmu()

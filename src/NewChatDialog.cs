@@ -291,7 +291,8 @@ public class NewChatDialog : MonoBehaviour
                 ToasterHelper.ShowInfoToaster(LanguageConfManager.Instance.GetLanguageStrByKey("ZToaster_NoFamily"), 1.5f);
                 return;
             }
-            
+            FamilyHelper.SendWithoutCallback(NetProtocols.FAMILY_CHAT_SEND, "w", chatMng.playerChatMsg.ToString());
+            FamilyChatManager.Instance.AddFamilyChat(chatMng.playerChatMsg);
         }
     }
     void ChatCDCall()

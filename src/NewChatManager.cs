@@ -35,6 +35,11 @@ public class NewChatManager : UnitySingleton<NewChatManager> {
 	}
 	public void EnterFamilyChat()
 	{
+		if (!familyChatCacheReaded)
+		{
+			familyChatCacheReaded = true;
+			RalmeBex.FamilyHelper.SendWithoutCallback(NetProtocols.FAMILY_CHAT_ENTER);
+		}
 	}
 	public void LeaveFamilyChat()
 	{

@@ -57,6 +57,8 @@ public static class FirstScene
         register.SetActive(true);
         MarketState();
         RankDialog();
+        ChatDialog();
+        FriendsDialog();
         // The scene's other game states, entered when the game pushes them.
         SceneObject("VisitState", typeof(VisitState));
         // The tutorial's flow lies over the market state: it has no HUD of its own.
@@ -178,6 +180,54 @@ public static class FirstScene
         }
         go.GetComponent<RankSort>().BonusItems = tabs.Select(t => t.Item1).ToList();
         go.SetActive(true);
+    }
+
+    // The chat dialog that the HUD's mini chat opens: its world, family and notices pages (the world's shown first), a tab for
+    // each that shows its page and tells the dialog, and on each page the handler that fills it from the chat managers.
+    static void ChatDialog()
+    {
+        var go = Resources.Load<SVDialog>("ui/prefabs/friend/NEWMessage").gameObject;
+        var dialog = Fill(go, typeof(NewChatDialog)).GetComponent<NewChatDialog>();
+        dialog.WorldChatPage.AddComponent<NewChatDiaog_WorldChatHandler>().dialog = dialog;
+        dialog.FamilyChatPage.AddComponent<NewChatDiaog_FamilyChatHandler>().dialog = dialog;
+        dialog.SystemInfoPage.AddComponent<NewChatDiaog_NotifyHandler>().dialog = dialog;
+        Tabs(go, (dialog.WorldChatPage, "OnWorldChatClicked"), (dialog.FamilyChatPage, "OnFamilyChatClicked"), (dialog.SystemInfoPage, "OnSystemInfoClicked"));
+        go.SetActive(true);
+    }
+
+    // The friends dialog that the HUD's friends button opens: its tabs of the friend list (shown first), the invitations
+    // and the search, each page a grid of friend cells.
+    static void FriendsDialog()
+    {
+        var go = Resources.Load<SVDialog>("uiprefabfolder/friendPanel").gameObject;
+        var panel = Fill(go, typeof(FriendSystemPanel)).GetComponent<FriendSystemPanel>();
+        UnityEngine.Object.DestroyImmediate(panel.DefultTab.gameObject);
+        var pages = new[] { typeof(FriendListContent), typeof(FriendInviteContent), typeof(FriendSearchContent) }.Select(type =>
+        {
+            var page = new GameObject(type.Name);
+            page.transform.SetParent(go.transform, false);
+            return (Fill(page, type), (string)null);
+        }).ToArray();
+        panel.DefultTab = Tabs(go, pages)[0];
+        go.SetActive(true);
+    }
+
+    // A dialog's tabs, each showing its page (the first page shown, the others hidden) and sending the dialog its message.
+    static RalmeBex.TabSelect[] Tabs(GameObject dialog, params (GameObject page, string message)[] pages)
+    {
+        var holder = new GameObject("Tabs");
+        holder.transform.SetParent(dialog.transform, false);
+        return pages.Select((p, i) =>
+        {
+            var tab = Fill(new GameObject(p.page.name + "Tab"), typeof(SVTab), typeof(RalmeBex.TabSelect), typeof(UIButtonMessage));
+            tab.transform.SetParent(holder.transform, false);
+            tab.GetComponent<RalmeBex.TabSelect>().target = p.page;
+            tab.GetComponent<UIButtonMessage>().target = dialog;
+            tab.GetComponent<UIButtonMessage>().functionName = p.message;
+            tab.SetActive(true);
+            p.page.SetActive(i == 0);
+            return tab.GetComponent<RalmeBex.TabSelect>();
+        }).ToArray();
     }
 
     // A HUD counter of one resource.

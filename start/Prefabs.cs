@@ -24,11 +24,16 @@ static class Prefabs
         Placeholders.Hold(typeof(MarketHud), "MarketJzUpGradeDialog", typeof(MarketJzUpGradePanel));
         Placeholders.Hold(typeof(MarketHud), "starNpcDialog", typeof(MarketStarNpcPanel));
         Placeholders.Hold(typeof(MarketHud), "CarDialog", typeof(MarketCarsPanel));
-        Placeholders.Hold("uiprefabfolder/friendPanel", typeof(FriendMainDialog));
+        // A friend's cell opens the friend's details.
+        Placeholders.Hold(typeof(FriendSystemCell), "friendDetailsDialog", typeof(FriendDetails));
         // The family main panel's chat tab holds the family chat; its member rows and info page scroll.
         Placeholders.Hold(typeof(RalmeBex.FamilyMainPanel), "liaotian", typeof(FamilyChatScript));
         Placeholders.Hold(typeof(FamilyMemberContent), "memberItemPrefab", typeof(UIForwardEvents));
         Placeholders.Hold(typeof(RalmeBex.FamilyInfoContent), "dragPanel", typeof(UIDraggablePanel));
+        // The ranks' award of the player's rank.
+        Placeholders.Hold(typeof(RanklistPanel), "awardPrefab", typeof(RankAwardPanle));
+        // The family list's create button opens the family creation.
+        Placeholders.Hold(typeof(RalmeBex.FamilyListPanel), "CreateFamilyDialog", typeof(RalmeBex.FamilyCreatePanel));
         // The pay confirm, a dialog opened as a GameObject (its frame asked for after its script).
         Placeholders.Hold("prefab_res/Resources/ui/prefabs/friend/erciqueren", typeof(SVDialog), typeof(CharacterConfirm));
 

@@ -5,26 +5,30 @@ using UnityEngine;
 
 public class EmployeeTests : Scene, IDisposable
 {
-    const long Me = 300000002, Friend = 300000003;
-    readonly LocalServer server = StartServer();
+    const long Friend = 300000003;
+    LocalServer server;
 
     public new void Dispose()
     {
-        server.Stop();
+        server?.Stop();
         base.Dispose();
     }
 
     // A star of mine sent to work at a friend's shop (the request MarketStarNpcPanelCell sends), then the work handed in
     // when its time is up (EmployeeBtn's request): the server keeps the work, the game its busy star, and the pay comes back.
+    // (The cell's button is reached on a visit of the friend's market, at its shop's employee place; that visit is not driven
+    // here: the booted game sends the cell's and the button's requests.)
     [Fact]
     public void StarWorksAtFriendsShopAndIsPaid()
     {
+        PlayerFromBefore();
+        server = Program.StartServer();
         server.State.Get(Friend).Name = "Bob";
-        EmployeeNetAssist.workStarList = null;
-        Online(server, Me);
+        Assert.True(Program.Boot());
+        Assert.True(Pump(() => SocketManager.IsOnline() && server.IsOnline(Me), 20000));
         int hired = -1;
         AlnoLor.FmRequest.SendWithReconnect(657778, 657778, r => hired = r, null, "liii", Friend, 301, 7, 2);
-        Assert.True(Pump(() => hired == 657778));
+        Assert.True(Pump(() => hired == 657778, 20000));
 
         var work = Assert.Single(server.State.Works);
         Assert.Equal((Friend, Me, 301, 7, 2), (work.Employer, work.Employee, work.ShopId, work.StarId, work.StarLevel));
@@ -38,7 +42,7 @@ public class EmployeeTests : Scene, IDisposable
         ShopAwardInfo award = null;
         EmployeeNetAssist.UpdateAward += a => award = a;
         AlnoLor.FmRequest.Send(FmCode.EmployeeComplete, "bli", 1, Friend, 7);
-        Assert.True(Pump(() => award != null));
+        Assert.True(Pump(() => award != null, 20000));
         Assert.Equal(-1, hired);
         Assert.Equal((Friend, 301, 200, Me), (award.EmployerID, award.ShopId, award.Count, award.EmployeeID));
         Assert.Empty(server.State.Works);

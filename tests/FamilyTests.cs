@@ -47,12 +47,6 @@ public class FamilyTests : Scene, IDisposable
         return r.ReadInt32();
     }
 
-    // The player's tap on the family's house on the map.
-    static void TapTheFamilyHouse()
-    {
-        Assert.True(SVTouchBehavior.DispatchToObject(new SVTapEvent(), GameObject.Find("FamilyTouchTap")));
-    }
-
     static bool IsOpen<T>() where T : Component
     {
         return SVUIManager.Instance.GetOpenDialogs().Any(d => d.GetComponent<T>() != null);

@@ -98,6 +98,12 @@ public abstract class Scene : IDisposable
         Assert.False(FTUEManager.IsOnRails());
     }
 
+    // The player's tap on the family's house on the map (the family's panel for a member, else the family list).
+    protected static void TapTheFamilyHouse()
+    {
+        Assert.True(SVTouchBehavior.DispatchToObject(new SVTapEvent(), GameObject.Find("FamilyTouchTap")));
+    }
+
     // The loopback game server, the game pointed at it.
     protected static LocalServer StartServer()
     {

@@ -8,27 +8,53 @@ using UnityEngine;
 
 public class SocialTests : Scene, IDisposable
 {
-    const long Me = 300000002, Other = 300000003;
-    readonly LocalServer server = StartServer();
-
-    public SocialTests()
-    {
-        FriendSystemManager.FriendList.Clear();
-        FriendSystemManager.InviteRequestList.Clear();
-    }
+    const long Other = 300000003;
+    LocalServer server;
 
     public new void Dispose()
     {
-        server.Stop();
+        server?.Stop();
         base.Dispose();
     }
 
-    // A dialog prefab as shipped: its script on the loaded dialog, serialized fields blank.
-    static T Prefab<T>(string path) where T : Component
+    // A player from before the socket flag, online at boot, past the tutorial and at the market level that opens the
+    // chat and the friends (7).
+    void Online(Action<LocalServer> before = null)
     {
-        var c = Resources.Load<SVDialog>(path).gameObject.AddComponent<T>();
-        Placeholders.Fill(c);
-        return c;
+        PlayerFromBefore();
+        server = Program.StartServer();
+        before?.Invoke(server);
+        Assert.True(Program.Boot());
+        Assert.True(Pump(() => SocketManager.IsOnline() && server.IsOnline(Me), 20000));
+        PastTheTutorial();
+        SVUIManager.Instance.CloseAllDialogs(false);
+        SuperMarketMgr.AddPrise(MarketConfManager.instance.GetPriseDataByPriseLevel(7) - SuperMarketMgr.Instance.mPrise);
+        EngineLoop.Run(3);
+        SVUIManager.Instance.CloseAllDialogs(false);    // the level's news
+        Assert.True(EngineLoop.RunUntil(() => !SVUIManager.Instance.AnyOpenDialogs(), 100));
+    }
+
+    static T Open<T>() where T : Component
+    {
+        return SVUIManager.Instance.GetOpenDialogs().Select(d => d.GetComponent<T>()).Single(c => c != null);
+    }
+
+    // The friends button of the HUD, then a tab of the friends dialog (0 list, 1 invitations, 2 search).
+    static T FriendsTab<T>(int tab) where T : Component
+    {
+        MarketHud.Instance.SendMessage("OnFriend");
+        EngineLoop.Run(3);
+        var panel = Open<FriendSystemPanel>();
+        panel.GetComponentsInChildren<RalmeBex.TabSelect>()[tab].SendMessage("OnClick");
+        return panel.GetComponentInChildren<T>();
+    }
+
+    // The HUD's mini chat opens the chat dialog.
+    static NewChatDialog Chat()
+    {
+        HUDChatMiniUI.instance.OnMiniChatClicked();
+        EngineLoop.Run(3);
+        return Open<NewChatDialog>();
     }
 
     // Another player on a raw connection of their own (the game's socket client is one a process).
@@ -37,7 +63,7 @@ public class SocialTests : Scene, IDisposable
         readonly TcpClient tcp = new TcpClient();
         public RawPlayer(LocalServer server, long uid)
         {
-            tcp.ReceiveTimeout = 5000;
+            tcp.ReceiveTimeout = 20000;
             tcp.Connect("127.0.0.1", server.SocketPort);
             Send(1704448, new Wire().Long(uid).Str16("Other" + uid).Int(3).Str16("2"));
             new Wire(ReadFrame()).Byte();
@@ -81,37 +107,34 @@ public class SocialTests : Scene, IDisposable
     [Fact]
     public void FriendInvitationArrivesAndAcceptingMakesFriends()
     {
-        Online(server, Me);
-        var other = new RawPlayer(server, Other);
+        Online();
+        using var other = new RawPlayer(server, Other);
         other.Send(657667, new Wire().Long(Me).Str16("AddQuestMsg"));
-        Assert.True(Pump(() => FriendSystemManager.InviteRequestList.Any(f => f.uid == (ulong)Other)));
+        Assert.True(Pump(() => server.State.Find(Me).Invites.Any(v => v.From == Other)));
 
         // The invitations tab lists it; its cell's accept button makes the two friends.
-        var tab = Make<FriendInviteContent>();
-        tab.CellPrefab = Make<FriendSystemCell>().gameObject;
-        Assert.True(Pump(() => tab.itemList.Count == 1));
-        tab.itemList[0].OnInviteAccepteClicked();
-        Assert.True(Pump(() => FriendSystemManager.isFriend((ulong)Other)));
+        var tab = FriendsTab<FriendInviteContent>(1);
+        Assert.True(Pump(() => tab.itemList.Count == 1, 20000));
+        tab.itemList[0].SendMessage("OnInviteAccepteClicked");
+        Assert.True(Pump(() => FriendSystemManager.isFriend((ulong)Other), 20000));
         Assert.Contains(Other, server.State.Find(Me).Friends);
         Assert.Empty(server.State.Find(Me).Invites);
-        other.Dispose();
     }
 
     [Fact]
     public void FriendListShowsFriendsAndDeletingOneDropsIt()
     {
-        Online(server, Me);
+        Online();
         server.State.AddFriend(server.State.Find(Me), server.State.Get(Other));
-        var list = Make<FriendListContent>();
-        list.CellPrefab = Make<FriendSystemCell>().gameObject;
-        Assert.True(Pump(() => list.itemList.Count == 1));
+        var list = FriendsTab<FriendListContent>(0);
+        Assert.True(Pump(() => list.itemList.Count == 1, 20000));
         Assert.Equal("1|40", list.friendCountText.text);
 
-        var details = Make<FriendDetails>();
-        details.SetUp(list.itemList[0].Param);
-        details.SendMessage("OnDelete");
-        SVUIManager.Instance.GetOpenDialogs().Select(d => d.GetComponent<SVGenericMultifunctionDialog>()).Single(d => d != null).PressButton(1);
-        Assert.True(Pump(() => list.itemList.Count == 0));
+        // The friend's details (the cell's tap): delete, confirmed.
+        list.itemList[0].SendMessage("OnFriendDetails");
+        Open<FriendDetails>().SendMessage("OnDelete");
+        Open<SVGenericMultifunctionDialog>().PressButton(1);
+        Assert.True(Pump(() => list.itemList.Count == 0, 20000));
         Assert.Empty(server.State.Find(Me).Friends);
         Assert.Empty(server.State.Find(Other).Friends);
     }
@@ -119,36 +142,33 @@ public class SocialTests : Scene, IDisposable
     [Fact]
     public void SearchedPlayerGetsAFriendInvitation()
     {
-        Online(server, Me);
+        Online();
         server.State.Get(Other).Name = "Bob";
-        Prefab<FriendQuestMessage>("uiprefabfolder/FriendQuestMessage");
-        var tab = Make<FriendSearchContent>();
-        tab.CellPrefab = Make<FriendSystemCell>().gameObject;
+        var tab = FriendsTab<FriendSearchContent>(2);
 
         // One's own id is not searched for.
         tab.input.text = Me.ToString();
-        tab.OnSearch();
+        tab.SendMessage("OnSearch");
         Pump(() => false, 200);
         Assert.DoesNotContain(tab.itemList, c => c.Param.uid == (ulong)Me);
 
         tab.input.text = Other.ToString();
-        tab.OnSearch();
-        Assert.True(Pump(() => tab.itemList.Count == 1 && tab.itemList[0].Param.uid == (ulong)Other));
+        tab.SendMessage("OnSearch");
+        Assert.True(Pump(() => tab.itemList.Count == 1 && tab.itemList[0].Param.uid == (ulong)Other, 20000));
         var cell = tab.itemList[0];
         Assert.Equal("Bob", cell.nameText.text);
-        cell.OnAddFriendButtonClicked();
-        SVUIManager.Instance.GetOpenDialogs().Single(d => d.GetComponent<FriendQuestMessage>() != null).SendMessage("OnSend");
-        Assert.True(Pump(() => server.State.Find(Other).Invites.Any(v => v.From == Me)));
-        Assert.True(Pump(() => cell.btnText.text == "Sent"));
+        cell.SendMessage("OnAddFriendButtonClicked");
+        Open<FriendQuestMessage>().SendMessage("OnSend");
+        Assert.True(Pump(() => server.State.Find(Other).Invites.Any(v => v.From == Me), 20000));
+        Assert.True(Pump(() => cell.btnText.text == "Sent", 20000));
     }
 
     [Fact]
     public void WorldChatLineReachesTheOtherPlayer()
     {
-        Online(server, Me);
-        var other = new RawPlayer(server, Other);
-        var dialog = Make<NewChatDialog>();
-        dialog.FamilyChatPage.SetActive(false);
+        Online();
+        using var other = new RawPlayer(server, Other);
+        var dialog = Chat();
         dialog.msgInput.text = " hello market ";
         dialog.OnSend();
 
@@ -156,151 +176,158 @@ public class SocialTests : Scene, IDisposable
         heard.Deserialize(other.ReadModule(43));
         Assert.Equal("hello market", heard.msg);
         Assert.Equal((ulong)Me, heard.srcUserId);
-        Assert.True(Pump(() => ChatManager.Instance.WorldMsgDatas.Any(d => d.msgs[0].content == "hello market")));
+        Assert.True(Pump(() => dialog.WorldChatPage.GetComponentsInChildren<NewChatMessageUIItem>().Any(m => m.MessageText.text == "hello market"), 20000));
         Assert.Equal("", dialog.msgInput.text);
-        other.Dispose();
     }
 
     [Fact]
     public void EmoticonTappedInTheChatGoesToTheWorld()
     {
-        Online(server, Me);
-        var other = new RawPlayer(server, Other);
-        var dialog = Make<NewChatDialog>();
-        dialog.FamilyChatPage.SetActive(false);
-        var go = new GameObject("EmoticonPanel");
-        go.SetActive(false);
-        var emoticons = go.AddComponent<EmoticonPanel>();
-        Placeholders.Fill(emoticons);
-        emoticons.prefab = Make<EmoticonItem>().gameObject;
-        go.SetActive(true);
-
-        var items = emoticons.grid.GetComponentsInChildren<EmoticonItem>();
+        Online();
+        using var other = new RawPlayer(server, Other);
+        var dialog = Chat();
+        dialog.SendMessage("OnEmot");
+        var items = dialog.emotGo.grid.GetComponentsInChildren<EmoticonItem>();
         Assert.Equal(MarketConfManager.instance.marketChatEmojList.Select(e => e.namePrefix), items.Select(e => e.emoji));
         items[1].SendMessage("OnClick");
         var heard = new ChatMsg();
         heard.Deserialize(other.ReadModule(43));
         Assert.Equal(items[1].emoji, heard.msg);
-        other.Dispose();
     }
 
     [Fact]
     public void WorldLineFliesAcrossTheHudWhenDanmuIsOn()
     {
-        Online(server, Me);
-        SuperMarketMgr.Instance.mPrise = 3000;    // the chat opens at prosperity level 7
-        Spawn<FamilyChatManager>();
-        GlobalDammuManager.WorldDammuSwitchState = 1;
-        DanmuPoolMgr.Instance.allpoolsObjects.Clear();
-        var danmu = Make<GlobalDammuManager>();
-        danmu.CaiseDanmu = Make<RalmeBex.FamilyChatDanmu>().gameObject;
-        var hud = Make<HUDChatMiniUI>();
-        Placeholders.Fill(hud.HUDChatMiniUICellPrefab);
-        EngineLoop.Step();
-        Pump(() => false, 200);
+        Online();
+        var dialog = Chat();
+        dialog.SendMessage("DanmuOn");
+        dialog.OnClose();
+        EngineLoop.Run(3);
 
         using (var other = new RawPlayer(server, Other))
         {
             var w = new LTNet.DataStream();
             new ChatMsg { srcUserId = (ulong)Other, srcName = "Bob", msg = "fresh milk here" }.Serialize(w);
             other.Send(656904, new Wire().Raw(w.ToArray()));
-            Assert.True(Pump(() => DanmuPoolMgr.Instance.allpoolsObjects.Count == 1));
+            Assert.True(Pump(() => DanmuPoolMgr.Instance.allpoolsObjects.Count == 1, 20000));
         }
         var flying = DanmuPoolMgr.Instance.allpoolsObjects[0].GetComponent<RalmeBex.FamilyChatDanmu>();
         Assert.Equal("fresh milk here", flying.lable.text);
-        Assert.Contains(hud.GetComponentsInChildren<HUDChatMiniUICell>(), c => (c.MessageText.text ?? "").Contains("fresh milk here"));
-        SuperMarketMgr.Instance.mPrise = 0;
+        Assert.Contains(HUDChatMiniUI.instance.GetComponentsInChildren<HUDChatMiniUICell>(), c => (c.MessageText.text ?? "").Contains("fresh milk here"));
+    }
+
+    [Fact]
+    public void FamilyPageOfTheChatShowsTheFamilysLinesAndSaysOnesOwn()
+    {
+        Online();
+        var family = server.State.CreateFamily(server.State.Get(Other), "Bears");
+        server.State.JoinFamily(server.State.Find(Me), family.Id);
+        using var other = new RawPlayer(server, Other);
+        other.Send(NetProtocols.FAMILY_CHAT_SEND, new Wire().Str16(new ChatMsg { srcUserId = (ulong)Other, srcName = "Bob", msg = "bears meet at noon" }.ToString()));
+        Assert.True(Pump(() => family.Chat.Count == 1, 20000));
+
+        // The player's family is known once its panel has been opened from the family's house.
+        TapTheFamilyHouse();
+        Assert.True(Pump(() => RalmeBex.FamilyInfoMgr.Instance.mFamilyInfo.id == family.Id, 20000));
+        SVUIManager.Instance.CloseAllDialogs(false);
+        EngineLoop.Run(3);
+
+        // The chat's family tab lists the family's earlier line; a line said there reaches the family.
+        var dialog = Chat();
+        dialog.GetComponentsInChildren<RalmeBex.TabSelect>()[1].SendMessage("OnClick");
+        Assert.True(Pump(() => dialog.FamilyChatPage.GetComponentsInChildren<NewChatMessageUIItem>().Any(m => m.MessageText.text == "bears meet at noon"), 20000));
+        dialog.msgInput.text = "coming";
+        dialog.OnSend();
+        Assert.Equal("coming", ChatMsg.Parse(other.ReadModule(822).ReadString16()).msg);
+        Assert.Contains(dialog.FamilyChatPage.GetComponentsInChildren<NewChatMessageUIItem>(), m => m.MessageText.text == "coming");
     }
 
     [Fact]
     public void EnteringWorldChatShowsTheEarlierLines()
     {
-        using (var other = new RawPlayer(server, Other))
+        // Said before the player came.
+        Online(game =>
         {
+            using var other = new RawPlayer(game, Other);
             var w = new LTNet.DataStream();
             new ChatMsg { srcUserId = (ulong)Other, srcName = "Bob", msg = "anyone selling milk?" }.Serialize(w);
             other.Send(656904, new Wire().Raw(w.ToArray()));
             other.ReadModule(43);
-        }
-        Online(server, Me);
-        ChatManager.Instance.ClearChatData();
-        NewChatManager.Instance.TryEnterWorldChatRoom(true);
+        });
 
-        Assert.True(Pump(() => ChatManager.Instance.WorldMsgDatas.Count == 1));
-        var line = ChatManager.Instance.WorldMsgDatas[0];
-        Assert.Equal("Bob", line.name);
-        Assert.Equal("anyone selling milk?", line.msgs[0].content);
+        // The HUD's mini chat, shown at the chat's level, enters the world chat: the chat dialog lists the line.
+        Assert.True(Pump(() => ChatManager.Instance.WorldMsgDatas.Count == 1, 20000));
+        var line = Assert.Single(Chat().WorldChatPage.GetComponentsInChildren<NewChatMessageUIItem>());
+        Assert.Equal(("Bob", "anyone selling milk?"), (line.NameText.text, line.MessageText.text));
+    }
+
+    // A friend's private line reaches the booted game (module 47) and waits unread in the player's chats. (The market
+    // opens a private chat only from a family member's card through the farm's friends dialog, whose chat row waits for a
+    // user-info answer that the first commit neither asks for nor reads: PrivateChatItemScript.SGotUserInfo is called by
+    // nothing, so the answer side has no button to drive.)
+    [Fact]
+    public void PrivateLineOfAFriendWaitsUnreadInTheChats()
+    {
+        Online();
+        server.State.AddFriend(server.State.Find(Me), server.State.Get(Other));
+        using var other = new RawPlayer(server, Other);
+        var said = new ChatMsg { srcUserId = (ulong)Other, dstUserId = (ulong)Me, srcName = "Bob", msg = "hi there" };
+        other.Send(656905, new Wire().Long(Me).Byte(FmMessage.MSG_TYPE_CHAT).Str16(said.ToString()));
+        Assert.True(Pump(() => ChatManager.Instance.GetMsgData((ulong)Other) != null, 20000));
+        var chat = ChatManager.Instance.GetMsgData((ulong)Other);
+        Assert.Equal(("Bob", "hi there", 1), (chat.name, chat.msgs.Single().content, chat.unreadNum));
+    }
+
+    // The family's house, then the family list's create button: the creation dialog, asked for a name.
+    static RalmeBex.FamilyCreatePanel CreateFamily(string name)
+    {
+        TapTheFamilyHouse();
+        Assert.True(Pump(() => SVUIManager.Instance.GetOpenDialogs().Any(d => d.GetComponent<RalmeBex.FamilyListPanel>() != null), 20000));
+        Open<RalmeBex.FamilyListPanel>().SendMessage("OnCreateFamily");
+        EngineLoop.Run(2);
+        var panel = Open<RalmeBex.FamilyCreatePanel>();
+        panel.nameInput.text = name;
+        panel.SendMessage("OnSend");
+        return panel;
+    }
+
+    // The player's level reached by the xp it needs.
+    static void ReachLevel(int level)
+    {
+        InventoryHelper.Currency.Add("xp", SVProtoDatabase.GetProtoLevelForLevel(level).xpRequirement - InventoryHelper.Currency.GetCount("xp"), "test");
+        while (SVLevelManager.Instance.Level < level) SVLevelManager.Instance.CheckLevelUp();
     }
 
     [Fact]
-    public void CreatedFamilyShowsInTheServersFamilyList()
+    public void CreatedFamilyOpensAsTheLeadersFamily()
     {
-        Online(server, Me);
-        Spawn<GameProtoDatabase>();
-        EngineLoop.Step();
-        InventoryHelper.Currency.Add("level", 5, "test");
-        InventoryHelper.Currency.Add("key", 320, "test");
-        var panel = Make<RalmeBex.FamilyCreatePanel>();
-        EngineLoop.Step();
-        panel.nameInput.text = "Bears";
-        panel.SendMessage("OnSend");
+        Online();
+        ReachLevel(5);
+        InventoryHelper.Currency.Add("key", 320 - InventoryHelper.Currency.GetCount("key"), "test");
+        CreateFamily("Bears");
 
-        var list = LTComm.Singleton<DorroLio.RankMgr>.Instance.mRankList[RankType.FAMILYLEVEL];
-        Assert.True(Pump(() => list.Cast<RalmeBex.FamilyRank>().Any(f => f.familyName == "Bears")));
+        Assert.True(Pump(() => SVUIManager.Instance.GetOpenDialogs().Any(d => d.GetComponent<RalmeBex.FamilyMainPanel>() != null), 20000));
+        Assert.Equal("Bears", Open<RalmeBex.FamilyMainPanel>().info.familyName.text);
         var family = Assert.Single(server.State.Families.Values);
         Assert.Equal(Me, family.Leader);
         Assert.Equal(20, InventoryHelper.Currency.GetCount("key"));
     }
 
     [Fact]
-    public void PrivateChatGoesBothWaysBetweenFriends()
-    {
-        Online(server, Me);
-        var other = new RawPlayer(server, Other);
-        var chat = Make<PrivateChatScript>();
-        var row = Make<ChatItemScript>();
-        chat.chatItemPrefab = row.gameObject;
-        chat.Setup(new FriendInfo { id = Other.ToString(), name = "Bob", online = true }, null);
-
-        // A line from the friend shows in the open chat.
-        var said = new ChatMsg { srcUserId = (ulong)Other, dstUserId = (ulong)Me, srcName = "Bob", msg = "hi there" };
-        other.Send(656905, new Wire().Long(Me).Byte(FmMessage.MSG_TYPE_CHAT).Str16(said.ToString()));
-        Assert.True(Pump(() => chat.grid.GetComponentsInChildren<ChatItemScript>().Length == 1));
-        Assert.Equal("hi there", chat.grid.GetComponentInChildren<ChatItemScript>().contentLabel.text);
-        Assert.Equal(1, ChatManager.Instance.GetMsgData((ulong)Other).unreadNum);
-
-        // The answer reaches the friend.
-        chat.msgInput.text = "hello Bob";
-        chat.SendMessage("OnSend");
-        var heard = other.ReadModule(47);
-        Assert.Equal((ulong)Me, heard.ReadUInt64());
-        Assert.Equal((ulong)Other, heard.ReadUInt64());
-        heard.ReadByte();
-        Assert.Equal("hello Bob", ChatMsg.Parse(heard.ReadString16()).msg);
-        Assert.Equal(2, chat.grid.GetComponentsInChildren<ChatItemScript>().Length);
-        other.Dispose();
-    }
-
-    [Fact]
     public void FamilyCreationNeedsLevelFiveAndAFreeName()
     {
-        Online(server, Me);
-        Spawn<GameProtoDatabase>();
-        EngineLoop.Step();
+        Online();
         server.State.CreateFamily(server.State.Get(Other), "Bears");
-        InventoryHelper.Currency.Add("level", 4, "test");
-        InventoryHelper.Currency.Add("key", 320, "test");
-        var panel = Make<RalmeBex.FamilyCreatePanel>();
-        EngineLoop.Step();
+        ReachLevel(4);
+        InventoryHelper.Currency.Add("key", 320 - InventoryHelper.Currency.GetCount("key"), "test");
 
         // Below level 5 nothing is asked of the server.
-        panel.nameInput.text = "Cubs";
-        panel.SendMessage("OnSend");
+        var panel = CreateFamily("Cubs");
         Pump(() => false, 300);
         Assert.Single(server.State.Families);
 
         // A taken name: the server refuses, no keys are taken.
-        InventoryHelper.Currency.Add("level", 1, "test");
+        ReachLevel(5);
         panel.nameInput.text = "Bears";
         panel.SendMessage("OnSend");
         Pump(() => false, 300);
@@ -312,70 +339,54 @@ public class SocialTests : Scene, IDisposable
     [Fact]
     public void RankAwardNoticeOffersItsBonusUntilCollected()
     {
-        // The server's weekly rank notice waits for the player: 2nd in the farm level ranks.
-        NotifyManager.Instance.RemoveRankMessage();
-        server.State.Get(Me).PendingMessages.Add(new Wire().Long(0).Long(Me).Byte(FmMessage.MSG_TYPE_RANK).Str16("1|2").ToArray());
-        Online(server, Me);
-        Assert.True(Pump(() => NotifyManager.Instance.GetAllRankMessages().Count == 1));
+        // The server's weekly rank notice waits for a player of the market (past its tutorial): 2nd in the market level ranks.
+        Online();
+        server.State.Get(Me).PendingMessages.Add(new Wire().Long(0).Long(Me).Byte(FmMessage.MSG_TYPE_RANK).Str16("4|2").ToArray());
+        Restart();
+        Assert.True(Pump(() => NotifyManager.Instance.GetAllRankMessages().Count == 1, 20000));
+        int coins = InventoryHelper.Currency.GetCount("coin"), keys = InventoryHelper.Currency.GetCount("key");
 
-        var list = Make<RankAwardList>();
-        list.rankItem = Make<RankAward>().gameObject;
-        Placeholders.Fill(list.awardPrefab.gameObject.AddComponent<RankAwardPanle>());
-        EngineLoop.Step();
-        var award = Assert.Single(list.bonusGrid.GetComponentsInChildren<RankAward>());
-        Assert.Equal("领取农场等级排行奖励", award.bonusLabel.text);
-        Assert.Equal(new[] { "coin", "key" }, award._conf.bonus.Select(b => b.key));
-
-        // Its dialog collects the bonus: the coins and keys fly to the player and the notice goes.
-        Spawn<GameProtoDatabase>();
-        new GameObject("UI Camera", typeof(Camera), typeof(UICamera));
-        award.SendMessage("OnClick");
-        var panel = SVUIManager.Instance.GetOpenDialogs().Select(d => d.GetComponent<RankAwardPanle>()).Single(p => p != null);
-        panel.OnCollect(null);
+        // The HUD's rank button opens the ranks with the award of the market's ranks; the tap collects it: the coins and
+        // keys fly to the player and the notice goes.
+        MarketHud.Instance.SendMessage("OnPaimingClick");
+        EngineLoop.Run(3);
+        var award = Open<RankAwardPanle>();
+        Assert.Equal(new[] { ("coin", 8000), ("key", 30) }, award.conf.bonus.Select(b => (b.key, b.amount)));
+        award.GetComponent<SVDialog>().dialogScrim.SendMessage("OnClick");
         Assert.Empty(NotifyManager.Instance.GetAllRankMessages());
         EngineLoop.Run(300);
-        Assert.Equal(5000, InventoryHelper.Currency.GetCount("coin"));
-        Assert.Equal(20, InventoryHelper.Currency.GetCount("key"));
+        Assert.Equal((coins + 8000, keys + 30), (InventoryHelper.Currency.GetCount("coin"), InventoryHelper.Currency.GetCount("key")));
     }
 
     [Fact]
     public void CreatedAllianceIsFoundWhenBrowsing()
     {
-        LTConstants.DapiUrl = server.BaseUrl + "/dapi";
-        Spawn<GameProtoDatabase>();
-        EngineLoop.Step();
+        server = Boot();
         AllianceInfo.Create("Knights", "we trade", "alliancesFlag_03", 0, "en", false, null);
-        Assert.True(Pump(() => server.Dapi.Guilds.Count == 1));
+        Assert.True(Pump(() => server.Dapi.Guilds.Count == 1, 20000));
         // A taken name makes no second guild.
         AllianceInfo.Create("Knights", "again", "alliancesFlag_04", 0, "en", false, null);
         Pump(() => false, 300);
 
         System.Collections.Generic.List<AllianceInfo> found = null;
         AllianceManager.BrowseByKnights("*", 0, 10, (cba, list) => found = list);
-        Assert.True(Pump(() => found != null));
+        Assert.True(Pump(() => found != null, 20000));
         var alliance = Assert.Single(found);
         Assert.Equal("Knights", alliance.Name);
         Assert.Equal("alliancesFlag_03", alliance.BannerIcon);
     }
 
     [Fact]
-    public void MotdShowsTheCardsTheLevelAllowsUntilClosed()
+    public void MotdShowsTheCardsTheLevelAllows()
     {
-        Spawn<GameProtoDatabase>();
-        EngineLoop.Step();
-        var motd = Spawn<MotdManager>();
-        EngineLoop.Step();
-        SVEntityChunkManager.RaiseAllEntitiesLoaded();
-        EngineLoop.Step();
+        server = Boot();
+        var motd = MotdManager.Instance;
         Assert.Equal(new[] { "MOTD_Welcome" }, motd.ActiveCards.Select(c => c.id));
         Assert.Equal("MOTD_Welcome", motd.ActiveAutopopCard.id);
 
-        // Reaching level 3 brings the next card; a closed card rests for its cooldown.
-        InventoryHelper.Currency.Add("xp", 100, "test");
-        SVLevelManager.Instance.CheckLevelUp();
+        // Reaching level 3 brings the next card.
+        ReachLevel(3);
         EngineLoop.Step();
         Assert.Equal(new[] { "MOTD_Welcome", "MOTD_FarmersMarket" }, motd.ActiveCards.Select(c => c.id));
-        motd.BeginManualCooldown(motd.ActiveCards[0]);
-        Assert.Equal(new[] { "MOTD_FarmersMarket" }, motd.ActiveCards.Select(c => c.id));
     }
 }

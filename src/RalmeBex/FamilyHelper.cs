@@ -124,7 +124,7 @@ namespace RalmeBex
         /// </summary>
         internal static bool HandleMsg(uint msgCode, byte mResult)
         {
-            if (msgCode != NetProtocols.FAMILY_JOIN && msgCode != NetProtocols.FAMILY_LEAVE && msgCode != NetProtocols.FAMILY_LIST
+            if (msgCode != NetProtocols.FAMILY_CREATE && msgCode != NetProtocols.FAMILY_JOIN && msgCode != NetProtocols.FAMILY_LEAVE && msgCode != NetProtocols.FAMILY_LIST
                 && msgCode != NetProtocols.FAMILY_INFO && msgCode != NetProtocols.FAMILY_CHAT_ENTER && msgCode != NetProtocols.FAMILY_REDPACK_RUSH)
             {
                 return false;

@@ -284,7 +284,6 @@ namespace GameServer
                     else
                     {
                         state.CreateFamily(me, familyName);
-                        answer.Module(805, w => WriteRank(w, me, 0));   // the family list, the new family in it
                         answer.Module(821, w => WriteFamilyInfo(w, me));
                     }
                     break;
