@@ -83,7 +83,7 @@ public class FamilyTests : Scene, IDisposable
 
         // The family's house lists A's family; applying joins it and its panel lists both members.
         TapTheFamilyHouse();
-        Assert.True(Pump(() => IsOpen<RalmeBex.FamilyListPanel>(), 20000));
+        Assert.True(Pump(() => SVUIManager.Instance.GetOpenDialogs().Any(d => d.GetComponent<RalmeBex.FamilyListPanel>()?.grid.GetComponentsInChildren<RalmeBex.FamilyListItem>().Length == 1)));
         var item = Open<RalmeBex.FamilyListPanel>().grid.GetComponentsInChildren<RalmeBex.FamilyListItem>().Single();
         Assert.Equal(("Bears", "1/20"), (item.familyName.text, item.familyCount.text));
         item.SendMessage("OnApply");
