@@ -67,6 +67,7 @@ public static class FirstScene
         MoneyTree();
         // The family's house on the map: a tap enters the family (its main panel for a member, else the family list).
         SceneObject("FamilyTouchTap", typeof(FamilyTouchTap));
+        FamilyTaskChests();
         // The tool interaction of the board (tutorial steps ask for its tool window).
         SceneObject("ToolInteractController", typeof(ToolInteractController));
     }
@@ -181,6 +182,16 @@ public static class FirstScene
             Fill(tab.gameObject, typeof(RankBonusTip), typeof(SVTab), typeof(RalmeBex.TabSelect)).SetActive(true);
         }
         go.GetComponent<RankSort>().BonusItems = tabs.Select(t => t.Item1).ToList();
+        go.SetActive(true);
+    }
+
+    // The family panel's task page opens the day's chests: the dialog counts the chests opened, its nine chests (boxNum)
+    // open as the player taps them.
+    static void FamilyTaskChests()
+    {
+        var panel = Resources.Load<SVDialog>("FamilyMainPanel").GetComponent<RalmeBex.FamilyMainPanel>();
+        var go = Fill(panel.renwu.OrderboardBonusRewardsDialogPrefab.gameObject, typeof(FamilyTaskBonusRewardsDialog));
+        for (int i = 0; i < 9; i++) Fill(Child<Transform>(go.transform, "Box" + i).gameObject, typeof(FamilyTaskBonusReward)).SetActive(true);
         go.SetActive(true);
     }
 

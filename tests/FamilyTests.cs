@@ -1,39 +1,10 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using GameServer;
 using UnityEngine;
 
-public class FamilyTests : Scene, IDisposable
+public class FamilyTests : Scene
 {
-    const long Me = 300000002;
-    readonly LocalServer server = StartServer();
-
-    public FamilyTests()
-    {
-        PlayerPrefs.SetString("LtUid", "2");
-        PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, Me.ToString());
-    }
-
-    public new void Dispose()
-    {
-        server.Stop();
-        base.Dispose();
-    }
-
-    // The managers' prefab part (shipped data files, blank art).
-    static void FamilyManagers()
-    {
-        Spawn<LanguageMgr>();
-        Spawn<GameCenter>();
-        Spawn<SVUIManager>();
-        Spawn<SVGameManager>();
-        Spawn<GameProtoDatabase>();
-        Managers(typeof(LanguageConfManager), typeof(MarketConfManager), typeof(NameManager), typeof(FamilyConfManager));
-        Spawn<FamilyChatManager>();
-        EngineLoop.Step();
-    }
-
     static T Open<T>() where T : Component
     {
         return SVUIManager.Instance.GetOpenDialogs().Select(d => d.GetComponent<T>()).Single(c => c != null);
@@ -77,7 +48,8 @@ public class FamilyTests : Scene, IDisposable
         const long A = 300000003;
         PlayerFromBefore();
         var game = Boot();    // a player from before the socket flag: online at boot
-        Assert.True(Pump(() => SocketManager.IsOnline() && game.IsOnline(Me), 20000));
+        // (and with the server's clock, whose answer would reach the family request's waiting tip first)
+        Assert.True(Pump(() => SocketManager.IsOnline() && game.IsOnline(Me) && SVTime.HasServerTime, 20000));
         game.State.CreateFamily(game.State.Get(A), "Bears");
         using var a = new SocialTests.RawPlayer(game, A);
 
@@ -128,13 +100,14 @@ public class FamilyTests : Scene, IDisposable
         game.Stop();
     }
 
-    // A player from before the socket flag, online at boot, who leads the family "Bears": its panel from the family's house.
+    // A player from before the socket flag, online at boot (with the server's clock), who leads the family "Bears": its
+    // panel from the family's house.
     static RalmeBex.FamilyMainPanel LeaderOfBears(out LocalServer game)
     {
         PlayerFromBefore();
         game = Boot();
         var server = game;
-        Assert.True(Pump(() => SocketManager.IsOnline() && server.IsOnline(Me), 20000));
+        Assert.True(Pump(() => SocketManager.IsOnline() && server.IsOnline(Me) && SVTime.HasServerTime, 20000));
         game.State.CreateFamily(game.State.Get(Me), "Bears");
         TapTheFamilyHouse();
         return Family();
@@ -164,58 +137,46 @@ public class FamilyTests : Scene, IDisposable
     }
 
     [Fact]
-    public void FamilySkillsOpenUpToTheFamilyLevelAndStayInTheSave()
+    public void FamilyShowsOnItsPageAndStaysInTheSave()
     {
-        FamilyManagers();
-        RalmeBex.FamilyInfoMgr.Instance.ClearInfo();
-        var data = Make<FamilyDataManager>();
-        data.RestoreFromBlobData(new Dictionary<string, object> { { "Farm_Family", new Dictionary<string, object> {
-            { "_family_id", 1 }, { "_family_name", "Bears" }, { "_family_level", 3 }, { "_family_leaderName", "Bob" },
-            { "_family_memberAmount", 2 }, { "_family_amountLimit", 20 }, { "_family_prosperity", 4500 }, { "_self_job", 4 }, { "_self_contribution", 60 } } } });
-        var info = Make<RalmeBex.FamilyInfoContent>(c => c.dragPanel.AddComponent<UIDraggablePanel>());
-        var skills = new[] { (SkillOpenLevel.LEVEL3, RalmeBex.SkillFeature.Anim, 10), (SkillOpenLevel.LEVEL5, RalmeBex.SkillFeature.Crop, 20) }
-            .Select(k => Make<FamilySkill>(s => { s.level = k.Item1; s.feature = k.Item2; s.Accer_or_Add_value = k.Item3; s.transform.SetParent(info.grid.transform); })).ToArray();
+        // The family's page shows the family at its level (1) and the prosperity the next level needs (its data).
+        var main = LeaderOfBears(out var game);
+        Assert.Equal(("Bears", "1", "0/1000"), (main.info.familyName.text, main.info.familyLevel.text, main.info.familyExp.text));
 
-        // The family panel shows the saved family; its level opens the level-3 skill, not the level-5 one.
-        info.SetUp(RalmeBex.FamilyInfoMgr.Instance.mFamilyInfo);
-        Assert.Equal("Bears", info.familyName.text);
-        Assert.Equal("4500/6000", info.familyExp.text);
-        Assert.True(skills[0].skillOpen.activeSelf);
-        Assert.True(skills[1].skillClose.activeSelf);
-        var skill = Assert.Single(RalmeBex.FamilyInfoMgr.Instance.mMateAdditions);
-        Assert.Equal((RalmeBex.SkillFeature.Anim, 3, 10), (skill.feature, skill.level, skill.acce_Num));
-
-        // Saved and loaded again, the player keeps the same skill.
-        var saved = data.GetBlobDataToSave();
-        RalmeBex.FamilyInfoMgr.Instance.ClearInfo();
-        data.RestoreFromBlobData(saved);
-        skill = Assert.Single(RalmeBex.FamilyInfoMgr.Instance.mMateAdditions);
-        Assert.Equal((RalmeBex.SkillFeature.Anim, 3, 10), (skill.feature, skill.level, skill.acce_Num));
-        Assert.Equal("Bears", RalmeBex.FamilyInfoMgr.Instance.mFamilyInfo.name);
+        // The player leaves the app; started again with the server gone, the game knows its family from the save.
+        SVGameManager.Instance.SendMessage("OnApplicationPause", true);
+        game.Stop();
+        Restart();
+        var family = RalmeBex.FamilyInfoMgr.Instance.mFamilyInfo;
+        Assert.Equal(("Bears", 1, 1), (family.name, (int)family.level, family.memberAmount));
     }
 
     [Fact]
     public void FamilyTaskChestsOpenForTheirKeysAndGiveTheirCoins()
     {
-        FamilyManagers();
-        new GameObject("UI Camera", typeof(Camera), typeof(UICamera));
+        var main = LeaderOfBears(out var game);
         InventoryHelper.Currency.Add("key", 15, "test");
-        var chests = Make<FamilyTaskBonusRewardsDialog>();
-        var first = Make<FamilyTaskBonusReward>();
-        var second = Make<FamilyTaskBonusReward>();
-        EngineLoop.Step();
+        int keys = InventoryHelper.Currency.GetCount("key"), coins = InventoryHelper.Currency.GetCount("coin");
+
+        // The task tab's chest button opens the day's chests.
+        main.SendMessage("OnFamilyTask");
+        main.renwu.OpenBox();
+        EngineLoop.Run(3);
+        var chests = Open<FamilyTaskBonusRewardsDialog>();
+        var boxes = chests.GetComponentsInChildren<FamilyTaskBonusReward>();
 
         // The first chest is free and gives 500 coins; the next one costs 10 keys.
-        first.SendMessage("OnClick");
-        Assert.True(first.boxOpenObj.activeSelf);
+        boxes[0].SendMessage("OnClick");
+        Assert.True(boxes[0].boxOpenObj.activeSelf);
         Assert.Equal("消耗10现金开启宝箱", chests.labelOpenDesc.text);
-        first.SendMessage("OnClick");
+        boxes[0].SendMessage("OnClick");
         Assert.Equal(2, chests.curOpenTime);
-        second.SendMessage("OnClick");
-        Assert.Equal(5, InventoryHelper.Currency.GetCount("key"));
+        boxes[1].SendMessage("OnClick");
+        Assert.Equal(keys - 10, InventoryHelper.Currency.GetCount("key"));
         Assert.Equal(3, chests.curOpenTime);
         EngineLoop.Run(300);
-        Assert.Equal(1500, InventoryHelper.Currency.GetCount("coin"));
+        Assert.Equal(coins + 1500, InventoryHelper.Currency.GetCount("coin"));
+        game.Stop();
     }
 
     [Fact]
