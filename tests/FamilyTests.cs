@@ -100,6 +100,23 @@ public class FamilyTests : Scene
         game.Stop();
     }
 
+    [Fact]
+    public void OneTapApplyJoinsTheListedFamily()
+    {
+        PlayerFromBefore();
+        var game = Boot();
+        Assert.True(Pump(() => SocketManager.IsOnline() && game.IsOnline(Me) && SVTime.HasServerTime, 20000));
+        game.State.CreateFamily(game.State.Get(300000003), "Bears");
+        TapTheFamilyHouse();
+        Assert.True(Pump(() => SVUIManager.Instance.GetOpenDialogs().Any(d => d.GetComponent<RalmeBex.FamilyListPanel>()?.grid.GetComponentsInChildren<RalmeBex.FamilyListItem>().Length == 1)));
+
+        // The list's one-tap apply joins the family it recommends: its panel opens with both members.
+        Open<RalmeBex.FamilyListPanel>().SendMessage("OnDirectlyApply");
+        Family();
+        Assert.Equal(2, game.State.Families.Values.Single().Members.Count);
+        game.Stop();
+    }
+
     // A player from before the socket flag, online at boot (with the server's clock), who leads the family "Bears": its
     // panel from the family's house.
     static RalmeBex.FamilyMainPanel LeaderOfBears(out LocalServer game)

@@ -57,7 +57,16 @@ namespace RalmeBex
         /// </summary>
         private void OnDirectlyApply()
         {
-
+            FamilyItem family = GetOneFamily();
+            if (family != null)
+            {
+                FamilyHelper.Send(NetProtocols.FAMILY_JOIN, code =>
+                {
+                    LTComm.Singleton<FamilyInfoMgr>.Instance.SaveHasApplies(family);
+                    SVUIManager.Instance.CloseAllDialogs();
+                    SVUIManager.Instance.OpenCustomDialog<FamilyMainPanel>();
+                }, null, "i", family.id);
+            }
         }
         /// <summary>
         /// 获取筛选后的随机一个家族
