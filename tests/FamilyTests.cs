@@ -175,11 +175,13 @@ public class FamilyTests : Scene
         InventoryHelper.Currency.Add("key", 15, "test");
         int keys = InventoryHelper.Currency.GetCount("key"), coins = InventoryHelper.Currency.GetCount("coin");
 
-        // The task tab's chest button opens the day's chests.
+        // The task tab's red point shows while the day's chests wait; its chest button opens them.
         main.SendMessage("OnFamilyTask");
+        Assert.True(main.tabTaskSelect.warningTips.activeSelf);
         main.renwu.OpenBox();
         EngineLoop.Run(3);
         var chests = Open<FamilyTaskBonusRewardsDialog>();
+        Assert.False(main.tabTaskSelect.warningTips.activeSelf);
         var boxes = chests.GetComponentsInChildren<FamilyTaskBonusReward>();
 
         // The first chest is free and gives 500 coins; the next one costs 10 keys.
@@ -193,6 +195,13 @@ public class FamilyTests : Scene
         Assert.Equal(3, chests.curOpenTime);
         EngineLoop.Run(300);
         Assert.Equal(coins + 1500, InventoryHelper.Currency.GetCount("coin"));
+
+        // The chests open once a day: the button again opens none.
+        SVUIManager.Instance.CloseDialog(chests.gameObject);
+        EngineLoop.Run(3);
+        main.renwu.OpenBox();
+        EngineLoop.Run(3);
+        Assert.False(IsOpen<FamilyTaskBonusRewardsDialog>());
         game.Stop();
     }
 
