@@ -73,8 +73,19 @@ static class Prefabs
         Func<int> additions = () => MarketSkillManager.Instance.MarketSkillAdditionList.GroupBy(a => (a.id, a.level)).Max(g => g.Count());
         Placeholders.Hold(typeof(MarketSkillItem), "arrEffectDescLabel", additions);
         Placeholders.Hold(typeof(MarketSkillItem), "arrEffectValueLabel", additions);
+        // The catch-the-cow game (daily work's TinyGame/CatchCow): its cows run, and it shows the day's three free throws.
+        Placeholders.Hold("TinyGame/CatchCow", typeof(CatchCow));
+        Placeholders.Hold(typeof(CatchCowiOS), "cowPrefab", typeof(CowBehaivor));
+        Placeholders.Hold(typeof(CatchCowiOS), "lifeObjs", () => 3);
         // The daily bonus wheel's slots, one for each prize it assigns (2 coin, 2 key and 8 goods prizes).
         Placeholders.Hold(typeof(SocialDailyBonusWheel), "Slots", () => 2 + 2 + 8);
+        // The order board's merchant dialog.
+        Placeholders.Hold(typeof(MerchantBehavior), "MerchantDialogPrefab", typeof(OrderBoardMerchantDialog));
+        // The event dialog's tabs, one for each tab of an event's data.
+        Placeholders.Hold(typeof(EventMainDialog), "Tabs", () => SVProtoDatabase.GetDataByType<ProtoEvent>().Values.Max(e => e.gemTabs.Length));
+        // The event's orders tab: a place for each order that an event's merchant holds.
+        Placeholders.Hold(typeof(EventOfferPanel), "OfferCellAnchors", () => SVProtoDatabase.GetDataByType<ProtoMerchant>()
+            .Where(m => m.Key.StartsWith(EventMerchantComponent.EventMerchantIDPrefix)).Max(m => m.Value.maxOffers));
         // The small gift dialog's buy and collect buttons, and its rows for a gift of two items and of three.
         Placeholders.Hold(typeof(GiftPackageDialog_Small), "clickBtnObj", () => 2);
         Placeholders.Hold(typeof(GiftPackageDialog_Small), "itemList_2", () => 2);

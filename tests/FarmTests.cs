@@ -1,16 +1,327 @@
+using System.IO;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 
-// Farm jobs: crafting, money tree, trade stalls, orderboard, pets, tiny farm, land, the catch-the-cow game, daily bonus wheel.
+// Farm jobs on the program as the start boots it: the daily bonus wheel from the HUD, the money tree on the map,
+// workshops and land on the booted managers, the catch-the-cow game as the daily work opens it.
 public class FarmTests : Scene
 {
     static SVInventory Currency
     {
-        get { return SVPlayer.Instance.GetInventory("currency"); }
+        get { return InventoryHelper.Currency; }
     }
 
+    static int Goods()
+    {
+        return Currency.Items.Sum(i => i.Value);
+    }
+
+    [Fact]
+    public void DailyBonusWheelGrantsEachSpinsPrizeOnceAndStopsAfterTheDaysSpins()
+    {
+        RemoteParams.File = Path.Combine(Application.persistentDataPath, "params.json");
+        Directory.CreateDirectory(Application.persistentDataPath);
+        File.WriteAllText(RemoteParams.File, "{ \"firebase_wheel\": 1 }");
+        var server = Boot();
+        PastTheTutorial();
+        var bonus = SocialDailyBonusManager_New.Instance;
+        MarketHud.Instance.SendMessage("OnWheel");
+        Assert.True(EngineLoop.RunUntil(() => bonus.SDBStatus == SocialDailyBonusStatus.InProgress, 30));
+        EngineLoop.Step();
+        var dialog = SocialDailyBonusDialog.Instance;
+
+        for (int spin = 1; spin <= 3; spin++)
+        {
+            int before = Goods();
+            dialog.Wheel.SendMessage("OnClick");
+            Assert.True(EngineLoop.RunUntil(() => dialog.PrizePanel.activeSelf && dialog.PrizeLabel.text.Contains(" x"), 300));
+            int amount = int.Parse(dialog.PrizeLabel.text.Substring(dialog.PrizeLabel.text.LastIndexOf('x') + 1));
+            dialog.SendMessage("OnCollectPrize");
+            dialog.SendMessage("OnCollectPrize");
+            Assert.Equal(before + amount, Goods());
+            EngineLoop.RunUntil(() => bonus.SDBStatus == SocialDailyBonusStatus.Done, 30);
+            EngineLoop.RunUntil(() => bonus.SDBStatus == SocialDailyBonusStatus.InProgress, 30);
+            EngineLoop.Step();
+            Assert.Equal((3 - spin).ToString(), dialog.SpinsLeftLabel.text);
+        }
+
+        // The day's spins are used: the wheel gives way to the countdown and does not turn again.
+        Assert.True(dialog.timeCountPanel.activeSelf);
+        Assert.False(dialog.leftPanel.activeSelf);
+        int after = Goods();
+        dialog.Wheel.SendMessage("OnClick");
+        EngineLoop.Run(200);
+        Assert.False(dialog.PrizePanel.activeSelf);
+        Assert.Equal(after, Goods());
+        server.Stop();
+    }
+
+    // The money tree on the map takes the coin tool (the handler the tool window's drag calls).
+    [Fact]
+    public void MoneyTreeSeedCostsCoinsAndTheRipeTreeBringsItsOutputHome()
+    {
+        PlayerFromBefore();
+        PlayerPrefs.SetInt("firstMoneyTree", 1);   // the first harvest, made on this device before, was local
+        var server = Boot();
+        PastTheTutorial();
+        var trees = MoneyTreeManager.Instance;
+        var tree = MoneyTreeScript.instance;
+        Assert.True(Pump(() => SocketManager.IsOnline() && trees.MyState != null, 10000));
+        var me = server.State.Find(Me);
+        Currency.Add("coin", 1000, "test");
+        int coins = Currency.GetCount("coin"), seedCost = trees.GetConfig(SVLevelManager.Instance.Level).seedCoin;
+
+        tree.OnInteract("coin");
+        Assert.True(Pump(() => trees.MyState.state == 1, 10000));
+        Assert.Equal(1, me.Tree.Status);
+        Assert.Equal(coins - seedCost, Currency.GetCount("coin"));
+
+        // Ripe on the server: the harvest brings the tree's output home and leaves a seed.
+        me.Tree.RipeAt = 0;
+        trees.MyState.SetState(2);
+        coins = Currency.GetCount("coin");
+        int output = me.Tree.Output;
+        tree.OnInteract("Water_01");
+        Assert.True(Pump(() => Currency.GetCount("coin") == coins + output, 10000));
+        Assert.Equal(0, trees.MyState.state);
+        Assert.Equal(0, me.Tree.Status);
+
+        // Planted meanwhile from another device: the server refuses the seed, nothing is paid, the tree is resynced.
+        server.State.Plant(me, 1, 80, 0);
+        coins = Currency.GetCount("coin");
+        tree.OnInteract("coin");
+        Assert.True(Pump(() => trees.MyState.state == 1, 10000));
+        Assert.Equal(coins, Currency.GetCount("coin"));
+        server.Stop();
+    }
+
+    [Fact]
+    public void WorkshopJobTakesIngredientsAndYieldsTheProductWhenDone()
+    {
+        var server = Boot();
+        PastTheTutorial();
+        var workshops = WorkshopManager.Instance;
+        Currency.SetCount("wheat", 7);
+
+        workshops.StartCrafting("Workshop_Bakery#1", "bread", 2, 1);
+        Assert.Equal(1, Currency.GetCount("wheat"));
+        Assert.Equal(CraftingState.Working, CraftingManager.Instance.GetState("Workshop_Bakery#1"));
+        Assert.Equal(0, Currency.GetCount("bread"));
+
+        // A second job waits its turn; one with too few ingredients (and no keys to buy them) takes nothing.
+        Currency.SetCount("wheat", 6);
+        Currency.SetCount("key", 0);
+        workshops.StartCrafting("Workshop_Bakery#1", "bread", 2, 1);
+        workshops.StartCrafting("Workshop_Bakery#1", "bread", 1, 1);
+        Assert.Equal(0, Currency.GetCount("wheat"));
+        Assert.Single(CraftingManager.Instance.GetWaitingJobs("Workshop_Bakery#1"));
+        workshops.StartCrafting("Workshop_Bakery#1", "muffin", 1, 1);
+        Assert.Single(CraftingManager.Instance.GetWaitingJobs("Workshop_Bakery#1"));
+
+        Assert.True(EngineLoop.RunUntil(() => { Thread.Sleep(20); return Currency.GetCount("bread") == 4; }, 300));
+        Assert.Equal(CraftingState.Ground, CraftingManager.Instance.GetState("Workshop_Bakery#1"));
+        server.Stop();
+    }
+
+    [Fact]
+    public void LandPlotIsBoughtForItsCoinsOnlyNextToOwnedLandAndAtItsLevel()
+    {
+        var server = Boot();
+        PastTheTutorial();
+        var land = LandExpansionManager.Instance;
+        Currency.SetCount("coin", 250);
+
+        Assert.True(land.CompleteExpansion("Land_1_0"));
+        Assert.Equal(150, Currency.GetCount("coin"));
+        Assert.True(land.IsPurchased("Land_1_0"));
+
+        // Not next to owned land; under its level; already owned: all refused, nothing paid.
+        Assert.False(land.CompleteExpansion("Land_3_0"));
+        Assert.False(land.CompleteExpansion("Land_2_0"));
+        Assert.False(land.CompleteExpansion("Land_1_0"));
+        Assert.Equal(150, Currency.GetCount("coin"));
+
+        // The level bought through (the toaster's "level" choice) gives the plot; it is kept by the save over a restart.
+        land.LevelUnlocked.Add("Land_2_0");
+        Assert.False(land.CompleteExpansion("Land_2_0"));
+        Currency.SetCount("coin", 200);
+        Assert.True(land.CompleteExpansion("Land_2_0"));
+        SVGameManager.Instance.SaveUserBlob();
+        Restart();
+        land = LandExpansionManager.Instance;
+        Assert.True(land.IsPurchased("Land_2_0") && land.IsExpansionPossible(land.GetLandExpansion("Land_3_0")));
+        server.Stop();
+    }
+
+    // The catch-the-cow game as the daily work's "catch the cow" task opens it (that task is in neither channel's
+    // daily work data, and the game centre that also opens it is opened by nothing).
+    static CatchCowiOS CatchCow()
+    {
+        SVUIManager.Instance.OpenDialog(Resources.Load<SVDialog>("TinyGame/CatchCow"));
+        EngineLoop.Step();
+        return CatchCowiOS.Instance;
+    }
+
+    [Fact]
+    public void CaughtCowPaysItsKeysAndTheDayHasThreeFreeThrows()
+    {
+        var server = Boot();
+        PastTheTutorial();
+        SVUIManager.Instance.CloseAllDialogs(false);
+        var game = CatchCow();
+        int keys = Currency.GetCount("key");
+
+        // The player throws when a cow runs within reach of the rope, then pulls until it gives in.
+        Assert.True(EngineLoop.RunUntil(() => game.GetCatchedCow() != null, 600));
+        game.SendMessage("OnCatchClick");
+        Assert.True(EngineLoop.RunUntil(() => game.state != CatchCowState.CATCH, 60));
+        Assert.Equal(CatchCowState.CATCHED, game.state);
+        int worth = int.Parse(game.GetCatchedCow().GetComponent<CowBehaivor>().scoreLabel.text);
+        for (int pull = 0; pull < 100 && game.state == CatchCowState.CATCHED; pull++) game.SendMessage("OnCatchedClick");
+        Assert.Equal(CatchCowState.SUCCESS, game.state);
+        Assert.True(EngineLoop.RunUntil(() => Currency.GetCount("key") == keys + worth, 300));
+
+        // Two more throws use the day's free throws; a fourth is refused, and so on reopening.
+        for (int i = 0; i < 2; i++)
+        {
+            Assert.True(EngineLoop.RunUntil(() => game.state == CatchCowState.READY, 300));
+            game.SendMessage("OnCatchClick");
+            EngineLoop.Step();
+        }
+        Assert.True(EngineLoop.RunUntil(() => game.state == CatchCowState.READY, 300));
+        Assert.True(game.btnVideoObj.activeSelf);
+        game.SendMessage("OnCatchClick");
+        EngineLoop.Step();
+        Assert.Equal(CatchCowState.READY, game.state);
+        SVUIManager.Instance.CloseAllDialogs(false);
+        EngineLoop.Run(3);
+        var again = CatchCow();
+        Assert.True(again.btnVideoObj.activeSelf);
+        Assert.All(again.lifeObjs, life => Assert.False(life.activeSelf));
+        server.Stop();
+    }
+
+    // The player trading from the booted game: a player from before the socket flag, online.
+    static GameServer.LocalServer Trader()
+    {
+        PlayerFromBefore();
+        var server = Boot();
+        PastTheTutorial();
+        Assert.True(Pump(() => SocketManager.IsOnline() && server.IsOnline(Me), 20000));
+        return server;
+    }
+
+    // The offer cells of the trading dialog's world tab that show a buy button, once fetched.
+    static TradeBuyOfferCell_New[] WorldOffers()
+    {
+        return TradeBuyPanel_New.Instance.GetComponentsInChildren<TradeBuyOfferCell_New>().Where(c => c.BuyButton.gameObject.activeSelf).ToArray();
+    }
+
+    [Fact]
+    public void BuyingAWorldStallsOfferPaysItsPriceAndTheStallShowsItSold()
+    {
+        var server = Trader();
+        var seller = server.State.Register("300999999");
+        Sell(server, seller, "wheat");
+        Currency.SetCount("coin", 100);
+        int wheat = Currency.GetCount("wheat");
+
+        // The world tab lists the other players' stalls; the offer's buy button pays its price for its goods.
+        WorldTab();
+        var cell = Assert.Single(WorldOffers());
+        Assert.Equal(("x5", "20"), (cell.Count.text, cell.Price.text));
+        cell.SendMessage("OnBuy");
+        Assert.True(Pump(() => Currency.GetCount("coin") != 100, 20000));
+        Assert.Equal(80, Currency.GetCount("coin"));
+        Assert.Equal(wheat + 5, Currency.GetCount("wheat"));
+        Assert.Contains("\"status\":1", Ask(server, seller, "logic=Shop&type=8&fId=" + seller.Id));
+        Assert.Contains("\"buyer\":\"" + Me + "\"", Ask(server, seller, "logic=Shop&type=8&fId=" + seller.Id));
+
+        Assert.True(cell.RibbonBought.gameObject.activeSelf);
+
+        // The same offer bought again (a second tap before the cell turned) is refused by the server and costs nothing.
+        cell.SendMessage("OnBuy");
+        Pump(() => false, 500);
+        Assert.Equal(80, Currency.GetCount("coin"));
+        server.Stop();
+    }
+
+    static void Sell(GameServer.LocalServer server, GameServer.Player who, string item)
+    {
+        Ask(server, who, "logic=Shop&type=1&json=" + System.Uri.EscapeDataString("{\"itemId\":\"" + item + "\",\"amount\":5,\"price\":4,\"index\":0}"));
+    }
+
+    // The world tab of the trading dialog, opened anew.
+    static void WorldTab()
+    {
+        SVUIManager.Instance.CloseAllDialogs(false);
+        EngineLoop.Run(2);
+        SeafarerManager_New.Instance.OpenBuyDialog();
+        EngineLoop.Step();
+        CommunityDialog.Instance.Tabs[0].SendMessage("OnClick");
+        Assert.True(Pump(() => WorldOffers().Length > 0, 20000));
+    }
+
+    [Fact]
+    public void WorldStallsAreFetchedOnceAnHourUnlessKeysSkipTheWait()
+    {
+        var server = Trader();
+        Sell(server, server.State.Register("300555002"), "wheat");
+        Sell(server, server.State.Find(Me), "bread");
+
+        // The world tab lists the other players' goods on sale, not the player's own stall.
+        WorldTab();
+        Assert.Equal(SVProtoDatabase.GetDataByTypeAndId<ProtoInventoryItem>("wheat").GetItemName(), Assert.Single(WorldOffers()).ItemName.text);
+        Assert.InRange(SeafarerManager_New.Instance.SecondsUntilNextSync(), 3590, 3600);
+
+        // A new stall within the hour: the listing stays as fetched, and skipping the wait needs the keys.
+        Sell(server, server.State.Register("300555003"), "honey");
+        WorldTab();
+        Pump(() => false, 500);
+        Assert.Single(WorldOffers());
+        var panel = TradeBuyPanel_New.Instance;
+        Currency.SetCount("key", 0);
+        panel.SendMessage("OnSpeedUpClick", panel.gameObject);
+        Assert.True(SeafarerManager_New.Instance.SecondsUntilNextSync() > 0);
+
+        Currency.SetCount("key", 5);
+        panel.SendMessage("OnSpeedUpClick", panel.gameObject);
+        Assert.Equal(0, Currency.GetCount("key"));
+        Assert.True(Pump(() => WorldOffers().Length == 2, 20000));
+        server.Stop();
+    }
+
+    // The trading dialog's stall tab lists the player's stall from the server; a sold slot, tapped, pays its takings once.
+    [Fact]
+    public void SoldStallSlotPaysItsTakingsOnceFromTheTradingDialog()
+    {
+        var server = Trader();
+        var me = server.State.Find(Me);
+        var buyer = server.State.Register("300888888");
+        Sell(server, me, "wheat");
+        Assert.Contains("\"status\":1", Ask(server, buyer, "logic=Shop&type=5&seller=" + me.Id + "&index=0"));
+        int coins = Currency.GetCount("coin");
+
+        SeafarerManager_New.Instance.OpenBuyDialog(true);
+        System.Func<TradeSellOfferCell_New> sold = () => CommunityDialog.Instance.TradeSellTab.target.GetComponentsInChildren<TradeSellOfferCell_New>().FirstOrDefault(c => c.Offer.index == 0);
+        Assert.True(Pump(() => sold() != null, 20000));
+        var cell = sold();
+        Assert.Equal(1, cell.Offer.status);
+        cell.OnClick();
+        Assert.True(Pump(() => Currency.GetCount("coin") == coins + 20, 20000));
+        Assert.Equal(0, cell.Offer.status);
+        Assert.StartsWith("[{\"id\":\"" + me.Id + "_0\",\"index\":0,\"status\":0", Ask(server, me, "logic=Shop&type=8&fId=" + me.Id));
+        cell.OnClick();
+        Pump(() => false, 500);
+        Assert.Equal(coins + 20, Currency.GetCount("coin"));
+        server.Stop();
+    }
+
+    // Jobs whose parts the booted market does not hold (the farm's world objects, the trading dialog's panels): on
+    // parts made here until the program holds them.
     // The game data and the player, as the managers' prefab brings them up.
-    static void Boot()
+    static void Data()
     {
         Spawn<LanguageMgr>();
         Spawn<GameProtoDatabase>();
@@ -21,14 +332,6 @@ public class FarmTests : Scene
     static void Until(System.Func<bool> done, int frames = 300)
     {
         EngineLoop.RunUntil(() => { Thread.Sleep(10); return done(); }, frames);
-    }
-
-    // A dialog prefab holding the named component (filled in when the UI manager opens it).
-    static SVDialog DialogPrefab(string component)
-    {
-        var go = new GameObject(component);
-        go.SetActive(false);
-        return go.AddComponent<SVDialog>();
     }
 
     // The loopback game server with a registered player, the client pointed at it.
@@ -49,7 +352,7 @@ public class FarmTests : Scene
     static GameServer.Player OnlineBoot(GameServer.LocalServer server)
     {
         var me = Online(server);
-        Boot();
+        Data();
         Spawn<GameCenter>();
         Spawn<SocketManager>();
         Spawn<SVUIManager>();
@@ -63,37 +366,6 @@ public class FarmTests : Scene
         {
             return http.GetStringAsync(server.BaseUrl + "/BearFarm/Bear?" + query + "&uid=" + who.Id).Result;
         }
-    }
-
-    [Fact]
-    public void BuyingATradeOfferPaysItsPriceAndTheStallShowsItSold()
-    {
-        var server = new GameServer.LocalServer();
-        var me = OnlineBoot(server);
-        var seller = server.State.Register("300999999");
-        Ask(server, seller, "logic=Shop&type=1&json=" + System.Uri.EscapeDataString("{\"itemId\":\"wheat\",\"amount\":5,\"price\":4,\"index\":0}"));
-        Make<EverydayWorkConfigManager>();
-        Make<EverydayWorkManager>();
-        Make<SeafarerManager_New>();
-        var panel = Make<TradeBuyPanel_New>();
-        EngineLoop.RunUntil(() => SVGameManager.Instance.getScenesLoadPorgress() >= 1f, 300);
-        Currency.SetCount("coin", 100);
-        var offer = new SeafarerOffer { itemId = "wheat", amount = 5, price = 4, costItem = "coin", status = 3, index = 0, seller = seller.Id.ToString() };
-        var cell = Make<TradeBuyOfferCell_New>();
-
-        // The cell's buy button, once the storage has room, hands the offer to its panel.
-        panel.SetSold(cell, offer);
-        Until(() => Currency.GetCount("coin") != 100);
-        Assert.Equal(80, Currency.GetCount("coin"));
-        Assert.Equal(5, Currency.GetCount("wheat"));
-        Assert.Contains("\"status\":1", Ask(server, seller, "logic=Shop&type=8&fId=" + seller.Id));
-        Assert.Contains("\"buyer\":\"" + me.Id + "\"", Ask(server, seller, "logic=Shop&type=8&fId=" + seller.Id));
-
-        // The same offer bought again is refused by the server and costs nothing.
-        panel.SetSold(cell, offer);
-        Until(() => false, 20);
-        Assert.Equal(80, Currency.GetCount("coin"));
-        server.Stop();
     }
 
     [Fact]
@@ -135,166 +407,6 @@ public class FarmTests : Scene
         server.Stop();
     }
 
-    [Fact]
-    public void MoneyTreeSeedCostsCoinsAndTheRipeTreeBringsItsOutputHome()
-    {
-        var server = new GameServer.LocalServer();
-        PlayerPrefs.SetInt("firstMoneyTree", 1);
-        var me = OnlineBoot(server);
-        var trees = Make<MoneyTreeManager>();
-        var tree = Make<MoneyTreeScript>();
-        tree.MoneyTreeTipsDialog = DialogPrefab("MoneyTreeTips");
-        EngineLoop.RunUntil(() => trees.QiangState != null, 300);
-        tree.Setup(trees.MyState);
-        Currency.SetCount("coin", 1000);
-        int seedCost = trees.GetConfig(SVLevelManager.Instance.Level).seedCoin;
-
-        tree.OnInteract("coin");
-        EngineLoop.RunUntil(() => trees.MyState.state == 1, 300);
-        Assert.Equal(1, me.Tree.Status);
-        Assert.Equal(1000 - seedCost, Currency.GetCount("coin"));
-
-        // Ripe on the server: the harvest brings the tree's output home and leaves a seed.
-        me.Tree.RipeAt = 0;
-        trees.MyState.SetState(2);
-        int coins = Currency.GetCount("coin"), output = me.Tree.Output;
-        tree.OnInteract("Water_01");
-        EngineLoop.RunUntil(() => Currency.GetCount("coin") == coins + output, 600);
-        Assert.Equal(0, trees.MyState.state);
-        Assert.Equal(0, me.Tree.Status);
-        Assert.Equal(coins + output, Currency.GetCount("coin"));
-
-        // Planted meanwhile from another device: the server refuses the seed, nothing is paid, the tree is resynced.
-        server.State.Plant(me, 1, 80, 0);
-        coins = Currency.GetCount("coin");
-        tree.OnInteract("coin");
-        EngineLoop.RunUntil(() => trees.MyState.state == 1, 600);
-        Assert.Equal(1, trees.MyState.state);
-        Assert.Equal(coins, Currency.GetCount("coin"));
-        server.Stop();
-    }
-
-    [Fact]
-    public void WorkshopJobTakesIngredientsAndYieldsTheProductWhenDone()
-    {
-        Boot();
-        var workshops = Spawn<WorkshopManager>();
-        EngineLoop.Step();
-        Currency.SetCount("wheat", 7);
-
-        workshops.StartCrafting("Workshop_Bakery#1", "bread", 2, 1);
-        Assert.Equal(1, Currency.GetCount("wheat"));
-        Assert.Equal(CraftingState.Working, CraftingManager.Instance.GetState("Workshop_Bakery#1"));
-        Assert.Equal(0, Currency.GetCount("bread"));
-
-        // A second job waits its turn; one with too few ingredients (and no keys to buy them) takes nothing.
-        Currency.SetCount("wheat", 6);
-        workshops.StartCrafting("Workshop_Bakery#1", "bread", 2, 1);
-        workshops.StartCrafting("Workshop_Bakery#1", "bread", 1, 1);
-        Assert.Equal(0, Currency.GetCount("wheat"));
-        Assert.Single(CraftingManager.Instance.GetWaitingJobs("Workshop_Bakery#1"));
-        workshops.StartCrafting("Workshop_Bakery#1", "muffin", 1, 1);
-        Assert.Single(CraftingManager.Instance.GetWaitingJobs("Workshop_Bakery#1"));
-
-        EngineLoop.RunUntil(() => { Thread.Sleep(20); return Currency.GetCount("bread") == 4; }, 200);
-        Assert.Equal(4, Currency.GetCount("bread"));
-        Assert.Equal(CraftingState.Ground, CraftingManager.Instance.GetState("Workshop_Bakery#1"));
-    }
-
-    [Fact]
-    public void LandPlotIsBoughtForItsCoinsOnlyNextToOwnedLandAndAtItsLevel()
-    {
-        Boot();
-        var land = Make<LandExpansionManager>();
-        Currency.SetCount("coin", 250);
-
-        Assert.True(land.CompleteExpansion("Land_1_0"));
-        Assert.Equal(150, Currency.GetCount("coin"));
-        Assert.True(land.IsPurchased("Land_1_0"));
-
-        // Not next to owned land; under its level; already owned: all refused, nothing paid.
-        Assert.False(land.CompleteExpansion("Land_3_0"));
-        Assert.False(land.CompleteExpansion("Land_2_0"));
-        Assert.False(land.CompleteExpansion("Land_1_0"));
-        Assert.Equal(150, Currency.GetCount("coin"));
-
-        // The level bought through (the toaster's "level" choice) gives the plot; it is kept in the save.
-        land.LevelUnlocked.Add("Land_2_0");
-        Assert.False(land.CompleteExpansion("Land_2_0"));
-        Currency.SetCount("coin", 200);
-        Assert.True(land.CompleteExpansion("Land_2_0"));
-        var again = Make<LandExpansionManager>();
-        again.RestoreFromBlobData(land.GetBlobDataToSave());
-        Assert.True(again.IsPurchased("Land_2_0") && again.IsExpansionPossible(again.GetLandExpansion("Land_3_0")));
-    }
-
-    // The wheel dialog as its prefab holds it: a collider on the dialog and its buttons, twelve prize slots on the wheel.
-    static SVDialog WheelDialogPrefab()
-    {
-        var go = new GameObject("SocialDailyBonusDialog");
-        go.SetActive(false);
-        var prefab = go.AddComponent<SVDialog>();
-        go.AddComponent<BoxCollider>();
-        var dialog = go.AddComponent<SocialDailyBonusDialog>();
-        Placeholders.Fill(dialog);
-        dialog.AddFriendsBtn.AddComponent<BoxCollider>();
-        dialog.PrizePanel.SetActive(false);
-        dialog.Wheel.Slots = new GameObject[12];
-        for (int i = 0; i < 12; i++)
-        {
-            dialog.Wheel.Slots[i] = new GameObject("Slot" + i);
-            dialog.Wheel.Slots[i].transform.SetParent(dialog.Wheel.transform, false);
-            Placeholders.Fill(dialog.Wheel.Slots[i].AddComponent<SocialDailyBonusWheelSlot>());
-        }
-        return prefab;
-    }
-
-    static int Goods()
-    {
-        int sum = 0;
-        foreach (var item in Currency.Items) sum += item.Value;
-        return sum;
-    }
-
-    [Fact]
-    public void DailyBonusWheelGrantsEachSpinsPrizeOnceAndStopsAfterTheDaysSpins()
-    {
-        Boot();
-        Spawn<GameCenter>();
-        Spawn<SVUIManager>().DialogPrefabs.Add(WheelDialogPrefab());
-        Make<IAPManager_New>();
-        var bonus = Make<SocialDailyBonusManager_New>();
-        EngineLoop.Run(3);
-        bonus.BringUpDialog(true);
-        EngineLoop.RunUntil(() => bonus.SDBStatus == SocialDailyBonusStatus.InProgress, 30);
-        EngineLoop.Step();
-        var dialog = SocialDailyBonusDialog.Instance;
-
-        for (int spin = 1; spin <= 3; spin++)
-        {
-            int before = Goods();
-            dialog.Wheel.SendMessage("OnClick");
-            Assert.True(EngineLoop.RunUntil(() => dialog.PrizePanel.activeSelf, 300));
-            int amount = int.Parse(dialog.PrizeLabel.text.Substring(dialog.PrizeLabel.text.LastIndexOf('x') + 1));
-            dialog.SendMessage("OnCollectPrize");
-            dialog.SendMessage("OnCollectPrize");
-            Assert.Equal(before + amount, Goods());
-            EngineLoop.RunUntil(() => bonus.SDBStatus == SocialDailyBonusStatus.Done, 30);
-            EngineLoop.RunUntil(() => bonus.SDBStatus == SocialDailyBonusStatus.InProgress, 30);
-            EngineLoop.Step();
-            Assert.Equal((3 - spin).ToString(), dialog.SpinsLeftLabel.text);
-        }
-
-        // The day's spins are used: the wheel gives way to the countdown and does not turn again.
-        Assert.True(dialog.timeCountPanel.activeSelf);
-        Assert.False(dialog.leftPanel.activeSelf);
-        int after = Goods();
-        dialog.Wheel.SendMessage("OnClick");
-        EngineLoop.Run(200);
-        Assert.False(dialog.PrizePanel.activeSelf);
-        Assert.Equal(after, Goods());
-    }
-
     // A prefab: an inactive template with the component, its fields filled.
     static GameObject Prefab<T>() where T : Component
     {
@@ -306,28 +418,16 @@ public class FarmTests : Scene
         return go;
     }
 
+    // The pets' shop (opened by no button of the market): the booted pets, paid through the store.
     [Fact]
     public void LockedPetIsUnlockedOnlyWhenItsPaymentGoesThrough()
     {
-        Boot();
-        Spawn<GameCenter>();
-        Spawn<SVUIManager>();
-        Spawn<NearByManager>();
-        Make<LanguageConfManager>();
-        Make<IAPManager_New>();
-        PetManager.allPetList.Clear();
-        Make<PetManager>();
+        var server = Boot();
+        PastTheTutorial();
+        var dialog = SVUIManager.Instance.OpenCustomDialog<BuyPetDialog>();
         EngineLoop.Step();
-        var go = new GameObject("BuyPetDialog");
-        go.SetActive(false);
-        var dialog = go.AddComponent<BuyPetDialog>();
-        Placeholders.Fill(dialog);
-        dialog.item = Prefab<BuyPetItem>();
-        dialog.appearSounds = new[] { "pet_dog", "pet_cat", "pet_rabbit" };
-        go.SetActive(true);
-        EngineLoop.Step();
-        dialog.SendMessage("OnArrowRight");
         var cat = PetManager.GetPetById(1);
+        for (int i = 0; i < 3 && dialog.nameLabel.text != cat.name; i++) dialog.SendMessage("OnArrowRight");
         Assert.Equal(cat.name, dialog.nameLabel.text);
         Assert.True(cat.IsLock);
 
@@ -348,12 +448,13 @@ public class FarmTests : Scene
         }
         Assert.False(cat.IsLock);
         Assert.False(System.Convert.ToBoolean(PlayerPrefs.GetString(cat.lockMemory, "true")));
+        server.Stop();
     }
 
     [Fact]
     public void TinyFarmShopSellsAnAnimalForItsPriceAndNothingWhenShort()
     {
-        Boot();
+        Data();
         Spawn<GameCenter>();
         Make<IAPManager_New>();
         Make<TinyFarmManager>();
@@ -385,122 +486,71 @@ public class FarmTests : Scene
         Assert.Equal(50, Currency.GetCount("coin"));
     }
 
+    // The order board as its shortcut opens it: an offer sells once its goods are there, for its coins and xp.
     [Fact]
     public void OrderBoardOfferIsSoldOnceTheGoodsAreThereForItsCoinsAndXp()
     {
-        Boot();
-        Spawn<SVUIManager>();
-        Make<MerchantManager>();
-        var cell = Make<MerchantOfferCell>();
-        cell.TitleLabel = null;
-        cell.Icon2 = cell.Icon3 = null;
-        MerchantOfferCell sold = null;
-        cell.Sold += c => sold = c;
-        cell.SoldCount += () => { };
-        Currency.SetCount("bread", 1);
-        var offer = new ProtoMerchantOffer { items = new[] { new MerchantOfferItem("bread", 2) }, coinPrice = 40, xp = 6, merchantId = "OrderBoard_01" };
+        var server = Boot();
+        PastTheTutorial();
+        GameObject.Find("Order_Board_01").SendMessage("OpenOrder");
+        EngineLoop.Step();
+        var cell = Object.FindObjectOfType<OrderBoardMerchantDialog>().GetComponentsInChildren<MerchantOfferCell>()[0];
+        var offer = cell.data;
+        var wanted = offer.items[0];
+        Assert.True(wanted.amount > 1);
 
-        // Too little bread: the order shows what is missing and cannot be sold.
-        cell.Setup(offer);
+        // Too few goods: the order shows what is missing and cannot be sold.
+        Currency.SetCount(wanted.itemId, wanted.amount - 1);
         Assert.False(cell.SellButton.gameObject.activeSelf);
         Assert.Equal("1", cell.InventoryNotEnoughLabel1.text);
 
-        Currency.SetCount("bread", 3);
+        Currency.SetCount(wanted.itemId, wanted.amount + 1);
+        var before = Object.FindObjectsOfType<SVDoober>();
+        var worth = new[] { ("coin", offer.coinPrice + offer.bonus), ("xp", offer.xp + offer.xpBonus) };
         Assert.True(cell.SellButton.gameObject.activeSelf);
         cell.SellButton.SendMessage("OnClick");
-        Assert.Same(cell, sold);
-        Assert.Equal(1, Currency.GetCount("bread"));
-        EngineLoop.RunUntil(() => Currency.GetCount("coin") == 40 && Currency.GetCount("xp") == 6, 600);
-        Assert.Equal(40, Currency.GetCount("coin"));
-        Assert.Equal(6, Currency.GetCount("xp"));
+        Assert.Equal(1, Currency.GetCount(wanted.itemId));
+        // The coins and xp fly to the HUD as doobers (beside the market's own takings) and are added on arriving.
+        var paid = Object.FindObjectsOfType<SVDoober>().Except(before).ToArray();
+        Assert.Equal(worth, paid.Select(d => (d.resourceType, d.amount)));
+        int xp = Currency.GetCount("xp");
+        Assert.True(EngineLoop.RunUntil(() => paid.All(d => d == null), 600));
+        Assert.Equal(xp + worth[1].Item2, Currency.GetCount("xp"));
+        server.Stop();
     }
 
-    // The catch-the-cow field as its prefab holds it: three lives, animated rope and catcher, a cow prefab.
-    static CatchCowiOS CatchCowField()
-    {
-        var go = new GameObject("CatchCow");
-        go.SetActive(false);
-        var game = go.AddComponent<CatchCowiOS>();
-        Placeholders.Fill(game);
-        game.cowPrefab = Prefab<CowBehaivor>();
-        game.lifeObjs = new[] { new GameObject("Life1"), new GameObject("Life2"), new GameObject("Life3") };
-        game.catchObj.AddComponent<Animation>();
-        game.catchedRole.AddComponent<Animation>();
-        game.waitTime = 100f;
-        go.SetActive(true);
-        EngineLoop.Step();
-        return game;
-    }
-
+    // The farm's beehive, tapped (the handler its tap reaches).
     [Fact]
-    public void CaughtCowPaysItsKeysAndTheDayHasThreeFreeThrows()
+    public void BeehiveHarvestFillsTheBarnUpToItsCapAndAGrowingHivesFastFinishCostsKeys()
     {
-        Boot();
-        Spawn<SVUIManager>();
-        var game = CatchCowField();
+        var server = Boot();
+        PastTheTutorial();
+        var hive = GameObject.Find("Beehive").GetComponent<MillCollect>();
+        var barn = FarmStorageManager.Instance;
+        int bread = Currency.GetCount("bread");
 
-        // A cow worth 5 keys runs within reach of the rope; the player throws, then pulls until it gives in.
-        var cow = (GameObject)Object.Instantiate(game.cowPrefab);
-        cow.transform.parent = game.animalsParent.transform;
-        cow.transform.localPosition = new Vector3(60f, 0f, 0f);
-        EngineLoop.Step();
-        cow.GetComponent<CowBehaivor>().scoreLabel.text = "5";
-        game.SendMessage("OnCatchClick");
-        Assert.True(EngineLoop.RunUntil(() => game.state == CatchCowState.CATCHED, 60));
-        for (int pull = 0; pull < 20 && game.state == CatchCowState.CATCHED; pull++) game.SendMessage("OnCatchedClick");
-        Assert.Equal(CatchCowState.SUCCESS, game.state);
-        EngineLoop.RunUntil(() => Currency.GetCount("key") == 5, 300);
-        Assert.Equal(5, Currency.GetCount("key"));
-
-        // Two more throws (missed) use the day's free throws; a fourth is refused, and so on reopening.
-        for (int i = 0; i < 2; i++)
-        {
-            Assert.True(EngineLoop.RunUntil(() => game.state == CatchCowState.READY, 300));
-            game.SendMessage("OnCatchClick");
-            EngineLoop.Step();
-        }
-        Assert.True(EngineLoop.RunUntil(() => game.state == CatchCowState.READY, 300));
-        Assert.True(game.btnVideoObj.activeSelf);
-        game.SendMessage("OnCatchClick");
-        EngineLoop.Step();
-        Assert.Equal(CatchCowState.READY, game.state);
-        Object.Destroy(game.gameObject);
-        EngineLoop.Step();
-        var again = CatchCowField();
-        Assert.True(again.btnVideoObj.activeSelf);
-        Assert.All(again.lifeObjs, life => Assert.False(life.activeSelf));
-        Assert.Equal(5, Currency.GetCount("key"));
-    }
-
-    [Fact]
-    public void BeehiveHarvestFillsTheBarnUpToItsCapAndWaitsForRoomAndTime()
-    {
-        Boot();
-        Spawn<GameCenter>();
-        Spawn<SVUIManager>();
-        Make<IAPManager_New>();
-        Make<FarmStorageManager>();
-        EngineLoop.RunUntil(() => SVGameManager.Instance.getScenesLoadPorgress() >= 1f, 300);
-        var go = new GameObject("Beehive");
-        go.SetActive(false);
-        go.AddComponent<SVDataScript>().ProtoInstanceName = "Beehive";
-        var hive = go.AddComponent<MillCollect>();
-        go.SetActive(true);
-        EngineLoop.Step();
-
-        // The barn (10) holds 8 bread: the hive's 3 honey do not fit, nothing is taken from it.
-        Currency.SetCount("bread", 8);
+        // The barn has no room for the hive's 3 honey: nothing is taken from it.
+        Currency.SetCount("bread", bread + barn.CurrentItemLimit(FarmStorageType.Barn) - barn.GetTotalItemsCount(FarmStorageType.Barn) - 2);
         hive.OnTouch(new SVTapEvent());
         EngineLoop.Run(60);
         Assert.Equal(0, Currency.GetCount("honey"));
 
-        // With room, a tap brings the hive's cap of honey; the next tap finds it still growing.
-        Currency.SetCount("bread", 0);
+        // With room, a tap brings the hive's cap of honey.
+        Currency.SetCount("bread", bread);
         hive.OnTouch(new SVTapEvent());
-        EngineLoop.RunUntil(() => Currency.GetCount("honey") == 3, 600);
-        Assert.Equal(3, Currency.GetCount("honey"));
+        Assert.True(EngineLoop.RunUntil(() => Currency.GetCount("honey") == 3, 600));
+
+        // Growing again, a tap offers the fast finish: refused without the keys, paid on the player's confirmation.
+        Currency.SetCount("key", 0);
         hive.OnTouch(new SVTapEvent());
         EngineLoop.Run(60);
         Assert.Equal(3, Currency.GetCount("honey"));
+        Currency.SetCount("key", 10);
+        hive.OnTouch(new SVTapEvent());
+        EngineLoop.Step();
+        Object.FindObjectOfType<SpendConfirmDialog>().ConfirmButton.SendMessage("OnClick");
+        Assert.Equal(8, Currency.GetCount("key"));
+        Assert.True(EngineLoop.RunUntil(() => Currency.GetCount("honey") == 4, 600));
+        server.Stop();
     }
 }

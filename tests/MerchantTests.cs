@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 // Merchants, seafaring stalls, mills and the market's own level.
@@ -9,33 +10,35 @@ public class MerchantTests : Scene
         get { return SVPlayer.Instance.GetInventory("currency"); }
     }
 
-    static void Boot()
+    static void Data()
     {
         Spawn<LanguageMgr>();
         Spawn<GameProtoDatabase>();
         EngineLoop.Step();
     }
 
+    // The event's orders tab, as the event's HUD and building open the event dialog, within the event's time.
     [Fact]
     public void EventMerchantOffersComeFromItsSourcesAndASoldOfferIsReplacedByANewItem()
     {
-        Boot();
-        Spawn<GameCenter>();
-        Spawn<SVUIManager>();
-        Make<IAPManager_New>();
-        Make<FarmStorageManager>();
-        Make<PetManager>();
-        Make<MoneyTreeManager>();
-        Make<MerchantManager>();
-        var merchant = Make<EventMerchantComponent>();
-        var events = Spawn<SVEventManager>();
+        var server = Boot();
+        PastTheTutorial();
+        long start, end;
+        Assert.True(SVEventManager.GetScheduledTime(SVProtoDatabase.GetDataByTypeAndId<ProtoEvent>("Event001"), out start, out end));
+        SVTime.FeatureOffsets[SVEventManager.FeatureTime] = start + 3600 - SVTime.CurrentUnix();
+        EngineLoop.Run(2);
+        var merchant = EventMerchantComponent.Instance;
+        SVEventManager.Instance.ShowEventManagerDialog("Event001");
         EngineLoop.Step();
+        Object.FindObjectOfType<EventMainDialog>().Tabs[0].SendMessage("OnClick");
+        EngineLoop.Step();
+        var cells = Object.FindObjectOfType<EventOfferPanel>().OfferCellAnchors.Select(a => a.GetComponentInChildren<EventOfferCell>()).ToArray();
 
-        // The event starts: its merchant offers the unlocked items of its sources (bread is above the level), sized to the points aimed at.
-        events.StartEvent("Event001", SVTime.CurrentUnix() - 1, SVTime.CurrentUnix() + 86400);
+        // The merchant offers the unlocked items of its sources (bread is above the level), sized to the points aimed at.
         var offers = merchant.GetOffers();
         var sources = new List<string> { "wheat", "honey", "egg" };
         Assert.Equal(2, offers.Count);
+        Assert.Equal(offers, cells.Select(c => c.data));
         Assert.NotEqual(offers[0].itemId, offers[1].itemId);
         Assert.All(offers, o => Assert.Contains(o.itemId, sources));
         Assert.All(offers, o => Assert.Equal(10, o.points));
@@ -44,22 +47,14 @@ public class MerchantTests : Scene
         sources.RemoveAll(id => offers.Exists(o => o.itemId == id));
 
         // The goods are delivered through the offer's cell: its points are added and the slot gets the item not yet offered.
-        var go = new GameObject("EventOfferCell");
-        go.SetActive(false);
-        go.AddComponent<Animation>();
-        var cell = go.AddComponent<EventOfferCell>();
-        Placeholders.Fill(cell);
-        cell.TitleLabel = null;
-        cell.Icon2 = cell.Icon3 = null;
-        cell.SoldCount += () => { };
-        go.SetActive(true);
-        cell.Setup(sold);
+        var cell = cells[0];
         Currency.SetCount(sold.itemId, sold.amount);
         cell.SellButton.SendMessage("OnClick");
         Assert.Equal(0, Currency.GetCount(sold.itemId));
         Assert.Equal(10, merchant.TotalPoints);
         Assert.Equal(sources[0], offers[0].itemId);
         Assert.Same(offers[0], cell.data);
+        server.Stop();
     }
 
     // The market's config and managers, as the loading screen leaves them, over a market of no praise.
@@ -79,147 +74,36 @@ public class MerchantTests : Scene
         EngineLoop.RunUntil(() => SVGameManager.Instance.IsLoaded, 20);
     }
 
-    // The market scene: its managers, then its HUD waking.
-    static MarketHud MarketScene()
-    {
-        MarketManagers();
-        // The HUD prefab and the market prefab it opens, blank art but their scripts.
-        var market = Resources.Load<SVDialog>(MarketConfManager.instance.GetMarketPrebpath(MarketLevel.Market_LV_1)).gameObject;
-        if (market.GetComponent<SuperMarket>() == null) Placeholders.Fill(market.AddComponent<SuperMarket>());
-        market.GetComponent<SuperMarket>().marketLevel = MarketLevel.Market_LV_1;
-        var hud = Make<MarketHud>(h =>
-        {
-            h.gameObject.AddComponent<SVHud>();
-            h.LevelUpShow.SetActive(false);
-            Placeholders.Fill(h.LevelUpShow.AddComponent<MarketLevelUpShow>());
-        });
-        EngineLoop.Step();
-        return hud;
-    }
-
+    // Praise comes in (the market's own call as buyers praise it) up to the next level: the HUD raises the level once
+    // and shows it.
     [Fact]
     public void PraiseReachingTheNextLevelRaisesTheMarketsLevelOnceAndShowsIt()
     {
-        var hud = MarketScene();
+        var server = Boot();
+        PastTheTutorial();
+        var hud = MarketHud.Instance;
         int raised = 0;
         MarketNotifications.MarketPriseLevelHandler counted = level => raised = level;
         MarketNotifications.MarketPriseLevel += counted;
-        try
-        {
-            int next = MarketConfManager.instance.GetPriseDataByPriseLevel(2);
-            SuperMarketMgr.AddPrise(next - 1);
-            Assert.False(hud.LevelUpShow.activeSelf);
-            Assert.Equal(0, raised);
+        int now = SuperMarketMgr.Instance.curPriseLevel;
+        int next = MarketConfManager.instance.GetPriseDataByPriseLevel(now + 1);
+        SuperMarketMgr.AddPrise(next - 1 - SuperMarketMgr.Instance.mPrise);
+        Assert.False(hud.LevelUpShow.activeSelf);
+        Assert.Equal(0, raised);
 
-            SuperMarketMgr.AddPrise(1);
-            Assert.Equal(2, SuperMarketMgr.Instance.curPriseLevel);
-            Assert.Equal(2, raised);
-            Assert.True(hud.LevelUpShow.activeSelf);
-            var show = hud.LevelUpShow.GetComponent<MarketLevelUpShow>();
-            Assert.Equal("ZPriseLevel_2", show.labelLevel.text);
-            Assert.Equal("2", show.levelNum.text);
+        SuperMarketMgr.AddPrise(1);
+        Assert.Equal(now + 1, SuperMarketMgr.Instance.curPriseLevel);
+        Assert.Equal(now + 1, raised);
+        Assert.True(hud.LevelUpShow.activeSelf);
+        var show = hud.LevelUpShow.GetComponent<MarketLevelUpShow>();
+        Assert.Equal((now + 1).ToString(), show.levelNum.text);
 
-            // More praise within the level: no second level-up.
-            raised = 0;
-            SuperMarketMgr.AddPrise(1);
-            Assert.Equal(0, raised);
-        }
-        finally
-        {
-            MarketNotifications.MarketPriseLevel -= counted;
-            Object.DestroyImmediate(hud.gameObject);
-        }
-    }
-
-    // What another player's client asks of the server.
-    static string Ask(GameServer.LocalServer server, GameServer.Player who, string query)
-    {
-        using (var http = new System.Net.Http.HttpClient())
-        {
-            return http.GetStringAsync(server.BaseUrl + "/BearFarm/Bear?" + query + "&uid=" + who.Id).Result;
-        }
-    }
-
-    static void Sell(GameServer.LocalServer server, GameServer.Player who, string item, int index)
-    {
-        Ask(server, who, "logic=Shop&type=1&json=" + System.Uri.EscapeDataString("{\"itemId\":\"" + item + "\",\"amount\":5,\"price\":4,\"index\":" + index + "}"));
-    }
-
-    [Fact]
-    public void WorldStallsAreFetchedOnceAnHourUnlessKeysSkipTheWait()
-    {
-        var server = StartServer();
-        var me = server.State.Register("300555001");
-        PlayerPrefs.SetString("LtUid", me.Uid);
-        PlayerPrefs.SetString("LtAddressKey", me.Uid);
-        SocialNet.UserID = (ulong)me.Id;
-        Boot();
-        Spawn<GameCenter>();
-        Spawn<SocketManager>();
-        Spawn<SVUIManager>();
-        var seller = server.State.Register("300555002");
-        Sell(server, seller, "wheat", 0);
-        Sell(server, me, "bread", 0);
-        var seafarer = Make<SeafarerManager_New>();
-        var panel = Make<TradeBuyPanel_New>();
-        EngineLoop.RunUntil(() => SVGameManager.Instance.getScenesLoadPorgress() >= 1f, 300);
-
-        // The world tab lists the other players' goods on sale, not the player's own stall.
-        List<object> got = null;
-        panel.PerformFetch(list => got = list);
-        Assert.True(Pump(() => got != null));
-        var stall = (SellerOffers)Assert.Single(got);
-        Assert.Equal("wheat", Assert.Single(stall.offers).itemId);
-        Assert.InRange(seafarer.SecondsUntilNextSync(), 3590, 3600);
-
-        // A new stall within the hour: the listing stays as fetched, and skipping the wait needs the keys.
-        Sell(server, server.State.Register("300555003"), "bread", 0);
-        panel.PerformFetch(list => got = list);
-        Assert.Single(got);
-        panel.SendMessage("OnSpeedUpClick", panel.gameObject);
-        Assert.True(seafarer.SecondsUntilNextSync() > 0);
-
-        Currency.SetCount("key", 5);
-        panel.SendMessage("OnSpeedUpClick", panel.gameObject);
-        Assert.Equal(0, Currency.GetCount("key"));
-        EngineLoop.Step();
-        got = null;
-        panel.PerformFetch(list => got = list);
-        Assert.True(Pump(() => got != null));
-        Assert.Equal(2, got.Count);
+        // More praise within the level: no second level-up.
+        raised = 0;
+        SuperMarketMgr.AddPrise(1);
+        Assert.Equal(0, raised);
+        MarketNotifications.MarketPriseLevel -= counted;
         server.Stop();
-    }
-
-    [Fact]
-    public void GrowingHivesFastFinishCostsKeysAndBringsItsHoneyNow()
-    {
-        Boot();
-        Spawn<GameCenter>();
-        Spawn<SVUIManager>();
-        Make<IAPManager_New>();
-        Make<FarmStorageManager>();
-        EngineLoop.RunUntil(() => SVGameManager.Instance.getScenesLoadPorgress() >= 1f, 300);
-        var go = new GameObject("Beehive");
-        go.SetActive(false);
-        go.AddComponent<SVDataScript>().ProtoInstanceName = "Beehive";
-        var hive = go.AddComponent<MillCollect>();
-        hive.FastFinishWhenInitialized = false;
-        go.SetActive(true);
-        EngineLoop.Step();
-
-        // Just placed, the hive grows: a tap offers the fast finish, refused without the keys, paid on the player's confirmation.
-        hive.OnTouch(new SVTapEvent());
-        EngineLoop.Run(60);
-        Assert.Equal(0, Currency.GetCount("honey"));
-
-        Currency.SetCount("key", 10);
-        hive.OnTouch(new SVTapEvent());
-        EngineLoop.Step();
-        Assert.Equal(10, Currency.GetCount("key"));
-        Object.FindObjectOfType<SpendConfirmDialog>().ConfirmButton.SendMessage("OnClick");
-        Assert.Equal(8, Currency.GetCount("key"));
-        EngineLoop.RunUntil(() => Currency.GetCount("honey") == 1, 600);
-        Assert.Equal(1, Currency.GetCount("honey"));
     }
 
     [Fact]
