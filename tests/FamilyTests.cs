@@ -47,7 +47,8 @@ public class FamilyTests : Scene
     {
         const long A = 300000003;
         PlayerFromBefore();
-        var game = Boot();    // a player from before the socket flag: online at boot
+        SavedOnThisDevice("{\"SVPlayer\":{\"currency\":{\"key\":200}}}");
+        var game = Boot();    // a player from before the socket flag, with 200 keys: online at boot
         // (and with the server's clock, whose answer would reach the family request's waiting tip first)
         Assert.True(Pump(() => SocketManager.IsOnline() && game.IsOnline(Me) && SVTime.HasServerTime, 20000));
         game.State.CreateFamily(game.State.Get(A), "Bears");
@@ -69,7 +70,6 @@ public class FamilyTests : Scene
         Assert.Equal("hello bears", ChatMsg.Parse(a.ReadModule(822).ReadString16()).msg);
 
         // A red packet of 120 keys, confirmed in the pay confirm: A is told and grabs a share once.
-        InventoryHelper.Currency.Add("key", 200, "test");
         chat.SendMessage("OnClickSendFamilyRedPack");
         Open<CharacterConfirm>().SendMessage("OnConfirm");
         Assert.Equal(80, InventoryHelper.Currency.GetCount("key"));
@@ -119,9 +119,10 @@ public class FamilyTests : Scene
 
     // A player from before the socket flag, online at boot (with the server's clock), who leads the family "Bears": its
     // panel from the family's house.
-    static RalmeBex.FamilyMainPanel LeaderOfBears(out LocalServer game)
+    static RalmeBex.FamilyMainPanel LeaderOfBears(out LocalServer game, string saved = null)
     {
         PlayerFromBefore();
+        if (saved != null) SavedOnThisDevice(saved);
         game = Boot();
         var server = game;
         Assert.True(Pump(() => SocketManager.IsOnline() && server.IsOnline(Me) && SVTime.HasServerTime, 20000));
@@ -171,9 +172,8 @@ public class FamilyTests : Scene
     [Fact]
     public void FamilyTaskChestsOpenForTheirKeysAndGiveTheirCoins()
     {
-        var main = LeaderOfBears(out var game);
-        InventoryHelper.Currency.Add("key", 15, "test");
-        int keys = InventoryHelper.Currency.GetCount("key"), coins = InventoryHelper.Currency.GetCount("coin");
+        var main = LeaderOfBears(out var game, "{\"SVPlayer\":{\"currency\":{\"key\":15}}}");
+        int coins = InventoryHelper.Currency.GetCount("coin");
 
         // The task tab's red point shows while the day's chests wait; its chest button opens them.
         main.SendMessage("OnFamilyTask");
@@ -184,14 +184,14 @@ public class FamilyTests : Scene
         Assert.False(main.tabTaskSelect.warningTips.activeSelf);
         var boxes = chests.GetComponentsInChildren<FamilyTaskBonusReward>();
 
-        // The first chest is free and gives 500 coins; the next one costs 10 keys.
+        // The first chest is free and gives 500 coins; the next one costs 10 of the player's 15 keys.
         boxes[0].SendMessage("OnClick");
         Assert.True(boxes[0].boxOpenObj.activeSelf);
         Assert.Equal("消耗10现金开启宝箱", chests.labelOpenDesc.text);
         boxes[0].SendMessage("OnClick");
         Assert.Equal(2, chests.curOpenTime);
         boxes[1].SendMessage("OnClick");
-        Assert.Equal(keys - 10, InventoryHelper.Currency.GetCount("key"));
+        Assert.Equal(5, InventoryHelper.Currency.GetCount("key"));
         Assert.Equal(3, chests.curOpenTime);
         EngineLoop.Run(300);
         Assert.Equal(coins + 1500, InventoryHelper.Currency.GetCount("coin"));
