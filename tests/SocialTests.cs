@@ -291,6 +291,9 @@ public class SocialTests : Scene, IDisposable
         return panel;
     }
 
+    // A player's save on the device with the 320 keys that a family's creation asks.
+    const string Keys320 = "{\"SVPlayer\":{\"currency\":{\"key\":320}}}";
+
     // The player's level reached by the xp it needs.
     static void ReachLevel(int level)
     {
@@ -301,9 +304,8 @@ public class SocialTests : Scene, IDisposable
     [Fact]
     public void CreatedFamilyOpensAsTheLeadersFamily()
     {
-        Online();
+        Online(_ => SavedOnThisDevice(Keys320));
         ReachLevel(5);
-        InventoryHelper.Currency.Add("key", 320 - InventoryHelper.Currency.GetCount("key"), "test");
         CreateFamily("Bears");
 
         Assert.True(Pump(() => SVUIManager.Instance.GetOpenDialogs().Any(d => d.GetComponent<RalmeBex.FamilyMainPanel>() != null), 20000));
@@ -316,10 +318,9 @@ public class SocialTests : Scene, IDisposable
     [Fact]
     public void FamilyCreationNeedsLevelFiveAndAFreeName()
     {
-        Online();
+        Online(_ => SavedOnThisDevice(Keys320));
         server.State.CreateFamily(server.State.Get(Other), "Bears");
         ReachLevel(4);
-        InventoryHelper.Currency.Add("key", 320 - InventoryHelper.Currency.GetCount("key"), "test");
 
         // Below level 5 nothing is asked of the server.
         var panel = CreateFamily("Cubs");
