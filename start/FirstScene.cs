@@ -59,6 +59,8 @@ public static class FirstScene
         RankDialog();
         ChatDialog();
         FriendsDialog();
+        NoticePage();
+        FamilyWelfarePage();
         // The scene's other game states, entered when the game pushes them.
         SceneObject("VisitState", typeof(VisitState));
         // The tutorial's flow lies over the market state: it has no HUD of its own.
@@ -127,6 +129,10 @@ public static class FirstScene
         Fill(Child<HUDChatMiniUI>(m, "ChatMini").gameObject, typeof(HUDChatMiniUI)).SetActive(true);
         Placeholders.Hold(typeof(TapOpenNotice), "noticeDialogPrefab", typeof(NoticeManeger));
         Fill(Child<TapOpenNotice>(m, "Notice").gameObject, typeof(TapOpenNotice)).SetActive(true);
+        // The welfare button's badge: how many of the welfare gifts and today's sign reward are left.
+        Fill(Child<WelfareTips>(m, "Welfare").gameObject, typeof(WelfareTips)).SetActive(true);
+        // The message-of-the-day button, shown while there are cards.
+        Fill(Child<MotdHudIcon>(m, "Motd").gameObject, typeof(MotdHudIcon)).SetActive(true);
         // The market's people are animated models.
         // (with the tutorial's teacher, whom its speech bubble shows)
         foreach (var role in MarketTools.roleBasePrefabs.Concat(MarketTools.roleSpecialPrefabs).Concat(MarketTools.arrCashierPrefabs).Append("Role_Canglaoshi_Girl"))
@@ -299,6 +305,23 @@ public static class FirstScene
             p.page.SetActive(i == 0);
             return tab.GetComponent<RalmeBex.TabSelect>();
         }).ToArray();
+    }
+
+    // The friends dialog's message tab: its page (a prefab of its own, made when the tab is first chosen) lists the
+    // notices that the server sent, each with its buttons.
+    static void NoticePage()
+    {
+        var friends = Resources.Load<SVDialog>("uiprefabfolder/friendPanel").GetComponent<FriendMainDialog>();
+        friends.messageTab.targetPrefab = Prefab("NotifyPage", typeof(NotifyPageScript));
+    }
+
+    // The family panel's welfare page: its ranking gift is the reward of the family's rank of last week, shown in the
+    // rank bonus dialog (a prefab of its own; the placeholders take a dialog field inside a dialog for its own frame).
+    static void FamilyWelfarePage()
+    {
+        var welfare = Resources.Load<SVDialog>("FamilyMainPanel").GetComponent<RalmeBex.FamilyMainPanel>().fuli;
+        welfare.rankGift.giftType = RalmeBex.FamilyGiftType.RankingGift;
+        welfare.jz_RankBonusDialog = Prefab("jz_RankBonusDialog", typeof(SVDialog), typeof(RankAwardPanle)).GetComponent<SVDialog>();
     }
 
     // A HUD counter of one resource.
