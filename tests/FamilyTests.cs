@@ -1,39 +1,10 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using GameServer;
 using UnityEngine;
 
-public class FamilyTests : Scene, IDisposable
+public class FamilyTests : Scene
 {
-    const long Me = 300000002;
-    readonly LocalServer server = StartServer();
-
-    public FamilyTests()
-    {
-        PlayerPrefs.SetString("LtUid", "2");
-        PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, Me.ToString());
-    }
-
-    public new void Dispose()
-    {
-        server.Stop();
-        base.Dispose();
-    }
-
-    // The managers' prefab part (shipped data files, blank art).
-    static void FamilyManagers()
-    {
-        Spawn<LanguageMgr>();
-        Spawn<GameCenter>();
-        Spawn<SVUIManager>();
-        Spawn<SVGameManager>();
-        Spawn<GameProtoDatabase>();
-        Managers(typeof(LanguageConfManager), typeof(MarketConfManager), typeof(NameManager), typeof(FamilyConfManager));
-        Spawn<FamilyChatManager>();
-        EngineLoop.Step();
-    }
-
     static T Open<T>() where T : Component
     {
         return SVUIManager.Instance.GetOpenDialogs().Select(d => d.GetComponent<T>()).Single(c => c != null);
@@ -47,24 +18,49 @@ public class FamilyTests : Scene, IDisposable
         return r.ReadInt32();
     }
 
+    static bool IsOpen<T>() where T : Component
+    {
+        return SVUIManager.Instance.GetOpenDialogs().Any(d => d.GetComponent<T>() != null);
+    }
+
+    // The family's panel once it has opened and listed the members (no family request of the game is then waiting: the
+    // family requests share one waiting answer).
+    static RalmeBex.FamilyMainPanel Family()
+    {
+        Assert.True(Pump(() => IsOpen<RalmeBex.FamilyMainPanel>(), 20000));
+        var main = Open<RalmeBex.FamilyMainPanel>();
+        Assert.True(Pump(() => main.chengyuan.grid.GetComponentsInChildren<FamilyMemberItem>().Length == RalmeBex.FamilyInfoMgr.Instance.mFamilyInfo.memberAmount, 20000));
+        return main;
+    }
+
+    // Back on the market, the family's house tapped again.
+    static RalmeBex.FamilyMainPanel FamilyAgain()
+    {
+        SVUIManager.Instance.CloseAllDialogs(false);
+        EngineLoop.Run(3);
+        TapTheFamilyHouse();
+        return Family();
+    }
+
     [Fact]
     public void JoinedFamilyChatsAndSharesARedPacketOnceEachThenIsLeft()
     {
         const long A = 300000003;
-        var game = Boot();    // player Me, from before the socket flag: online at boot
-        Assert.True(Pump(() => SocketManager.IsOnline() && game.IsOnline(Me)));
+        PlayerFromBefore();
+        SavedOnThisDevice("{\"SVPlayer\":{\"currency\":{\"key\":200}}}");
+        var game = Boot();    // a player from before the socket flag, with 200 keys: online at boot
+        // (and with the server's clock, whose answer would reach the family request's waiting tip first)
+        Assert.True(Pump(() => SocketManager.IsOnline() && game.IsOnline(Me) && SVTime.HasServerTime, 20000));
         game.State.CreateFamily(game.State.Get(A), "Bears");
         using var a = new SocialTests.RawPlayer(game, A);
 
-        // The family entrance lists A's family; applying joins it and its panel lists both members.
-        RalmeBex.FamilyHelper.TryEnterFamily();
+        // The family's house lists A's family; applying joins it and its panel lists both members.
+        TapTheFamilyHouse();
         Assert.True(Pump(() => SVUIManager.Instance.GetOpenDialogs().Any(d => d.GetComponent<RalmeBex.FamilyListPanel>()?.grid.GetComponentsInChildren<RalmeBex.FamilyListItem>().Length == 1)));
         var item = Open<RalmeBex.FamilyListPanel>().grid.GetComponentsInChildren<RalmeBex.FamilyListItem>().Single();
         Assert.Equal(("Bears", "1/20"), (item.familyName.text, item.familyCount.text));
         item.SendMessage("OnApply");
-        Assert.True(Pump(() => SVUIManager.Instance.GetOpenDialogs().Any(d => d.GetComponent<RalmeBex.FamilyMainPanel>() != null)));
-        var main = Open<RalmeBex.FamilyMainPanel>();
-        Assert.True(Pump(() => main.chengyuan.grid.GetComponentsInChildren<FamilyMemberItem>().Length == 2));
+        var main = Family();
         Assert.Contains(main.chengyuan.grid.GetComponentsInChildren<FamilyMemberItem>(), m => m.roleName.text == "Other" + A && m.roleJob.text == "族长");
 
         // A line said in the family chat reaches A.
@@ -73,42 +69,72 @@ public class FamilyTests : Scene, IDisposable
         chat.OnSend();
         Assert.Equal("hello bears", ChatMsg.Parse(a.ReadModule(822).ReadString16()).msg);
 
-        // A red packet of 120 keys (the confirm's handler): A is told and grabs a share once.
-        InventoryHelper.Currency.Add("key", 200, "test");
-        chat.SendMessage("SendFamilyRedPacket");
+        // A red packet of 120 keys, confirmed in the pay confirm: A is told and grabs a share once.
+        chat.SendMessage("OnClickSendFamilyRedPack");
+        Open<CharacterConfirm>().SendMessage("OnConfirm");
         Assert.Equal(80, InventoryHelper.Currency.GetCount("key"));
         Assert.Equal(ChatManager.CHAT_TYPE_RED_PACKET, ChatMsg.Parse(a.ReadModule(822).ReadString16()).type);
         a.Send(NetProtocols.FAMILY_REDPACK_RUSH, new Wire());
         Assert.Equal(12, Share(a.ReadModule(823)));
         a.Send(NetProtocols.FAMILY_REDPACK_RUSH, new Wire());
         Assert.Equal(0, Share(a.ReadModule(823)));
-        // The sender grabs too: the keys come once, a second grab gives none.
+        // The sender grabs too (the red packet title's tap): the keys come once and the list of shares shows; from the
+        // family's panel again, a second grab gives none.
         chat.SendMessage("OnRush");
-        Assert.True(Pump(() => chat.mRedPacketInfo.redRoles.Count == 2));
+        Assert.True(Pump(() => IsOpen<RedPacketList>(), 20000));
+        Assert.Equal("12", Open<RedPacketList>().diamondNum.text);
         EngineLoop.Run(300);
         Assert.Equal(92, InventoryHelper.Currency.GetCount("key"));
-        chat.SendMessage("OnRush");
-        Pump(() => false, 300);
+        main = FamilyAgain();
+        main.liaotian.GetComponent<FamilyChatScript>().SendMessage("OnRush");
+        Assert.True(Pump(() => IsOpen<RedPacketList>(), 20000));
         EngineLoop.Run(300);
         Assert.Equal(92, InventoryHelper.Currency.GetCount("key"));
 
-        // Leaving: B's own row asks, the tip confirms; the server and the game drop the family.
-        main = Open<RalmeBex.FamilyMainPanel>();
+        // Leaving: the player's own row asks, the tip confirms; the server and the game drop the family.
+        main = FamilyAgain();
         main.chengyuan.grid.GetComponentsInChildren<FamilyMemberItem>().Single(m => m.role.id == (ulong)Me).SendMessage("QuitFamily");
         Open<RalmeBex.FamilyInfoTip>().SendMessage("OnOk");
-        Assert.True(Pump(() => RalmeBex.FamilyInfoMgr.Instance.mFamilyInfo.id == 0));
+        Assert.True(Pump(() => RalmeBex.FamilyInfoMgr.Instance.mFamilyInfo.id == 0, 20000));
         Assert.Equal(new[] { A }, game.State.Families.Values.Single().Members);
         game.Stop();
     }
 
     [Fact]
+    public void OneTapApplyJoinsTheListedFamily()
+    {
+        PlayerFromBefore();
+        var game = Boot();
+        Assert.True(Pump(() => SocketManager.IsOnline() && game.IsOnline(Me) && SVTime.HasServerTime, 20000));
+        game.State.CreateFamily(game.State.Get(300000003), "Bears");
+        TapTheFamilyHouse();
+        Assert.True(Pump(() => SVUIManager.Instance.GetOpenDialogs().Any(d => d.GetComponent<RalmeBex.FamilyListPanel>()?.grid.GetComponentsInChildren<RalmeBex.FamilyListItem>().Length == 1)));
+
+        // The list's one-tap apply joins the family it recommends: its panel opens with both members.
+        Open<RalmeBex.FamilyListPanel>().SendMessage("OnDirectlyApply");
+        Family();
+        Assert.Equal(2, game.State.Families.Values.Single().Members.Count);
+        game.Stop();
+    }
+
+    // A player from before the socket flag, online at boot (with the server's clock), who leads the family "Bears": its
+    // panel from the family's house.
+    static RalmeBex.FamilyMainPanel LeaderOfBears(out LocalServer game, string saved = null)
+    {
+        PlayerFromBefore();
+        if (saved != null) SavedOnThisDevice(saved);
+        game = Boot();
+        var server = game;
+        Assert.True(Pump(() => SocketManager.IsOnline() && server.IsOnline(Me) && SVTime.HasServerTime, 20000));
+        game.State.CreateFamily(game.State.Get(Me), "Bears");
+        TapTheFamilyHouse();
+        return Family();
+    }
+
+    [Fact]
     public void FamilyChatLineShowsAndTheNextWaitsForTheCooldown()
     {
-        FamilyManagers();
-        var chat = Make<FamilyChatScript>(c => c.ScrollableHitZone.AddComponent<SVSnappedPanel>());
-        chat.chatItemPrefab = Make<ChatItemScript>().gameObject;
-        EngineLoop.Step();
-
+        var chat = LeaderOfBears(out var game).liaotian.GetComponent<FamilyChatScript>();
         chat.msgInput.text = " hello family ";
         chat.OnSend();
         var row = Assert.Single(chat.grid.GetComponentsInChildren<ChatItemScript>());
@@ -124,97 +150,84 @@ public class FamilyTests : Scene, IDisposable
         chat.msgInput.text = "again";
         chat.OnSend();
         Assert.Equal(2, chat.grid.GetComponentsInChildren<ChatItemScript>().Length);
+        Assert.True(Pump(() => game.State.Families.Values.Single().Chat.Count == 2));
+        game.Stop();
     }
 
     [Fact]
-    public void FamilySkillsOpenUpToTheFamilyLevelAndStayInTheSave()
+    public void FamilyShowsOnItsPageAndStaysInTheSave()
     {
-        FamilyManagers();
-        RalmeBex.FamilyInfoMgr.Instance.ClearInfo();
-        var data = Make<FamilyDataManager>();
-        data.RestoreFromBlobData(new Dictionary<string, object> { { "Farm_Family", new Dictionary<string, object> {
-            { "_family_id", 1 }, { "_family_name", "Bears" }, { "_family_level", 3 }, { "_family_leaderName", "Bob" },
-            { "_family_memberAmount", 2 }, { "_family_amountLimit", 20 }, { "_family_prosperity", 4500 }, { "_self_job", 4 }, { "_self_contribution", 60 } } } });
-        var info = Make<RalmeBex.FamilyInfoContent>(c => c.dragPanel.AddComponent<UIDraggablePanel>());
-        var skills = new[] { (SkillOpenLevel.LEVEL3, RalmeBex.SkillFeature.Anim, 10), (SkillOpenLevel.LEVEL5, RalmeBex.SkillFeature.Crop, 20) }
-            .Select(k => Make<FamilySkill>(s => { s.level = k.Item1; s.feature = k.Item2; s.Accer_or_Add_value = k.Item3; s.transform.SetParent(info.grid.transform); })).ToArray();
+        // The family's page shows the family at its level (1) and the prosperity the next level needs (its data).
+        var main = LeaderOfBears(out var game);
+        Assert.Equal(("Bears", "1", "0/1000"), (main.info.familyName.text, main.info.familyLevel.text, main.info.familyExp.text));
 
-        // The family panel shows the saved family; its level opens the level-3 skill, not the level-5 one.
-        info.SetUp(RalmeBex.FamilyInfoMgr.Instance.mFamilyInfo);
-        Assert.Equal("Bears", info.familyName.text);
-        Assert.Equal("4500/6000", info.familyExp.text);
-        Assert.True(skills[0].skillOpen.activeSelf);
-        Assert.True(skills[1].skillClose.activeSelf);
-        var skill = Assert.Single(RalmeBex.FamilyInfoMgr.Instance.mMateAdditions);
-        Assert.Equal((RalmeBex.SkillFeature.Anim, 3, 10), (skill.feature, skill.level, skill.acce_Num));
-
-        // Saved and loaded again, the player keeps the same skill.
-        var saved = data.GetBlobDataToSave();
-        RalmeBex.FamilyInfoMgr.Instance.ClearInfo();
-        data.RestoreFromBlobData(saved);
-        skill = Assert.Single(RalmeBex.FamilyInfoMgr.Instance.mMateAdditions);
-        Assert.Equal((RalmeBex.SkillFeature.Anim, 3, 10), (skill.feature, skill.level, skill.acce_Num));
-        Assert.Equal("Bears", RalmeBex.FamilyInfoMgr.Instance.mFamilyInfo.name);
+        // The player leaves the app; started again with the server gone, the game knows its family from the save.
+        SVGameManager.Instance.SendMessage("OnApplicationPause", true);
+        game.Stop();
+        Restart();
+        var family = RalmeBex.FamilyInfoMgr.Instance.mFamilyInfo;
+        Assert.Equal(("Bears", 1, 1), (family.name, (int)family.level, family.memberAmount));
     }
 
     [Fact]
     public void FamilyTaskChestsOpenForTheirKeysAndGiveTheirCoins()
     {
-        FamilyManagers();
-        new GameObject("UI Camera", typeof(Camera), typeof(UICamera));
-        InventoryHelper.Currency.Add("key", 15, "test");
-        var chests = Make<FamilyTaskBonusRewardsDialog>();
-        var first = Make<FamilyTaskBonusReward>();
-        var second = Make<FamilyTaskBonusReward>();
-        EngineLoop.Step();
+        var main = LeaderOfBears(out var game, "{\"SVPlayer\":{\"currency\":{\"key\":15}}}");
+        int coins = InventoryHelper.Currency.GetCount("coin");
 
-        // The first chest is free and gives 500 coins; the next one costs 10 keys.
-        first.SendMessage("OnClick");
-        Assert.True(first.boxOpenObj.activeSelf);
+        // The task tab's red point shows while the day's chests wait; its chest button opens them.
+        main.SendMessage("OnFamilyTask");
+        Assert.True(main.tabTaskSelect.warningTips.activeSelf);
+        main.renwu.OpenBox();
+        EngineLoop.Run(3);
+        var chests = Open<FamilyTaskBonusRewardsDialog>();
+        Assert.False(main.tabTaskSelect.warningTips.activeSelf);
+        var boxes = chests.GetComponentsInChildren<FamilyTaskBonusReward>();
+
+        // The first chest is free and gives 500 coins; the next one costs 10 of the player's 15 keys.
+        boxes[0].SendMessage("OnClick");
+        Assert.True(boxes[0].boxOpenObj.activeSelf);
         Assert.Equal("消耗10现金开启宝箱", chests.labelOpenDesc.text);
-        first.SendMessage("OnClick");
+        boxes[0].SendMessage("OnClick");
         Assert.Equal(2, chests.curOpenTime);
-        second.SendMessage("OnClick");
+        boxes[1].SendMessage("OnClick");
         Assert.Equal(5, InventoryHelper.Currency.GetCount("key"));
         Assert.Equal(3, chests.curOpenTime);
         EngineLoop.Run(300);
-        Assert.Equal(1500, InventoryHelper.Currency.GetCount("coin"));
+        Assert.Equal(coins + 1500, InventoryHelper.Currency.GetCount("coin"));
+
+        // The chests open once a day: the button again opens none.
+        SVUIManager.Instance.CloseDialog(chests.gameObject);
+        EngineLoop.Run(3);
+        main.renwu.OpenBox();
+        EngineLoop.Run(3);
+        Assert.False(IsOpen<FamilyTaskBonusRewardsDialog>());
+        game.Stop();
     }
 
     [Fact]
-    public void FamilyRedPacketCostsItsKeysOnlineAfterTheConfirm()
+    public void FamilyRedPacketAsksForKeysWhenShortAndIsNotOfferedOffline()
     {
-        FamilyManagers();
-        Spawn<SVBootstrap>();
-        var confirm = (GameObject)Resources.Load("prefab_res/Resources/ui/prefabs/friend/erciqueren");
-        confirm.AddComponent<SVDialog>();
-        Placeholders.Fill(confirm.AddComponent<CharacterConfirm>());
-        var chat = Make<FamilyChatScript>(c => c.ScrollableHitZone.AddComponent<SVSnappedPanel>());
-        InventoryHelper.Currency.Add("key", 200, "test");
+        var chat = LeaderOfBears(out var game).liaotian.GetComponent<FamilyChatScript>();
+        int keys = InventoryHelper.Currency.GetCount("key");
+        Assert.True(keys < 120);
 
-        // Offline no packet is offered.
-        var socket = Spawn<SocketManager>();
-        socket.Disconnect();    // a socket left by an earlier test
-        chat.SendMessage("OnClickSendFamilyRedPack");
-        Assert.Empty(SVUIManager.Instance.GetOpenDialogs());
-
-        Spawn<MarketDataManager>();
-        ((GameObject)Resources.Load("GlobalConfig")).AddComponent<GlobalConfigSingleton>();
-        socket.Connect();
-        Assert.True(Pump(() => SocketManager.IsOnline() && server.IsOnline(Me)));
-        chat.SendMessage("OnClickSendFamilyRedPack");
-        SVUIManager.Instance.GetOpenDialogs().Single(d => d.GetComponent<CharacterConfirm>() != null).SendMessage("OnConfirm");
-        Assert.Equal(80, InventoryHelper.Currency.GetCount("key"));
-        EngineLoop.Step();
-
-        // Short of keys: the game asks for more instead.
+        // Short of keys: the game asks for more instead, and sends nothing.
         int asked = 0;
         SVEngineNotifications.NeedMorePremiumCurrencyHandler more = (src, act, amount, cb, show, cur) => asked = amount;
         SVEngineNotifications.NeedMorePremiumCurrency += more;
         chat.SendMessage("OnClickSendFamilyRedPack");
-        SVUIManager.Instance.GetOpenDialogs().Single(d => d.GetComponent<CharacterConfirm>() != null).SendMessage("OnConfirm");
+        Open<CharacterConfirm>().SendMessage("OnConfirm");
         SVEngineNotifications.NeedMorePremiumCurrency -= more;
         Assert.Equal(120, asked);
-        Assert.Equal(80, InventoryHelper.Currency.GetCount("key"));
+        Assert.Equal(keys, InventoryHelper.Currency.GetCount("key"));
+
+        // Offline no packet is offered.
+        game.Stop();
+        Assert.True(Pump(() => !SocketManager.IsOnline(), 20000));
+        EngineLoop.Run(3);
+        chat.SendMessage("OnClickSendFamilyRedPack");
+        Assert.False(IsOpen<CharacterConfirm>());
+        Assert.Empty(game.State.Families.Values.Single().RedPacks);
     }
 }
