@@ -25,6 +25,8 @@ public static class FirstScene
         typeof(SocialDailyBonusManager_New), typeof(MotdManager), typeof(LandExpansionManager), typeof(DownloadNoticePic),
         typeof(FriendAppendBlobManager), typeof(FamilyChatManager), typeof(SVActionManager), typeof(DialogManager), typeof(MarketUIManager),
         typeof(ToasterHelper),
+        // The channel's near-by manager (the payment channel's id that the charges ask).
+        typeof(NearByManager),
     };
 
     public static void Create()
@@ -171,13 +173,18 @@ public static class FirstScene
         var panel = Fill(go, typeof(RanklistPanel), typeof(RankSort)).GetComponent<RanklistPanel>();
         var tabs = new[]
         {
-            (panel.Farm, RankType.FARMLEVEL), (panel.Family, RankType.FAMILYLEVEL), (panel.Persengongxian, RankType.FAMILYPERSONCONTRIBUTTION),
-            (panel.PersonHongbao, RankType.FAMILYREDPACK), (panel.Taoniu, RankType.TAONIU), (panel.Cointree, RankType.COINTREE),
-            (panel.SuperMarket, RankType.MARKETLEVEL), (panel.SuperMarketSell, RankType.MARKETSELL),
+            (panel.Farm, RankType.FARMLEVEL, "OnTabFarmSelect"), (panel.Family, RankType.FAMILYLEVEL, "OnTabFamilySelect"),
+            (panel.Persengongxian, RankType.FAMILYPERSONCONTRIBUTTION, "OnPersonContri"), (panel.PersonHongbao, RankType.FAMILYREDPACK, "OnFamilyRedpack"),
+            (panel.Taoniu, RankType.TAONIU, "OnTaoniu"), (panel.Cointree, RankType.COINTREE, "OnCornTree"),
+            (panel.SuperMarket, RankType.MARKETLEVEL, "OnTabMarketLevelSelect"), (panel.SuperMarketSell, RankType.MARKETSELL, "OnTabMarketSellSelect"),
         };
-        foreach (var (tab, type) in tabs)
+        foreach (var (tab, type, handler) in tabs)
         {
             tab.type = type;
+            // A tap on the tab asks the panel for its ranks.
+            var message = tab.gameObject.AddComponent<UIButtonMessage>();
+            message.target = go;
+            message.functionName = handler;
             Fill(tab.gameObject, typeof(RankBonusTip), typeof(SVTab), typeof(RalmeBex.TabSelect)).SetActive(true);
         }
         go.GetComponent<RankSort>().BonusItems = tabs.Select(t => t.Item1).ToList();

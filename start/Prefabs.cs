@@ -33,6 +33,8 @@ static class Prefabs
         Placeholders.Hold(typeof(JueseUpDialog), "buyRoleDialogPrefab", typeof(BuyRoleDialog));
         foreach (var item in new[] { "itemIcon", "itemBuy", "itemKey" }) Placeholders.Hold(typeof(JueseUpDialog), item, () => 3);
         foreach (var cost in new[] { "levelUpCost", "levelUpSpCost", "label_buyCost" }) Placeholders.Hold(typeof(JueseUpDialog), cost, () => 2);
+        // The rank list's award dialog, opened on a tab whose last week's rank award is waiting.
+        Placeholders.Hold(typeof(RanklistPanel), "awardPrefab", typeof(RankAwardPanle));
 
         // The market's decoration places, one for each container id of the config (of any market level).
         Placeholders.Hold(typeof(MarketDecorationSetting), "arrFloorContainer", () => Containers(DecorateType.Floor));

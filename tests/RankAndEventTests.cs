@@ -15,66 +15,65 @@ public class RankAndEventTests : Scene, IDisposable
         base.Dispose();
     }
 
-    static RanklistPanel RankDialog()
-    {
-        var panel = Make<RanklistPanel>();
-        panel.ditlePrefab = Make<RankTitle>();
-        panel.tipLable.gameObject.AddComponent<LanguageLocalization>();
-        Placeholders.Fill(panel.offRank);
-        foreach (var tab in new[] { panel.Farm, panel.Family, panel.Persengongxian, panel.PersonHongbao, panel.SuperMarket, panel.SuperMarketSell })
-        {
-            Placeholders.Fill(tab);
-            tab.gameObject.AddComponent<SVTab>();
-            tab.gameObject.AddComponent<RalmeBex.TabSelect>();
-        }
-        return panel;
-    }
-
     static RankTitle[] Rows(RanklistPanel panel, RankType type)
     {
         return panel.grid.GetComponentsInChildren<RankTitle>().Where(r => r.rantype == type).ToArray();
     }
 
-    [Fact]
-    public void RankDialogOpensOnTheFarmLevelRanks()
+    // A player from before the socket flag, online at boot, past the tutorial; the HUD's rank button opens the rank list.
+    RanklistPanel OpenRanks(string saved = null)
     {
-        Online(server, Me);
+        if (saved != null) SavedOnThisDevice(saved);
+        PlayerFromBefore(Me);
+        Assert.True(Program.Boot());
+        Assert.True(Pump(() => server.IsOnline(Me)));
+        PastTheTutorial();
+        MarketHud.Instance.SendMessage("OnPaimingClick");
+        // It opens on the market's ranks (the player is on them).
+        Assert.True(Pump(() => RanklistPanel.instance != null && Rows(RanklistPanel.instance, RankType.MARKETLEVEL).Length > 0));
+        return RanklistPanel.instance;
+    }
+
+    [Fact]
+    public void FarmTabListsTheFarmLevelRanks()
+    {
         server.State.Get(Other).Level = 50;
         server.State.Get(Other + 1).Level = 20;
-        var panel = RankDialog();
-        Assert.True(Pump(() => panel.grid.GetComponentsInChildren<RankTitle>().Length == 3));
-        var rows = panel.grid.GetComponentsInChildren<RankTitle>();
+        var panel = OpenRanks();
+        panel.Farm.SendMessage("OnClick");
+        Assert.True(Pump(() => Rows(panel, RankType.FARMLEVEL).Length == 3));
+        var rows = Rows(panel, RankType.FARMLEVEL);
         Assert.Equal(new[] { "1", "2", "3" }, rows.Select(r => r.tilePaiming.text));
         Assert.Equal(Other.ToString(), rows[0].tileJiazudengji.text);
         Assert.Equal("50", rows[0].tileFanrongdu.text);
         Assert.Equal("3", panel.offRank.tilePaiming.text);
     }
 
-    [Fact]
-    public void FamilyRankTabsListTheFamiliesAndTheMembersContributions()
+    [Theory]
+    [InlineData(4)]
+    [InlineData(5)]
+    public void FamilyRankTabsListTheFamiliesAndTheMembersContributionsFromLevelFive(int level)
     {
-        Online(server, Me);
         var state = server.State;
         state.CreateFamily(state.Get(Other), "Otters");
         state.Get(Other).Name = "Bob";
         state.Get(Other).Contribution = 2500;
-        state.CreateFamily(state.Find(Me), "Cubs");
-        state.Find(Me).Contribution = 100;
-        state.JoinFamily(state.Get(Other + 1), state.Find(Me).FamilyId);
+        state.CreateFamily(state.Get(Me), "Cubs");
+        state.Get(Me).Contribution = 100;
+        state.JoinFamily(state.Get(Other + 1), state.Get(Me).FamilyId);
         state.Get(Other + 1).Contribution = 700;
-        InventoryHelper.Currency.Add("level", 4, "test");
-        var panel = RankDialog();
-        Assert.True(Pump(() => Rows(panel, RankType.FARMLEVEL).Length == 3));
+        var panel = OpenRanks("{\"SVPlayer\":{\"currency\":{\"level\":" + level + "}}}");
 
-        // Below level 5 the family ranks stay closed: nothing is asked.
-        panel.SendMessage("OnTabFamilySelect");
-        Pump(() => false, 300);
-        Assert.False(panel.offRank.gameObject.activeSelf);
-        Assert.Empty(Rows(panel, RankType.FAMILYLEVEL));
-
-        InventoryHelper.Currency.Add("level", 1, "test");
-        panel.SendMessage("OnTabFamilySelect");
-        Assert.True(Pump(() => Rows(panel, RankType.FAMILYLEVEL).Length == 2 && Rows(panel, RankType.FARMLEVEL).Length == 0));
+        panel.Family.SendMessage("OnClick");
+        if (level < 5)
+        {
+            // Below level 5 the family ranks stay closed: nothing is asked.
+            Pump(() => false, 300);
+            Assert.False(panel.offRank.gameObject.activeSelf);
+            Assert.Empty(Rows(panel, RankType.FAMILYLEVEL));
+            return;
+        }
+        Assert.True(Pump(() => Rows(panel, RankType.FAMILYLEVEL).Length == 2 && Rows(panel, RankType.MARKETLEVEL).Length == 0));
         var rows = Rows(panel, RankType.FAMILYLEVEL);
         Assert.Equal(new[] { "Otters", "Cubs" }, rows.Select(r => r.tileJiazuming.text));
         Assert.Equal("3", rows[0].tileJiazudengji.text);
@@ -83,7 +82,7 @@ public class RankAndEventTests : Scene, IDisposable
         Assert.Equal("Cubs", panel.offRank.tileJiazuming.text);
 
         // The members' contributions within one's own family.
-        panel.SendMessage("OnPersonContri");
+        panel.Persengongxian.SendMessage("OnClick");
         Assert.True(Pump(() => Rows(panel, RankType.FAMILYPERSONCONTRIBUTTION).Length == 2 && Rows(panel, RankType.FAMILYLEVEL).Length == 0));
         Assert.Equal(new[] { "700", "100" }, Rows(panel, RankType.FAMILYPERSONCONTRIBUTTION).Select(r => r.tileFanrongdu.text));
         Assert.Equal("2", panel.offRank.tilePaiming.text);
@@ -91,25 +90,23 @@ public class RankAndEventTests : Scene, IDisposable
     }
 
     [Fact]
-    public void RankListOpensOnLastWeeksAwardAndCollectingItClearsTheTabsMark()
+    public void FarmTabShowsLastWeeksAwardAndCollectingItClearsTheTabsMark()
     {
-        NotifyManager.Instance.RemoveRankMessage();
         server.State.Get(Me).PendingMessages.Add(new Wire().Long(0).Long(Me).Byte(FmMessage.MSG_TYPE_RANK).Str16("1|2").ToArray());
-        Online(server, Me);
+        var panel = OpenRanks();
         Assert.True(Pump(() => NotifyManager.Instance.GetAllRankMessages().Count == 1));
-        new GameObject("UI Camera", typeof(Camera), typeof(UICamera));
-        var panel = RankDialog();
-        Placeholders.Fill(panel.awardPrefab.gameObject.AddComponent<RankAwardPanle>());
-        EngineLoop.Step();
-
-        var award = SVUIManager.Instance.GetOpenDialogs().Select(d => d.GetComponent<RankAwardPanle>()).Single(p => p != null);
-        Assert.Equal(string.Format(LanguageConfManager.Instance.GetLanguageStrByKey("RankPlace"), 2), award.numlabel.text);
         Assert.True(panel.Farm.sprite.gameObject.activeSelf);
+        int coins = InventoryHelper.Currency.GetCount("coin");
+
+        panel.Farm.SendMessage("OnClick");
+        Assert.True(Pump(() => UnityEngine.Object.FindObjectOfType<RankAwardPanle>() != null));
+        var award = UnityEngine.Object.FindObjectOfType<RankAwardPanle>();
+        Assert.Equal(string.Format(LanguageConfManager.Instance.GetLanguageStrByKey("RankPlace"), 2), award.numlabel.text);
         award.OnCollect(null);
         Assert.Empty(NotifyManager.Instance.GetAllRankMessages());
         Assert.False(panel.Farm.sprite.gameObject.activeSelf);
         EngineLoop.Run(300);
-        Assert.Equal(5000, InventoryHelper.Currency.GetCount("coin"));
+        Assert.Equal(coins + 5000, InventoryHelper.Currency.GetCount("coin"));
     }
 
     [Fact]
@@ -162,12 +159,10 @@ public class RankAndEventTests : Scene, IDisposable
             server.State.Get(id).Ranks["AF4"] = prise;
             server.State.Get(id).Ranks["AF5"] = sales;
         }
-        // A player from before the socket flag who played through the tutorial in an earlier session (in that session
-        // the tutorial's flow state stays over the market's, where the rank list shows the farm's ranks).
+        // A player past the tutorial: the rank list opens on the market's ranks.
         PlayerFromBefore(Me);
         Assert.True(Program.Boot());
         PastTheTutorial();
-        Restart();
 
         MarketHud.Instance.SendMessage("OnPaimingClick");
         Assert.True(Pump(() => RanklistPanel.instance != null && Rows(RanklistPanel.instance, RankType.MARKETLEVEL).Length == 3));
@@ -175,7 +170,7 @@ public class RankAndEventTests : Scene, IDisposable
         Assert.Equal(new[] { "Bob", "Ann", GameRegister.getPlayerName() }, Rows(panel, RankType.MARKETLEVEL).Select(r => r.tileJiazuming.text));
         Assert.Equal("3", panel.offRank.tilePaiming.text);
 
-        panel.SendMessage("OnTabMarketSellSelect");
+        panel.SuperMarketSell.SendMessage("OnClick");
         Assert.True(Pump(() => Rows(panel, RankType.MARKETSELL).Length >= 2 && Rows(panel, RankType.MARKETLEVEL).Length == 0));
         Assert.Equal(new[] { "200", "70" }, Rows(panel, RankType.MARKETSELL).Take(2).Select(r => r.tileFanrongdu.text));
     }

@@ -60,13 +60,12 @@ public class RoleTests : Scene
         return r;
     }
 
+    // The registration dialog of the first scene: the locked pilot is chosen only once bought, then registered as the face.
     [Fact]
     public void LockedRoleIsChosenOnlyOnceBoughtAndTheServerRegistersIt()
     {
-        var server = StartServer();
-        Boot();
-        Make<NameManager>();
-        var dialog = RegisterDialog();
+        var server = Scene.Boot();
+        var dialog = GameRegister.Instance;
         var pilot = System.Array.Find(dialog.iconGridList[0].GetComponentsInChildren<CharacterCard>(), c => c._icon.id == 3);
         Assert.True(pilot._icon.IsLock);
 
@@ -129,70 +128,6 @@ public class RoleTests : Scene
         server.Stop();
     }
 
-    [Fact]
-    public void CharacterLevelsUpForItsCoinsOrAPaymentWhenShort()
-    {
-        Boot();
-        Spawn<NearByManager>();
-        Spawn<ForcedQuestFlowState>();
-        PetManager.allPetList.Clear();
-        Make<IAPManager_New>();
-        Make<PetManager>();
-        Make<MoneyTreeManager>();
-        // The level-up dialog's prefab: its cost labels, the three feed items' icons and slots, effects.
-        var go = new GameObject("JueseUpDialog");
-        go.SetActive(false);
-        var dialog = go.AddComponent<JueseUpDialog>();
-        Placeholders.Fill(dialog);
-        dialog.item2 = Prefab<PetUpItem>();
-        dialog.appearSounds = new string[0];
-        dialog.levelUpCost = new[] { Part<UILabel>(go), Part<UILabel>(go) };
-        dialog.levelUpSpCost = new[] { Part<UILabel>(go), Part<UILabel>(go) };
-        dialog.label_buyCost = new[] { Part<UILabel>(go), Part<UILabel>(go) };
-        dialog.itemIcon = new[] { Part<UISprite>(go), Part<UISprite>(go), Part<UISprite>(go) };
-        System.Func<Transform> slot = () => Part<UILabel>(new GameObject("Slot")).transform.parent;
-        dialog.itemBuy = new[] { slot(), slot(), slot() };
-        dialog.itemKey = new[] { slot(), slot(), slot() };
-        dialog.levelupBtn.gameObject.AddComponent<ShowOrHideUI>();
-        dialog.levelupSpBtn.gameObject.AddComponent<ShowOrHideUI>();
-        dialog.levelupEffect.AddComponent<ParticleSystem>();
-        dialog.emotionEffect.AddComponent<ParticleSystem>();
-        go.SetActive(true);
-        // The "pay instead?" confirmation prefab, its icon in a panel of its own.
-        var confirm = (GameObject)Resources.Load("prefab_res/Resources/ui/prefabs/friend/erciqueren");
-        confirm.AddComponent<SVDialog>();
-        Placeholders.Fill(confirm.AddComponent<CharacterConfirm>());
-        confirm.GetComponent<CharacterConfirm>().sprite_Icon.transform.SetParent(new GameObject("IconPanel").transform, false);
-        EngineLoop.Step();
-        var dog = PetManager.GetPetById(0);
-        Assert.Equal("0", dialog.label_level.text);
-        InventoryHelper.Currency.SetCount("coin", 250);
-
-        dialog.levelup();
-        Assert.Equal(1, dog.Level);
-        Assert.Equal(50, InventoryHelper.Currency.GetCount("coin"));
-        Assert.Equal("1", dialog.label_level.text);
-
-        // The next level's 400 coins are short: the player takes the offer to pay instead; only a paid store raises the level.
-        for (int paid = 0; paid < 2; paid++)
-        {
-            GMGSDK.SimulatePaid = paid == 1;
-            try
-            {
-                dialog.levelup();
-                Object.FindObjectOfType<CharacterConfirm>().SendMessage("OnConfirm");
-                EngineLoop.Run(5);
-            }
-            finally
-            {
-                GMGSDK.SimulatePaid = false;
-            }
-            Assert.Equal(1 + paid, dog.Level);
-            Assert.Equal(50, InventoryHelper.Currency.GetCount("coin"));
-        }
-        Assert.Equal("2", dialog.label_level.text);
-    }
-
     // The player's model as its prefab holds it: two hair styles, two faces, two clothes, skin renderers.
     static void SuitModel(string path)
     {
@@ -247,9 +182,10 @@ public class RoleTests : Scene
         Assert.Equal(0, PlayerPrefs.GetInt(GameRegister.PLAYERKEY_SEX));
     }
 
-    // The market's character button: the first pet is fed (its mood rises) and levelled, and the buy-role button opens its dialog.
+    // The market's character button: the first pet is fed (its mood rises) and levelled for its coins, or a payment when they
+    // are short, and the buy-role button opens its dialog.
     [Fact]
-    public void PetIsFedAndLevelledAndTheBuyRoleButtonOpensItsDialog()
+    public void PetIsFedAndLevelledForCoinsOrAPaymentAndTheBuyRoleButtonOpensItsDialog()
     {
         var server = Scene.Boot();
         MarketHud.Instance.SendMessage("OnChangeRole");
@@ -262,8 +198,29 @@ public class RoleTests : Scene
 
         InventoryHelper.Currency.SetCount("coin", 250);
         dialog.levelup();
-        Assert.Equal(1, PetManager.GetPetById(0).Level);
+        var dog = PetManager.GetPetById(0);
+        Assert.Equal(1, dog.Level);
+        Assert.Equal(50, InventoryHelper.Currency.GetCount("coin"));
         Assert.Equal("1", dialog.label_level.text);
+
+        // The next level's 400 coins are short: the player takes the offer to pay instead; only a paid store raises the level.
+        for (int paid = 0; paid < 2; paid++)
+        {
+            GMGSDK.SimulatePaid = paid == 1;
+            try
+            {
+                dialog.levelup();
+                Object.FindObjectOfType<CharacterConfirm>().SendMessage("OnConfirm");
+                EngineLoop.Run(5);
+            }
+            finally
+            {
+                GMGSDK.SimulatePaid = false;
+            }
+            Assert.Equal(1 + paid, dog.Level);
+            Assert.Equal(50, InventoryHelper.Currency.GetCount("coin"));
+        }
+        Assert.Equal("2", dialog.label_level.text);
 
         dialog.SendMessage("OpenBuyRoleDialog");
         Assert.NotNull(Object.FindObjectOfType<BuyRoleDialog>());
