@@ -16,54 +16,31 @@ public class VisitTests : Scene, IDisposable
         base.Dispose();
     }
 
+    // The friend's market from their upload (the friend list's visit), then the HUD's back button: the player's own is back.
     [Fact]
-    public void VisitingAFriendShowsTheirSaveAndComingHomeRestoresOwn()
+    public void VisitingAFriendsMarketShowsTheirsAndComingHomeRestoresOwn()
     {
-        // A signed-in device as the SDK leaves it.
-        PlayerPrefs.SetString("LtUid", "2");
-        PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, Me.ToString());
-        SocialNet.UserID = (ulong)Me;
-        server.State.Get(Me);
-        Spawn<LanguageMgr>();
-        Spawn<GameCenter>();
-        Spawn<IconManager>();
-        Spawn<SocketManager>();
-        Spawn<SVUIManager>();
-        Spawn<VisitState>();
-        var hudObject = new GameObject("HUD");
-        hudObject.SetActive(false);
-        hudObject.AddComponent<SVHud>();
-        var hud = hudObject.AddComponent<HUD>();
-        Placeholders.Fill(hud);
-        hudObject.SetActive(true);
-        var game = Spawn<SVGameManager>();
-        Spawn<FreeVideoManager>();
-        Assert.True(Pump(() => game.IsLoaded));
-
-        // The friend's market as their game saved it and uploaded it ("MarketRecord").
-        FreeVideoManager.LastCollectCount = 7;
-        game.SaveUserBlob(true);
+        // The friend's save: a game of 120 market value, uploaded; this device's own game has 2600.
+        SavedOnThisDevice("{\"MarketDataManager\":{\"Farm_MarketData\":{\"prise\":120}}}");
+        PlayerFromBefore(Me);
+        Assert.True(Program.Boot());
+        SVGameManager.Instance.SaveUserBlob(true);
         var saved = new SVBlobIO(SVGameManager.UserBlobName);
         saved.ReadContentsFromLocalStorageImmediate(false);
         server.State.Get(Friend).Record = saved.CompressedContents;
-        FreeVideoManager.LastCollectCount = 2;
-        game.SaveUserBlob(true);
+        SavedOnThisDevice("{\"MarketDataManager\":{\"Farm_MarketData\":{\"prise\":2600}}}");
+        Restart();
+        Assert.True(Pump(() => SocketManager.IsOnline()));
+        PastTheTutorial();
 
-        // The friend list's row: visit.
-        var row = Spawn<Haoyoutiao>();
-        row.friendInfo = new FriendInfo { id = Friend.ToString(), name = "Bob", level = 12 };
-        row.visitFriend();
+        MarketVisitOthersManager.Instance.Visit((ulong)Friend, VisitFocusArea.Market);   // as the friend list's visit button asks
+        Assert.True(Pump(() => MarketHud.isVisitMode && MarketHud.Instance.friend_Market != null));
+        Assert.Equal(120, MarketHud.cur_Prise);
 
-        Assert.True(Pump(() => SVGameManager.VisitMode));
-        Assert.Equal(Friend, NeighborVisitManager.NeighborPlayerID);
-        Assert.Equal(7, FreeVideoManager.LastCollectCount);
-        Assert.Equal("Bob", hud.name.text);
-        Assert.Same(VisitState.Instance, SVGameStateManager.Instance.CurrentState());
-
-        // Coming home leaves the visit state: the player's own data is back.
-        SVGameStateManager.Instance.PopGameState(VisitState.Instance);
-        Assert.False(SVGameManager.VisitMode);
-        Assert.Equal(2, FreeVideoManager.LastCollectCount);
+        MarketHud.Instance.OnBack();
+        Assert.True(Pump(() => MarketHud.cur_Prise == 2600));
+        Assert.False(MarketHud.isVisitMode);
+        Assert.Equal(2600, LTComm.Singleton<SuperMarketMgr>.Instance.mPrise);
     }
 
     // A new player's save goes to the server as they register (their socket stays off); a friend on another device
