@@ -25,8 +25,6 @@ public static class FirstScene
         typeof(SocialDailyBonusManager_New), typeof(MotdManager), typeof(LandExpansionManager), typeof(DownloadNoticePic),
         typeof(FriendAppendBlobManager), typeof(FamilyChatManager), typeof(SVActionManager), typeof(DialogManager), typeof(MarketUIManager),
         typeof(ToasterHelper), typeof(EventMerchantComponent),
-        // The channel's near-by manager (the payment channel's id that the charges ask).
-        typeof(NearByManager),
     };
 
     public static void Create()
