@@ -3,8 +3,9 @@ using System.Linq;
 using System.Threading;
 using UnityEngine;
 
-// Farm jobs on the program as the start boots it: the daily bonus wheel from the HUD, the money tree on the map,
-// workshops and land on the booted managers, the catch-the-cow game as the daily work opens it.
+// Farm jobs on the program as the start boots it: the daily bonus wheel from the HUD, the money tree, beehive and order
+// board on the map, workshops and land on the booted managers, the catch-the-cow game as the daily work opens it, the
+// trading stalls, the pets' shop.
 public class FarmTests : Scene
 {
     static SVInventory Currency
@@ -318,47 +319,6 @@ public class FarmTests : Scene
         server.Stop();
     }
 
-    // Jobs whose parts the booted market does not hold (the farm's world objects, the trading dialog's panels): on
-    // parts made here until the program holds them.
-    // The game data and the player, as the managers' prefab brings them up.
-    static void Data()
-    {
-        Spawn<LanguageMgr>();
-        Spawn<GameProtoDatabase>();
-        EngineLoop.Step();
-    }
-
-    // Frames until the condition holds, letting real time pass for the server's answers.
-    static void Until(System.Func<bool> done, int frames = 300)
-    {
-        EngineLoop.RunUntil(() => { Thread.Sleep(10); return done(); }, frames);
-    }
-
-    // The loopback game server with a registered player, the client pointed at it.
-    static GameServer.Player Online(GameServer.LocalServer server)
-    {
-        server.Start();
-        GameServerAddress.Web = server.BaseUrl;
-        GameServerAddress.Socket = server.SocketAddress;
-        var me = server.State.Register((300000000 + new System.Random().Next(1000000)).ToString());
-        // The uid the publisher SDK gave on an earlier start, which GameCenter keeps.
-        PlayerPrefs.SetString("LtUid", me.Uid);
-        PlayerPrefs.SetString("LtAddressKey", me.Uid);
-        SocialNet.UserID = (ulong)me.Id;
-        return me;
-    }
-
-    // Started as the first scene starts them: online, with the game data, the game centre, the socket and the UI.
-    static GameServer.Player OnlineBoot(GameServer.LocalServer server)
-    {
-        var me = Online(server);
-        Data();
-        Spawn<GameCenter>();
-        Spawn<SocketManager>();
-        Spawn<SVUIManager>();
-        return me;
-    }
-
     // What another player's client asks of the server.
     static string Ask(GameServer.LocalServer server, GameServer.Player who, string query)
     {
@@ -366,56 +326,6 @@ public class FarmTests : Scene
         {
             return http.GetStringAsync(server.BaseUrl + "/BearFarm/Bear?" + query + "&uid=" + who.Id).Result;
         }
-    }
-
-    [Fact]
-    public void GoodsPutOnTheStallLeaveTheBarnAndTheSoldStallPaysItsTakings()
-    {
-        var server = new GameServer.LocalServer();
-        var me = OnlineBoot(server);
-        var buyer = server.State.Register("300888888");
-        var seafarer = Make<SeafarerManager_New>();
-        EngineLoop.RunUntil(() => SVGameManager.Instance.getScenesLoadPorgress() >= 1f, 300);
-        seafarer.Request_GetMine();
-        Until(() => seafarer.ServerTime > 0);
-        Currency.SetCount("wheat", 10);
-        Currency.SetCount("coin", 0);
-
-        var dials = Make<TradeDialsDialog>();
-        dials.saleOffer = seafarer.SetOffer(new SeafarerOffer(), "wheat", 5, 4, 0);
-        dials.Request_Sale();
-        Until(() => Currency.GetCount("wheat") != 10);
-        Assert.Equal(5, Currency.GetCount("wheat"));
-        Assert.StartsWith("[{\"id\":\"" + me.Id + "_0\",\"index\":0,\"status\":3", Ask(server, me, "logic=Shop&type=8&fId=" + me.Id));
-
-        // Another player buys it; the seller taps the sold cell and collects the takings once.
-        Assert.Contains("\"status\":1", Ask(server, buyer, "logic=Shop&type=5&seller=" + me.Id + "&index=0"));
-        var cell = Make<TradeSellOfferCell_New>();
-        dials.saleOffer.status = 1;
-        cell.Setup(Make<TradeSellPanel>(), dials.saleOffer);
-        cell.OnClick();
-        Until(() => Currency.GetCount("coin") == 20);
-        Assert.Equal(20, Currency.GetCount("coin"));
-        Assert.Equal(0, dials.saleOffer.status);
-        Assert.StartsWith("[{\"id\":\"" + me.Id + "_0\",\"index\":0,\"status\":0", Ask(server, me, "logic=Shop&type=8&fId=" + me.Id));
-
-        // A stale "sold" cell tapped again: the server has nothing to pay out.
-        dials.saleOffer.status = 1;
-        cell.OnClick();
-        Until(() => false, 20);
-        Assert.Equal(20, Currency.GetCount("coin"));
-        server.Stop();
-    }
-
-    // A prefab: an inactive template with the component, its fields filled.
-    static GameObject Prefab<T>() where T : Component
-    {
-        var holder = new GameObject("[Prefab]");
-        holder.SetActive(false);
-        var go = new GameObject(typeof(T).Name);
-        go.transform.SetParent(holder.transform, false);
-        Placeholders.Fill(go.AddComponent<T>());
-        return go;
     }
 
     // The pets' shop (opened by no button of the market): the booted pets, paid through the store.
@@ -449,41 +359,6 @@ public class FarmTests : Scene
         Assert.False(cat.IsLock);
         Assert.False(System.Convert.ToBoolean(PlayerPrefs.GetString(cat.lockMemory, "true")));
         server.Stop();
-    }
-
-    [Fact]
-    public void TinyFarmShopSellsAnAnimalForItsPriceAndNothingWhenShort()
-    {
-        Data();
-        Spawn<GameCenter>();
-        Make<IAPManager_New>();
-        Make<TinyFarmManager>();
-        TinyFarmManager.tinyFarmAnimals.Clear();
-        var animal = Prefab<TinyFarmAnimals>();
-        animal.GetComponent<TinyFarmAnimals>().sprite.gameObject.AddComponent<UISpriteAnimation>();
-        Make<TinyFarm>().animalPrefab = animal;
-        var go = new GameObject("TinyFarmShop");
-        go.SetActive(false);
-        var shop = go.AddComponent<TinyFarmShop>();
-        Placeholders.Fill(shop);
-        shop.shopItem = Prefab<TinyFarmShopItem>();
-        shop.shopItem.GetComponent<TinyFarmShopItem>().iconSprite.gameObject.AddComponent<UISpriteAnimation>();
-        go.SetActive(true);
-        EngineLoop.Step();
-        var items = shop.shopTable.GetComponentsInChildren<TinyFarmShopItem>();
-        Assert.Equal(new[] { "小鸡", "小羊" }, System.Array.ConvertAll(items, i => i.nameLabel.text));
-        Currency.SetCount("coin", 150);
-
-        items[0].SendMessage("OnBuyButtonClick");
-        Assert.Equal(50, Currency.GetCount("coin"));
-        var chick = Assert.Single(TinyFarmManager.tinyFarmAnimals.Values);
-        Assert.Equal("小鸡", chick.category.name);
-        Assert.NotNull(TinyFarm.Instance.GetTinyFarmAnimalsByObj(chick));
-
-        // The lamb costs keys the player does not have: nothing is taken, no animal comes.
-        items[1].SendMessage("OnBuyButtonClick");
-        Assert.Single(TinyFarmManager.tinyFarmAnimals);
-        Assert.Equal(50, Currency.GetCount("coin"));
     }
 
     // The order board as its shortcut opens it: an offer sells once its goods are there, for its coins and xp.
@@ -552,5 +427,114 @@ public class FarmTests : Scene
         Assert.Equal(8, Currency.GetCount("key"));
         Assert.True(EngineLoop.RunUntil(() => Currency.GetCount("honey") == 4, 600));
         server.Stop();
+    }
+
+    // Jobs that the booted program does not reach yet, on parts made here: the stall's goods chooser lists only goods
+    // with seafaring limits, which no item of the game data has; the tiny farm's shop buys into the tiny farm's scene,
+    // which comes from an asset bundle that this build does not have.
+    // The game data and the player, as the managers' prefab brings them up.
+    static void Data()
+    {
+        Spawn<LanguageMgr>();
+        Spawn<GameProtoDatabase>();
+        EngineLoop.Step();
+    }
+
+    // Frames until the condition holds, letting real time pass for the server's answers.
+    static void Until(System.Func<bool> done, int frames = 300)
+    {
+        EngineLoop.RunUntil(() => { Thread.Sleep(10); return done(); }, frames);
+    }
+
+    // The loopback game server with a registered player, the client pointed at it.
+    static GameServer.Player Online(GameServer.LocalServer server)
+    {
+        server.Start();
+        GameServerAddress.Web = server.BaseUrl;
+        GameServerAddress.Socket = server.SocketAddress;
+        var me = server.State.Register((300000000 + new System.Random().Next(1000000)).ToString());
+        // The uid the publisher SDK gave on an earlier start, which GameCenter keeps.
+        PlayerPrefs.SetString("LtUid", me.Uid);
+        PlayerPrefs.SetString("LtAddressKey", me.Uid);
+        SocialNet.UserID = (ulong)me.Id;
+        return me;
+    }
+
+    // Started as the first scene starts them: online, with the game data, the game centre, the socket and the UI.
+    static GameServer.Player OnlineBoot(GameServer.LocalServer server)
+    {
+        var me = Online(server);
+        Data();
+        Spawn<GameCenter>();
+        Spawn<SocketManager>();
+        Spawn<SVUIManager>();
+        return me;
+    }
+
+    // (the sold slot's takings: SoldStallSlotPaysItsTakingsOnceFromTheTradingDialog)
+    [Fact]
+    public void GoodsPutOnTheStallLeaveTheBarn()
+    {
+        var server = new GameServer.LocalServer();
+        var me = OnlineBoot(server);
+        var seafarer = Make<SeafarerManager_New>();
+        EngineLoop.RunUntil(() => SVGameManager.Instance.getScenesLoadPorgress() >= 1f, 300);
+        seafarer.Request_GetMine();
+        Until(() => seafarer.ServerTime > 0);
+        Currency.SetCount("wheat", 10);
+
+        var dials = Make<TradeDialsDialog>();
+        dials.saleOffer = seafarer.SetOffer(new SeafarerOffer(), "wheat", 5, 4, 0);
+        dials.Request_Sale();
+        Until(() => Currency.GetCount("wheat") != 10);
+        Assert.Equal(5, Currency.GetCount("wheat"));
+        Assert.StartsWith("[{\"id\":\"" + me.Id + "_0\",\"index\":0,\"status\":3", Ask(server, me, "logic=Shop&type=8&fId=" + me.Id));
+        server.Stop();
+    }
+
+    // A prefab: an inactive template with the component, its fields filled.
+    static GameObject Prefab<T>() where T : Component
+    {
+        var holder = new GameObject("[Prefab]");
+        holder.SetActive(false);
+        var go = new GameObject(typeof(T).Name);
+        go.transform.SetParent(holder.transform, false);
+        Placeholders.Fill(go.AddComponent<T>());
+        return go;
+    }
+
+    [Fact]
+    public void TinyFarmShopSellsAnAnimalForItsPriceAndNothingWhenShort()
+    {
+        Data();
+        Spawn<GameCenter>();
+        Make<IAPManager_New>();
+        Make<TinyFarmManager>();
+        TinyFarmManager.tinyFarmAnimals.Clear();
+        var animal = Prefab<TinyFarmAnimals>();
+        animal.GetComponent<TinyFarmAnimals>().sprite.gameObject.AddComponent<UISpriteAnimation>();
+        Make<TinyFarm>().animalPrefab = animal;
+        var go = new GameObject("TinyFarmShop");
+        go.SetActive(false);
+        var shop = go.AddComponent<TinyFarmShop>();
+        Placeholders.Fill(shop);
+        shop.shopItem = Prefab<TinyFarmShopItem>();
+        shop.shopItem.GetComponent<TinyFarmShopItem>().iconSprite.gameObject.AddComponent<UISpriteAnimation>();
+        go.SetActive(true);
+        EngineLoop.Step();
+        var items = shop.shopTable.GetComponentsInChildren<TinyFarmShopItem>();
+        Assert.Equal(new[] { "小鸡", "小羊" }, System.Array.ConvertAll(items, i => i.nameLabel.text));
+        Currency.SetCount("coin", 150);
+
+        items[0].SendMessage("OnBuyButtonClick");
+        Assert.Equal(50, Currency.GetCount("coin"));
+        var chick = Assert.Single(TinyFarmManager.tinyFarmAnimals.Values);
+        Assert.Equal("小鸡", chick.category.name);
+        Assert.NotNull(TinyFarm.Instance.GetTinyFarmAnimalsByObj(chick));
+
+        // The lamb costs keys the player does not have: nothing is taken, no animal comes.
+        items[1].SendMessage("OnBuyButtonClick");
+        Assert.Single(TinyFarmManager.tinyFarmAnimals);
+        Assert.Equal(50, Currency.GetCount("coin"));
     }
 }

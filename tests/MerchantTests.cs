@@ -2,19 +2,12 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-// Merchants, seafaring stalls, mills and the market's own level.
+// The event merchant's orders, the market's own level, the market's houses (the mills: FarmTests).
 public class MerchantTests : Scene
 {
     static SVInventory Currency
     {
         get { return SVPlayer.Instance.GetInventory("currency"); }
-    }
-
-    static void Data()
-    {
-        Spawn<LanguageMgr>();
-        Spawn<GameProtoDatabase>();
-        EngineLoop.Step();
     }
 
     // The event's orders tab, as the event's HUD and building open the event dialog, within the event's time.
@@ -57,6 +50,7 @@ public class MerchantTests : Scene
         server.Stop();
     }
 
+    // The house on parts made here: the booted market's prefab holds no house yet (the market's helper is adding it).
     // The market's config and managers, as the loading screen leaves them, over a market of no praise.
     static void MarketManagers()
     {
