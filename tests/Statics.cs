@@ -35,6 +35,10 @@ static class Statics
             if (!s.Field.IsInitOnly && !ReferenceEquals(s.Field.GetValue(null), s.Value)) s.Field.SetValue(null, s.Value);
             if (s.Contents != null) Refill(s.Value, s.Contents);
         }
+        // The publisher's sessions, which a readonly singleton holds, start as a new process has them (none): a session of
+        // the last run sent its player's id with the new run's first calls.
+        foreach (var f in typeof(LTUsersessionManager).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            f.SetValue(LTUsersessionManager.Singleton, f.GetValue(new LTUsersessionManager()));
     }
 
     static Saved Save(FieldInfo f)
