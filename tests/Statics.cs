@@ -43,10 +43,6 @@ static class Statics
             if (s.Contents != null) Refill(s.Value, s.Contents);
             if (s.Members != null) Restore(s.Members);
         }
-        // The publisher's sessions, which a readonly singleton holds, start as a new process has them (none): a session of
-        // the last run sent its player's id with the new run's first calls.
-        foreach (var f in typeof(LTUsersessionManager).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-            f.SetValue(LTUsersessionManager.Singleton, f.GetValue(new LTUsersessionManager()));
     }
 
     // (a read-only field's object of the game, such as a singleton, gets its own fields' first values back)

@@ -172,8 +172,6 @@ namespace GameServer
             switch (op)
             {
                 case "setScore":
-                    // (a score from a client that has no player yet belongs to nobody)
-                    if (zid == "") return Error("CLIENT_CLIENT_ERROR", "no player");
                     board[zid] = new KeyValuePair<long, string>(args.GetProperty("score").GetInt64(), Str(args, "extra"));
                     return Data(true);
                 case "getCardinality":
