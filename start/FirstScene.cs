@@ -71,6 +71,8 @@ public static class FirstScene
         MoneyTree();
         FarmObject("Beehive", typeof(MillCollect));
         OrderBoard();
+        // The event's orders tab (its prefab, named in the event's data) holds the same order cells as the order board.
+        OrderCell(Resources.Load<GameObject>("EventOfferPanel").GetComponent<EventOfferPanel>().OfferCellPrefab, typeof(EventOfferCell));
         TradingDialog();
         // The tool interaction of the board (tutorial steps ask for its tool window).
         SceneObject("ToolInteractController", typeof(ToolInteractController));
@@ -184,8 +186,6 @@ public static class FirstScene
         board.GetComponent<OrderboardMerchantComponent>().merchantId = "OrderBoard_01";
         board.SetActive(true);
         OrderCell(board.GetComponent<MerchantBehavior>().MerchantDialogPrefab.GetComponent<OrderBoardMerchantDialog>().MerchantOfferCellPrefab, typeof(MerchantOfferCell));
-        // The event's orders tab (its prefab, named in the event's data) holds the same order cells.
-        OrderCell(Resources.Load<GameObject>("EventOfferPanel").GetComponent<EventOfferPanel>().OfferCellPrefab, typeof(EventOfferCell));
     }
 
     // A merchant's order cell has one goods slot (an order asks for one item), no title label (the cell's Setup would
