@@ -125,7 +125,6 @@ namespace GameServer
 
         private object Handle(string method, JsonElement args, string zid)
         {
-            if (zid == "") return Error("CLIENT_AUTH_ERROR", "no session");
             string player = Str(args, "playerId") == "" ? zid : Str(args, "playerId");
             Dictionary<string, object> mine = GuildOf(zid), guild = Find(Str(args, "guildId"));
             switch (method)
@@ -199,6 +198,7 @@ namespace GameServer
         // A leaderboard's rows, best first: playerId, score, rank (0-based), extra.
         private object Leaderboard(string op, JsonElement args, string zid)
         {
+            if (zid == "") return Error("CLIENT_AUTH_ERROR", "no session");
             string key = Str(args, "leaderboard") + "/" + Str(args, "tier");
             if (!Scores.ContainsKey(key)) Scores[key] = new Dictionary<string, KeyValuePair<long, string>>();
             Dictionary<string, KeyValuePair<long, string>> board = Scores[key];
