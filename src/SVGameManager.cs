@@ -59,7 +59,8 @@ public class SVGameManager : LTComm.UnitySingleton<SVGameManager>
 
     private void Update()
     {
-        if (_saveRequested && _savePauseCount == 0 && _loaded)
+        // (the market's part of the save is read from the open market: a save asked before it opens waits for it)
+        if (_saveRequested && _savePauseCount == 0 && _loaded && SuperMarket.Instance != null)
         {
             SaveUserBlob();
         }
