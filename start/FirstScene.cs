@@ -129,6 +129,9 @@ public static class FirstScene
         }
         // The game's settings prefab.
         Fill(Resources.Load("GlobalConfig") as GameObject, typeof(GlobalConfigSingleton)).SetActive(true);
+        // The star panel's cell points back at the panel it lies in.
+        var stars = m.starNpcDialog.GetComponent<MarketStarNpcPanel>();
+        stars.cellPrefab.GetComponent<MarketStarNpcPanelCell>().dialog = stars.gameObject;
         m.burstEffectBg.AddComponent<MParticleScaler>();
         m.shangxintip.AddComponent<UIForwardEvents>();
         // The shelves' skin-change button.
@@ -139,9 +142,22 @@ public static class FirstScene
         state.HudPrefab = hud;
         SVEngineNotifications.GameDidLoad += () =>
         {
+            EverydayWorkRewards(m.everydayWrokDialogPrefab);
             for (int level = 1; level <= 10; level++) Market((MarketLevel)level);
             SVGameStateManager.Instance.PushGameState(state);
         };
+    }
+
+    // The day's tasks dialog holds a cell for each reward of the day's points (by its id in the config).
+    static void EverydayWorkRewards(SVDialog dialog)
+    {
+        foreach (int id in EverydayWorkConfigManager.instance.workReward.Keys)
+        {
+            var cell = Fill(new GameObject("Reward" + id), typeof(EverydayWorkRweardUIItem));
+            cell.GetComponent<EverydayWorkRweardUIItem>().rewardId = id;
+            cell.transform.SetParent(dialog.transform, false);
+            cell.SetActive(true);
+        }
     }
 
     // The money tree on the map: its looks (seed, growing, ripe) are rendered art, it turns a Christmas tree on its days
@@ -224,6 +240,7 @@ public static class FirstScene
             foreach (var part in ShelfParts[conf.kind - 1].Split(' ')) Child<UISprite>(shelf, part);
             Fill(shelf.gameObject, typeof(MarketShelf)).SetActive(true);
         }
+        ShopsAndHouses(market);
         // The buyers' first route (tutorial) starts at the transfer point Transfer3; every point reaches every other.
         Child<MarketTransferpoint>(market.PathMgr, "Transfer3").mCanArrivedPoint = new List<MarketPathWaypoint>();
         var points = market.PathMgr.GetComponentsInChildren<MarketPathWaypoint>(true);
@@ -240,6 +257,32 @@ public static class FirstScene
         Fill(Child<MarketCashier>(market, "Cashier").gameObject, typeof(MarketCashier)).SetActive(true);
         market.rubbish = Prefab("Rubbish", typeof(MarketRubbish), typeof(Animation)).GetComponent<MarketRubbish>();
         FillDeep(Fill(go, typeof(SuperMarket), typeof(MarketDecorationSetting))).SetActive(true);
+    }
+
+    // Round the market: a shop of each category that the shop data lists (its id the category's number + 1), with the
+    // points where buyers go in and come out; the house (id 1) at its point; the parks' place (the parks are the server's,
+    // its manager sets them in when they come); the employees' booths by the shops.
+    static void ShopsAndHouses(SuperMarket market)
+    {
+        market.ShopsManager = Child<MarketShopsManager>(market, "Shops");
+        market.ShopsManager.MarketShops = MarketConfManager.instance.marketShops.Select(s => s.category).Distinct().Select(category =>
+        {
+            var shop = Child<MarketShopControl>(market.ShopsManager, "Shop_" + category);
+            shop.ShopID = (int)category + 1;
+            shop.shopCategory = category;
+            shop.shopPoint = Point(market.PathMgr, "ShopPoint_" + category, MarketLocation.Out);
+            shop.endPoint = Point(market.PathMgr, "ShopEnd_" + category, MarketLocation.Out);
+            shop.gameObject.AddComponent<BoxCollider>();
+            return shop;
+        }).ToArray();
+        var houses = Child<MarketHousesManager>(market, "Houses");
+        var house = Child<MarketHouseControl>(houses, "House_1");
+        house.HouseID = 1;
+        house.wayPoint = Point(market.PathMgr, "HousePoint", MarketLocation.House);
+        house.gameObject.AddComponent<BoxCollider>();
+        houses.MarketHouses = new[] { house };
+        Child<MarketParksManager>(market, "Parks").CurSupermarket = market;
+        Child<EmployeeManager>(market, "Employees");
     }
 
     static readonly string[] ShelfParts = { "Guizi bingxiangjia Boli", "Guizi Boli", "Huojia Boli geban", "Huojia Boli geban", "Shuiguo ShuiguoBg" };

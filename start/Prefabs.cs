@@ -25,6 +25,9 @@ static class Prefabs
         Placeholders.Hold(typeof(MarketHud), "starNpcDialog", typeof(MarketStarNpcPanel));
         Placeholders.Hold(typeof(MarketHud), "CarDialog", typeof(MarketCarsPanel));
         Placeholders.Hold("uiprefabfolder/friendPanel", typeof(FriendMainDialog));
+        // The missions dialog's pages (main task, daily missions, achievements); the discount gifts dialog.
+        Placeholders.Hold(typeof(MarketHud), "MissionDialog", typeof(MarketMainMissionsPanel), typeof(MarketDailyMissionsPanel), typeof(MarketAchievementMissionsPanel));
+        Placeholders.Hold(typeof(MarketHud), "GiftTeHuiDialog", typeof(MarketDiscountGiftsDialog));
 
         // The market's decoration places, one for each container id of the config (of any market level).
         Placeholders.Hold(typeof(MarketDecorationSetting), "arrFloorContainer", () => Containers(DecorateType.Floor));
