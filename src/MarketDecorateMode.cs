@@ -1,6 +1,7 @@
-// Names of DecorateMode used by the shop and park controls.
+// Names of DecorateMode used by the shop and park controls: the parks answer taps unless the mode is None, the one
+// in which the market is being decorated; the shops none in MoveObj.
 public static class MarketDecorateMode
 {
-    public const DecorateMode None = DecorateMode.None;
+    public const DecorateMode None = DecorateMode.Decorate;
     public const DecorateMode MoveObj = DecorateMode.MoveObj;
 }

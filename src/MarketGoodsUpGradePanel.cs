@@ -51,7 +51,13 @@ public class MarketGoodsUpGradePanel : MonoBehaviour
                 MarketGoodsUpGradeDetails details = NGUITools.AddChild(Grid, GoodsItemPrefab).GetComponent<MarketGoodsUpGradeDetails>();
                 if (details != null)
                 {
-                    details.SetUp(conf, () => ShowKind(curKind));
+                    details.SetUp(conf, () =>
+                    {
+                        // Paid: the good is one level up (its price and its next cost by the level).
+                        conf.level++;
+                        MarketNotifications.RaiseGoodsUpGrade(conf);
+                        ShowKind(curKind);
+                    });
                 }
             }
         }

@@ -25,6 +25,8 @@ public static class FirstScene
         typeof(SocialDailyBonusManager_New), typeof(MotdManager), typeof(LandExpansionManager), typeof(DownloadNoticePic),
         typeof(FriendAppendBlobManager), typeof(FamilyChatManager), typeof(SVActionManager), typeof(DialogManager), typeof(MarketUIManager),
         typeof(ToasterHelper),
+        // The engine's shim of the game: the player's progress (level, xp) that the save reports.
+        typeof(GameToEngineShim),
     };
 
     public static void Create()
@@ -215,7 +217,9 @@ public static class FirstScene
         market.marketLevel = level;
         market.PathMgr = Child<MarketPathMgr>(market, "Paths");
         market.Bg = Child<MarketDragBg>(market, "Bg");
-        var door = Point(market.PathMgr, "Men", MarketLocation.Men);
+        // The door is the welcome point (buyers who pass it from inside have left; the stars' fans gather at it).
+        var door = Point(market.PathMgr, "welcome", MarketLocation.Men);
+        door.posType = LocationType.Welcome;
         Point(market.PathMgr, "ShouYinTai", MarketLocation.ShouYinTai);
         // Buyers are born at the door (the near-born points as many as are made at once) and leave by it.
         market.BornPos.Add(door);
@@ -224,6 +228,16 @@ public static class FirstScene
         market.BackPos.Add(door);
         market.buyer = Npc("Buyer", typeof(MarketNpcBuyer));
         market.buyer.GetComponent<MarketNpcBuyer>().startState = BuyState.Null;   // a new buyer: chooses what to buy
+        // The buyer's wallet, a prefab of its own that opens at the cashier and shuts: its animation's events hand over the
+        // money, then the reputation.
+        var buyer = market.buyer.GetComponent<MarketNpcBuyer>();
+        Blank(buyer, "wallet");
+        buyer.wallet = Prefab("Wallet", typeof(MarketNpcWallet)).GetComponent<MarketNpcWallet>();
+        var wallet = buyer.wallet.gameObject.AddComponent<Animation>();
+        wallet.clip = new AnimationClip { name = "wallet" };
+        wallet.clip.AddEvent(new AnimationEvent { functionName = "PlayWalletOpenAnim", time = 0.5f });
+        wallet.clip.AddEvent(new AnimationEvent { functionName = "PlayWalletCloseAnim", time = 1f });
+        wallet.AddClip(wallet.clip, wallet.clip.name);
         market.Pedestrian = Npc("Pedestrian", typeof(MarketNpcPedestrain));
         // The pedestrians' points outside, as many as the shipped pedestrian paths name (0-3); no truck paths.
         for (int i = 0; i < 4; i++) market.mPedestrianPos.Add(Point(market.PathMgr, "Pedestrian" + i, MarketLocation.Out));
@@ -238,9 +252,14 @@ public static class FirstScene
             shelf.wayPoint = Point(market.PathMgr, "ShelfPoint_" + conf.id, MarketLocation.Out);
             // The shelf's art that the decoration skins by kind.
             foreach (var part in ShelfParts[conf.kind - 1].Split(' ')) Child<UISprite>(shelf, part);
+            // The goods on show, four places that fill as the shelf holds more.
+            for (int i = 0; i < 4; i++) Child<UISprite>(shelf, "Goods" + i).gameObject.AddComponent<MarketShelfGoods>();
             Fill(shelf.gameObject, typeof(MarketShelf)).SetActive(true);
         }
         ShopsAndHouses(market);
+        // The hired robot, a prefab that the market makes while the robot is hired; it comes out at a point of its own.
+        market.NpcRobot = Npc("Robot", typeof(MarketNpcRobot));
+        market.robotBornPos = Point(market.PathMgr, "RobotBorn", MarketLocation.Out);
         // The buyers' first route (tutorial) starts at the transfer point Transfer3; every point reaches every other.
         Child<MarketTransferpoint>(market.PathMgr, "Transfer3").mCanArrivedPoint = new List<MarketPathWaypoint>();
         var points = market.PathMgr.GetComponentsInChildren<MarketPathWaypoint>(true);
@@ -281,7 +300,9 @@ public static class FirstScene
         house.wayPoint = Point(market.PathMgr, "HousePoint", MarketLocation.House);
         house.gameObject.AddComponent<BoxCollider>();
         houses.MarketHouses = new[] { house };
-        Child<MarketParksManager>(market, "Parks").CurSupermarket = market;
+        var parks = Child<MarketParksManager>(market, "Parks");
+        parks.CurSupermarket = market;
+        parks.ParkPrefab = Prefab("Park", typeof(MarketParkControl));
         Child<EmployeeManager>(market, "Employees");
     }
 
@@ -291,6 +312,8 @@ public static class FirstScene
     {
         var p = Child<MarketWaypoint>(paths, name);
         p.Location = location;
+        // Each at a place of its own along the market (a walk between two takes people a moment).
+        p.transform.localPosition = new Vector3(40 * paths.transform.childCount, 0, 0);
         p.mCanArrivedPoint = new List<MarketPathWaypoint>();
         return p;
     }

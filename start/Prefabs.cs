@@ -28,6 +28,11 @@ static class Prefabs
         // The missions dialog's pages (main task, daily missions, achievements); the discount gifts dialog.
         Placeholders.Hold(typeof(MarketHud), "MissionDialog", typeof(MarketMainMissionsPanel), typeof(MarketDailyMissionsPanel), typeof(MarketAchievementMissionsPanel));
         Placeholders.Hold(typeof(MarketHud), "GiftTeHuiDialog", typeof(MarketDiscountGiftsDialog));
+        // The house's look of each level of the house data.
+        Placeholders.Hold(typeof(MarketHouseControl), "arrLevels", () => MarketConfManager.instance.marketHouses.Count);
+        // A park's dialogs: its upgrade (the player's park), the idle cars to park (a friend's).
+        Placeholders.Hold(typeof(MarketParkControl), "ParkUpGradeDialog", typeof(MarketParkUpGradePanel));
+        Placeholders.Hold(typeof(MarketParkControl), "CarsIdelDialog", typeof(MarketCarsIdlePanel));
 
         // The market's decoration places, one for each container id of the config (of any market level).
         Placeholders.Hold(typeof(MarketDecorationSetting), "arrFloorContainer", () => Containers(DecorateType.Floor));

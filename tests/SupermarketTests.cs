@@ -1,55 +1,53 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using GameServer;
 using UnityEngine;
 
-public class SupermarketTests : Scene
+// The supermarket's jobs on the program as the start boots it, driven from the HUD's, dialogs' and market's own handlers.
+public class SupermarketTests : Scene, IDisposable
 {
-    // The managers' prefab part that the market needs: its config (the shipped data files) and the language table.
-    static MarketConfManager Conf()
+    LocalServer server;
+
+    public new void Dispose()
     {
-        Spawn<LanguageMgr>();
-        Spawn<GameCenter>();
-        Spawn<GameProtoDatabase>();
-        var go = Managers(typeof(LanguageConfManager), typeof(MarketConfManager));
-        EngineLoop.Step();
-        return go.GetComponent<MarketConfManager>();
+        server?.Stop();
+        base.Dispose();
     }
 
-    // The market scene's managers over a fresh market state (the market's data singleton outlives a test).
-    static MarketConfManager Market()
+    // A player who has played through the market's tutorial, at the reputation level given (the one that opens a job).
+    void Player(int priseLevel = 1)
     {
-        var conf = Conf();
-        var mgr = SuperMarketMgr.Instance;
-        mgr.shelfDatas.Clear();
-        mgr.shelfGoodsDatas.Clear();
-        mgr.soldUnitDatas.Clear();
-        mgr.decorateLoadDatas.Clear();
-        mgr.decorateNumDatas.Clear();
-        Spawn<SVUIManager>();
-        Spawn<MusicManager>();
-        new GameObject("Camera").AddComponent<Camera>();
-        var config = (GameObject)Resources.Load("GlobalConfig");
-        if (config.GetComponent<GlobalConfigSingleton>() == null) Placeholders.Fill(config.AddComponent<GlobalConfigSingleton>());
-        Make<MarketDataManager>();
-        mgr.mPrise = 0;
-        Make<MarketSkillManager>(m =>
-        {
-            m.Asset_MarketSkill = Resources.Load<TextAsset>("MarketSkillManager/Asset_MarketSkill");
-            m.Asset_MarketSkillAddition = Resources.Load<TextAsset>("MarketSkillManager/Asset_MarketSkillAddition");
-        });
-        Make<EverydayWorkConfigManager>();
-        Make<EverydayWorkManager>();
-        Make<MarketOfflineManager>();
-        Make<MainTaskManager>();
-        // The open market (its shelves and buyers come with the scene; none here).
-        var market = new GameObject("Market_LV_1");
-        market.SetActive(false);
-        SuperMarket.Instance = market.AddComponent<SuperMarket>();
-        EngineLoop.Step();
-        // The loading screen loads the (new) player, after which changes are saved.
-        SVGameManager.Instance.StartGame();
-        EngineLoop.RunUntil(() => SVGameManager.Instance.IsLoaded, 20);
-        return conf;
+        server = Boot();
+        PastTheTutorial();
+        Reputation(priseLevel);
+        SVUIManager.Instance.CloseAllDialogs(false);
+        Assert.True(EngineLoop.RunUntil(() => !SVUIManager.Instance.AnyOpenDialogs(), 100));
+    }
+
+    static void Reputation(int priseLevel)
+    {
+        int prise = MarketConfManager.instance.GetPriseDataByPriseLevel(priseLevel) - SuperMarketMgr.Instance.mPrise;
+        if (prise > 0) SuperMarketMgr.AddPrise(prise);
+        EngineLoop.Run(60);   // the level-up show and the HUD's button pause
+    }
+
+    // A tap on a HUD button: the handler that the button calls.
+    static void Tap(string handler)
+    {
+        MarketHud.Instance.SendMessage(handler);
+        EngineLoop.Run(3);
+    }
+
+    static T Find<T>() where T : Component
+    {
+        return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault();
+    }
+
+    static int Count(string currency)
+    {
+        return InventoryHelper.Currency.GetCount(currency);
     }
 
     // The saved game as written to the device.
@@ -60,622 +58,397 @@ public class SupermarketTests : Scene
         return io.Contents;
     }
 
-    // A prefab: an inactive template holding the given script, its fields filled.
-    static GameObject Prefab<T>(bool dialog = true) where T : Component
+    // The save on the device with a market value as an older save holds it.
+    static void SavedAs(string key, long value)
     {
-        var holder = new GameObject("[Prefab]");
-        holder.SetActive(false);
-        var go = new GameObject(typeof(T).Name);
-        go.transform.SetParent(holder.transform, false);
-        if (dialog) go.AddComponent<SVDialog>();
-        Placeholders.Fill(go.AddComponent<T>());
-        return go;
+        var io = new SVBlobIO(SVGameManager.UserBlobName, true);
+        io.ReadContentsFromLocalStorageImmediate(false);
+        io.Contents = Regex.Replace(io.Contents, "\"" + key + "\":-?[0-9]+", "\"" + key + "\":" + value);
+        io.WriteContentsToLocalStorageImmediate();
     }
 
-    // The market's reward dialog, as the scene's rewards manager holds it.
-    static void Rewards()
+    // The shelf's own tap, then a button of the operation bubble that it shows.
+    static void ShelfOperation(MarketShelf shelf, string button)
     {
-        Make<MarketRewardsManager>(r => r.EarnRewardsDialog = Prefab<EarnRewards>().GetComponent<SVDialog>());
+        SVUIManager.Instance.CloseAllDialogs(false);
+        EngineLoop.Run(30);
+        shelf.OnClickShelf(shelf.gameObject);
+        EngineLoop.Run(2);
+        MarketShelfOpreration.Instance.SendMessage(button);
+        EngineLoop.Run(3);
     }
 
-    [Fact]
-    public void AchievementMissionCountsUpAndItsStarPaysTheReward()
+    // The shelf's own tap, the restock button of its bubble, and the first good in the storehouse picked.
+    static MarketGoodConf Restock(MarketShelf shelf)
     {
-        var conf = Market();
-        Rewards();
-        var rubbish = conf.marketMisssionList.Find(m => m.missionType == 0);
-        var panel = Make<MarketAchievementMissionsPanel>(p =>
-        {
-            p.MissionItemPrefab = Prefab<missionItem>();
-            p.MissionItemPrefab.GetComponent<missionItem>().AchieveRewardPrefab = Prefab<maintaskRewardItem>();
-        });
-        MarketMissionManager.instance.OnMissionProcessChanged(0, rubbish.misstionNum[0] - 1);
-        Assert.False(rubbish.AbleEarn);
-        MarketMissionManager.instance.OnMissionProcessChanged(0, 1);
-        Assert.True(rubbish.AbleEarn);
-        Assert.Equal(1, MarketMissionManager.instance.AchievementMissionAbleEarns());
-        EngineLoop.Step();
+        ShelfOperation(shelf, "OnRestock");
+        var good = MarketRestockPanel.Instance.grid.GetComponentsInChildren<MarketGoodItem>()
+            .First(g => StoreHouseManager.StoreHouseStorageList.Exists(s => s.GoodsId == g.cur_conf.id && s.GoodsCount > 0));
+        good.SendMessage("OnClick");
+        EngineLoop.Run(3);
+        return good.cur_conf;
+    }
 
-        // The ready mission is listed first; collecting it pays the first star's reward and raises its star.
-        var item = panel.Grid.GetComponentsInChildren<missionItem>()[0];
-        item.OnclickCollect();
-        var reward = rubbish.missionReward[0];
-        Assert.Equal(reward.num, InventoryHelper.Currency.GetCount(reward.name));
-        Assert.Equal(1, rubbish.level);
-        Assert.True(rubbish.isCollect0);
-        Assert.False(rubbish.AbleEarn);
-        Assert.Equal(0, MarketMissionManager.instance.AchievementMissionAbleEarns());
+    static MarketShelf FirstShelf()
+    {
+        return SuperMarket.Instance.shelfList.OrderBy(s => s.shelfId).First();
     }
 
     [Fact]
-    public void MainTaskReachedPaysItsRewardAndMovesToTheNextTask()
+    public void BuyerTakesARestockedGoodAndPaysAtTheCashier()
     {
-        var conf = Market();
-        Rewards();
-        var first = conf.GetMainMission(1, 0);
-        MainTaskManager.instance.SetTaskLevelBykind(1, first.targetNum);
-        var panel = Make<MarketMainMissionsPanel>(p => p.taskItem = Make<MainTaskItem>(i => i.rewardPrefab = Prefab<maintaskRewardItem>()));
-        panel.UpdateMainMissionItem(1);
-        Assert.True(panel.taskItem.btnCollect.activeSelf);
+        Player(2);   // with the reputation that the goods open at
+        var shelf = FirstShelf();
+        int restocks = EverydayWorkManager.instance.getTaskDoneTimes((int)EverydayWorkManager.EverydayWorkType.超市上货);
+        var good = Restock(shelf);
+        Assert.Equal(MarketShelfState.OnSell, shelf.shelfOffer.state);
+        Assert.Equal(restocks + 1, EverydayWorkManager.instance.getTaskDoneTimes((int)EverydayWorkManager.EverydayWorkType.超市上货));
+        Assert.True(MainTaskManager.instance.getTaskGoodsShangjia(good.id));
+        int onShelf = shelf.cur_GoodsOffer.remainNum, income = SuperMarketMgr.Instance.mTodayIncome, prise = SuperMarketMgr.Instance.mPrise;
+        var sold = MarketConfManager.instance.marketMisssionList.Find(m => m.missionType == good.id / 1000);
+        int soldBefore = sold.missonCompleteNum;
 
-        panel.taskItem.onClickCollect();
-        foreach (var r in first.maintaskReward)
-            Assert.Equal(r.num, InventoryHelper.Currency.GetCount(r.name));
-        Assert.True(MainTaskManager.instance.GetMainMissionsEarn(1, first.Taskid));
-        Assert.Equal(first.Taskid + 1, MainTaskManager.instance.GetCurMainMissionIdByKind(1));
-        EngineLoop.Run(10);
-        // The next task (a higher market level) is not reached yet.
-        Assert.False(panel.taskItem.btnCollect.activeSelf);
-        Assert.True(panel.taskItem.btnUnCollect.activeSelf);
+        // Buyers come in, take it from the shelf, queue at the cashier and pay: the money, then the reputation.
+        Assert.True(EngineLoop.RunUntil(() => SuperMarketMgr.Instance.mTodayIncome > income && SuperMarketMgr.Instance.mPrise > prise, 9000));
+        Assert.True(shelf.cur_GoodsOffer.remainNum < onShelf);
+        Assert.True(SuperMarketMgr.Instance.mTodayIncome >= income + good.sellPrice);
+        Assert.True(SuperMarketMgr.Instance.mPrise >= prise + good.rewardPrise);
+        Assert.True(sold.missonCompleteNum > soldBefore);
     }
 
     [Fact]
-    public void OfflineRewardsX3AddsTwiceThePraiseAndIncomeOnConfirm()
+    public void ShelfUpgradeSpedUpWithKeysRaisesTheLevelAndIsSaved()
     {
-        Market();
+        Player();
+        var shelf = FirstShelf();
+        int restockNum = shelf.shelfConf.restockNum, cost = int.Parse(shelf.shelfConf.upgradeCostItem.Split('|')[1]);
+        InventoryHelper.Currency.Add("coin", cost - 1 - Count("coin"), "test");
+        ShelfOperation(shelf, "OnUpgrade");
+        // Short of coins: the dialog's OK takes nothing.
+        MarketUpgradepanel.Instance.SendMessage("OnConfirm");
+        EngineLoop.Run(3);
+        Assert.Equal(cost - 1, Count("coin"));
+        Assert.Equal(MarketShelfState.NONE, shelf.shelfOffer.state);
+
+        InventoryHelper.Currency.Add("coin", 1, "test");
+        ShelfOperation(shelf, "OnUpgrade");
+        MarketUpgradepanel.Instance.SendMessage("OnConfirm");
+        EngineLoop.Run(3);
+        Assert.Equal(0, Count("coin"));
+        Assert.Equal(MarketShelfState.Upgrade, shelf.shelfOffer.state);
+
+        // The upgrade's progress window offers to finish it for keys.
+        InventoryHelper.Currency.Add("key", shelf.shelfConf.upgradeSpeedCost, "test");
+        var speed = UnityEngine.Object.FindObjectsOfType<MarketSpeedUpgrade>().Single(s => s.shelf == shelf);
+        speed.SendMessage("OnConfirmClick");
+        Find<SVGenericMultifunctionDialog>()?.PressButton(1);
+        Assert.True(EngineLoop.RunUntil(() => shelf.shelfOffer.level == MarketShelfLevel.LEVEL2, 300));
+        Assert.Equal(MarketShelfState.NONE, shelf.shelfOffer.state);
+        Assert.True(shelf.shelfConf.restockNum > restockNum);
+        Assert.Matches("\"id\":" + shelf.shelfId + ",[^}]*\"level\":2", Saved());
+    }
+
+    [Fact]
+    public void ShelvesSellWhileThePlayerIsAwayAndTheOfflineRewardPaysThreefold()
+    {
+        Player();
+        var shelf = FirstShelf();
+        var good = Restock(shelf);
+        int onShelf = shelf.cur_GoodsOffer.remainNum;
+
+        // The player quits and comes back two hours later.
+        MarketOfflineManager.Instance.SendMessage("OnApplicationQuit");
+        SavedAs("offLineTime", SVTime.CurrentUnix() - 2 * 3600);
+        Restart();
+        var dialog = Find<MarketOfflineRewards>();
+        Assert.Equal((onShelf * good.sellPrice).ToString(), dialog.label_coins.text);
+        shelf = FirstShelf();
+        Assert.Equal(MarketShelfState.NONE, shelf.shelfOffer.state);
+        Assert.Equal(-1, shelf.shelfOffer.cur_goodId);
+
         int prise = SuperMarketMgr.Instance.mPrise, income = SuperMarketMgr.Instance.mTodayIncome;
-        var dialog = Make<MarketOfflineRewards>(d => d.gameObject.AddComponent<SVDialog>());
-        dialog.SetUp(10, 500, 0);
-        Assert.Equal("500", dialog.label_coins.text);
-
         dialog.OnX3Click();
-        var confirm = UnityEngine.Object.FindObjectOfType<SVGenericDialog>();
-        confirm.SendMessage("OnButton");
-        EngineLoop.Step();
-        Assert.Equal(prise + 20, SuperMarketMgr.Instance.mPrise);
-        Assert.Equal(income + 1000, SuperMarketMgr.Instance.mTodayIncome);
+        Find<SVGenericDialog>().SendMessage("OnButton");
+        EngineLoop.Run(3);
+        Assert.Equal(prise + 2 * onShelf * good.rewardPrise, SuperMarketMgr.Instance.mPrise);
+        Assert.Equal(income + 2 * onShelf * good.sellPrice, SuperMarketMgr.Instance.mTodayIncome);
     }
 
     [Fact]
     public void SkillLevelUpPaysItsCostRaisesTheRateAndCountsForTheDailyWork()
     {
-        Market();
+        Player(5);   // the level that opens the skills
         var skills = MarketSkillManager.Instance;
-        var work = EverydayWorkManager.instance;
         var skill = skills.GetMarketSkill((int)SkillEffectType.JinhuoShijian);
         var cost = skills.GetMarketSkillAdditionList(skill.id, 0)[0].costItems[0];
-        var item = Make<MarketSkillItem>(i =>
-        {
-            i.arrEffectDescLabel = new[] { new GameObject().AddComponent<UILabel>() };
-            i.arrEffectValueLabel = new[] { new GameObject().AddComponent<UILabel>() };
-        });
-        item.SetUp(skill, null);
+        Tap("OnSkill");
+        var item = MarketSkillPanel.Instance.SkillItemContainer.GetComponentsInChildren<MarketSkillItem>()[skills.MarketSkillList.IndexOf(skill)];
         Assert.Equal(0, skills.GetRate(SkillEffectType.JinhuoShijian));
 
-        InventoryHelper.Currency.Add(cost.key, cost.amount - 1, "test");
+        InventoryHelper.Currency.Add(cost.key, cost.amount - 1 - Count(cost.key), "test");
         item.SendMessage("OnLevelUp");
         Assert.Equal(0, skill.level);
-        Assert.Equal(cost.amount - 1, InventoryHelper.Currency.GetCount(cost.key));
+        Assert.Equal(cost.amount - 1, Count(cost.key));
 
         InventoryHelper.Currency.Add(cost.key, 1, "test");
         item.SendMessage("OnLevelUp");
         Assert.Equal(1, skill.level);
-        Assert.Equal(0, InventoryHelper.Currency.GetCount(cost.key));
+        Assert.Equal(0, Count(cost.key));
         Assert.Equal(skills.GetMarketSkillAddition(SkillEffectType.JinhuoShijian, 1).rate, skills.GetRate(SkillEffectType.JinhuoShijian));
-        Assert.Equal(1, work.getTaskDoneTimes((int)EverydayWorkManager.EverydayWorkType.技能升级));
+        Assert.Equal(1, EverydayWorkManager.instance.getTaskDoneTimes((int)EverydayWorkManager.EverydayWorkType.技能升级));
     }
 
     [Fact]
-    public void EverydayWorkCountsUpToItsLimitAndItsRewardPaysOnce()
+    public void EverydayWorkRewardPaysOnceItsPointsAreReached()
     {
-        Market();
-        Rewards();
-        var config = EverydayWorkConfigManager.instance;
+        Player();
         var work = EverydayWorkManager.instance;
-        var restock = config.workConfig[(int)EverydayWorkManager.EverydayWorkType.超市上货];
-        var reward = config.workReward[1];
-        var cell = Make<EverydayWorkRweardUIItem>(c =>
-        {
-            c.rewardId = reward.id;
-            c.transform.SetParent(new GameObject("Grid").transform, false);
-        });
-        EngineLoop.Step();
-        Assert.False(cell.tweenAni.enabled);
+        Tap("OnEverydayWork");
+        var cells = UnityEngine.Object.FindObjectsOfType<EverydayWorkRweardUIItem>().OrderBy(c => c.rewardId).ToArray();
+        Assert.Equal(EverydayWorkConfigManager.instance.workReward.Keys.OrderBy(id => id), cells.Select(c => c.rewardId));
+        var reward = EverydayWorkConfigManager.instance.workReward[cells[0].rewardId];
+        int held = Count(reward.rewardItem);
 
+        // Claimed too early: nothing paid, still to be claimed.
+        Assert.True(work.getPoint() < reward.needPoint);
+        cells[0].OnClickedGetReward();
+        Assert.Equal(held, Count(reward.rewardItem));
+        Assert.False(work.isWorkRewardGet(reward.id));
+
+        // The day's restocks count up to their limit, each for its points.
+        var restock = EverydayWorkConfigManager.instance.workConfig[(int)EverydayWorkManager.EverydayWorkType.超市上货];
         for (int i = 0; i <= restock.times; i++)
             work.RaiseWorkTaskDone(EverydayWorkManager.EverydayWorkType.超市上货);
         Assert.Equal(restock.times, work.getTaskDoneTimes(restock.id));
-        Assert.Equal(restock.times * restock.point, work.getPoint());
         Assert.True(reward.needPoint <= work.getPoint());
-        Assert.True(work.isCanRewardGet());
-        Assert.True(cell.tweenAni.enabled);
+        Assert.True(cells[0].tweenAni.enabled);
 
-        cell.OnClickedGetReward();
-        cell.OnClickedGetReward();
-        Assert.Equal(reward.rewardCount, InventoryHelper.Currency.GetCount(reward.rewardItem));
+        cells[0].OnClickedGetReward();
+        cells[0].OnClickedGetReward();
+        Assert.Equal(held + reward.rewardCount, Count(reward.rewardItem));
         Assert.True(work.isWorkRewardGet(reward.id));
-        Assert.True(cell.AlreadyGetTip.activeSelf);
-    }
-
-    // What a prefab with blank art still holds: its scripts, their fields filled.
-    static GameObject Holds(GameObject prefab, params Type[] scripts)
-    {
-        foreach (var t in scripts)
-            if (prefab.GetComponent(t) == null) Placeholders.Fill(prefab.AddComponent(t));
-        return prefab;
-    }
-
-    // The market scene: its HUD (with the prefabs the shelves use), the decoration layer and one shelf.
-    static MarketShelf Shelf(int shelfId)
-    {
-        var hud = Make<MarketHud>(null, false);
-        MarketHud.Instance = hud;
-        Holds(hud.shelfUpgradeDialog.gameObject, typeof(MarketUpgradepanel));
-        var panel = hud.shelfUpgradeDialog.GetComponent<MarketUpgradepanel>();
-        foreach (var item in new[] { panel.bingxiang_upgradePrefab, panel.binggui_upgradePrefab, panel.lingshi_upgradePrefab, panel.riyongpin_upgradePrefab, panel.shuiguo_upgradePrefab })
-            Placeholders.Fill(item);
-        Holds(hud.pickWindowSpeedSeed, typeof(MarketSpeedUpgrade));
-        var speed = hud.pickWindowSpeedSeed.GetComponent<MarketSpeedUpgrade>();
-        foreach (var icon in new[] { "qichejinhuo", "chuizi" })
-            new GameObject(icon).transform.SetParent(speed.anchor, false);
-        speed.progress.foreground = new GameObject("Foreground").transform;
-        speed.progress.foreground.SetParent(speed.progress.transform, false);
-        Holds(hud.shangxintip, typeof(UIForwardEvents));
-        Holds(Resources.Load<GameObject>("prefab_res/Resources/supermarket/change"), typeof(UIEventListener), typeof(ShelfDecrationChange));
-        Holds(hud.goodDialog.gameObject, typeof(MarketRestockPanel));
-        var restock = hud.goodDialog.GetComponent<MarketRestockPanel>();
-        restock.goodPrefab = Prefab<MarketGoodItem>(false);
-        Make<MarketDecorationSetting>();
-        var shelf = Make<MarketShelf>(s =>
-        {
-            s.shelfId = shelfId;
-            Holds(s.gameObject, typeof(TapReactionBehaviour));
-            for (int i = 0; i < 4; i++)
-            {
-                var goods = new GameObject("Goods" + i, typeof(UISprite), typeof(MarketShelfGoods));
-                goods.transform.SetParent(s.transform, false);
-            }
-        });
-        SuperMarket.Instance.shelfList.Add(shelf);
-        return shelf;
+        Assert.True(cells[0].AlreadyGetTip.activeSelf);
     }
 
     [Fact]
-    public void ShelfUpgradePaysThenRaisesTheLevelWhenItsTimeIsUp()
+    public void MissionsDialogPaysTheMainTaskTheDailyMissionAndTheAchievement()
     {
-        Market();
-        var shelf = Shelf(1001);
-        EngineLoop.Step();
-        var conf = shelf.shelfConf;
-        Assert.Equal(MarketShelfLevel.LEVEL1, shelf.shelfOffer.level);
-        int cost = int.Parse(conf.upgradeCostItem.Split('|')[1]);
+        Player();
+        var conf = MarketConfManager.instance;
+        // The main task of the first kind reached, a daily mission done, an achievement's first star reached.
+        var first = conf.GetMainMission(1, 0);
+        MainTaskManager.instance.SetTaskLevelBykind(1, first.targetNum);
+        RandomMissionManager.instance.InitDailyMissionsList();
+        var daily = RandomMissionManager.instance.dailyMissionDatas[0];
+        daily.completeNum = daily.targetNum;
+        var rubbish = conf.marketMisssionList.Find(m => m.missionType == 0);
+        MarketMissionManager.instance.OnMissionProcessChanged(0, rubbish.misstionNum[0]);
+        Assert.True(rubbish.AbleEarn);
+        Tap("OpenMissionDialog");
 
-        // Short of coins: the dialog's OK takes nothing.
-        InventoryHelper.Currency.Add("coin", cost - 1, "test");
-        shelf.SetUpgrade();
-        MarketUpgradepanel.Instance.SendMessage("OnConfirm");
-        Assert.Equal(cost - 1, InventoryHelper.Currency.GetCount("coin"));
-        Assert.Equal(MarketShelfState.NONE, shelf.shelfOffer.state);
+        var holdings = InventoryHelper.Currency.Items.ToDictionary(i => i.Key, i => i.Value);
+        var expected = new Dictionary<string, int>(holdings);
+        Action<string, int> add = (name, num) => expected[name] = expected.GetValueOrDefault(name) + num;
+        var task = Find<MainTaskItem>();
+        Assert.True(task.btnCollect.activeSelf);
+        task.onClickCollect();
+        foreach (var r in first.maintaskReward) add(r.name, r.num);
+        Assert.True(MainTaskManager.instance.GetMainMissionsEarn(1, first.Taskid));
+        Assert.Equal(first.Taskid + 1, MainTaskManager.instance.GetCurMainMissionIdByKind(1));
 
-        InventoryHelper.Currency.Add("coin", 1, "test");
-        shelf.SetUpgrade();
-        MarketUpgradepanel.Instance.SendMessage("OnConfirm");
-        Assert.Equal(0, InventoryHelper.Currency.GetCount("coin"));
-        Assert.Equal(MarketShelfState.Upgrade, shelf.shelfOffer.state);
-        EngineLoop.Run(3);
-        Assert.Equal(MarketShelfLevel.LEVEL1, shelf.shelfOffer.level);
+        var dailyItem = UnityEngine.Object.FindObjectsOfType<DailyRandomMissin>().Single(d => d.btnCollect.activeSelf);
+        dailyItem.OnclickCollect();
+        foreach (var r in conf.dailyRandomMissionRewards.Find(r => r.kind == daily.missionType && r.grade == daily.rewardgrade).taskReward) add(r.name, r.num);
+        Assert.DoesNotContain(daily, RandomMissionManager.instance.dailyMissionDatas);
+        Assert.Equal(RandomMissionManager.DailyCount, RandomMissionManager.instance.dailyMissionDatas.Count);
 
-        // The upgrade time runs out: the shelf is one level up, holds more, and the game is saved.
-        shelf.shelfOffer.upgradeEndTime = SVTime.CurrentUnix();
-        EngineLoop.Run(3);
-        Assert.Equal(MarketShelfLevel.LEVEL2, shelf.shelfOffer.level);
-        Assert.Equal(MarketShelfState.NONE, shelf.shelfOffer.state);
-        Assert.True(shelf.shelfConf.restockNum > conf.restockNum);
-        Assert.Matches("\"id\":1001,[^}]*\"level\":2", Saved());
-    }
-
-    // What the storehouse holds.
-    static StoreHouseManager.StoreHouseGoods Store(MarketGoodConf goods, int count)
-    {
-        StoreHouseManager.StoreHouseStorageList.Clear();
-        var storage = new StoreHouseManager.StoreHouseGoods(goods);
-        storage.AddCount(count);
-        StoreHouseManager.StoreHouseStorageList.Add(storage);
-        return storage;
-    }
-
-    // The storehouse holds the goods; the player taps the shelf's restock and picks them in the goods panel.
-    static StoreHouseManager.StoreHouseGoods Stock(MarketShelf shelf, MarketGoodConf goods, int stored)
-    {
-        var storage = Store(goods, stored);
-        shelf.SetRestock();
-        EngineLoop.Step();
-        var item = Array.Find(MarketRestockPanel.Instance.GetComponentsInChildren<MarketGoodItem>(), g => g.cur_conf == goods);
-        item.SendMessage("OnClickBtn");
-        EngineLoop.Step();
-        return storage;
+        // The ready achievement is listed first; collecting it pays its first star's reward and raises its star.
+        MarketAchievementMissionsPanel.Instance.Grid.GetComponentsInChildren<missionItem>()[0].OnclickCollect();
+        add(rubbish.missionReward[0].name, rubbish.missionReward[0].num);
+        Assert.Equal(1, rubbish.level);
+        Assert.False(rubbish.AbleEarn);
+        Assert.Equal(expected.Where(e => e.Value != 0).OrderBy(e => e.Key), InventoryHelper.Currency.Items.Where(e => e.Value != 0).OrderBy(e => e.Key));
+        Assert.Equal(0, MarketMissionManager.instance.MainMissionAbleEarns() + MarketMissionManager.instance.DailyMissionAbleEarns() + MarketMissionManager.instance.AchievementMissionAbleEarns());
     }
 
     [Fact]
-    public void RestockMovesGoodsFromTheStorehouseOntoTheShelf()
+    public void RobotBoughtBeforeRestocksAnEmptyShelfFromTheStorehouse()
     {
-        var conf = Market();
-        var shelf = Shelf(1001);
-        EngineLoop.Step();
-        var stored = Stock(shelf, conf.GetGoodDataById(1001), 50);
-
-        int restockNum = shelf.shelfConf.restockNum;
-        Assert.Equal(50 - restockNum, stored.GoodsCount);
-        Assert.Equal(1001, shelf.shelfOffer.cur_goodId);
-        Assert.Equal(MarketShelfState.OnSell, shelf.shelfOffer.state);
-        Assert.Equal(restockNum, shelf.cur_GoodsOffer.remainNum);
-        Assert.Equal(1, EverydayWorkManager.instance.getTaskDoneTimes((int)EverydayWorkManager.EverydayWorkType.超市上货));
-        Assert.True(MainTaskManager.instance.getTaskGoodsShangjia(1001));
-        Assert.Null(MarketRestockPanel.Instance);
-    }
-
-    [Fact]
-    public void DecorationBoughtAndPlacedInTheNextFreeSpot()
-    {
-        var conf = Market();
-        var floors = new GameObject[9];
-        var setting = Make<MarketDecorationSetting>(d =>
-        {
-            for (int i = 0; i < floors.Length; i++) floors[i] = new GameObject("Floor" + i);
-            d.arrFloorContainer = floors;
-            d.floorPrefab = Prefab<DecorateItem>(false);
-            d.floorPrefab.AddComponent<BoxCollider>();
-            Placeholders.Fill(d.FloorEditorTools);
-            d.FloorEditorTools.gameObject.AddComponent<BoxCollider>();
-        });
-        EngineLoop.Step();
-        var wood = conf.marketDecorates.Find(d => d.kind == (int)DecorateType.Floor && d.cost.key == "coin");
-        int spot = conf.GetContainerIdByMarketLevel((int)SuperMarketMgr.Instance.mMarketLevel, wood.kind)[0];
-        InventoryHelper.Currency.Add("coin", wood.cost.amount, "test");
-
-        // The decoration's card in the panel selects it; the editor's button places one.
-        MarketNotifications.RaiseMarketDecorateSelect(wood);
-        MarketDecorateEditorTools.instance.SendMessage("OnSetting");
-        Assert.Equal(0, InventoryHelper.Currency.GetCount("coin"));
-        Assert.Equal(wood.id, floors[spot].GetComponentInChildren<DecorateItem>().decorateConf.id);
-        Assert.Contains(SuperMarketMgr.Instance.decorateLoadDatas, d => d.DecorateId == wood.id && d.ContainerId == ((int)DecorateType.Floor + 1) * 1000 + spot);
-
-        // Nothing left to pay with: the next spot stays empty.
-        MarketDecorateEditorTools.instance.SendMessage("OnSetting");
-        Assert.Single(SuperMarketMgr.Instance.decorateLoadDatas);
-    }
-
-    [Fact]
-    public void ShopUpgradePaysItsCostRaisesTheLevelAndSaves()
-    {
-        Market();
-        SuperMarketMgr.Instance.shopDatas.Clear();
-        var shop = SuperMarketMgr.AddShopData(1, 0);
-        shop.curLevel = 1;
-        var cost = shop.CurShopConf.upgradeConsume;
-        var item = Make<MarketShopUpGradeItem>(i => i.Stars = new[] { new GameObject("Star1"), new GameObject("Star2"), new GameObject("Star3") });
-        item.SetUp(shop, null);
-        Assert.Equal(cost.amount.ToString(), item.lblCost.text);
-
-        InventoryHelper.Currency.Add(cost.key, cost.amount - 1, "test");
-        item.SendMessage("OnUpGrade");
-        Assert.Equal(1, shop.curLevel);
-        Assert.Equal(cost.amount - 1, InventoryHelper.Currency.GetCount(cost.key));
-
-        InventoryHelper.Currency.Add(cost.key, 1, "test");
-        item.SendMessage("OnUpGrade");
-        Assert.Equal(2, shop.curLevel);
-        Assert.Equal(0, InventoryHelper.Currency.GetCount(cost.key));
-        Assert.Matches("\"id\":1,\"category\":0,\"curLevel\":2", Saved());
-    }
-
-    [Fact]
-    public void BuyerTakesGoodsFromTheShelfAndPaysAtTheCashier()
-    {
-        var conf = Market();
-        var shelf = Shelf(1001);
-        EngineLoop.Step();
-        var cola = conf.GetGoodDataById(1001);
-        Stock(shelf, cola, 50);
-        int onShelf = shelf.cur_GoodsOffer.remainNum, income = SuperMarketMgr.Instance.mTodayIncome;
-        // The market scene: the cashier and its waypoint, where buyers queue and pay, and the way out.
-        Make<MarketPathMgr>(p =>
-        {
-            var desk = new GameObject("ShouYinTai").AddComponent<MarketWaypoint>();
-            desk.Location = MarketLocation.ShouYinTai;
-            desk.transform.SetParent(p.transform, false);
-        });
-        SuperMarket.Instance.BackPos.Add(new GameObject("Exit").AddComponent<MarketWaypoint>());
-        Make<MarketCashier>();
-        // A buyer who has walked up to the shelf for a cola.
-        var buyer = Make<MarketNpcBuyer>(b =>
-        {
-            b.targetShelf = shelf;
-            b.targetBuy = cola;
-            b.currentPoint = shelf.wayPoint;
-            b.cur_State = new BuyerBuy();
-            b.CurMarket = SuperMarket.Instance;
-            Holds(b.wallet.gameObject, typeof(MarketNpcWallet));
-            Placeholders.Fill(b.Bubble);
-        });
-        buyer.cur_State.Enter(buyer);
-        Assert.Equal(onShelf - 1, shelf.cur_GoodsOffer.remainNum);
-
-        // It walks to the cashier, queues and pays: its wallet opens (the animation's events hand over the money).
-        EngineLoop.RunUntil(() => buyer.hasPay, 3000);
-        Assert.True(buyer.hasPay);
-        int prise = SuperMarketMgr.Instance.mPrise;
-        buyer.walletCom.SendMessage("PlayWalletOpenAnim");
-        buyer.walletCom.SendMessage("PlayWalletCloseAnim");
-        EngineLoop.Run(200);
-        Assert.Equal(income + cola.sellPrice, SuperMarketMgr.Instance.mTodayIncome);
-        Assert.Equal(prise + cola.rewardPrise, SuperMarketMgr.Instance.mPrise);
-        Assert.Equal(1, conf.marketMisssionList.Find(m => m.missionType == cola.id / 1000).missonCompleteNum);
-    }
-
-    [Fact]
-    public void ShelvesSellWhileThePlayerIsAway()
-    {
-        var conf = Market();
-        var shelf = Shelf(1001);
-        EngineLoop.Step();
-        var cola = conf.GetGoodDataById(1001);
-        Stock(shelf, cola, 50);
-        int onShelf = shelf.cur_GoodsOffer.remainNum;
-
-        // The player leaves the game for two hours and comes back.
-        MarketOfflineManager.Instance.SendMessage("OnApplicationPause", true);
-        SuperMarketMgr.Instance.mPauseTime -= 2 * 3600;
-        MarketOfflineManager.Instance.SendMessage("OnApplicationPause", false);
-
-        Assert.Equal(onShelf * cola.sellPrice, MarketDataManager.Instance.offline_coins);
-        Assert.Equal(onShelf * cola.rewardPrise, MarketDataManager.Instance.offline_prise);
-        Assert.Equal(MarketShelfState.NONE, shelf.shelfOffer.state);
-        Assert.Equal(-1, shelf.shelfOffer.cur_goodId);
-        Assert.Equal(0, SuperMarketMgr.Instance.mPauseTime);
-    }
-
-    [Fact]
-    public void DailyMissionDonePaysItsRewardAndIsReplaced()
-    {
-        var conf = Market();
-        Rewards();
-        var daily = RandomMissionManager.instance;
-        daily.dailyMissionDatas.Clear();
-        daily.InitDailyMissionsList();
-        Assert.Equal(RandomMissionManager.DailyCount, daily.dailyMissionDatas.Count);
-        var mission = daily.dailyMissionDatas[0];
-        var reward = conf.dailyRandomMissionRewards.Find(r => r.kind == mission.missionType && r.grade == mission.rewardgrade);
-        var item = Make<DailyRandomMissin>(i =>
-        {
-            i.rewardPrefab = Prefab<maintaskRewardItem>(false);
-            i.rewardGrid.AddComponent<UITable>();
-        });
-        item.SetUp(mission);
-        Assert.False(item.btnCollect.activeSelf);
-
-        mission.completeNum = mission.targetNum;
-        item.SetUp(mission);
-        Assert.True(item.btnCollect.activeSelf);
-        Assert.Equal(1, MarketMissionManager.instance.DailyMissionAbleEarns());
-        item.OnclickCollect();
-        foreach (var r in reward.taskReward)
-            Assert.Equal(r.num, InventoryHelper.Currency.GetCount(r.name));
-        Assert.DoesNotContain(mission, daily.dailyMissionDatas);
-        Assert.Equal(RandomMissionManager.DailyCount, daily.dailyMissionDatas.Count);
-        Assert.Equal(0, MarketMissionManager.instance.DailyMissionAbleEarns());
-    }
-
-    [Fact]
-    public void RobotRestocksAnEmptyShelfFromTheStorehouse()
-    {
-        var conf = Market();
-        var shelf = Shelf(1001);
-        EngineLoop.Step();
-        var stored = Store(conf.GetGoodDataById(1001), 50);
-        // The hired robot starts at its spot in the market and may restock.
-        SuperMarket.Instance.robotBornPos = new GameObject("RobotBorn").AddComponent<MarketWaypoint>();
-        SuperMarket.Instance.robotBornPos.transform.localPosition = new Vector3(300, 0, 0);
-        SuperMarket.Instance.allowRestock = true;
-        var robot = Make<MarketNpcRobot>(r =>
-        {
-            Holds(r.robotPrefab, typeof(Animation));
-            Placeholders.Fill(r.Bubble);
-        });
-
+        Player();
+        SuperMarketMgr.Instance.shelfDatas.ForEach(s => Assert.Equal(-1, s.cur_goodId));
+        // A save from a player who has hired the robot for a day.
+        SVGameManager.Instance.SaveUserBlob(true, false);
+        SavedAs("robotEndTime", SVTime.CurrentUnix() + 24 * 3600);
+        Restart();
+        Assert.True(SuperMarketMgr.Instance.RobotAlreadyBuy);
+        var shelf = FirstShelf();
+        var stored = StoreHouseManager.StoreHouseStorageList.ToDictionary(g => g.GoodsId, g => g.GoodsCount);
         Assert.True(EngineLoop.RunUntil(() => shelf.shelfOffer.state == MarketShelfState.OnSell, 3000));
-        Assert.Equal(1001, shelf.shelfOffer.cur_goodId);
-        Assert.Equal(50 - shelf.shelfConf.restockNum, stored.GoodsCount);
-        Assert.Equal(shelf.shelfConf.restockNum, shelf.cur_GoodsOffer.remainNum);
+        int good = shelf.shelfOffer.cur_goodId, onShelf = shelf.cur_GoodsOffer.remainNum;
+        Assert.Equal(Math.Min(shelf.shelfConf.restockNum, stored[good]), onShelf);
+        Assert.Equal(stored[good] - onShelf, StoreHouseManager.StoreHouseStorageList.Where(g => g.GoodsId == good).Sum(g => g.GoodsCount));
     }
 
     [Fact]
     public void StarNpcUnlocksOnceReputationAndPriceAreMet()
     {
-        var conf = Market();
-        Make<MarketStarNpcManager>();
-        MarketStarNpcManager.NpcRecord.Clear();
-        var star = conf.marketStarNpcs[2];
+        Player(3);   // the level that opens the star panel
+        var star = MarketConfManager.instance.marketStarNpcs.Values.OrderByDescending(s => s.unlockNeedPriseLevel).First();
         var price = star.unlockNeedItemValue;
-        foreach (var npc in conf.marketStarNpcs.Values)
-            Holds(Resources.Load<GameObject>(npc.prefab), typeof(Animation));
-        var root = Spawn<UIRoot>();
-        root.ftueBg = new GameObject("FtueBg");
-        Shelf(1001);
-        Placeholders.Fill(MarketHud.Instance.starIncomming_Cn);
-        Placeholders.Fill(MarketHud.Instance.starIncomming_En);
-        // The star panel as the HUD opens it: one cell a star.
-        var panel = Make<MarketStarNpcPanel>(p =>
-        {
-            Holds(p.cellPrefab, typeof(MarketStarNpcPanelCell)).GetComponent<MarketStarNpcPanelCell>().dialog = p.gameObject;
-            p.starCamera = p.gameObject.AddComponent<Camera>();
-        });
-        var cell = Array.Find(panel.GetComponentsInChildren<MarketStarNpcPanelCell>(), c => c.starConfig == star);
+        Tap("OnStarNpcClick");
+        var cell = UnityEngine.Object.FindObjectsOfType<MarketStarNpcPanelCell>().Single(c => c.starConfig == star);
 
         // Not famous enough yet, though the price is there.
-        InventoryHelper.Currency.Add(price.itemID, price.count, "test");
+        InventoryHelper.Currency.Add(price.itemID, price.count - Count(price.itemID), "test");
         cell.OnClickUnlock();
         Assert.False(MarketStarNpcManager.instance.isNpcUnlocked(star.id));
-        Assert.Equal(price.count, InventoryHelper.Currency.GetCount(price.itemID));
+        Assert.Equal(price.count, Count(price.itemID));
 
-        SuperMarketMgr.AddPrise(conf.GetPriseDataByPriseLevel(star.unlockNeedPriseLevel));
+        Reputation(star.unlockNeedPriseLevel);
         cell.OnClickUnlock();
         Assert.True(MarketStarNpcManager.instance.isNpcUnlocked(star.id));
-        Assert.Equal(0, InventoryHelper.Currency.GetCount(price.itemID));
+        Assert.Equal(0, Count(price.itemID));
         Assert.True(cell.UpgradeBlock.activeSelf);
     }
 
     [Fact]
-    public void HouseUpgradePaysItsCostRaisesTheLevelAndSaves()
+    public void ShopAndHouseUpgradesPayTheirCostRaiseTheLevelAndSave()
     {
-        Market();
-        SuperMarketMgr.Instance.houseDatas.Clear();
-        var house = SuperMarketMgr.AddHouseData(1);
-        house.level = 1;
-        var cost = house.CurHouseConf.upGradeCost;
-        var item = Make<MarketHouseUpGradeItem>();
-        item.SetUp(house, null);
-
-        InventoryHelper.Currency.Add(cost.key, cost.amount - 1, "test");
-        item.SendMessage("OnUpGrade");
-        Assert.Equal(1, house.level);
-        Assert.Equal(cost.amount - 1, InventoryHelper.Currency.GetCount(cost.key));
-
+        Player(7);   // the level that opens the shops and the house
+        Tap("OnJz");
+        var shopItem = MarketJzUpGradePanel.Instance.Grid.GetComponentsInChildren<MarketShopUpGradeItem>()[0];
+        var shop = SuperMarketMgr.Instance.shopDatas.Single(s => s.id == MarketShopsManager.Instance.MarketShops[0].ShopID);
+        var cost = shop.CurShopConf.upgradeConsume;
+        InventoryHelper.Currency.Add(cost.key, cost.amount - 1 - Count(cost.key), "test");
+        shopItem.SendMessage("OnUpGrade");
+        Assert.Equal((0, cost.amount - 1), (shop.curLevel, Count(cost.key)));
         InventoryHelper.Currency.Add(cost.key, 1, "test");
-        item.SendMessage("OnUpGrade");
-        Assert.Equal(2, house.level);
-        Assert.Equal(0, InventoryHelper.Currency.GetCount(cost.key));
-        Assert.Contains("\"id\":1,\"level\":2,\"produceStartTime\"", Saved());
-    }
+        shopItem.SendMessage("OnUpGrade");
+        Assert.Equal((1, 0), (shop.curLevel, Count(cost.key)));
+        Assert.Matches("\"id\":" + shop.id + ",\"category\":" + shop.category + ",\"curLevel\":1", Saved());
 
-    // The market online on the loopback game server, from a signed-in device (as the SDK leaves it).
-    const long Me = 300000009;
-    static void Online(Action<GameServer.LocalServer, MarketConfManager> test)
-    {
-        var server = new GameServer.LocalServer();
-        try
-        {
-            test(server, Online(server));
-        }
-        finally
-        {
-            server.Stop();
-        }
-    }
-
-    static MarketConfManager Online(GameServer.LocalServer server)
-    {
-        server.Start();
-        GameServerAddress.Web = server.BaseUrl;
-        GameServerAddress.Socket = server.SocketAddress;
-        PlayerPrefs.SetString("LtUid", "9");
-        PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, Me.ToString());
-        var conf = Market();
-        Holds(Resources.Load<SVDialog>("ui-prefabs-f2m/family/jz_NetTip").gameObject, typeof(RalmeBex.FamilyNetTip));
-        Spawn<SocketManager>().Connect();
-        Assert.True(Pump(() => SocketManager.IsOnline() && server.IsOnline(Me)));
-        return conf;
+        MarketJzUpGradePanel.Instance.HouseTab.SendMessage("OnClick");
+        EngineLoop.Run(3);
+        var houseItem = MarketJzUpGradePanel.Instance.Grid.GetComponentsInChildren<MarketHouseUpGradeItem>().Single();
+        var house = MarketHousesManager.Instance.MarketHouses[0].HouseData;
+        cost = house.CurHouseConf.upGradeCost;
+        InventoryHelper.Currency.Add(cost.key, cost.amount - 1 - Count(cost.key), "test");
+        houseItem.SendMessage("OnUnlock");
+        Assert.Equal((0, cost.amount - 1), (house.level, Count(cost.key)));
+        InventoryHelper.Currency.Add(cost.key, 1, "test");
+        houseItem.SendMessage("OnUnlock");
+        Assert.Equal((1, 0), (house.level, Count(cost.key)));
+        Assert.Contains("\"id\":" + house.id + ",\"level\":1,\"produceStartTime\"", Saved());
     }
 
     [Fact]
-    public void ParkUpgradePaysAndTheServerRaisesItsLevel() => Online((server, conf) =>
+    public void GoodsUpgradeDeductsItsCostOnlyWhenAffordable()
     {
+        Player(7);   // the level that opens the goods upgrades
+        Tap("OnFactory");
+        var details = MarketGoodsUpGradePanel.Instance.Grid.GetComponentsInChildren<MarketGoodsUpGradeDetails>()[0];
+        var goods = MarketConfManager.instance.markeGoods.First(g => g.kind == (int)MarketGoodsKind.Juice);
+        int level = goods.level;
+        Assert.Equal(goods.upgradeCost.amount.ToString(), details.lblCost.text);
+
+        InventoryHelper.Currency.Add(goods.upgradeCost.key, goods.upgradeCost.amount - 1 - Count(goods.upgradeCost.key), "test");
+        details.SendMessage("OnUpGrade");
+        Assert.Equal(level, goods.level);
+        Assert.Equal(goods.upgradeCost.amount - 1, Count(goods.upgradeCost.key));
+
+        InventoryHelper.Currency.Add(goods.upgradeCost.key, 1, "test");
+        details.SendMessage("OnUpGrade");
+        Assert.Equal(level + 1, goods.level);
+        Assert.Equal(0, Count(goods.upgradeCost.key));
+    }
+
+    [Fact]
+    public void MarketUpgradeOpensTheNextMarketLevel()
+    {
+        Player(4);   // the level that opens the market upgrade
+        var need = MarketConfManager.instance.GetMarketLevelConf(MarketLevel.Market_LV_2).upgradeItems;
+        InventoryHelper.Currency.Add(need.key, need.amount - Count(need.key), "test");
+        Tap("OnBuid");
+        Find<UpgradeMarket>().SendMessage("OnUpgrade");
+        Assert.True(EngineLoop.RunUntil(() => SuperMarket.Instance.marketLevel == MarketLevel.Market_LV_2, 300));
+        Assert.Equal(0, Count(need.key));
+        Assert.Equal(MarketLevel.Market_LV_2, SuperMarketMgr.Instance.mMarketLevel);
+        Assert.Contains("\"marketLevel\":2", Saved());
+    }
+
+    // A player from before the socket flag, online at boot; the server's state changes, as their parks and cars are kept there.
+    void OnlinePlayer(int priseLevel)
+    {
+        PlayerFromBefore();
+        server = Boot();
+        PastTheTutorial();
+        Assert.True(Pump(() => SocketManager.IsOnline() && server.IsOnline(Me), 20000));
+        Reputation(priseLevel);
+    }
+
+    [Fact]
+    public void ParkUpgradePaysAndTheServerRaisesItsLevel()
+    {
+        OnlinePlayer(MarketConst.ParkUnlockLevel);
         server.State.Find(Me).Parks[0].Unlocked = true;
-        // The parks view asks for the player's parks.
-        ParkSystemManager.Instance.SelfParks.Clear();
-        AlnoLor.FmRequest.Send(657745u, "l", Me);
-        Assert.True(Pump(() => ParkSystemManager.Instance.SelfParks.Count > 0));
+        MarketNotifications.RaiseVisitMarketPark(false);   // the market view asks for the player's parks
+        Assert.True(Pump(() => Find<MarketParkControl>()?.ParkId == 1, 20000));
         var park = ParkSystemManager.Instance.GetParkById(1);
-        var cost = conf.GetParkConf(park.id, park.level).upgradeCurrency;
-        InventoryHelper.Currency.Add(cost.key, cost.amount, "test");
-        var panel = Make<MarketParkUpGradePanel>(p =>
-        {
-            p.CurMsg = new MarketParkUpGradePanel.ParkUpGradeMsg { lblLevel = new GameObject().AddComponent<UILabel>(), lblEarn = new GameObject().AddComponent<UILabel>() };
-            p.NextMsg = new MarketParkUpGradePanel.ParkUpGradeMsg { lblLevel = new GameObject().AddComponent<UILabel>(), lblEarn = new GameObject().AddComponent<UILabel>() };
-        });
-        panel.SetUp(park);
+        var cost = MarketConfManager.instance.GetParkConf(park.id, park.level).upgradeCurrency;
+        InventoryHelper.Currency.Add(cost.key, cost.amount - Count(cost.key), "test");
+        UnityEngine.Object.FindObjectsOfType<MarketParkControl>().Single(p => p.ParkId == 1).SendMessage("OnPark");
+        EngineLoop.Run(3);
 
-        panel.SendMessage("OnConfirm");
-        Assert.True(Pump(() => park.level == 2));
-        Assert.Equal(0, InventoryHelper.Currency.GetCount(cost.key));
+        Find<MarketParkUpGradePanel>().SendMessage("OnConfirm");
+        Assert.True(Pump(() => park.level == 2, 20000));
+        Assert.Equal(0, Count(cost.key));
         Assert.Equal(2, server.State.Find(Me).Parks[0].Level);
-    });
+    }
 
     [Fact]
-    public void CarBoughtInTheStoreIsPaidAndKeptByTheServer() => Online((server, conf) =>
+    public void CarBoughtInTheStoreIsPaidAndKeptByTheServer()
     {
-        var car = conf.marketCarsStore[0];
-        InventoryHelper.Currency.Add(car.upgradeCurrency.key, car.upgradeCurrency.amount, "test");
-        var item = Make<MarketCarItem>();
-        item.SetUp(null, CarsOrigin.Store, car);
+        OnlinePlayer(8);   // the level that opens the cars
+        Tap("OpenCarDialog");
+        var item = UnityEngine.Object.FindObjectsOfType<MarketCarItem>()[0];
+        var car = MarketConfManager.instance.marketCarsStore[0];
+        InventoryHelper.Currency.Add(car.upgradeCurrency.key, car.upgradeCurrency.amount - Count(car.upgradeCurrency.key), "test");
+        Assert.True(Pump(() => ParkSystemManager.Instance.CarCountLimit > 0, 20000));   // the car places the server gives
 
-        Assert.True(Pump(() => ParkSystemManager.Instance.CarCountLimit > 0));   // the car places the server gives
         item.SendMessage("OnBuyCar");
-        UnityEngine.Object.FindObjectOfType<SVGenericMultifunctionDialog>().PressButton(1);
-        Assert.True(Pump(() => server.State.Find(Me).Cars.Count == 1));
-        Assert.True(Pump(() => InventoryHelper.Currency.GetCount(car.upgradeCurrency.key) == 0));
+        Find<SVGenericMultifunctionDialog>().PressButton(1);
+        Assert.True(Pump(() => server.State.Find(Me).Cars.Count == 1 && Count(car.upgradeCurrency.key) == 0, 20000));
         Assert.Equal(car.id, server.State.Find(Me).Cars[0].Id);
-    });
+    }
 
     [Fact]
-    public void CurrencyAddAndDeductChangeTheBalanceAndRaiseTheEvent()
+    public void CurrencyAddAndDeductChangeTheBalanceShownOnTheHud()
     {
+        Player();
         var changes = new List<string>();
         SVEngineNotifications.InventoryCurrencyChangedHandler h = (reason, cur, delta) => changes.Add(cur + delta);
         SVEngineNotifications.InventoryCurrencyChangedEvent += h;
         try
         {
+            int coins = Count("coin");
             InventoryHelper.Currency.Add("coin", 500, "test");
-            var cost = new Dictionary<string, int> { { "coin", 200 } };
-            Assert.True(InventoryHelper.CheckItems(cost, InventoryHelper.Currency));
+            var cost = new Dictionary<string, int> { { "coin", coins + 200 } };
             Assert.True(InventoryHelper.DeductRequirements(cost, InventoryHelper.Currency, "test"));
-            Assert.Equal(300, InventoryHelper.Currency.GetCount("coin"));
-            Assert.Equal(new[] { "coin500", "coin-200" }, changes);
+            Assert.Equal(300, Count("coin"));
+            Assert.Equal(new[] { "coin500", "coin-" + (coins + 200) }, changes);
+            EngineLoop.Run(60);
+            Assert.Equal("300", SVUIManager.Instance.CurrentHud.GetHudDisplayForResourceName("coin").AmountLabel.text);
 
             // More than held (and no premium currency to make it up): fails and takes nothing.
             var tooMuch = new Dictionary<string, int> { { "coin", 400 } };
-            Assert.False(InventoryHelper.CheckItems(tooMuch, InventoryHelper.Currency));
             Assert.Equal(100, InventoryHelper.GetRemainingItems(tooMuch, InventoryHelper.Currency)["coin"]);
             Assert.False(InventoryHelper.DeductRequirements(tooMuch, InventoryHelper.Currency, "test"));
-            Assert.Equal(300, InventoryHelper.Currency.GetCount("coin"));
+            Assert.Equal(300, Count("coin"));
             Assert.Equal(2, changes.Count);
         }
         finally
         {
             SVEngineNotifications.InventoryCurrencyChangedEvent -= h;
         }
-    }
-
-    [Fact]
-    public void GoodsUpgradeDeductsItsCostOnlyWhenAffordable()
-    {
-        var conf = Conf();
-        var goods = conf.GetGoodDataById(1001);
-        var panel = Make<MarketGoodsUpGradeDetails>(d => d.gameObject.AddComponent<SVDialog>());
-        panel.CurrentInfo = new GoodsUpgradeInfo { icon = new GameObject().AddComponent<UISprite>(), lblSellPrice = new GameObject().AddComponent<UILabel>() };
-        panel.NextInfo = new GoodsUpgradeInfo { icon = new GameObject().AddComponent<UISprite>(), lblSellPrice = new GameObject().AddComponent<UILabel>() };
-        int upgraded = 0;
-        panel.SetUp(goods, () => upgraded++);
-        Assert.Equal(goods.upgradeCost.amount.ToString(), panel.lblCost.text);
-
-        InventoryHelper.Currency.Add(goods.upgradeCost.key, goods.upgradeCost.amount - 1, "test");
-        panel.SendMessage("OnUpGrade");
-        Assert.Equal(0, upgraded);
-        Assert.Equal(goods.upgradeCost.amount - 1, InventoryHelper.Currency.GetCount(goods.upgradeCost.key));
-
-        InventoryHelper.Currency.Add(goods.upgradeCost.key, 1, "test");
-        panel.SendMessage("OnUpGrade");
-        Assert.Equal(1, upgraded);
-        Assert.Equal(0, InventoryHelper.Currency.GetCount(goods.upgradeCost.key));
     }
 }

@@ -64,6 +64,10 @@ namespace UnityEngine
             s.time = 0f;
             s.normalizedTime = 0f;
             s.enabled = true;
+            // Nothing animates, so a clip runs to its end at once: its events reach the object on the next frame.
+            var events = s.clip?.eventList.OrderBy(e => e.time).ToList();
+            if (events?.Count > 0)
+                EngineLoop.Post(() => events.ForEach(e => { if (this && gameObject.activeInHierarchy) gameObject.SendMessage(e.functionName, null, SendMessageOptions.DontRequireReceiver); }));
             return true;
         }
         public void CrossFade(string animation) { Play(animation); }

@@ -58,6 +58,7 @@ namespace UnityEngine
             {
                 if (!go.activeInHierarchy) return;
                 if (c is MonoBehaviour mb && !mb.destroyed) mb.Wake();
+                else if (c is Animation a && a.playAutomatically && a.clip != null) a.Play();
             }
             foreach (var child in go.tr.children.ToArray())
                 if (child.gameObject.activeSelfFlag && go.activeInHierarchy) Activate(child.gameObject);
