@@ -24,7 +24,7 @@ public static class FirstScene
         typeof(MarketRewardsManager), typeof(MarketExtraRewardsManager), typeof(FreeVideoManager),
         typeof(SocialDailyBonusManager_New), typeof(MotdManager), typeof(LandExpansionManager), typeof(DownloadNoticePic),
         typeof(FriendAppendBlobManager), typeof(FamilyChatManager), typeof(SVActionManager), typeof(DialogManager), typeof(MarketUIManager),
-        typeof(ToasterHelper),
+        typeof(ToasterHelper), typeof(EventMerchantComponent),
         // The engine's shim of the game: the player's progress (level, xp) that the save reports.
         typeof(GameToEngineShim),
     };
@@ -68,7 +68,12 @@ public static class FirstScene
         // The tutorial's flow lies over the market state: it has no HUD of its own.
         SceneObject("ForcedQuestFlowState", typeof(ForcedQuestFlowState)).GetComponent<ForcedQuestFlowState>().HudPrefab = null;
         SceneObject("MiniHudState", typeof(MiniHudState));
+        // The farm's builders, hidden while the player visits a friend and shown again on coming home.
+        SceneObject("BuildingHeroController", typeof(BuildingHeroController));
         MoneyTree();
+        FarmObject("Beehive", typeof(MillCollect));
+        OrderBoard();
+        TradingDialog();
         // The tool interaction of the board (tutorial steps ask for its tool window).
         SceneObject("ToolInteractController", typeof(ToolInteractController));
     }
@@ -113,7 +118,7 @@ public static class FirstScene
     // market prefabs (Resources supermarket/Market_LV_n) are made with the shelves that the market config lists.
     static void MarketState()
     {
-        var hud = Prefab("MarketHud", typeof(SVHud), typeof(MarketHud));
+        var hud = Prefab("MarketHud", typeof(SVHud), typeof(MarketHud), typeof(HUD));
         var m = hud.GetComponent<MarketHud>();
         Blank(m, "cur_Market");
         foreach (var name in new[] { "coin", "key" }) Display(Child<UISprite>(m, name).gameObject, name, typeof(SVHudResourceDisplay));
@@ -134,6 +139,8 @@ public static class FirstScene
         // The star panel's cell points back at the panel it lies in.
         var stars = m.starNpcDialog.GetComponent<MarketStarNpcPanel>();
         stars.cellPrefab.GetComponent<MarketStarNpcPanelCell>().dialog = stars.gameObject;
+        // The settings dialog's account tab shows the account page (a tab's page that code sets is the event dialog's).
+        m.settingDialog.GetComponent<GameSettingsDialog>().accountTab.targetPrefab = Prefab("AccountPage", typeof(GameSettingsAccountPage));
         m.burstEffectBg.AddComponent<MParticleScaler>();
         m.shangxintip.AddComponent<UIForwardEvents>();
         // The shelves' skin-change button.
@@ -177,6 +184,59 @@ public static class FirstScene
         Resources.Load<GameObject>("prefabs/characters/xiong_touzhai").AddComponent<Animation>();
         tree.gameObject.SetActive(true);
         thief.gameObject.SetActive(true);
+    }
+
+    // A world object of the farm, tied to its game-data entry of the same name (the player taps it).
+    static void FarmObject(string id, Type behaviour)
+    {
+        var go = Fill(new GameObject(id), typeof(SVDataScript), behaviour);
+        go.GetComponent<SVDataScript>().ProtoInstanceName = id;
+        go.SetActive(true);
+    }
+
+    // The farm's order board, which the HUD's shortcut and the daily work's order task lead to by its name: its merchant's
+    // offers open in its dialog.
+    static void OrderBoard()
+    {
+        var board = Fill(new GameObject("Order_Board_01"), typeof(OrderboardShortCut), typeof(MerchantBehavior), typeof(OrderboardMerchantComponent));
+        board.GetComponent<OrderboardMerchantComponent>().merchantId = "OrderBoard_01";
+        board.SetActive(true);
+        OrderCell(board.GetComponent<MerchantBehavior>().MerchantDialogPrefab.GetComponent<OrderBoardMerchantDialog>().MerchantOfferCellPrefab, typeof(MerchantOfferCell));
+        // The event's orders tab (its prefab, named in the event's data) holds the same order cells.
+        OrderCell(Resources.Load<GameObject>("EventOfferPanel").GetComponent<EventOfferPanel>().OfferCellPrefab, typeof(EventOfferCell));
+    }
+
+    // A merchant's order cell has one goods slot (an order asks for one item), no title label (the cell's Setup would
+    // name an item it has not yet been given) and no merchant dialog of its own (it finds the order board's on starting).
+    static void OrderCell(GameObject cell, Type script)
+    {
+        var order = Fill(cell, script).GetComponent<MerchantOfferCell>();
+        foreach (var part in new[] { "TitleLabel", "Icon2", "Icon3", "MerchantUI" }) Blank(order, part);
+        cell.SetActive(true);
+    }
+
+    // The trading dialog (opened by its type): its tabs show the world's and the friends' stalls (each in a scroll list
+    // that it fills), then the player's own stall (the stall tab).
+    static void TradingDialog()
+    {
+        var go = Resources.Load<SVDialog>("CommunityDialog").gameObject;
+        var dialog = Fill(go, typeof(CommunityDialog)).GetComponent<CommunityDialog>();
+        var tabs = dialog.TradeSellTab.transform.parent;
+        dialog.Tabs = new[] { Child<GameSettingsTab>(tabs, "WorldTab"), Child<GameSettingsTab>(tabs, "FriendsTab"), dialog.TradeSellTab };
+        foreach (var tab in new[] { TradeBuyPanel_New.TradingTab.Global, TradeBuyPanel_New.TradingTab.Friends })
+        {
+            var stalls = Child<TradeBuyPanel_New>(dialog, tab + "Panel");
+            stalls.TabType = tab;
+            dialog.Tabs[(int)tab].target = Fill(stalls.gameObject, typeof(TradeBuyPanel_New), typeof(SVSimpleStreamingScrollPanel));
+            // A stall's row: its name, the grid of its offers and the place of its owner's card.
+            var row = Prefab("StallRow");
+            Child<UILabel>(row.transform, "ShopName");
+            Child<UIGrid>(row.transform, "Offers");
+            new GameObject("FriendCardAnchor").transform.SetParent(row.transform, false);
+            stalls.GetComponent<SVSimpleStreamingScrollPanel>().CellPrefab = row;
+        }
+        dialog.TradeSellTab.target = Fill(Child<TradeSellPanel>(dialog, "StallPanel").gameObject, typeof(TradeSellPanel));
+        go.SetActive(true);
     }
 
     // The rank dialog: each tab holds the marker of its rank type, and RankSort puts the tabs of the current game

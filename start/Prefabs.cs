@@ -33,6 +33,14 @@ static class Prefabs
         // A park's dialogs: its upgrade (the player's park), the idle cars to park (a friend's).
         Placeholders.Hold(typeof(MarketParkControl), "ParkUpGradeDialog", typeof(MarketParkUpGradePanel));
         Placeholders.Hold(typeof(MarketParkControl), "CarsIdelDialog", typeof(MarketCarsIdlePanel));
+        // The HUD's dialog of the friends' help (asked for its SVDialog first).
+        Placeholders.Hold(typeof(HUD), "stealHelpPrefab", typeof(HaoYouBangZhuDialog));
+        // The character button's role dialog, whose buy-role button opens the buy-role dialog; its three feed items'
+        // icon, owned and price slots, and the two labels of each cost.
+        Placeholders.Hold(typeof(MarketHud), "CharacterDialog", typeof(JueseUpDialog));
+        Placeholders.Hold(typeof(JueseUpDialog), "buyRoleDialogPrefab", typeof(BuyRoleDialog));
+        foreach (var item in new[] { "itemIcon", "itemBuy", "itemKey" }) Placeholders.Hold(typeof(JueseUpDialog), item, () => 3);
+        foreach (var cost in new[] { "levelUpCost", "levelUpSpCost", "label_buyCost" }) Placeholders.Hold(typeof(JueseUpDialog), cost, () => 2);
 
         // The market's decoration places, one for each container id of the config (of any market level).
         Placeholders.Hold(typeof(MarketDecorationSetting), "arrFloorContainer", () => Containers(DecorateType.Floor));
@@ -61,8 +69,19 @@ static class Prefabs
         Func<int> additions = () => MarketSkillManager.Instance.MarketSkillAdditionList.GroupBy(a => (a.id, a.level)).Max(g => g.Count());
         Placeholders.Hold(typeof(MarketSkillItem), "arrEffectDescLabel", additions);
         Placeholders.Hold(typeof(MarketSkillItem), "arrEffectValueLabel", additions);
+        // The catch-the-cow game (daily work's TinyGame/CatchCow): its cows run, and it shows the day's three free throws.
+        Placeholders.Hold("TinyGame/CatchCow", typeof(CatchCow));
+        Placeholders.Hold(typeof(CatchCowiOS), "cowPrefab", typeof(CowBehaivor));
+        Placeholders.Hold(typeof(CatchCowiOS), "lifeObjs", () => 3);
         // The daily bonus wheel's slots, one for each prize it assigns (2 coin, 2 key and 8 goods prizes).
         Placeholders.Hold(typeof(SocialDailyBonusWheel), "Slots", () => 2 + 2 + 8);
+        // The order board's merchant dialog.
+        Placeholders.Hold(typeof(MerchantBehavior), "MerchantDialogPrefab", typeof(OrderBoardMerchantDialog));
+        // The event dialog's tabs, one for each tab of an event's data.
+        Placeholders.Hold(typeof(EventMainDialog), "Tabs", () => SVProtoDatabase.GetDataByType<ProtoEvent>().Values.Max(e => e.gemTabs.Length));
+        // The event's orders tab: a place for each order that an event's merchant holds.
+        Placeholders.Hold(typeof(EventOfferPanel), "OfferCellAnchors", () => SVProtoDatabase.GetDataByType<ProtoMerchant>()
+            .Where(m => m.Key.StartsWith(EventMerchantComponent.EventMerchantIDPrefix)).Max(m => m.Value.maxOffers));
         // The small gift dialog's buy and collect buttons, and its rows for a gift of two items and of three.
         Placeholders.Hold(typeof(GiftPackageDialog_Small), "clickBtnObj", () => 2);
         Placeholders.Hold(typeof(GiftPackageDialog_Small), "itemList_2", () => 2);
