@@ -142,7 +142,7 @@ public class MarketDataManager : MonoBehaviour, IUserBlobCallbacks2
         }
 
         //当前商铺里的购物车
-        if (SuperMarket.Instance.buyersPool != null && SuperMarket.Instance.buyersPool.Count > 0)
+        if (SuperMarket.Instance != null && SuperMarket.Instance.buyersPool != null && SuperMarket.Instance.buyersPool.Count > 0)
         {
             int num = SuperMarket.Instance.buyersPool.Count;
             for (int i = 0; i < num; i++)

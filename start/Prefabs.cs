@@ -48,7 +48,12 @@ static class Prefabs
         Placeholders.Hold(typeof(MarketDecorationSetting), "arrGuaContainer", () => Containers(DecorateType.Guajian));
         Placeholders.Hold(typeof(MarketDecorationSetting), "arrBaiContainer", () => Containers(DecorateType.Baijian));
         // The storehouse's goods kind tabs (by the kind's number) and their red points (by the kind's number - 1).
-        Placeholders.Hold(typeof(StoreHousePanel), "ItemTable", () => Enum.GetValues(typeof(MarketGoodsKind)).Cast<int>().Max() + 1);
+        // A tab shows its kind's goods; the first kind's is the one selected as the panel opens.
+        Placeholders.Hold(typeof(StoreHousePanel), "ItemTable", () => Enum.GetValues(typeof(MarketGoodsKind)).Cast<int>().Max() + 1, (tab, kind) =>
+        {
+            UIEventListener.Get((GameObject)tab).onClick += go => NGUITools.FindInParents<StoreHousePanel>(go).UpdateItemForType(kind);
+            if (kind == (int)MarketGoodsKind.Juice) NGUITools.FindInParents<StoreHousePanel>((GameObject)tab).DefaultSelectTab = (GameObject)tab;
+        });
         Placeholders.Hold(typeof(StoreHousePanel), "RedPoint", () => Enum.GetValues(typeof(MarketGoodsKind)).Length);
         // The welfare dialog's tabs by their type's number; the growth and newbie tabs show their gift's page.
         Placeholders.Hold(typeof(WelfareDialog), "arrTabs", () => Enum.GetValues(typeof(EnumTabType)).Cast<int>().Max() + 1, (tab, i) =>

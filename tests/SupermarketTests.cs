@@ -363,6 +363,56 @@ public class SupermarketTests : Scene, IDisposable
     }
 
     [Fact]
+    public void DecorationPickedInThePanelIsPaidAndPlacedInTheNextFreeSpot()
+    {
+        Player(6);   // the level that opens the decoration
+        var wood = MarketConfManager.instance.marketDecorates.Find(d => d.kind == (int)DecorateType.Floor && d.cost.key == "coin");
+        int spot = MarketConfManager.instance.GetContainerIdByMarketLevel((int)SuperMarketMgr.Instance.mMarketLevel, wood.kind)[0];
+        InventoryHelper.Currency.Add("coin", wood.cost.amount - Count("coin"), "test");
+        Tap("OpenDecorateDialog");
+        MarketDecoratePanel.Instance.FloorTab.SendMessage("OnClick");
+        EngineLoop.Run(3);
+        var cards = MarketDecoratePanel.Instance.itemContainer.GetComponentsInChildren<MarketDecorateItem>();
+        cards[MarketConfManager.instance.GetDecorations(DecorateType.Floor).IndexOf(wood)].SendMessage("OnCheck");
+        EngineLoop.Run(3);
+
+        // The editor's button places it: paid, in the first free spot, and saved.
+        MarketDecorateEditorTools.instance.SendMessage("OnSetting");
+        EngineLoop.Run(3);
+        Assert.Equal(0, Count("coin"));
+        Assert.Equal(wood.id, MarketDecorationSetting.Instance.arrFloorContainer[spot].GetComponentInChildren<DecorateItem>().decorateConf.id);
+        Assert.Contains("\"DecorateId\":" + wood.id, Saved());
+
+        // Nothing left to pay with: the next spot stays empty.
+        MarketDecorateEditorTools.instance.SendMessage("OnSetting");
+        Assert.Single(SuperMarketMgr.Instance.decorateLoadDatas, d => d.DecorateId == wood.id);
+    }
+
+    [Fact]
+    public void StockOrderedInTheStorehouseIsPaidSavedAndLandsInStorage()
+    {
+        Player(2);
+        var cola = MarketConfManager.instance.GetGoodDataById(1001);
+        int stocked = StoreHouseManager.StoreHouseStorageList.Where(g => g.GoodsId == cola.id).Sum(g => g.GoodsCount), cost = StoreHouseManager.StockCount * cola.restockPrice;
+        InventoryHelper.Currency.Add("coin", cost - Count("coin"), "test");
+        Tap("OnStoreHouse");
+        EngineLoop.Run(3);
+        StoreHousePanel.instance.StoreHouseMenuCreator.itemList.Single(c => c.cur_conf == cola).SendMessage("OnClick");
+        EngineLoop.Run(3);
+        Find<StockConfirmDialog>().SendMessage("OnConfirm");
+        EngineLoop.Run(3);
+        Assert.Equal(0, Count("coin"));
+        Assert.Matches("\"StockItemList\":\\[\\{\"GoodsId\":" + cola.id, Saved());
+
+        // The player comes back after the order's time: it has landed in the storehouse.
+        SavedAs("StockEndDateTime", SVTime.CurrentUnix() - 1);
+        Restart();
+        Assert.True(EngineLoop.RunUntil(() => StoreHouseManager.StoreHouseStockList.Count == 0, 100));
+        Assert.Equal(stocked + StoreHouseManager.StockCount, StoreHouseManager.StoreHouseStorageList.Where(g => g.GoodsId == cola.id).Sum(g => g.GoodsCount));
+        Assert.Matches("\"StockItemList\":\\[\\]", Saved());
+    }
+
+    [Fact]
     public void MarketUpgradeOpensTheNextMarketLevel()
     {
         Player(4);   // the level that opens the market upgrade
