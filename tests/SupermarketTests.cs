@@ -397,7 +397,9 @@ public class SupermarketTests : Scene, IDisposable
         InventoryHelper.Currency.Add("coin", cost - Count("coin"), "test");
         Tap("OnStoreHouse");
         EngineLoop.Run(3);
-        StoreHousePanel.instance.StoreHouseMenuCreator.itemList.Single(c => c.cur_conf == cola).SendMessage("OnClick");
+        var card = StoreHousePanel.instance.StoreHouseMenuCreator.itemList.Single(c => c.cur_conf == cola);
+        Assert.Equal("Cola", card.desc.text);
+        card.SendMessage("OnClick");
         EngineLoop.Run(3);
         Find<StockConfirmDialog>().SendMessage("OnConfirm");
         EngineLoop.Run(3);
@@ -410,6 +412,17 @@ public class SupermarketTests : Scene, IDisposable
         Assert.True(EngineLoop.RunUntil(() => StoreHouseManager.StoreHouseStockList.Count == 0, 100));
         Assert.Equal(stocked + StoreHouseManager.StockCount, StoreHouseManager.StoreHouseStorageList.Where(g => g.GoodsId == cola.id).Sum(g => g.GoodsCount));
         Assert.Matches("\"StockItemList\":\\[\\]", Saved());
+    }
+
+    [Fact]
+    public void DiscountGiftsButtonOpensItsDialogWhichCloses()
+    {
+        Player();
+        Tap("OnGiftTeHuiClick");
+        var dialog = Find<MarketDiscountGiftsDialog>();
+        Assert.True(dialog != null && SVUIManager.Instance.AnyOpenDialogs());
+        dialog.SendMessage("OnClose");
+        Assert.True(EngineLoop.RunUntil(() => Find<MarketDiscountGiftsDialog>() == null && !SVUIManager.Instance.AnyOpenDialogs(), 100));
     }
 
     [Fact]
