@@ -122,9 +122,9 @@ public class SVGameManager : LTComm.UnitySingleton<SVGameManager>
         RestoreAll(_ownMembers);
         _loadProgress = 0.9f;
         yield return null;
+        SVEntityChunkManager.RaiseAllEntitiesLoaded();
         _loadProgress = 1f;
         SVEngineNotifications.RaiseGameDidLoad();
-        SVEntityChunkManager.RaiseAllEntitiesLoaded();
     }
 
     public float getScenesLoadPorgress()

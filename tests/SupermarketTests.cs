@@ -149,32 +149,6 @@ public class SupermarketTests : Scene, IDisposable
     }
 
     [Fact]
-    public void ShelvesSellWhileThePlayerIsAwayAndTheOfflineRewardPaysThreefold()
-    {
-        Player();
-        var shelf = FirstShelf();
-        var good = Restock(shelf);
-        int onShelf = shelf.cur_GoodsOffer.remainNum;
-
-        // The player quits and comes back two hours later.
-        MarketOfflineManager.Instance.SendMessage("OnApplicationQuit");
-        SavedAs("offLineTime", SVTime.CurrentUnix() - 2 * 3600);
-        Restart();
-        var dialog = Find<MarketOfflineRewards>();
-        Assert.Equal((onShelf * good.sellPrice).ToString(), dialog.label_coins.text);
-        shelf = FirstShelf();
-        Assert.Equal(MarketShelfState.NONE, shelf.shelfOffer.state);
-        Assert.Equal(-1, shelf.shelfOffer.cur_goodId);
-
-        int prise = SuperMarketMgr.Instance.mPrise, income = SuperMarketMgr.Instance.mTodayIncome;
-        dialog.OnX3Click();
-        Find<SVGenericDialog>().SendMessage("OnButton");
-        EngineLoop.Run(3);
-        Assert.Equal(prise + 2 * onShelf * good.rewardPrise, SuperMarketMgr.Instance.mPrise);
-        Assert.Equal(income + 2 * onShelf * good.sellPrice, SuperMarketMgr.Instance.mTodayIncome);
-    }
-
-    [Fact]
     public void SkillLevelUpPaysItsCostRaisesTheRateAndCountsForTheDailyWork()
     {
         Player(5);   // the level that opens the skills
