@@ -27,14 +27,12 @@ public static class FirstScene
         typeof(ToasterHelper), typeof(EventMerchantComponent),
         // The engine's shim of the game: the player's progress (level, xp) that the save reports.
         typeof(GameToEngineShim),
+        // The channel's near-by manager (the payment channel's id that the charges ask).
+        typeof(NearByManager),
     };
 
     public static void Create()
     {
-        // The family main panel's chat tab holds the family chat; its member rows and info page scroll.
-        Placeholders.Hold(typeof(RalmeBex.FamilyMainPanel), "liaotian", typeof(FamilyChatScript));
-        Placeholders.Hold(typeof(FamilyMemberContent), "memberItemPrefab", typeof(UIForwardEvents));
-        Placeholders.Hold(typeof(RalmeBex.FamilyInfoContent), "dragPanel", typeof(UIDraggablePanel));
         SceneObject("LanguageMgr", typeof(LanguageMgr));
         // The scene's sound object: the market's music (its looping ambience, whose pitch the market's mode sets) and
         // the music manager.
@@ -63,6 +61,8 @@ public static class FirstScene
         register.SetActive(true);
         MarketState();
         RankDialog();
+        ChatDialog();
+        FriendsDialog();
         NoticePage();
         FamilyWelfarePage();
         // The scene's other game states, entered when the game pushes them.
@@ -73,6 +73,9 @@ public static class FirstScene
         // The farm's builders, hidden while the player visits a friend and shown again on coming home.
         SceneObject("BuildingHeroController", typeof(BuildingHeroController));
         MoneyTree();
+        // The family's house on the map: a tap enters the family (its main panel for a member, else the family list).
+        SceneObject("FamilyTouchTap", typeof(FamilyTouchTap));
+        FamilyTaskChests();
         FarmObject("Beehive", typeof(MillCollect));
         OrderBoard();
         TradingDialog();
@@ -253,17 +256,80 @@ public static class FirstScene
         var panel = Fill(go, typeof(RanklistPanel), typeof(RankSort)).GetComponent<RanklistPanel>();
         var tabs = new[]
         {
-            (panel.Farm, RankType.FARMLEVEL), (panel.Family, RankType.FAMILYLEVEL), (panel.Persengongxian, RankType.FAMILYPERSONCONTRIBUTTION),
-            (panel.PersonHongbao, RankType.FAMILYREDPACK), (panel.Taoniu, RankType.TAONIU), (panel.Cointree, RankType.COINTREE),
-            (panel.SuperMarket, RankType.MARKETLEVEL), (panel.SuperMarketSell, RankType.MARKETSELL),
+            (panel.Farm, RankType.FARMLEVEL, "OnTabFarmSelect"), (panel.Family, RankType.FAMILYLEVEL, "OnTabFamilySelect"),
+            (panel.Persengongxian, RankType.FAMILYPERSONCONTRIBUTTION, "OnPersonContri"), (panel.PersonHongbao, RankType.FAMILYREDPACK, "OnFamilyRedpack"),
+            (panel.Taoniu, RankType.TAONIU, "OnTaoniu"), (panel.Cointree, RankType.COINTREE, "OnCornTree"),
+            (panel.SuperMarket, RankType.MARKETLEVEL, "OnTabMarketLevelSelect"), (panel.SuperMarketSell, RankType.MARKETSELL, "OnTabMarketSellSelect"),
         };
-        foreach (var (tab, type) in tabs)
+        foreach (var (tab, type, handler) in tabs)
         {
             tab.type = type;
+            // A tap on the tab asks the panel for its ranks.
+            var message = tab.gameObject.AddComponent<UIButtonMessage>();
+            message.target = go;
+            message.functionName = handler;
             Fill(tab.gameObject, typeof(RankBonusTip), typeof(SVTab), typeof(RalmeBex.TabSelect)).SetActive(true);
         }
         go.GetComponent<RankSort>().BonusItems = tabs.Select(t => t.Item1).ToList();
         go.SetActive(true);
+    }
+
+    // The family panel's task page opens the day's chests: the dialog counts the chests opened, its nine chests (boxNum)
+    // open as the player taps them.
+    static void FamilyTaskChests()
+    {
+        var panel = Resources.Load<SVDialog>("FamilyMainPanel").GetComponent<RalmeBex.FamilyMainPanel>();
+        var go = Fill(panel.renwu.OrderboardBonusRewardsDialogPrefab.gameObject, typeof(FamilyTaskBonusRewardsDialog));
+        for (int i = 0; i < 9; i++) Fill(Child<Transform>(go.transform, "Box" + i).gameObject, typeof(FamilyTaskBonusReward)).SetActive(true);
+        go.SetActive(true);
+    }
+
+    // The chat dialog that the HUD's mini chat opens: its world, family and notices pages (the world's shown first), a tab for
+    // each that shows its page and tells the dialog, and on each page the handler that fills it from the chat managers.
+    static void ChatDialog()
+    {
+        var go = Resources.Load<SVDialog>("ui/prefabs/friend/NEWMessage").gameObject;
+        var dialog = Fill(go, typeof(NewChatDialog)).GetComponent<NewChatDialog>();
+        dialog.WorldChatPage.AddComponent<NewChatDiaog_WorldChatHandler>().dialog = dialog;
+        dialog.FamilyChatPage.AddComponent<NewChatDiaog_FamilyChatHandler>().dialog = dialog;
+        dialog.SystemInfoPage.AddComponent<NewChatDiaog_NotifyHandler>().dialog = dialog;
+        Tabs(go, (dialog.WorldChatPage, "OnWorldChatClicked"), (dialog.FamilyChatPage, "OnFamilyChatClicked"), (dialog.SystemInfoPage, "OnSystemInfoClicked"));
+        go.SetActive(true);
+    }
+
+    // The friends dialog that the HUD's friends button opens: its tabs of the friend list (shown first), the invitations
+    // and the search, each page a grid of friend cells.
+    static void FriendsDialog()
+    {
+        var go = Resources.Load<SVDialog>("uiprefabfolder/friendPanel").gameObject;
+        var panel = Fill(go, typeof(FriendSystemPanel)).GetComponent<FriendSystemPanel>();
+        UnityEngine.Object.DestroyImmediate(panel.DefultTab.gameObject);
+        var pages = new[] { typeof(FriendListContent), typeof(FriendInviteContent), typeof(FriendSearchContent) }.Select(type =>
+        {
+            var page = new GameObject(type.Name);
+            page.transform.SetParent(go.transform, false);
+            return (Fill(page, type), (string)null);
+        }).ToArray();
+        panel.DefultTab = Tabs(go, pages)[0];
+        go.SetActive(true);
+    }
+
+    // A dialog's tabs, each showing its page (the first page shown, the others hidden) and sending the dialog its message.
+    static RalmeBex.TabSelect[] Tabs(GameObject dialog, params (GameObject page, string message)[] pages)
+    {
+        var holder = new GameObject("Tabs");
+        holder.transform.SetParent(dialog.transform, false);
+        return pages.Select((p, i) =>
+        {
+            var tab = Fill(new GameObject(p.page.name + "Tab"), typeof(SVTab), typeof(RalmeBex.TabSelect), typeof(UIButtonMessage));
+            tab.transform.SetParent(holder.transform, false);
+            tab.GetComponent<RalmeBex.TabSelect>().target = p.page;
+            tab.GetComponent<UIButtonMessage>().target = dialog;
+            tab.GetComponent<UIButtonMessage>().functionName = p.message;
+            tab.SetActive(true);
+            p.page.SetActive(i == 0);
+            return tab.GetComponent<RalmeBex.TabSelect>();
+        }).ToArray();
     }
 
     // The friends dialog's message tab: its page (a prefab of its own, made when the tab is first chosen) lists the

@@ -24,6 +24,18 @@ static class Prefabs
         Placeholders.Hold(typeof(MarketHud), "MarketJzUpGradeDialog", typeof(MarketJzUpGradePanel));
         Placeholders.Hold(typeof(MarketHud), "starNpcDialog", typeof(MarketStarNpcPanel));
         Placeholders.Hold(typeof(MarketHud), "CarDialog", typeof(MarketCarsPanel));
+        // A friend's cell opens the friend's details.
+        Placeholders.Hold(typeof(FriendSystemCell), "friendDetailsDialog", typeof(FriendDetails));
+        // The family main panel's chat tab holds the family chat; its member rows and info page scroll.
+        Placeholders.Hold(typeof(RalmeBex.FamilyMainPanel), "liaotian", typeof(FamilyChatScript));
+        Placeholders.Hold(typeof(FamilyMemberContent), "memberItemPrefab", typeof(UIForwardEvents));
+        Placeholders.Hold(typeof(RalmeBex.FamilyInfoContent), "dragPanel", typeof(UIDraggablePanel));
+        // The ranks' award of the player's rank.
+        Placeholders.Hold(typeof(RanklistPanel), "awardPrefab", typeof(RankAwardPanle));
+        // The family list's create button opens the family creation.
+        Placeholders.Hold(typeof(RalmeBex.FamilyListPanel), "CreateFamilyDialog", typeof(RalmeBex.FamilyCreatePanel));
+        // The pay confirm, a dialog opened as a GameObject (its frame asked for after its script).
+        Placeholders.Hold("prefab_res/Resources/ui/prefabs/friend/erciqueren", typeof(SVDialog), typeof(CharacterConfirm));
         Placeholders.Hold(typeof(MarketHud), "WelfareDialog", typeof(WelfareDialog));
         Placeholders.Hold("uiprefabfolder/friendPanel", typeof(FriendMainDialog));
         // The missions dialog's pages (main task, daily missions, achievements); the discount gifts dialog.
@@ -42,6 +54,8 @@ static class Prefabs
         Placeholders.Hold(typeof(JueseUpDialog), "buyRoleDialogPrefab", typeof(BuyRoleDialog));
         foreach (var item in new[] { "itemIcon", "itemBuy", "itemKey" }) Placeholders.Hold(typeof(JueseUpDialog), item, () => 3);
         foreach (var cost in new[] { "levelUpCost", "levelUpSpCost", "label_buyCost" }) Placeholders.Hold(typeof(JueseUpDialog), cost, () => 2);
+        // The rank list's award dialog, opened on a tab whose last week's rank award is waiting.
+        Placeholders.Hold(typeof(RanklistPanel), "awardPrefab", typeof(RankAwardPanle));
 
         // The market's decoration places, one for each container id of the config (of any market level).
         Placeholders.Hold(typeof(MarketDecorationSetting), "arrFloorContainer", () => Containers(DecorateType.Floor));
