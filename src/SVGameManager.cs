@@ -59,8 +59,7 @@ public class SVGameManager : LTComm.UnitySingleton<SVGameManager>
 
     private void Update()
     {
-        // (the market's part of the save is read from the open market: a save asked before it opens waits for it)
-        if (_saveRequested && _savePauseCount == 0 && _loaded && SuperMarket.Instance != null)
+        if (_saveRequested && _savePauseCount == 0 && _loaded)
         {
             SaveUserBlob();
         }

@@ -25,6 +25,8 @@ public static class FirstScene
         typeof(SocialDailyBonusManager_New), typeof(MotdManager), typeof(LandExpansionManager), typeof(DownloadNoticePic),
         typeof(FriendAppendBlobManager), typeof(FamilyChatManager), typeof(SVActionManager), typeof(DialogManager), typeof(MarketUIManager),
         typeof(ToasterHelper), typeof(EventMerchantComponent),
+        // The engine's shim of the game: the player's progress (level, xp) that the save reports.
+        typeof(GameToEngineShim),
     };
 
     public static void Create()
@@ -143,6 +145,9 @@ public static class FirstScene
         }
         // The game's settings prefab.
         Fill(Resources.Load("GlobalConfig") as GameObject, typeof(GlobalConfigSingleton)).SetActive(true);
+        // The star panel's cell points back at the panel it lies in.
+        var stars = m.starNpcDialog.GetComponent<MarketStarNpcPanel>();
+        stars.cellPrefab.GetComponent<MarketStarNpcPanelCell>().dialog = stars.gameObject;
         // The settings dialog's account tab shows the account page (a tab's page that code sets is the event dialog's).
         m.settingDialog.GetComponent<GameSettingsDialog>().accountTab.targetPrefab = Prefab("AccountPage", typeof(GameSettingsAccountPage));
         m.burstEffectBg.AddComponent<MParticleScaler>();
@@ -155,9 +160,22 @@ public static class FirstScene
         state.HudPrefab = hud;
         SVEngineNotifications.GameDidLoad += () =>
         {
+            EverydayWorkRewards(m.everydayWrokDialogPrefab);
             for (int level = 1; level <= 10; level++) Market((MarketLevel)level);
             SVGameStateManager.Instance.PushGameState(state);
         };
+    }
+
+    // The day's tasks dialog holds a cell for each reward of the day's points (by its id in the config).
+    static void EverydayWorkRewards(SVDialog dialog)
+    {
+        foreach (int id in EverydayWorkConfigManager.instance.workReward.Keys)
+        {
+            var cell = Fill(new GameObject("Reward" + id), typeof(EverydayWorkRweardUIItem));
+            cell.GetComponent<EverydayWorkRweardUIItem>().rewardId = id;
+            cell.transform.SetParent(dialog.transform, false);
+            cell.SetActive(true);
+        }
     }
 
     // The money tree on the map: its looks (seed, growing, ripe) are rendered art, it turns a Christmas tree on its days
@@ -346,7 +364,9 @@ public static class FirstScene
         market.marketLevel = level;
         market.PathMgr = Child<MarketPathMgr>(market, "Paths");
         market.Bg = Child<MarketDragBg>(market, "Bg");
-        var door = Point(market.PathMgr, "Men", MarketLocation.Men);
+        // The door is the welcome point (buyers who pass it from inside have left; the stars' fans gather at it).
+        var door = Point(market.PathMgr, "welcome", MarketLocation.Men);
+        door.posType = LocationType.Welcome;
         Point(market.PathMgr, "ShouYinTai", MarketLocation.ShouYinTai);
         // Buyers are born at the door (the near-born points as many as are made at once) and leave by it.
         market.BornPos.Add(door);
@@ -355,6 +375,16 @@ public static class FirstScene
         market.BackPos.Add(door);
         market.buyer = Npc("Buyer", typeof(MarketNpcBuyer));
         market.buyer.GetComponent<MarketNpcBuyer>().startState = BuyState.Null;   // a new buyer: chooses what to buy
+        // The buyer's wallet, a prefab of its own that opens at the cashier and shuts: its animation's events hand over the
+        // money, then the reputation.
+        var buyer = market.buyer.GetComponent<MarketNpcBuyer>();
+        Blank(buyer, "wallet");
+        buyer.wallet = Prefab("Wallet", typeof(MarketNpcWallet)).GetComponent<MarketNpcWallet>();
+        var wallet = buyer.wallet.gameObject.AddComponent<Animation>();
+        wallet.clip = new AnimationClip { name = "wallet" };
+        wallet.clip.AddEvent(new AnimationEvent { functionName = "PlayWalletOpenAnim", time = 0.5f });
+        wallet.clip.AddEvent(new AnimationEvent { functionName = "PlayWalletCloseAnim", time = 1f });
+        wallet.AddClip(wallet.clip, wallet.clip.name);
         market.Pedestrian = Npc("Pedestrian", typeof(MarketNpcPedestrain));
         // The pedestrians' points outside, as many as the shipped pedestrian paths name (0-3); no truck paths.
         for (int i = 0; i < 4; i++) market.mPedestrianPos.Add(Point(market.PathMgr, "Pedestrian" + i, MarketLocation.Out));
@@ -369,8 +399,14 @@ public static class FirstScene
             shelf.wayPoint = Point(market.PathMgr, "ShelfPoint_" + conf.id, MarketLocation.Out);
             // The shelf's art that the decoration skins by kind.
             foreach (var part in ShelfParts[conf.kind - 1].Split(' ')) Child<UISprite>(shelf, part);
+            // The goods on show, four places that fill as the shelf holds more.
+            for (int i = 0; i < 4; i++) Child<UISprite>(shelf, "Goods" + i).gameObject.AddComponent<MarketShelfGoods>();
             Fill(shelf.gameObject, typeof(MarketShelf)).SetActive(true);
         }
+        ShopsAndHouses(market);
+        // The hired robot, a prefab that the market makes while the robot is hired; it comes out at a point of its own.
+        market.NpcRobot = Npc("Robot", typeof(MarketNpcRobot));
+        market.robotBornPos = Point(market.PathMgr, "RobotBorn", MarketLocation.Out);
         // The buyers' first route (tutorial) starts at the transfer point Transfer3; every point reaches every other.
         Child<MarketTransferpoint>(market.PathMgr, "Transfer3").mCanArrivedPoint = new List<MarketPathWaypoint>();
         var points = market.PathMgr.GetComponentsInChildren<MarketPathWaypoint>(true);
@@ -389,12 +425,42 @@ public static class FirstScene
         FillDeep(Fill(go, typeof(SuperMarket), typeof(MarketDecorationSetting))).SetActive(true);
     }
 
+    // Round the market: a shop of each category that the shop data lists (its id the category's number + 1), with the
+    // points where buyers go in and come out; the house (id 1) at its point; the parks' place (the parks are the server's,
+    // its manager sets them in when they come); the employees' booths by the shops.
+    static void ShopsAndHouses(SuperMarket market)
+    {
+        market.ShopsManager = Child<MarketShopsManager>(market, "Shops");
+        market.ShopsManager.MarketShops = MarketConfManager.instance.marketShops.Select(s => s.category).Distinct().Select(category =>
+        {
+            var shop = Child<MarketShopControl>(market.ShopsManager, "Shop_" + category);
+            shop.ShopID = (int)category + 1;
+            shop.shopCategory = category;
+            shop.shopPoint = Point(market.PathMgr, "ShopPoint_" + category, MarketLocation.Out);
+            shop.endPoint = Point(market.PathMgr, "ShopEnd_" + category, MarketLocation.Out);
+            shop.gameObject.AddComponent<BoxCollider>();
+            return shop;
+        }).ToArray();
+        var houses = Child<MarketHousesManager>(market, "Houses");
+        var house = Child<MarketHouseControl>(houses, "House_1");
+        house.HouseID = 1;
+        house.wayPoint = Point(market.PathMgr, "HousePoint", MarketLocation.House);
+        house.gameObject.AddComponent<BoxCollider>();
+        houses.MarketHouses = new[] { house };
+        var parks = Child<MarketParksManager>(market, "Parks");
+        parks.CurSupermarket = market;
+        parks.ParkPrefab = Prefab("Park", typeof(MarketParkControl));
+        Child<EmployeeManager>(market, "Employees");
+    }
+
     static readonly string[] ShelfParts = { "Guizi bingxiangjia Boli", "Guizi Boli", "Huojia Boli geban", "Huojia Boli geban", "Shuiguo ShuiguoBg" };
 
     static MarketWaypoint Point(MarketPathMgr paths, string name, MarketLocation location)
     {
         var p = Child<MarketWaypoint>(paths, name);
         p.Location = location;
+        // Each at a place of its own along the market (a walk between two takes people a moment).
+        p.transform.localPosition = new Vector3(40 * paths.transform.childCount, 0, 0);
         p.mCanArrivedPoint = new List<MarketPathWaypoint>();
         return p;
     }

@@ -38,6 +38,14 @@ static class Prefabs
         Placeholders.Hold("prefab_res/Resources/ui/prefabs/friend/erciqueren", typeof(SVDialog), typeof(CharacterConfirm));
         Placeholders.Hold(typeof(MarketHud), "WelfareDialog", typeof(WelfareDialog));
         Placeholders.Hold("uiprefabfolder/friendPanel", typeof(FriendMainDialog));
+        // The missions dialog's pages (main task, daily missions, achievements); the discount gifts dialog.
+        Placeholders.Hold(typeof(MarketHud), "MissionDialog", typeof(MarketMainMissionsPanel), typeof(MarketDailyMissionsPanel), typeof(MarketAchievementMissionsPanel));
+        Placeholders.Hold(typeof(MarketHud), "GiftTeHuiDialog", typeof(MarketDiscountGiftsDialog));
+        // The house's look of each level of the house data.
+        Placeholders.Hold(typeof(MarketHouseControl), "arrLevels", () => MarketConfManager.instance.marketHouses.Count);
+        // A park's dialogs: its upgrade (the player's park), the idle cars to park (a friend's).
+        Placeholders.Hold(typeof(MarketParkControl), "ParkUpGradeDialog", typeof(MarketParkUpGradePanel));
+        Placeholders.Hold(typeof(MarketParkControl), "CarsIdelDialog", typeof(MarketCarsIdlePanel));
         // The HUD's dialog of the friends' help (asked for its SVDialog first).
         Placeholders.Hold(typeof(HUD), "stealHelpPrefab", typeof(HaoYouBangZhuDialog));
         // The character button's role dialog, whose buy-role button opens the buy-role dialog; its three feed items'
@@ -55,7 +63,12 @@ static class Prefabs
         Placeholders.Hold(typeof(MarketDecorationSetting), "arrGuaContainer", () => Containers(DecorateType.Guajian));
         Placeholders.Hold(typeof(MarketDecorationSetting), "arrBaiContainer", () => Containers(DecorateType.Baijian));
         // The storehouse's goods kind tabs (by the kind's number) and their red points (by the kind's number - 1).
-        Placeholders.Hold(typeof(StoreHousePanel), "ItemTable", () => Enum.GetValues(typeof(MarketGoodsKind)).Cast<int>().Max() + 1);
+        // A tab shows its kind's goods; the first kind's is the one selected as the panel opens.
+        Placeholders.Hold(typeof(StoreHousePanel), "ItemTable", () => Enum.GetValues(typeof(MarketGoodsKind)).Cast<int>().Max() + 1, (tab, kind) =>
+        {
+            UIEventListener.Get((GameObject)tab).onClick += go => NGUITools.FindInParents<StoreHousePanel>(go).UpdateItemForType(kind);
+            if (kind == (int)MarketGoodsKind.Juice) NGUITools.FindInParents<StoreHousePanel>((GameObject)tab).DefaultSelectTab = (GameObject)tab;
+        });
         Placeholders.Hold(typeof(StoreHousePanel), "RedPoint", () => Enum.GetValues(typeof(MarketGoodsKind)).Length);
         // The welfare dialog's tabs by their type's number, side by side in one row (a tab hides the others' pages); the
         // sign tab (0) shows the month's daily sign rewards, the growth and newbie tabs their gift's page, the robot tab the robot shop. A page is a prefab of its own.

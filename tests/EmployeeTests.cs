@@ -16,8 +16,8 @@ public class EmployeeTests : Scene, IDisposable
 
     // A star of mine sent to work at a friend's shop (the request MarketStarNpcPanelCell sends), then the work handed in
     // when its time is up (EmployeeBtn's request): the server keeps the work, the game its busy star, and the pay comes back.
-    // (The cell's button is reached on a visit of the friend's market, at its shop's employee place; that visit is not driven
-    // here: the booted game sends the cell's and the button's requests.)
+    // (The cell's button is reached on a visit of the friend's market, at its shop's employee place; on that visit the booted
+    // game sends the cell's and the button's requests.)
     [Fact]
     public void StarWorksAtFriendsShopAndIsPaid()
     {
@@ -26,6 +26,14 @@ public class EmployeeTests : Scene, IDisposable
         server.State.Get(Friend).Name = "Bob";
         Assert.True(Program.Boot());
         Assert.True(Pump(() => SocketManager.IsOnline() && server.IsOnline(Me), 20000));
+        PastTheTutorial();
+        // The friend's market (their upload: a save like this player's) visited, as the friend list's visit button asks.
+        SVGameManager.Instance.SaveUserBlob(true);
+        var saved = new SVBlobIO(SVGameManager.UserBlobName);
+        saved.ReadContentsFromLocalStorageImmediate(false);
+        server.State.Get(Friend).Record = saved.CompressedContents;
+        MarketVisitOthersManager.Instance.Visit((ulong)Friend, VisitFocusArea.Market);
+        Assert.True(Pump(() => MarketHud.isVisitMode && MarketShopsManager.VisitInstance != null));
         int hired = -1;
         AlnoLor.FmRequest.SendWithReconnect(657778, 657778, r => hired = r, null, "liii", Friend, 301, 7, 2);
         Assert.True(Pump(() => hired == 657778, 20000));
