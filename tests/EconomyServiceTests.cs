@@ -90,7 +90,7 @@ public class EconomyServiceTests : Scene, IDisposable
         Started();
         var account = server.Dapi.EconomyOf(PlayerId);
         Assert.True(Pump(() => account.Failed.Count == 2));
-        Assert.Equal("com.supermarket.keys.small", account.Failed[0]);
+        Assert.Equal(new[] { "com.supermarket.coins.small", "com.supermarket.keys.small" }, account.Failed.OrderBy(s => s));    // reported side by side
         Assert.True(Pump(() => LocalStorageFactory.GetInstance().GetFailedRealTransactions().Count == 0));
     }
 }
