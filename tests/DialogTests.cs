@@ -24,13 +24,6 @@ public class DialogTests : Scene, IDisposable
         base.Dispose();
     }
 
-    // A tap on a HUD button: the handler that the button calls.
-    static void Tap(string handler)
-    {
-        MarketHud.Instance.SendMessage(handler);
-        EngineLoop.Run(3);
-    }
-
     static MarketShelf FirstShelf()
     {
         return SuperMarket.Instance.shelfList.OrderBy(s => s.shelfId).First();

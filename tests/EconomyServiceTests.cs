@@ -19,8 +19,6 @@ public class EconomyServiceTests : Scene, IDisposable
         base.Dispose();
     }
 
-    static int Count(string key) { return InventoryHelper.Currency.GetCount(key); }
-
     static string PlayerId { get { return DapiClientV2.Singleton.CurrentSessionObject.PlayerId; } }
 
     // The game's wrapper starts the economy for the signed-in player; the startup data comes from the service.

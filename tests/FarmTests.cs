@@ -492,17 +492,6 @@ public class FarmTests : Scene
         server.Stop();
     }
 
-    // A prefab: an inactive template with the component, its fields filled.
-    static GameObject Prefab<T>() where T : Component
-    {
-        var holder = new GameObject("[Prefab]");
-        holder.SetActive(false);
-        var go = new GameObject(typeof(T).Name);
-        go.transform.SetParent(holder.transform, false);
-        Placeholders.Fill(go.AddComponent<T>());
-        return go;
-    }
-
     [Fact]
     public void TinyFarmShopSellsAnAnimalForItsPriceAndNothingWhenShort()
     {

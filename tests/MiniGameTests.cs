@@ -16,17 +16,6 @@ public class MiniGameTests : Scene
         EngineLoop.Step();
     }
 
-    // A prefab: an inactive template holding the component, its fields filled.
-    static GameObject Prefab<T>() where T : Component
-    {
-        var holder = new GameObject("[Prefab]");
-        holder.SetActive(false);
-        var go = new GameObject(typeof(T).Name);
-        go.transform.SetParent(holder.transform, false);
-        Placeholders.Fill(go.AddComponent<T>());
-        return go;
-    }
-
     // A prized animal placed on the farm.
     static RuinBehavior Ruin(string id)
     {

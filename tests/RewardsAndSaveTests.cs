@@ -15,8 +15,6 @@ public class RewardsAndSaveTests : Scene, IDisposable
         base.Dispose();
     }
 
-    static int Count(string key) { return InventoryHelper.Currency.GetCount(key); }
-
     // A player from before the socket switch, new on this device, whose network comes when the game has loaded from the
     // empty save and opened its market: the login brings the cloud's save; the game, its HUD and its market go on from it.
     [Fact]

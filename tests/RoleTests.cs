@@ -5,18 +5,6 @@ using UnityEngine;
 // Roles: choosing one at registration or from a VIP level, levelling the farm's characters, dressing the player.
 public class RoleTests : Scene
 {
-    // A prefab: an inactive template with the components, their fields filled.
-    static GameObject Prefab<T>(params System.Type[] more) where T : Component
-    {
-        var holder = new GameObject("[Prefab]");
-        holder.SetActive(false);
-        var go = new GameObject(typeof(T).Name);
-        go.transform.SetParent(holder.transform, false);
-        Placeholders.Fill(go.AddComponent<T>());
-        foreach (var t in more) go.AddComponent(t);
-        return go;
-    }
-
     // A child "Label" of a prefab part holding the component.
     static T Part<T>(GameObject parent) where T : Component
     {

@@ -111,6 +111,29 @@ public abstract class Scene : IDisposable
         Assert.True(SVTouchBehavior.DispatchToObject(new SVTapEvent(), GameObject.Find("FamilyTouchTap")));
     }
 
+    // The player's count of a currency.
+    protected static int Count(string key) { return InventoryHelper.Currency.GetCount(key); }
+
+    // A tap on a market HUD button: the handler that the button calls (past the HUD's tap cooldown).
+    protected static void Tap(string handler)
+    {
+        MarketHud.Instance.clickCDTime = 0;
+        MarketHud.Instance.SendMessage(handler);
+        EngineLoop.Run(3);
+    }
+
+    // A prefab: an inactive template with the components, their fields filled.
+    protected static GameObject Prefab<T>(params Type[] more) where T : Component
+    {
+        var holder = new GameObject("[Prefab]");
+        holder.SetActive(false);
+        var go = new GameObject(typeof(T).Name);
+        go.transform.SetParent(holder.transform, false);
+        Placeholders.Fill(go.AddComponent<T>());
+        foreach (var t in more) go.AddComponent(t);
+        return go;
+    }
+
     // The loopback game server, the game pointed at it.
     protected static LocalServer StartServer()
     {

@@ -15,22 +15,12 @@ public class StoreAndEconomyTests : Scene, IDisposable
         base.Dispose();
     }
 
-    static int Count(string key) { return InventoryHelper.Currency.GetCount(key); }
-
     // A player who has played through the market's tutorial, no dialog open.
     void Player()
     {
         server = Boot();
         PastTheTutorial();
         Closed();
-    }
-
-    // A tap on a HUD button: the handler that the button calls (past the HUD's tap cooldown).
-    static void Tap(string handler)
-    {
-        MarketHud.Instance.clickCDTime = 0;
-        MarketHud.Instance.SendMessage(handler);
-        EngineLoop.Run(3);
     }
 
     // A purchase that the player pays on the store's page.

@@ -33,13 +33,6 @@ public class SupermarketTests : Scene, IDisposable
         EngineLoop.Run(60);   // the level-up show and the HUD's button pause
     }
 
-    // A tap on a HUD button: the handler that the button calls.
-    static void Tap(string handler)
-    {
-        MarketHud.Instance.SendMessage(handler);
-        EngineLoop.Run(3);
-    }
-
     static T Find<T>() where T : Component
     {
         return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault();

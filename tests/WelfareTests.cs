@@ -15,22 +15,12 @@ public class WelfareTests : Scene, IDisposable
         base.Dispose();
     }
 
-    static int Count(string key) { return InventoryHelper.Currency.GetCount(key); }
-
     // A player who has played through the market's tutorial, no dialog open.
     void Player()
     {
         server = Boot();
         PastTheTutorial();
         Closed();
-    }
-
-    // A tap on a HUD button: the handler that the button calls (past the HUD's tap cooldown).
-    static void Tap(string handler)
-    {
-        MarketHud.Instance.clickCDTime = 0;
-        MarketHud.Instance.SendMessage(handler);
-        EngineLoop.Run(3);
     }
 
     static bool Shown(WelfareDialog d, int tab) { return d.arrTabs[tab].GetComponent<RalmeBex.TabSelect>().target?.activeSelf == true; }
@@ -162,8 +152,6 @@ public class NoticeTests : Scene, IDisposable
         server?.Stop();
         base.Dispose();
     }
-
-    static int Count(string key) { return InventoryHelper.Currency.GetCount(key); }
 
     [Fact]
     public void DownloadedNoticeLightsTheHudButtonAndOpensAsPagesOfTwo()
