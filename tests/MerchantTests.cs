@@ -1,8 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
-// The event merchant's orders, the market's own level, the market's houses (the mills: FarmTests).
+// The event merchant's orders, the market's own level, the market's house (the mills: FarmTests).
 public class MerchantTests : Scene
 {
     static SVInventory Currency
@@ -50,24 +51,6 @@ public class MerchantTests : Scene
         server.Stop();
     }
 
-    // The house on parts made here: the booted market's prefab holds no house yet (the market's helper is adding it).
-    // The market's config and managers, as the loading screen leaves them, over a market of no praise.
-    static void MarketManagers()
-    {
-        Spawn<LanguageMgr>();
-        Spawn<GameCenter>();
-        Spawn<GameProtoDatabase>();
-        Managers(typeof(LanguageConfManager), typeof(MarketConfManager));
-        Spawn<SVUIManager>();
-        Make<MarketDataManager>();
-        Make<MarketOfflineManager>();
-        SuperMarketMgr.Instance.mPrise = 0;
-        SuperMarketMgr.Instance.mMarketLevel = MarketLevel.Market_LV_1;
-        EngineLoop.Step();
-        SVGameManager.Instance.StartGame();
-        EngineLoop.RunUntil(() => SVGameManager.Instance.IsLoaded, 20);
-    }
-
     // Praise comes in (the market's own call as buyers praise it) up to the next level: the HUD raises the level once
     // and shows it.
     [Fact]
@@ -100,33 +83,41 @@ public class MerchantTests : Scene
         server.Stop();
     }
 
+    // The house (reputation level 7 opens it), tapped and unlocked by the player, starts producing praise; the player
+    // comes back ten hours later (the saved production start moved back): the bubble holds two hours' praise, a tap
+    // brings it home and production starts anew.
     [Fact]
     public void HouseProducesPraiseForItsTimeUpToTwoHoursCollectedFromItsBubble()
     {
-        MarketManagers();
-        var market = new GameObject("Market_LV_1");
-        market.SetActive(false);
-        SuperMarket.Instance = market.AddComponent<SuperMarket>();
-        SuperMarketMgr.Instance.houseDatas.Clear();
-        var house = SuperMarketMgr.AddHouseData(1);
-        house.level = 1;
-        house.state = 1;
-        house.produceStartTime = SVTime.ServerTimeUnix() - 100;
-        var holder = new GameObject("[Prefab]");
-        holder.SetActive(false);
-        var bubble = new GameObject("Bubble");
-        bubble.transform.SetParent(holder.transform, false);
-        Placeholders.Fill(bubble.AddComponent<MarketHouseBubble>());
-        var control = Make<MarketHouseControl>(c => { c.HouseID = 1; c.bubblePrefab = bubble; });
+        var server = Boot();
+        PastTheTutorial();
+        SuperMarketMgr.AddPrise(MarketConfManager.instance.GetPriseDataByPriseLevel(7) - SuperMarketMgr.Instance.mPrise);
+        EngineLoop.Run(60);
+        Closed();
+        var house = MarketHousesManager.Instance.MarketHouses[0];
+        house.SendMessage("OnClick");
         EngineLoop.Run(3);
-        Assert.Null(control.GetComponentInChildren<MarketHouseBubble>());
+        var cost = house.HouseData.CurHouseConf.upGradeCost;
+        Currency.Add(cost.key, cost.amount, "test");
+        MarketJzUpGradePanel.Instance.Grid.GetComponentInChildren<MarketHouseUpGradeItem>().SendMessage("OnUnlock");
+        Assert.True(EngineLoop.RunUntil(() => house.HouseData.state == 1, 200));
+        EngineLoop.Run(3);
+        Assert.Null(house.GetComponentInChildren<MarketHouseBubble>());
 
-        // Producing for ten hours: the bubble holds two hours' praise, a tap brings it home and production starts anew.
-        house.produceStartTime = SVTime.ServerTimeUnix() - 36000;
-        EngineLoop.Run(3);
-        control.GetComponentInChildren<MarketHouseBubble>().SendMessage("OnClick");
-        EngineLoop.RunUntil(() => SuperMarketMgr.Instance.mPrise > 0, 600);
-        Assert.Equal(7200 / house.CurHouseConf.ProduceTime * house.CurHouseConf.haoping, SuperMarketMgr.Instance.mPrise);
-        Assert.InRange(SVTime.ServerTimeUnix() - house.produceStartTime, 0, 2);
+        int prise = SuperMarketMgr.Instance.mPrise;
+        SVGameManager.Instance.SendMessage("OnApplicationPause", true);   // the player leaves: it saves
+        var io = new SVBlobIO(SVGameManager.UserBlobName, true);
+        io.ReadContentsFromLocalStorageImmediate(false);
+        io.Contents = Regex.Replace(io.Contents, "\"produceStartTime\":[0-9]+", "\"produceStartTime\":" + (SVTime.ServerTimeUnix() - 36000));
+        io.WriteContentsToLocalStorageImmediate();
+        Restart();
+        house = MarketHousesManager.Instance.MarketHouses[0];
+        Assert.True(EngineLoop.RunUntil(() => house.GetComponentInChildren<MarketHouseBubble>() != null, 100));
+        house.GetComponentInChildren<MarketHouseBubble>().SendMessage("OnClick");
+        Assert.True(EngineLoop.RunUntil(() => SuperMarketMgr.Instance.mPrise > prise, 600));
+        var conf = house.HouseData.CurHouseConf;
+        Assert.Equal(prise + 7200 / conf.ProduceTime * conf.haoping, SuperMarketMgr.Instance.mPrise);
+        Assert.InRange(SVTime.ServerTimeUnix() - house.HouseData.produceStartTime, 0, 2);
+        server.Stop();
     }
 }
