@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class RuinBehavior : MonoBehaviour, IUserBlobCallbacks2
+public class RuinBehavior : SVTouchBehavior, IUserBlobCallbacks2
 {
     public GameObject[] FarmHand_Positions = new GameObject[0];
     public Vector2 PanOffset;
@@ -17,6 +17,21 @@ public class RuinBehavior : MonoBehaviour, IUserBlobCallbacks2
     private void Awake()
     {
         SVGameManager.Instance.RegisterComponentForUserBlob(this);
+    }
+
+    // The player's tap opens the place's dialog (the entry items and farm hands to send, or the exploration's time).
+    public override bool OnTouch(SVGestureEvent gesture)
+    {
+        if (!(gesture is SVTapEvent))
+        {
+            return false;
+        }
+        PrizedAnimalDialog dialog = SVUIManager.Instance.OpenCustomDialog<PrizedAnimalDialog>();
+        if (dialog != null)
+        {
+            dialog.Setup(this);
+        }
+        return true;
     }
 
     public ProtoRuin ProtoData

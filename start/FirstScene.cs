@@ -81,6 +81,29 @@ public static class FirstScene
         TradingDialog();
         // The tool interaction of the board (tutorial steps ask for its tool window).
         SceneObject("ToolInteractController", typeof(ToolInteractController));
+        MiniGames();
+    }
+
+    // The prized horse on the farm (its game data's place; the player taps it). The HUD's buttons that no code names (as a
+    // Unity scene's buttons, they call their own handlers): the castle keep's (the friends' knights and the prized animals)
+    // and the game centre's, which lists the games that the operator's Youlechang parameter names.
+    static void MiniGames()
+    {
+        FarmObject("PrizedAnimal_Horse", typeof(RuinBehavior));
+        var hud = GameObject.Find("MarketHudState").GetComponent<MarketHudState>().HudPrefab.GetComponent<MarketHud>();
+        var keep = Prefab("CastleKeepDialog", typeof(SVDialog), typeof(CastleKeepDialog));
+        Child<ButtonOpenAchievements>(hud, "CastleKeep").dialogPrefab = keep.GetComponent<SVDialog>();
+        var games = Prefab("GameCenterUI", typeof(SVDialog), typeof(GameCenterUI));
+        Child<SVButtonOpenDialog>(hud, "GameCenter").dialogPrefab = games.GetComponent<SVDialog>();
+        // Their cards are prefabs of their own, which wake only when the dialog adds one for a knight or a game.
+        var keepDialog = keep.GetComponent<CastleKeepDialog>();
+        Blank(keepDialog, "heroCardPrefab");
+        keepDialog.heroCardPrefab = Prefab("CastleKeepCard", typeof(CastleKeepCard)).GetComponent<CastleKeepCard>();
+        Blank(keepDialog, "knightCardPrefab");
+        keepDialog.knightCardPrefab = Prefab("CastleKeepKnightCard", typeof(CastleKeepKnightCard)).GetComponent<CastleKeepKnightCard>();
+        var center = games.GetComponent<GameCenterUI>();
+        Blank(center, "GameCardPrefab");
+        center.GameCardPrefab = Prefab("GameCard", typeof(GameCenterCard));
     }
 
     // The UI root with the UI manager and camera, and what lies over every screen.

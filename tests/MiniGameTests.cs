@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Castle keep and prized animals (the other mini games: FarmTests).
+// Castle keep and prized animals (the other mini games: FarmTests), on the booted game.
 public class MiniGameTests : Scene
 {
     static SVInventory Currency
@@ -8,64 +8,27 @@ public class MiniGameTests : Scene
         get { return SVPlayer.Instance.GetInventory("currency"); }
     }
 
-    static void Boot()
+    // The prized horse on the farm, tapped by the player: its dialog.
+    static PrizedAnimalDialog TapTheHorse()
     {
-        Spawn<LanguageMgr>();
-        Spawn<GameProtoDatabase>();
-        Spawn<SVUIManager>();
+        Assert.True(SVTouchBehavior.DispatchToObject(new SVTapEvent(), GameObject.Find("PrizedAnimal_Horse")));
         EngineLoop.Step();
+        return Object.FindObjectOfType<PrizedAnimalDialog>();
     }
 
-    // A prized animal placed on the farm.
-    static RuinBehavior Ruin(string id)
-    {
-        var go = new GameObject(id);
-        go.SetActive(false);
-        go.AddComponent<SVDataScript>().ProtoInstanceName = id;
-        var ruin = go.AddComponent<RuinBehavior>();
-        go.SetActive(true);
-        return ruin;
-    }
-
-    // The prized-animal dialog as its prefab holds it: hand, requirement and reward cells, one requirement slot.
-    static SVDialog PrizedAnimalPrefab()
-    {
-        var go = new GameObject("PrizedAnimalDialog");
-        go.SetActive(false);
-        var prefab = go.AddComponent<SVDialog>();
-        go.AddComponent<Animation>();
-        var dialog = go.AddComponent<PrizedAnimalDialog>();
-        Placeholders.Fill(dialog);
-        dialog.HeroPrefab = Prefab<FarmSceneFarmHandCell>();
-        dialog.RequirementPrefab = Prefab<FarmSceneItemCell>();
-        dialog.RequirementPrefab.GetComponent<FarmSceneItemCell>().BuyButton.AddComponent<BoxCollider>();
-        dialog.RewardPrefab = Prefab<FarmSceneRewardCell>();
-        dialog.ScrollGrid.AddComponent<UIGrid>();
-        var slots = new GameObject("1");
-        slots.transform.SetParent(dialog.RequirementGroup.transform, false);
-        new GameObject("1").transform.SetParent(slots.transform, false);
-        return prefab;
-    }
-
+    // A farm hand of the player's (in the save) sent to the horse.
     [Fact]
     public void PrizedAnimalExplorationTakesItsEntryItemsOnceAndSendsTheFarmHand()
     {
-        Boot();
-        Spawn<FarmStorageManager>();
-        Resources.Load<GameObject>("UIPrefabFolder/Vignette").AddComponent<Animation>();
-        HeroManager.Instance.SpawnAndIntroduceLocalHero("FarmHand_01");
-        var ruin = Ruin("PrizedAnimal_Horse");
-        EngineLoop.Step();
-        Currency.SetCount("wheat", 3);
-        Currency.SetCount("key", 1);
+        SavedOnThisDevice("{\"SVPlayer\":{\"currency\":{\"wheat\":3,\"key\":1}},\"HeroManager\":{\"FarmHand_01\":{\"proto\":\"FarmHand_01\"}}}");
+        var server = Boot();
+        var ruin = GameObject.Find("PrizedAnimal_Horse").GetComponent<RuinBehavior>();
 
-        // The ruin, tapped, opens its dialog; 2 wheat short, the buy button asks 2 keys: refused with 1, bought with 22.
-        var dialog = SVUIManager.Instance.OpenDialog(PrizedAnimalPrefab()).GetComponent<PrizedAnimalDialog>();
-        dialog.Setup(ruin);
-        EngineLoop.Step();
+        // The horse, tapped, opens its dialog; 2 wheat short, the buy button asks 2 keys: refused with 1, bought with 22.
+        var dialog = TapTheHorse();
         dialog.SendMessage("OnTapBuyRequirements");
         Assert.Equal(3, Currency.GetCount("wheat"));
-        Currency.SetCount("key", 22);
+        Currency.Add("key", 21, "test");
         dialog.SendMessage("OnTapBuyRequirements");
         Object.FindObjectOfType<SpendConfirmDialog>().ConfirmButton.SendMessage("OnClick");
         Assert.Equal(5, Currency.GetCount("wheat"));
@@ -85,9 +48,8 @@ public class MiniGameTests : Scene
         Assert.Equal(new[] { "FarmHand_01" }, HeroManager.Instance.GetHeroesAtLocation("PrizedAnimal_Horse"));
         Assert.Equal(HeroState.BUSY, HeroManager.Instance.GetHero("FarmHand_01").CurrentState);
 
-        // Reopened while exploring, the rush button pays its keys and the exploration is done.
-        dialog = SVUIManager.Instance.OpenDialog(PrizedAnimalPrefab()).GetComponent<PrizedAnimalDialog>();
-        dialog.Setup(ruin);
+        // Tapped again while exploring, the rush button pays its keys and the exploration is done.
+        dialog = TapTheHorse();
         Assert.True(dialog.ModeTimerGroup.activeSelf);
         int cost = ruin.FastFinish.GetFastFinishCost();
         Assert.InRange(cost, 1, 4);
@@ -95,35 +57,26 @@ public class MiniGameTests : Scene
         Assert.Equal(20 - cost, Currency.GetCount("key"));
         Assert.True(ruin.ReadyToCollect());
         Assert.True(EngineLoop.RunUntil(() => dialog == null, 100));
-    }
-
-    // The castle keep dialog as its prefab holds it, with its card prefabs.
-    static SVDialog CastleKeepPrefab()
-    {
-        var go = new GameObject("CastleKeepDialog");
-        go.SetActive(false);
-        var prefab = go.AddComponent<SVDialog>();
-        var keep = go.AddComponent<CastleKeepDialog>();
-        keep.heroCardPrefab = Prefab<CastleKeepCard>().GetComponent<CastleKeepCard>();
-        keep.heroCardPrefab.label_Time.gameObject.AddComponent<SVLabelFit>();
-        keep.prizedAnimalCardPrefab = Prefab<CastleKeepAnimalCard>().GetComponent<CastleKeepAnimalCard>();
-        keep.knightCardPrefab = Prefab<CastleKeepKnightCard>().GetComponent<CastleKeepKnightCard>();
-        Placeholders.Fill(keep);
-        return prefab;
+        server.Stop();
     }
 
     // The operator's catch-the-cow ratio (China channel's packs answer) makes a cow harder to pull in, not worth more keys.
+    // The game is reached from the HUD's game centre, whose games the operator's Youlechang parameter names.
     [Fact]
     public void CatchCowRatioScalesThePullsButNotTheKeys()
     {
         RemoteParams.File = System.IO.Path.Combine(Application.persistentDataPath, "params.json");
         System.IO.Directory.CreateDirectory(Application.persistentDataPath);
-        System.IO.File.WriteAllText(RemoteParams.File, "{ \"CatchCowRatio\": 300 }");
+        System.IO.File.WriteAllText(RemoteParams.File, "{ \"CatchCowRatio\": 300, \"Youlechang\": \"1\" }");
         var server = Program.StartServer();
         Assert.True(Program.Boot(china: true));
         Assert.True(Pump(() => GameCenter.Instance.param != null));
         Assert.Equal(3f, CatchCow.ratio);
-        SVUIManager.Instance.OpenDialog(Resources.Load<SVDialog>("TinyGame/CatchCow"));
+        Closed();
+        MarketHud.Instance.transform.Find("GameCenter").SendMessage("OnClick");
+        EngineLoop.Step();
+        var card = Assert.Single(GameCenterUI.Instance.grid.GetComponentsInChildren<GameCenterCard>(), c => c._games.type == (int)GameType.TAONIU);
+        card.EnterGame();
         EngineLoop.Step();
         var game = CatchCowiOS.Instance;
         int keys = Currency.GetCount("key");
@@ -145,29 +98,21 @@ public class MiniGameTests : Scene
         server.Stop();
     }
 
+    // A friend's knight invited to the farm (in the save, as the invitation left it), the player online: the HUD's castle keep
+    // button opens the keep.
     [Fact]
     public void CastleKeepShowsThePrizedAnimalsByLevelAndTheInvitedFriendsKnights()
     {
-        var server = StartServer();
-        var me = server.State.Register("300123456");
+        PlayerFromBefore();
+        var server = Program.StartServer();
         var friend = server.State.Register("300654321");
-        PlayerPrefs.SetString("LtUid", me.Uid);
-        PlayerPrefs.SetString("LtAddressKey", me.Uid);
-        SocialNet.UserID = (ulong)me.Id;
-        Boot();
-        Spawn<GameCenter>();
-        Spawn<SocketManager>();
-        Spawn<DialogManager>();
-        Spawn<MiniHudState>();
-        Spawn<IconManager>();
-        Ruin("PrizedAnimal_Horse");
-        HeroManager.Instance.SpawnAndIntroduceFriend(new FriendInfo { id = friend.Id.ToString() });
-        var button = Spawn<ButtonOpenAchievements>();
-        button.dialogPrefab = CastleKeepPrefab();
-        EngineLoop.Step();
-        Pump(() => GameCenter.Instance.IsWebRegisted() && !GameCenter.Instance.IsInitAPITing);
+        SavedOnThisDevice("{\"HeroManager\":{\"" + friend.Id + "\":{\"proto\":\"FarmHand_01\",\"friend\":true,\"invitation\":" + (SVTime.CurrentUnix() + 3600) + "}}}");
+        Assert.True(Program.Boot());
+        Assert.True(Pump(() => SocketManager.IsOnline() && server.IsOnline(Me)));
+        PastTheTutorial();
+        Closed();
 
-        button.SendMessage("OnClick");
+        MarketHud.Instance.transform.Find("CastleKeep").SendMessage("OnClick");
         var keep = Object.FindObjectOfType<CastleKeepDialog>();
         Assert.True(Pump(() => keep.heroGrid.transform.childCount > 0));
         var knight = keep.heroGrid.GetComponentInChildren<CastleKeepCard>();
