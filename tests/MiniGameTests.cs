@@ -22,6 +22,7 @@ public class MiniGameTests : Scene
     {
         SavedOnThisDevice("{\"SVPlayer\":{\"currency\":{\"wheat\":3,\"key\":1}},\"HeroManager\":{\"FarmHand_01\":{\"proto\":\"FarmHand_01\"}}}");
         var server = Boot();
+        PastTheTutorial();
         var ruin = GameObject.Find("PrizedAnimal_Horse").GetComponent<RuinBehavior>();
 
         // The horse, tapped, opens its dialog; 2 wheat short, the buy button asks 2 keys: refused with 1, bought with 22.
