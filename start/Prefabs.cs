@@ -115,11 +115,7 @@ static class Prefabs
         Placeholders.Hold(typeof(GiftPackageDialog_Small), "clickBtnObj", () => 2);
         Placeholders.Hold(typeof(GiftPackageDialog_Small), "itemList_2", () => 2);
         Placeholders.Hold(typeof(GiftPackageDialog_Small), "itemList_3", () => 3);
-        // The prized-animal dialog's farm hand, requirement and reward cells; the game centre's catch-the-cow card opens
-        // the catch-the-cow game.
-        Placeholders.Hold(typeof(PrizedAnimalDialog), "HeroPrefab", typeof(FarmSceneFarmHandCell));
-        Placeholders.Hold(typeof(PrizedAnimalDialog), "RequirementPrefab", typeof(FarmSceneItemCell));
-        Placeholders.Hold(typeof(PrizedAnimalDialog), "RewardPrefab", typeof(FarmSceneRewardCell));
+        // The game centre's catch-the-cow card opens the catch-the-cow game.
         Placeholders.Hold(typeof(GameCenterCard), "catchCowDialog", typeof(CatchCow));
     }
 
