@@ -64,7 +64,7 @@ public static class FirstScene
         NoticePage();
         FamilyWelfarePage();
         // The scene's other game states, entered when the game pushes them.
-        SceneObject("VisitState", typeof(VisitState));
+        FarmHud(SceneObject("VisitState", typeof(VisitState)).GetComponent<VisitState>());
         // The tutorial's flow lies over the market state: it has no HUD of its own.
         SceneObject("ForcedQuestFlowState", typeof(ForcedQuestFlowState)).GetComponent<ForcedQuestFlowState>().HudPrefab = null;
         SceneObject("MiniHudState", typeof(MiniHudState));
@@ -193,6 +193,16 @@ public static class FirstScene
         Resources.Load<GameObject>("prefabs/characters/xiong_touzhai").AddComponent<Animation>();
         tree.gameObject.SetActive(true);
         thief.gameObject.SetActive(true);
+    }
+
+    // The farm's HUD (the HUD prefab), which the visit of a friend's farm shows: the friend's card, name and level, the way
+    // home. Its friends button, a scene button that no code names, opens the farm's friends dialog (the prefab that the
+    // everyday work's friend task opens): out of the market (the market HUD's back button) its cards visit the friends' farms.
+    static void FarmHud(VisitState visit)
+    {
+        visit.HudPrefab = Prefab("HUD", typeof(SVHud), typeof(HUD));
+        var friends = SceneObject("FarmFriendsButton", typeof(SVButtonOpenDialog)).GetComponent<SVButtonOpenDialog>();
+        friends.dialogPrefab = ((GameObject)Resources.Load("ui/prefabs/friend/FriendMainDialog")).GetComponent<SVDialog>();
     }
 
     // A world object of the farm, tied to its game-data entry of the same name (the player taps it).

@@ -57,6 +57,11 @@ static class Prefabs
         // The rank list's award dialog, opened on a tab whose last week's rank award is waiting.
         Placeholders.Hold(typeof(RanklistPanel), "awardPrefab", typeof(RankAwardPanle));
 
+        // The farm's friends dialog (opened as a GameObject by the everyday work's friend task): the friend list, whose card
+        // prefab is a friend's card.
+        Placeholders.Hold("ui/prefabs/friend/FriendMainDialog", typeof(SVDialog), typeof(Haoyou));
+        Placeholders.Hold(typeof(Haoyou), "friendCardPrefab", typeof(FriendCard));
+
         // The market's decoration places, one for each container id of the config (of any market level).
         Placeholders.Hold(typeof(MarketDecorationSetting), "arrFloorContainer", () => Containers(DecorateType.Floor));
         Placeholders.Hold(typeof(MarketDecorationSetting), "arrWallContainer", () => Containers(DecorateType.Wall));

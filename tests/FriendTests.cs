@@ -17,48 +17,33 @@ public class FriendTests : Scene, IDisposable
         base.Dispose();
     }
 
-    // Signed in as Me with the game loaded and the money tree on the farm; the friend's farm uploaded.
+    // The game of a player from before (a friend of Friend's), past the tutorial and online; the friend's farm on the server
+    // is the save that the game uploaded.
     void Farm()
     {
-        PlayerPrefs.SetString("LtUid", "2");
-        PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, Me.ToString());
-        PlayerPrefs.SetInt("firstMoneyTree", 1);
-        SocialNet.UserID = (ulong)Me;
-        foreach (var t in new[] { typeof(LanguageMgr), typeof(GameCenter), typeof(IconManager), typeof(SocketManager), typeof(SVUIManager), typeof(VisitState), typeof(SVGameManager), typeof(FamilyDataManager) })
-            new GameObject(t.Name).AddComponent(t);
-        Make<HUD>().gameObject.AddComponent<SVHud>();
-        var game = SVGameManager.Instance;
-        Assert.True(Pump(() => game.IsLoaded));
-        var trees = Make<MoneyTreeManager>();
-        var tree = Make<MoneyTreeScript>();
-        // The tree prefab: its tips dialogs, its three looks with their renderers, the Christmas days; the thief's way and model.
-        tree.MoneyTreeTipsDialog = tree.MoneyTreeTipsDialog2 = Resources.Load<SVDialog>("MoneyTreeTips");
-        foreach (var look in new[] { tree.SeedGroup, tree.GrowingGroup, tree.MatureGroup }) look.AddComponent<MeshRenderer>();
-        tree.startMonthDay = tree.endMonthDay = new Vector2(12, 25);
-        var thief = Make<MoneyTreeBehavior>();
-        foreach (var path in new[] { thief.PathInController, thief.PathOutController })
-            path.WayPoints = new[] { new GameObject("a"), new GameObject("b") };
-        Resources.Load<GameObject>("prefabs/characters/xiong_touzhai").AddComponent<Animation>();
-        Assert.True(Pump(() => trees.QiangState != null));
-        game.SaveUserBlob(true);
-        var saved = new SVBlobIO(SVGameManager.UserBlobName);
-        saved.ReadContentsFromLocalStorageImmediate(false);
-        server.State.Get(Friend).Record = saved.CompressedContents;
         server.State.AddFriend(server.State.Get(Me), server.State.Get(Friend));
+        PlayerFromBefore(Me);
+        Assert.True(Program.Boot());
+        PastTheTutorial();
+        var me = server.State.Find(Me);
+        Assert.True(Pump(() => SocketManager.IsOnline() && me.Record != null && MoneyTreeManager.Instance.QiangState != null));
+        server.State.Get(Friend).Record = me.Record;
     }
 
-    // The friend list (the NPC friend "0" first), then a visit from the friend's card.
-    FriendCard VisitFromTheFriendList(string id)
+    // Out of the market to the farm (the market HUD's back button), the farm's friends button: the friend list (the NPC
+    // friend "0" first); a visit from the friend's card. Whether the card showed the steal mark.
+    static bool VisitFromTheFriendList(string id)
     {
-        var list = Make<Haoyou>();
-        list.friendCardPrefab = Make<FriendCard>().gameObject;
-        Func<FriendCard> card = () => list.itemGrid.GetComponentsInChildren<FriendCard>().FirstOrDefault(c => c.friendInfo?.id == id);
-        Assert.True(Pump(() => card() != null && Haoyou.isFresh == false));
+        Tap("OnBack");
+        GameObject.Find("FarmFriendsButton").SendMessage("OnClick");
+        Func<FriendCard> card = () => Haoyou.Instance?.itemGrid.GetComponentsInChildren<FriendCard>().FirstOrDefault(c => c.friendInfo?.id == id);
+        Assert.True(Pump(() => card() != null && !Haoyou.isFresh));
         var found = card();
+        bool steal = found.stealObj.activeSelf;
         found.SendMessage("OnVisit");
         Assert.True(Pump(() => SVGameManager.VisitMode && NeighborVisitManager.curFriendInfo == found.friendInfo));
         EngineLoop.Step();
-        return found;
+        return steal;
     }
 
     // The tree's tool dropped on it, then the thief's run there and back and the coins' flight.
@@ -75,16 +60,15 @@ public class FriendTests : Scene, IDisposable
         var owner = server.State.Find(Friend);
         server.State.Plant(owner, 1, 80, 0);
         owner.Tree.RipeAt = 0;
-        int coins = InventoryHelper.Currency.GetCount("coin");
+        int coins = Count("coin");
 
-        var card = VisitFromTheFriendList(Friend.ToString());
-        Assert.True(card.stealObj.activeSelf);
+        Assert.True(VisitFromTheFriendList(Friend.ToString()));
         Assert.True(Pump(() => MoneyTreeManager.Instance.OtherState != null));
         Steal();
         int stolen = owner.Tree.Output - owner.Tree.Left;
         Assert.True(stolen > 0);
         Assert.Contains(Me, owner.Tree.Thieves);
-        Assert.Equal(coins + stolen, InventoryHelper.Currency.GetCount("coin"));
+        Assert.Equal(coins + stolen, Count("coin"));
         Assert.False(MoneyTreeManager.Instance.OtherState.canSteal);
     }
 
@@ -96,13 +80,14 @@ public class FriendTests : Scene, IDisposable
         server.State.Plant(owner, 1, 80, 5);
         owner.Tree.RipeAt = 0;
         InventoryHelper.Currency.Add("coin", 100, "test");
+        int coins = Count("coin");
 
         VisitFromTheFriendList(Friend.ToString());
         Assert.True(Pump(() => MoneyTreeManager.Instance.OtherState != null));
         Steal();
         Assert.True(owner.Tree.Plus > 0);
         Assert.Equal(owner.Tree.Output, owner.Tree.Left);
-        Assert.Equal(100 - owner.Tree.Plus, InventoryHelper.Currency.GetCount("coin"));
+        Assert.Equal(coins - owner.Tree.Plus, Count("coin"));
     }
 
     [Fact]
@@ -110,12 +95,11 @@ public class FriendTests : Scene, IDisposable
     {
         Farm();
         var qiang = MoneyTreeManager.Instance.QiangState;
-        int coins = InventoryHelper.Currency.GetCount("coin");
+        int coins = Count("coin");
 
-        var card = VisitFromTheFriendList("0");
-        Assert.True(card.stealObj.activeSelf);
+        Assert.True(VisitFromTheFriendList("0"));
         Steal();
-        Assert.InRange(InventoryHelper.Currency.GetCount("coin") - coins, (int)(qiang.product * QiangTreeState.STEAL_PERCENT), qiang.product / 10);
+        Assert.InRange(Count("coin") - coins, (int)(qiang.product * QiangTreeState.STEAL_PERCENT), qiang.product / 10);
         Assert.False(qiang.canSteal);
         Assert.Equal(1, qiang.stealCount);
     }
