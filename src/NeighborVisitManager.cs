@@ -64,16 +64,17 @@ public class NeighborVisitManager : LTComm.UnitySingleton<NeighborVisitManager>
         {
             NeighborLikeCount = social.NumLikes;
         }
+        // Told while the player's own game is loaded (the day's visits are the player's; the switch saves them).
+        if (OnVisitFriend != null)
+        {
+            OnVisitFriend(friend.id);
+        }
         if (VisitState.Instance != null)
         {
             SVGameStateManager.Instance.PushGameState(VisitState.Instance);
         }
         SVGameManager.ChangeVisitMode(FriendBlobName);
         isGoVisit = false;
-        if (OnVisitFriend != null)
-        {
-            OnVisitFriend(friend.id);
-        }
     }
 
     // The player used one speed seed on a friend's farm; when none is left they come back after a day.

@@ -70,6 +70,10 @@ public class FriendTests : Scene, IDisposable
         Assert.Contains(Me, owner.Tree.Thieves);
         Assert.Equal(coins + stolen, Count("coin"));
         Assert.False(MoneyTreeManager.Instance.OtherState.canSteal);
+        // Home again: the visit counts for the player's day's friend task.
+        SVGameStateManager.Instance.PopGameState(VisitState.Instance);
+        Assert.False(SVGameManager.VisitMode);
+        Assert.Equal(1, EverydayWorkManager.instance.getTaskDoneTimes((int)EverydayWorkManager.EverydayWorkType.好友));
     }
 
     [Fact]
