@@ -122,9 +122,16 @@ public class SVGameManager : LTComm.UnitySingleton<SVGameManager>
         RestoreAll(_ownMembers);
         _loadProgress = 0.9f;
         yield return null;
-        SVEntityChunkManager.RaiseAllEntitiesLoaded();
         _loadProgress = 1f;
         SVEngineNotifications.RaiseGameDidLoad();
+        // The world's entities are all in once the market that the loaded game opens has set out its shelves (the
+        // offline sales are counted on them).
+        for (int frame = 0; frame < 30 && SuperMarket.Instance == null; frame++)
+        {
+            yield return null;
+        }
+        yield return null;
+        SVEntityChunkManager.RaiseAllEntitiesLoaded();
     }
 
     public float getScenesLoadPorgress()

@@ -23,7 +23,7 @@ public static class FirstScene
         typeof(SVEventManager), typeof(MerchantManager), typeof(DecksOfCardsManager), typeof(WorkshopManager), typeof(TinyFarmManager),
         typeof(MarketRewardsManager), typeof(MarketExtraRewardsManager), typeof(FreeVideoManager),
         typeof(SocialDailyBonusManager_New), typeof(MotdManager), typeof(LandExpansionManager), typeof(DownloadNoticePic),
-        typeof(FriendAppendBlobManager), typeof(FamilyChatManager), typeof(SVActionManager), typeof(DialogManager), typeof(MarketUIManager),
+        typeof(FriendAppendBlobManager), typeof(FamilyChatManager), typeof(SVActionManager), typeof(SVQuestManager), typeof(DialogManager), typeof(MarketUIManager),
         typeof(ToasterHelper), typeof(EventMerchantComponent),
         // The engine's shim of the game: the player's progress (level, xp) that the save reports.
         typeof(GameToEngineShim),

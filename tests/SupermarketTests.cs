@@ -109,6 +109,24 @@ public class SupermarketTests : Scene, IDisposable
         Assert.True(sold.missonCompleteNum > soldBefore);
     }
 
+    // The player quits with goods on a shelf and comes back two hours later: the goods sold meanwhile are paid at the start.
+    [Fact]
+    public void GoodsSoldWhileThePlayerWasAwayArePaidAtTheNextStart()
+    {
+        Player(2);
+        var good = Restock(FirstShelf());
+        int onShelf = FirstShelf().cur_GoodsOffer.remainNum, income = SuperMarketMgr.Instance.mTodayIncome;
+        MarketOfflineManager.Instance.SendMessage("OnApplicationQuit");
+        SavedAs("offLineTime", SVTime.CurrentUnix() - 7200);
+        Restart();
+
+        Assert.True(EngineLoop.RunUntil(() => MarketOfflineRewards.instance != null, 100));
+        int coins = int.Parse(MarketOfflineRewards.instance.label_coins.text);
+        Assert.True(coins >= good.sellPrice && coins <= onShelf * good.sellPrice);
+        Assert.True(FirstShelf().shelfOffer.cur_goodId == -1 || FirstShelf().cur_GoodsOffer.remainNum < onShelf);
+        Assert.True(SuperMarketMgr.Instance.mTodayIncome >= income + coins);
+    }
+
     [Fact]
     public void ShelfUpgradeSpedUpWithKeysRaisesTheLevelAndIsSaved()
     {
