@@ -150,6 +150,8 @@ public static class FirstScene
         stars.cellPrefab.GetComponent<MarketStarNpcPanelCell>().dialog = stars.gameObject;
         // The settings dialog's account tab shows the account page (a tab's page that code sets is the event dialog's).
         m.settingDialog.GetComponent<GameSettingsDialog>().accountTab.targetPrefab = Prefab("AccountPage", typeof(GameSettingsAccountPage));
+        // The level-up show is hidden until a level is reached.
+        m.LevelUpShow.SetActive(false);
         m.burstEffectBg.AddComponent<MParticleScaler>();
         m.shangxintip.AddComponent<UIForwardEvents>();
         // The shelves' skin-change button.
