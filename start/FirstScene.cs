@@ -79,6 +79,7 @@ public static class FirstScene
         // The event's orders tab (its prefab, named in the event's data) holds the same order cells as the order board.
         OrderCell(Resources.Load<GameObject>("EventOfferPanel").GetComponent<EventOfferPanel>().OfferCellPrefab, typeof(EventOfferCell));
         TradingDialog();
+        StallGoodsPicker();
         // The tool interaction of the board (tutorial steps ask for its tool window).
         SceneObject("ToolInteractController", typeof(ToolInteractController));
     }
@@ -244,6 +245,15 @@ public static class FirstScene
         }
         dialog.TradeSellTab.target = Fill(Child<TradeSellPanel>(dialog, "StallPanel").gameObject, typeof(TradeSellPanel));
         go.SetActive(true);
+    }
+
+    // The goods picker that a free slot of the player's stall opens: its scroll list makes a goods card for each good of
+    // the barn that may go to sea.
+    static void StallGoodsPicker()
+    {
+        var stall = Resources.Load<SVDialog>("CommunityDialog").GetComponent<CommunityDialog>().TradeSellTab.target.GetComponent<TradeSellPanel>();
+        var picker = stall.sellCellPrefab.GetComponent<TradeSellOfferCell_New>().valutFlowPrefab.GetComponent<TradeValutDialog>();
+        picker.StreamingScrollPanelDataManager.StreamingPanel.CellPrefab = Prefab("ValutCard", typeof(ValutCard));
     }
 
     // The rank dialog: each tab holds the marker of its rank type, and RankSort puts the tabs of the current game

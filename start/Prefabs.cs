@@ -115,6 +115,9 @@ static class Prefabs
         Placeholders.Hold(typeof(GiftPackageDialog_Small), "clickBtnObj", () => 2);
         Placeholders.Hold(typeof(GiftPackageDialog_Small), "itemList_2", () => 2);
         Placeholders.Hold(typeof(GiftPackageDialog_Small), "itemList_3", () => 3);
+        // The trading stall's free slot opens the goods picker of the barn (its chosen goods' dials put them on sale).
+        Placeholders.Hold(typeof(TradeSellOfferCell_New), "valutFlowPrefab", typeof(TradeValutDialog));
+        Placeholders.Hold(typeof(TradeValutDialog), "dialsPanel", typeof(TradeDialsDialog));
     }
 
     static int Containers(DecorateType kind)

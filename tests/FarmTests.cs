@@ -305,9 +305,7 @@ public class FarmTests : Scene
         int coins = Currency.GetCount("coin");
 
         SeafarerManager_New.Instance.OpenBuyDialog(true);
-        System.Func<TradeSellOfferCell_New> sold = () => CommunityDialog.Instance.TradeSellTab.target.GetComponentsInChildren<TradeSellOfferCell_New>().FirstOrDefault(c => c.Offer.index == 0);
-        Assert.True(Pump(() => sold() != null, 20000));
-        var cell = sold();
+        var cell = Stall(0);
         Assert.Equal(1, cell.Offer.status);
         cell.OnClick();
         Assert.True(Pump(() => Currency.GetCount("coin") == coins + 20, 20000));
@@ -316,6 +314,46 @@ public class FarmTests : Scene
         cell.OnClick();
         Pump(() => false, 500);
         Assert.Equal(coins + 20, Currency.GetCount("coin"));
+        server.Stop();
+    }
+
+    // The slot of the player's stall in the trading dialog's stall tab, once the server has listed the stall.
+    static TradeSellOfferCell_New Stall(int index)
+    {
+        var stall = CommunityDialog.Instance.TradeSellTab.target.GetComponent<TradeSellPanel>();
+        System.Func<TradeSellOfferCell_New> slot = () => stall.sellGrid.GetComponentsInChildren<TradeSellOfferCell_New>().FirstOrDefault(c => c.Offer.index == index);
+        Assert.True(Pump(() => slot() != null, 20000));
+        return slot();
+    }
+
+    // A free slot of the stall opens the barn's goods that may go to sea; the chosen goods' dials put them on sale.
+    [Fact]
+    public void GoodsPutOnTheStallLeaveTheBarn()
+    {
+        var server = Trader();
+        var me = server.State.Find(Me);
+        Currency.SetCount("level", 2);
+        Currency.SetCount("bread", 10);
+        var bread = SVProtoDatabase.GetDataByTypeAndId<ProtoInventoryItem>("bread");
+
+        SeafarerManager_New.Instance.OpenBuyDialog(true);
+        Stall(0).OnClick();
+        EngineLoop.Step();
+        var picker = Object.FindObjectOfType<TradeValutDialog>();
+        Assert.Single(picker.GetComponentsInChildren<ValutCard>()).OnClick();
+        var dials = picker.dialsPanel.GetComponent<TradeDialsDialog>();
+        Assert.Equal(bread.offerPrice, dials.priceScrollCell.Value);
+        // The amount dial stops at the most that the goods may go to sea in.
+        for (int i = 0; i <= bread.maxSeafaringAmount; i++) dials.amountScrollCell.SendMessage("OnPlus");
+        Assert.Equal(bread.maxSeafaringAmount, dials.amountScrollCell.Value);
+        dials.saleButton.SendMessage("OnClick");
+        Assert.True(Pump(() => Currency.GetCount("bread") != 10, 20000));
+        Assert.Equal(10 - bread.maxSeafaringAmount, Currency.GetCount("bread"));
+        Assert.StartsWith("[{\"id\":\"" + me.Id + "_0\",\"index\":0,\"status\":3", Ask(server, me, "logic=Shop&type=8&fId=" + me.Id));
+
+        // The stall shows again, the slot full.
+        var slot = Stall(0);
+        Assert.Equal((3, "×" + bread.maxSeafaringAmount), (slot.Offer.status, slot.label_itemAmount.text));
         server.Stop();
     }
 
@@ -429,67 +467,14 @@ public class FarmTests : Scene
         server.Stop();
     }
 
-    // Jobs that the booted program does not reach yet, on parts made here: the stall's goods chooser lists only goods
-    // with seafaring limits, which no item of the game data has; the tiny farm's shop buys into the tiny farm's scene,
-    // which comes from an asset bundle that this build does not have.
+    // A job that the booted program does not reach yet, on parts made here: the tiny farm's shop buys into the tiny
+    // farm's scene, which comes from an asset bundle that this build does not have.
     // The game data and the player, as the managers' prefab brings them up.
     static void Data()
     {
         Spawn<LanguageMgr>();
         Spawn<GameProtoDatabase>();
         EngineLoop.Step();
-    }
-
-    // Frames until the condition holds, letting real time pass for the server's answers.
-    static void Until(System.Func<bool> done, int frames = 300)
-    {
-        EngineLoop.RunUntil(() => { Thread.Sleep(10); return done(); }, frames);
-    }
-
-    // The loopback game server with a registered player, the client pointed at it.
-    static GameServer.Player Online(GameServer.LocalServer server)
-    {
-        server.Start();
-        GameServerAddress.Web = server.BaseUrl;
-        GameServerAddress.Socket = server.SocketAddress;
-        var me = server.State.Register((300000000 + new System.Random().Next(1000000)).ToString());
-        // The uid the publisher SDK gave on an earlier start, which GameCenter keeps.
-        PlayerPrefs.SetString("LtUid", me.Uid);
-        PlayerPrefs.SetString("LtAddressKey", me.Uid);
-        SocialNet.UserID = (ulong)me.Id;
-        return me;
-    }
-
-    // Started as the first scene starts them: online, with the game data, the game centre, the socket and the UI.
-    static GameServer.Player OnlineBoot(GameServer.LocalServer server)
-    {
-        var me = Online(server);
-        Data();
-        Spawn<GameCenter>();
-        Spawn<SocketManager>();
-        Spawn<SVUIManager>();
-        return me;
-    }
-
-    // (the sold slot's takings: SoldStallSlotPaysItsTakingsOnceFromTheTradingDialog)
-    [Fact]
-    public void GoodsPutOnTheStallLeaveTheBarn()
-    {
-        var server = new GameServer.LocalServer();
-        var me = OnlineBoot(server);
-        var seafarer = Make<SeafarerManager_New>();
-        EngineLoop.RunUntil(() => SVGameManager.Instance.getScenesLoadPorgress() >= 1f, 300);
-        seafarer.Request_GetMine();
-        Until(() => seafarer.ServerTime > 0);
-        Currency.SetCount("wheat", 10);
-
-        var dials = Make<TradeDialsDialog>();
-        dials.saleOffer = seafarer.SetOffer(new SeafarerOffer(), "wheat", 5, 4, 0);
-        dials.Request_Sale();
-        Until(() => Currency.GetCount("wheat") != 10);
-        Assert.Equal(5, Currency.GetCount("wheat"));
-        Assert.StartsWith("[{\"id\":\"" + me.Id + "_0\",\"index\":0,\"status\":3", Ask(server, me, "logic=Shop&type=8&fId=" + me.Id));
-        server.Stop();
     }
 
     [Fact]
