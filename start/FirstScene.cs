@@ -40,6 +40,7 @@ public static class FirstScene
         sound.SetActive(true);
         var uiRoot = UiRoot();
         var newManager = ManagersPrefab();
+        TinyFarmDialog(newManager);
 
         // The loading screen has a root of its own (camera, music), which it destroys when it has played out.
         var loadingRoot = SceneObject("LoadingScreenRoot", typeof(Camera), typeof(AudioSource));
@@ -254,6 +255,20 @@ public static class FirstScene
         var stall = Resources.Load<SVDialog>("CommunityDialog").GetComponent<CommunityDialog>().TradeSellTab.target.GetComponent<TradeSellPanel>();
         var picker = stall.sellCellPrefab.GetComponent<TradeSellOfferCell_New>().valutFlowPrefab.GetComponent<TradeValutDialog>();
         picker.StreamingScrollPanelDataManager.StreamingPanel.CellPrefab = Prefab("ValutCard", typeof(ValutCard));
+    }
+
+    // The tiny farm (the dialog that the family's feed and fondle tasks open): its animals are sprite animations, and
+    // its shop drawer lists the animals to buy (an object of the farm's screen that no code names; its buttons call it).
+    static void TinyFarmDialog(GameObject newManager)
+    {
+        var farm = newManager.GetComponent<TinyFarmManager>().tinyFarmDialog.GetComponent<TinyFarm>();
+        farm.animalPrefab = Prefab("TinyFarmAnimal", typeof(TinyFarmAnimals));
+        farm.animalPrefab.GetComponent<TinyFarmAnimals>().sprite.gameObject.AddComponent<UISpriteAnimation>();
+        var shop = Fill(new GameObject("TinyFarmShop"), typeof(TinyFarmShop));
+        shop.transform.SetParent(farm.transform, false);
+        var item = shop.GetComponent<TinyFarmShop>().shopItem = Prefab("TinyFarmShopItem", typeof(TinyFarmShopItem));
+        item.GetComponent<TinyFarmShopItem>().iconSprite.gameObject.AddComponent<UISpriteAnimation>();
+        shop.SetActive(true);
     }
 
     // The rank dialog: each tab holds the marker of its rank type, and RankSort puts the tabs of the current game

@@ -467,36 +467,21 @@ public class FarmTests : Scene
         server.Stop();
     }
 
-    // A job that the booted program does not reach yet, on parts made here: the tiny farm's shop buys into the tiny
-    // farm's scene, which comes from an asset bundle that this build does not have.
-    // The game data and the player, as the managers' prefab brings them up.
-    static void Data()
+    // The tiny farm, as the family's feed and fondle tasks open it (no task of the shipped family data is one), and the
+    // animals of its shop drawer.
+    static TinyFarmShopItem[] TinyFarmShop()
     {
-        Spawn<LanguageMgr>();
-        Spawn<GameProtoDatabase>();
+        TinyFarmManager.Instance.OpenTinyFarmDialog();
         EngineLoop.Step();
+        return TinyFarm.Instance.GetComponentInChildren<TinyFarmShop>().shopTable.GetComponentsInChildren<TinyFarmShopItem>();
     }
 
     [Fact]
     public void TinyFarmShopSellsAnAnimalForItsPriceAndNothingWhenShort()
     {
-        Data();
-        Spawn<GameCenter>();
-        Make<IAPManager_New>();
-        Make<TinyFarmManager>();
-        TinyFarmManager.tinyFarmAnimals.Clear();
-        var animal = Prefab<TinyFarmAnimals>();
-        animal.GetComponent<TinyFarmAnimals>().sprite.gameObject.AddComponent<UISpriteAnimation>();
-        Make<TinyFarm>().animalPrefab = animal;
-        var go = new GameObject("TinyFarmShop");
-        go.SetActive(false);
-        var shop = go.AddComponent<TinyFarmShop>();
-        Placeholders.Fill(shop);
-        shop.shopItem = Prefab<TinyFarmShopItem>();
-        shop.shopItem.GetComponent<TinyFarmShopItem>().iconSprite.gameObject.AddComponent<UISpriteAnimation>();
-        go.SetActive(true);
-        EngineLoop.Step();
-        var items = shop.shopTable.GetComponentsInChildren<TinyFarmShopItem>();
+        var server = Boot();
+        PastTheTutorial();
+        var items = TinyFarmShop();
         Assert.Equal(new[] { "小鸡", "小羊" }, System.Array.ConvertAll(items, i => i.nameLabel.text));
         Currency.SetCount("coin", 150);
 
@@ -506,9 +491,14 @@ public class FarmTests : Scene
         Assert.Equal("小鸡", chick.category.name);
         Assert.NotNull(TinyFarm.Instance.GetTinyFarmAnimalsByObj(chick));
 
-        // The lamb costs keys the player does not have: nothing is taken, no animal comes.
+        // The farm opened again shows the chick; the lamb costs keys the player does not have: nothing is taken, no animal comes.
+        EngineLoop.Run(3);
+        Currency.SetCount("key", 0);
+        items = TinyFarmShop();
+        Assert.NotNull(TinyFarm.Instance.GetTinyFarmAnimalsByObj(chick));
         items[1].SendMessage("OnBuyButtonClick");
         Assert.Single(TinyFarmManager.tinyFarmAnimals);
         Assert.Equal(50, Currency.GetCount("coin"));
+        server.Stop();
     }
 }
