@@ -23,7 +23,7 @@ public static class FirstScene
         typeof(SVEventManager), typeof(MerchantManager), typeof(DecksOfCardsManager), typeof(WorkshopManager), typeof(TinyFarmManager),
         typeof(MarketRewardsManager), typeof(MarketExtraRewardsManager), typeof(FreeVideoManager),
         typeof(SocialDailyBonusManager_New), typeof(MotdManager), typeof(LandExpansionManager), typeof(DownloadNoticePic),
-        typeof(FriendAppendBlobManager), typeof(FamilyChatManager), typeof(SVActionManager), typeof(DialogManager), typeof(MarketUIManager),
+        typeof(FriendAppendBlobManager), typeof(FamilyChatManager), typeof(SVActionManager), typeof(SVQuestManager), typeof(DialogManager), typeof(MarketUIManager),
         typeof(ToasterHelper), typeof(EventMerchantComponent),
         // The engine's shim of the game: the player's progress (level, xp) that the save reports.
         typeof(GameToEngineShim),
@@ -65,7 +65,7 @@ public static class FirstScene
         NoticePage();
         FamilyWelfarePage();
         // The scene's other game states, entered when the game pushes them.
-        SceneObject("VisitState", typeof(VisitState));
+        FarmHud(SceneObject("VisitState", typeof(VisitState)).GetComponent<VisitState>());
         // The tutorial's flow lies over the market state: it has no HUD of its own.
         SceneObject("ForcedQuestFlowState", typeof(ForcedQuestFlowState)).GetComponent<ForcedQuestFlowState>().HudPrefab = null;
         SceneObject("MiniHudState", typeof(MiniHudState));
@@ -83,6 +83,29 @@ public static class FirstScene
         StallGoodsPicker();
         // The tool interaction of the board (tutorial steps ask for its tool window).
         SceneObject("ToolInteractController", typeof(ToolInteractController));
+        MiniGames();
+    }
+
+    // The prized horse on the farm (its game data's place; the player taps it). The HUD's buttons that no code names (as a
+    // Unity scene's buttons, they call their own handlers): the castle keep's (the friends' knights and the prized animals)
+    // and the game centre's, which lists the games that the operator's Youlechang parameter names.
+    static void MiniGames()
+    {
+        FarmObject("PrizedAnimal_Horse", typeof(RuinBehavior));
+        var hud = GameObject.Find("MarketHudState").GetComponent<MarketHudState>().HudPrefab.GetComponent<MarketHud>();
+        var keep = Prefab("CastleKeepDialog", typeof(SVDialog), typeof(CastleKeepDialog));
+        Child<ButtonOpenAchievements>(hud, "CastleKeep").dialogPrefab = keep.GetComponent<SVDialog>();
+        var games = Prefab("GameCenterUI", typeof(SVDialog), typeof(GameCenterUI));
+        Child<SVButtonOpenDialog>(hud, "GameCenter").dialogPrefab = games.GetComponent<SVDialog>();
+        // Their cards are prefabs of their own, which wake only when the dialog adds one for a knight or a game.
+        var keepDialog = keep.GetComponent<CastleKeepDialog>();
+        Blank(keepDialog, "heroCardPrefab");
+        keepDialog.heroCardPrefab = Prefab("CastleKeepCard", typeof(CastleKeepCard)).GetComponent<CastleKeepCard>();
+        Blank(keepDialog, "knightCardPrefab");
+        keepDialog.knightCardPrefab = Prefab("CastleKeepKnightCard", typeof(CastleKeepKnightCard)).GetComponent<CastleKeepKnightCard>();
+        var center = games.GetComponent<GameCenterUI>();
+        Blank(center, "GameCardPrefab");
+        center.GameCardPrefab = Prefab("GameCard", typeof(GameCenterCard));
     }
 
     // The UI root with the UI manager and camera, and what lies over every screen.
@@ -195,6 +218,16 @@ public static class FirstScene
         Resources.Load<GameObject>("prefabs/characters/xiong_touzhai").AddComponent<Animation>();
         tree.gameObject.SetActive(true);
         thief.gameObject.SetActive(true);
+    }
+
+    // The farm's HUD (the HUD prefab), which the visit of a friend's farm shows: the friend's card, name and level, the way
+    // home. Its friends button, a scene button that no code names, opens the farm's friends dialog (the prefab that the
+    // everyday work's friend task opens): out of the market (the market HUD's back button) its cards visit the friends' farms.
+    static void FarmHud(VisitState visit)
+    {
+        visit.HudPrefab = Prefab("HUD", typeof(SVHud), typeof(HUD));
+        var friends = SceneObject("FarmFriendsButton", typeof(SVButtonOpenDialog)).GetComponent<SVButtonOpenDialog>();
+        friends.dialogPrefab = ((GameObject)Resources.Load("ui/prefabs/friend/FriendMainDialog")).GetComponent<SVDialog>();
     }
 
     // A world object of the farm, tied to its game-data entry of the same name (the player taps it).
