@@ -5,7 +5,7 @@ using UnityEngine;
 
 // Farm jobs on the program as the start boots it: the daily bonus wheel from the HUD, the money tree, beehive and order
 // board on the map, workshops and land on the booted managers, the catch-the-cow game as the daily work opens it, the
-// trading stalls, the pets' shop.
+// trading stalls, the pets' shop, the tiny farm's shop.
 public class FarmTests : Scene
 {
     static SVInventory Currency
