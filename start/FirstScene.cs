@@ -40,6 +40,7 @@ public static class FirstScene
         sound.SetActive(true);
         var uiRoot = UiRoot();
         var newManager = ManagersPrefab();
+        TinyFarmDialog(newManager);
 
         // The loading screen has a root of its own (camera, music), which it destroys when it has played out.
         var loadingRoot = SceneObject("LoadingScreenRoot", typeof(Camera), typeof(AudioSource));
@@ -79,6 +80,7 @@ public static class FirstScene
         // The event's orders tab (its prefab, named in the event's data) holds the same order cells as the order board.
         OrderCell(Resources.Load<GameObject>("EventOfferPanel").GetComponent<EventOfferPanel>().OfferCellPrefab, typeof(EventOfferCell));
         TradingDialog();
+        StallGoodsPicker();
         // The tool interaction of the board (tutorial steps ask for its tool window).
         SceneObject("ToolInteractController", typeof(ToolInteractController));
         MiniGames();
@@ -279,6 +281,29 @@ public static class FirstScene
         }
         dialog.TradeSellTab.target = Fill(Child<TradeSellPanel>(dialog, "StallPanel").gameObject, typeof(TradeSellPanel));
         go.SetActive(true);
+    }
+
+    // The goods picker that a free slot of the player's stall opens: its scroll list makes a goods card for each good of
+    // the barn that may go to sea.
+    static void StallGoodsPicker()
+    {
+        var stall = Resources.Load<SVDialog>("CommunityDialog").GetComponent<CommunityDialog>().TradeSellTab.target.GetComponent<TradeSellPanel>();
+        var picker = stall.sellCellPrefab.GetComponent<TradeSellOfferCell_New>().valutFlowPrefab.GetComponent<TradeValutDialog>();
+        picker.StreamingScrollPanelDataManager.StreamingPanel.CellPrefab = Prefab("ValutCard", typeof(ValutCard));
+    }
+
+    // The tiny farm (the dialog that the family's feed and fondle tasks open): its animals are sprite animations, and
+    // its shop drawer lists the animals to buy (an object of the farm's screen that no code names; its buttons call it).
+    static void TinyFarmDialog(GameObject newManager)
+    {
+        var farm = newManager.GetComponent<TinyFarmManager>().tinyFarmDialog.GetComponent<TinyFarm>();
+        farm.animalPrefab = Prefab("TinyFarmAnimal", typeof(TinyFarmAnimals));
+        farm.animalPrefab.GetComponent<TinyFarmAnimals>().sprite.gameObject.AddComponent<UISpriteAnimation>();
+        var shop = Fill(new GameObject("TinyFarmShop"), typeof(TinyFarmShop));
+        shop.transform.SetParent(farm.transform, false);
+        var item = shop.GetComponent<TinyFarmShop>().shopItem = Prefab("TinyFarmShopItem", typeof(TinyFarmShopItem));
+        item.GetComponent<TinyFarmShopItem>().iconSprite.gameObject.AddComponent<UISpriteAnimation>();
+        shop.SetActive(true);
     }
 
     // The rank dialog: each tab holds the marker of its rank type, and RankSort puts the tabs of the current game
