@@ -377,17 +377,23 @@ public class SocialTests : Scene, IDisposable
         Assert.Equal("alliancesFlag_03", alliance.BannerIcon);
     }
 
+    // The HUD's message-of-the-day button opens the cards that the player's level allows.
     [Fact]
     public void MotdShowsTheCardsTheLevelAllows()
     {
         server = Boot();
-        var motd = MotdManager.Instance;
-        Assert.Equal(new[] { "MOTD_Welcome" }, motd.ActiveCards.Select(c => c.id));
-        Assert.Equal("MOTD_Welcome", motd.ActiveAutopopCard.id);
+        Closed();
+        var button = UnityEngine.Object.FindObjectOfType<MotdHudIcon>();
+        button.SendMessage("OnButtonClick");
+        EngineLoop.Run(3);
+        Assert.Equal(1, Open<MotdMainDialog>().ItemGrid.transform.childCount);   // the welcome card
+        Closed();
 
         // Reaching level 3 brings the next card.
         ReachLevel(3);
-        EngineLoop.Step();
-        Assert.Equal(new[] { "MOTD_Welcome", "MOTD_FarmersMarket" }, motd.ActiveCards.Select(c => c.id));
+        Closed();
+        button.SendMessage("OnButtonClick");
+        EngineLoop.Run(3);
+        Assert.Equal(2, Open<MotdMainDialog>().ItemGrid.transform.childCount);   // and the farmers' market
     }
 }
