@@ -357,7 +357,7 @@ public class IAPDialog_New : MonoBehaviour
 	{
 		if (IsVipMax) return;
 
-		int preVip = CurVipLevel;
+		int preVip = vipPrivilegeList.FindLastIndex(v => v.recharge <= preCount);
 		int curVip = IAPManager_New.Instance.CurVipForRecharge ();   
 
 		PlayerPrefs.SetInt ("LtVip", curVip);

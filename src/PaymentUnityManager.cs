@@ -39,17 +39,17 @@ public class PaymentUnityManager : MonoBehaviour
                 {
                     FailCallback = null;
                 }
+                int price = PayConstant.GetCurPayPrice();
+                LtLog.Info("net", "IAPManager_New.Instance.Recharge" + price / 100);
+                IAPManager_New.Instance.Recharge(price / 100);
+                LtLog.Info("net", "IAPManager_New.Instance.SetDayCharge" + price / 100);
+                IAPManager_New.Instance.SetDayCharge(price / 100);
                 if (PaymentCallback != null)
                 {
                     PaymentCallback();
                     PaymentCallback = null;
                 }
                 LtLog.Info("net", "PaymentUnityManager.PaymentCallback");
-                int price = PayConstant.GetCurPayPrice();
-                LtLog.Info("net", "IAPManager_New.Instance.Recharge" + price / 100);
-                IAPManager_New.Instance.Recharge(price / 100);
-                LtLog.Info("net", "IAPManager_New.Instance.SetDayCharge" + price / 100);
-                IAPManager_New.Instance.SetDayCharge(price / 100);
 
                 PlayerPrefs.Save();
                 string data = string.Format("{0}|{1}|{2}|{3}", PaymentSDK.getInstance.curPayType, PaymentSDK.getInstance.curPayId, price, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));

@@ -137,6 +137,7 @@ public static class FirstScene
         Fill(Child<WelfareTips>(m, "Welfare").gameObject, typeof(WelfareTips)).SetActive(true);
         // The message-of-the-day button, shown while there are cards.
         Fill(Child<MotdHudIcon>(m, "Motd").gameObject, typeof(MotdHudIcon)).SetActive(true);
+        VipButton(hud.GetComponent<HUD>());
         // The market's people are animated models.
         // (with the tutorial's teacher, whom its speech bubble shows)
         foreach (var role in MarketTools.roleBasePrefabs.Concat(MarketTools.roleSpecialPrefabs).Concat(MarketTools.arrCashierPrefabs).Append("Role_Canglaoshi_Girl"))
@@ -164,6 +165,13 @@ public static class FirstScene
             for (int level = 1; level <= 10; level++) Market((MarketLevel)level);
             SVGameStateManager.Instance.PushGameState(state);
         };
+    }
+
+    // The HUD's VIP badge is a button: it opens the in-app purchase dialog on its recharge page (the dialog's own
+    // buttons go on to the VIP page). A scene object: no code opens the dialog by name.
+    static void VipButton(HUD hud)
+    {
+        Fill(hud.vip, typeof(ButtonOpenInAppPurchaseDialog)).SetActive(true);
     }
 
     // The day's tasks dialog holds a cell for each reward of the day's points (by its id in the config).

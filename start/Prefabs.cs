@@ -104,6 +104,12 @@ static class Prefabs
         Placeholders.Hold(typeof(CatchCowiOS), "lifeObjs", () => 3);
         // The daily bonus wheel's slots, one for each prize it assigns (2 coin, 2 key and 8 goods prizes).
         Placeholders.Hold(typeof(SocialDailyBonusWheel), "Slots", () => 2 + 2 + 8);
+        // The in-app purchase dialog of the HUD's VIP button: its recharge cells, the VIP pages, the dialog of a role that a
+        // new VIP level unlocks.
+        Placeholders.Hold(typeof(ButtonOpenInAppPurchaseDialog), "dialogPrefab", typeof(IAPDialog_New));
+        Placeholders.Hold(typeof(IAPDialog_New), "currencyCellPrefab", typeof(IAPCell_Currency));
+        Placeholders.Hold(typeof(IAPDialog_New), "vipCellPrefab", typeof(IAPCell_VIP));
+        Placeholders.Hold(typeof(IAPDialog_New), "unlockRolePrefab", typeof(UnLockRoleDialog));
         // The order board's merchant dialog.
         Placeholders.Hold(typeof(MerchantBehavior), "MerchantDialogPrefab", typeof(OrderBoardMerchantDialog));
         // The event dialog's tabs, one for each tab of an event's data.

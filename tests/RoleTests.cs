@@ -84,35 +84,35 @@ public class RoleTests : Scene
         server.Stop();
     }
 
-    // The role that a new VIP level unlocks, shown as the store opens it after a recharge, then put on.
+    // The HUD's VIP badge opens the recharge page (China channel, a registered player past the tutorial): a paid recharge
+    // that raises the VIP level shows the role that the level unlocks; the player puts it on and the server shows it.
     [Fact]
     public void RoleUnlockedByVipIsPutOnAndTheServerShowsIt()
     {
-        var server = StartServer();
-        var me = server.State.Register("300000022");
-        PlayerPrefs.SetString("LtUid", me.Uid);
-        PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, me.Uid);
-        SocialNet.UserID = (ulong)me.Id;
-        Boot();
-        Make<IAPManager_New>();
-        Resources.Load<GameObject>("Characters/Male_3_UI").AddComponent<Animation>();
-        var prefab = new GameObject("UnLockRoleDialog");
-        prefab.SetActive(false);
-        prefab.AddComponent<SVDialog>();
-        Placeholders.Fill(prefab.AddComponent<UnLockRoleDialog>());
-        int modelUpdates = 0;
-        UnLockRoleDialog.UpdatePlayerModel = () => modelUpdates++;
-        UnLockRoleDialog.Index = 0;
-        EngineLoop.Step();
-        var dialog = SVUIManager.Instance.OpenDialog(prefab.GetComponent<SVDialog>()).GetComponent<UnLockRoleDialog>();
-        dialog.SetUp(new List<VipPrivilege> { IAPManager_New.Instance.VipPrivilegeList[1] });
+        var server = Program.StartServer();
+        Assert.True(Program.Boot(china: true));
+        GameRegister.Instance.SendMessage("OnStartGame");
+        Assert.True(Pump(() => PlayerPrefs.GetInt(GameRegister.PLAYERKEY_REGISTER) == 1));
+        PastTheTutorial();
+        Closed();
+        var me = server.State.Get((long)SocialNet.UserID);
+        MarketHud.Instance.GetComponent<HUD>().vip.SendMessage("OnClick");
+        EngineLoop.Run(3);
+        var cell = System.Array.Find(Object.FindObjectsOfType<IAPCell_Currency>(), c => c.label_price.text == "6元");
+        DortezaSdk.SimulatePaid = true;
+        try
+        {
+            cell.SendMessage("OnBuy");
+            EngineLoop.Run(5);
+        }
+        finally { DortezaSdk.SimulatePaid = false; }
+        Assert.Equal(1, PlayerPrefs.GetInt("LtVip"));
+        var dialog = Object.FindObjectOfType<UnLockRoleDialog>();
         Assert.Equal("vip1", dialog.label_desc.text);
 
         dialog.SendMessage("OnChangeRole");
         Assert.Equal(3, PlayerPrefs.GetInt(GameRegister.PLAYERKEY_ICON_ID));
-        Assert.Equal(1, modelUpdates);
         Assert.True(Pump(() => me.Face == 3));
-        UnLockRoleDialog.UpdatePlayerModel = null;
         server.Stop();
     }
 
