@@ -25,6 +25,8 @@ public static class FirstScene
         typeof(SocialDailyBonusManager_New), typeof(MotdManager), typeof(LandExpansionManager), typeof(DownloadNoticePic),
         typeof(FriendAppendBlobManager), typeof(FamilyChatManager), typeof(SVActionManager), typeof(DialogManager), typeof(MarketUIManager),
         typeof(ToasterHelper), typeof(EventMerchantComponent),
+        // The player's alliance, kept up to date from the guild service (the alliance dialog shows it).
+        typeof(AllianceManager),
         // The engine's shim of the game: the player's progress (level, xp) that the save reports.
         typeof(GameToEngineShim),
     };

@@ -110,6 +110,9 @@ static class Prefabs
         Placeholders.Hold(typeof(IAPDialog_New), "currencyCellPrefab", typeof(IAPCell_Currency));
         Placeholders.Hold(typeof(IAPDialog_New), "vipCellPrefab", typeof(IAPCell_VIP));
         Placeholders.Hold(typeof(IAPDialog_New), "unlockRolePrefab", typeof(UnLockRoleDialog));
+        // The alliance dialog (opened by its type) and its create panel's banner cells.
+        Placeholders.Hold("AllianceV2ManagerDialog", typeof(AllianceV2ManagerDialog));
+        Placeholders.Hold(typeof(AllianceV2FlagSelector), "CellPrefab", typeof(AllianceV2FlagSelectorCell));
         // The order board's merchant dialog.
         Placeholders.Hold(typeof(MerchantBehavior), "MerchantDialogPrefab", typeof(OrderBoardMerchantDialog));
         // The event dialog's tabs, one for each tab of an event's data.

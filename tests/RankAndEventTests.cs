@@ -109,34 +109,32 @@ public class RankAndEventTests : Scene, IDisposable
         Assert.Equal(coins + 5000, InventoryHelper.Currency.GetCount("coin"));
     }
 
+    // The alliance dialog on its create screen, as the alliance menus' create button opens it (AllianceContextMenus.cs:42;
+    // the castle keep's join button opens the same dialog), for a player of the level that alliances open at: too few
+    // coins make no alliance; made, it is the player's own, its name taken, and other players of the level find it.
     [Fact]
     public void AllianceMadeOnTheCreateScreenBecomesThePlayersOwn()
     {
         LTConstants.DapiUrl = server.BaseUrl + "/dapi";
-        SocialNet.isOnline = true;
-        Online(server, Me, typeof(AllianceManager), typeof(SVBootstrap));   // the startup opens the publisher session
-        var go = new GameObject("AllianceV2ManagerDialog");
-        go.SetActive(false);
-        var dialog = go.AddComponent<AllianceV2ManagerDialog>();
-        dialog.InitiallyDisplayedPanel = AllianceV2ManagerDialog.PanelType.Create;
-        Placeholders.Fill(dialog);
-        Placeholders.Fill(dialog.EditPanel);
-        var create = dialog.CreatePanel;
-        Placeholders.Fill(create);
-        create.FlagSelector.CellPrefab = Make<AllianceV2FlagSelectorCell>().gameObject;
-        Placeholders.Fill(create.FlagSelector);
-        go.SetActive(true);
+        SavedOnThisDevice("{\"SVPlayer\":{\"currency\":{\"level\":5}}}");
+        PlayerFromBefore(Me);
+        Assert.True(Program.Boot());
+        Assert.True(Pump(() => server.IsOnline(Me)));
+        SVUIManager.Instance.OpenCustomDialog<AllianceV2ManagerDialog>().InitiallyDisplayedPanel = AllianceV2ManagerDialog.PanelType.Create;
         EngineLoop.Run(2);
-
+        var dialog = UnityEngine.Object.FindObjectOfType<AllianceV2ManagerDialog>();
+        var create = dialog.CreatePanel;
         create.NameInput.text = "Knights";
         create.FlagSelector.ItemGrid.GetComponentsInChildren<AllianceV2FlagSelectorCell>()[2].Button.SendMessage("OnClick");
+
         // Without the coins it costs, nothing is asked of the guild service.
+        int cost = AllianceManager.AllianceCreationCost;
+        InventoryHelper.Currency.SetCount("coin", cost - 1);
         create.CreateButton.SendMessage("OnClick");
         Pump(() => false, 300);
         Assert.Empty(server.Dapi.Guilds);
 
-        int cost = AllianceManager.AllianceCreationCost;
-        InventoryHelper.Currency.Add("coin", cost + 5, "test");
+        InventoryHelper.Currency.SetCount("coin", cost + 5);
         create.CreateButton.SendMessage("OnClick");
         Assert.True(Pump(() => dialog.EditPanel.gameObject.activeSelf));
         Assert.False(create.gameObject.activeSelf);
@@ -147,6 +145,15 @@ public class RankAndEventTests : Scene, IDisposable
         Assert.True(mine.LocalPlayerIsLeader);
         Assert.NotNull(mine.LocalPlayer);
         Assert.Contains("LEADER", server.Dapi.Members[mine.Id][SVGameManager.PlayerID.ToString()]);
+
+        // A taken name makes no second guild; browsing finds the alliance.
+        AllianceInfo.Create("Knights", "again", "alliancesFlag_04", 0, "en", false, null);
+        Pump(() => false, 300);
+        Assert.Single(server.Dapi.Guilds);
+        System.Collections.Generic.List<AllianceInfo> found = null;
+        AllianceManager.BrowseByKnights("*", 0, 10, (cba, list) => found = list);
+        Assert.True(Pump(() => found != null));
+        Assert.Equal("alliancesFlag_03", Assert.Single(found).BannerIcon);
     }
 
     // The market's rank button: the market-level tab lists the boards' players by market value, the sales tab by sales.

@@ -359,24 +359,6 @@ public class SocialTests : Scene, IDisposable
         Assert.Equal((coins + 8000, keys + 30), (InventoryHelper.Currency.GetCount("coin"), InventoryHelper.Currency.GetCount("key")));
     }
 
-    [Fact]
-    public void CreatedAllianceIsFoundWhenBrowsing()
-    {
-        server = Boot();
-        AllianceInfo.Create("Knights", "we trade", "alliancesFlag_03", 0, "en", false, null);
-        Assert.True(Pump(() => server.Dapi.Guilds.Count == 1, 20000));
-        // A taken name makes no second guild.
-        AllianceInfo.Create("Knights", "again", "alliancesFlag_04", 0, "en", false, null);
-        Pump(() => false, 300);
-
-        System.Collections.Generic.List<AllianceInfo> found = null;
-        AllianceManager.BrowseByKnights("*", 0, 10, (cba, list) => found = list);
-        Assert.True(Pump(() => found != null, 20000));
-        var alliance = Assert.Single(found);
-        Assert.Equal("Knights", alliance.Name);
-        Assert.Equal("alliancesFlag_03", alliance.BannerIcon);
-    }
-
     // The HUD's message-of-the-day button opens the cards that the player's level allows.
     [Fact]
     public void MotdShowsTheCardsTheLevelAllows()
