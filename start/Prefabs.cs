@@ -57,6 +57,11 @@ static class Prefabs
         // The rank list's award dialog, opened on a tab whose last week's rank award is waiting.
         Placeholders.Hold(typeof(RanklistPanel), "awardPrefab", typeof(RankAwardPanle));
 
+        // The farm's friends dialog (opened as a GameObject by the everyday work's friend task): the friend list, whose card
+        // prefab is a friend's card.
+        Placeholders.Hold("ui/prefabs/friend/FriendMainDialog", typeof(SVDialog), typeof(Haoyou));
+        Placeholders.Hold(typeof(Haoyou), "friendCardPrefab", typeof(FriendCard));
+
         // The market's decoration places, one for each container id of the config (of any market level).
         Placeholders.Hold(typeof(MarketDecorationSetting), "arrFloorContainer", () => Containers(DecorateType.Floor));
         Placeholders.Hold(typeof(MarketDecorationSetting), "arrWallContainer", () => Containers(DecorateType.Wall));
@@ -124,6 +129,8 @@ static class Prefabs
         Placeholders.Hold(typeof(GiftPackageDialog_Small), "clickBtnObj", () => 2);
         Placeholders.Hold(typeof(GiftPackageDialog_Small), "itemList_2", () => 2);
         Placeholders.Hold(typeof(GiftPackageDialog_Small), "itemList_3", () => 3);
+        // The game centre's catch-the-cow card opens the catch-the-cow game.
+        Placeholders.Hold(typeof(GameCenterCard), "catchCowDialog", typeof(CatchCow));
     }
 
     static int Containers(DecorateType kind)
