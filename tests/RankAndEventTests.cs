@@ -109,9 +109,9 @@ public class RankAndEventTests : Scene, IDisposable
         Assert.Equal(coins + 5000, InventoryHelper.Currency.GetCount("coin"));
     }
 
-    // The alliance dialog on its create screen, as the alliance menus' create button opens it (AllianceContextMenus.cs:42;
-    // the castle keep's join button opens the same dialog), for a player of the level that alliances open at: too few
-    // coins make no alliance; made, it is the player's own, its name taken, and other players of the level find it.
+    // The castle keep's join-alliance button (the HUD's castle keep) opens the alliance dialog; its create screen (for a
+    // player of the level that alliances open at): too few coins make no alliance; made, it is the player's own, its
+    // name taken, and other players of the level find it.
     [Fact]
     public void AllianceMadeOnTheCreateScreenBecomesThePlayersOwn()
     {
@@ -120,9 +120,16 @@ public class RankAndEventTests : Scene, IDisposable
         PlayerFromBefore(Me);
         Assert.True(Program.Boot());
         Assert.True(Pump(() => server.IsOnline(Me)));
-        SVUIManager.Instance.OpenCustomDialog<AllianceV2ManagerDialog>().InitiallyDisplayedPanel = AllianceV2ManagerDialog.PanelType.Create;
-        EngineLoop.Run(2);
+        PastTheTutorial();
+        Closed();
+        MarketHud.Instance.transform.Find("CastleKeep").SendMessage("OnClick");
+        EngineLoop.Run(3);
+        UnityEngine.Object.FindObjectOfType<CastleKeepDialog>().SendMessage("OnJoinAllianceClick");
+        EngineLoop.Run(3);
         var dialog = UnityEngine.Object.FindObjectOfType<AllianceV2ManagerDialog>();
+        // The dialog holds no search page: its create button's choice.
+        dialog.ShowPanel(AllianceV2ManagerDialog.PanelType.Create);
+        EngineLoop.Run(2);
         var create = dialog.CreatePanel;
         create.NameInput.text = "Knights";
         create.FlagSelector.ItemGrid.GetComponentsInChildren<AllianceV2FlagSelectorCell>()[2].Button.SendMessage("OnClick");
