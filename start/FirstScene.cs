@@ -86,6 +86,33 @@ public static class FirstScene
         // The tool interaction of the board (tutorial steps ask for its tool window).
         SceneObject("ToolInteractController", typeof(ToolInteractController));
         MiniGames();
+        DressUp();
+    }
+
+    // The skill panel's info editor (the dress-up dialog) holds its hair tab, whose style and colour cells are prefabs of
+    // their own; the player's models that it shows hold their hair styles, faces and clothes (numInPrefab 0 and 1 of the
+    // cloth data) as parts with renderers.
+    static void DressUp()
+    {
+        var hud = GameObject.Find("MarketHudState").GetComponent<MarketHudState>().HudPrefab.GetComponent<MarketHud>();
+        var editor = hud.MarketSkillDialog.GetComponent<MarketSkillPanel>().RoleInfoEditorPanel.GetComponent<LTCharactor>();
+        var hairTab = Child<PlayerSuitClothElementOperation>(editor, "HairTab");
+        Placeholders.Fill(hairTab);
+        hairTab.ClothEnum = PlayerSuitClothHelper.PlyerClothConfEnum.Hair;
+        hairTab.partPrefab = Prefab("PlayerSuitClothElement", typeof(PlayerSuitClothElement));
+        hairTab.skinPrefab = Prefab("PlayerSuitClothSkinElement", typeof(PlayerSuitClothSkinElement));
+        foreach (var path in new[] { "Characters/Player_Boy_UI", "Characters/Player_Girl_UI" })
+        {
+            var model = Resources.Load<GameObject>(path);
+            var suit = model.AddComponent<PlayerSuitClothHelper.PlayerSuitCloth>();
+            Placeholders.Fill(suit);
+            for (int i = 0; i < 2; i++)
+            {
+                suit.hairList.Add(new PlayerSuitClothHelper.Hair { hairPart = Child<MeshRenderer>(suit, "Hair" + i).transform });
+                suit.faceTexList.Add(new PlayerSuitClothHelper.Face());
+                suit.clothList.Add(new PlayerSuitClothHelper.Cloth { clothPart = Child<MeshRenderer>(suit, "Cloth" + i).transform });
+            }
+        }
     }
 
     // The prized horse on the farm (its game data's place; the player taps it). The HUD's buttons that no code names (as a

@@ -19,6 +19,8 @@ static class Prefabs
         Placeholders.Hold(typeof(MarketHud), "everydayWrokDialogPrefab", typeof(EverydayWorkDialog));
         Placeholders.Hold(typeof(MarketHud), "GiftLimitDialog", typeof(TimeLimitMgr));
         Placeholders.Hold(typeof(MarketHud), "MarketSkillDialog", typeof(MarketSkillPanel));
+        // The skill panel's info editor: the dress-up dialog.
+        Placeholders.Hold(typeof(MarketSkillPanel), "RoleInfoEditorPanel", typeof(LTCharactor));
         Placeholders.Hold(typeof(MarketHud), "DecorateDialog", typeof(MarketDecoratePanel));
         Placeholders.Hold(typeof(MarketHud), "GoodsUpGradeDialog", typeof(MarketGoodsUpGradePanel));
         Placeholders.Hold(typeof(MarketHud), "MarketJzUpGradeDialog", typeof(MarketJzUpGradePanel));

@@ -1,53 +1,9 @@
-using System.Collections.Generic;
 using PlayerSuitClothHelper;
 using UnityEngine;
 
 // Roles: choosing one at registration or from a VIP level, levelling the farm's characters, dressing the player.
 public class RoleTests : Scene
 {
-    // A child "Label" of a prefab part holding the component.
-    static T Part<T>(GameObject parent) where T : Component
-    {
-        var go = new GameObject("Label");
-        go.transform.SetParent(parent.transform, false);
-        return go.AddComponent<T>();
-    }
-
-    static void Boot()
-    {
-        Spawn<LanguageMgr>();
-        Spawn<GameProtoDatabase>();
-        Spawn<GameCenter>();
-        Spawn<SVUIManager>();
-        Spawn<SVBootstrap>();
-        Make<LanguageConfManager>();
-        Make<IconManager>();
-        EngineLoop.Step();
-    }
-
-    // The registration dialog as the first scene holds it: a role grid a sex, the role card prefab, animated models.
-    static GameRegister RegisterDialog()
-    {
-        var go = new GameObject("GameRegister");
-        go.SetActive(false);
-        go.AddComponent<SVDialog>();
-        var r = go.AddComponent<GameRegister>();
-        Placeholders.Fill(r);
-        r.iconGridList = new[] { new GameObject("MaleGrid").AddComponent<UIGrid>(), new GameObject("FemaleGrid").AddComponent<UIGrid>() };
-        r.iconPrefab = Prefab<CharacterCard>(typeof(UIButtonPlayAnimation), typeof(Animation));
-        r.startBtn.AddComponent<ShowOrHideUI>();
-        r.roleNameObj.AddComponent<Animation>();
-        r.modelPos.transform.SetParent(new GameObject("ModelPanel").transform, false);
-        foreach (var icon in IconManager.maleIconList)
-        {
-            var model = Resources.Load<GameObject>(icon.modelUI);
-            if (model != null && model.GetComponent<Animation>() == null) model.AddComponent<Animation>();
-        }
-        go.SetActive(true);
-        EngineLoop.Step();
-        return r;
-    }
-
     // The registration dialog of the first scene: the locked pilot is chosen only once bought, then registered as the face.
     [Fact]
     public void LockedRoleIsChosenOnlyOnceBoughtAndTheServerRegistersIt()
@@ -116,46 +72,21 @@ public class RoleTests : Scene
         server.Stop();
     }
 
-    // The player's model as its prefab holds it: two hair styles, two faces, two clothes, skin renderers.
-    static void SuitModel(string path)
-    {
-        var model = Resources.Load<GameObject>(path);
-        var suit = model.AddComponent<PlayerSuitCloth>();
-        Placeholders.Fill(suit);
-        suit.hairList = new List<Hair>();
-        suit.clothList = new List<Cloth>();
-        suit.faceTexList = new List<Face> { new Face(), new Face() };
-        suit.faceRenderList = new List<Renderer>();
-        for (int i = 0; i < 2; i++)
-        {
-            suit.hairList.Add(new Hair { hairPart = Part<MeshRenderer>(model).transform });
-            suit.clothList.Add(new Cloth { clothPart = Part<MeshRenderer>(model).transform });
-        }
-    }
-
+    // The skill panel's info editor (the dress-up dialog): the player picks the man and the second hair style, the model
+    // changes its hair, and the start button keeps the outfit for the game and closes the dialog.
     [Fact]
     public void ChosenOutfitDressesTheModelAndIsKeptForTheGame()
     {
-        Boot();
-        Make<PlayerSuitClothConfManager>();
-        RegisterDialog();
-        SuitModel("Characters/Player_Boy_UI");
-        // The dress-up page with its hair tab (styles and colours).
-        var go = new GameObject("LTCharactor");
-        go.SetActive(false);
-        var page = go.AddComponent<LTCharactor>();
-        Placeholders.Fill(page);
-        var hairTab = new GameObject("HairTab").AddComponent<PlayerSuitClothElementOperation>();
-        hairTab.transform.SetParent(go.transform, false);
-        Placeholders.Fill(hairTab);
-        hairTab.ClothEnum = PlyerClothConfEnum.Hair;
-        hairTab.clothPartOperationList = new List<PlayerSuitClothElementOperation>();
-        hairTab.partPrefab = Prefab<PlayerSuitClothElement>();
-        hairTab.skinPrefab = Prefab<PlayerSuitClothSkinElement>();
-        go.SetActive(true);
-        EngineLoop.Step();
+        var server = Boot();
+        PastTheTutorial();
+        SuperMarketMgr.AddPrise(MarketConfManager.instance.GetPriseDataByPriseLevel(5) - SuperMarketMgr.Instance.mPrise);
+        Closed();
+        Tap("OnSkill");
+        MarketSkillPanel.Instance.SendMessage("OpenInfoEditor");
+        EngineLoop.Run(3);
+        var page = LTCharactor.Instance;
+        var hairTab = System.Array.Find(page.GetComponentsInChildren<PlayerSuitClothElementOperation>(), t => t.ClothEnum == PlyerClothConfEnum.Hair);
 
-        // The player picks the man, then the second hair style.
         page.OnMenGender(true);
         EngineLoop.Step();
         var hair = page.m_RoleObj.GetComponent<PlayerSuitCloth>().hairList;
@@ -167,7 +98,9 @@ public class RoleTests : Scene
 
         page.OnStartNewGame();
         Assert.Equal("2002|4001|6001|8003|10002", PlayerPrefs.GetString(GameRegister.PLAYERKEY_ROLESUIT));
-        Assert.Equal(0, PlayerPrefs.GetInt(GameRegister.PLAYERKEY_SEX));
+        Assert.Equal((int)Gender.Man, PlayerPrefs.GetInt(GameRegister.PLAYERKEY_SEX));
+        Assert.True(EngineLoop.RunUntil(() => page == null, 100));
+        server.Stop();
     }
 
     // The market's character button: the first pet is fed (its mood rises) and levelled for its coins, or a payment when they
