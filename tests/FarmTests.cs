@@ -156,7 +156,7 @@ public class FarmTests : Scene
     }
 
     // The catch-the-cow game as the daily work's "catch the cow" task opens it (that task is in neither channel's
-    // daily work data, and the game centre that also opens it is opened by nothing).
+    // daily work data; the game centre's card opens the other catch-the-cow dialog, MiniGameTests).
     static CatchCowiOS CatchCow()
     {
         SVUIManager.Instance.OpenDialog(Resources.Load<SVDialog>("TinyGame/CatchCow"));

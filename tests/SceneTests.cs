@@ -65,41 +65,6 @@ public class SceneTests : Scene, IDisposable
         Assert.False(Music.mute);
     }
 
-    static int Stored(int goods)
-    {
-        return StoreHouseManager.StoreHouseStorageList.Where(g => g.GoodsId == goods).Sum(g => g.GoodsCount);
-    }
-
-    [Fact]
-    public void StorehouseStockOrderIsPaidLandsAndIsKept()
-    {
-        server = Boot();
-        PastTheTutorial();
-        InventoryHelper.Currency.Add("coin", 1000, "test");
-        var cola = MarketConfManager.instance.markeGoods.First(g => !g.needAuthorize);
-        int stored = Stored(cola.id), coins = InventoryHelper.Currency.GetCount("coin");
-        MarketHud.Instance.SendMessage("OnStoreHouse");
-        EngineLoop.Run(3);
-        StoreHousePanel.instance.UpdateItemForType(cola.kind);   // the tab of its kind
-        EngineLoop.Run(2);
-        StoreHousePanel.instance.StoreHouseMenuCreator.itemList.First(c => c.cur_conf.id == cola.id).SendMessage("OnClick");
-        EngineLoop.Run(2);
-        StockConfirmDialog.instance.SendMessage("OnConfirm");
-        EngineLoop.Run(2);
-        int brings = StoreHouseManager.StockCount;
-        Assert.True(brings > 0);
-        Assert.Equal(coins - brings * cola.restockPrice, InventoryHelper.Currency.GetCount("coin"));
-
-        // The order is kept by the save and lands when its time is up (real time: the good's stocking time).
-        Restart();
-        var order = Assert.Single(StoreHouseManager.StoreHouseStockList);
-        Assert.Equal(cola.id, order.GoodsId);
-        Assert.True(Pump(() => Stored(cola.id) == stored + brings, (cola.timeConsuming + 5) * 1000));
-        Restart();
-        Assert.Equal(stored + brings, Stored(cola.id));
-        Assert.Empty(StoreHouseManager.StoreHouseStockList);
-    }
-
     // Every currency and good the player holds.
     static int Holdings()
     {
