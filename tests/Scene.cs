@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using GameServer;
 using UnityEngine;
@@ -19,45 +18,6 @@ public abstract class Scene : IDisposable
         // The market's HUD shows the doobers.
         MarketHud.showAllDoober = true;
         Application.SetPersistentDataPath(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
-    }
-
-    // A component as a scene would hold it: its serialized fields filled, then brought to life.
-    protected static T Spawn<T>(string name = null) where T : Component
-    {
-        var go = new GameObject(name ?? typeof(T).Name);
-        return go.AddComponent<T>();
-    }
-
-    // A component as a scene or prefab holds it: its data files shipped under Resources/<Type>/<field> (or with the
-    // market config), its other Unity-object fields blank placeholders; then set up and brought to life.
-    protected static T Make<T>(Action<T> setup = null, bool active = true) where T : Component
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        var c = go.AddComponent<T>();
-        Load(c);
-        setup?.Invoke(c);
-        go.SetActive(active);
-        return c;
-    }
-
-    // The managers' prefab part: the given managers on one object with their data files, brought to life together.
-    protected static GameObject Managers(params Type[] types)
-    {
-        var go = new GameObject("NewManager");
-        go.SetActive(false);
-        foreach (var type in types) Load(go.AddComponent(type));
-        go.SetActive(true);
-        return go;
-    }
-
-    static void Load(Component c)
-    {
-        var type = c.GetType();
-        foreach (var f in type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
-            if (f.FieldType == typeof(TextAsset))
-                f.SetValue(c, Resources.Load<TextAsset>(type.Name + "/" + f.Name) ?? Resources.Load<TextAsset>("MarketConf/" + f.Name));
-        Placeholders.Fill(c);
     }
 
     // The program as the start runs it: the server stand-in, the first scene, frames until the game has loaded.
@@ -142,27 +102,6 @@ public abstract class Scene : IDisposable
         GameServerAddress.Web = server.BaseUrl;
         GameServerAddress.Socket = server.SocketAddress;
         return server;
-    }
-
-    // The managers as the first scene holds them (and the given ones), then the game online on the socket as player
-    // `me`, the device signed in as the SDK leaves it.
-    protected static void Online(LocalServer server, long me, params Type[] more)
-    {
-        PlayerPrefs.SetString("LtUid", "2");
-        PlayerPrefs.SetString(GameRegister.PLAYERKEY_ADDRESSKEY, me.ToString());
-        Spawn<LanguageMgr>();
-        Spawn<GameCenter>();
-        Spawn<SVUIManager>();
-        Spawn<SVGameManager>();
-        Spawn<MarketDataManager>();
-        Managers(typeof(LanguageConfManager), typeof(MarketConfManager), typeof(NameManager), typeof(FamilyConfManager));
-        ((GameObject)Resources.Load("GlobalConfig")).AddComponent<GlobalConfigSingleton>();
-        Placeholders.Fill(Resources.Load<SVDialog>("ui-prefabs-f2m/family/jz_NetTip").gameObject.AddComponent<RalmeBex.FamilyNetTip>());
-        Spawn<GameProtoDatabase>();
-        foreach (var type in more) new GameObject(type.Name).AddComponent(type);
-        Spawn<SocketManager>().Connect();
-        Assert.True(Pump(() => SocketManager.IsOnline() && server.IsOnline(me)));
-        Pump(() => false, 300);    // the answers to the requests sent on coming online
     }
 
     // Every dialog closed, the queued ones too (rewards, level-ups).
