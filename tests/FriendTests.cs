@@ -8,7 +8,7 @@ using Xunit;
 public class FriendTests : Scene, IDisposable
 {
     const long Me = 300000031, Friend = 300000032;
-    readonly LocalServer server = StartServer();
+    readonly LocalServer server = Program.StartServer();
 
     public new void Dispose()
     {

@@ -6,7 +6,7 @@ using UnityEngine;
 public class RankAndEventTests : Scene, IDisposable
 {
     const long Me = 300000002, Other = 300000003;
-    readonly LocalServer server = StartServer();
+    readonly LocalServer server = Program.StartServer();
 
     public new void Dispose()
     {

@@ -82,28 +82,6 @@ public abstract class Scene : IDisposable
         EngineLoop.Run(3);
     }
 
-    // A prefab: an inactive template with the components, their fields filled.
-    protected static GameObject Prefab<T>(params Type[] more) where T : Component
-    {
-        var holder = new GameObject("[Prefab]");
-        holder.SetActive(false);
-        var go = new GameObject(typeof(T).Name);
-        go.transform.SetParent(holder.transform, false);
-        Placeholders.Fill(go.AddComponent<T>());
-        foreach (var t in more) go.AddComponent(t);
-        return go;
-    }
-
-    // The loopback game server, the game pointed at it.
-    protected static LocalServer StartServer()
-    {
-        var server = new LocalServer();
-        server.Start();
-        GameServerAddress.Web = server.BaseUrl;
-        GameServerAddress.Socket = server.SocketAddress;
-        return server;
-    }
-
     // Every dialog closed, the queued ones too (rewards, level-ups).
     protected static void Closed()
     {

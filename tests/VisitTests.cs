@@ -8,7 +8,7 @@ using Xunit;
 public class VisitTests : Scene, IDisposable
 {
     const long Me = 300000021, Friend = 300000022;
-    readonly LocalServer server = StartServer();
+    readonly LocalServer server = Program.StartServer();
 
     public new void Dispose()
     {
