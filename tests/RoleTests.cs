@@ -45,12 +45,7 @@ public class RoleTests : Scene
     [Fact]
     public void RoleUnlockedByVipIsPutOnAndTheServerShowsIt()
     {
-        var server = Program.StartServer();
-        Assert.True(Program.Boot(china: true));
-        GameRegister.Instance.SendMessage("OnStartGame");
-        Assert.True(Pump(() => PlayerPrefs.GetInt(GameRegister.PLAYERKEY_REGISTER) == 1));
-        PastTheTutorial();
-        Closed();
+        var server = RegisteredChinaPlayer();
         var me = server.State.Get((long)SocialNet.UserID);
         MarketHud.Instance.GetComponent<HUD>().vip.SendMessage("OnClick");
         EngineLoop.Run(3);

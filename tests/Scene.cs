@@ -53,6 +53,18 @@ public abstract class Scene : IDisposable
         new SVBlobIO(SVGameManager.UserBlobName) { Contents = "{\"entities\":{\"static\":[{\"members\":" + members + "}]}}" }.WriteContentsToLocalStorageImmediate();
     }
 
+    // A China-channel player who has registered with the registration dialog and played through the tutorial.
+    protected static LocalServer RegisteredChinaPlayer()
+    {
+        var server = Program.StartServer();
+        Assert.True(Program.Boot(china: true));
+        GameRegister.Instance.SendMessage("OnStartGame");
+        Assert.True(Pump(() => PlayerPrefs.GetInt(GameRegister.PLAYERKEY_REGISTER) == 1));
+        PastTheTutorial();
+        Closed();
+        return server;
+    }
+
     // The new player's tutorial, each step's guided tap made, until the game lets go of the player.
     protected static void PastTheTutorial()
     {

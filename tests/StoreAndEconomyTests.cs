@@ -198,12 +198,7 @@ public class StoreAndEconomyTests : Scene, IDisposable
     [Fact]
     public void PaidChinaRechargeRaisesTheVipByTheTotalPaidAndTellsTheServer()
     {
-        server = Program.StartServer();
-        Assert.True(Program.Boot(china: true));
-        GameRegister.Instance.SendMessage("OnStartGame");
-        Assert.True(Pump(() => PlayerPrefs.GetInt(GameRegister.PLAYERKEY_REGISTER) == 1));
-        PastTheTutorial();
-        Closed();
+        server = RegisteredChinaPlayer();
         var me = server.State.Get((long)SocialNet.UserID);
         Tap("OnShopKeyButtonClick");
         var pack = Offers().First(c => c._currencydata.type == "key");
