@@ -5,10 +5,8 @@ using UnityEngine;
 
 // The market HUD's buttons and the dialogs they open, on the program as the start boots it: each dialog comes up as its
 // prefab would (its script, its grids with their cells, its labels and buttons) and its buttons do their job.
-public class DialogTests : Scene, IDisposable
+public class DialogTests : Scene
 {
-    readonly LocalServer server;
-
     // A player who has played through the market's tutorial.
     public DialogTests()
     {
@@ -16,12 +14,6 @@ public class DialogTests : Scene, IDisposable
         PastTheTutorial();
         SVUIManager.Instance.CloseAllDialogs(false);
         Assert.True(EngineLoop.RunUntil(() => !SVUIManager.Instance.AnyOpenDialogs(), 100));
-    }
-
-    public new void Dispose()
-    {
-        server.Stop();
-        base.Dispose();
     }
 
     static MarketShelf FirstShelf()

@@ -9,16 +9,8 @@ using UnityEngine;
 // The Economy service as the game reaches it through GameMECOManager, on the program as the start boots it (its publisher
 // session open): store front (billing unpaid), remote service (the server stand-in's /dapi), purchase sync, transaction
 // history and local storage.
-public class EconomyServiceTests : Scene, IDisposable
+public class EconomyServiceTests : Scene
 {
-    LocalServer server;
-
-    public new void Dispose()
-    {
-        server?.Stop();
-        base.Dispose();
-    }
-
     static string PlayerId { get { return DapiClientV2.Singleton.CurrentSessionObject.PlayerId; } }
 
     // The game's wrapper starts the economy for the signed-in player; the startup data comes from the service.

@@ -3,16 +3,9 @@ using System.Linq;
 using GameServer;
 using UnityEngine;
 
-public class EmployeeTests : Scene, IDisposable
+public class EmployeeTests : Scene
 {
     const long Friend = 300000003;
-    LocalServer server;
-
-    public new void Dispose()
-    {
-        server?.Stop();
-        base.Dispose();
-    }
 
     // A star of mine sent to work at a friend's shop (the request MarketStarNpcPanelCell sends), then the work handed in
     // when its time is up (EmployeeBtn's request): the server keeps the work, the game its busy star, and the pay comes back.

@@ -8,11 +8,13 @@ using Xunit;
 public class FriendTests : Scene, IDisposable
 {
     const long Me = 300000031, Friend = 300000032;
-    readonly LocalServer server = Program.StartServer();
+    public FriendTests()
+    {
+        server = Program.StartServer();
+    }
 
     public new void Dispose()
     {
-        server.Stop();
         SVGameStateManager.Instance.PopGameState(VisitState.Instance);    // home from the friend's farm
         base.Dispose();
     }

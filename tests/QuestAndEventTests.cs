@@ -7,8 +7,6 @@ using UnityEngine;
 // Quests, the tutorial and events, in the booted program.
 public class QuestAndEventTests : Scene, IDisposable
 {
-    readonly LocalServer server;
-
     public QuestAndEventTests()
     {
         server = Boot();
@@ -17,7 +15,6 @@ public class QuestAndEventTests : Scene, IDisposable
     public new void Dispose()
     {
         SVTime.FeatureOffsets.Remove(SVEventManager.FeatureTime);
-        server.Stop();
         base.Dispose();
     }
 

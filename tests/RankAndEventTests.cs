@@ -6,11 +6,13 @@ using UnityEngine;
 public class RankAndEventTests : Scene, IDisposable
 {
     const long Me = 300000002, Other = 300000003;
-    readonly LocalServer server = Program.StartServer();
+    public RankAndEventTests()
+    {
+        server = Program.StartServer();
+    }
 
     public new void Dispose()
     {
-        server.Stop();
         SocialNet.isOnline = false;
         base.Dispose();
     }

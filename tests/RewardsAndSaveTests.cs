@@ -4,16 +4,9 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 // The booted program: the cloud save on a new device, land plots, game data overrides, purchases.
-public class RewardsAndSaveTests : Scene, IDisposable
+public class RewardsAndSaveTests : Scene
 {
     const long Me = 300000051;
-    LocalServer server;
-
-    public new void Dispose()
-    {
-        server?.Stop();
-        base.Dispose();
-    }
 
     // A player from before the socket switch, new on this device, whose network comes when the game has loaded from the
     // empty save and opened its market: the login brings the cloud's save; the game, its HUD and its market go on from it.

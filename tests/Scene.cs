@@ -10,6 +10,9 @@ using UnityEngine;
 // Every test starts from an empty stand-in engine with its own save folder.
 public abstract class Scene : IDisposable
 {
+    // The test's game server, stopped when the test ends.
+    protected LocalServer server;
+
     protected Scene()
     {
         EngineLoop.Reset();
@@ -65,6 +68,14 @@ public abstract class Scene : IDisposable
         return server;
     }
 
+    // A player who has played through the market's tutorial, no dialog open.
+    protected void Player()
+    {
+        server = Boot();
+        PastTheTutorial();
+        Closed();
+    }
+
     // The new player's tutorial, each step's guided tap made, until the game lets go of the player.
     protected static void PastTheTutorial()
     {
@@ -118,6 +129,7 @@ public abstract class Scene : IDisposable
 
     public void Dispose()
     {
+        server?.Stop();
         EngineLoop.Reset();
     }
 }

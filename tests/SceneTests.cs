@@ -6,16 +6,8 @@ using GameServer;
 using UnityEngine;
 
 // Jobs of the first scene's managers, HUD parts and settings, on the program as the start boots it.
-public class SceneTests : Scene, IDisposable
+public class SceneTests : Scene
 {
-    LocalServer server;
-
-    public new void Dispose()
-    {
-        server?.Stop();
-        base.Dispose();
-    }
-
     // The settings dialog, opened by the HUD's settings button.
     static GameSettingsDialog Settings()
     {

@@ -6,16 +6,9 @@ using System.Threading;
 using GameServer;
 using UnityEngine;
 
-public class SocialTests : Scene, IDisposable
+public class SocialTests : Scene
 {
     const long Other = 300000003;
-    LocalServer server;
-
-    public new void Dispose()
-    {
-        server?.Stop();
-        base.Dispose();
-    }
 
     // A player from before the socket flag, online at boot, past the tutorial and at the market level that opens the
     // chat and the friends (7).

@@ -5,24 +5,8 @@ using UnityEngine;
 
 // The store, gift packages, month card, growth gift, store materials, free videos and VIP, on the program as the start
 // boots it: billing answers unpaid unless the test itself pays (GMGSDK.SimulatePaid, DortezaSdk.SimulatePaid).
-public class StoreAndEconomyTests : Scene, IDisposable
+public class StoreAndEconomyTests : Scene
 {
-    LocalServer server;
-
-    public new void Dispose()
-    {
-        server?.Stop();
-        base.Dispose();
-    }
-
-    // A player who has played through the market's tutorial, no dialog open.
-    void Player()
-    {
-        server = Boot();
-        PastTheTutorial();
-        Closed();
-    }
-
     // A purchase that the player pays on the store's page.
     static void Paid(Action buy)
     {

@@ -6,16 +6,8 @@ using GameServer;
 using UnityEngine;
 
 // The supermarket's jobs on the program as the start boots it, driven from the HUD's, dialogs' and market's own handlers.
-public class SupermarketTests : Scene, IDisposable
+public class SupermarketTests : Scene
 {
-    LocalServer server;
-
-    public new void Dispose()
-    {
-        server?.Stop();
-        base.Dispose();
-    }
-
     // A player who has played through the market's tutorial, at the reputation level given (the one that opens a job).
     void Player(int priseLevel = 1)
     {

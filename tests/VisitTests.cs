@@ -5,15 +5,12 @@ using GameServer;
 using UnityEngine;
 using Xunit;
 
-public class VisitTests : Scene, IDisposable
+public class VisitTests : Scene
 {
     const long Me = 300000021, Friend = 300000022;
-    readonly LocalServer server = Program.StartServer();
-
-    public new void Dispose()
+    public VisitTests()
     {
-        server.Stop();
-        base.Dispose();
+        server = Program.StartServer();
     }
 
     // The friend's market from their upload (the friend list's visit), then the HUD's back button: the player's own is back.

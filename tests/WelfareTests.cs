@@ -5,24 +5,8 @@ using GameServer;
 using UnityEngine;
 
 // Welfare, sign-in, extra rewards, notices and notifications, VIP and the online gift, on the program as the start boots it.
-public class WelfareTests : Scene, IDisposable
+public class WelfareTests : Scene
 {
-    LocalServer server;
-
-    public new void Dispose()
-    {
-        server?.Stop();
-        base.Dispose();
-    }
-
-    // A player who has played through the market's tutorial, no dialog open.
-    void Player()
-    {
-        server = Boot();
-        PastTheTutorial();
-        Closed();
-    }
-
     static bool Shown(WelfareDialog d, int tab) { return d.arrTabs[tab].GetComponent<RalmeBex.TabSelect>().target?.activeSelf == true; }
 
     static bool[] Pages(WelfareDialog d) { return Enumerable.Range(0, d.arrTabs.Length).Select(i => Shown(d, i)).ToArray(); }
@@ -143,16 +127,8 @@ public class WelfareTests : Scene, IDisposable
     }
 }
 
-public class NoticeTests : Scene, IDisposable
+public class NoticeTests : Scene
 {
-    LocalServer server;
-
-    public new void Dispose()
-    {
-        server?.Stop();
-        base.Dispose();
-    }
-
     [Fact]
     public void DownloadedNoticeLightsTheHudButtonAndOpensAsPagesOfTwo()
     {
