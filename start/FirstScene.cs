@@ -60,7 +60,7 @@ public static class FirstScene
         register.transform.SetParent(uiRoot.transform, false);
         Register(register.GetComponent<GameRegister>());
         register.SetActive(true);
-        MarketState();
+        var hud = MarketState();
         RankDialog();
         ChatDialog();
         FriendsDialog();
@@ -85,16 +85,15 @@ public static class FirstScene
         StallGoodsPicker();
         // The tool interaction of the board (tutorial steps ask for its tool window).
         SceneObject("ToolInteractController", typeof(ToolInteractController));
-        MiniGames();
-        DressUp();
+        MiniGames(hud);
+        DressUp(hud);
     }
 
     // The skill panel's info editor (the dress-up dialog) holds its hair tab, whose style and colour cells are prefabs of
     // their own; the player's models that it shows hold their hair styles, faces and clothes (numInPrefab 0 and 1 of the
     // cloth data) as parts with renderers.
-    static void DressUp()
+    static void DressUp(MarketHud hud)
     {
-        var hud = GameObject.Find("MarketHudState").GetComponent<MarketHudState>().HudPrefab.GetComponent<MarketHud>();
         var editor = hud.MarketSkillDialog.GetComponent<MarketSkillPanel>().RoleInfoEditorPanel.GetComponent<LTCharactor>();
         var hairTab = Child<PlayerSuitClothElementOperation>(editor, "HairTab");
         Placeholders.Fill(hairTab);
@@ -118,10 +117,9 @@ public static class FirstScene
     // The prized horse on the farm (its game data's place; the player taps it). The HUD's buttons that no code names (as a
     // Unity scene's buttons, they call their own handlers): the castle keep's (the friends' knights and the prized animals)
     // and the game centre's, which lists the games that the operator's Youlechang parameter names.
-    static void MiniGames()
+    static void MiniGames(MarketHud hud)
     {
         FarmObject("PrizedAnimal_Horse", typeof(RuinBehavior));
-        var hud = GameObject.Find("MarketHudState").GetComponent<MarketHudState>().HudPrefab.GetComponent<MarketHud>();
         var keep = Prefab("CastleKeepDialog", typeof(SVDialog), typeof(CastleKeepDialog));
         Child<ButtonOpenAchievements>(hud, "CastleKeep").dialogPrefab = keep.GetComponent<SVDialog>();
         var games = Prefab("GameCenterUI", typeof(SVDialog), typeof(GameCenterUI));
@@ -175,7 +173,8 @@ public static class FirstScene
 
     // The market state with the market HUD as its HUD prefab; the scene enters it once the game has loaded, when the
     // market prefabs (Resources supermarket/Market_LV_n) are made with the shelves that the market config lists.
-    static void MarketState()
+    // Returns the HUD prefab (the scene's other HUD buttons go on it).
+    static MarketHud MarketState()
     {
         var hud = Prefab("MarketHud", typeof(SVHud), typeof(MarketHud), typeof(HUD));
         var m = hud.GetComponent<MarketHud>();
@@ -221,6 +220,7 @@ public static class FirstScene
             for (int level = 1; level <= 10; level++) Market((MarketLevel)level);
             SVGameStateManager.Instance.PushGameState(state);
         };
+        return m;
     }
 
     // The HUD's VIP badge is a button: it opens the in-app purchase dialog on its recharge page (the dialog's own
