@@ -493,9 +493,9 @@ public class FarmTests : Scene
 
         // The farm opened again shows the chick; the lamb costs keys the player does not have: nothing is taken, no animal comes.
         EngineLoop.Run(3);
-        Currency.SetCount("key", 0);
         items = TinyFarmShop();
         Assert.NotNull(TinyFarm.Instance.GetTinyFarmAnimalsByObj(chick));
+        Currency.SetCount("key", 0);    // (set in the tap's frame: a reward of the server's may land keys at any frame)
         items[1].SendMessage("OnBuyButtonClick");
         Assert.Single(TinyFarmManager.tinyFarmAnimals);
         Assert.Equal(50, Currency.GetCount("coin"));
