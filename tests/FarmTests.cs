@@ -495,9 +495,10 @@ public class FarmTests : Scene
         EngineLoop.Run(3);
         items = TinyFarmShop();
         Assert.NotNull(TinyFarm.Instance.GetTinyFarmAnimalsByObj(chick));
-        Currency.SetCount("key", 0);    // (set in the tap's frame: a reward of the server's may land keys at any frame)
+        Currency.SetCount("key", 0);
         items[1].SendMessage("OnBuyButtonClick");
-        Assert.Single(TinyFarmManager.tinyFarmAnimals);
+        // (the farm's egg, laid each ten minutes of a run that has animals, may have come meanwhile)
+        Assert.DoesNotContain(TinyFarmManager.tinyFarmAnimals.Values, a => a.category.name == "小羊");
         Assert.Equal(50, Currency.GetCount("coin"));
         server.Stop();
     }
