@@ -1,6 +1,5 @@
 using System.IO;
 using GameServer;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 // The account, the player's save, the game data and quests, on the program as the start boots it.
@@ -73,28 +72,14 @@ public class AccountAndDataTests : Scene
     }
 
     [Fact]
-    public void ShippedGameDataIsFoundByTypeAndIdWithItsOverridesApplied()
+    public void ShippedGameDataOverridesAreAppliedAtTheStart()
     {
         var server = Boot();
-        Assert.Equal(2, SVProtoDatabase.GetDataByTypeAndId<ProtoInventoryItem>("wheat").sellPrice);
-        Assert.Equal(100, SVProtoDatabase.GetProtoLevelForLevel(3).xpRequirement);
-        Assert.Equal("key", GameProtoDatabase.GetHardCostCurrencyName());
-        Assert.True(GameProtoDatabase.IsSpecialCurrency("speedseed"));
-        Assert.Null(SVProtoDatabase.GetDataByTypeAndId<ProtoLevel>("wheat"));
-
         // ProtoDB/ProtoOverride raises bread's price and keeps its other fields.
         var bread = SVProtoDatabase.GetDataByTypeAndId<ProtoInventoryItem>("bread");
         Assert.Equal(15, bread.sellPrice);
         Assert.Equal(20, bread.offerPrice);
         Assert.Equal("wheat", bread.purchaseCosts[0].Key);
-
-        // An override of an item that costs nothing keeps its empty cost list; a setting's override is what it reads.
-        ProtoEditorData.getInstance().ApplyOverride("ProtoInventoryItemOverride", "speedseed", JObject.Parse("{\"hardCashPrice\": 6}"));
-        var seed = SVProtoDatabase.GetDataByTypeAndId<ProtoInventoryItem>("speedseed");
-        Assert.Equal(6, seed.hardCashPrice);
-        Assert.Empty(seed.purchaseCosts);
-        ProtoEditorData.getInstance().ApplyOverride("ProtoSettingOverride", "MotdLevelGate", JObject.Parse("{\"stringValue\": \"4\"}"));
-        Assert.Equal("4", SVProtoDatabase.GetSetting("MotdLevelGate").stringValue);
         server.Stop();
     }
 

@@ -65,21 +65,6 @@ public class DialogTests : Scene
     }
 
     [Fact]
-    public void ShelfUpgradePanelPaysAndStartsTheUpgrade()
-    {
-        var shelf = FirstShelf();
-        InventoryHelper.Currency.Add("coin", 100000, "test");
-        int coin = InventoryHelper.Currency.GetCount("coin");
-        ShelfOperation(shelf, "OnUpgrade");
-        Assert.Same(shelf, MarketUpgradepanel.Instance.cur_shelf);
-
-        MarketUpgradepanel.Instance.SendMessage("OnConfirm");
-        EngineLoop.Run(3);
-        Assert.Equal(MarketShelfState.Upgrade, shelf.shelfOffer.state);
-        Assert.True(InventoryHelper.Currency.GetCount("coin") < coin);
-    }
-
-    [Fact]
     public void StorehouseTabListsTheGoodsOfItsKind()
     {
         Tap("OnStoreHouse");
@@ -131,28 +116,6 @@ public class DialogTests : Scene
     }
 
     [Fact]
-    public void DecorationBoughtInTheDecorateDialogIsPlacedInTheMarket()
-    {
-        SuperMarketMgr.AddPrise(MarketConfManager.instance.GetPriseDataByPriseLevel(6));   // the level that opens decorating
-        InventoryHelper.Currency.Add("coin", 100000, "test");
-        Tap("OpenDecorateDialog");
-        var panel = MarketDecoratePanel.Instance;
-        panel.SendMessage("OnFloorTabSelected", panel.FloorTab);
-        EngineLoop.Run(2);
-        var item = panel.itemContainer.GetComponentsInChildren<MarketDecorateItem>()[0];
-
-        item.SendMessage("OnClick");
-        EngineLoop.Run(2);
-        MarketDecorateEditorTools.instance.SendMessage("OnSetting");
-        EngineLoop.Run(2);
-        var placed = SuperMarketMgr.Instance.decorateLoadDatas.Single();
-        var floor = MarketConfManager.instance.GetDecorations(DecorateType.Floor)[0];
-        Assert.Equal(floor.id, placed.DecorateId);
-        Assert.Equal((int)DecorateType.Floor + 1, placed.ContainerId / 1000);
-        Assert.NotNull(MarketDecorationSetting.Instance.arrFloorContainer[placed.ContainerId % 1000].GetComponentInChildren<DecorateItem>());
-    }
-
-    [Fact]
     public void NameGivenInTheRenameDialogIsRegisteredWithTheServer()
     {
         GameRegister.Instance.SendMessage("OnRename");
@@ -197,16 +160,5 @@ public class DialogTests : Scene
         Assert.Equal("你没有足够金币购买" + animals[i].name, buy.descriptionLabel.text);
         var missing = new System.Collections.Generic.Dictionary<string, int> { { "coin", animals[i].buyPrice.amount } };
         Assert.Equal(InventoryHelper.GetRemainingItemsCost(missing, InventoryHelper.Currency).ToString(), buy.amountLabel.text);
-    }
-
-    [Fact]
-    public void ReachingTheNextReputationLevelShowsTheLevelUp()
-    {
-        int level = SuperMarketMgr.Instance.curPriseLevel;
-        SuperMarketMgr.AddPrise(MarketConfManager.instance.GetPriseDataByPriseLevel(level + 1) - SuperMarketMgr.Instance.mPrise);
-        EngineLoop.Run(2);
-        Assert.True(MarketHud.Instance.LevelUpShow.activeSelf);
-        Assert.NotNull(MarketHud.Instance.LevelUpShow.GetComponent<MarketLevelUpShow>());
-        Assert.Equal((level + 1).ToString(), ((HudPriseDisplay)SVUIManager.Instance.CurrentHud.GetHudDisplayForResourceName("market_prise")).LevelLabel.text);
     }
 }

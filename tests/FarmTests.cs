@@ -27,6 +27,7 @@ public class FarmTests : Scene
         var server = Boot();
         PastTheTutorial();
         var bonus = SocialDailyBonusManager_New.Instance;
+        Assert.True(MarketHud.Instance.btnWheel.activeSelf);
         MarketHud.Instance.SendMessage("OnWheel");
         Assert.True(EngineLoop.RunUntil(() => bonus.SDBStatus == SocialDailyBonusStatus.InProgress, 30));
         EngineLoop.Step();

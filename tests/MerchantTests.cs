@@ -74,6 +74,7 @@ public class MerchantTests : Scene
         Assert.True(hud.LevelUpShow.activeSelf);
         var show = hud.LevelUpShow.GetComponent<MarketLevelUpShow>();
         Assert.Equal((now + 1).ToString(), show.levelNum.text);
+        Assert.Equal((now + 1).ToString(), ((HudPriseDisplay)SVUIManager.Instance.CurrentHud.GetHudDisplayForResourceName("market_prise")).LevelLabel.text);
 
         // More praise within the level: no second level-up.
         raised = 0;

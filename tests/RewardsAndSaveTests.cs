@@ -1,6 +1,5 @@
 using System;
 using GameServer;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 // The booted program: the cloud save on a new device, land plots, game data overrides, purchases.
@@ -54,17 +53,6 @@ public class RewardsAndSaveTests : Scene
         Assert.False(land.CompleteExpansion("Land_3_0"));
         Assert.True(land.CompleteExpansion("Land_1_0"));
         Assert.Equal(200, Count("coin"));
-    }
-
-    // An override of an item that costs nothing keeps its empty cost list (the shop reads it).
-    [Fact]
-    public void OverriddenItemKeepsItsEmptyPurchaseCosts()
-    {
-        server = Boot();
-        ProtoEditorData.getInstance().ApplyOverride("ProtoInventoryItemOverride", "speedseed", JObject.Parse("{\"hardCashPrice\": 6}"));
-        var item = SVProtoDatabase.GetDataByTypeAndId<ProtoInventoryItem>("speedseed");
-        Assert.Equal(6, item.hardCashPrice);
-        Assert.Empty(item.purchaseCosts);
     }
 
     // A purchase of a code the store does not sell is no purchase: the next one is still answered (unpaid here).

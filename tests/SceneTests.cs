@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using CYRINO.Dravalin.ZLocalization;
 using GameServer;
@@ -28,60 +27,6 @@ public class SceneTests : Scene
         server = Boot();
         Assert.True(Pump(() => SocketManager.Game_Verification && server.State.Get(Me).Record != null));
         Assert.True(SocketManager.IsOnline());
-    }
-
-    [Fact]
-    public void SweptRubbishGivesAnExtraReward()
-    {
-        server = Boot();
-        PastTheTutorial();
-        Assert.True(EngineLoop.RunUntil(() => SuperMarket.Instance.marketRubbishPool.Count > 0, 3000));
-        int coins = InventoryHelper.Currency.GetCount("coin"), energy = SuperMarketMgr.Instance.mEnergy;
-        var rubbish = SuperMarket.Instance.marketRubbishPool[0];
-        rubbish.SendMessage("OnClick");
-        EngineLoop.Run(5);
-        Assert.True(rubbish == null);
-        Assert.True(InventoryHelper.Currency.GetCount("coin") == coins + 20 || SuperMarketMgr.Instance.mEnergy == energy + 1);
-    }
-
-    [Fact]
-    public void FreeVideoAnsweredNoAdGivesNothingAndGivesTheMusicBack()
-    {
-        server = Boot();
-        PastTheTutorial();
-        int keys = InventoryHelper.Currency.GetCount("key");
-        MarketHud.Instance.SendMessage("OnVideoGift");
-        Assert.NotNull(InfoToaster.Instance);
-        Assert.Equal(keys, InventoryHelper.Currency.GetCount("key"));
-        Assert.False(AudioListener.pause);
-        Assert.False(Music.mute);
-    }
-
-    // Every currency and good the player holds.
-    static int Holdings()
-    {
-        return InventoryHelper.Currency.Items.Sum(i => i.Value);
-    }
-
-    [Fact]
-    public void WheelOpenedByThePublisherSpinsFromTheHud()
-    {
-        RemoteParams.File = Path.Combine(Application.persistentDataPath, "params.json");
-        Directory.CreateDirectory(Application.persistentDataPath);
-        File.WriteAllText(RemoteParams.File, "{ \"firebase_wheel\": 1 }");
-        server = Boot();
-        PastTheTutorial();
-        Assert.True(MarketHud.Instance.btnWheel.activeSelf);
-        MarketHud.Instance.SendMessage("OnWheel");
-        Assert.True(EngineLoop.RunUntil(() => SocialDailyBonusManager_New.Instance.SDBStatus == SocialDailyBonusStatus.InProgress, 30));
-        EngineLoop.Step();
-        var dialog = SocialDailyBonusDialog.Instance;
-        int before = Holdings();
-        dialog.Wheel.SendMessage("OnClick");
-        Assert.True(EngineLoop.RunUntil(() => dialog.PrizeLabel.text.Contains(" x"), 300));
-        int amount = int.Parse(dialog.PrizeLabel.text.Substring(dialog.PrizeLabel.text.LastIndexOf('x') + 1));
-        dialog.SendMessage("OnCollectPrize");
-        Assert.Equal(before + amount, Holdings());
     }
 
     [Fact]

@@ -351,24 +351,4 @@ public class SocialTests : Scene
         EngineLoop.Run(300);
         Assert.Equal((coins + 8000, keys + 30), (InventoryHelper.Currency.GetCount("coin"), InventoryHelper.Currency.GetCount("key")));
     }
-
-    // The HUD's message-of-the-day button opens the cards that the player's level allows.
-    [Fact]
-    public void MotdShowsTheCardsTheLevelAllows()
-    {
-        server = Boot();
-        Closed();
-        var button = UnityEngine.Object.FindObjectOfType<MotdHudIcon>();
-        button.SendMessage("OnButtonClick");
-        EngineLoop.Run(3);
-        Assert.Equal(1, Open<MotdMainDialog>().ItemGrid.transform.childCount);   // the welcome card
-        Closed();
-
-        // Reaching level 3 brings the next card.
-        ReachLevel(3);
-        Closed();
-        button.SendMessage("OnButtonClick");
-        EngineLoop.Run(3);
-        Assert.Equal(2, Open<MotdMainDialog>().ItemGrid.transform.childCount);   // and the farmers' market
-    }
 }

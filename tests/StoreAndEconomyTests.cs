@@ -167,6 +167,8 @@ public class StoreAndEconomyTests : Scene
         Assert.Equal(LanguageConfManager.Instance.GetLanguageStrByKey("VideoPlayNoData"), InfoToaster.Instance.GetComponentInChildren<UILabel>().text);
         Assert.NotEmpty(InfoToaster.Instance.GetComponentInChildren<UILabel>().text);
         Assert.Equal(videos, SuperMarketMgr.Instance.VideoNum);
+        Assert.False(AudioListener.pause);
+        Assert.False(GameObject.Find("SoundManager").GetComponent<AudioSource>().mute);
 
         GMGSDK.SimulateAd = true;
         try
