@@ -85,6 +85,13 @@ public class PrivateChatItemScript : MonoBehaviour
 				long id = 0;
 				if (long.TryParse(friendInfo.id, out id)) {
 					gettingUserInfo = this;
+					// The user's info (online, where the socket reaches them) from the game server.
+					SocialNet.sendWithCheck(delegate(HTTP.Request req) {
+						if (!SocialNet.checkRequestForErrors(req)) {
+							FriendInfo fi = new FriendInfo((System.Collections.Generic.Dictionary<string, object>)CYRINO.Dravalin.ZMiniJSON.Json.Deserialize(req.response.Text));
+							SGotUserInfo((long)fi.Uid, fi.cid, fi.eid, fi.online);
+						}
+					}, "logic=Friend&type=3&fid={0}", id);
 				}
 			} else {
                 ToasterHelper.ShowInfoToaster(result);

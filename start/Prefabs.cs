@@ -40,6 +40,8 @@ static class Prefabs
         Placeholders.Hold("prefab_res/Resources/ui/prefabs/friend/erciqueren", typeof(SVDialog), typeof(CharacterConfirm));
         Placeholders.Hold(typeof(MarketHud), "WelfareDialog", typeof(WelfareDialog));
         Placeholders.Hold("uiprefabfolder/friendPanel", typeof(FriendMainDialog));
+        // A player's info card's message button opens the friends' main dialog (its private chats).
+        Placeholders.Hold(typeof(FriendInfoDialogScript), "messageDialog", typeof(FriendMainDialog));
         // The missions dialog's pages (main task, daily missions, achievements); the discount gifts dialog.
         Placeholders.Hold(typeof(MarketHud), "MissionDialog", typeof(MarketMainMissionsPanel), typeof(MarketDailyMissionsPanel), typeof(MarketAchievementMissionsPanel));
         Placeholders.Hold(typeof(MarketHud), "GiftTeHuiDialog", typeof(MarketDiscountGiftsDialog));

@@ -254,21 +254,45 @@ public class SocialTests : Scene
         Assert.Equal(("Bob", "anyone selling milk?"), (line.NameText.text, line.MessageText.text));
     }
 
-    // A friend's private line reaches the booted game (module 47) and waits unread in the player's chats. (The market
-    // opens a private chat only from a family member's card through the farm's friends dialog, whose chat row waits for a
-    // user-info answer that the first commit neither asks for nor reads: PrivateChatItemScript.SGotUserInfo is called by
-    // nothing, so the answer side has no button to drive.)
+    // A friend's private line waits unread in the player's chats. A family member's card (the family's house, the member's
+    // head) opens the member's info, whose message button opens the private chats: the friend's row shows the line unread,
+    // its chat (once the server tells that the friend is online) lists it, and a line said there reaches the friend.
     [Fact]
-    public void PrivateLineOfAFriendWaitsUnreadInTheChats()
+    public void PrivateChatFromAFamilyMembersCardReachesTheFriend()
     {
         Online();
+        var family = server.State.CreateFamily(server.State.Get(Me), "Bears");
+        server.State.JoinFamily(server.State.Get(Other), family.Id);
         server.State.AddFriend(server.State.Find(Me), server.State.Get(Other));
         using var other = new RawPlayer(server, Other);
         var said = new ChatMsg { srcUserId = (ulong)Other, dstUserId = (ulong)Me, srcName = "Bob", msg = "hi there" };
-        other.Send(656905, new Wire().Long(Me).Byte(FmMessage.MSG_TYPE_CHAT).Str16(said.ToString()));
+        other.Send(NetProtocols.PRIVATE_MESSAGE, new Wire().Long(Me).Byte(FmMessage.MSG_TYPE_CHAT).Str16(said.ToString()));
         Assert.True(Pump(() => ChatManager.Instance.GetMsgData((ulong)Other) != null, 20000));
-        var chat = ChatManager.Instance.GetMsgData((ulong)Other);
-        Assert.Equal(("Bob", "hi there", 1), (chat.name, chat.msgs.Single().content, chat.unreadNum));
+
+        TapTheFamilyHouse();
+        Assert.True(Pump(() => SVUIManager.Instance.GetOpenDialogs().Any(d => d.GetComponent<RalmeBex.FamilyMainPanel>()?.chengyuan.grid.GetComponentsInChildren<FamilyMemberItem>().Length == 2), 20000));
+        Open<RalmeBex.FamilyMainPanel>().chengyuan.grid.GetComponentsInChildren<FamilyMemberItem>().Single(m => m.role.id == (ulong)Other).SendMessage("HeadClick");
+        Open<FriendInfoDialogScript>().SendMessage("OnPrivateChat");
+        EngineLoop.Run(3);
+        var chats = Open<FriendMainDialog>().chatHistoryScript;
+        Func<PrivateChatItemScript[]> rows = () => chats.chatGrid.GetComponentsInChildren<PrivateChatItemScript>();
+        Assert.True(Pump(() => rows().Length == 1, 20000));        // (listed as the dialog starts)
+        Open<FriendMainDialog>().privateChatTab.SendMessage("OnClick");
+        Assert.True(Pump(() => rows().Length == 1, 20000));
+        Assert.Equal(("Other" + Other, "1"), (rows()[0].playerName.text, rows()[0].unreadNum.text));
+
+        rows()[0].SendMessage("OnChat");
+        Assert.True(Pump(() => SVUIManager.Instance.GetOpenDialogs().Any(d => d.GetComponent<PrivateChatDialog>() != null), 20000));
+        var chat = Open<PrivateChatDialog>();
+        Assert.Equal("hi there", chat.grid.GetComponentInChildren<ChatItemScript>().contentLabel.text);
+        Assert.Equal(0, ChatManager.Instance.GetMsgData((ulong)Other).unreadNum);
+        chat.msgInput.text = "hello bob";
+        chat.SendMessage("OnSend");
+        var heard = other.ReadModule(47);
+        Assert.Equal(((ulong)Me, (ulong)Other), (heard.ReadUInt64(), heard.ReadUInt64()));
+        heard.ReadByte();
+        Assert.Equal("hello bob", ChatMsg.Parse(heard.ReadString16()).msg);
+        Assert.Equal(new[] { "hi there", "hello bob" }, chat.grid.GetComponentsInChildren<ChatItemScript>().Select(c => c.contentLabel.text));
     }
 
     // The family's house, then the family list's create button: the creation dialog, asked for a name.
