@@ -46,9 +46,10 @@ public class AllianceV2ManagerDialog : MonoBehaviour
 
     public void ShowPanel(PanelType type)
     {
-        if (type == PanelType.Edit && Alliance == null)
+        // Only the create and edit panels are there: any other shows the player's own alliance, or its creation.
+        if (type != PanelType.Create)
         {
-            type = PanelType.Create;
+            type = Alliance == null ? PanelType.Create : PanelType.Edit;
         }
         if (CreatePanel != null)
         {

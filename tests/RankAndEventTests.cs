@@ -111,28 +111,34 @@ public class RankAndEventTests : Scene, IDisposable
         Assert.Equal(coins + 5000, InventoryHelper.Currency.GetCount("coin"));
     }
 
-    // The castle keep's join-alliance button (the HUD's castle keep) opens the alliance dialog; its create screen (for a
-    // player of the level that alliances open at): too few coins make no alliance; made, it is the player's own, its
-    // name taken, and other players of the level find it.
+    // The castle keep's join-alliance button (the HUD's castle keep) opens the alliance dialog on its create screen (for a
+    // player of the level that alliances open at, in none): too few coins make no alliance, nor does another player's
+    // alliance's name; made, it is the player's own, and the join-alliance button then opens it.
     [Fact]
     public void AllianceMadeOnTheCreateScreenBecomesThePlayersOwn()
     {
         LTConstants.DapiUrl = server.BaseUrl + "/dapi";
+        server.Dapi.Guilds.Add(new System.Collections.Generic.Dictionary<string, object> { { "guildId", "g0" }, { "name", "Knights" }, { "description", "" },
+            { "inviteStatus", "OPEN" }, { "memberCount", 1 }, { "meta", new System.Collections.Generic.Dictionary<string, object>() } });
+        server.Dapi.Members["g0"] = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> { { Other.ToString(), new System.Collections.Generic.List<string> { "LEADER" } } };
         SavedOnThisDevice("{\"SVPlayer\":{\"currency\":{\"level\":5}}}");
         PlayerFromBefore(Me);
         Assert.True(Program.Boot());
         Assert.True(Pump(() => server.IsOnline(Me)));
         PastTheTutorial();
         Closed();
-        MarketHud.Instance.transform.Find("CastleKeep").SendMessage("OnClick");
-        EngineLoop.Run(3);
-        UnityEngine.Object.FindObjectOfType<CastleKeepDialog>().SendMessage("OnJoinAllianceClick");
-        EngineLoop.Run(3);
-        var dialog = UnityEngine.Object.FindObjectOfType<AllianceV2ManagerDialog>();
-        // The dialog holds no search page: its create button's choice.
-        dialog.ShowPanel(AllianceV2ManagerDialog.PanelType.Create);
-        EngineLoop.Run(2);
+        Func<AllianceV2ManagerDialog> joinAlliance = () =>
+        {
+            MarketHud.Instance.transform.Find("CastleKeep").SendMessage("OnClick");
+            EngineLoop.Run(3);
+            UnityEngine.Object.FindObjectOfType<CastleKeepDialog>().SendMessage("OnJoinAllianceClick");
+            EngineLoop.Run(3);
+            return UnityEngine.Object.FindObjectOfType<AllianceV2ManagerDialog>();
+        };
+        var dialog = joinAlliance();
         var create = dialog.CreatePanel;
+        Assert.True(create.gameObject.activeSelf);
+        Assert.False(dialog.EditPanel.gameObject.activeSelf);
         create.NameInput.text = "Knights";
         create.FlagSelector.ItemGrid.GetComponentsInChildren<AllianceV2FlagSelectorCell>()[2].Button.SendMessage("OnClick");
 
@@ -141,28 +147,32 @@ public class RankAndEventTests : Scene, IDisposable
         InventoryHelper.Currency.SetCount("coin", cost - 1);
         create.CreateButton.SendMessage("OnClick");
         Pump(() => false, 300);
-        Assert.Empty(server.Dapi.Guilds);
+        Assert.Single(server.Dapi.Guilds);
 
+        // The other player's alliance's name is taken: no guild, no coins taken.
         InventoryHelper.Currency.SetCount("coin", cost + 5);
+        create.CreateButton.SendMessage("OnClick");
+        Assert.False(create.CreateButton.gameObject.activeSelf);
+        Assert.True(Pump(() => create.CreateButton.gameObject.activeSelf));
+        Assert.Single(server.Dapi.Guilds);
+        Assert.Equal(cost + 5, InventoryHelper.Currency.GetCount("coin"));
+
+        create.NameInput.text = "Squires";
         create.CreateButton.SendMessage("OnClick");
         Assert.True(Pump(() => dialog.EditPanel.gameObject.activeSelf));
         Assert.False(create.gameObject.activeSelf);
         Assert.Equal(5, InventoryHelper.Currency.GetCount("coin"));
         var mine = AllianceManager.CurrentAlliance;
-        Assert.Equal("Knights", mine.Name);
+        Assert.Equal("Squires", mine.Name);
         Assert.Equal("alliancesFlag_03", mine.BannerIcon);
         Assert.True(mine.LocalPlayerIsLeader);
         Assert.NotNull(mine.LocalPlayer);
         Assert.Contains("LEADER", server.Dapi.Members[mine.Id][SVGameManager.PlayerID.ToString()]);
 
-        // A taken name makes no second guild; browsing finds the alliance.
-        AllianceInfo.Create("Knights", "again", "alliancesFlag_04", 0, "en", false, null);
-        Pump(() => false, 300);
-        Assert.Single(server.Dapi.Guilds);
-        System.Collections.Generic.List<AllianceInfo> found = null;
-        AllianceManager.BrowseByKnights("*", 0, 10, (cba, list) => found = list);
-        Assert.True(Pump(() => found != null));
-        Assert.Equal("alliancesFlag_03", Assert.Single(found).BannerIcon);
+        Closed();
+        dialog = joinAlliance();
+        Assert.True(dialog.EditPanel.gameObject.activeSelf);
+        Assert.False(dialog.CreatePanel.gameObject.activeSelf);
     }
 
     // The market's rank button: the market-level tab lists the boards' players by market value, the sales tab by sales.
