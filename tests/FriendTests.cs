@@ -110,19 +110,27 @@ public class FriendTests : Scene, IDisposable
         Assert.Equal(1, qiang.stealCount);
     }
 
-    // What friends took from the player's mills while helping there is listed when the game loads, and told once.
+    // What a friend stole from the player's ripe money tree (the friend's game asks the server as the game does) is listed in
+    // the friends' help when the player's game loads, and told once.
     [Fact]
-    public void FriendsHelpOnTheMillsIsListedWhenTheGameLoads()
+    public void FriendsStealFromTheMoneyTreeIsListedWhenTheGameLoads()
     {
         server.State.Get(Friend).Name = "Bob";
-        server.State.Get(Me).Helps.Add(new Help { From = Friend, BuildKey = "Wheat_Crop_01|Wheat_Crop_01", Num = 2 });
+        var tree = server.State.Get(Me).Tree;
+        server.State.Plant(server.State.Get(Me), 1, 80, 0);
+        tree.RipeAt = 0;
+        using (var friendsGame = new System.Net.Http.HttpClient())
+            friendsGame.Send(new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get,
+                server.BaseUrl + "/BearFarm/Bear?logic=TreeSteal&id=" + Friend + "&fid=" + Me + "&bearLvel=1&motionBear=80&xeSkin=0")).Dispose();
+        int stolen = tree.Output - tree.Left;
+        Assert.True(stolen > 0);
         PlayerFromBefore(Me);
         Assert.True(Program.Boot());
         Assert.True(Pump(() => HaoYouBangZhuDialog.instance != null && HaoYouBangZhuDialog.instance.itemTable.GetComponentsInChildren<HaoYouBangZhuTiao>().Length == 1));
         var row = HaoYouBangZhuDialog.instance.itemTable.GetComponentInChildren<HaoYouBangZhuTiao>();
         Assert.Equal("Bob", row.name.text);
         Assert.Equal(Friend.ToString(), row.id);
-        Assert.Equal(2, HaoYouBangZhuDialog.stealNum["Wheat_Crop_01|Wheat_Crop_01"]);
+        Assert.Equal(stolen, row.stealNum["MoneyTree"]);
         Assert.Empty(server.State.Find(Me).Helps);
     }
 }

@@ -55,9 +55,11 @@ namespace GameServer
         public long EndAt;          // unix ms
     }
 
-    // What a friend took from one of the player's mills while helping there ("Type_01|object" key), until the player is told.
+    // What a friend took from one of the player's mills while helping there ("Type_01|object" key), or from the player's
+    // money tree (the map's MoneyTree, keyed in that form), until the player is told.
     public class Help
     {
+        public const string MoneyTreeKey = "MoneyTree_01|MoneyTree";
         public long From;
         public string BuildKey = "";
         public int Num;
@@ -280,6 +282,7 @@ namespace GameServer
                 int money = Math.Max(1, Math.Min(t.Output / 10, t.Left - t.Output / 2));
                 t.Left -= money;
                 t.StealCount++;
+                owner.Helps.Add(new Help { From = thief.Id, BuildKey = Help.MoneyTreeKey, Num = money });
                 return money;
             }
             int fine = Math.Max(1, t.Output / 20);
