@@ -123,7 +123,7 @@ public class GiveNameDialog : MonoBehaviour, IHardwareBackButtonHandler {
         }
         Dictionary<string, object> answer = CYRINO.Dravalin.ZMiniJSON.Json.Deserialize(req.response.Text) as Dictionary<string, object>;
         object error;
-        ToasterHelper.ShowInfoToaster(answer.TryGetValue("error", out error) ? error as string : "改名成功：" + answer.GetOrDefault("name", _name));
+        ToasterHelper.ShowInfoToaster(answer.TryGetValue("error", out error) ? error as string : string.Format(LanguageConfManager.Instance.GetLanguageStrByKey("GiveName_Success"), answer.GetOrDefault("name", _name)));
     }
 
     void OnRandomName() {

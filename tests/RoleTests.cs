@@ -154,7 +154,7 @@ public class RoleTests : Scene
         dialog.nameInput.text = "Kate";
         dialog.SendMessage("OnConfirm");
         Assert.True(Pump(() => InfoToaster.Instance != null));
-        Assert.Equal("改名成功：Kate", InfoToaster.Instance.Description);
+        Assert.Equal("Your name is now Kate", InfoToaster.Instance.Description);
         Assert.Equal("Kate", server.State.Find(Me).Name);
         server.Stop();
     }
