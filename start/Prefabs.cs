@@ -38,6 +38,8 @@ static class Prefabs
         Placeholders.Hold(typeof(RalmeBex.FamilyListPanel), "CreateFamilyDialog", typeof(RalmeBex.FamilyCreatePanel));
         // The pay confirm, a dialog opened as a GameObject (its frame asked for after its script).
         Placeholders.Hold("prefab_res/Resources/ui/prefabs/friend/erciqueren", typeof(SVDialog), typeof(CharacterConfirm));
+        // The rename dialog's tooltip, whose label tells why a name is refused.
+        Placeholders.Hold(typeof(GiveNameDialog), "TooltipPrefab", typeof(UILabel));
         Placeholders.Hold(typeof(MarketHud), "WelfareDialog", typeof(WelfareDialog));
         Placeholders.Hold("uiprefabfolder/friendPanel", typeof(FriendMainDialog));
         // The missions dialog's pages (main task, daily missions, achievements); the discount gifts dialog.

@@ -26,4 +26,17 @@ public class LocalisationTests : Scene
             CultureInfo.CurrentUICulture = culture;
         }
     }
+
+    // The rename dialog of the registration refuses a name with a sign in the language table's words (an English phone).
+    [Fact]
+    public void RenameRefusalShowsItsText()
+    {
+        var server = Boot();
+        GameRegister.Instance.SendMessage("OnRename");
+        var dialog = UnityEngine.Object.FindObjectOfType<GiveNameDialog>();
+        dialog.nameInput.text = "Kate!";
+        dialog.SendMessage("OnConfirm");
+        Assert.Equal("Names may only use letters, digits and Chinese characters.", dialog.TooltipContainer.GetComponentInChildren<UILabel>().text);
+        server.Stop();
+    }
 }
