@@ -91,6 +91,8 @@ static class Prefabs
             page.GetComponent<WelfareDialog_GiftPackage>().mGiftType = i == (int)EnumTabType.GrowUp ? WelfareGiftType.Chengzhang : WelfareGiftType.Xinshou;
         });
         Placeholders.Hold(typeof(WelfareRobot), "robotPayDialog", typeof(RobotPayUI));
+        // The hired robot's model holds its vacuum cleaner, shown while it sweeps.
+        Placeholders.Hold(typeof(MarketNpcRobot), "robotPrefab", typeof(roleRobot));
         // The sign page's calendar: a line of seven day cells (its grid) for each week shown.
         Placeholders.Hold(typeof(MonthCardRrwardDialog), "GridListLinePrefab", typeof(UIGrid));
         // The time-limited gift dialog's gifts, one of each kind.

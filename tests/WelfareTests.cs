@@ -48,6 +48,37 @@ public class WelfareTests : Scene
         Assert.True(dialog.arrTabs[(int)EnumTabType.Robot].activeSelf);
     }
 
+    // The welfare dialog's robot tab (from the market's 7th prise level) shows the robot's pay dialog at its week's price in
+    // keys; bought, the robot comes into the market and sweeps its rubbish.
+    [Fact]
+    public void RobotBoughtOnTheWelfareRobotTabTakesItsKeysAndSweepsTheMarket()
+    {
+        Player();
+        SuperMarketMgr.AddPrise(MarketConfManager.instance.GetPriseDataByPriseLevel(MarketConst.RobotUnlockPriseLevel));
+        Closed();
+        Tap("OpenWelfareDialog");
+        var tab = WelfareDialog.instance.arrTabs[(int)EnumTabType.Robot];
+        tab.SendMessage("OnClick");
+        EngineLoop.Run(3);
+        var pay = tab.GetComponent<RalmeBex.TabSelect>().target.GetComponent<WelfareRobot>().root.GetComponentInChildren<RobotPayUI>();
+        Assert.Equal("80", pay.lblPrice.text);
+
+        InventoryHelper.Currency.Add("key", 79 - Count("key"), "test");
+        pay.SendMessage("OnBuy");
+        Assert.False(SuperMarketMgr.Instance.RobotAlreadyBuy);
+        Assert.Equal(79, Count("key"));
+
+        InventoryHelper.Currency.Add("key", 1, "test");
+        pay.SendMessage("OnBuy");
+        Assert.Equal(0, Count("key"));
+        Assert.InRange(SuperMarketMgr.Instance.RobotEndTime - SVTime.CurrentUnix(), 7 * 24 * 3600 - 5, 7 * 24 * 3600);
+        Closed();
+        Assert.True(EngineLoop.RunUntil(() => SuperMarket.Instance.marketRubbishPool.Count > 0, 3000));
+        var rubbish = SuperMarket.Instance.marketRubbishPool[0];
+        Assert.True(EngineLoop.RunUntil(() => rubbish == null, 3000));
+        Assert.True(MarketNpcRobot.Instance.gameObject.activeInHierarchy);
+    }
+
     [Fact]
     public void TodaysSignRewardIsCollectedOnceFromTheWelfareSignPage()
     {
