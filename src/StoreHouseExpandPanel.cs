@@ -30,7 +30,7 @@ public class StoreHouseExpandPanel : MonoBehaviour
 
     public void OnClickExpand()
     {
-        StoreHouseManager.StorageConfig lastConfig = StoreHouseManager.GetStorageConfigForLevel(-1);
+        StoreHouseManager.StorageConfig lastConfig = StoreHouseManager.GetStorageConfigForLevel(StoreHouseManager.storageLevel + 1);
         if (InventoryHelper.Currency.GetCount(lastConfig.unlockItem) < lastConfig.unlockCount)
         {
             SVEngineNotifications.RaiseNeedMorePremiumCurrency("StoreHouseExpand", "StoreHouseExpand", lastConfig.unlockCount, null, false, lastConfig.unlockItem);
@@ -73,8 +73,8 @@ public class StoreHouseExpandPanel : MonoBehaviour
             StoreHouseManager.StorageConfig curconfig = StoreHouseManager.GetStorageConfigForLevel(StoreHouseManager.storageLevel + 1);
             anountText.text = lastConfig.storage.ToString();
             nextAmountText.text = curconfig.storage.ToString();
-            unlockItemSprite.spriteName = lastConfig.unlockItem;
-            unlockItemCount.text = lastConfig.unlockCount.ToString();
+            unlockItemSprite.spriteName = curconfig.unlockItem;
+            unlockItemCount.text = curconfig.unlockCount.ToString();
         }
     }
 }

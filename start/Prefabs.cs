@@ -77,6 +77,8 @@ static class Prefabs
             if (kind == (int)MarketGoodsKind.Juice) NGUITools.FindInParents<StoreHousePanel>((GameObject)tab).DefaultSelectTab = (GameObject)tab;
         });
         Placeholders.Hold(typeof(StoreHousePanel), "RedPoint", () => Enum.GetValues(typeof(MarketGoodsKind)).Length);
+        // The storehouse's expansion dialog (opened by its path when the storehouse is full).
+        Placeholders.Hold("uiprefabfolder/StoreHouseExpand", typeof(StoreHouseExpandPanel));
         // The welfare dialog's tabs by their type's number, side by side in one row (a tab hides the others' pages); the
         // sign tab (0) shows the month's daily sign rewards, the growth and newbie tabs their gift's page, the robot tab the robot shop. A page is a prefab of its own.
         Placeholders.Hold(typeof(WelfareDialog), "arrTabs", () => Enum.GetValues(typeof(EnumTabType)).Cast<int>().Max() + 1, (tab, i) =>

@@ -391,6 +391,33 @@ public class SupermarketTests : Scene
         Assert.True(EngineLoop.RunUntil(() => Saved().Contains("\"StockItemList\":[]"), 300));
     }
 
+    // A storehouse full to its 100 goods: ordering stock opens the expansion, whose button pays the next level's price
+    // (800 coins) only when the player has it, and the storehouse then holds 150, kept in the save.
+    [Fact]
+    public void FullStorehouseExpandsForTheNextLevelsPrice()
+    {
+        Player(2);
+        SVGameManager.Instance.SaveUserBlob(true, false);
+        SavedAs("GoodsCount", 25);
+        Restart();
+        Assert.Equal(100, StoreHouseManager.TotalItemCount);
+        InventoryHelper.Currency.Add("coin", 799 - Count("coin"), "test");
+        Tap("OnStoreHouse");
+        StoreHousePanel.instance.StoreHouseMenuCreator.itemList.Single(c => c.cur_conf.id == 1001).SendMessage("OnClick");
+        EngineLoop.Run(3);
+        var expand = Find<StoreHouseExpandPanel>();
+        Assert.Equal(("100", "150", "800"), (expand.anountText.text, expand.nextAmountText.text, expand.unlockItemCount.text));
+
+        expand.SendMessage("OnClickExpand");
+        Assert.Equal(100, StoreHouseManager.GetStorageCountForLevel(-1));
+        Assert.Equal(799, Count("coin"));
+        InventoryHelper.Currency.Add("coin", 1, "test");
+        expand.SendMessage("OnClickExpand");
+        Assert.Equal(0, Count("coin"));
+        Assert.Equal(150, StoreHouseManager.GetStorageCountForLevel(-1));
+        Assert.Contains("\"storageLevel\":1", Saved());
+    }
+
     [Fact]
     public void DiscountGiftsButtonOpensItsDialogWhichCloses()
     {
