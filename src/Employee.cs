@@ -56,6 +56,12 @@ public class Employee : MonoBehaviour
         isVisit = visit;
     }
 
+    // The work button at a friend's shop: the star panel, whose stars' work buttons send one of them to work here.
+    void OnWork()
+    {
+        SVUIManager.Instance.OpenDialog(MarketHud.Instance.starNpcDialog);
+    }
+
     void Update()
     {
         if (RemainTime > 0)

@@ -51,7 +51,7 @@ public class EmployeeBtn : MonoBehaviour
         gameObject.SetActive(true);
         listener.onClick += (obj) =>
         {
-            if (SuperMarket.Instance.curDecorateMode == DecorateMode.None)
+            if (SuperMarket.Instance.curDecorateMode == MarketDecorateMode.None)
                 return;
             OnTap();
             if (!shopControl.ShopData.employUnlock)

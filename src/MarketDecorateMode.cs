@@ -1,5 +1,5 @@
-// Names of DecorateMode used by the shop and park controls: the parks answer taps unless the mode is None, the one
-// in which the market is being decorated; the shops none in MoveObj.
+// Names of DecorateMode used by the shop, park and employee booth controls: the parks and booths answer taps unless the
+// mode is None, the one in which the market is being decorated; the shops none in MoveObj.
 public static class MarketDecorateMode
 {
     public const DecorateMode None = DecorateMode.Decorate;

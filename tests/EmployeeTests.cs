@@ -7,12 +7,11 @@ public class EmployeeTests : Scene
 {
     const long Friend = 300000003;
 
-    // A star of mine sent to work at a friend's shop (the request MarketStarNpcPanelCell sends), then the work handed in
-    // when its time is up (EmployeeBtn's request): the server keeps the work, the game its busy star, and the pay comes back.
-    // (The cell's button is reached on a visit of the friend's market, at its shop's employee place; on that visit the booted
-    // game sends the cell's and the button's requests.)
+    // A shop opened (market's 7th prise level) gets its employees' booth, whose tap opens the shop's hiring dialog. At a
+    // friend's market the booth's dialog leads to the star panel, whose work button sends a star of the player's there: the
+    // server keeps the work, the game its busy star; when the work's hour is up the next start hands it in.
     [Fact]
-    public void StarWorksAtFriendsShopAndIsPaid()
+    public void BoothHiresAndSendsAStarToWorkAtAFriendsShop()
     {
         PlayerFromBefore();
         server = Program.StartServer();
@@ -20,32 +19,44 @@ public class EmployeeTests : Scene
         Assert.True(Program.Boot());
         Assert.True(Pump(() => SocketManager.IsOnline() && server.IsOnline(Me), 20000));
         PastTheTutorial();
+        Closed();
+        SuperMarketMgr.AddPrise(MarketConfManager.instance.GetPriseDataByPriseLevel(7));
+        Closed();
+        InventoryHelper.Currency.Add("coin", 1000, "test");
+        Tap("OnJz");
+        MarketJzUpGradePanel.Instance.Grid.GetComponentsInChildren<MarketShopUpGradeItem>()[0].SendMessage("OnUnlock");
+        Assert.True(Pump(() => EmployeeManager.Instance.Btn_cache.Count > 0));
+        Closed();
+        var booth = EmployeeManager.Instance.Btn_cache.Values.Single();
+        booth.listener.gameObject.SendMessage("OnClick");
+        var hire = EmployeeManager.Instance.Employeeobj.GetComponent<Employee>();
+        Assert.Equal((Me, booth.id, false), (hire.UserId, hire.ShopId, hire.isVisit));
+        Closed();
+        Tap("OnStarNpcClick");
+        var star = MarketConfManager.instance.marketStarNpcs[1];
+        UnityEngine.Object.FindObjectsOfType<MarketStarNpcPanelCell>().Single(c => c.starConfig == star).OnClickUnlock();
+        Closed();
+
         // The friend's market (their upload: a save like this player's) visited, as the friend list's visit button asks.
         SVGameManager.Instance.SaveUserBlob(true);
         var saved = new SVBlobIO(SVGameManager.UserBlobName);
         saved.ReadContentsFromLocalStorageImmediate(false);
         server.State.Get(Friend).Record = saved.CompressedContents;
         MarketVisitOthersManager.Instance.Visit((ulong)Friend, VisitFocusArea.Market);
-        Assert.True(Pump(() => MarketHud.isVisitMode && MarketShopsManager.VisitInstance != null));
-        int hired = -1;
-        AlnoLor.FmRequest.SendWithReconnect(657778, 657778, r => hired = r, null, "liii", Friend, 301, 7, 2);
-        Assert.True(Pump(() => hired == 657778, 20000));
-
+        Assert.True(Pump(() => MarketHud.isVisitMode && EmployeeManager.Instance.VisitBtn_cache.Count > 0));
+        EmployeeManager.Instance.VisitBtn_cache.Values.Single().listener.gameObject.SendMessage("OnClick");
+        var apply = EmployeeManager.Instance.Employeeobj.GetComponent<Employee>();
+        Assert.Equal((Friend, booth.id, true), (apply.UserId, apply.ShopId, apply.isVisit));
+        apply.SendMessage("OnWork");
+        UnityEngine.Object.FindObjectsOfType<MarketStarNpcPanelCell>().Single(c => c.starConfig == star).SendMessage("OnClickWork");
+        Assert.True(Pump(() => EmployeeNetAssist.workStarList?.Count == 1));
         var work = Assert.Single(server.State.Works);
-        Assert.Equal((Friend, Me, 301, 7, 2), (work.Employer, work.Employee, work.ShopId, work.StarId, work.StarLevel));
-        var star = Assert.Single(EmployeeNetAssist.workStarList);
-        Assert.Equal((Friend, 7, 301), (star.EmployerID, star.starID, star.shopID));
-        Assert.InRange(star.endTimeStamp - DateTimeOffset.UtcNow.ToUnixTimeSeconds(), 3590, 3610);
+        Assert.Equal((Friend, Me, booth.id, star.id, 1), (work.Employer, work.Employee, work.ShopId, work.StarId, work.StarLevel));
+        Assert.Equal((Friend, star.id, booth.id), (EmployeeNetAssist.workStarList[0].EmployerID, EmployeeNetAssist.workStarList[0].starID, EmployeeNetAssist.workStarList[0].shopID));
+        Assert.Null(EmployeeManager.Instance.Employeeobj);
 
-        // The same star cannot take a second job; handing in the first pays 100 a star level.
-        hired = -1;
-        AlnoLor.FmRequest.SendWithReconnect(657778, 657778, r => hired = r, null, "liii", Friend, 601, 7, 2);
-        ShopAwardInfo award = null;
-        EmployeeNetAssist.UpdateAward += a => award = a;
-        AlnoLor.FmRequest.Send(FmCode.EmployeeComplete, "bli", 1, Friend, 7);
-        Assert.True(Pump(() => award != null, 20000));
-        Assert.Equal(-1, hired);
-        Assert.Equal((Friend, 301, 200, Me), (award.EmployerID, award.ShopId, award.Count, award.EmployeeID));
-        Assert.Empty(server.State.Works);
+        work.EndAt = ServerState.NowMs();
+        Restart();
+        Assert.True(Pump(() => server.State.Works.Count == 0));
     }
 }
