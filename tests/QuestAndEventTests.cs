@@ -39,6 +39,47 @@ public class QuestAndEventTests : Scene, IDisposable
         Assert.Same(Quest("QST_FTUE_SuperMarket_02"), SuperMarket.Instance._quest);
     }
 
+    // After the tutorial the quests come with play: the shelves restocked, the first sales make the welcome quest's 10
+    // coins (its dialog pays its 10 xp), the first full energy shows the energy guide (_07), the storehouse button its guide (_2).
+    [Fact]
+    public void QuestsAfterTheTutorialComeWithTheMarketsPlay()
+    {
+        PastTheTutorial();
+        Assert.Equal(ProtoQuestState.Active, Quest("QST_Welcome").runtimeState);
+        foreach (var shelf in SuperMarket.Instance.shelfList)
+        {
+            Closed();
+            EngineLoop.Run(30);
+            shelf.OnClickShelf(shelf.gameObject);
+            EngineLoop.Run(2);
+            MarketShelfOpreration.Instance.SendMessage("OnRestock");
+            EngineLoop.Run(3);
+            Array.Find(MarketRestockPanel.Instance.grid.GetComponentsInChildren<MarketGoodItem>(),
+                g => StoreHouseManager.StoreHouseStorageList.Exists(s => s.GoodsId == g.cur_conf.id && s.GoodsCount > 0))?.SendMessage("OnClick");
+        }
+        Closed();
+        Assert.True(EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<QuestCompleteDialog>() != null, 5000));
+        int xp = InventoryHelper.Currency.GetCount("xp");
+        UnityEngine.Object.FindObjectOfType<QuestCompleteDialog>().SendMessage("OnContinueButtonClick");
+        Assert.True(EngineLoop.RunUntil(() => Quest("QST_Welcome").runtimeState == ProtoQuestState.Completed, 300));
+        Assert.Equal(xp + 10, InventoryHelper.Currency.GetCount("xp"));
+
+        Assert.Equal(ProtoQuestState.Locked, Quest("QST_FTUE_SuperMarket_07").runtimeState);
+        // (the guide comes when the energy fills with no dialog open: the player closes what pops up before)
+        Assert.True(EngineLoop.RunUntil(() =>
+        {
+            if (SuperMarketMgr.Instance.mEnergy < MarketConst.burstNeedEnergy) SVUIManager.Instance.CloseAllDialogs(false);
+            return Quest("QST_FTUE_SuperMarket_07").runtimeState == ProtoQuestState.Completed;
+        }, 5000));
+        Assert.NotNull(MarketFTUENotifDialog._instance);
+
+        Closed();
+        Assert.Equal(ProtoQuestState.Locked, Quest("QST_FTUE_StorageHouse_2").runtimeState);
+        Tap("OnStoreHouse");
+        Assert.Equal(ProtoQuestState.Active, Quest("QST_FTUE_StorageHouse_2").runtimeState);
+        Assert.True(EngineLoop.RunUntil(() => Quest("QST_FTUE_StorageHouse_2").runtimeState == ProtoQuestState.Completed, 600));
+    }
+
     // The events' clock at a time of the event data.
     static void EventClockAt(long unixTime)
     {
