@@ -1,4 +1,5 @@
-// One craftable item in the crafting dialog; pressing it selects the item there.
+// One craftable item in the crafting dialog; pressing it selects the item there, and a tap crafts it once unlocked (as dropping
+// it on the workshop does): its ingredients go, or the buy-out of the missing ones is offered; a full queue is shown.
 using System;
 using UnityEngine;
 
@@ -52,5 +53,20 @@ public class CraftingCell : MonoBehaviour
         {
             _dialog.OnKindPress(pressed, ItemId);
         }
+    }
+
+    private void OnClick()
+    {
+        if (_dialog == null || ItemId != _dialog._selectedItem || ItemManager.Instance.GetItem(ItemId).locked())
+        {
+            return;
+        }
+        _dialog._selectedCell = this;
+        if (!_dialog.CheckQueueAvailable())
+        {
+            _dialog.ShowQueueFullToaster();
+            return;
+        }
+        SVGameNotifications.RaiseCraftingIngredient(_dialog.CheckAllIngredients());
     }
 }

@@ -2,7 +2,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class WorkshopCollect : MonoBehaviour, IUserBlobCallbacks2
+public class WorkshopCollect : SVTouchBehavior, IUserBlobCallbacks2
 {
     // The workshop states as the crafting dialog names them.
     public static class State
@@ -168,6 +168,18 @@ public class WorkshopCollect : MonoBehaviour, IUserBlobCallbacks2
             }
         };
         fastFinish.ShowFastFinishPrompt(fastFinish.PromptPrefab);
+    }
+
+    // The player's tap opens the workshop's crafting dialog.
+    public override bool OnTouch(SVGestureEvent gesture)
+    {
+        if (!(gesture is SVTapEvent))
+        {
+            return false;
+        }
+        OpenDialog();
+        SVUIManager.Instance.OpenCustomDialog<CraftingDialog>().Setup(this);
+        return true;
     }
 
     public bool IsDialogOpen

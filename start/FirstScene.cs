@@ -78,6 +78,7 @@ public static class FirstScene
         SceneObject("FamilyTouchTap", typeof(FamilyTouchTap));
         FamilyTaskChests();
         FarmObject("Beehive", typeof(MillCollect));
+        Workshop();
         OrderBoard();
         // The event's orders tab (its prefab, named in the event's data) holds the same order cells as the order board.
         OrderCell(Resources.Load<GameObject>("EventOfferPanel").GetComponent<EventOfferPanel>().OfferCellPrefab, typeof(EventOfferCell));
@@ -275,6 +276,13 @@ public static class FirstScene
         var go = Fill(new GameObject(id), typeof(SVDataScript), behaviour);
         go.GetComponent<SVDataScript>().ProtoInstanceName = id;
         go.SetActive(true);
+    }
+
+    // The farm's bakery (its game data's workshop): a tap opens its crafting dialog; it holds the running job's fast finish.
+    static void Workshop()
+    {
+        FarmObject("Workshop_Bakery", typeof(WorkshopCollect));
+        GameObject.Find("Workshop_Bakery").AddComponent<FastFinish>();
     }
 
     // The farm's order board, which the HUD's shortcut and the daily work's order task lead to by its name: its merchant's

@@ -136,6 +136,15 @@ static class Prefabs
         Placeholders.Hold(typeof(TradeValutDialog), "dialsPanel", typeof(TradeDialsDialog));
         // The game centre's catch-the-cow card opens the catch-the-cow game.
         Placeholders.Hold(typeof(GameCenterCard), "catchCowDialog", typeof(CatchCow));
+        // The crafting dialog: its wheel's six places on each side (an empty one shows its icon), and an ingredient group
+        // of its recipe for each number of ingredients that a recipe has.
+        Placeholders.Hold(typeof(PositionInfoContainer), "_posList", () => 6, (place, i) => ((GameObject)place).transform.Find("Icon").gameObject.AddComponent<UISprite>());
+        Func<int> ingredients = () => SVProtoDatabase.GetDataByType<ProtoInventoryItem>().Values.Max(i => i.purchaseCosts.Length);
+        Placeholders.Hold(typeof(CraftingDialog), "RequirementGrid", ingredients);
+        Placeholders.Hold(typeof(CraftingDialog), "IngredientGroups", ingredients);
+        // Its workshop queue's waiting slots, two lines of three, and its main cell: the running job's collect button.
+        Placeholders.Hold(typeof(WorkshopQueue), "_waitingJobsSlots", () => 6);
+        Placeholders.Hold(typeof(WorkshopQueue), "_mainCell", typeof(SVButtonCallDelegate));
     }
 
     static int Containers(DecorateType kind)

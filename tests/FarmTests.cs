@@ -1,10 +1,9 @@
 using System.IO;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 
-// Farm jobs on the program as the start boots it: the daily bonus wheel from the HUD, the money tree, beehive and order
-// board on the map, workshops and land on the booted managers, the catch-the-cow game as the daily work opens it, the
+// Farm jobs on the program as the start boots it: the daily bonus wheel from the HUD, the money tree, beehive, order
+// board and bakery on the map, land on the booted managers, the catch-the-cow game as the daily work opens it, the
 // trading stalls, the pets' shop, the tiny farm's shop.
 public class FarmTests : Scene
 {
@@ -97,32 +96,47 @@ public class FarmTests : Scene
         server.Stop();
     }
 
+    // The farm's bakery, tapped: its crafting dialog, where a tap on an item of the wheel crafts it.
     [Fact]
     public void WorkshopJobTakesIngredientsAndYieldsTheProductWhenDone()
     {
-        var server = Boot();
-        PastTheTutorial();
-        var workshops = WorkshopManager.Instance;
+        Player();
         Currency.SetCount("wheat", 7);
+        Assert.True(SVTouchBehavior.DispatchToObject(new SVTapEvent(), GameObject.Find("Workshop_Bakery")));
+        EngineLoop.Step();
+        var dialog = Object.FindObjectOfType<CraftingDialog>();
+        var bread = dialog.GetComponentsInChildren<CraftingCell>().Single(c => c.ItemId == "bread");
+        System.Action craft = () =>
+        {
+            bread.SendMessage("OnPress", true);
+            bread.SendMessage("OnPress", false);
+            bread.SendMessage("OnClick");
+        };
 
-        workshops.StartCrafting("Workshop_Bakery#1", "bread", 2, 1);
+        // Bread is made from level 2 on.
+        craft();
+        Assert.Equal(7, Currency.GetCount("wheat"));
+        Currency.SetCount("level", 2);
+        craft();
+        Assert.Equal(4, Currency.GetCount("wheat"));
+        Assert.Equal(CraftingState.Working, CraftingManager.Instance.GetState("Workshop_Bakery"));
+
+        // A second job waits in the queue's one slot; a third finds the queue full and takes nothing.
+        craft();
+        craft();
         Assert.Equal(1, Currency.GetCount("wheat"));
-        Assert.Equal(CraftingState.Working, CraftingManager.Instance.GetState("Workshop_Bakery#1"));
-        Assert.Equal(0, Currency.GetCount("bread"));
+        Assert.Single(CraftingManager.Instance.GetWaitingJobs("Workshop_Bakery"));
 
-        // A second job waits its turn; one with too few ingredients (and no keys to buy them) takes nothing.
-        Currency.SetCount("wheat", 6);
-        Currency.SetCount("key", 0);
-        workshops.StartCrafting("Workshop_Bakery#1", "bread", 2, 1);
-        workshops.StartCrafting("Workshop_Bakery#1", "bread", 1, 1);
-        Assert.Equal(0, Currency.GetCount("wheat"));
-        Assert.Single(CraftingManager.Instance.GetWaitingJobs("Workshop_Bakery#1"));
-        workshops.StartCrafting("Workshop_Bakery#1", "muffin", 1, 1);
-        Assert.Single(CraftingManager.Instance.GetWaitingJobs("Workshop_Bakery#1"));
-
-        Assert.True(EngineLoop.RunUntil(() => { Thread.Sleep(20); return Currency.GetCount("bread") == 4; }, 300));
-        Assert.Equal(CraftingState.Ground, CraftingManager.Instance.GetState("Workshop_Bakery#1"));
-        server.Stop();
+        // The queue's running job, tapped: its fast finish, confirmed, pays keys and brings the bread; the waiting job runs.
+        EngineLoop.Step();
+        Currency.SetCount("key", 10);
+        int made = CraftingManager.Instance.GetJobByName("Workshop_Bakery").RewardCount;
+        dialog._workshopQueue._mainCell.SendMessage("OnClick");
+        EngineLoop.Step();
+        Object.FindObjectOfType<SpendConfirmDialog>().ConfirmButton.SendMessage("OnClick");
+        Assert.Equal((made, 5), (Currency.GetCount("bread"), Currency.GetCount("key")));
+        Assert.Equal(CraftingState.Working, CraftingManager.Instance.GetState("Workshop_Bakery"));
+        Assert.Empty(CraftingManager.Instance.GetWaitingJobs("Workshop_Bakery"));
     }
 
     [Fact]
