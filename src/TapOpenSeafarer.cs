@@ -1,11 +1,9 @@
 // The trading post on the farm: tapping it opens the trading (community) dialog.
 using UnityEngine;
 
-public class TapOpenSeafarer : MonoBehaviour
+public class TapOpenSeafarer : SVTouchBehavior
 {
     public static TapOpenSeafarer Instance;
-
-    public SVDialog CommunityDialogPrefab;
 
     private void Awake()
     {
@@ -25,14 +23,16 @@ public class TapOpenSeafarer : MonoBehaviour
 
     public void TapAction()
     {
-        if (CommunityDialogPrefab != null && SVUIManager.Instance != null)
-        {
-            SVUIManager.Instance.OpenDialog(CommunityDialogPrefab);
-        }
+        SeafarerManager_New.Instance.OpenBuyDialog();
     }
 
-    private void OnClick()
+    public override bool OnTouch(SVGestureEvent gesture)
     {
+        if (!(gesture is SVTapEvent))
+        {
+            return false;
+        }
         TapAction();
+        return true;
     }
 }

@@ -84,6 +84,8 @@ public static class FirstScene
         OrderCell(Resources.Load<GameObject>("EventOfferPanel").GetComponent<EventOfferPanel>().OfferCellPrefab, typeof(EventOfferCell));
         TradingDialog();
         StallGoodsPicker();
+        // The farm's trading post: a tap opens the trading dialog.
+        SceneObject("TradingPost", typeof(TapOpenSeafarer));
         // The tool interaction of the board (tutorial steps ask for its tool window).
         SceneObject("ToolInteractController", typeof(ToolInteractController));
         MiniGames(hud);

@@ -4,7 +4,7 @@ using UnityEngine;
 
 // Farm jobs on the program as the start boots it: the daily bonus wheel from the HUD, the money tree, beehive, order
 // board and bakery on the map, land on the booted managers, the catch-the-cow game as the daily work opens it, the
-// trading stalls, the pets' shop, the tiny farm's shop.
+// trading post's stalls, the pets' shop, the tiny farm's shop.
 public class FarmTests : Scene
 {
     static SVInventory Currency
@@ -233,23 +233,25 @@ public class FarmTests : Scene
         return TradeBuyPanel_New.Instance.GetComponentsInChildren<TradeBuyOfferCell_New>().Where(c => c.BuyButton.gameObject.activeSelf).ToArray();
     }
 
+    // Another player's bread on sale, bought by a player of bread's level from the world tab of the farm's trading post.
     [Fact]
     public void BuyingAWorldStallsOfferPaysItsPriceAndTheStallShowsItSold()
     {
         var server = Trader();
         var seller = server.State.Register("300999999");
-        Sell(server, seller, "wheat");
+        Sell(server, seller, "bread", 2, 20);
+        Currency.SetCount("level", 2);
         Currency.SetCount("coin", 100);
-        int wheat = Currency.GetCount("wheat");
+        int bread = Currency.GetCount("bread");
 
         // The world tab lists the other players' stalls; the offer's buy button pays its price for its goods.
         WorldTab();
         var cell = Assert.Single(WorldOffers());
-        Assert.Equal(("x5", "20"), (cell.Count.text, cell.Price.text));
+        Assert.Equal(("x2", "40"), (cell.Count.text, cell.Price.text));
         cell.SendMessage("OnBuy");
         Assert.True(Pump(() => Currency.GetCount("coin") != 100, 20000));
-        Assert.Equal(80, Currency.GetCount("coin"));
-        Assert.Equal(wheat + 5, Currency.GetCount("wheat"));
+        Assert.Equal(60, Currency.GetCount("coin"));
+        Assert.Equal(bread + 2, Currency.GetCount("bread"));
         Assert.Contains("\"status\":1", Ask(server, seller, "logic=Shop&type=8&fId=" + seller.Id));
         Assert.Contains("\"buyer\":\"" + Me + "\"", Ask(server, seller, "logic=Shop&type=8&fId=" + seller.Id));
 
@@ -258,13 +260,19 @@ public class FarmTests : Scene
         // The same offer bought again (a second tap before the cell turned) is refused by the server and costs nothing.
         cell.SendMessage("OnBuy");
         Pump(() => false, 500);
-        Assert.Equal(80, Currency.GetCount("coin"));
+        Assert.Equal(60, Currency.GetCount("coin"));
         server.Stop();
     }
 
-    static void Sell(GameServer.LocalServer server, GameServer.Player who, string item)
+    static void Sell(GameServer.LocalServer server, GameServer.Player who, string item, int amount = 5, int price = 4)
     {
-        Ask(server, who, "logic=Shop&type=1&json=" + System.Uri.EscapeDataString("{\"itemId\":\"" + item + "\",\"amount\":5,\"price\":4,\"index\":0}"));
+        Ask(server, who, "logic=Shop&type=1&json=" + System.Uri.EscapeDataString("{\"itemId\":\"" + item + "\",\"amount\":" + amount + ",\"price\":" + price + ",\"index\":0}"));
+    }
+
+    // The player's tap on the farm's trading post: the trading dialog, on the player's own stall.
+    static void TapTheTradingPost()
+    {
+        Assert.True(SVTouchBehavior.DispatchToObject(new SVTapEvent(), GameObject.Find("TradingPost")));
     }
 
     // The world tab of the trading dialog, opened anew.
@@ -272,7 +280,7 @@ public class FarmTests : Scene
     {
         SVUIManager.Instance.CloseAllDialogs(false);
         EngineLoop.Run(2);
-        SeafarerManager_New.Instance.OpenBuyDialog();
+        TapTheTradingPost();
         EngineLoop.Step();
         CommunityDialog.Instance.Tabs[0].SendMessage("OnClick");
         Assert.True(Pump(() => WorldOffers().Length > 0, 20000));
@@ -318,7 +326,7 @@ public class FarmTests : Scene
         Assert.Contains("\"status\":1", Ask(server, buyer, "logic=Shop&type=5&seller=" + me.Id + "&index=0"));
         int coins = Currency.GetCount("coin");
 
-        SeafarerManager_New.Instance.OpenBuyDialog(true);
+        TapTheTradingPost();
         var cell = Stall(0);
         Assert.Equal(1, cell.Offer.status);
         cell.OnClick();
@@ -350,7 +358,7 @@ public class FarmTests : Scene
         Currency.SetCount("bread", 10);
         var bread = SVProtoDatabase.GetDataByTypeAndId<ProtoInventoryItem>("bread");
 
-        SeafarerManager_New.Instance.OpenBuyDialog(true);
+        TapTheTradingPost();
         Stall(0).OnClick();
         EngineLoop.Step();
         var picker = Object.FindObjectOfType<TradeValutDialog>();
