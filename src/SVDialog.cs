@@ -8,7 +8,7 @@ public class SVDialog : MonoBehaviour
 {
     public delegate void DialogClosingHandler(GameObject target, bool slide);
 
-    // Raised once a dialog has finished opening (after its open tween).
+    // Raised once a dialog has finished opening (after its open tween); not for a toaster, which such a dialog dismisses.
     public static event Action DialogFinishOpening;
     // Raised as any dialog starts closing.
     public static event DialogClosingHandler DialogClosing;
@@ -101,7 +101,7 @@ public class SVDialog : MonoBehaviour
         {
             yield return null;
         }
-        if (IsOpen && !IsClosing && DialogFinishOpening != null)
+        if (IsOpen && !IsClosing && DialogFinishOpening != null && GetComponent<SVToaster>() == null)
         {
             DialogFinishOpening();
         }

@@ -79,6 +79,7 @@ public static class FirstScene
         FamilyTaskChests();
         FarmObject("Beehive", typeof(MillCollect));
         Workshop();
+        LandSigns(newManager);
         OrderBoard();
         // The event's orders tab (its prefab, named in the event's data) holds the same order cells as the order board.
         OrderCell(Resources.Load<GameObject>("EventOfferPanel").GetComponent<EventOfferPanel>().OfferCellPrefab, typeof(EventOfferCell));
@@ -285,6 +286,18 @@ public static class FirstScene
     {
         FarmObject("Workshop_Bakery", typeof(WorkshopCollect));
         GameObject.Find("Workshop_Bakery").AddComponent<FastFinish>();
+    }
+
+    // The signs on the farm's plots of land for sale (the plots of its game data): a tap offers the plot in the land
+    // manager's toaster, whose adjacency error (a plot not next to owned land) has no buy-through button.
+    static void LandSigns(GameObject newManager)
+    {
+        foreach (var plot in new[] { "Land_1_0", "Land_2_0", "Land_3_0" })
+        {
+            SceneObject("Sign_" + plot, typeof(LandExpansionSign)).GetComponent<LandExpansionSign>().LandExpansionId = plot;
+        }
+        var toaster = newManager.GetComponent<LandExpansionManager>().ToasterPrefab.GetComponent<LandExpansionToasterHelper>();
+        foreach (var error in new[] { toaster.adjacencyError, toaster.adjacencyErrorSpecial }) Blank(error, "HardBuythroughButton");
     }
 
     // The farm's order board, which the HUD's shortcut and the daily work's order task lead to by its name: its merchant's

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 
 // Farm jobs on the program as the start boots it: the daily bonus wheel from the HUD, the money tree, beehive, order
-// board and bakery on the map, land on the booted managers, the catch-the-cow game as the daily work opens it, the
+// board, bakery and plots for sale on the map, the catch-the-cow game as the daily work opens it, the
 // trading post's stalls, the pets' shop, the tiny farm's shop.
 public class FarmTests : Scene
 {
@@ -139,34 +139,41 @@ public class FarmTests : Scene
         Assert.Empty(CraftingManager.Instance.GetWaitingJobs("Workshop_Bakery"));
     }
 
-    [Fact]
-    public void LandPlotIsBoughtForItsCoinsOnlyNextToOwnedLandAndAtItsLevel()
+    // The player's tap on the sign of a plot for sale: the plot's toaster (the one of its kinds that shows).
+    static LandExpansionToaster TapThePlot(string plot)
     {
-        var server = Boot();
-        PastTheTutorial();
-        var land = LandExpansionManager.Instance;
-        Currency.SetCount("coin", 250);
+        Assert.True(SVTouchBehavior.DispatchToObject(new SVTapEvent(), GameObject.Find("Sign_" + plot)));
+        EngineLoop.Step();
+        return Object.FindObjectsOfType<LandExpansionToaster>().Single(t => t.gameObject.activeInHierarchy && t.ExpansionId == plot);
+    }
 
-        Assert.True(land.CompleteExpansion("Land_1_0"));
-        Assert.Equal(150, Currency.GetCount("coin"));
-        Assert.True(land.IsPurchased("Land_1_0"));
+    // A plot next to owned land is offered for its keys (the toaster's one buy button: the game buys land through with
+    // keys); a plot further off is refused.
+    [Fact]
+    public void LandPlotIsBoughtForItsKeysOnlyNextToOwnedLand()
+    {
+        Player();
+        Currency.SetCount("key", 0);
 
-        // Not next to owned land; under its level; already owned: all refused, nothing paid.
-        Assert.False(land.CompleteExpansion("Land_3_0"));
-        Assert.False(land.CompleteExpansion("Land_2_0"));
-        Assert.False(land.CompleteExpansion("Land_1_0"));
-        Assert.Equal(150, Currency.GetCount("coin"));
+        // Not next to owned land: the toaster says so and has no buy button.
+        Assert.Null(TapThePlot("Land_2_0").HardBuythroughButton);
 
-        // The level bought through (the toaster's "level" choice) gives the plot; it is kept by the save over a restart.
-        land.LevelUnlocked.Add("Land_2_0");
-        Assert.False(land.CompleteExpansion("Land_2_0"));
-        Currency.SetCount("coin", 200);
-        Assert.True(land.CompleteExpansion("Land_2_0"));
+        // Next to the starting land: its 10 keys; short of them, nothing is bought.
+        var toaster = TapThePlot("Land_1_0");
+        toaster.HardBuythroughButton.SendMessage("OnClick");
+        Assert.False(LandExpansionManager.Instance.IsPurchased("Land_1_0"));
+        Currency.SetCount("key", 15);
+        toaster.HardBuythroughButton.SendMessage("OnClick");
+        EngineLoop.Step();
+        Object.FindObjectOfType<SpendConfirmDialog>().ConfirmButton.SendMessage("OnClick");
+        Assert.Equal(5, Currency.GetCount("key"));
+        Assert.True(LandExpansionManager.Instance.IsPurchased("Land_1_0"));
+
+        // Kept by the save over a restart: the plot beyond is now next to owned land.
         SVGameManager.Instance.SaveUserBlob();
         Restart();
-        land = LandExpansionManager.Instance;
-        Assert.True(land.IsPurchased("Land_2_0") && land.IsExpansionPossible(land.GetLandExpansion("Land_3_0")));
-        server.Stop();
+        Assert.True(LandExpansionManager.Instance.IsPurchased("Land_1_0"));
+        Assert.NotNull(TapThePlot("Land_2_0").HardBuythroughButton);
     }
 
     // The catch-the-cow game as the daily work's "catch the cow" task opens it (that task is in neither channel's
