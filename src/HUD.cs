@@ -21,6 +21,12 @@ public class HUD : MonoBehaviour
     public UISprite touxiang;
     public UITexture customTouxiang;
 
+    // The home button (btnBackHome) of a visit: the visited friend's farm is left for the player's own.
+    void OnBackHome()
+    {
+        SVGameStateManager.Instance.PopGameState(VisitState.Instance);
+    }
+
     // The HUD element of that name in the current HUD (searched among all its children).
     public static GameObject getHUDElementByName(string elementName)
     {

@@ -269,6 +269,10 @@ public static class FirstScene
     static void FarmHud(VisitState visit)
     {
         visit.HudPrefab = Prefab("HUD", typeof(SVHud), typeof(HUD));
+        // Its home button tells the HUD to leave the visit.
+        var home = visit.HudPrefab.GetComponent<HUD>().btnBackHome.AddComponent<UIButtonMessage>();
+        home.target = visit.HudPrefab;
+        home.functionName = "OnBackHome";
         var friends = SceneObject("FarmFriendsButton", typeof(SVButtonOpenDialog)).GetComponent<SVButtonOpenDialog>();
         friends.dialogPrefab = ((GameObject)Resources.Load("ui/prefabs/friend/FriendMainDialog")).GetComponent<SVDialog>();
     }

@@ -15,8 +15,14 @@ public class FriendTests : Scene, IDisposable
 
     public new void Dispose()
     {
-        SVGameStateManager.Instance.PopGameState(VisitState.Instance);    // home from the friend's farm
+        if (SVGameManager.VisitMode) Home();
         base.Dispose();
+    }
+
+    // The farm HUD's home button, tapped: home from the friend's farm.
+    static void Home()
+    {
+        SVUIManager.Instance.CurrentHud.GetComponent<HUD>().btnBackHome.SendMessage("OnClick");
     }
 
     // The game of a player from before (a friend of Friend's), past the tutorial and online; the friend's farm on the server
@@ -72,8 +78,8 @@ public class FriendTests : Scene, IDisposable
         Assert.Contains(Me, owner.Tree.Thieves);
         Assert.Equal(coins + stolen, Count("coin"));
         Assert.False(MoneyTreeManager.Instance.OtherState.canSteal);
-        // Home again: the visit counts for the player's day's friend task.
-        SVGameStateManager.Instance.PopGameState(VisitState.Instance);
+        // Home again by the HUD's home button: the player's own farm, where the visit counts for the day's friend task.
+        Home();
         Assert.False(SVGameManager.VisitMode);
         Assert.Equal(1, EverydayWorkManager.instance.getTaskDoneTimes((int)EverydayWorkManager.EverydayWorkType.好友));
     }
