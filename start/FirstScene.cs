@@ -78,11 +78,15 @@ public static class FirstScene
         SceneObject("FamilyTouchTap", typeof(FamilyTouchTap));
         FamilyTaskChests();
         FarmObject("Beehive", typeof(MillCollect));
+        Workshop();
+        LandSigns(newManager);
         OrderBoard();
         // The event's orders tab (its prefab, named in the event's data) holds the same order cells as the order board.
         OrderCell(Resources.Load<GameObject>("EventOfferPanel").GetComponent<EventOfferPanel>().OfferCellPrefab, typeof(EventOfferCell));
         TradingDialog();
         StallGoodsPicker();
+        // The farm's trading post: a tap opens the trading dialog.
+        SceneObject("TradingPost", typeof(TapOpenSeafarer));
         // The tool interaction of the board (tutorial steps ask for its tool window).
         SceneObject("ToolInteractController", typeof(ToolInteractController));
         MiniGames(hud);
@@ -265,6 +269,10 @@ public static class FirstScene
     static void FarmHud(VisitState visit)
     {
         visit.HudPrefab = Prefab("HUD", typeof(SVHud), typeof(HUD));
+        // Its home button tells the HUD to leave the visit.
+        var home = visit.HudPrefab.GetComponent<HUD>().btnBackHome.AddComponent<UIButtonMessage>();
+        home.target = visit.HudPrefab;
+        home.functionName = "OnBackHome";
         var friends = SceneObject("FarmFriendsButton", typeof(SVButtonOpenDialog)).GetComponent<SVButtonOpenDialog>();
         friends.dialogPrefab = ((GameObject)Resources.Load("ui/prefabs/friend/FriendMainDialog")).GetComponent<SVDialog>();
     }
@@ -275,6 +283,25 @@ public static class FirstScene
         var go = Fill(new GameObject(id), typeof(SVDataScript), behaviour);
         go.GetComponent<SVDataScript>().ProtoInstanceName = id;
         go.SetActive(true);
+    }
+
+    // The farm's bakery (its game data's workshop): a tap opens its crafting dialog; it holds the running job's fast finish.
+    static void Workshop()
+    {
+        FarmObject("Workshop_Bakery", typeof(WorkshopCollect));
+        GameObject.Find("Workshop_Bakery").AddComponent<FastFinish>();
+    }
+
+    // The signs on the farm's plots of land for sale (the plots of its game data): a tap offers the plot in the land
+    // manager's toaster, whose adjacency error (a plot not next to owned land) has no buy-through button.
+    static void LandSigns(GameObject newManager)
+    {
+        foreach (var plot in new[] { "Land_1_0", "Land_2_0", "Land_3_0" })
+        {
+            SceneObject("Sign_" + plot, typeof(LandExpansionSign)).GetComponent<LandExpansionSign>().LandExpansionId = plot;
+        }
+        var toaster = newManager.GetComponent<LandExpansionManager>().ToasterPrefab.GetComponent<LandExpansionToasterHelper>();
+        foreach (var error in new[] { toaster.adjacencyError, toaster.adjacencyErrorSpecial }) Blank(error, "HardBuythroughButton");
     }
 
     // The farm's order board, which the HUD's shortcut and the daily work's order task lead to by its name: its merchant's

@@ -1,11 +1,10 @@
 using System.IO;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 
-// Farm jobs on the program as the start boots it: the daily bonus wheel from the HUD, the money tree, beehive and order
-// board on the map, workshops and land on the booted managers, the catch-the-cow game as the daily work opens it, the
-// trading stalls, the pets' shop, the tiny farm's shop.
+// Farm jobs on the program as the start boots it: the daily bonus wheel from the HUD, the money tree, beehive, order
+// board, bakery and plots for sale on the map, the catch-the-cow game as the daily work opens it, the
+// trading post's stalls, the pets' shop, the tiny farm's shop.
 public class FarmTests : Scene
 {
     static SVInventory Currency
@@ -98,62 +97,84 @@ public class FarmTests : Scene
         server.Stop();
     }
 
+    // The farm's bakery, tapped: its crafting dialog, where a tap on an item of the wheel crafts it.
     [Fact]
     public void WorkshopJobTakesIngredientsAndYieldsTheProductWhenDone()
     {
-        var server = Boot();
-        PastTheTutorial();
-        var workshops = WorkshopManager.Instance;
+        Player();
         Currency.SetCount("wheat", 7);
+        Assert.True(SVTouchBehavior.DispatchToObject(new SVTapEvent(), GameObject.Find("Workshop_Bakery")));
+        EngineLoop.Step();
+        var dialog = Object.FindObjectOfType<CraftingDialog>();
+        var bread = dialog.GetComponentsInChildren<CraftingCell>().Single(c => c.ItemId == "bread");
+        System.Action craft = () =>
+        {
+            bread.SendMessage("OnPress", true);
+            bread.SendMessage("OnPress", false);
+            bread.SendMessage("OnClick");
+        };
 
-        workshops.StartCrafting("Workshop_Bakery#1", "bread", 2, 1);
+        // Bread is made from level 2 on.
+        craft();
+        Assert.Equal(7, Currency.GetCount("wheat"));
+        Currency.SetCount("level", 2);
+        craft();
+        Assert.Equal(4, Currency.GetCount("wheat"));
+        Assert.Equal(CraftingState.Working, CraftingManager.Instance.GetState("Workshop_Bakery"));
+
+        // A second job waits in the queue's one slot; a third finds the queue full and takes nothing.
+        craft();
+        craft();
         Assert.Equal(1, Currency.GetCount("wheat"));
-        Assert.Equal(CraftingState.Working, CraftingManager.Instance.GetState("Workshop_Bakery#1"));
-        Assert.Equal(0, Currency.GetCount("bread"));
+        Assert.Single(CraftingManager.Instance.GetWaitingJobs("Workshop_Bakery"));
 
-        // A second job waits its turn; one with too few ingredients (and no keys to buy them) takes nothing.
-        Currency.SetCount("wheat", 6);
-        Currency.SetCount("key", 0);
-        workshops.StartCrafting("Workshop_Bakery#1", "bread", 2, 1);
-        workshops.StartCrafting("Workshop_Bakery#1", "bread", 1, 1);
-        Assert.Equal(0, Currency.GetCount("wheat"));
-        Assert.Single(CraftingManager.Instance.GetWaitingJobs("Workshop_Bakery#1"));
-        workshops.StartCrafting("Workshop_Bakery#1", "muffin", 1, 1);
-        Assert.Single(CraftingManager.Instance.GetWaitingJobs("Workshop_Bakery#1"));
-
-        Assert.True(EngineLoop.RunUntil(() => { Thread.Sleep(20); return Currency.GetCount("bread") == 4; }, 300));
-        Assert.Equal(CraftingState.Ground, CraftingManager.Instance.GetState("Workshop_Bakery#1"));
-        server.Stop();
+        // The queue's running job, tapped: its fast finish, confirmed, pays keys and brings the bread; the waiting job runs.
+        EngineLoop.Step();
+        Currency.SetCount("key", 10);
+        int made = CraftingManager.Instance.GetJobByName("Workshop_Bakery").RewardCount;
+        dialog._workshopQueue._mainCell.SendMessage("OnClick");
+        EngineLoop.Step();
+        Object.FindObjectOfType<SpendConfirmDialog>().ConfirmButton.SendMessage("OnClick");
+        Assert.Equal((made, 5), (Currency.GetCount("bread"), Currency.GetCount("key")));
+        Assert.Equal(CraftingState.Working, CraftingManager.Instance.GetState("Workshop_Bakery"));
+        Assert.Empty(CraftingManager.Instance.GetWaitingJobs("Workshop_Bakery"));
     }
 
-    [Fact]
-    public void LandPlotIsBoughtForItsCoinsOnlyNextToOwnedLandAndAtItsLevel()
+    // The player's tap on the sign of a plot for sale: the plot's toaster (the one of its kinds that shows).
+    static LandExpansionToaster TapThePlot(string plot)
     {
-        var server = Boot();
-        PastTheTutorial();
-        var land = LandExpansionManager.Instance;
-        Currency.SetCount("coin", 250);
+        Assert.True(SVTouchBehavior.DispatchToObject(new SVTapEvent(), GameObject.Find("Sign_" + plot)));
+        EngineLoop.Step();
+        return Object.FindObjectsOfType<LandExpansionToaster>().Single(t => t.gameObject.activeInHierarchy && t.ExpansionId == plot);
+    }
 
-        Assert.True(land.CompleteExpansion("Land_1_0"));
-        Assert.Equal(150, Currency.GetCount("coin"));
-        Assert.True(land.IsPurchased("Land_1_0"));
+    // A plot next to owned land is offered for its keys (the toaster's one buy button: the game buys land through with
+    // keys); a plot further off is refused.
+    [Fact]
+    public void LandPlotIsBoughtForItsKeysOnlyNextToOwnedLand()
+    {
+        Player();
+        Currency.SetCount("key", 0);
 
-        // Not next to owned land; under its level; already owned: all refused, nothing paid.
-        Assert.False(land.CompleteExpansion("Land_3_0"));
-        Assert.False(land.CompleteExpansion("Land_2_0"));
-        Assert.False(land.CompleteExpansion("Land_1_0"));
-        Assert.Equal(150, Currency.GetCount("coin"));
+        // Not next to owned land: the toaster says so and has no buy button.
+        Assert.Null(TapThePlot("Land_2_0").HardBuythroughButton);
 
-        // The level bought through (the toaster's "level" choice) gives the plot; it is kept by the save over a restart.
-        land.LevelUnlocked.Add("Land_2_0");
-        Assert.False(land.CompleteExpansion("Land_2_0"));
-        Currency.SetCount("coin", 200);
-        Assert.True(land.CompleteExpansion("Land_2_0"));
+        // Next to the starting land: its 10 keys; short of them, nothing is bought.
+        var toaster = TapThePlot("Land_1_0");
+        toaster.HardBuythroughButton.SendMessage("OnClick");
+        Assert.False(LandExpansionManager.Instance.IsPurchased("Land_1_0"));
+        Currency.SetCount("key", 15);
+        toaster.HardBuythroughButton.SendMessage("OnClick");
+        EngineLoop.Step();
+        Object.FindObjectOfType<SpendConfirmDialog>().ConfirmButton.SendMessage("OnClick");
+        Assert.Equal(5, Currency.GetCount("key"));
+        Assert.True(LandExpansionManager.Instance.IsPurchased("Land_1_0"));
+
+        // Kept by the save over a restart: the plot beyond is now next to owned land.
         SVGameManager.Instance.SaveUserBlob();
         Restart();
-        land = LandExpansionManager.Instance;
-        Assert.True(land.IsPurchased("Land_2_0") && land.IsExpansionPossible(land.GetLandExpansion("Land_3_0")));
-        server.Stop();
+        Assert.True(LandExpansionManager.Instance.IsPurchased("Land_1_0"));
+        Assert.NotNull(TapThePlot("Land_2_0").HardBuythroughButton);
     }
 
     // The catch-the-cow game as the daily work's "catch the cow" task opens it (that task is in neither channel's
@@ -220,23 +241,25 @@ public class FarmTests : Scene
         return TradeBuyPanel_New.Instance.GetComponentsInChildren<TradeBuyOfferCell_New>().Where(c => c.BuyButton.gameObject.activeSelf).ToArray();
     }
 
+    // Another player's bread on sale, bought by a player of bread's level from the world tab of the farm's trading post.
     [Fact]
     public void BuyingAWorldStallsOfferPaysItsPriceAndTheStallShowsItSold()
     {
         var server = Trader();
         var seller = server.State.Register("300999999");
-        Sell(server, seller, "wheat");
+        Sell(server, seller, "bread", 2, 20);
+        Currency.SetCount("level", 2);
         Currency.SetCount("coin", 100);
-        int wheat = Currency.GetCount("wheat");
+        int bread = Currency.GetCount("bread");
 
         // The world tab lists the other players' stalls; the offer's buy button pays its price for its goods.
         WorldTab();
         var cell = Assert.Single(WorldOffers());
-        Assert.Equal(("x5", "20"), (cell.Count.text, cell.Price.text));
+        Assert.Equal(("x2", "40"), (cell.Count.text, cell.Price.text));
         cell.SendMessage("OnBuy");
         Assert.True(Pump(() => Currency.GetCount("coin") != 100, 20000));
-        Assert.Equal(80, Currency.GetCount("coin"));
-        Assert.Equal(wheat + 5, Currency.GetCount("wheat"));
+        Assert.Equal(60, Currency.GetCount("coin"));
+        Assert.Equal(bread + 2, Currency.GetCount("bread"));
         Assert.Contains("\"status\":1", Ask(server, seller, "logic=Shop&type=8&fId=" + seller.Id));
         Assert.Contains("\"buyer\":\"" + Me + "\"", Ask(server, seller, "logic=Shop&type=8&fId=" + seller.Id));
 
@@ -245,13 +268,19 @@ public class FarmTests : Scene
         // The same offer bought again (a second tap before the cell turned) is refused by the server and costs nothing.
         cell.SendMessage("OnBuy");
         Pump(() => false, 500);
-        Assert.Equal(80, Currency.GetCount("coin"));
+        Assert.Equal(60, Currency.GetCount("coin"));
         server.Stop();
     }
 
-    static void Sell(GameServer.LocalServer server, GameServer.Player who, string item)
+    static void Sell(GameServer.LocalServer server, GameServer.Player who, string item, int amount = 5, int price = 4)
     {
-        Ask(server, who, "logic=Shop&type=1&json=" + System.Uri.EscapeDataString("{\"itemId\":\"" + item + "\",\"amount\":5,\"price\":4,\"index\":0}"));
+        Ask(server, who, "logic=Shop&type=1&json=" + System.Uri.EscapeDataString("{\"itemId\":\"" + item + "\",\"amount\":" + amount + ",\"price\":" + price + ",\"index\":0}"));
+    }
+
+    // The player's tap on the farm's trading post: the trading dialog, on the player's own stall.
+    static void TapTheTradingPost()
+    {
+        Assert.True(SVTouchBehavior.DispatchToObject(new SVTapEvent(), GameObject.Find("TradingPost")));
     }
 
     // The world tab of the trading dialog, opened anew.
@@ -259,7 +288,7 @@ public class FarmTests : Scene
     {
         SVUIManager.Instance.CloseAllDialogs(false);
         EngineLoop.Run(2);
-        SeafarerManager_New.Instance.OpenBuyDialog();
+        TapTheTradingPost();
         EngineLoop.Step();
         CommunityDialog.Instance.Tabs[0].SendMessage("OnClick");
         Assert.True(Pump(() => WorldOffers().Length > 0, 20000));
@@ -305,7 +334,7 @@ public class FarmTests : Scene
         Assert.Contains("\"status\":1", Ask(server, buyer, "logic=Shop&type=5&seller=" + me.Id + "&index=0"));
         int coins = Currency.GetCount("coin");
 
-        SeafarerManager_New.Instance.OpenBuyDialog(true);
+        TapTheTradingPost();
         var cell = Stall(0);
         Assert.Equal(1, cell.Offer.status);
         cell.OnClick();
@@ -337,7 +366,7 @@ public class FarmTests : Scene
         Currency.SetCount("bread", 10);
         var bread = SVProtoDatabase.GetDataByTypeAndId<ProtoInventoryItem>("bread");
 
-        SeafarerManager_New.Instance.OpenBuyDialog(true);
+        TapTheTradingPost();
         Stall(0).OnClick();
         EngineLoop.Step();
         var picker = Object.FindObjectOfType<TradeValutDialog>();
