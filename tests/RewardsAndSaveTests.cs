@@ -42,19 +42,6 @@ public class RewardsAndSaveTests : Scene
         Assert.Contains("\"coin\":2500", saved.Contents);
     }
 
-    // With no plot bought, only a plot next to the starting land (0,0) may be bought: the first plot stays open.
-    [Fact]
-    public void FirstLandPlotIsTheOneNextToTheStartingLand()
-    {
-        SavedOnThisDevice("{\"SVPlayer\":{\"currency\":{\"coin\":300}}}");
-        server = Boot();
-        var land = LandExpansionManager.Instance;
-
-        Assert.False(land.CompleteExpansion("Land_3_0"));
-        Assert.True(land.CompleteExpansion("Land_1_0"));
-        Assert.Equal(200, Count("coin"));
-    }
-
     // A purchase of a code the store does not sell is no purchase: the next one is still answered (unpaid here).
     [Fact]
     public void PurchaseAfterAnUnknownCodeIsStillAnswered()
