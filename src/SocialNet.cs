@@ -384,6 +384,7 @@ public class SocialNet:MonoBehaviour
 	}
 
     public static void sendUserBlob() {
+        SVGameManager.Instance.SaveUserBlob(true);
         SVBlobIO file = new SVBlobIO(SVGameManager.UserBlobName, true);
         file.ReadContentsFromLocalStorageImmediate(false);
         new Request("POST", WEB_URL + "?logic=UserBlob&uid=" + UserID, file.CompressedContents).Send(CheckUserBlobRequestCallback);

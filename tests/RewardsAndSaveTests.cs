@@ -43,6 +43,25 @@ public class RewardsAndSaveTests : Scene
         Assert.Contains("\"coin\":2500", saved.Contents);
     }
 
+    // A save file cut short on this device: the start goes on from the save before, and its upload (and the file) is that game.
+    [Fact]
+    public void ACutSaveUploadsTheGameGoneOnFrom()
+    {
+        PlayerFromBefore(Me);
+        Player();
+        SVGameManager.Instance.SendMessage("OnApplicationPause", true);     // the player leaves the app: it saves
+        var file = new SVBlobIO(SVGameManager.UserBlobName).FilePath;
+        System.IO.File.WriteAllBytes(file, System.IO.File.ReadAllBytes(file)[..40]);
+        server.State.Get(Me).Record = null;
+
+        Restart();
+        Assert.True(Pump(() => server.State.Get(Me).Record != null));
+        var saved = new SVBlobIO(SVGameManager.UserBlobName);
+        Assert.True(saved.ReadContentsFromLocalStorageImmediate(false));
+        Assert.Contains("QST_FTUE_SuperMarket_06", saved.Contents);
+        Assert.Contains("QST_FTUE_SuperMarket_06", new SVBlobIO("cloud") { CompressedContents = server.State.Get(Me).Record }.Contents);
+    }
+
     // With no plot bought, only a plot next to the starting land (0,0) may be bought: the first plot stays open.
     [Fact]
     public void FirstLandPlotIsTheOneNextToTheStartingLand()
