@@ -70,9 +70,9 @@ public class JueseDataManager
             node.costValue = 10 * (level - 20) + 50;
         }
         node.item1ID = "wheat";
-        node.item1Cost = 2 * level;
+        node.item1Cost = 2 * (level + 1);
         node.item2ID = "bread";
-        node.item2Cost = level;
+        node.item2Cost = level + 1;
         node.item3ID = "speedseed";
         node.item3Cost = level / 10 + 1;
         MateAddition mate = MoneyTreeManager.Instance != null ? MoneyTreeManager.Instance.GetMate(juese, level) : null;

@@ -98,7 +98,7 @@ public class RoleTests : Scene
         server.Stop();
     }
 
-    // The market's character button: the first pet is fed (its mood rises) and levelled for its coins, or a payment when they
+    // The market's character button: the first pet is fed (its mood rises, for keys when there is no wheat) and levelled for its coins, or a payment when they
     // are short, and the buy-role button opens its dialog.
     [Fact]
     public void PetIsFedAndLevelledForCoinsOrAPaymentAndTheBuyRoleButtonOpensItsDialog()
@@ -108,7 +108,10 @@ public class RoleTests : Scene
         EngineLoop.Step();
         var dialog = JueseUpDialog.instance;
         int mood = JueseDataManager.instance.emotionValueGTQ;
+        InventoryHelper.Currency.SetCount("key", 5);
         dialog.SendMessage("feedItem1");
+        Object.FindObjectOfType<SpendConfirmDialog>().ConfirmButton.SendMessage("OnClick");
+        Assert.Equal(3, InventoryHelper.Currency.GetCount("key"));      // no wheat: the level 0 pet's two keys
         Assert.Equal(mood + 5, JueseDataManager.instance.emotionValueGTQ);
         Assert.Equal((mood + 5).ToString(), dialog.emotionValueLabel.text);
 
