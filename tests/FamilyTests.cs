@@ -157,16 +157,20 @@ public class FamilyTests : Scene
     [Fact]
     public void FamilyShowsOnItsPageAndStaysInTheSave()
     {
-        // The family's page shows the family at its level (1) and the prosperity the next level needs (its data).
-        var main = LeaderOfBears(out var game);
+        // The family's page shows the family at the level that its data gives its members' contribution (not their markets'
+        // value: the leader's market is worth 12000), and the prosperity the next level needs.
+        var main = LeaderOfBears(out var game, "{\"MarketDataManager\":{\"Farm_MarketData\":{\"marketLevel\":1,\"prise\":12000}}}");
         Assert.Equal(("Bears", "1", "0/1000"), (main.info.familyName.text, main.info.familyLevel.text, main.info.familyExp.text));
+        game.State.Get(Me).Contribution = 3500;
+        main = FamilyAgain();
+        Assert.Equal(("3", "3500/6000", GameRegister.getPlayerName()), (main.info.familyLevel.text, main.info.familyExp.text, main.info.familyLeader.text));
 
         // The player leaves the app; started again with the server gone, the game knows its family from the save.
         SVGameManager.Instance.SendMessage("OnApplicationPause", true);
         game.Stop();
         Restart();
         var family = RalmeBex.FamilyInfoMgr.Instance.mFamilyInfo;
-        Assert.Equal(("Bears", 1, 1), (family.name, (int)family.level, family.memberAmount));
+        Assert.Equal(("Bears", 3, 1), (family.name, (int)family.level, family.memberAmount));
     }
 
     [Fact]

@@ -78,7 +78,7 @@ public class RankAndEventTests : Scene, IDisposable
         Assert.True(Pump(() => Rows(panel, RankType.FAMILYLEVEL).Length == 2 && Rows(panel, RankType.MARKETLEVEL).Length == 0));
         var rows = Rows(panel, RankType.FAMILYLEVEL);
         Assert.Equal(new[] { "Otters", "Cubs" }, rows.Select(r => r.tileJiazuming.text));
-        Assert.Equal("3", rows[0].tileJiazudengji.text);
+        Assert.Equal("2", rows[0].tileJiazudengji.text);        // 2500: the family data's level 2
         Assert.Equal("Bob", rows[0].tileFanrongdu.text);
         Assert.Equal("2", panel.offRank.tilePaiming.text);
         Assert.Equal("Cubs", panel.offRank.tileJiazuming.text);

@@ -331,12 +331,16 @@ namespace GameServer
 
         public int FamilyContribution(Family f)
         {
-            return f.Members.Select(Find).Where(m => m != null).Sum(m => m.Contribution + m.Prise);
+            return f.Members.Select(Find).Where(m => m != null).Sum(m => m.Contribution);
         }
+
+        // The contribution that each family level needs, from the family data (FamilyConfManager/leveAsset.xml).
+        static readonly int[] LevelContribution = System.Text.RegularExpressions.Regex.Matches(System.IO.File.ReadAllText(System.IO.Path.Combine(
+            UnityEngine.Resources.RootPath, "FamilyConfManager", "leveAsset.xml")), "contribution=\"(\\d+)\"").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
 
         public int FamilyLevel(Family f)
         {
-            return Math.Min(10, 1 + FamilyContribution(f) / 1000);
+            return Math.Max(1, LevelContribution.Count(c => c <= FamilyContribution(f)));
         }
 
         public Car FindCar(Player owner, int id, long buyTime)
