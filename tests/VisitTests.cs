@@ -65,4 +65,29 @@ public class VisitTests : Scene
         Assert.True(Pump(() => MarketHud.isVisitMode));
         Assert.Equal((ulong)player.Id, LTComm.Singleton<ParkSystemManager>.Instance.FriendUid);
     }
+
+    // A new player's farm, visited from the friend list of a friend on another device (a player from before): the farm's
+    // HUD shows the new player's level, the game's first (their device has told the server no level yet).
+    [Fact]
+    public void NewPlayersFarmVisitedFromAFriendsListShowsTheirLevel()
+    {
+        Assert.True(Program.Boot());
+        GameRegister.Instance.SendMessage("OnStartGame");
+        Assert.True(Pump(() => server.State.Players.Values.Any(p => p.Record != null)));
+        var player = server.State.Players.Values.Single();
+        server.State.AddFriend(player, server.State.Get(Friend));
+
+        Application.SetPersistentDataPath(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
+        PlayerFromBefore(Friend);
+        Restart();
+        PastTheTutorial();
+        Tap("OnBack");
+        GameObject.Find("FarmFriendsButton").SendMessage("OnClick");
+        Func<FriendCard> card = () => Haoyou.Instance?.itemGrid.GetComponentsInChildren<FriendCard>().FirstOrDefault(c => c.friendInfo?.id == player.Id.ToString());
+        Assert.True(Pump(() => card() != null && !Haoyou.isFresh));
+        card().SendMessage("OnVisit");
+        Assert.True(Pump(() => SVGameManager.VisitMode));
+        Assert.Equal("1", SVUIManager.Instance.CurrentHud.GetComponent<HUD>().level.text);
+        SVGameStateManager.Instance.PopGameState(VisitState.Instance);
+    }
 }

@@ -140,12 +140,14 @@ namespace GameServer
             return int.TryParse(p[key], out v) ? v : 0;
         }
 
+        // A player as lists show them; the farm level is the one that the player's log last told, at least the first (as the
+        // game counts it, SVLevelManager.CurLevel).
         public Dictionary<string, object> Info(Player p)
         {
             return new Dictionary<string, object>
             {
                 { "id", p.Id.ToString() }, { "name", p.Name }, { "sex", p.Sex }, { "face", p.Face }, { "faceType", p.FaceType },
-                { "level", p.FarmLevel }, { "vip", p.Vip }, { "birthday", p.Birthday }, { "isNpc", false },
+                { "level", Math.Max(1, p.FarmLevel) }, { "vip", p.Vip }, { "birthday", p.Birthday }, { "isNpc", false },
                 { "online", server.IsOnline(p.Id) },
             };
         }
