@@ -6,4 +6,5 @@ public enum ResultCode
     SERVER_SERVICE_UNAVAILABLE,
     CLIENT_CLIENT_ERROR,
     NotInGuild,
+    GUILD_NAME_TAKEN,
 }

@@ -112,8 +112,8 @@ public class RankAndEventTests : Scene, IDisposable
     }
 
     // The castle keep's join-alliance button (the HUD's castle keep) opens the alliance dialog; its create screen (for a
-    // player of the level that alliances open at): too few coins make no alliance; made, it is the player's own, its
-    // name taken, and other players of the level find it.
+    // player of the level that alliances open at): too few coins make no alliance, nor a name that another alliance has
+    // (the player is told so); made, it is the player's own, and other players of the level find it.
     [Fact]
     public void AllianceMadeOnTheCreateScreenBecomesThePlayersOwn()
     {
@@ -143,26 +143,36 @@ public class RankAndEventTests : Scene, IDisposable
         Pump(() => false, 300);
         Assert.Empty(server.Dapi.Guilds);
 
+        UnityEngine.Object.FindObjectOfType<SVGenericDialog>().Button.SendMessage("OnClick");
+        EngineLoop.Run(30);
+
+        // Another player's alliance has the name.
+        new System.Net.Http.HttpClient().PostAsync(server.BaseUrl + "/dapi", new System.Net.Http.StringContent("{\"method\":\"Guilds.create\",\"args\":{\"name\":\"Knights\"},\"zid\":\"" + Other + "\"}")).Wait();
         InventoryHelper.Currency.SetCount("coin", cost + 5);
+        create.CreateButton.SendMessage("OnClick");
+        Assert.True(Pump(() => UnityEngine.Object.FindObjectOfType<SVGenericDialog>() != null));
+        Assert.Equal("AllianceError_GUILD_NAME_TAKEN", UnityEngine.Object.FindObjectOfType<SVGenericDialog>().BodyLabel.text);
+        Assert.Equal((1, cost + 5), (server.Dapi.Guilds.Count, InventoryHelper.Currency.GetCount("coin")));
+        UnityEngine.Object.FindObjectOfType<SVGenericDialog>().Button.SendMessage("OnClick");
+        EngineLoop.Run(30);
+
+        create.NameInput.text = "Lions";
         create.CreateButton.SendMessage("OnClick");
         Assert.True(Pump(() => dialog.EditPanel.gameObject.activeSelf));
         Assert.False(create.gameObject.activeSelf);
         Assert.Equal(5, InventoryHelper.Currency.GetCount("coin"));
         var mine = AllianceManager.CurrentAlliance;
-        Assert.Equal("Knights", mine.Name);
+        Assert.Equal("Lions", mine.Name);
         Assert.Equal("alliancesFlag_03", mine.BannerIcon);
         Assert.True(mine.LocalPlayerIsLeader);
         Assert.NotNull(mine.LocalPlayer);
         Assert.Contains("LEADER", server.Dapi.Members[mine.Id][SVGameManager.PlayerID.ToString()]);
 
-        // A taken name makes no second guild; browsing finds the alliance.
-        AllianceInfo.Create("Knights", "again", "alliancesFlag_04", 0, "en", false, null);
-        Pump(() => false, 300);
-        Assert.Single(server.Dapi.Guilds);
+        // Browsing finds the alliance.
         System.Collections.Generic.List<AllianceInfo> found = null;
         AllianceManager.BrowseByKnights("*", 0, 10, (cba, list) => found = list);
         Assert.True(Pump(() => found != null));
-        Assert.Equal("alliancesFlag_03", Assert.Single(found).BannerIcon);
+        Assert.Equal("alliancesFlag_03", Assert.Single(found, a => a.Name == "Lions").BannerIcon);
     }
 
     // The market's rank button: the market-level tab lists the boards' players by market value, the sales tab by sales.
