@@ -1,13 +1,13 @@
 using System.IO;
 using UnityEngine;
 
-// Checks the game notice after the save reached the server: a notice list with a version not seen yet lights the
-// notice button's tip. Its pictures are the PNG files beside the list in persistentDataPath/Notice.
+// Checks the game notice after the save reached the server: a notice list with a version not opened yet lights the
+// notice button's tip, else the tip is off. Its pictures are the PNG files beside the list in persistentDataPath/Notice.
 public class DownloadNoticePic : MonoBehaviour
 {
     public static DownloadNoticePic instance;
 
-    private const string kSeenVersionKey = "NoticeVersionSeen";
+    public const string kSeenVersionKey = "NoticeVersionSeen";     // the version of the notices last opened
 
     void Awake()
     {
@@ -28,13 +28,9 @@ public class DownloadNoticePic : MonoBehaviour
         ReadNoticeXML notices = ReadNoticeXML.instance;
         notices.Load();
         bool hasNew = notices.NoticeCurrencyList.Count > 0 && notices.version != PlayerPrefs.GetInt(kSeenVersionKey, -1);
-        if (hasNew)
+        if (TapOpenNotice.instance != null)
         {
-            PlayerPrefs.SetInt(kSeenVersionKey, notices.version);
-        }
-        if (TapOpenNotice.instance != null && hasNew)
-        {
-            TapOpenNotice.instance.SetNewNotice(true);
+            TapOpenNotice.instance.SetNewNotice(hasNew);
         }
     }
 }

@@ -37,6 +37,7 @@ public class TapOpenNotice : MonoBehaviour
             return;
         }
         SetNewNotice(false);
+        PlayerPrefs.SetInt(DownloadNoticePic.kSeenVersionKey, ReadNoticeXML.instance.version);
         SVUIManager.Instance.OpenDialog(noticeDialogPrefab);
     }
 }

@@ -153,6 +153,10 @@ public class NoticeTests : Scene
         Assert.Equal("2/2", notice.label_Page.text);
         Assert.False(notice.rightNavigateButton.gameObject.activeSelf);
         Assert.True(notice.leftNavigateButton.gameObject.activeSelf);
+
+        // The next start: the notices of this version were opened, the check leaves the tip off.
+        Restart();
+        Assert.True(Pump(() => !TapOpenNotice.instance.newNoticeTip.activeSelf));
     }
 
     [Fact]
