@@ -43,6 +43,7 @@ public static class FirstScene
         var uiRoot = UiRoot();
         var newManager = ManagersPrefab();
         TinyFarmDialog(newManager);
+        DressUp(newManager);
 
         // The loading screen has a root of its own (camera, music), which it destroys when it has played out.
         var loadingRoot = SceneObject("LoadingScreenRoot", typeof(Camera), typeof(AudioSource));
@@ -86,21 +87,29 @@ public static class FirstScene
         // The tool interaction of the board (tutorial steps ask for its tool window).
         SceneObject("ToolInteractController", typeof(ToolInteractController));
         MiniGames(hud);
-        DressUp(hud);
     }
 
-    // The skill panel's info editor (the dress-up dialog) holds its hair tab, whose style and colour cells are prefabs of
-    // their own; the player's models that it shows hold their hair styles, faces and clothes (numInPrefab 0 and 1 of the
+    // The icon manager's new register dialog (the dress-up) holds its gender checkboxes (a radio pair that tells the dress-up
+    // its choice) and its hair tab, whose style and colour cells are prefabs of their own; the player's models that it and
+    // the game (the skill panel, the cashier) show hold their hair styles, faces and clothes (numInPrefab 0 and 1 of the
     // cloth data) as parts with renderers.
-    static void DressUp(MarketHud hud)
+    static void DressUp(GameObject newManager)
     {
-        var editor = hud.MarketSkillDialog.GetComponent<MarketSkillPanel>().RoleInfoEditorPanel.GetComponent<LTCharactor>();
+        var editor = newManager.GetComponent<IconManager>().new_registerDialogPrefab.GetComponent<LTCharactor>();
+        foreach (var (box, handler) in new[] { (editor.manCheckBox, "OnMenGender"), (editor.womanCheckBox, "OnWoMenGender") })
+        {
+            box.transform.SetParent(editor.radioButtonRoot, false);
+            box.radioButtonRoot = editor.radioButtonRoot;
+            box.eventReceiver = editor.gameObject;
+            box.functionName = handler;
+        }
         var hairTab = Child<PlayerSuitClothElementOperation>(editor, "HairTab");
         Placeholders.Fill(hairTab);
         hairTab.ClothEnum = PlayerSuitClothHelper.PlyerClothConfEnum.Hair;
         hairTab.partPrefab = Prefab("PlayerSuitClothElement", typeof(PlayerSuitClothElement));
         hairTab.skinPrefab = Prefab("PlayerSuitClothSkinElement", typeof(PlayerSuitClothSkinElement));
-        foreach (var path in new[] { "Characters/Player_Boy_UI", "Characters/Player_Girl_UI" })
+        foreach (var path in new[] { "Characters/Player_Boy_UI", "Characters/Player_Girl_UI",
+            "prefabs/characters/Role_Dianyuan_Boy", "prefabs/characters/Role_Dianyuan_Girl" })
         {
             var model = Resources.Load<GameObject>(path);
             var suit = model.AddComponent<PlayerSuitClothHelper.PlayerSuitCloth>();

@@ -19,13 +19,15 @@ static class Prefabs
         Placeholders.Hold(typeof(MarketHud), "everydayWrokDialogPrefab", typeof(EverydayWorkDialog));
         Placeholders.Hold(typeof(MarketHud), "GiftLimitDialog", typeof(TimeLimitMgr));
         Placeholders.Hold(typeof(MarketHud), "MarketSkillDialog", typeof(MarketSkillPanel));
-        // The skill panel's info editor: the dress-up dialog.
-        Placeholders.Hold(typeof(MarketSkillPanel), "RoleInfoEditorPanel", typeof(LTCharactor));
         Placeholders.Hold(typeof(MarketHud), "DecorateDialog", typeof(MarketDecoratePanel));
         Placeholders.Hold(typeof(MarketHud), "GoodsUpGradeDialog", typeof(MarketGoodsUpGradePanel));
         Placeholders.Hold(typeof(MarketHud), "MarketJzUpGradeDialog", typeof(MarketJzUpGradePanel));
         Placeholders.Hold(typeof(MarketHud), "starNpcDialog", typeof(MarketStarNpcPanel));
         Placeholders.Hold(typeof(MarketHud), "CarDialog", typeof(MarketCarsPanel));
+        // The icon manager's new register dialog (a change of role in the game): the register dialog with the dress-up;
+        // a register dialog has a role grid for each sex.
+        Placeholders.Hold(typeof(IconManager), "new_registerDialogPrefab", typeof(GameRegister), typeof(LTCharactor));
+        Placeholders.Hold(typeof(GameRegister), "iconGridList", () => 2);
         // A friend's cell opens the friend's details.
         Placeholders.Hold(typeof(FriendSystemCell), "friendDetailsDialog", typeof(FriendDetails));
         // The family main panel's chat tab holds the family chat; its member rows and info page scroll.

@@ -67,34 +67,42 @@ public class RoleTests : Scene
         server.Stop();
     }
 
-    // The skill panel's info editor (the dress-up dialog): the player picks the man and the second hair style, the model
-    // changes its hair, and the start button keeps the outfit for the game and closes the dialog.
+    // A registered player's change of role from the farm's friend list opens the icon manager's new register dialog, the
+    // dress-up, with the player's model: the player checks the man and taps the second hair style, the model changes, and
+    // the start button keeps the outfit: at the next start the skill panel shows the player as the man with that hair.
     [Fact]
-    public void ChosenOutfitDressesTheModelAndIsKeptForTheGame()
+    public void ChosenOutfitDressesTheModelAndIsKeptOverAStart()
     {
         var server = Boot();
+        GameRegister.Instance.SendMessage("OnStartGame");
+        Assert.True(Pump(() => PlayerPrefs.GetInt(GameRegister.PLAYERKEY_REGISTER) == 1));
         PastTheTutorial();
-        SuperMarketMgr.AddPrise(MarketConfManager.instance.GetPriseDataByPriseLevel(5) - SuperMarketMgr.Instance.mPrise);
         Closed();
-        Tap("OnSkill");
-        MarketSkillPanel.Instance.SendMessage("OpenInfoEditor");
+        Tap("OnBack");
+        GameObject.Find("FarmFriendsButton").SendMessage("OnClick");
+        Assert.True(Pump(() => Haoyou.Instance != null));
+        Haoyou.Instance.SendMessage("OnChangeRole");
         EngineLoop.Run(3);
         var page = LTCharactor.Instance;
+        Assert.NotNull(page.m_RoleObj);
         var hairTab = System.Array.Find(page.GetComponentsInChildren<PlayerSuitClothElementOperation>(), t => t.ClothEnum == PlyerClothConfEnum.Hair);
 
-        page.OnMenGender(true);
-        EngineLoop.Step();
+        page.manCheckBox.SendMessage("OnClick");
         var hair = page.m_RoleObj.GetComponent<PlayerSuitCloth>().hairList;
         Assert.True(hair[0].hairPart.gameObject.activeSelf);
         hairTab.playerSuitClothElements.Find(e => e.plyerSuitClothConf.id == 2002).SendMessage("OnClick");
-        Assert.False(hair[0].hairPart.gameObject.activeSelf);
-        Assert.True(hair[1].hairPart.gameObject.activeSelf);
+        Assert.Equal(new[] { false, true }, hair.ConvertAll(h => h.hairPart.gameObject.activeSelf));
         Assert.Equal(new[] { false, true }, hairTab.playerSuitClothElements.ConvertAll(e => e.selected.activeSelf));
-
-        page.OnStartNewGame();
-        Assert.Equal("2002|4001|6001|8003|10002", PlayerPrefs.GetString(GameRegister.PLAYERKEY_ROLESUIT));
-        Assert.Equal((int)Gender.Man, PlayerPrefs.GetInt(GameRegister.PLAYERKEY_SEX));
+        page.SendMessage("OnStartNewGame");
         Assert.True(EngineLoop.RunUntil(() => page == null, 100));
+
+        Restart();
+        SuperMarketMgr.AddPrise(MarketConfManager.instance.GetPriseDataByPriseLevel(5) - SuperMarketMgr.Instance.mPrise);
+        Closed();
+        Tap("OnSkill");
+        var shown = MarketSkillPanel.Instance.PlayerParent.GetChild(0);
+        Assert.Equal("Role_Dianyuan_Boy(Clone)", shown.name);
+        Assert.Equal(new[] { false, true }, shown.GetComponent<PlayerSuitCloth>().hairList.ConvertAll(h => h.hairPart.gameObject.activeSelf));
         server.Stop();
     }
 

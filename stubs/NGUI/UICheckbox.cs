@@ -1,4 +1,5 @@
-// Stand-in for NGUI: UICheckbox, a checkbox toggled by clicks, optionally one of a radio group under a common parent.
+// Stand-in for NGUI: UICheckbox, a checkbox toggled by clicks, optionally one of a radio group under a common parent; a
+// change is told to onStateChange and to the receiver's named function.
 using UnityEngine;
 
 public class UICheckbox : MonoBehaviour
@@ -8,6 +9,8 @@ public class UICheckbox : MonoBehaviour
     public UISprite checkSprite;
     public Transform radioButtonRoot;
     public OnStateChange onStateChange;
+    public GameObject eventReceiver;
+    public string functionName = "OnActivate";
     public bool startsChecked = true;
 
     bool mChecked;
@@ -34,5 +37,6 @@ public class UICheckbox : MonoBehaviour
         mChecked = state;
         if (checkSprite != null) checkSprite.alpha = state ? 1f : 0f;
         if (onStateChange != null) onStateChange(state);
+        if (eventReceiver != null && !string.IsNullOrEmpty(functionName)) eventReceiver.SendMessage(functionName, state, SendMessageOptions.DontRequireReceiver);
     }
 }
