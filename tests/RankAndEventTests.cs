@@ -78,7 +78,7 @@ public class RankAndEventTests : Scene, IDisposable
         Assert.True(Pump(() => Rows(panel, RankType.FAMILYLEVEL).Length == 2 && Rows(panel, RankType.MARKETLEVEL).Length == 0));
         var rows = Rows(panel, RankType.FAMILYLEVEL);
         Assert.Equal(new[] { "Otters", "Cubs" }, rows.Select(r => r.tileJiazuming.text));
-        Assert.Equal("3", rows[0].tileJiazudengji.text);
+        Assert.Equal("2", rows[0].tileJiazudengji.text);        // 2500: the family data's level 2
         Assert.Equal("Bob", rows[0].tileFanrongdu.text);
         Assert.Equal("2", panel.offRank.tilePaiming.text);
         Assert.Equal("Cubs", panel.offRank.tileJiazuming.text);
@@ -113,7 +113,7 @@ public class RankAndEventTests : Scene, IDisposable
 
     // The castle keep's join-alliance button (the HUD's castle keep) opens the alliance dialog on its create screen (for a
     // player of the level that alliances open at, in none): too few coins make no alliance, nor does another player's
-    // alliance's name; made, it is the player's own, and the join-alliance button then opens it.
+    // alliance's name (the player is told so); made, it is the player's own, and the join-alliance button then opens it.
     [Fact]
     public void AllianceMadeOnTheCreateScreenBecomesThePlayersOwn()
     {
@@ -149,13 +149,17 @@ public class RankAndEventTests : Scene, IDisposable
         Pump(() => false, 300);
         Assert.Single(server.Dapi.Guilds);
 
-        // The other player's alliance's name is taken: no guild, no coins taken.
+        UnityEngine.Object.FindObjectOfType<SVGenericDialog>().Button.SendMessage("OnClick");
+        EngineLoop.Run(30);
+
+        // The other player's alliance's name is taken: no guild, no coins taken, the player is told why.
         InventoryHelper.Currency.SetCount("coin", cost + 5);
         create.CreateButton.SendMessage("OnClick");
-        Assert.False(create.CreateButton.gameObject.activeSelf);
-        Assert.True(Pump(() => create.CreateButton.gameObject.activeSelf));
-        Assert.Single(server.Dapi.Guilds);
-        Assert.Equal(cost + 5, InventoryHelper.Currency.GetCount("coin"));
+        Assert.True(Pump(() => UnityEngine.Object.FindObjectOfType<SVGenericDialog>() != null));
+        Assert.Equal("Another alliance already has this name.", UnityEngine.Object.FindObjectOfType<SVGenericDialog>().BodyLabel.text);
+        Assert.Equal((1, cost + 5), (server.Dapi.Guilds.Count, InventoryHelper.Currency.GetCount("coin")));
+        UnityEngine.Object.FindObjectOfType<SVGenericDialog>().Button.SendMessage("OnClick");
+        EngineLoop.Run(30);
 
         create.NameInput.text = "Squires";
         create.CreateButton.SendMessage("OnClick");
