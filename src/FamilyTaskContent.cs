@@ -25,6 +25,7 @@ public class FamilyTaskContent : MonoBehaviour
     void Start()
     {
         FamilyInfoMgr.Instance.openTaskCallback += SetUp;
+        FamilyHelper.SendWithoutCallback(NetProtocols.FAMILY_TASK);
     }
 
     void OnEnable()

@@ -878,7 +878,10 @@ public class MoneyTreeScript : SVTouchBehavior, IToolInteractDelegate {
 			FamilyTask task = FamilyDataManager.instance.GetTaskById(taskId);
 			int numPersubmit = task.numPersubmit;
 			if(numPersubmit>0)
+			{
 				FamilyNetTip.Open();
+				FamilyHelper.SendWithoutCallback(NetProtocols.FAMILY_TASK_SUBMIT, "i", taskId);
+			}
 		}
 	}
 }

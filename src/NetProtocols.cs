@@ -29,6 +29,10 @@ public class NetProtocols
     public static uint FAMILY_CHAT_ENTER = 657414u;
     public static uint FAMILY_CHAT_SEND = 657415u;
     public static uint FAMILY_REDPACK_RUSH = 657416u;
+    // The family's tasks of the day (module 824: the family's and the player's submissions of each task); a submission ("i"
+    // task id) is answered with its task id (825) and the tasks again.
+    public static uint FAMILY_TASK = 657417u;
+    public static uint FAMILY_TASK_SUBMIT = 657419u;
     public static uint RANK_LIST = 657418u;
     public static uint SERVER_TIME = 657430u;
     public static uint FRIEND_LIST = 657665u;

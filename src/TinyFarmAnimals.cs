@@ -437,6 +437,7 @@ public class TinyFarmAnimals : MonoBehaviour
                 if (task.numPersubmit > 0)
                 {
                     FamilyNetTip.Open();
+                    FamilyHelper.SendWithoutCallback(NetProtocols.FAMILY_TASK_SUBMIT, "i", frequent_taskid);
                 }
             }
            

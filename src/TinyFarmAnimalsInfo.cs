@@ -247,6 +247,7 @@ public class TinyFarmAnimalsInfo : MonoBehaviour
                         if (mParameters.numPersubmit > 0)
                         {
                             FamilyNetTip.Open();
+                            FamilyHelper.SendWithoutCallback(NetProtocols.FAMILY_TASK_SUBMIT, "i", idTask);
                         }
                     }
                 });

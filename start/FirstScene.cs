@@ -370,10 +370,11 @@ public static class FirstScene
     }
 
     // The family panel's task page opens the day's chests: the dialog counts the chests opened, its nine chests (boxNum)
-    // open as the player taps them.
+    // open as the player taps them. The page's tasks know their panel (closed when a task sends the player off).
     static void FamilyTaskChests()
     {
         var panel = Resources.Load<SVDialog>("FamilyMainPanel").GetComponent<RalmeBex.FamilyMainPanel>();
+        panel.renwu.parent = panel;
         var go = Fill(panel.renwu.OrderboardBonusRewardsDialogPrefab.gameObject, typeof(FamilyTaskBonusRewardsDialog));
         for (int i = 0; i < 9; i++) Fill(Child<Transform>(go.transform, "Box" + i).gameObject, typeof(FamilyTaskBonusReward)).SetActive(true);
         go.SetActive(true);

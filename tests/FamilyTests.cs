@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using GameServer;
 using UnityEngine;
@@ -175,8 +176,21 @@ public class FamilyTests : Scene
         var main = LeaderOfBears(out var game, "{\"SVPlayer\":{\"currency\":{\"key\":15}}}");
         int coins = InventoryHelper.Currency.GetCount("coin");
 
-        // The task tab's red point shows while the day's chests wait; its chest button opens them.
+        // While the day's tasks are not all done, the chest button opens none.
         main.SendMessage("OnFamilyTask");
+        Assert.True(Pump(() => main.renwu.grid.GetComponentsInChildren<RalmeBex.FamilyTaskItem>().Length == 4));
+        main.renwu.OpenBox();
+        EngineLoop.Run(3);
+        Assert.False(IsOpen<FamilyTaskBonusRewardsDialog>());
+
+        // The family has done them all: the task tab's red point shows while the day's chests wait; its chest button opens them.
+        foreach (var (task, times) in new[] { (1, 4), (3, 5), (10, 10), (11, 10) })
+        {
+            game.State.Families.Values.Single().TaskSubmits.AddRange(Enumerable.Repeat(new KeyValuePair<long, int>(Me, task), times));
+        }
+        main = FamilyAgain();
+        main.SendMessage("OnFamilyTask");
+        Assert.True(Pump(() => main.renwu.grid.GetComponentsInChildren<RalmeBex.FamilyTaskItem>().Count(t => t.finish.activeSelf) == 4));
         Assert.True(main.tabTaskSelect.warningTips.activeSelf);
         main.renwu.OpenBox();
         EngineLoop.Run(3);
@@ -202,6 +216,39 @@ public class FamilyTests : Scene
         main.renwu.OpenBox();
         EngineLoop.Run(3);
         Assert.False(IsOpen<FamilyTaskBonusRewardsDialog>());
+        game.Stop();
+    }
+
+    [Fact]
+    public void FamilyTasksOfItsLevelAreListedAndASubmissionPaysUntilTheTaskIsDone()
+    {
+        const long A = 300000003;
+        var main = LeaderOfBears(out var game, "{\"SVPlayer\":{\"currency\":{\"bread\":3}}}");
+        // A has joined and given the family 2 of the 4 breads of today's task.
+        var bears = game.State.Families.Values.Single();
+        game.State.JoinFamily(game.State.Get(A), bears.Id);
+        bears.TaskSubmits.AddRange(new[] { new KeyValuePair<long, int>(A, 1), new KeyValuePair<long, int>(A, 1) });
+        main = FamilyAgain();
+
+        // The task page lists the tasks of the family's level 1 (not the honey of level 2).
+        main.SendMessage("OnFamilyTask");
+        Assert.True(Pump(() => main.renwu.grid.GetComponentsInChildren<RalmeBex.FamilyTaskItem>().Length == 4));
+        var bread = main.renwu.grid.GetComponentsInChildren<RalmeBex.FamilyTaskItem>().Single(t => t.conf.id == 1);
+        Assert.Equal(("面包", "2/4", " 2"), (bread.itemLabel.text, bread.jindu.text, bread.ketijiao.text));
+
+        // Each submission gives a bread and brings the task's 100 coins; the second completes the task.
+        int coins = Count("coin");
+        bread.SendMessage("Submit");
+        Assert.True(Pump(() => bread.jindu.text == "3/4"));
+        bread.SendMessage("Submit");
+        Assert.True(Pump(() => bread.jindu.text == "4/4"));
+        Assert.True(bread.finish.activeSelf);
+        Assert.Equal((coins + 200, 1), (Count("coin"), Count("bread")));
+
+        // Done, it takes no more.
+        bread.SendMessage("Submit");
+        Assert.True(Pump(() => InfoToaster.Instance?.Description == "面包提交次数达到上限"));
+        Assert.Equal(4, bears.TaskSubmits.Count);
         game.Stop();
     }
 

@@ -467,11 +467,16 @@ public class FarmTests : Scene
         server.Stop();
     }
 
-    // The tiny farm, as the family's feed and fondle tasks open it (no task of the shipped family data is one), and the
-    // animals of its shop drawer.
+    // The tiny farm, as the family's feed task opens it (the family's house, its panel's task page, the task's button), and
+    // the animals of its shop drawer.
     static TinyFarmShopItem[] TinyFarmShop()
     {
-        TinyFarmManager.Instance.OpenTinyFarmDialog();
+        Closed();
+        TapTheFamilyHouse();
+        RalmeBex.FamilyTaskItem feed = null;
+        Assert.True(Pump(() => (feed = Object.FindObjectOfType<RalmeBex.FamilyMainPanel>()?.renwu.grid.GetComponentsInChildren<RalmeBex.FamilyTaskItem>()
+            .FirstOrDefault(t => t.conf.taskType == (int)RalmeBex.TaskType.FEED)) != null));
+        feed.SendMessage("Submit");
         EngineLoop.Step();
         return TinyFarm.Instance.GetComponentInChildren<TinyFarmShop>().shopTable.GetComponentsInChildren<TinyFarmShopItem>();
     }
@@ -479,8 +484,12 @@ public class FarmTests : Scene
     [Fact]
     public void TinyFarmShopSellsAnAnimalForItsPriceAndNothingWhenShort()
     {
+        // A player of a family, online.
+        PlayerFromBefore();
         var server = Boot();
+        Assert.True(Pump(() => SocketManager.IsOnline() && server.IsOnline(Me) && SVTime.HasServerTime, 20000));
         PastTheTutorial();
+        server.State.CreateFamily(server.State.Get(Me), "Bears");
         var items = TinyFarmShop();
         Assert.Equal(new[] { "小鸡", "小羊" }, System.Array.ConvertAll(items, i => i.nameLabel.text));
         Currency.SetCount("coin", 150);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections.Generic;
 using CYRINO.Dravalin.ZMiniJSON;
 using LTComm;
 using HTTP;
@@ -138,7 +139,7 @@ namespace RalmeBex
         }
 
         /// <summary>
-        /// 家族数据：家族列表(820)，自己的家族和成员(821)，家族聊天(822)，抢红包(823)
+        /// 家族数据：家族列表(820)，自己的家族和成员(821)，家族聊天(822)，抢红包(823)，今日任务(824)，任务提交(825)
         /// </summary>
         internal static bool HandleModule(ushort code, DataStream reader)
         {
@@ -238,6 +239,44 @@ namespace RalmeBex
                     {
                         FamilyChatScript.instance.mRedPacketInfo = pack;
                     }
+                    return true;
+                case 824:
+                    // The family's tasks of the day (those of its level): how many times the family and the player have
+                    // submitted each, by task id.
+                    Dictionary<int, int> family = new Dictionary<int, int>(), mine = new Dictionary<int, int>();
+                    for (int n = reader.ReadByte(); n > 0; n--)
+                    {
+                        int id = reader.ReadInt32();
+                        family[id] = reader.ReadInt32();
+                        mine[id] = reader.ReadInt32();
+                    }
+                    mgr.mFamilyTask.Clear();
+                    foreach (FamilyTaskConf conf in FamilyConfManager.instance.taskConf.FindAll(v => v.level <= mgr.mFamilyInfo.level))
+                    {
+                        FamilyTask task = new FamilyTask { taskType = conf.id, sumNum = conf.sumNum };
+                        task.currentNum = Math.Min(conf.sumNum, family.GetValueOrDefault(conf.id));
+                        task.numPersubmit = Math.Min(conf.perNum - mine.GetValueOrDefault(conf.id), conf.sumNum - task.currentNum);
+                        mgr.mFamilyTask.Add(task);
+                        mgr.RefreshTaskSubmited(conf.id, mine.GetValueOrDefault(conf.id));
+                    }
+                    FamilyDataManager.instance.SaveFamilyTasksToday(mgr.mFamilyTask);
+                    if (mgr.openTaskCallback != null)
+                    {
+                        mgr.openTaskCallback(mgr.mFamilyTask);
+                    }
+                    return true;
+                case 825:
+                    // A submission taken: the submitted item goes, the task's rewards come.
+                    FamilyTaskConf done = FamilyConfManager.instance.getTaskConf(reader.ReadInt32());
+                    if (done.taskType == (int)TaskType.COMMON)
+                    {
+                        InventoryHelper.Currency.Remove(done.itemName, 1, "FamilyTask");
+                    }
+                    foreach (Currency.Item item in done.rewards)
+                    {
+                        InventoryHelper.Currency.Add(item.key, item.amount, "FamilyTask");
+                    }
+                    FamilyNetTip.Close();
                     return true;
             }
             return false;

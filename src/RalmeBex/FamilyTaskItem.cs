@@ -105,6 +105,7 @@ namespace RalmeBex
                         {
                             FamilyNetTip.ShowTip(true, LanguageConfManager.Instance.GetLanguageStrByKey("GNotice15"));
                         };
+                        FamilyHelper.SendWithoutCallback(NetProtocols.FAMILY_TASK_SUBMIT, "i", conf.id);
                     }
                     else
                     {

@@ -71,6 +71,8 @@ namespace GameServer
         public readonly List<long> Members = new List<long>();
         public readonly List<string> Chat = new List<string>();        // the family chat's last lines (ChatMsg strings)
         public readonly List<RedPack> RedPacks = new List<RedPack>();
+        public DateTime TaskDay;                                        // the day of the task submissions
+        public readonly List<KeyValuePair<long, int>> TaskSubmits = new List<KeyValuePair<long, int>>();   // member, task id
     }
 
     // A red packet sent in a family chat: its gold is shared out among the first Shares members who grab it, once each.

@@ -76,7 +76,8 @@ namespace GameServer
             Verification = 1704449, UserInfo = 1704457, HeartBeat = 268763155, HeartBeatResp = 268763156,
             WorldChatEnter = 656903, WorldChatSend = 656904, PrivateMessage = 656905,
             FamilyCreate = 657409, FamilyJoin = 657410, FamilyLeave = 657411, FamilyList = 657412, FamilyInfo = 657413,
-            FamilyChatEnter = 657414, FamilyChatSend = 657415, FamilyRedPackRush = 657416, RankList = 657418, ServerTime = 657430;
+            FamilyChatEnter = 657414, FamilyChatSend = 657415, FamilyRedPackRush = 657416, RankList = 657418, ServerTime = 657430,
+            FamilyTask = 657417, FamilyTaskSubmit = 657419;
 
         private readonly ServerState state;
         private readonly List<Session> sessions = new List<Session>();
@@ -677,6 +678,32 @@ namespace GameServer
                 case FamilyInfo:
                     answer.Module(821, w => WriteFamilyInfo(w, me));
                     if (fam == null) answer.Module(820, w => WriteFamilyList(w));
+                    return true;
+                case FamilyTask:
+                case FamilyTaskSubmit:
+                    // The day's submissions of the family's tasks: each task's count, the family's and the player's.
+                    if (fam == null)
+                    {
+                        answer.Result = 1;
+                        return true;
+                    }
+                    if (fam.TaskDay != DateTime.Today)
+                    {
+                        fam.TaskDay = DateTime.Today;
+                        fam.TaskSubmits.Clear();
+                    }
+                    if (id == FamilyTaskSubmit)
+                    {
+                        int task = r.Int();
+                        fam.TaskSubmits.Add(new KeyValuePair<long, int>(me.Id, task));
+                        answer.Module(825, w => w.Int(task));
+                    }
+                    answer.Module(824, w =>
+                    {
+                        List<int> tasks = fam.TaskSubmits.Select(t => t.Value).Distinct().ToList();
+                        w.Byte(tasks.Count);
+                        foreach (int t in tasks) w.Int(t).Int(fam.TaskSubmits.Count(s => s.Value == t)).Int(fam.TaskSubmits.Count(s => s.Value == t && s.Key == me.Id));
+                    });
                     return true;
                 case FamilyChatEnter:
                     if (fam == null) answer.Result = 1;
