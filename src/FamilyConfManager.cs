@@ -63,6 +63,7 @@ public class FamilyConfManager : MonoBehaviour {
 		foreach (XMLNode node in parser.Parse(taskReward.text).GetNodeList("FamilyTaskRewards>0>FamilyTaskReward")) taskRewardConf.Add(FamilyTaskRewardConf.Load(node));
 		foreach (XMLNode node in parser.Parse(newsAsset.text).GetNodeList("FamilyNewss>0>FamilyNews")) newsConf.Add(FamilyNewsConf.Load(node));
 		foreach (XMLNode node in parser.Parse(task.text).GetNodeList("FamilyTasks>0>FamilyTask")) taskConf.Add(FamilyTaskConf.Load(node));
+		foreach (XMLNode node in parser.Parse(gift.text).GetNodeList("FamilyGifts>0>FamilyGift")) giftConf.Add(FamilyGiftConf.Load(node));
 	}
 	public FamilySkillConf getData(int level) {
 		return skillConf.Find(v => v.level == level);

@@ -437,11 +437,14 @@ public static class FirstScene
     }
 
     // The family panel's welfare page: its ranking gift is the reward of the family's rank of last week, shown in the
-    // rank bonus dialog (a prefab of its own; the placeholders take a dialog field inside a dialog for its own frame).
+    // rank bonus dialog (a prefab of its own; the placeholders take a dialog field inside a dialog for its own frame); its
+    // sign-in gift and the welfare gift of the member's job are daily.
     static void FamilyWelfarePage()
     {
         var welfare = Resources.Load<SVDialog>("FamilyMainPanel").GetComponent<RalmeBex.FamilyMainPanel>().fuli;
         welfare.rankGift.giftType = RalmeBex.FamilyGiftType.RankingGift;
+        welfare.signGift.giftType = RalmeBex.FamilyGiftType.SigninGift;
+        welfare.fuliGift.giftType = RalmeBex.FamilyGiftType.WelfareGift;
         welfare.jz_RankBonusDialog = Prefab("jz_RankBonusDialog", typeof(SVDialog), typeof(RankAwardPanle)).GetComponent<SVDialog>();
     }
 

@@ -253,6 +253,26 @@ public class FamilyTests : Scene
     }
 
     [Fact]
+    public void FamilyWelfarePageGivesTheSignInGiftAndTheWelfareOfTheLeadersJob()
+    {
+        var main = LeaderOfBears(out var game);
+        main.SendMessage("OnFamilyWelfarer");
+        var welfare = main.fuli;
+        int coins = Count("coin");
+
+        // Each gift asks the server's date, then gives its coins (300 for signing in, 1000 to the leader) and is taken.
+        foreach (var gift in new[] { welfare.signGift, welfare.fuliGift })
+        {
+            Assert.True(gift.positveBtn.activeSelf);
+            gift.SendMessage("OnCollect", gift.positveBtn);
+            Assert.True(Pump(() => gift.negtiveBtn.activeSelf && !IsOpen<RalmeBex.FamilyNetTip>()));
+        }
+        EngineLoop.Run(300);
+        Assert.Equal(coins + 1300, Count("coin"));
+        game.Stop();
+    }
+
+    [Fact]
     public void FamilyRedPacketAsksForKeysWhenShortAndIsNotOfferedOffline()
     {
         var chat = LeaderOfBears(out var game).liaotian.GetComponent<FamilyChatScript>();
