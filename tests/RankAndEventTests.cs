@@ -92,23 +92,27 @@ public class RankAndEventTests : Scene, IDisposable
     }
 
     [Fact]
-    public void FarmTabShowsLastWeeksAwardAndCollectingItClearsTheTabsMark()
+    public void OperatorsAwardOfTheFarmBoardComesAtLoginAndItsTapPaysIt()
     {
-        server.State.Get(Me).PendingMessages.Add(new Wire().Long(0).Long(Me).Byte(FmMessage.MSG_TYPE_RANK).Str16("1|2").ToArray());
+        // Ranked 2nd of the farm board while away, the player is awarded by the operator; the login brings the award.
+        server.State.Get(Other).Level = 50;
+        server.State.Get(Me).Level = 20;
+        server.AwardRanks();
         var panel = OpenRanks();
         Assert.True(Pump(() => NotifyManager.Instance.GetAllRankMessages().Count == 1));
         Assert.True(panel.Farm.sprite.gameObject.activeSelf);
-        int coins = InventoryHelper.Currency.GetCount("coin");
+        int coins = InventoryHelper.Currency.GetCount("coin"), keys = InventoryHelper.Currency.GetCount("key");
 
+        // The farm tab shows it; a tap collects it (the 2nd's 5000 coins and 20 keys) and clears the tab's mark.
         panel.Farm.SendMessage("OnClick");
         Assert.True(Pump(() => UnityEngine.Object.FindObjectOfType<RankAwardPanle>() != null));
         var award = UnityEngine.Object.FindObjectOfType<RankAwardPanle>();
         Assert.Equal(string.Format(LanguageConfManager.Instance.GetLanguageStrByKey("RankPlace"), 2), award.numlabel.text);
-        award.OnCollect(null);
+        award.GetComponent<SVDialog>().dialogScrim.SendMessage("OnClick");
         Assert.Empty(NotifyManager.Instance.GetAllRankMessages());
         Assert.False(panel.Farm.sprite.gameObject.activeSelf);
         EngineLoop.Run(300);
-        Assert.Equal(coins + 5000, InventoryHelper.Currency.GetCount("coin"));
+        Assert.Equal((coins + 5000, keys + 20), (InventoryHelper.Currency.GetCount("coin"), InventoryHelper.Currency.GetCount("key")));
     }
 
     // The castle keep's join-alliance button (the HUD's castle keep) opens the alliance dialog; its create screen (for a

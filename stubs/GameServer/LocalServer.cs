@@ -67,6 +67,12 @@ namespace GameServer
             socket.PostNotice(text);
         }
 
+        // The operator's awards of the rank boards' places (the rank messages that the award dialog pays).
+        public void AwardRanks()
+        {
+            socket.AwardRanks();
+        }
+
         public bool IsOnline(long playerId)
         {
             return socket != null && socket.IsOnline(playerId);

@@ -180,6 +180,42 @@ namespace GameServer
             return new Lite(0).Module(755, w => w.Int(state.NoticeSize).Str16(state.Notice).Int(state.NoticePause));
         }
 
+        // The operator awards the rank boards (as RankList ranks them): each scored one's place on it, "board|place", a rank
+        // message (FmMessage type 11) to the player now on the socket or at the next login; a family's place goes to all
+        // its members, the family members' boards rank within each family.
+        public void AwardRanks()
+        {
+            lock (state)
+            {
+                List<Family> families = state.Families.Values.Where(f => state.FamilyContribution(f) > 0).OrderByDescending(state.FamilyContribution).ToList();
+                for (int i = 0; i < families.Count && i < 50; i++)
+                {
+                    foreach (Player p in families[i].Members.Select(state.Find).Where(m => m != null)) Award(p, 0, i + 1);
+                }
+                foreach (Family f in state.Families.Values)
+                {
+                    Award(f.Members.Select(state.Find).Where(p => p != null), 2, p => p.Contribution);
+                    Award(f.Members.Select(state.Find).Where(p => p != null), 3, p => p.RedPack);
+                }
+                Award(state.Players.Values, 1, p => p.Level);
+                Award(state.Players.Values, 4, p => p.Prise);
+                Award(state.Players.Values, 5, p => p.TodayIncome);
+            }
+        }
+
+        private void Award(IEnumerable<Player> players, int board, Func<Player, int> score)
+        {
+            List<Player> ranked = players.Where(p => score(p) > 0).OrderByDescending(score).Take(50).ToList();
+            for (int i = 0; i < ranked.Count; i++) Award(ranked[i], board, i + 1);
+        }
+
+        private void Award(Player p, int board, int place)
+        {
+            byte[] msg = new Wire().Long(0).Long(p.Id).Byte(11).Str16(board + "|" + place).ToArray();
+            if (IsOnline(p.Id)) SendTo(p.Id, new Lite(0).Module(47, w => w.Raw(msg)));
+            else p.PendingMessages.Add(msg);
+        }
+
         private void SendTo(long playerId, Lite lite)
         {
             lock (sessions)
