@@ -406,10 +406,11 @@ public static class FirstScene
     }
 
     // The family panel's task page opens the day's chests: the dialog counts the chests opened, its nine chests (boxNum)
-    // open as the player taps them.
+    // open as the player taps them. The page's tasks know their panel (closed when a task sends the player off).
     static void FamilyTaskChests()
     {
         var panel = Resources.Load<SVDialog>("FamilyMainPanel").GetComponent<RalmeBex.FamilyMainPanel>();
+        panel.renwu.parent = panel;
         var go = Fill(panel.renwu.OrderboardBonusRewardsDialogPrefab.gameObject, typeof(FamilyTaskBonusRewardsDialog));
         for (int i = 0; i < 9; i++) Fill(Child<Transform>(go.transform, "Box" + i).gameObject, typeof(FamilyTaskBonusReward)).SetActive(true);
         go.SetActive(true);
@@ -472,11 +473,14 @@ public static class FirstScene
     }
 
     // The family panel's welfare page: its ranking gift is the reward of the family's rank of last week, shown in the
-    // rank bonus dialog (a prefab of its own; the placeholders take a dialog field inside a dialog for its own frame).
+    // rank bonus dialog (a prefab of its own; the placeholders take a dialog field inside a dialog for its own frame); its
+    // sign-in gift and the welfare gift of the member's job are daily.
     static void FamilyWelfarePage()
     {
         var welfare = Resources.Load<SVDialog>("FamilyMainPanel").GetComponent<RalmeBex.FamilyMainPanel>().fuli;
         welfare.rankGift.giftType = RalmeBex.FamilyGiftType.RankingGift;
+        welfare.signGift.giftType = RalmeBex.FamilyGiftType.SigninGift;
+        welfare.fuliGift.giftType = RalmeBex.FamilyGiftType.WelfareGift;
         welfare.jz_RankBonusDialog = Prefab("jz_RankBonusDialog", typeof(SVDialog), typeof(RankAwardPanle)).GetComponent<SVDialog>();
     }
 

@@ -76,7 +76,8 @@ namespace GameServer
             Verification = 1704449, UserInfo = 1704457, HeartBeat = 268763155, HeartBeatResp = 268763156,
             WorldChatEnter = 656903, WorldChatSend = 656904, PrivateMessage = 656905,
             FamilyCreate = 657409, FamilyJoin = 657410, FamilyLeave = 657411, FamilyList = 657412, FamilyInfo = 657413,
-            FamilyChatEnter = 657414, FamilyChatSend = 657415, FamilyRedPackRush = 657416, RankList = 657418, ServerTime = 657430;
+            FamilyChatEnter = 657414, FamilyChatSend = 657415, FamilyRedPackRush = 657416, RankList = 657418, ServerTime = 657430,
+            FamilyTask = 657417, FamilyTaskSubmit = 657419;
 
         private readonly ServerState state;
         private readonly List<Session> sessions = new List<Session>();
@@ -177,6 +178,42 @@ namespace GameServer
         private Lite NoticeBanner()
         {
             return new Lite(0).Module(755, w => w.Int(state.NoticeSize).Str16(state.Notice).Int(state.NoticePause));
+        }
+
+        // The operator awards the rank boards (as RankList ranks them): each scored one's place on it, "board|place", a rank
+        // message (FmMessage type 11) to the player now on the socket or at the next login; a family's place goes to all
+        // its members, the family members' boards rank within each family.
+        public void AwardRanks()
+        {
+            lock (state)
+            {
+                List<Family> families = state.Families.Values.Where(f => state.FamilyContribution(f) > 0).OrderByDescending(state.FamilyContribution).ToList();
+                for (int i = 0; i < families.Count && i < 50; i++)
+                {
+                    foreach (Player p in families[i].Members.Select(state.Find).Where(m => m != null)) Award(p, 0, i + 1);
+                }
+                foreach (Family f in state.Families.Values)
+                {
+                    Award(f.Members.Select(state.Find).Where(p => p != null), 2, p => p.Contribution);
+                    Award(f.Members.Select(state.Find).Where(p => p != null), 3, p => p.RedPack);
+                }
+                Award(state.Players.Values, 1, p => p.Level);
+                Award(state.Players.Values, 4, p => p.Prise);
+                Award(state.Players.Values, 5, p => p.TodayIncome);
+            }
+        }
+
+        private void Award(IEnumerable<Player> players, int board, Func<Player, int> score)
+        {
+            List<Player> ranked = players.Where(p => score(p) > 0).OrderByDescending(score).Take(50).ToList();
+            for (int i = 0; i < ranked.Count; i++) Award(ranked[i], board, i + 1);
+        }
+
+        private void Award(Player p, int board, int place)
+        {
+            byte[] msg = new Wire().Long(0).Long(p.Id).Byte(11).Str16(board + "|" + place).ToArray();
+            if (IsOnline(p.Id)) SendTo(p.Id, new Lite(0).Module(47, w => w.Raw(msg)));
+            else p.PendingMessages.Add(msg);
         }
 
         private void SendTo(long playerId, Lite lite)
@@ -677,6 +714,32 @@ namespace GameServer
                 case FamilyInfo:
                     answer.Module(821, w => WriteFamilyInfo(w, me));
                     if (fam == null) answer.Module(820, w => WriteFamilyList(w));
+                    return true;
+                case FamilyTask:
+                case FamilyTaskSubmit:
+                    // The day's submissions of the family's tasks: each task's count, the family's and the player's.
+                    if (fam == null)
+                    {
+                        answer.Result = 1;
+                        return true;
+                    }
+                    if (fam.TaskDay != DateTime.Today)
+                    {
+                        fam.TaskDay = DateTime.Today;
+                        fam.TaskSubmits.Clear();
+                    }
+                    if (id == FamilyTaskSubmit)
+                    {
+                        int task = r.Int();
+                        fam.TaskSubmits.Add(new KeyValuePair<long, int>(me.Id, task));
+                        answer.Module(825, w => w.Int(task));
+                    }
+                    answer.Module(824, w =>
+                    {
+                        List<int> tasks = fam.TaskSubmits.Select(t => t.Value).Distinct().ToList();
+                        w.Byte(tasks.Count);
+                        foreach (int t in tasks) w.Int(t).Int(fam.TaskSubmits.Count(s => s.Value == t)).Int(fam.TaskSubmits.Count(s => s.Value == t && s.Key == me.Id));
+                    });
                     return true;
                 case FamilyChatEnter:
                     if (fam == null) answer.Result = 1;
