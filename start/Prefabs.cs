@@ -19,6 +19,9 @@ static class Prefabs
         Placeholders.Hold(typeof(MarketHud), "everydayWrokDialogPrefab", typeof(EverydayWorkDialog));
         Placeholders.Hold(typeof(MarketHud), "GiftLimitDialog", typeof(TimeLimitMgr));
         Placeholders.Hold(typeof(MarketHud), "MarketSkillDialog", typeof(MarketSkillPanel));
+        // The skill panel's info editor: the player's city, birthday (year, month, day) and signature.
+        Placeholders.Hold(typeof(MarketSkillPanel), "RoleInfoEditorPanel", typeof(RoleInfoEditor));
+        Placeholders.Hold(typeof(RoleInfoEditor), "birthdayInput", () => 3);
         Placeholders.Hold(typeof(MarketHud), "DecorateDialog", typeof(MarketDecoratePanel));
         Placeholders.Hold(typeof(MarketHud), "GoodsUpGradeDialog", typeof(MarketGoodsUpGradePanel));
         Placeholders.Hold(typeof(MarketHud), "MarketJzUpGradeDialog", typeof(MarketJzUpGradePanel));

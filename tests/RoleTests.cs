@@ -106,6 +106,32 @@ public class RoleTests : Scene
         server.Stop();
     }
 
+    // The skill panel's info editor: a birthday that is no date is refused; the city, birthday and signature saved are the
+    // player's, and the panel shows the age of that birthday.
+    [Fact]
+    public void PlayerInfoSavedInTheSkillPanelsEditorIsThePlayersAndShownThere()
+    {
+        Player();
+        SuperMarketMgr.AddPrise(MarketConfManager.instance.GetPriseDataByPriseLevel(5) - SuperMarketMgr.Instance.mPrise);
+        Closed();
+        Tap("OnSkill");
+        MarketSkillPanel.Instance.SendMessage("OpenInfoEditor");
+        EngineLoop.Run(2);
+        var editor = Object.FindObjectOfType<RoleInfoEditor>();
+        editor.cityInput.text = "Lyon";
+        editor.signInput.text = "Fresh every day";
+        string[] date = { "2001", "2", "29" };
+        for (int i = 0; i < 3; i++) editor.birthdayInput[i].text = date[i];
+        editor.SendMessage("Save");
+        Assert.Equal("1990-1-1", GameRegister.PlayerBirthday);
+
+        editor.birthdayInput[2].text = "28";
+        editor.SendMessage("Save");
+        Assert.Equal(("Lyon", "2001-2-28", "Fresh every day"), (GameRegister.PlayerCity, GameRegister.PlayerBirthday, GameRegister.PlayerStrSign));
+        Assert.Equal(MarketTools.GetAgeByBirthday("2001-2-28").ToString(), MarketSkillPanel.Instance.playerAgeLable.text);
+        Assert.True(EngineLoop.RunUntil(() => editor == null, 30));
+    }
+
     // The market's character button: the first pet is fed (its mood rises, for keys when there is no wheat) and levelled for its coins, or a payment when they
     // are short, and the buy-role button opens its dialog.
     [Fact]

@@ -1,7 +1,8 @@
-// Stand-in for NGUI: UIInput, a text field that keeps its text and shows it (or its default text, or stars) on its label.
+// Stand-in for NGUI: UIInput, a text field that keeps its text and shows it (or its default text, or stars) on its label
+// (a prefab's field holds its label).
 using UnityEngine;
 
-public class UIInput : MonoBehaviour
+public class UIInput : MonoBehaviour, IPrefabParts
 {
     public UILabel label;
     public int maxChars;
@@ -30,6 +31,8 @@ public class UIInput : MonoBehaviour
     }
 
     void Awake() { KeepDefault(); }
+
+    void IPrefabParts.MakeParts() { if (label == null) label = (UILabel)Placeholders.Make(typeof(UILabel), "Label", gameObject); }
 
     void KeepDefault() { if (mDefaultText == null && label != null) mDefaultText = label.text; }
 
