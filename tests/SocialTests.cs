@@ -357,10 +357,12 @@ public class SocialTests : Scene
     [Fact]
     public void RankAwardNoticeOffersItsBonusUntilCollected()
     {
-        // The server's weekly rank notice waits for a player of the market (past its tutorial): 2nd in the market level ranks.
-        Online();
-        server.State.Get(Me).PendingMessages.Add(new Wire().Long(0).Long(Me).Byte(FmMessage.MSG_TYPE_RANK).Str16("4|2").ToArray());
-        Restart();
+        // The operator's weekly rank award waits for the player away: 2nd in the market level ranks.
+        Online(s =>
+        {
+            (s.State.Get(Other).Prise, s.State.Get(Me).Prise) = (900, 100);
+            s.AwardRanks();
+        });
         Assert.True(Pump(() => NotifyManager.Instance.GetAllRankMessages().Count == 1, 20000));
         int coins = InventoryHelper.Currency.GetCount("coin"), keys = InventoryHelper.Currency.GetCount("key");
 

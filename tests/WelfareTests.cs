@@ -108,11 +108,13 @@ public class WelfareTests : Scene
     [Fact]
     public void FamilyRankRewardIsCollectedOnceFromTheFamilyWelfarePage()
     {
-        // A family chief whose family came second last week: the server keeps the rank's message for them.
+        // A family chief whose family came second last week: the operator's award waits for them at the server.
         PlayerFromBefore();
         server = Program.StartServer();
         server.State.CreateFamily(server.State.Get(Me), "Bears");
-        server.State.Get(Me).PendingMessages.Add(new Wire().Long(0).Long(Me).Byte(FmMessage.MSG_TYPE_RANK).Str16((int)RankType.FAMILYLEVEL + "|2|0").ToArray());
+        server.State.CreateFamily(server.State.Get(300000003), "Lions");
+        (server.State.Get(300000003).Contribution, server.State.Get(Me).Contribution) = (900, 100);
+        server.AwardRanks();
         Assert.True(Program.Boot());
         Assert.True(Pump(() => NotifyManager.Instance.GetRankMessageByType(RankType.FAMILYLEVEL) != null));
         PastTheTutorial();
