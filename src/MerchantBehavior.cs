@@ -1,9 +1,19 @@
 // A merchant on the farm: tapping it opens its dialog with the offers of the merchant component beside it.
 using UnityEngine;
 
-public class MerchantBehavior : MonoBehaviour
+public class MerchantBehavior : SVTouchBehavior
 {
     public SVDialog MerchantDialogPrefab;
+
+    public override bool OnTouch(SVGestureEvent gesture)
+    {
+        if (!(gesture is SVTapEvent))
+        {
+            return false;
+        }
+        PopMerchantDialog();
+        return true;
+    }
 
     public void PopMerchantDialog()
     {

@@ -78,7 +78,7 @@ public static class FirstScene
         SceneObject("FamilyTouchTap", typeof(FamilyTouchTap));
         FamilyTaskChests();
         FarmObject("Beehive", typeof(MillCollect));
-        OrderBoard();
+        OrderBoard(hud);
         // The event's orders tab (its prefab, named in the event's data) holds the same order cells as the order board.
         OrderCell(Resources.Load<GameObject>("EventOfferPanel").GetComponent<EventOfferPanel>().OfferCellPrefab, typeof(EventOfferCell));
         TradingDialog();
@@ -277,10 +277,11 @@ public static class FirstScene
         go.SetActive(true);
     }
 
-    // The farm's order board, which the HUD's shortcut and the daily work's order task lead to by its name: its merchant's
-    // offers open in its dialog.
-    static void OrderBoard()
+    // The farm's order board, which the HUD's shortcut (a scene button that no code names) and the daily work's order task
+    // lead to by its name: its merchant's offers open in its dialog, as they do when the player taps the board.
+    static void OrderBoard(MarketHud hud)
     {
+        Child<OpenOrderboard>(hud, "OrderBoard");
         var board = Fill(new GameObject("Order_Board_01"), typeof(OrderboardShortCut), typeof(MerchantBehavior), typeof(OrderboardMerchantComponent));
         board.GetComponent<OrderboardMerchantComponent>().merchantId = "OrderBoard_01";
         board.SetActive(true);

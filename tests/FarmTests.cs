@@ -399,14 +399,15 @@ public class FarmTests : Scene
         server.Stop();
     }
 
-    // The order board as its shortcut opens it: an offer sells once its goods are there, for its coins and xp.
+    // The order board as the HUD's shortcut opens it (the camera pans to the board first): an offer sells once its goods
+    // are there, for its coins and xp. The player's tap on the board opens it too.
     [Fact]
     public void OrderBoardOfferIsSoldOnceTheGoodsAreThereForItsCoinsAndXp()
     {
         var server = Boot();
         PastTheTutorial();
-        GameObject.Find("Order_Board_01").SendMessage("OpenOrder");
-        EngineLoop.Step();
+        MarketHud.Instance.transform.Find("OrderBoard").SendMessage("OnClick");
+        Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<OrderBoardMerchantDialog>() != null, 300));
         var cell = Object.FindObjectOfType<OrderBoardMerchantDialog>().GetComponentsInChildren<MerchantOfferCell>()[0];
         var offer = cell.data;
         var wanted = offer.items[0];
@@ -429,6 +430,11 @@ public class FarmTests : Scene
         int xp = Currency.GetCount("xp");
         Assert.True(EngineLoop.RunUntil(() => paid.All(d => d == null), 600));
         Assert.Equal(xp + worth[1].Item2, Currency.GetCount("xp"));
+
+        Closed();
+        Assert.True(SVTouchBehavior.DispatchToObject(new SVTapEvent(), GameObject.Find("Order_Board_01")));
+        EngineLoop.Step();
+        Assert.NotNull(Object.FindObjectOfType<OrderBoardMerchantDialog>());
         server.Stop();
     }
 
