@@ -1,4 +1,5 @@
-// A HUD: finds its resource counters and keeps them in step with the player's currency.
+// A HUD: finds its resource counters and keeps them in step with the player's currency; its event buttons show the active
+// event.
 using UnityEngine;
 
 public class SVHud : MonoBehaviour
@@ -11,6 +12,31 @@ public class SVHud : MonoBehaviour
     void OnDisable()
     {
         SVEngineNotifications.ResourceChanged -= OnResourceChanged;
+    }
+
+    void Start()
+    {
+        SVEventManager.OnEventActive += OnEventActive;
+        string activeEventId = SVEventManager.Instance == null ? null : SVEventManager.Instance.GetFirstActiveEventId();
+        if (activeEventId != null)
+        {
+            OnEventActive(SVEventManager.Instance.GetEventById(activeEventId));
+        }
+    }
+
+    void OnDestroy()
+    {
+        SVEventManager.OnEventActive -= OnEventActive;
+    }
+
+    // The HUD's event buttons show the active event (a tap opens its dialog).
+    private void OnEventActive(SVEvent activeEvent)
+    {
+        foreach (EventHUD eventHud in GetComponentsInChildren<EventHUD>(true))
+        {
+            eventHud.Setup(activeEvent);
+            eventHud.ShowEventHud(true);
+        }
     }
 
     private void OnResourceChanged(string inventoryName, string itemName, int amount, int delta, bool allowMaxOverflow)

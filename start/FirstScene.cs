@@ -81,6 +81,7 @@ public static class FirstScene
         OrderBoard(hud);
         // The event's orders tab (its prefab, named in the event's data) holds the same order cells as the order board.
         OrderCell(Resources.Load<GameObject>("EventOfferPanel").GetComponent<EventOfferPanel>().OfferCellPrefab, typeof(EventOfferCell));
+        Events(hud);
         TradingDialog();
         StallGoodsPicker();
         // The tool interaction of the board (tutorial steps ask for its tool window).
@@ -286,6 +287,26 @@ public static class FirstScene
         board.GetComponent<OrderboardMerchantComponent>().merchantId = "OrderBoard_01";
         board.SetActive(true);
         OrderCell(board.GetComponent<MerchantBehavior>().MerchantDialogPrefab.GetComponent<OrderBoardMerchantDialog>().MerchantOfferCellPrefab, typeof(MerchantOfferCell));
+    }
+
+    // The events: the HUD's event button (a scene button that no code names) and the event's building on the farm (a world
+    // object of the farm, which comes once the managers are there, before the loaded game's events start); both open the
+    // active event's dialog. The event's intro card, whose go button accepts the event, and its leaderboard tab, whose rows
+    // are a scroll list, are prefabs that the data names.
+    static void Events(MarketHud hud)
+    {
+        var button = Fill(Child<EventOfferHUD>(hud, "Event").gameObject, typeof(EventOfferHUD));
+        button.GetComponent<EventOfferHUD>().HudContainer.SetActive(false);   // shown while an event is on
+        button.SetActive(true);
+        SVEngineNotifications.GameWillLoad += () => SceneObject("EventBuilding", typeof(EventBuildingBehavior));
+        var intro = Fill(Resources.Load<GameObject>("EventIntroMOTD"), typeof(EventIntroMOTD));
+        var go = Child<UIButtonMessage>(intro.transform, "GoButton");
+        go.target = intro;
+        go.functionName = "OnGoToEventClick";
+        intro.SetActive(true);
+        var leaderboard = Fill(Resources.Load<GameObject>("EventLeaderboardPanel"), typeof(EventLeaderboardPanel), typeof(SVSimpleStreamingScrollPanel));
+        leaderboard.GetComponent<SVSimpleStreamingScrollPanel>().CellPrefab = Prefab("EventLeaderboardRow", typeof(EventLeaderboardTableCell));
+        leaderboard.SetActive(true);
     }
 
     // A merchant's order cell has one goods slot (an order asks for one item), no title label (the cell's Setup would

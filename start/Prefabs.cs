@@ -127,6 +127,8 @@ static class Prefabs
         // The event's orders tab: a place for each order that an event's merchant holds.
         Placeholders.Hold(typeof(EventOfferPanel), "OfferCellAnchors", () => SVProtoDatabase.GetDataByType<ProtoMerchant>()
             .Where(m => m.Key.StartsWith(EventMerchantComponent.EventMerchantIDPrefix)).Max(m => m.Value.maxOffers));
+        // The locked or closed feature's dialog (the event's building when no event is on): an icon of each kind.
+        Placeholders.Hold(typeof(GenericLockedPanel), "IconObjects", () => (int)GenericLockedPanel.IconType.Length);
         // The small gift dialog's buy and collect buttons, and its rows for a gift of two items and of three.
         Placeholders.Hold(typeof(GiftPackageDialog_Small), "clickBtnObj", () => 2);
         Placeholders.Hold(typeof(GiftPackageDialog_Small), "itemList_2", () => 2);

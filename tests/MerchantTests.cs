@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
-// The event merchant's orders, the market's own level, the market's house (the mills: FarmTests).
+// The event merchant's orders and the event's leaderboard, the market's own level, the market's house (the mills: FarmTests).
 public class MerchantTests : Scene
 {
     static SVInventory Currency
@@ -11,20 +11,32 @@ public class MerchantTests : Scene
         get { return SVPlayer.Instance.GetInventory("currency"); }
     }
 
-    // The event's orders tab, as the event's HUD and building open the event dialog, within the event's time.
+    // The event, within its time, for a player online (its leaderboard needs the connection): the event's building, tapped,
+    // shows the event's intro, whose go button takes the player in; then the HUD's event button opens the event's dialog.
+    // Its orders tab, then its leaderboard tab with the server's ranks; the building opens the dialog too.
     [Fact]
-    public void EventMerchantOffersComeFromItsSourcesAndASoldOfferIsReplacedByANewItem()
+    public void EventMerchantOffersComeFromItsSourcesAndASoldOfferIsReplacedByANewItemAndRanksThePlayer()
     {
-        var server = Boot();
+        PlayerFromBefore();
+        var server = Program.StartServer();
+        Assert.True(Program.Boot());
+        Assert.True(Pump(() => SocketManager.IsOnline() && server.IsOnline(Me)));
         PastTheTutorial();
+        Closed();
         long start, end;
         Assert.True(SVEventManager.GetScheduledTime(SVProtoDatabase.GetDataByTypeAndId<ProtoEvent>("Event001"), out start, out end));
         SVTime.FeatureOffsets[SVEventManager.FeatureTime] = start + 3600 - SVTime.CurrentUnix();
         EngineLoop.Run(2);
         var merchant = EventMerchantComponent.Instance;
-        SVEventManager.Instance.ShowEventManagerDialog("Event001");
+        var building = GameObject.Find("EventBuilding");
+        SVTouchBehavior.DispatchToObject(new SVTapEvent(), building);
         EngineLoop.Step();
-        Object.FindObjectOfType<EventMainDialog>().Tabs[0].SendMessage("OnClick");
+        Assert.Null(Object.FindObjectOfType<EventMainDialog>());
+        Object.FindObjectOfType<EventIntroMOTD>().transform.Find("GoButton").SendMessage("OnClick");
+        MarketHud.Instance.transform.Find("Event").SendMessage("OnClick");
+        EngineLoop.Step();
+        var dialog = Object.FindObjectOfType<EventMainDialog>();
+        dialog.Tabs[0].SendMessage("OnClick");
         EngineLoop.Step();
         var cells = Object.FindObjectOfType<EventOfferPanel>().OfferCellAnchors.Select(a => a.GetComponentInChildren<EventOfferCell>()).ToArray();
 
@@ -48,6 +60,21 @@ public class MerchantTests : Scene
         Assert.Equal(10, merchant.TotalPoints);
         Assert.Equal(sources[0], offers[0].itemId);
         Assert.Same(offers[0], cell.data);
+
+        // The points reach the event's leaderboard on the server, where another player has more: the leaderboard tab lists
+        // both, the other first.
+        var scores = server.Dapi.Scores;
+        Assert.True(Pump(() => scores.TryGetValue("Event001/Tier1", out var board) && board.TryGetValue(Me.ToString(), out var mine) && mine.Key == 10));
+        scores["Event001/Tier1"]["300000003"] = new KeyValuePair<long, string>(25, null);
+        dialog.Tabs[1].SendMessage("OnClick");
+        Assert.True(Pump(() => dialog.GetComponentsInChildren<EventLeaderboardTableCell>().Length == 2));
+        var rows = dialog.GetComponentsInChildren<EventLeaderboardTableCell>().OrderBy(r => r.rankLabel.text);
+        Assert.Equal(new[] { ("1", "25"), ("2", "10") }, rows.Select(r => (r.rankLabel.text, r.scoreLabel.text)));
+
+        Closed();
+        SVTouchBehavior.DispatchToObject(new SVTapEvent(), building);
+        EngineLoop.Step();
+        Assert.NotNull(Object.FindObjectOfType<EventMainDialog>());
         server.Stop();
     }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CYRINO.Dravalin.LeaderboardsV2Model;
 using GameServer;
 using UnityEngine;
 
@@ -47,7 +46,7 @@ public class QuestAndEventTests : Scene, IDisposable
     }
 
     [Fact]
-    public void EventRunsInTheTimeOfItsDataAndRanksThePlayersOnItsLeaderboard()
+    public void EventRunsInTheTimeOfItsData()
     {
         var events = SVEventManager.Instance;
         long start, end;
@@ -64,17 +63,6 @@ public class QuestAndEventTests : Scene, IDisposable
             Assert.Equal("Event001", events.GetFirstActiveEventId());
             var evt = events.GetEventById("Event001");
             Assert.Equal(end, evt.endTime);
-
-            // Its leaderboard (what the event's leaderboard panel lists) holds the player's points.
-            var board = Assert.IsAssignableFrom<IEventLeaderboard>(evt);
-            bool posted = false;
-            List<LeaderboardPlayerData> rows = null;
-            board.SetScore(120, ok => posted = ok);
-            Assert.True(Pump(() => posted));
-            board.GetScoreboard((ok, data) => rows = data);
-            Assert.True(Pump(() => rows != null));
-            Assert.Equal(SVGameManager.PlayerID.ToString(), Assert.Single(rows).PlayerId);
-            Assert.Equal(120, rows[0].Score);
 
             EventClockAt(end);
             Assert.Null(events.GetFirstActiveEventId());
