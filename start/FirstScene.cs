@@ -87,6 +87,7 @@ public static class FirstScene
         // The tool interaction of the board (tutorial steps ask for its tool window).
         SceneObject("ToolInteractController", typeof(ToolInteractController));
         MiniGames(hud);
+        MagicCards(hud);
         DressUp(hud);
     }
 
@@ -134,6 +135,24 @@ public static class FirstScene
         var center = games.GetComponent<GameCenterUI>();
         Blank(center, "GameCardPrefab");
         center.GameCardPrefab = Prefab("GameCard", typeof(GameCenterCard));
+    }
+
+    // The game centre's cards: a tap enters the card's game. The magic-card game turns the nine cards of a round of its data,
+    // each card (animated) turned by the player's tap, once the player confirms the turn's cost.
+    static void MagicCards(MarketHud hud)
+    {
+        var card = hud.transform.Find("GameCenter").GetComponent<SVButtonOpenDialog>().dialogPrefab.GetComponent<GameCenterUI>().GameCardPrefab;
+        card.AddComponent<UIButtonMessage>().functionName = "EnterGame";
+        var game = card.GetComponent<GameCenterCard>().magicCardDialog.GetComponent<MagicCardDialog>();
+        for (int i = 0; i < 9; i++)
+        {
+            var turn = Fill(Child<MagicCardGroupItem>(game.CardGroup.transform, "Card" + i).gameObject, typeof(MagicCardGroupItem), typeof(Animation), typeof(UIButtonMessage));
+            turn.GetComponent<UIButtonMessage>().functionName = "OnMagicCardRecordItemClick";
+            turn.SetActive(true);
+        }
+        var confirm = Child<UIButtonMessage>(game.ConfirmDialog.transform, "ConfirmButton");
+        confirm.target = game.ConfirmDialog.gameObject;
+        confirm.functionName = "OnConfirm";
     }
 
     // The UI root with the UI manager and camera, and what lies over every screen.

@@ -138,6 +138,8 @@ static class Prefabs
         Placeholders.Hold(typeof(TradeValutDialog), "dialsPanel", typeof(TradeDialsDialog));
         // The game centre's catch-the-cow card opens the catch-the-cow game.
         Placeholders.Hold(typeof(GameCenterCard), "catchCowDialog", typeof(CatchCow));
+        // Its magic-card card opens the magic-card game.
+        Placeholders.Hold(typeof(GameCenterCard), "magicCardDialog", typeof(MagicCardDialog));
     }
 
     static int Containers(DecorateType kind)

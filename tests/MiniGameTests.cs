@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Castle keep and prized animals (the other mini games: FarmTests), on the booted game.
+// Castle keep, prized animals, the game centre's games (the other mini games: FarmTests), on the booted game.
 public class MiniGameTests : Scene
 {
     static SVInventory Currency
@@ -77,7 +77,7 @@ public class MiniGameTests : Scene
         MarketHud.Instance.transform.Find("GameCenter").SendMessage("OnClick");
         EngineLoop.Step();
         var card = Assert.Single(GameCenterUI.Instance.grid.GetComponentsInChildren<GameCenterCard>(), c => c._games.type == (int)GameType.TAONIU);
-        card.EnterGame();
+        card.SendMessage("OnClick");
         EngineLoop.Step();
         var game = CatchCowiOS.Instance;
         int keys = Currency.GetCount("key");
@@ -97,6 +97,44 @@ public class MiniGameTests : Scene
         Assert.InRange(pulls, needed, needed + 1);
         Assert.True(EngineLoop.RunUntil(() => Currency.GetCount("key") == keys + worth, 300));
         server.Stop();
+    }
+
+    // The magic-card game, listed in the HUD's game centre by the operator's Youlechang parameter, entered by its card's tap:
+    // the round's cards are shown, then turned face down. A card tapped and its turn confirmed shows the round's next reward,
+    // which the player gets: the first turn is free, the second costs 2 keys.
+    [Fact]
+    public void MagicCardTurnsGiveTheRoundsRewardsInTurnAndCostMoreKeysEachTurn()
+    {
+        RemoteParams.File = System.IO.Path.Combine(Application.persistentDataPath, "params.json");
+        System.IO.Directory.CreateDirectory(Application.persistentDataPath);
+        System.IO.File.WriteAllText(RemoteParams.File, "{ \"Youlechang\": \"2\" }");
+        server = RegisteredChinaPlayer();
+        Assert.True(Pump(() => GameCenter.Instance.param != null));
+        MarketHud.Instance.transform.Find("GameCenter").SendMessage("OnClick");
+        EngineLoop.Step();
+        Assert.Single(GameCenterUI.Instance.grid.GetComponentsInChildren<GameCenterCard>(), c => c._games.type == (int)GameType.FANPAI).SendMessage("OnClick");
+        EngineLoop.Step();
+        var game = MagicCardDialog.Instance;
+        Assert.True(EngineLoop.RunUntil(() => game.MagicCardDialogState == MagicCardDialogState.PlayState, 600));
+        var cards = System.Array.FindAll(game.CardGroup.GetComponentsInChildren<MagicCardGroupItem>(), c => !c.isSpecial);
+        void Turn(MagicCardGroupItem card, string cost)
+        {
+            card.SendMessage("OnClick");
+            var confirm = Object.FindObjectOfType<MagicCardConfirmDialog>();
+            Assert.Equal(cost, confirm.costLabel.text);
+            confirm.transform.Find("ConfirmButton").SendMessage("OnClick");
+            Assert.True(card.isSelect);
+        }
+
+        // The card data's first round: 10 keys, then 200 coins.
+        int keys = Currency.GetCount("key"), coins = Currency.GetCount("coin");
+        Turn(cards[0], "0");
+        Assert.Equal("x10", cards[0].NumLabel.text);
+        Assert.True(EngineLoop.RunUntil(() => Currency.GetCount("key") == keys + 10, 600));
+        Turn(cards[1], "2");
+        Assert.Equal("x200", cards[1].NumLabel.text);
+        Assert.Equal(keys + 8, Currency.GetCount("key"));
+        Assert.True(EngineLoop.RunUntil(() => Currency.GetCount("coin") == coins + 200, 600));
     }
 
     // A friend's knight invited to the farm (in the save, as the invitation left it), the player online: the HUD's castle keep
