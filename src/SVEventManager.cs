@@ -20,6 +20,9 @@ public class SVEventManager : MonoBehaviour, IUserBlobCallbacks2
 
     private readonly Dictionary<string, SVEvent> _events = new Dictionary<string, SVEvent>();
     private readonly HashSet<string> _endingTold = new HashSet<string>();
+    // The events told eligible and active in this run (an event restored from the save is told again at the next start).
+    private readonly HashSet<string> _eligibleTold = new HashSet<string>();
+    private readonly HashSet<string> _activeTold = new HashSet<string>();
 
     private void Awake()
     {
@@ -53,6 +56,7 @@ public class SVEventManager : MonoBehaviour, IUserBlobCallbacks2
         evt.startTime = startTime;
         evt.endTime = endTime;
         _events[eventId] = evt;
+        _eligibleTold.Add(eventId);
         if (OnEventEligible != null)
         {
             OnEventEligible(evt);
@@ -98,6 +102,10 @@ public class SVEventManager : MonoBehaviour, IUserBlobCallbacks2
             {
                 StartEvent(proto.id, startTime, endTime);
             }
+            else if (IsEventActive(proto.id) && _eligibleTold.Add(proto.id) && OnEventEligible != null)
+            {
+                OnEventEligible(GetEventById(proto.id));
+            }
         }
     }
 
@@ -106,7 +114,7 @@ public class SVEventManager : MonoBehaviour, IUserBlobCallbacks2
         long now = Now();
         foreach (SVEvent evt in new List<SVEvent>(_events.Values))
         {
-            if (!evt.isEventStarted && IsEventActive(evt.id))
+            if (IsEventActive(evt.id) && _activeTold.Add(evt.id))
             {
                 evt.isEventStarted = true;
                 if (OnEventActive != null)

@@ -13,7 +13,7 @@ public class MerchantTests : Scene
 
     // The event, within its time, for a player online (its leaderboard needs the connection): the event's building, tapped,
     // shows the event's intro, whose go button takes the player in; then the HUD's event button opens the event's dialog.
-    // Its orders tab, then its leaderboard tab with the server's ranks; the building opens the dialog too.
+    // Its orders tab, then its leaderboard tab with the server's ranks; at the next start the building opens the dialog.
     [Fact]
     public void EventMerchantOffersComeFromItsSourcesAndASoldOfferIsReplacedByANewItemAndRanksThePlayer()
     {
@@ -71,8 +71,14 @@ public class MerchantTests : Scene
         var rows = dialog.GetComponentsInChildren<EventLeaderboardTableCell>().OrderBy(r => r.rankLabel.text);
         Assert.Equal(new[] { ("1", "25"), ("2", "10") }, rows.Select(r => (r.rankLabel.text, r.scoreLabel.text)));
 
+        // At the next start, still within the event's time, the event's building opens the dialog (the intro was seen).
+        SVGameManager.Instance.SendMessage("OnApplicationPause", true);
+        Restart();
+        Assert.True(Pump(() => SocketManager.IsOnline() && server.IsOnline(Me)));
+        SVTime.FeatureOffsets[SVEventManager.FeatureTime] = start + 7200 - SVTime.CurrentUnix();
+        EngineLoop.Run(2);
         Closed();
-        SVTouchBehavior.DispatchToObject(new SVTapEvent(), building);
+        SVTouchBehavior.DispatchToObject(new SVTapEvent(), GameObject.Find("EventBuilding"));
         EngineLoop.Step();
         Assert.NotNull(Object.FindObjectOfType<EventMainDialog>());
         server.Stop();
