@@ -81,9 +81,10 @@ public static class FirstScene
         FarmObject("Beehive", typeof(MillCollect));
         Workshop();
         LandSigns(newManager);
-        OrderBoard();
+        OrderBoard(hud);
         // The event's orders tab (its prefab, named in the event's data) holds the same order cells as the order board.
         OrderCell(Resources.Load<GameObject>("EventOfferPanel").GetComponent<EventOfferPanel>().OfferCellPrefab, typeof(EventOfferCell));
+        Events(hud);
         TradingDialog();
         StallGoodsPicker();
         // The farm's trading post: a tap opens the trading dialog.
@@ -91,6 +92,7 @@ public static class FirstScene
         // The tool interaction of the board (tutorial steps ask for its tool window).
         SceneObject("ToolInteractController", typeof(ToolInteractController));
         MiniGames(hud);
+        MagicCards(hud);
     }
 
     // The icon manager's new register dialog (the dress-up) holds its gender checkboxes (a radio pair that tells the dress-up
@@ -146,6 +148,24 @@ public static class FirstScene
         var center = games.GetComponent<GameCenterUI>();
         Blank(center, "GameCardPrefab");
         center.GameCardPrefab = Prefab("GameCard", typeof(GameCenterCard));
+    }
+
+    // The game centre's cards: a tap enters the card's game. The magic-card game turns the nine cards of a round of its data,
+    // each card (animated) turned by the player's tap, once the player confirms the turn's cost.
+    static void MagicCards(MarketHud hud)
+    {
+        var card = hud.transform.Find("GameCenter").GetComponent<SVButtonOpenDialog>().dialogPrefab.GetComponent<GameCenterUI>().GameCardPrefab;
+        card.AddComponent<UIButtonMessage>().functionName = "EnterGame";
+        var game = card.GetComponent<GameCenterCard>().magicCardDialog.GetComponent<MagicCardDialog>();
+        for (int i = 0; i < 9; i++)
+        {
+            var turn = Fill(Child<MagicCardGroupItem>(game.CardGroup.transform, "Card" + i).gameObject, typeof(MagicCardGroupItem), typeof(Animation), typeof(UIButtonMessage));
+            turn.GetComponent<UIButtonMessage>().functionName = "OnMagicCardRecordItemClick";
+            turn.SetActive(true);
+        }
+        var confirm = Child<UIButtonMessage>(game.ConfirmDialog.transform, "ConfirmButton");
+        confirm.target = game.ConfirmDialog.gameObject;
+        confirm.functionName = "OnConfirm";
     }
 
     // The UI root with the UI manager and camera, and what lies over every screen.
@@ -313,14 +333,35 @@ public static class FirstScene
         foreach (var error in new[] { toaster.adjacencyError, toaster.adjacencyErrorSpecial }) Blank(error, "HardBuythroughButton");
     }
 
-    // The farm's order board, which the HUD's shortcut and the daily work's order task lead to by its name: its merchant's
-    // offers open in its dialog.
-    static void OrderBoard()
+    // The farm's order board, which the HUD's shortcut (a scene button that no code names) and the daily work's order task
+    // lead to by its name: its merchant's offers open in its dialog, as they do when the player taps the board.
+    static void OrderBoard(MarketHud hud)
     {
+        Child<OpenOrderboard>(hud, "OrderBoard");
         var board = Fill(new GameObject("Order_Board_01"), typeof(OrderboardShortCut), typeof(MerchantBehavior), typeof(OrderboardMerchantComponent));
         board.GetComponent<OrderboardMerchantComponent>().merchantId = "OrderBoard_01";
         board.SetActive(true);
         OrderCell(board.GetComponent<MerchantBehavior>().MerchantDialogPrefab.GetComponent<OrderBoardMerchantDialog>().MerchantOfferCellPrefab, typeof(MerchantOfferCell));
+    }
+
+    // The events: the HUD's event button (a scene button that no code names) and the event's building on the farm (a world
+    // object of the farm, which comes once the managers are there, before the loaded game's events start); both open the
+    // active event's dialog. The event's intro card, whose go button accepts the event, and its leaderboard tab, whose rows
+    // are a scroll list, are prefabs that the data names.
+    static void Events(MarketHud hud)
+    {
+        var button = Fill(Child<EventOfferHUD>(hud, "Event").gameObject, typeof(EventOfferHUD));
+        button.GetComponent<EventOfferHUD>().HudContainer.SetActive(false);   // shown while an event is on
+        button.SetActive(true);
+        SVEngineNotifications.GameWillLoad += () => SceneObject("EventBuilding", typeof(EventBuildingBehavior));
+        var intro = Fill(Resources.Load<GameObject>("EventIntroMOTD"), typeof(EventIntroMOTD));
+        var go = Child<UIButtonMessage>(intro.transform, "GoButton");
+        go.target = intro;
+        go.functionName = "OnGoToEventClick";
+        intro.SetActive(true);
+        var leaderboard = Fill(Resources.Load<GameObject>("EventLeaderboardPanel"), typeof(EventLeaderboardPanel), typeof(SVSimpleStreamingScrollPanel));
+        leaderboard.GetComponent<SVSimpleStreamingScrollPanel>().CellPrefab = Prefab("EventLeaderboardRow", typeof(EventLeaderboardTableCell));
+        leaderboard.SetActive(true);
     }
 
     // A merchant's order cell has one goods slot (an order asks for one item), no title label (the cell's Setup would

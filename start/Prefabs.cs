@@ -140,6 +140,8 @@ static class Prefabs
         // The event's orders tab: a place for each order that an event's merchant holds.
         Placeholders.Hold(typeof(EventOfferPanel), "OfferCellAnchors", () => SVProtoDatabase.GetDataByType<ProtoMerchant>()
             .Where(m => m.Key.StartsWith(EventMerchantComponent.EventMerchantIDPrefix)).Max(m => m.Value.maxOffers));
+        // The locked or closed feature's dialog (the event's building when no event is on): an icon of each kind.
+        Placeholders.Hold(typeof(GenericLockedPanel), "IconObjects", () => (int)GenericLockedPanel.IconType.Length);
         // The small gift dialog's buy and collect buttons, and its rows for a gift of two items and of three.
         Placeholders.Hold(typeof(GiftPackageDialog_Small), "clickBtnObj", () => 2);
         Placeholders.Hold(typeof(GiftPackageDialog_Small), "itemList_2", () => 2);
@@ -158,6 +160,8 @@ static class Prefabs
         // Its workshop queue's waiting slots, two lines of three, and its main cell: the running job's collect button.
         Placeholders.Hold(typeof(WorkshopQueue), "_waitingJobsSlots", () => 6);
         Placeholders.Hold(typeof(WorkshopQueue), "_mainCell", typeof(SVButtonCallDelegate));
+        // Its magic-card card opens the magic-card game.
+        Placeholders.Hold(typeof(GameCenterCard), "magicCardDialog", typeof(MagicCardDialog));
     }
 
     static int Containers(DecorateType kind)
