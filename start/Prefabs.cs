@@ -97,7 +97,7 @@ static class Prefabs
             var page = t.GetComponent<RalmeBex.TabSelect>().targetPrefab;
             page.SetActive(false);
             if (i == 0) page.GetComponent<MonthCardRrwardDialog>();
-            if (i == (int)EnumTabType.Robot) page.GetComponent<WelfareRobot>();
+            if (i == (int)EnumTabType.Robot) RobotDurations(page.GetComponent<WelfareRobot>().robotPayDialog.GetComponent<RobotPayUI>());
             if (i != (int)EnumTabType.GrowUp && i != (int)EnumTabType.FreshMan) return;
             page.GetComponent<WelfareDialog_GiftPackage>().mGiftType = i == (int)EnumTabType.GrowUp ? WelfareGiftType.Chengzhang : WelfareGiftType.Xinshou;
         });
@@ -162,6 +162,20 @@ static class Prefabs
         Placeholders.Hold(typeof(WorkshopQueue), "_mainCell", typeof(SVButtonCallDelegate));
         // Its magic-card card opens the magic-card game.
         Placeholders.Hold(typeof(GameCenterCard), "magicCardDialog", typeof(MagicCardDialog));
+    }
+
+    // The robot's pay dialog: its durations are a radio group in its check list (the week's checked), each checkbox telling
+    // the dialog its choice.
+    static void RobotDurations(RobotPayUI pay)
+    {
+        foreach (var (box, handler) in new[] { (pay.SixHours, "SixHoursCheck"), (pay.OneDay, "OneDayCheck"), (pay.ThreeDay, "ThreeDayCheck"), (pay.SevenDay, "SevenDayCheck") })
+        {
+            box.transform.SetParent(pay.checklist.transform, false);
+            box.radioButtonRoot = pay.checklist.transform;
+            box.eventReceiver = pay.gameObject;
+            box.functionName = handler;
+            box.startsChecked = box == pay.SevenDay;
+        }
     }
 
     static int Containers(DecorateType kind)

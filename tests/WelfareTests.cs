@@ -49,7 +49,7 @@ public class WelfareTests : Scene
     }
 
     // The welfare dialog's robot tab (from the market's 7th prise level) shows the robot's pay dialog at its week's price in
-    // keys; bought, the robot comes into the market and sweeps its rubbish.
+    // keys; the six hours chosen, bought for their price, the robot comes into the market and sweeps its rubbish.
     [Fact]
     public void RobotBoughtOnTheWelfareRobotTabTakesItsKeysAndSweepsTheMarket()
     {
@@ -62,16 +62,18 @@ public class WelfareTests : Scene
         EngineLoop.Run(3);
         var pay = tab.GetComponent<RalmeBex.TabSelect>().target.GetComponent<WelfareRobot>().root.GetComponentInChildren<RobotPayUI>();
         Assert.Equal("80", pay.lblPrice.text);
+        pay.SixHours.SendMessage("OnClick");
+        Assert.Equal("5", pay.lblPrice.text);
 
-        InventoryHelper.Currency.Add("key", 79 - Count("key"), "test");
+        InventoryHelper.Currency.Add("key", 4 - Count("key"), "test");
         pay.SendMessage("OnBuy");
         Assert.False(SuperMarketMgr.Instance.RobotAlreadyBuy);
-        Assert.Equal(79, Count("key"));
+        Assert.Equal(4, Count("key"));
 
         InventoryHelper.Currency.Add("key", 1, "test");
         pay.SendMessage("OnBuy");
         Assert.Equal(0, Count("key"));
-        Assert.InRange(SuperMarketMgr.Instance.RobotEndTime - SVTime.CurrentUnix(), 7 * 24 * 3600 - 5, 7 * 24 * 3600);
+        Assert.InRange(SuperMarketMgr.Instance.RobotEndTime - SVTime.CurrentUnix(), 6 * 3600 - 5, 6 * 3600);
         Closed();
         Assert.True(EngineLoop.RunUntil(() => SuperMarket.Instance.marketRubbishPool.Count > 0, 3000));
         var rubbish = SuperMarket.Instance.marketRubbishPool[0];
