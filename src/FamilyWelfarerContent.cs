@@ -54,6 +54,7 @@ public class FamilyWelfarerContent : MonoBehaviour {
 		
 		RalmeBex.FamilyMainPanel.curPage = "家族福利界面";
 		connetState = true;
+		RalmeBex.FamilyHelper.SendMsg(CmdType.Cmd_HeartBeat, GetServerDate, FailedConnect);
 		StartCoroutine (PlayButtonAnimation ());
 	}
 

@@ -522,6 +522,8 @@ public static class FirstScene
         welfare.rankGift.giftType = RalmeBex.FamilyGiftType.RankingGift;
         welfare.signGift.giftType = RalmeBex.FamilyGiftType.SigninGift;
         welfare.fuliGift.giftType = RalmeBex.FamilyGiftType.WelfareGift;
+        // The daily gifts wake once the page has the server's date (they go by its day).
+        foreach (var gift in new[] { welfare.signGift, welfare.fuliGift, welfare.rankGift }) gift.enabled = false;
         welfare.jz_RankBonusDialog = Prefab("jz_RankBonusDialog", typeof(SVDialog), typeof(RankAwardPanle)).GetComponent<SVDialog>();
     }
 

@@ -264,7 +264,8 @@ public class FamilyTests : Scene
         var welfare = main.fuli;
         int coins = Count("coin");
 
-        // Each gift asks the server's date, then gives its coins (300 for signing in, 1000 to the leader) and is taken.
+        // The page asks the server's date; each gift then gives its coins (300 for signing in, 1000 to the leader) and is taken.
+        Assert.True(Pump(() => welfare.signGift.enabled && !IsOpen<RalmeBex.FamilyNetTip>()));
         foreach (var gift in new[] { welfare.signGift, welfare.fuliGift })
         {
             Assert.True(gift.positveBtn.activeSelf);
@@ -273,6 +274,16 @@ public class FamilyTests : Scene
         }
         EngineLoop.Run(300);
         Assert.Equal(coins + 1300, Count("coin"));
+
+        // The next start of the same day shows them taken.
+        SVGameManager.Instance.SendMessage("OnApplicationPause", true);
+        Restart();
+        Assert.True(Pump(() => SocketManager.IsOnline() && SVTime.HasServerTime, 20000));
+        TapTheFamilyHouse();
+        welfare = Family().fuli;
+        Family().SendMessage("OnFamilyWelfarer");
+        Assert.True(Pump(() => welfare.signGift.enabled && !IsOpen<RalmeBex.FamilyNetTip>()));
+        Assert.False(welfare.signGift.positveBtn.activeSelf || welfare.fuliGift.positveBtn.activeSelf);
         game.Stop();
     }
 
