@@ -40,15 +40,21 @@ public class VisitTests : Scene
         Assert.Equal(2600, LTComm.Singleton<SuperMarketMgr>.Instance.mPrise);
     }
 
+    // A new player, registered with the registration dialog: their save goes to the server as they register.
+    GameServer.Player Registered()
+    {
+        Assert.True(Program.Boot());
+        GameRegister.Instance.SendMessage("OnStartGame");
+        Assert.True(Pump(() => server.State.Players.Values.Any(p => p.Record != null)));
+        return server.State.Players.Values.Single();
+    }
+
     // A new player's save goes to the server as they register (their socket stays off); a friend on another device
     // (a player from before the socket switch) visits their market from it.
     [Fact]
     public void NewPlayersSaveIsUploadedAtRegistrationAndAFriendVisitsIt()
     {
-        Assert.True(Program.Boot());
-        GameRegister.Instance.SendMessage("OnStartGame");
-        Assert.True(Pump(() => server.State.Players.Values.Any(p => p.Record != null)));
-        var player = server.State.Players.Values.Single();
+        var player = Registered();
         var saved = new SVBlobIO(SVGameManager.UserBlobName);
         saved.ReadContentsFromLocalStorageImmediate(false);
         Assert.Equal(saved.CompressedContents, player.Record);
@@ -71,10 +77,7 @@ public class VisitTests : Scene
     [Fact]
     public void NewPlayersFarmVisitedFromAFriendsListShowsTheirLevel()
     {
-        Assert.True(Program.Boot());
-        GameRegister.Instance.SendMessage("OnStartGame");
-        Assert.True(Pump(() => server.State.Players.Values.Any(p => p.Record != null)));
-        var player = server.State.Players.Values.Single();
+        var player = Registered();
         server.State.AddFriend(player, server.State.Get(Friend));
 
         Application.SetPersistentDataPath(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
@@ -88,6 +91,6 @@ public class VisitTests : Scene
         card().SendMessage("OnVisit");
         Assert.True(Pump(() => SVGameManager.VisitMode));
         Assert.Equal("1", SVUIManager.Instance.CurrentHud.GetComponent<HUD>().level.text);
-        SVGameStateManager.Instance.PopGameState(VisitState.Instance);
+        SVUIManager.Instance.CurrentHud.GetComponent<HUD>().btnBackHome.SendMessage("OnClick");
     }
 }
