@@ -82,7 +82,10 @@ public class SupermarketTests : Scene
     [Fact]
     public void BuyerTakesARestockedGoodAndPaysAtTheCashier()
     {
-        Player(2);   // with the reputation that the goods open at
+        // A new market (reputation 0) whose shelves stand empty a while: the buyer sent for a good it lacks asks for one
+        // of the goods open at its reputation, and buyers still come when a shelf is stocked.
+        Player();
+        EngineLoop.Run(30 * 30);
         var shelf = FirstShelf();
         int restocks = EverydayWorkManager.instance.getTaskDoneTimes((int)EverydayWorkManager.EverydayWorkType.超市上货);
         var good = Restock(shelf);
