@@ -102,13 +102,7 @@ public static class FirstScene
     static void DressUp(GameObject newManager)
     {
         var editor = newManager.GetComponent<IconManager>().new_registerDialogPrefab.GetComponent<LTCharactor>();
-        foreach (var (box, handler) in new[] { (editor.manCheckBox, "OnMenGender"), (editor.womanCheckBox, "OnWoMenGender") })
-        {
-            box.transform.SetParent(editor.radioButtonRoot, false);
-            box.radioButtonRoot = editor.radioButtonRoot;
-            box.eventReceiver = editor.gameObject;
-            box.functionName = handler;
-        }
+        Prefabs.RadioGroup(editor.radioButtonRoot, editor.gameObject, (editor.manCheckBox, "OnMenGender"), (editor.womanCheckBox, "OnWoMenGender"));
         var hairTab = Child<PlayerSuitClothElementOperation>(editor, "HairTab");
         Placeholders.Fill(hairTab);
         hairTab.ClothEnum = PlayerSuitClothHelper.PlyerClothConfEnum.Hair;

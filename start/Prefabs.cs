@@ -168,13 +168,19 @@ static class Prefabs
     // the dialog its choice.
     static void RobotDurations(RobotPayUI pay)
     {
-        foreach (var (box, handler) in new[] { (pay.SixHours, "SixHoursCheck"), (pay.OneDay, "OneDayCheck"), (pay.ThreeDay, "ThreeDayCheck"), (pay.SevenDay, "SevenDayCheck") })
+        RadioGroup(pay.checklist.transform, pay.gameObject, (pay.SixHours, "SixHoursCheck"), (pay.OneDay, "OneDayCheck"), (pay.ThreeDay, "ThreeDayCheck"), (pay.SevenDay, "SevenDayCheck"));
+        pay.SixHours.startsChecked = pay.OneDay.startsChecked = pay.ThreeDay.startsChecked = false;
+    }
+
+    // Checkboxes made a radio group under their root, each telling the receiver's handler of its own that it changed.
+    internal static void RadioGroup(Transform root, GameObject receiver, params (UICheckbox box, string handler)[] boxes)
+    {
+        foreach (var (box, handler) in boxes)
         {
-            box.transform.SetParent(pay.checklist.transform, false);
-            box.radioButtonRoot = pay.checklist.transform;
-            box.eventReceiver = pay.gameObject;
+            box.transform.SetParent(root, false);
+            box.radioButtonRoot = root;
+            box.eventReceiver = receiver;
             box.functionName = handler;
-            box.startsChecked = box == pay.SevenDay;
         }
     }
 

@@ -345,7 +345,8 @@ namespace GameServer
 
         public int FamilyLevel(Family f)
         {
-            return Math.Max(1, LevelContribution.Count(c => c <= FamilyContribution(f)));
+            int contribution = FamilyContribution(f);
+            return Math.Max(1, LevelContribution.Count(c => c <= contribution));
         }
 
         public Car FindCar(Player owner, int id, long buyTime)

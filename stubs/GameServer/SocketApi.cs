@@ -194,17 +194,18 @@ namespace GameServer
                 }
                 foreach (Family f in state.Families.Values)
                 {
-                    Award(f.Members.Select(state.Find).Where(p => p != null), 2, p => p.Contribution);
-                    Award(f.Members.Select(state.Find).Where(p => p != null), 3, p => p.RedPack);
+                    Award(f.Members.Select(state.Find).Where(p => p != null), 2);
+                    Award(f.Members.Select(state.Find).Where(p => p != null), 3);
                 }
-                Award(state.Players.Values, 1, p => p.Level);
-                Award(state.Players.Values, 4, p => p.Prise);
-                Award(state.Players.Values, 5, p => p.TodayIncome);
+                Award(state.Players.Values, 1);
+                Award(state.Players.Values, 4);
+                Award(state.Players.Values, 5);
             }
         }
 
-        private void Award(IEnumerable<Player> players, int board, Func<Player, int> score)
+        private void Award(IEnumerable<Player> players, int board)
         {
+            Func<Player, int> score = BoardScore(board);
             List<Player> ranked = players.Where(p => score(p) > 0).OrderByDescending(score).Take(50).ToList();
             for (int i = 0; i < ranked.Count; i++) Award(ranked[i], board, i + 1);
         }
@@ -808,20 +809,31 @@ namespace GameServer
                 else WriteFamilyRank(w, mine, families.IndexOf(mine) + 1);
                 return;
             }
+            Func<Player, int> value = BoardScore(type);
+            if (value == null) return;
             if (type == 2 || type == 3)
             {
                 Family fam = FamilyOf(me);
                 List<Player> members = fam == null ? new List<Player>()
-                    : fam.Members.Select(state.Find).Where(p => p != null).OrderByDescending(p => type == 2 ? p.Contribution : p.RedPack).ToList();
-                WritePlayers(w, members, me, p => type == 2 ? p.Contribution : p.RedPack, true);
+                    : fam.Members.Select(state.Find).Where(p => p != null).OrderByDescending(value).ToList();
+                WritePlayers(w, members, me, value, true);
                 return;
             }
-            Func<Player, int> value;
-            if (type == 1) value = p => p.Level;
-            else if (type == 4) value = p => p.Prise;
-            else if (type == 5) value = p => p.TodayIncome;
-            else return;
             WritePlayers(w, state.Players.Values.OrderByDescending(value).ToList(), me, value, type != 1);
+        }
+
+        // What a players' board ranks by: 1 farm level, 2 family contribution, 3 red packets, 4 market prosperity, 5 today's income.
+        private static Func<Player, int> BoardScore(int board)
+        {
+            switch (board)
+            {
+                case 1: return p => p.Level;
+                case 2: return p => p.Contribution;
+                case 3: return p => p.RedPack;
+                case 4: return p => p.Prise;
+                case 5: return p => p.TodayIncome;
+                default: return null;
+            }
         }
 
         private void WriteFamilyRank(Wire w, Family f, int rank)
