@@ -378,6 +378,7 @@ public class MarketHud : MonoBehaviour
         GiveNameDialog.UpdatePlayerName += UpdateUserInfo;
         GiftPackageDialog_Small.PaySucceedCallback += payGiftCallback;
         SVEntityChunkManager.LoadAddedEntitiesComplete += EntitiesLoaded;
+        SVEngineNotifications.NeedMorePremiumCurrency += OnNeedMorePremiumCurrency;
 
         MarketNotifications.LimitBuyed += LimitBuyedCallback;
         MarketNotifications.LimitChange += LimitChangeCallback;
@@ -546,6 +547,7 @@ public class MarketHud : MonoBehaviour
         GiveNameDialog.UpdatePlayerName -= UpdateUserInfo;
         GiftPackageDialog_Small.PaySucceedCallback -= payGiftCallback;
         SVEntityChunkManager.LoadAddedEntitiesComplete -= EntitiesLoaded;
+        SVEngineNotifications.NeedMorePremiumCurrency -= OnNeedMorePremiumCurrency;
 
         MarketNotifications.LimitBuyed -= LimitBuyedCallback;
         MarketNotifications.LimitChange -= LimitChangeCallback;
@@ -863,6 +865,15 @@ public class MarketHud : MonoBehaviour
         SVUIManager.Instance.OpenShopDialog();
         StorePanel.Instance.ChangeTabCurrency(6, false);
         StorePanel.Instance.duanxinTab.Select();
+    }
+
+    // Too little of a currency for what the player tapped: the store opens on that currency's tab (the caller's callback
+    // first, which makes way for it), unless the player is in it already.
+    private void OnNeedMorePremiumCurrency(string source, string action, int amount, Action callback, bool showDialog, string currency)
+    {
+        if (StorePanel.Instance != null) return;
+        if (callback != null) callback();
+        OpenStorePanel(currency == "coin" ? TabType.Coin : TabType.duanxin);
     }
 
     public void OpenStorePanel(TabType tabType, bool needResetUICamera = true)

@@ -119,7 +119,7 @@ public class SVEngineNotifications
         if (InventoryCurrencyChangedEvent != null) InventoryCurrencyChangedEvent(reason, currency, amount);
     }
 
-    // Asks for more premium currency (the shop listens); callback runs once the player has it.
+    // Asks for more premium currency (the market HUD opens the store on its tab; callback runs as it opens).
     public static void RaiseNeedMorePremiumCurrency(string source, string action, int amount = 0, Action callback = null, bool showDialog = true, string currency = "key")
     {
         if (NeedMorePremiumCurrency != null) NeedMorePremiumCurrency(source, action, amount, callback, showDialog, currency);

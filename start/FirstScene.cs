@@ -78,6 +78,7 @@ public static class FirstScene
         // The family's house on the map: a tap enters the family (its main panel for a member, else the family list).
         SceneObject("FamilyTouchTap", typeof(FamilyTouchTap));
         FamilyTaskChests();
+        FamilySkills();
         FarmObject("Beehive", typeof(MillCollect));
         Workshop();
         LandSigns(newManager);
@@ -441,14 +442,31 @@ public static class FirstScene
     }
 
     // The family panel's task page opens the day's chests: the dialog counts the chests opened, its nine chests (boxNum)
-    // open as the player taps them. The page's tasks know their panel (closed when a task sends the player off).
+    // open as the player taps them. The page's tasks know their panel (closed when a task sends the player off). The page
+    // shows when its tab is tapped (the tab with the red point of the day's chests).
     static void FamilyTaskChests()
     {
         var panel = Resources.Load<SVDialog>("FamilyMainPanel").GetComponent<RalmeBex.FamilyMainPanel>();
         panel.renwu.parent = panel;
+        panel.taskBtn = panel.tabTaskSelect.gameObject;
+        panel.tabTaskSelect.target = panel.renwu.gameObject;
+        panel.renwu.gameObject.SetActive(false);
         var go = Fill(panel.renwu.OrderboardBonusRewardsDialogPrefab.gameObject, typeof(FamilyTaskBonusRewardsDialog));
         for (int i = 0; i < 9; i++) Fill(Child<Transform>(go.transform, "Box" + i).gameObject, typeof(FamilyTaskBonusReward)).SetActive(true);
         go.SetActive(true);
+    }
+
+    // The family panel's main page lists the family's skills: each opens at its family level and gives the members its
+    // feature's addition (per mille off the feature's waiting times).
+    static void FamilySkills()
+    {
+        var grid = Resources.Load<SVDialog>("FamilyMainPanel").GetComponent<RalmeBex.FamilyMainPanel>().info.grid;
+        foreach (var (level, feature) in new[] { (SkillOpenLevel.LEVEL2, RalmeBex.SkillFeature.Crop), (SkillOpenLevel.LEVEL3, RalmeBex.SkillFeature.Anim), (SkillOpenLevel.LEVEL4, RalmeBex.SkillFeature.Mill) })
+        {
+            var skill = Child<FamilySkill>(grid, "Skill" + feature);
+            (skill.level, skill.feature, skill.Accer_or_Add_value) = (level, feature, 50);
+            Fill(skill.gameObject, typeof(FamilySkill)).SetActive(true);
+        }
     }
 
     // The chat dialog that the HUD's mini chat opens: its world, family and notices pages (the world's shown first), a tab for

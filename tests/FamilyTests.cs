@@ -165,6 +165,10 @@ public class FamilyTests : Scene
         game.State.Get(Me).Contribution = 3500;
         main = FamilyAgain();
         Assert.Equal(("3", "3500/6000", GameRegister.getPlayerName()), (main.info.familyLevel.text, main.info.familyExp.text, main.info.familyLeader.text));
+        // Its skills: those of levels 2 and 3 open (the animals' 50 per mille off their waits goes to the members), level 4's not.
+        var skills = main.info.grid.GetComponentsInChildren<FamilySkill>();
+        Assert.Equal(new[] { true, true, false }, skills.Select(k => k.skillOpen.activeSelf));
+        Assert.Equal(50, RalmeBex.FamilyInfoMgr.Instance.mMateAdditions.Single(a => a.feature == RalmeBex.SkillFeature.Anim).acce_Num);
 
         // The player leaves the app; started again with the server gone, the game knows its family from the save.
         SVGameManager.Instance.SendMessage("OnApplicationPause", true);
@@ -181,7 +185,7 @@ public class FamilyTests : Scene
         int coins = InventoryHelper.Currency.GetCount("coin");
 
         // While the day's tasks are not all done, the chest button opens none.
-        main.SendMessage("OnFamilyTask");
+        main.taskBtn.SendMessage("OnClick");
         Assert.True(Pump(() => main.renwu.grid.GetComponentsInChildren<RalmeBex.FamilyTaskItem>().Length == 4));
         main.renwu.OpenBox();
         EngineLoop.Run(3);
@@ -193,7 +197,7 @@ public class FamilyTests : Scene
             game.State.Families.Values.Single().TaskSubmits.AddRange(Enumerable.Repeat(new KeyValuePair<long, int>(Me, task), times));
         }
         main = FamilyAgain();
-        main.SendMessage("OnFamilyTask");
+        main.taskBtn.SendMessage("OnClick");
         Assert.True(Pump(() => main.renwu.grid.GetComponentsInChildren<RalmeBex.FamilyTaskItem>().Count(t => t.finish.activeSelf) == 4));
         Assert.True(main.tabTaskSelect.warningTips.activeSelf);
         main.renwu.OpenBox();
@@ -231,23 +235,28 @@ public class FamilyTests : Scene
         // A has joined and given the family 2 of the 4 breads of today's task.
         var bears = game.State.Families.Values.Single();
         game.State.JoinFamily(game.State.Get(A), bears.Id);
+        bears.TaskDay = DateTime.Today;
         bears.TaskSubmits.AddRange(new[] { new KeyValuePair<long, int>(A, 1), new KeyValuePair<long, int>(A, 1) });
+        game.State.Get(Me).Contribution = 995;
         main = FamilyAgain();
 
-        // The task page lists the tasks of the family's level 1 (not the honey of level 2).
-        main.SendMessage("OnFamilyTask");
+        // The task tab shows the task page: the tasks of the family's level 1 (not the honey of level 2).
+        Assert.False(main.renwu.gameObject.activeSelf);
+        main.taskBtn.SendMessage("OnClick");
         Assert.True(Pump(() => main.renwu.grid.GetComponentsInChildren<RalmeBex.FamilyTaskItem>().Length == 4));
         var bread = main.renwu.grid.GetComponentsInChildren<RalmeBex.FamilyTaskItem>().Single(t => t.conf.id == 1);
         Assert.Equal(("面包", "2/4", " 2"), (bread.itemLabel.text, bread.jindu.text, bread.ketijiao.text));
 
-        // Each submission gives a bread and brings the task's 100 coins; the second completes the task.
+        // Each submission gives a bread and brings the task's 100 coins and the member its 5 contribution: the first
+        // makes the family's 1000 of level 2 (its honey task comes); the second completes the task.
         int coins = Count("coin");
         bread.SendMessage("Submit");
-        Assert.True(Pump(() => bread.jindu.text == "3/4"));
+        Assert.True(Pump(() => bread.jindu.text == "3/4" && main.renwu.grid.GetComponentsInChildren<RalmeBex.FamilyTaskItem>().Length == 5));
+        Assert.Equal(("2", "1000"), (main.info.familyLevel.text, main.chengyuan.grid.GetComponentsInChildren<FamilyMemberItem>().Single(m => m.role.id == (ulong)Me).rolepropersity.text));
         bread.SendMessage("Submit");
         Assert.True(Pump(() => bread.jindu.text == "4/4"));
         Assert.True(bread.finish.activeSelf);
-        Assert.Equal((coins + 200, 1), (Count("coin"), Count("bread")));
+        Assert.Equal((coins + 200, 1, 1005), (Count("coin"), Count("bread"), game.State.Get(Me).Contribution));
 
         // Done, it takes no more.
         bread.SendMessage("Submit");
@@ -294,17 +303,15 @@ public class FamilyTests : Scene
         int keys = InventoryHelper.Currency.GetCount("key");
         Assert.True(keys < 120);
 
-        // Short of keys: the game asks for more instead, and sends nothing.
-        int asked = 0;
-        SVEngineNotifications.NeedMorePremiumCurrencyHandler more = (src, act, amount, cb, show, cur) => asked = amount;
-        SVEngineNotifications.NeedMorePremiumCurrency += more;
+        // Short of keys: the game sends nothing and leaves the family's panel for the store's keys tab.
         chat.SendMessage("OnClickSendFamilyRedPack");
         Open<CharacterConfirm>().SendMessage("OnConfirm");
-        SVEngineNotifications.NeedMorePremiumCurrency -= more;
-        Assert.Equal(120, asked);
+        EngineLoop.Run(3);
+        Assert.True(StorePanel.Instance.diamondTab.IsActive && !IsOpen<RalmeBex.FamilyMainPanel>());
         Assert.Equal(keys, InventoryHelper.Currency.GetCount("key"));
 
         // Offline no packet is offered.
+        chat = FamilyAgain().liaotian.GetComponent<FamilyChatScript>();
         game.Stop();
         Assert.True(Pump(() => !SocketManager.IsOnline(), 20000));
         EngineLoop.Run(3);

@@ -159,10 +159,13 @@ public class FarmTests : Scene
         // Not next to owned land: the toaster says so and has no buy button.
         Assert.Null(TapThePlot("Land_2_0").HardBuythroughButton);
 
-        // Next to the starting land: its 10 keys; short of them, nothing is bought.
+        // Next to the starting land: its 10 keys; short of them, nothing is bought and the store opens on its keys tab.
         var toaster = TapThePlot("Land_1_0");
         toaster.HardBuythroughButton.SendMessage("OnClick");
         Assert.False(LandExpansionManager.Instance.IsPurchased("Land_1_0"));
+        EngineLoop.Run(3);
+        Assert.True(StorePanel.Instance.diamondTab.IsActive);
+        SVUIManager.Instance.CloseDialog(StorePanel.Instance.gameObject);
         Currency.SetCount("key", 15);
         toaster.HardBuythroughButton.SendMessage("OnClick");
         EngineLoop.Step();
@@ -503,14 +506,17 @@ public class FarmTests : Scene
         server.Stop();
     }
 
-    // The tiny farm, as the family's feed task opens it (the family's house, its panel's task page, the task's button), and
+    // The tiny farm, as the family's feed task opens it (the family's house, its panel's task tab, the task's button), and
     // the animals of its shop drawer.
     static TinyFarmShopItem[] TinyFarmShop()
     {
         Closed();
         TapTheFamilyHouse();
+        RalmeBex.FamilyMainPanel panel = null;
+        Assert.True(Pump(() => (panel = Object.FindObjectOfType<RalmeBex.FamilyMainPanel>()) != null));
+        panel.taskBtn.SendMessage("OnClick");
         RalmeBex.FamilyTaskItem feed = null;
-        Assert.True(Pump(() => (feed = Object.FindObjectOfType<RalmeBex.FamilyMainPanel>()?.renwu.grid.GetComponentsInChildren<RalmeBex.FamilyTaskItem>()
+        Assert.True(Pump(() => (feed = panel.renwu.grid.GetComponentsInChildren<RalmeBex.FamilyTaskItem>()
             .FirstOrDefault(t => t.conf.taskType == (int)RalmeBex.TaskType.FEED)) != null));
         feed.SendMessage("Submit");
         EngineLoop.Step();

@@ -343,6 +343,10 @@ namespace GameServer
         static readonly int[] LevelContribution = System.Text.RegularExpressions.Regex.Matches(System.IO.File.ReadAllText(System.IO.Path.Combine(
             UnityEngine.Resources.RootPath, "FamilyConfManager", "leveAsset.xml")), "contribution=\"(\\d+)\"").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
 
+        // The contribution that a submission of each family task gives its member, from the family data (FamilyConfManager/task.xml).
+        public static readonly Dictionary<int, int> TaskContribution = System.Text.RegularExpressions.Regex.Matches(System.IO.File.ReadAllText(System.IO.Path.Combine(
+            UnityEngine.Resources.RootPath, "FamilyConfManager", "task.xml")), "id=\"(\\d+)\"[^>]* Contribution=\"(\\d+)\"").ToDictionary(m => int.Parse(m.Groups[1].Value), m => int.Parse(m.Groups[2].Value));
+
         public int FamilyLevel(Family f)
         {
             int contribution = FamilyContribution(f);

@@ -733,7 +733,10 @@ namespace GameServer
                     {
                         int task = r.Int();
                         fam.TaskSubmits.Add(new KeyValuePair<long, int>(me.Id, task));
+                        // The task's contribution goes to the member (and so to the family's): its info and members again.
+                        me.Contribution += ServerState.TaskContribution.GetValueOrDefault(task);
                         answer.Module(825, w => w.Int(task));
+                        answer.Module(821, w => WriteFamilyInfo(w, me));
                     }
                     answer.Module(824, w =>
                     {
