@@ -37,6 +37,13 @@ static class Prefabs
         Placeholders.Hold(typeof(RalmeBex.FamilyMainPanel), "liaotian", typeof(FamilyChatScript));
         Placeholders.Hold(typeof(FamilyMemberContent), "memberItemPrefab", typeof(UIForwardEvents));
         Placeholders.Hold(typeof(RalmeBex.FamilyInfoContent), "dragPanel", typeof(UIDraggablePanel));
+        // The welfare page's weekly contribution gifts, one for each of its five levels (50 to 250), and their stars.
+        Placeholders.Hold(typeof(FamilyWelfarerContent), "weekGiftBtn", () => 5, (gift, i) =>
+        {
+            ((FamilyGift)gift).giftType = RalmeBex.FamilyGiftType.ConWeekGift;
+            ((FamilyGift)gift).gameObject.AddComponent<FamilyConWeek>().level = i + 1;
+        });
+        Placeholders.Hold(typeof(FamilyWelfarerContent), "weekGiftXing", () => 5);
         // The ranks' award of the player's rank.
         Placeholders.Hold(typeof(RanklistPanel), "awardPrefab", typeof(RankAwardPanle));
         // The family list's create button opens the family creation.

@@ -262,6 +262,14 @@ public class FamilyTests : Scene
         bread.SendMessage("Submit");
         Assert.True(Pump(() => InfoToaster.Instance?.Description == "面包提交次数达到上限"));
         Assert.Equal(4, bears.TaskSubmits.Count);
+
+        // The welfare page shows the member's 1005 and opens the weekly contribution gifts: the first gives its 500 coins.
+        main.SendMessage("OnFamilyWelfarer");
+        var week = main.fuli.weekGiftBtn[0];
+        Assert.True(Pump(() => main.fuli.totalProsperty.text == "1005" && week.positveBtn.activeSelf && !IsOpen<RalmeBex.FamilyNetTip>()));
+        week.SendMessage("OnCollect", week.positveBtn);
+        EngineLoop.Run(300);
+        Assert.Equal(coins + 700, Count("coin"));
         game.Stop();
     }
 

@@ -192,6 +192,10 @@ namespace RalmeBex
                         m.prosperity = reader.ReadInt32();
                         m.timeLastLogin = reader.ReadInt32();
                         mgr.mFamilyMember.Add(m);
+                        if (m.id == SocialNet.UserID)
+                        {
+                            mgr.mLocalPropersity = m.prosperity;
+                        }
                     }
                     if (mgr.openFamilMemberCallback != null)
                     {
