@@ -57,6 +57,8 @@ public class SVEventManager : MonoBehaviour, IUserBlobCallbacks2
         evt.endTime = endTime;
         _events[eventId] = evt;
         _eligibleTold.Add(eventId);
+        _activeTold.Remove(eventId);
+        _endingTold.Remove(eventId);
         if (OnEventEligible != null)
         {
             OnEventEligible(evt);
@@ -67,6 +69,12 @@ public class SVEventManager : MonoBehaviour, IUserBlobCallbacks2
 
     private void Update()
     {
+        // The events wait for the publisher session that their leaderboards are called in (the startup's sign-in opens it
+        // after the load), so that an event's first score reaches its leaderboard.
+        if (DapiClientV2.Singleton.CurrentSessionObject == null)
+        {
+            return;
+        }
         if (SVGameManager.Instance != null && SVGameManager.Instance.IsLoaded && !SVGameManager.VisitMode)
         {
             StartScheduledEvents();
@@ -91,14 +99,16 @@ public class SVEventManager : MonoBehaviour, IUserBlobCallbacks2
         return endTime > startTime;
     }
 
-    // Starts each event of the game data that is within its time span and not yet known to the player.
+    // Starts each event of the game data that is within its time span and not yet known to the player for this span (a
+    // span that repeats starts the event again).
     private void StartScheduledEvents()
     {
         long now = Now();
         foreach (ProtoEvent proto in SVProtoDatabase.GetDataByType<ProtoEvent>().Values)
         {
             long startTime, endTime;
-            if (!_events.ContainsKey(proto.id) && GetScheduledTime(proto, out startTime, out endTime) && now >= startTime && now < endTime)
+            if (GetScheduledTime(proto, out startTime, out endTime) && now >= startTime && now < endTime
+                && (!_events.ContainsKey(proto.id) || _events[proto.id].endTime <= startTime))
             {
                 StartEvent(proto.id, startTime, endTime);
             }
@@ -149,11 +159,12 @@ public class SVEventManager : MonoBehaviour, IUserBlobCallbacks2
         return evt != null && !evt.isCollected && now >= evt.startTime && now < evt.endTime && SVLevelManager.CurLevel >= evt.GetLevelUnlock();
     }
 
+    // The first active event that this run has told active (a restored one is not before its leaderboard is set up).
     public string GetFirstActiveEventId()
     {
         foreach (SVEvent evt in _events.Values)
         {
-            if (IsEventActive(evt.id))
+            if (_activeTold.Contains(evt.id) && IsEventActive(evt.id))
             {
                 return evt.id;
             }
@@ -290,11 +301,11 @@ public class SVEventManager : MonoBehaviour, IUserBlobCallbacks2
         }
     }
 
-    // Opens the event's manager dialog (named by the event data) and sets it up with the event.
+    // Opens the active event's manager dialog (named by the event data) and sets it up with the event.
     public void ShowEventManagerDialog(string eventId)
     {
         SVEvent evt = GetEventById(eventId);
-        if (evt == null || evt.Data == null || string.IsNullOrEmpty(evt.Data.managerDialogName) || SVUIManager.Instance == null)
+        if (evt == null || !IsEventActive(eventId) || evt.Data == null || string.IsNullOrEmpty(evt.Data.managerDialogName) || SVUIManager.Instance == null)
         {
             return;
         }

@@ -1,5 +1,5 @@
 // A HUD: finds its resource counters and keeps them in step with the player's currency; its event buttons show the active
-// event.
+// event, and go when it ends.
 using UnityEngine;
 
 public class SVHud : MonoBehaviour
@@ -17,6 +17,7 @@ public class SVHud : MonoBehaviour
     void Start()
     {
         SVEventManager.OnEventActive += OnEventActive;
+        SVEventManager.OnEventEnd += OnEventEnd;
         string activeEventId = SVEventManager.Instance == null ? null : SVEventManager.Instance.GetFirstActiveEventId();
         if (activeEventId != null)
         {
@@ -27,6 +28,7 @@ public class SVHud : MonoBehaviour
     void OnDestroy()
     {
         SVEventManager.OnEventActive -= OnEventActive;
+        SVEventManager.OnEventEnd -= OnEventEnd;
     }
 
     // The HUD's event buttons show the active event (a tap opens its dialog).
@@ -36,6 +38,14 @@ public class SVHud : MonoBehaviour
         {
             eventHud.Setup(activeEvent);
             eventHud.ShowEventHud(true);
+        }
+    }
+
+    private void OnEventEnd(SVEvent finishedEvent)
+    {
+        foreach (EventHUD eventHud in GetComponentsInChildren<EventHUD>(true))
+        {
+            eventHud.ShowEventHud(false);
         }
     }
 

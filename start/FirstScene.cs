@@ -341,7 +341,7 @@ public static class FirstScene
     // The events: the HUD's event button (a scene button that no code names) and the event's building on the farm (a world
     // object of the farm, which comes once the managers are there, before the loaded game's events start); both open the
     // active event's dialog. The event's intro card, whose go button accepts the event, and its leaderboard tab, whose rows
-    // are a scroll list, are prefabs that the data names.
+    // are a scroll list and whose label of the player's rank has its text key, are prefabs that the data names.
     static void Events(MarketHud hud)
     {
         var button = Fill(Child<EventOfferHUD>(hud, "Event").gameObject, typeof(EventOfferHUD));
@@ -355,6 +355,7 @@ public static class FirstScene
         intro.SetActive(true);
         var leaderboard = Fill(Resources.Load<GameObject>("EventLeaderboardPanel"), typeof(EventLeaderboardPanel), typeof(SVSimpleStreamingScrollPanel));
         leaderboard.GetComponent<SVSimpleStreamingScrollPanel>().CellPrefab = Prefab("EventLeaderboardRow", typeof(EventLeaderboardTableCell));
+        leaderboard.GetComponent<EventLeaderboardPanel>().YourRankLabel.LocKey = "Event003_Leaderboard_YourRank";
         leaderboard.SetActive(true);
     }
 

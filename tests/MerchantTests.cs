@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
+using CYRINO.Dravalin.ZLocalization;
 using UnityEngine;
 
 // The event merchant's orders and the event's leaderboard, the market's own level, the market's house (the mills: FarmTests).
@@ -13,7 +14,9 @@ public class MerchantTests : Scene
 
     // The event, within its time, for a player online (its leaderboard needs the connection): the event's building, tapped,
     // shows the event's intro, whose go button takes the player in; then the HUD's event button opens the event's dialog.
-    // Its orders tab, then its leaderboard tab with the server's ranks; at the next start the building opens the dialog.
+    // Its orders tab (the player's first score is on the board before any order: the goal is the leader's), then its
+    // leaderboard tab with the server's ranks and the player's; at the next start the building opens the dialog; at the
+    // event's end the HUD's button goes and the building shows the event closed.
     [Fact]
     public void EventMerchantOffersComeFromItsSourcesAndASoldOfferIsReplacedByANewItemAndRanksThePlayer()
     {
@@ -27,6 +30,8 @@ public class MerchantTests : Scene
         Assert.True(SVEventManager.GetScheduledTime(SVProtoDatabase.GetDataByTypeAndId<ProtoEvent>("Event001"), out start, out end));
         SVTime.FeatureOffsets[SVEventManager.FeatureTime] = start + 3600 - SVTime.CurrentUnix();
         EngineLoop.Run(2);
+        var scores = server.Dapi.Scores;
+        Assert.True(Pump(() => scores.TryGetValue("Event001/Tier1", out var board) && board.TryGetValue(Me.ToString(), out var mine) && mine.Key == 0));
         var merchant = EventMerchantComponent.Instance;
         var building = GameObject.Find("EventBuilding");
         SVTouchBehavior.DispatchToObject(new SVTapEvent(), building);
@@ -38,7 +43,9 @@ public class MerchantTests : Scene
         var dialog = Object.FindObjectOfType<EventMainDialog>();
         dialog.Tabs[0].SendMessage("OnClick");
         EngineLoop.Step();
-        var cells = Object.FindObjectOfType<EventOfferPanel>().OfferCellAnchors.Select(a => a.GetComponentInChildren<EventOfferCell>()).ToArray();
+        var panel = Object.FindObjectOfType<EventOfferPanel>();
+        Assert.True(Pump(() => panel.GoalLabel.text == ZLoc.T2("Dialogs", "Event003_OrderBoard_NextGoal_First")));
+        var cells = panel.OfferCellAnchors.Select(a => a.GetComponentInChildren<EventOfferCell>()).ToArray();
 
         // The merchant offers the unlocked items of its sources (bread is above the level), sized to the points aimed at.
         var offers = merchant.GetOffers();
@@ -63,13 +70,15 @@ public class MerchantTests : Scene
 
         // The points reach the event's leaderboard on the server, where another player has more: the leaderboard tab lists
         // both, the other first.
-        var scores = server.Dapi.Scores;
-        Assert.True(Pump(() => scores.TryGetValue("Event001/Tier1", out var board) && board.TryGetValue(Me.ToString(), out var mine) && mine.Key == 10));
+        Assert.True(Pump(() => scores["Event001/Tier1"][Me.ToString()].Key == 10));
         scores["Event001/Tier1"]["300000003"] = new KeyValuePair<long, string>(25, null);
         dialog.Tabs[1].SendMessage("OnClick");
         Assert.True(Pump(() => dialog.GetComponentsInChildren<EventLeaderboardTableCell>().Length == 2));
         var rows = dialog.GetComponentsInChildren<EventLeaderboardTableCell>().OrderBy(r => r.rankLabel.text);
         Assert.Equal(new[] { ("1", "25"), ("2", "10") }, rows.Select(r => (r.rankLabel.text, r.scoreLabel.text)));
+        var yourRank = Object.FindObjectOfType<EventLeaderboardPanel>().YourRankLabel;
+        Assert.True(Pump(() => yourRank.gameObject.activeSelf));
+        Assert.Equal(ZLoc.T2("Dialogs", "Event003_Leaderboard_YourRank", "amount", 2L, "maxAmount", 2L), yourRank.label.text);
 
         // At the next start, still within the event's time, the event's building opens the dialog (the intro was seen).
         SVGameManager.Instance.SendMessage("OnApplicationPause", true);
@@ -81,6 +90,21 @@ public class MerchantTests : Scene
         SVTouchBehavior.DispatchToObject(new SVTapEvent(), GameObject.Find("EventBuilding"));
         EngineLoop.Step();
         Assert.NotNull(Object.FindObjectOfType<EventMainDialog>());
+
+        // At the event's end the HUD's event button goes (a tap opens nothing), and the building shows the event closed.
+        Closed();
+        var button = MarketHud.Instance.transform.Find("Event");
+        Assert.True(button.GetComponent<EventOfferHUD>().HudContainer.activeSelf);
+        SVTime.FeatureOffsets[SVEventManager.FeatureTime] = end - SVTime.CurrentUnix();
+        EngineLoop.Run(2);
+        Assert.False(button.GetComponent<EventOfferHUD>().HudContainer.activeSelf);
+        button.SendMessage("OnClick");
+        EngineLoop.Run(2);
+        Assert.Null(Object.FindObjectOfType<EventMainDialog>());
+        SVTouchBehavior.DispatchToObject(new SVTapEvent(), GameObject.Find("EventBuilding"));
+        EngineLoop.Step();
+        Assert.Null(Object.FindObjectOfType<EventMainDialog>());
+        Assert.Equal(ZLoc.T2("Dialogs", "EventNotAvailable_Title"), Object.FindObjectOfType<GenericLockedPanel>().Title.text);
         server.Stop();
     }
 
