@@ -56,9 +56,14 @@ public class Employee : MonoBehaviour
         isVisit = visit;
     }
 
-    // The work button at a friend's shop: the star panel, whose stars' work buttons send one of them to work here.
+    // The work button at a friend's shop: the star panel, whose stars' work buttons send one of them to work here. A shop
+    // takes one star at a time: with work running there the dialog only shows it.
     void OnWork()
     {
+        if (Info != null)
+        {
+            return;
+        }
         SVUIManager.Instance.OpenDialog(MarketHud.Instance.starNpcDialog);
     }
 

@@ -93,6 +93,8 @@ public static class FirstScene
         SceneObject("ToolInteractController", typeof(ToolInteractController));
         MiniGames(hud);
         MagicCards(hud);
+        CatchCowButtons(hud);
+        BuyRoleButtons(hud);
     }
 
     // The icon manager's new register dialog (the dress-up) holds its gender checkboxes (a radio pair that tells the dress-up
@@ -160,6 +162,24 @@ public static class FirstScene
         var confirm = Child<UIButtonMessage>(game.ConfirmDialog.transform, "ConfirmButton");
         confirm.target = game.ConfirmDialog.gameObject;
         confirm.functionName = "OnConfirm";
+    }
+
+    // The catch-the-cow game's buttons: the throw, on its ready part, and the pull, on its caught part.
+    static void CatchCowButtons(MarketHud hud)
+    {
+        var card = hud.transform.Find("GameCenter").GetComponent<SVButtonOpenDialog>().dialogPrefab.GetComponent<GameCenterUI>().GameCardPrefab;
+        var game = card.GetComponent<GameCenterCard>().catchCowDialog.GetComponent<CatchCow>();
+        Button(Child<UIButtonMessage>(game.readyObj.transform, "ThrowButton"), game.gameObject, "OnCatchClick");
+        Button(Child<UIButtonMessage>(game.catchedObj.transform, "PullButton"), game.gameObject, "OnCatchedClick");
+    }
+
+    // The character dialog's buy-role button opens the buy-role dialog, whose buy button buys the role shown.
+    static void BuyRoleButtons(MarketHud hud)
+    {
+        var roles = hud.CharacterDialog.GetComponent<JueseUpDialog>();
+        Button(Child<UIButtonMessage>(roles, "BuyRoleButton"), roles.gameObject, "OpenBuyRoleDialog");
+        var buy = roles.buyRoleDialogPrefab.GetComponent<BuyRoleDialog>();
+        Button(buy.buyButton.AddComponent<UIButtonMessage>(), buy.gameObject, "OnBuyRole");
     }
 
     // The UI root with the UI manager and camera, and what lies over every screen.
@@ -624,7 +644,37 @@ public static class FirstScene
         var parks = Child<MarketParksManager>(market, "Parks");
         parks.CurSupermarket = market;
         parks.ParkPrefab = Prefab("Park", typeof(MarketParkControl));
+        ParkParts(parks.ParkPrefab.GetComponent<MarketParkControl>());
         Child<EmployeeManager>(market, "Employees");
+        // A booth's dialog (its prefab, loaded by its path) has the work button.
+        var employeeHud = Resources.Load<SVDialog>("prefab_res/Resources/supermarket/EmployeeHud");
+        Button(Child<UIButtonMessage>(employeeHud, "WorkButton"), employeeHud.gameObject, "OnWork");
+    }
+
+    // A park: its locked part (its art and the line that tells whether it can be unlocked) takes the tap that unlocks it,
+    // by its unlock panel's button; its idle part the tap that upgrades it (the player's, by its upgrade dialog's button) or
+    // parks a car there (a friend's, by the idle car's button in the cars' dialog).
+    static void ParkParts(MarketParkControl park)
+    {
+        Child<UISprite>(park.Lock.transform, "bg");
+        Child<UILabel>(park.Lock.transform, "desc");
+        Button(park.Lock.AddComponent<UIButtonMessage>(), park.gameObject, "OnUnlockPark");
+        Button(park.Idle.AddComponent<UIButtonMessage>(), park.gameObject, "OnPark");
+        var unlock = Fill(park.parkUnlockPanel, typeof(MarketParkUnlockPanel));
+        Button(Child<UIButtonMessage>(unlock.transform, "UnlockButton"), unlock, "OnUnlock");
+        unlock.SetActive(true);
+        var upgrade = park.ParkUpGradeDialog.GetComponent<MarketParkUpGradePanel>();
+        Button(upgrade.btnUpGrade.AddComponent<UIButtonMessage>(), upgrade.gameObject, "OnConfirm");
+        var car = Fill(park.CarsIdelDialog.GetComponent<MarketCarsIdlePanel>().CarItem, typeof(MarketCarIdleItem));
+        Button(Child<UIButtonMessage>(car.transform, "ParkButton"), car, "OnPark");
+        car.SetActive(true);
+    }
+
+    // A button that calls its target's handler.
+    static void Button(UIButtonMessage button, GameObject target, string handler)
+    {
+        button.target = target;
+        button.functionName = handler;
     }
 
     static readonly string[] ShelfParts = { "Guizi bingxiangjia Boli", "Guizi Boli", "Huojia Boli geban", "Huojia Boli geban", "Shuiguo ShuiguoBg" };

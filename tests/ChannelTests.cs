@@ -85,4 +85,42 @@ public class ChannelTests : Scene
         Assert.False(pilot._icon.IsLock);
         server.Stop();
     }
+
+    // The China channel's parks (reputation level 8): the player taps a locked park and its unlock panel's button, pays the
+    // park's coins and the server opens it; at a friend's market the player taps the friend's open park and the idle car's
+    // button in the cars' dialog, and the server parks the car there.
+    [Fact]
+    public void ParkIsUnlockedAndAFriendsParkTakesTheCarByTaps()
+    {
+        server = RegisteredChinaPlayer();
+        var me = server.State.Find((long)SocialNet.UserID);
+        SuperMarketMgr.AddPrise(MarketConfManager.instance.GetPriseDataByPriseLevel(MarketConst.ParkUnlockLevel) - SuperMarketMgr.Instance.mPrise);
+        Closed();
+        System.Func<ulong, int, MarketParkControl> park = (owner, id) =>
+            System.Array.Find(Object.FindObjectsOfType<MarketParkControl>(), p => p.parkUid == owner && p.ParkId == id);
+        Assert.True(Pump(() => Object.FindObjectsOfType<MarketParkControl>().Length == me.Parks.Count));
+        InventoryHelper.Currency.SetCount("coin", 200);
+        park(SocialNet.UserID, 1).Lock.SendMessage("OnClick");
+        Object.FindObjectOfType<MarketParkUnlockPanel>().transform.Find("UnlockButton").SendMessage("OnClick");
+        Assert.True(Pump(() => park(SocialNet.UserID, 1).Idle.activeSelf));
+        Assert.True(me.Parks[0].Unlocked);
+        Assert.Equal(0, InventoryHelper.Currency.GetCount("coin"));
+
+        // The friend's market (a save like this player's), visited as the friend list's visit button asks.
+        me.Cars.Add(new GameServer.Car { Id = 1, Owner = me.Id, BuyTime = 1 });
+        var friend = server.State.Get(300000003);
+        SVGameManager.Instance.SaveUserBlob(true);
+        var saved = new SVBlobIO(SVGameManager.UserBlobName);
+        saved.ReadContentsFromLocalStorageImmediate(false);
+        friend.Record = saved.CompressedContents;
+        friend.Parks[0].Unlocked = true;
+        MarketVisitOthersManager.Instance.Visit((ulong)friend.Id, VisitFocusArea.Parks);
+        Assert.True(Pump(() => park((ulong)friend.Id, 1)?.Idle.activeSelf == true));
+        park((ulong)friend.Id, 1).Idle.SendMessage("OnClick");
+        Assert.True(Pump(() => Object.FindObjectOfType<MarketCarIdleItem>() != null));
+        Object.FindObjectOfType<MarketCarIdleItem>().transform.Find("ParkButton").SendMessage("OnClick");
+        Assert.True(Pump(() => park((ulong)friend.Id, 1).Work.activeSelf));
+        Assert.Same(me.Cars[0], friend.Parks[0].Car);
+        Assert.Null(RalmeBex.FamilyNetTip.instance);
+    }
 }

@@ -47,13 +47,22 @@ public class EmployeeTests : Scene
         EmployeeManager.Instance.VisitBtn_cache.Values.Single().listener.gameObject.SendMessage("OnClick");
         var apply = EmployeeManager.Instance.Employeeobj.GetComponent<Employee>();
         Assert.Equal((Friend, booth.id, true), (apply.UserId, apply.ShopId, apply.isVisit));
-        apply.SendMessage("OnWork");
+        apply.transform.Find("WorkButton").SendMessage("OnClick");
         UnityEngine.Object.FindObjectsOfType<MarketStarNpcPanelCell>().Single(c => c.starConfig == star).SendMessage("OnClickWork");
         Assert.True(Pump(() => EmployeeNetAssist.workStarList?.Count == 1));
         var work = Assert.Single(server.State.Works);
         Assert.Equal((Friend, Me, booth.id, star.id, 1), (work.Employer, work.Employee, work.ShopId, work.StarId, work.StarLevel));
         Assert.Equal((Friend, star.id, booth.id), (EmployeeNetAssist.workStarList[0].EmployerID, EmployeeNetAssist.workStarList[0].starID, EmployeeNetAssist.workStarList[0].shopID));
         Assert.Null(EmployeeManager.Instance.Employeeobj);
+
+        // The busy shop's booth shows the work, and its dialog sends no other star there.
+        EmployeeManager.Instance.VisitBtn_cache.Values.Single().listener.gameObject.SendMessage("OnClick");
+        var busy = EmployeeManager.Instance.Employeeobj.GetComponent<Employee>();
+        Assert.Equal(star.id, busy.Info.starID);
+        busy.transform.Find("WorkButton").SendMessage("OnClick");
+        EngineLoop.Run(3);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<MarketStarNpcPanel>());
+        Assert.Single(server.State.Works);
 
         work.EndAt = ServerState.NowMs();
         Restart();

@@ -82,20 +82,26 @@ public class MiniGameTests : Scene
         var game = CatchCowiOS.Instance;
         int keys = Currency.GetCount("key");
 
-        Assert.True(EngineLoop.RunUntil(() => game.GetCatchedCow() != null, 600));
-        game.SendMessage("OnCatchClick");
-        Assert.True(EngineLoop.RunUntil(() => game.state == CatchCowState.CATCHED, 60));
-        int worth = int.Parse(game.GetCatchedCow().GetComponent<CowBehaivor>().scoreLabel.text);
-        Assert.Contains(worth, new[] { 1, 2, 3, 10 });
-        int pulls = 0;
-        while (pulls < 200 && game.state == CatchCowState.CATCHED)
+        // The day's three free throws each catch a cow that comes: the first is pulled in, the others get away.
+        for (int throws = 0; throws < 3; throws++)
         {
-            game.SendMessage("OnCatchedClick");
-            pulls++;
+            Assert.True(EngineLoop.RunUntil(() => game.state == CatchCowState.READY && game.GetCatchedCow() != null, 600));
+            game.readyObj.transform.Find("ThrowButton").SendMessage("OnClick");
+            Assert.True(EngineLoop.RunUntil(() => game.state == CatchCowState.CATCHED, 60));
+            if (throws > 0) continue;
+            int worth = int.Parse(game.GetCatchedCow().GetComponent<CowBehaivor>().scoreLabel.text);
+            Assert.Contains(worth, new[] { 1, 2, 3, 10 });
+            int pulls = 0;
+            while (pulls < 200 && game.state == CatchCowState.CATCHED)
+            {
+                game.catchedObj.transform.Find("PullButton").SendMessage("OnClick");
+                pulls++;
+            }
+            int needed = (worth < 10 ? 2 * worth : 31) * 3;
+            Assert.InRange(pulls, needed, needed + 1);
+            Assert.True(EngineLoop.RunUntil(() => Currency.GetCount("key") == keys + worth, 300));
         }
-        int needed = (worth < 10 ? 2 * worth : 31) * 3;
-        Assert.InRange(pulls, needed, needed + 1);
-        Assert.True(EngineLoop.RunUntil(() => Currency.GetCount("key") == keys + worth, 300));
+        Assert.All(game.lifeObjs, life => Assert.False(life.activeSelf));
         server.Stop();
     }
 

@@ -96,13 +96,26 @@ public class RoleTests : Scene
         page.SendMessage("OnStartNewGame");
         Assert.True(EngineLoop.RunUntil(() => page == null, 100));
 
+        // At the next start the registration dialog shows the man chosen, its start button lets the player in, and the
+        // dress-up opens again.
         Restart();
+        Assert.Equal(13, GameRegister.Instance.currentSelectCard._icon.id);
+        GameRegister.Instance.SendMessage("OnStartGame");
+        Assert.True(EngineLoop.RunUntil(() => GameRegister.Instance == null, 100));
         SuperMarketMgr.AddPrise(MarketConfManager.instance.GetPriseDataByPriseLevel(5) - SuperMarketMgr.Instance.mPrise);
         Closed();
         Tap("OnSkill");
         var shown = MarketSkillPanel.Instance.PlayerParent.GetChild(0);
         Assert.Equal("Role_Dianyuan_Boy(Clone)", shown.name);
         Assert.Equal(new[] { false, true }, shown.GetComponent<PlayerSuitCloth>().hairList.ConvertAll(h => h.hairPart.gameObject.activeSelf));
+        EngineLoop.Run(10);
+        Closed();
+        Tap("OnBack");
+        GameObject.Find("FarmFriendsButton").SendMessage("OnClick");
+        Assert.True(Pump(() => Haoyou.Instance != null));
+        Haoyou.Instance.SendMessage("OnChangeRole");
+        EngineLoop.Run(3);
+        Assert.NotNull(LTCharactor.Instance);
         server.Stop();
     }
 
@@ -175,8 +188,16 @@ public class RoleTests : Scene
         }
         Assert.Equal("2", dialog.label_level.text);
 
-        dialog.SendMessage("OpenBuyRoleDialog");
-        Assert.NotNull(Object.FindObjectOfType<BuyRoleDialog>());
+        // The buy-role dialog shows the first locked role of the shop (Bear Er, 200 keys), which its buy button buys.
+        dialog.transform.Find("BuyRoleButton").SendMessage("OnClick");
+        EngineLoop.Step();
+        var buy = Object.FindObjectOfType<BuyRoleDialog>();
+        Assert.Equal(("200现金购买", "本次需支付资费200元，是否确认支付"), (buy.label_buyCost.text, buy.label_message.text));
+        Assert.True(buy.buyButton.activeSelf);
+        InventoryHelper.Currency.SetCount("key", 200);
+        buy.buyButton.SendMessage("OnClick");
+        Assert.False(JueseDataManager.GetRoleList().Find(r => r.costType == "key").IsLock);
+        Assert.Equal(0, InventoryHelper.Currency.GetCount("key"));
         server.Stop();
     }
 

@@ -466,10 +466,10 @@ public class SupermarketTests : Scene
         var park = ParkSystemManager.Instance.GetParkById(1);
         var cost = MarketConfManager.instance.GetParkConf(park.id, park.level).upgradeCurrency;
         InventoryHelper.Currency.Add(cost.key, cost.amount - Count(cost.key), "test");
-        UnityEngine.Object.FindObjectsOfType<MarketParkControl>().Single(p => p.ParkId == 1).SendMessage("OnPark");
+        UnityEngine.Object.FindObjectsOfType<MarketParkControl>().Single(p => p.ParkId == 1).Idle.SendMessage("OnClick");
         EngineLoop.Run(3);
 
-        Find<MarketParkUpGradePanel>().SendMessage("OnConfirm");
+        Find<MarketParkUpGradePanel>().btnUpGrade.SendMessage("OnClick");
         Assert.True(Pump(() => park.level == 2, 20000));
         Assert.Equal(0, Count(cost.key));
         Assert.Equal(2, server.State.Find(Me).Parks[0].Level);

@@ -470,10 +470,12 @@ namespace GameServer
             return false;
         }
 
-        private void WriteParks(Wire w, Player owner)
+        // A player's parks, or the one park that a call changed (the client puts it in place of its old one).
+        private void WriteParks(Wire w, Player owner, Park changed = null)
         {
-            w.Long(owner.Id).Byte(owner.Parks.Count);
-            foreach (Park k in owner.Parks)
+            List<Park> parks = changed == null ? owner.Parks : new List<Park> { changed };
+            w.Long(owner.Id).Byte(parks.Count);
+            foreach (Park k in parks)
             {
                 w.Int(k.Id).Int(k.Level).Byte(k.Unlocked ? 1 : 0).Int(k.Car == null ? -1 : k.Car.Id);
                 if (k.Car == null) continue;
@@ -498,6 +500,7 @@ namespace GameServer
         private bool HandleParks(Player me, uint id, Wire r, Lite answer)
         {
             Player host = null;
+            Park changed = null;
             switch (id)
             {
                 case 657744:                       // one more car place
@@ -523,6 +526,7 @@ namespace GameServer
                         return true;
                     }
                     park.Car = car;
+                    changed = park;
                     car.ParkOwner = host.Id;
                     car.ParkId = parkId;
                     car.ParkStart = ServerState.NowMs();
@@ -586,13 +590,14 @@ namespace GameServer
                     if (id == 657752) park.Level++;
                     else park.Unlocked = true;
                     host = me;
+                    changed = park;
                     break;
                 }
                 default:
                     return false;
             }
             answer.Module(651, w => WriteCars(w, me));
-            if (host != null) answer.Module(650, w => WriteParks(w, host));
+            if (host != null) answer.Module(650, w => WriteParks(w, host, changed));
             return true;
         }
 
@@ -633,10 +638,11 @@ namespace GameServer
                     answer.Module(671, w => WriteWorkInfo(w, me, employer));
                     return true;
                 }
-                case 657778:                       // send an own star to work at a player's shop
+                case 657778:                       // send an own star to work at a player's shop (one star a shop)
                 {
                     Work x = new Work { Employer = r.Long(), Employee = me.Id, ShopId = r.Int(), StarId = r.Int(), StarLevel = r.Int() };
-                    if (state.Works.Any(o => o.Employee == me.Id && o.StarId == x.StarId) || state.Find(x.Employer) == null)
+                    if (state.Works.Any(o => o.Employee == me.Id && o.StarId == x.StarId || o.Employer == x.Employer && o.ShopId == x.ShopId)
+                        || state.Find(x.Employer) == null)
                     {
                         answer.Result = 1;
                         return true;

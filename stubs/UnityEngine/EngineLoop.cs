@@ -230,24 +230,30 @@ namespace UnityEngine
                     if ((ft == typeof(GameObject) || IsScript(ft)) && SetByCode(f)) continue;
                     if (!shells.Contains(ft) && Array.Exists(owners, o => ft.IsAssignableFrom(o) && IsScript(o))) continue;
                     heldScripts.TryGetValue((t, f.Name), out var scripts);
-                    var v = Make(ft, f.Name, owner, depth, scripts);
+                    var v = Make(ft, f.Name, owner, depth, scripts, null, CopiedByCode(f));
                     if (v != null) f.SetValue(target, v);
                 }
             }
         }
 
-        internal static Object Make(Type ft, string name, GameObject owner, int depth = 0, Type[] scripts = null, Action<Object> init = null)
+        internal static Object Make(Type ft, string name, GameObject owner, int depth = 0, Type[] scripts = null, Action<Object> init = null, bool template = false)
         {
             if (ft.IsAbstract) return null;
             if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
             {
                 // A part lies in its owner, in a place of its own (a copy of the owner has its own); a field of a shell's
                 // type (a dialog's frame) holds another prefab, an asset that every copy of the owner shares. It comes
-                // alive when it is whole.
+                // alive when it is whole; but a part that the game copies is a prefab, whose place stays inactive: only
+                // its copies come alive.
                 bool asset = shells.Contains(ft);
                 var go = asset ? Resources.Template(name) : new GameObject(name) { placeholder = true };
                 go.activeSelfFlag = false;
-                if (owner != null && !asset) go.transform.SetParent(Child(owner.transform, name), false);
+                if (owner != null && !asset)
+                {
+                    var place = Child(owner.transform, name);
+                    place.gameObject.activeSelfFlag = !template;
+                    go.transform.SetParent(place, false);
+                }
                 var c = ft == typeof(GameObject) ? null : Add(go, ft, depth + 1);
                 go.blank = true;   // the script of the field's type does not count
                 foreach (var s in scripts ?? Type.EmptyTypes) Add(go, s, depth + 1);
@@ -263,18 +269,25 @@ namespace UnityEngine
         // An object or script field that the game's code sets holds what the game makes or finds when it runs (the shelf
         // a panel is opened for, the bubble shown now, a fallback made when empty): the prefab leaves it empty.
         static readonly Dictionary<Module, HashSet<int>> setFields = new Dictionary<Module, HashSet<int>>();
-        static bool SetByCode(FieldInfo f)
+        static readonly Dictionary<Module, HashSet<int>> copiedFields = new Dictionary<Module, HashSet<int>>();
+        static readonly Dictionary<Module, HashSet<int>> usedFields = new Dictionary<Module, HashSet<int>>();
+        static bool SetByCode(FieldInfo f) { return Uses(f, setFields); }
+        // An object or script field that its script only copies (Instantiate, NGUITools.AddChild), and the game uses no
+        // other way, holds a prefab (one that the script also shows, hides or copies beside itself is a part of its own).
+        static bool CopiedByCode(FieldInfo f) { return (f.FieldType == typeof(GameObject) || IsScript(f.FieldType)) && Uses(f, copiedFields) && !Uses(f, usedFields); }
+        static bool Uses(FieldInfo f, Dictionary<Module, HashSet<int>> uses)
         {
             var module = f.Module;
             lock (setFields)
-                if (!setFields.TryGetValue(module, out var set)) setFields[module] = set = StoredFields(module);
-            return setFields[module].Contains(f.MetadataToken);
+                if (!setFields.ContainsKey(module)) setFields[module] = StoredFields(module, copiedFields[module] = new HashSet<int>(), usedFields[module] = new HashSet<int>());
+            return uses[module].Contains(f.MetadataToken);
         }
 
         static OpCode[] oneByte, twoByte;
         static readonly OpCode[] linkSources = { OpCodes.Call, OpCodes.Callvirt, OpCodes.Newobj, OpCodes.Ldarg_1, OpCodes.Ldarg_2, OpCodes.Ldarg_3, OpCodes.Ldarg_S, OpCodes.Ldarg };
-        // The fields of the module that its methods store to (stfld in their IL).
-        static HashSet<int> StoredFields(Module module)
+        // The fields of the module that its methods store to (stfld in their IL); the object fields that a script copies (its
+        // own field loaded, or its object, just before a copy call) and those loaded for anything else.
+        static HashSet<int> StoredFields(Module module, HashSet<int> copied, HashSet<int> used)
         {
             if (oneByte == null)
             {
@@ -296,10 +309,38 @@ namespace UnityEngine
                     byte[] il;
                     try { il = m.GetMethodBody()?.GetILAsByteArray(); } catch (Exception) { continue; }
                     var last = OpCodes.Nop;
+                    int loaded = 0;
+                    bool own = false;
                     for (int i = 0; il != null && i < il.Length; )
                     {
                         var op = il[i] == 0xfe ? twoByte[il[i + 1]] : oneByte[il[i]];
                         i += op.Size;
+                        int field = 0;
+                        bool copy = false, ownField = false;
+                        if (op == OpCodes.Ldfld || op == OpCodes.Call || op == OpCodes.Callvirt)
+                        {
+                            try
+                            {
+                                Type[] targs = t.IsGenericType ? t.GetGenericArguments() : null, margs = m.IsGenericMethod ? m.GetGenericArguments() : null;
+                                if (op == OpCodes.Ldfld)
+                                {
+                                    var f = module.ResolveField(BitConverter.ToInt32(il, i), targs, margs);
+                                    if (typeof(Object).IsAssignableFrom(f.FieldType) && f.Module == module) (field, ownField) = (f.MetadataToken, f.DeclaringType.IsAssignableFrom(Outer(t)));
+                                }
+                                else
+                                {
+                                    var callee = module.ResolveMethod(BitConverter.ToInt32(il, i), targs, margs);
+                                    int n = callee.GetParameters().Length;
+                                    copy = own && (callee.DeclaringType == typeof(Object) && callee.Name == "Instantiate" && n == 1
+                                        || callee.DeclaringType == typeof(NGUITools) && callee.Name.StartsWith("AddChild") && n == 2);
+                                    if (callee.Name == "get_gameObject") (field, ownField) = (loaded, own);
+                                }
+                            }
+                            catch (Exception) { }
+                        }
+                        if (loaded != 0 && copy) copied.Add(loaded);
+                        else if (loaded != 0 && field != loaded) used.Add(loaded);
+                        (loaded, own) = (field, ownField);
                         if (op == OpCodes.Stfld && last != OpCodes.Ldnull)   // clearing a field is no link
                         {
                             try
