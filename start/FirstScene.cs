@@ -442,15 +442,25 @@ public static class FirstScene
     }
 
     // The family panel's task page opens the day's chests: the dialog counts the chests opened, its nine chests (boxNum)
-    // open as the player taps them. The page's tasks know their panel (closed when a task sends the player off). The page
-    // shows when its tab is tapped (the tab with the red point of the day's chests).
+    // open as the player taps them. The page's tasks know their panel (closed when a task sends the player off).
+    // The panel's five tabs lie side by side in its tab bar, each showing its page: the main page (the one the panel sets
+    // up as it starts) shows as the panel opens, the chat, task (the tab with the red point of the day's chests), members
+    // and welfare pages when their tab is tapped.
     static void FamilyTaskChests()
     {
         var panel = Resources.Load<SVDialog>("FamilyMainPanel").GetComponent<RalmeBex.FamilyMainPanel>();
         panel.renwu.parent = panel;
         panel.taskBtn = panel.tabTaskSelect.gameObject;
-        panel.tabTaskSelect.target = panel.renwu.gameObject;
-        panel.renwu.gameObject.SetActive(false);
+        var bar = new GameObject("Tabs");
+        bar.transform.SetParent(panel.transform, false);
+        foreach (var (tab, page) in new (GameObject, Component)[] { (panel.jiazuBtn, panel.info), (panel.chatBtn, panel.liaotian),
+            (panel.taskBtn, panel.renwu), (panel.memberBtn, panel.chengyuan), (panel.fuliBtn, panel.fuli) })
+        {
+            tab.transform.SetParent(bar.transform, false);
+            Fill(tab, typeof(SVTab), typeof(RalmeBex.TabSelect)).GetComponent<RalmeBex.TabSelect>().target = page.gameObject;
+            tab.SetActive(true);
+            page.gameObject.SetActive(page == panel.info);
+        }
         var go = Fill(panel.renwu.OrderboardBonusRewardsDialogPrefab.gameObject, typeof(FamilyTaskBonusRewardsDialog));
         for (int i = 0; i < 9; i++) Fill(Child<Transform>(go.transform, "Box" + i).gameObject, typeof(FamilyTaskBonusReward)).SetActive(true);
         go.SetActive(true);
@@ -536,6 +546,13 @@ public static class FirstScene
         welfare.fuliGift.giftType = RalmeBex.FamilyGiftType.WelfareGift;
         // The daily gifts wake once the page has the server's date (they go by its day).
         foreach (var gift in new[] { welfare.signGift, welfare.fuliGift, welfare.rankGift }) gift.enabled = false;
+        // A gift's take button tells its gift, with itself (the weekly gift marks its button taken).
+        foreach (var gift in welfare.weekGiftBtn.Concat(new[] { welfare.signGift, welfare.fuliGift, welfare.rankGift }))
+        {
+            var message = gift.positveBtn.AddComponent<UIButtonMessage>();
+            message.target = gift.gameObject;
+            message.functionName = "OnCollect";
+        }
         welfare.jz_RankBonusDialog = Prefab("jz_RankBonusDialog", typeof(SVDialog), typeof(RankAwardPanle)).GetComponent<SVDialog>();
     }
 

@@ -24,21 +24,34 @@ public class FamilyTests : Scene
         return SVUIManager.Instance.GetOpenDialogs().Any(d => d.GetComponent<T>() != null);
     }
 
-    // The family's panel once it has opened and listed the members (no family request of the game is then waiting: the
-    // family requests share one waiting answer).
+    // The family's panel once it has opened (on its main page; the family's info and members came before it opened).
     static RalmeBex.FamilyMainPanel Family()
     {
         Assert.True(Pump(() => IsOpen<RalmeBex.FamilyMainPanel>(), 20000));
-        var main = Open<RalmeBex.FamilyMainPanel>();
+        return Open<RalmeBex.FamilyMainPanel>();
+    }
+
+    // The panel's members tab tapped, once its page lists the members (no family request of the game is then waiting:
+    // the family requests share one waiting answer).
+    static FamilyMemberItem[] Members(RalmeBex.FamilyMainPanel main)
+    {
+        main.memberBtn.SendMessage("OnClick");
         Assert.True(Pump(() => main.chengyuan.grid.GetComponentsInChildren<FamilyMemberItem>().Length == RalmeBex.FamilyInfoMgr.Instance.mFamilyInfo.memberAmount, 20000));
-        return main;
+        return main.chengyuan.grid.GetComponentsInChildren<FamilyMemberItem>();
+    }
+
+    // The panel's chat tab tapped: the family chat.
+    static FamilyChatScript Chat(RalmeBex.FamilyMainPanel main)
+    {
+        main.chatBtn.SendMessage("OnClick");
+        EngineLoop.Step();
+        return main.liaotian.GetComponent<FamilyChatScript>();
     }
 
     // Back on the market, the family's house tapped again.
     static RalmeBex.FamilyMainPanel FamilyAgain()
     {
-        SVUIManager.Instance.CloseAllDialogs(false);
-        EngineLoop.Run(3);
+        Closed();
         TapTheFamilyHouse();
         return Family();
     }
@@ -62,10 +75,10 @@ public class FamilyTests : Scene
         Assert.Equal(("Bears", "1/20"), (item.familyName.text, item.familyCount.text));
         item.SendMessage("OnApply");
         var main = Family();
-        Assert.Contains(main.chengyuan.grid.GetComponentsInChildren<FamilyMemberItem>(), m => m.roleName.text == "Other" + A && m.roleJob.text == "族长");
+        Assert.Contains(Members(main), m => m.roleName.text == "Other" + A && m.roleJob.text == "族长");
 
         // A line said in the family chat reaches A.
-        var chat = main.liaotian.GetComponent<FamilyChatScript>();
+        var chat = Chat(main);
         chat.msgInput.text = "hello bears";
         chat.OnSend();
         Assert.Equal("hello bears", ChatMsg.Parse(a.ReadModule(822).ReadString16()).msg);
@@ -86,15 +99,13 @@ public class FamilyTests : Scene
         Assert.Equal("12", Open<RedPacketList>().diamondNum.text);
         EngineLoop.Run(300);
         Assert.Equal(92, InventoryHelper.Currency.GetCount("key"));
-        main = FamilyAgain();
-        main.liaotian.GetComponent<FamilyChatScript>().SendMessage("OnRush");
+        Chat(FamilyAgain()).SendMessage("OnRush");
         Assert.True(Pump(() => IsOpen<RedPacketList>(), 20000));
         EngineLoop.Run(300);
         Assert.Equal(92, InventoryHelper.Currency.GetCount("key"));
 
         // Leaving: the player's own row asks, the tip confirms; the server and the game drop the family.
-        main = FamilyAgain();
-        main.chengyuan.grid.GetComponentsInChildren<FamilyMemberItem>().Single(m => m.role.id == (ulong)Me).SendMessage("QuitFamily");
+        Members(FamilyAgain()).Single(m => m.role.id == (ulong)Me).SendMessage("QuitFamily");
         Open<RalmeBex.FamilyInfoTip>().SendMessage("OnOk");
         Assert.True(Pump(() => RalmeBex.FamilyInfoMgr.Instance.mFamilyInfo.id == 0, 20000));
         Assert.Equal(new[] { A }, game.State.Families.Values.Single().Members);
@@ -113,7 +124,7 @@ public class FamilyTests : Scene
 
         // The list's one-tap apply joins the family it recommends: its panel opens with both members.
         Open<RalmeBex.FamilyListPanel>().SendMessage("OnDirectlyApply");
-        Family();
+        Assert.Equal(2, Members(Family()).Length);
         Assert.Equal(2, game.State.Families.Values.Single().Members.Count);
         game.Stop();
     }
@@ -135,7 +146,7 @@ public class FamilyTests : Scene
     [Fact]
     public void FamilyChatLineShowsAndTheNextWaitsForTheCooldown()
     {
-        var chat = LeaderOfBears(out var game).liaotian.GetComponent<FamilyChatScript>();
+        var chat = Chat(LeaderOfBears(out var game));
         chat.msgInput.text = " hello family ";
         chat.OnSend();
         var row = Assert.Single(chat.grid.GetComponentsInChildren<ChatItemScript>());
@@ -252,7 +263,10 @@ public class FamilyTests : Scene
         int coins = Count("coin");
         bread.SendMessage("Submit");
         Assert.True(Pump(() => bread.jindu.text == "3/4" && main.renwu.grid.GetComponentsInChildren<RalmeBex.FamilyTaskItem>().Length == 5));
-        Assert.Equal(("2", "1000"), (main.info.familyLevel.text, main.chengyuan.grid.GetComponentsInChildren<FamilyMemberItem>().Single(m => m.role.id == (ulong)Me).rolepropersity.text));
+        main.jiazuBtn.SendMessage("OnClick");
+        Assert.Equal("2", main.info.familyLevel.text);
+        Assert.Equal("1000", Members(main).Single(m => m.role.id == (ulong)Me).rolepropersity.text);
+        main.taskBtn.SendMessage("OnClick");
         bread.SendMessage("Submit");
         Assert.True(Pump(() => bread.jindu.text == "4/4"));
         Assert.True(bread.finish.activeSelf);
@@ -264,10 +278,10 @@ public class FamilyTests : Scene
         Assert.Equal(4, bears.TaskSubmits.Count);
 
         // The welfare page shows the member's 1005 and opens the weekly contribution gifts: the first gives its 500 coins.
-        main.SendMessage("OnFamilyWelfarer");
+        main.fuliBtn.SendMessage("OnClick");
         var week = main.fuli.weekGiftBtn[0];
         Assert.True(Pump(() => main.fuli.totalProsperty.text == "1005" && week.positveBtn.activeSelf && !IsOpen<RalmeBex.FamilyNetTip>()));
-        week.SendMessage("OnCollect", week.positveBtn);
+        week.positveBtn.SendMessage("OnClick");
         EngineLoop.Run(300);
         Assert.Equal(coins + 700, Count("coin"));
         game.Stop();
@@ -277,7 +291,7 @@ public class FamilyTests : Scene
     public void FamilyWelfarePageGivesTheSignInGiftAndTheWelfareOfTheLeadersJob()
     {
         var main = LeaderOfBears(out var game);
-        main.SendMessage("OnFamilyWelfarer");
+        main.fuliBtn.SendMessage("OnClick");
         var welfare = main.fuli;
         int coins = Count("coin");
 
@@ -286,7 +300,7 @@ public class FamilyTests : Scene
         foreach (var gift in new[] { welfare.signGift, welfare.fuliGift })
         {
             Assert.True(gift.positveBtn.activeSelf);
-            gift.SendMessage("OnCollect", gift.positveBtn);
+            gift.positveBtn.SendMessage("OnClick");
             Assert.True(Pump(() => gift.negtiveBtn.activeSelf && !IsOpen<RalmeBex.FamilyNetTip>()));
         }
         EngineLoop.Run(300);
@@ -297,8 +311,9 @@ public class FamilyTests : Scene
         Restart();
         Assert.True(Pump(() => SocketManager.IsOnline() && SVTime.HasServerTime, 20000));
         TapTheFamilyHouse();
-        welfare = Family().fuli;
-        Family().SendMessage("OnFamilyWelfarer");
+        main = Family();
+        main.fuliBtn.SendMessage("OnClick");
+        welfare = main.fuli;
         Assert.True(Pump(() => welfare.signGift.enabled && !IsOpen<RalmeBex.FamilyNetTip>()));
         Assert.False(welfare.signGift.positveBtn.activeSelf || welfare.fuliGift.positveBtn.activeSelf);
         game.Stop();
@@ -307,7 +322,7 @@ public class FamilyTests : Scene
     [Fact]
     public void FamilyRedPacketAsksForKeysWhenShortAndIsNotOfferedOffline()
     {
-        var chat = LeaderOfBears(out var game).liaotian.GetComponent<FamilyChatScript>();
+        var chat = Chat(LeaderOfBears(out var game));
         int keys = InventoryHelper.Currency.GetCount("key");
         Assert.True(keys < 120);
 
@@ -319,7 +334,7 @@ public class FamilyTests : Scene
         Assert.Equal(keys, InventoryHelper.Currency.GetCount("key"));
 
         // Offline no packet is offered.
-        chat = FamilyAgain().liaotian.GetComponent<FamilyChatScript>();
+        chat = Chat(FamilyAgain());
         game.Stop();
         Assert.True(Pump(() => !SocketManager.IsOnline(), 20000));
         EngineLoop.Run(3);

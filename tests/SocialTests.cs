@@ -270,8 +270,11 @@ public class SocialTests : Scene
         Assert.True(Pump(() => ChatManager.Instance.GetMsgData((ulong)Other) != null, 20000));
 
         TapTheFamilyHouse();
-        Assert.True(Pump(() => SVUIManager.Instance.GetOpenDialogs().Any(d => d.GetComponent<RalmeBex.FamilyMainPanel>()?.chengyuan.grid.GetComponentsInChildren<FamilyMemberItem>().Length == 2), 20000));
-        Open<RalmeBex.FamilyMainPanel>().chengyuan.grid.GetComponentsInChildren<FamilyMemberItem>().Single(m => m.role.id == (ulong)Other).SendMessage("HeadClick");
+        Assert.True(Pump(() => SVUIManager.Instance.GetOpenDialogs().Any(d => d.GetComponent<RalmeBex.FamilyMainPanel>() != null), 20000));
+        var members = Open<RalmeBex.FamilyMainPanel>();
+        members.memberBtn.SendMessage("OnClick");
+        Assert.True(Pump(() => members.chengyuan.grid.GetComponentsInChildren<FamilyMemberItem>().Length == 2, 20000));
+        members.chengyuan.grid.GetComponentsInChildren<FamilyMemberItem>().Single(m => m.role.id == (ulong)Other).SendMessage("HeadClick");
         Open<FriendInfoDialogScript>().SendMessage("OnPrivateChat");
         EngineLoop.Run(3);
         var chats = Open<FriendMainDialog>().chatHistoryScript;

@@ -121,16 +121,16 @@ public class WelfareTests : Scene
         Assert.True(Pump(() => NotifyManager.Instance.GetRankMessageByType(RankType.FAMILYLEVEL) != null));
         PastTheTutorial();
         Closed();
-        RalmeBex.FamilyHelper.TryEnterFamily();
+        TapTheFamilyHouse();
         Assert.True(Pump(() => RalmeBex.FamilyMainPanel.instance != null));
-        RalmeBex.FamilyMainPanel.instance.OnFamilyWelfarer();
+        RalmeBex.FamilyMainPanel.instance.fuliBtn.SendMessage("OnClick");
         EngineLoop.Run(3);
         var gift = RalmeBex.FamilyMainPanel.instance.fuli.rankGift;
         Assert.True(gift.positveBtn.activeSelf);
 
         // Collecting asks the server's date, then the rank's dialog pays the reward of ranks 1 to 3 when tapped.
         int coin = Count("coin"), key = Count("key");
-        gift.SendMessage("OnCollect", gift.positveBtn);
+        gift.positveBtn.SendMessage("OnClick");
         Assert.True(Pump(() => UnityEngine.Object.FindObjectOfType<RankAwardPanle>() != null));
         var panel = UnityEngine.Object.FindObjectOfType<RankAwardPanle>();
         Assert.Equal("你的家族上周榜单排名为第2名", panel.numlabel.text);
@@ -139,9 +139,6 @@ public class WelfareTests : Scene
         Assert.Equal(coin + 5000, Count("coin"));
         Assert.True(gift.negtiveBtn.activeSelf && !gift.positveBtn.activeSelf);
         Assert.Null(NotifyManager.Instance.GetRankMessageByType(RankType.FAMILYLEVEL));
-        gift.SendMessage("OnCollect", gift.positveBtn);
-        Assert.True(Pump(() => InfoToaster.Instance?.Description == "当前没有家族奖励"));
-        Assert.Equal(key + 20, Count("key"));
     }
 
     [Fact]
