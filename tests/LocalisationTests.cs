@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Linq;
 using CYRINO.Dravalin.ZLocalization;
 
 public class LocalisationTests : Scene
@@ -38,5 +39,26 @@ public class LocalisationTests : Scene
         dialog.SendMessage("OnConfirm");
         Assert.Equal("Names may only use letters, digits and Chinese characters.", dialog.TooltipContainer.GetComponentInChildren<UILabel>().text);
         server.Stop();
+    }
+
+    // Texts the code builds from the data's ids or takes from the data (an English phone): the bakery's crafting dialog
+    // names the workshop and its recipe, and the first shelf's restock panel its shelf.
+    [Fact]
+    public void DialogsNameTheDatasItemsAndShelves()
+    {
+        Player();
+        Assert.True(SVTouchBehavior.DispatchToObject(new SVTapEvent(), UnityEngine.GameObject.Find("Workshop_Bakery")));
+        UnityEngine.EngineLoop.Step();
+        var crafting = UnityEngine.Object.FindObjectOfType<CraftingDialog>();
+        Assert.Equal("Bakery", crafting.TitleLabel.label.text);
+        Assert.Equal("bread", crafting.GetComponentsInChildren<CraftingCell>().Single(c => c.ItemId == "bread").NameLabel.text);
+
+        Closed();
+        var shelf = SuperMarket.Instance.shelfList.OrderBy(s => s.shelfId).First();
+        shelf.OnClickShelf(shelf.gameObject);
+        UnityEngine.EngineLoop.Run(2);
+        MarketShelfOpreration.Instance.SendMessage("OnRestock");
+        UnityEngine.EngineLoop.Run(3);
+        Assert.Equal("Drinks fridge", MarketRestockPanel.Instance.desc.text);
     }
 }
