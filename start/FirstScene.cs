@@ -559,6 +559,11 @@ public static class FirstScene
         wallet.clip.AddEvent(new AnimationEvent { functionName = "PlayWalletOpenAnim", time = 0.5f });
         wallet.clip.AddEvent(new AnimationEvent { functionName = "PlayWalletCloseAnim", time = 1f });
         wallet.AddClip(wallet.clip, wallet.clip.name);
+        // Its click bubble, hidden until it shows, hands the buyer its tap.
+        buyer.ClickBubble.SetActive(false);
+        var bubbleTap = buyer.ClickBubble.AddComponent<UIButtonMessage>();
+        bubbleTap.target = market.buyer;
+        bubbleTap.functionName = "OnBubbleClicked";
         market.Pedestrian = Npc("Pedestrian", typeof(MarketNpcPedestrain));
         // The pedestrians' points outside, as many as the shipped pedestrian paths name (0-3); no truck paths.
         for (int i = 0; i < 4; i++) market.mPedestrianPos.Add(Point(market.PathMgr, "Pedestrian" + i, MarketLocation.Out));
@@ -566,9 +571,12 @@ public static class FirstScene
         foreach (var conf in MarketConfManager.instance.marketShelfLevels)
         {
             if (conf.level != 1 || conf.marketLevel > (int)level) continue;
-            // The tutorial's racks (kinds 3 and 4) carry the names its guides point at; a shelf takes taps.
+            // The tutorial's racks (kinds 3 and 4) carry the names its guides point at; a shelf takes taps (its click handler
+            // called with it), and its restock's end plays its reaction.
             var shelf = Child<MarketShelf>(market, conf.kind == 3 ? "LanHuojia_FTUE01" : conf.kind == 4 ? "MuHuojia_FTUE02" : "Shelf_" + conf.id);
             shelf.gameObject.AddComponent<BoxCollider>();
+            shelf.gameObject.AddComponent<UIButtonMessage>().functionName = "OnClickShelf";
+            shelf.gameObject.AddComponent<TapReactionBehaviour>();
             shelf.shelfId = conf.id;
             shelf.wayPoint = Point(market.PathMgr, "ShelfPoint_" + conf.id, MarketLocation.Out);
             // The shelf's art that the decoration skins by kind.

@@ -86,6 +86,8 @@ static class Prefabs
             if (kind == (int)MarketGoodsKind.Juice) NGUITools.FindInParents<StoreHousePanel>((GameObject)tab).DefaultSelectTab = (GameObject)tab;
         });
         Placeholders.Hold(typeof(StoreHousePanel), "RedPoint", () => Enum.GetValues(typeof(MarketGoodsKind)).Length);
+        // Its goods menu scrolls: a drag panel above the menu's grid, which brings a chosen good into view.
+        Placeholders.Hold(typeof(StoreHousePanel), "StoreHouseMenuCreator", typeof(UIDraggablePanel));
         // The storehouse's expansion dialog (opened by its path when the storehouse is full).
         Placeholders.Hold("uiprefabfolder/StoreHouseExpand", typeof(StoreHouseExpandPanel));
         // The welfare dialog's tabs by their type's number, side by side in one row (a tab hides the others' pages); the

@@ -21,10 +21,10 @@ public class DialogTests : Scene
         return SuperMarket.Instance.shelfList.OrderBy(s => s.shelfId).First();
     }
 
-    // The shelf's own tap, then a button of the operation bubble that it shows.
+    // The player's tap on the shelf, then a button of the operation bubble that it shows.
     static void ShelfOperation(MarketShelf shelf, string button)
     {
-        shelf.OnClickShelf(shelf.gameObject);
+        shelf.gameObject.SendMessage("OnClick");
         EngineLoop.Run(2);
         MarketShelfOpreration.Instance.SendMessage(button);
         EngineLoop.Run(3);
@@ -55,13 +55,31 @@ public class DialogTests : Scene
         ShelfOperation(shelf, "OnRestock");
         Func<MarketGoodItem, int> stored = g => StoreHouseManager.StoreHouseStorageList.Find(s => s.GoodsId == g.cur_conf.id)?.GoodsCount ?? 0;
         var good = MarketRestockPanel.Instance.grid.GetComponentsInChildren<MarketGoodItem>().First(g => stored(g) > 0);
+        // (stored enough to fill the shelf)
+        StoreHouseManager.StoreHouseStorageList.Find(s => s.GoodsId == good.cur_conf.id).AddCount(shelf.shelfConf.restockNum);
         int before = stored(good);
 
         good.SendMessage("OnClick");
         EngineLoop.Run(3);
         Assert.Equal(good.cur_conf.id, shelf.shelfOffer.cur_goodId);
-        Assert.True(stored(good) < before);
+        Assert.Equal(before - shelf.shelfConf.restockNum, stored(good));
         Assert.Null(MarketRestockPanel.Instance);
+        // The full shelf's restock progress plays to its end and goes.
+        Assert.True(EngineLoop.RunUntil(() => shelf.cur_pickWindowSpeedSeed == null, 60));
+        Assert.Equal(shelf.shelfConf.restockNum, shelf.cur_GoodsOffer.remainNum);
+    }
+
+    // A good that the storehouse lacks, tapped in the restock panel, opens the storehouse on it, scrolled to its cell.
+    [Fact]
+    public void RestockPanelsGoodOutOfStockOpensTheStorehouseOnIt()
+    {
+        var stock = StoreHouseManager.StoreHouseStorageList.Find(s => s.GoodsId == 1002);
+        stock.AddCount(-stock.GoodsCount);
+        ShelfOperation(FirstShelf(), "OnRestock");
+        MarketRestockPanel.Instance.grid.GetComponentsInChildren<MarketGoodItem>().Single(g => g.cur_conf.id == 1002).SendMessage("OnClick");
+        var menu = StoreHousePanel.instance.StoreHouseMenuCreator;
+        Assert.True(EngineLoop.RunUntil(() => menu.transform.localPosition != Vector3.zero, 100));
+        Assert.Contains(menu.itemList, c => c.cur_conf.id == 1002);
     }
 
     [Fact]

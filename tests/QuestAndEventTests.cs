@@ -49,7 +49,7 @@ public class QuestAndEventTests : Scene, IDisposable
         {
             Closed();
             EngineLoop.Run(30);
-            shelf.OnClickShelf(shelf.gameObject);
+            shelf.gameObject.SendMessage("OnClick");
             EngineLoop.Run(2);
             MarketShelfOpreration.Instance.SendMessage("OnRestock");
             EngineLoop.Run(3);

@@ -52,12 +52,12 @@ public class SupermarketTests : Scene
         io.WriteContentsToLocalStorageImmediate();
     }
 
-    // The shelf's own tap, then a button of the operation bubble that it shows.
+    // The player's tap on the shelf, then a button of the operation bubble that it shows.
     static void ShelfOperation(MarketShelf shelf, string button)
     {
         SVUIManager.Instance.CloseAllDialogs(false);
         EngineLoop.Run(30);
-        shelf.OnClickShelf(shelf.gameObject);
+        shelf.gameObject.SendMessage("OnClick");
         EngineLoop.Run(2);
         MarketShelfOpreration.Instance.SendMessage(button);
         EngineLoop.Run(3);
@@ -102,6 +102,40 @@ public class SupermarketTests : Scene
         Assert.True(SuperMarketMgr.Instance.mTodayIncome >= income + good.sellPrice);
         Assert.True(SuperMarketMgr.Instance.mPrise >= prise + good.rewardPrise);
         Assert.True(sold.missonCompleteNum > soldBefore);
+    }
+
+    // A buyer's click bubble, each kind of reward in its turn (the buyers' weights give that kind alone; its icon shows it):
+    // the player's tap on it gives coins, reputation, energy, a key, a video's keys, the gift of all three, or the welfare
+    // dialog on a gift not yet bought.
+    [Fact]
+    public void BuyersBubbleTappedGivesItsReward()
+    {
+        Player();
+        Restock(FirstShelf());
+        GMGSDK.SimulateAd = true;
+        GlobalConfigSingleton.config.npcBubbleShowRate = 100;
+        var market = SuperMarketMgr.Instance;
+        foreach (var (kind, icon) in new[] { (0, "icon_coin"), (1, "icon_prise"), (2, "icon_energy"), (3, "icon_key"), (4, "expand"), (5, "gift"), (6, "welfare") })
+        {
+            foreach (var b in SuperMarket.Instance.buyersPool.Append(SuperMarket.Instance.buyer.GetComponent<MarketNpcBuyer>()))
+                b.itemDooberRate = Enumerable.Range(0, 7).Select(i => i == kind ? 1 : 0).ToArray();
+            MarketNpcBuyer buyer = null;
+            // (the player closes what pops up meanwhile)
+            Assert.True(EngineLoop.RunUntil(() =>
+            {
+                SVUIManager.Instance.CloseAllDialogs(false);
+                return (buyer = SuperMarket.Instance.buyersPool.Find(b => b.ClickBubble.activeInHierarchy && b.ClickBubbldIcon.spriteName == icon)) != null;
+            }, 12000));
+            int coin = Count("coin"), key = Count("key"), prise = market.mPrise, energy = market.mEnergy, energyGain = SuperMarket.CanAddEnergy() ? buyer.countDoober[2] : 0;
+            buyer.ClickBubble.SendMessage("OnClick");
+            Assert.False(buyer.ClickBubble.activeSelf);
+            Assert.Equal(coin + (kind == 0 || kind == 5 ? buyer.countDoober[0] : 0), Count("coin"));
+            Assert.Equal(prise + (kind == 1 || kind == 5 ? buyer.countDoober[1] : 0), market.mPrise);
+            Assert.Equal(energy + (kind == 2 || kind == 5 ? energyGain : 0), market.mEnergy);
+            Assert.Equal(key + (kind == 3 ? buyer.countDoober[3] : 0), Count("key"));
+            if (kind == 4) Assert.True(EngineLoop.RunUntil(() => Count("key") == key + GameCenter.Instance.video_reward_key, 300));
+            if (kind == 6) Assert.Contains(WelfareDialog.instance.defaultTab, new[] { EnumTabType.GrowUp, EnumTabType.FreshMan });
+        }
     }
 
     // The player quits with goods on a shelf and comes back two hours later: the goods sold meanwhile are paid at the start.
