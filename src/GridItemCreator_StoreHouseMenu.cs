@@ -13,7 +13,8 @@ public class GridItemCreator_StoreHouseMenu : GridItemCreator<StoreHousePanelCel
     protected override IEnumerator<MarketGoodConf> createIenumerator()
     {
         List<MarketGoodConf> goods = _kind < 0 ? MarketConfManager.instance.markeGoods : MarketConfManager.instance.GetGoodsDatasByKind(_kind);
-        foreach (MarketGoodConf good in goods)
+        // The goods that buyers take from shelves (categoryRate > 0), not a friend's market's treasure chests.
+        foreach (MarketGoodConf good in goods.FindAll(v => v.categoryRate > 0))
         {
             yield return good;
         }

@@ -46,7 +46,7 @@ public class MarketGoodsUpGradePanel : MonoBehaviour
         }
         foreach (MarketGoodConf conf in MarketConfManager.instance.markeGoods)
         {
-            if (conf.kind == (int)kind)
+            if (conf.kind == (int)kind && conf.categoryRate > 0)   // goods that shelves sell, not treasure chests
             {
                 MarketGoodsUpGradeDetails details = NGUITools.AddChild(Grid, GoodsItemPrefab).GetComponent<MarketGoodsUpGradeDetails>();
                 if (details != null)

@@ -82,7 +82,7 @@ public class RandomMissionManager : IUserBlobCallbacks2
         mission.targetNum = TargetFor((RandomMissionType)mission.missionType, mission.rewardgrade);
         if (mission.missionType == (int)RandomMissionType.售出物品)
         {
-            List<MarketGoodConf> goods = MarketConfManager.instance.markeGoods;
+            List<MarketGoodConf> goods = MarketConfManager.instance.markeGoods.FindAll(v => v.categoryRate > 0);   // goods that shelves sell
             mission.missionName = goods[UnityEngine.Random.Range(0, goods.Count)].id.ToString();
         }
         else if (mission.missionType == (int)RandomMissionType.邀请明星)

@@ -87,10 +87,9 @@ public class DialogTests : Scene
     {
         Tap("OnStoreHouse");
         var panel = StoreHousePanel.instance;
-        panel.UpdateItemForType((int)MarketGoodsKind.Juice);
+        panel.ItemTable[(int)MarketGoodsKind.Juice].SendMessage("OnClick");   // the tab's tap
         EngineLoop.Run(2);
-        Assert.Equal(MarketConfManager.instance.GetGoodsDatasByKind((int)MarketGoodsKind.Juice).Select(g => g.id),
-            panel.StoreHouseMenuCreator.itemList.Select(c => c.cur_conf.id));
+        Assert.Equal(new[] { 1001, 1002 }, panel.StoreHouseMenuCreator.itemList.Select(c => c.cur_conf.id));   // not the treasure chest 1000
     }
 
     [Fact]
