@@ -159,7 +159,7 @@ public class SVGameManager : LTComm.UnitySingleton<SVGameManager>
         _keys[component] = key;
         if (_loaded)
         {
-            Restore(component, VisitMode && _visitMembers != null ? _visitMembers : _ownMembers);
+            Restore(component, VisitMode && _visitMembers != null && IsWorld(component) ? _visitMembers : _ownMembers);
         }
     }
 
@@ -182,11 +182,12 @@ public class SVGameManager : LTComm.UnitySingleton<SVGameManager>
         _saveRequested = true;
     }
 
-    // Writes every registered component's data into the user blob (not while visiting or before the load).
+    // Writes every registered component's data into the user blob (not before the load); while visiting, the world's objects
+    // show the friend's farm and keep the player's own from the last save.
     public void SaveUserBlob(bool immediate = false, bool upload = true)
     {
         _saveRequested = false;
-        if (!_loaded || VisitMode || !shouldSaveBlob)
+        if (!_loaded || !shouldSaveBlob)
         {
             return;
         }
@@ -198,7 +199,7 @@ public class SVGameManager : LTComm.UnitySingleton<SVGameManager>
         Dictionary<string, object> members = new Dictionary<string, object>(_ownMembers);
         foreach (IUserBlobCallbacks2 component in _components.ToArray())
         {
-            if (component is UnityEngine.Object && (UnityEngine.Object)component == null)
+            if (component is UnityEngine.Object && (UnityEngine.Object)component == null || VisitMode && IsWorld(component))
             {
                 continue;
             }
@@ -247,7 +248,9 @@ public class SVGameManager : LTComm.UnitySingleton<SVGameManager>
         return new SavePauseHandle();
     }
 
-    // Visits the farm saved in the named blob (e.g. "FriendBlob"); null comes back home.
+    // Visits the farm saved in the named blob (e.g. "FriendBlob"); null comes back home. Only the farm's world objects take the
+    // friend's save, and the player's own back on the way home: the player's own parts (inventories, family, market, quests,
+    // events...) go on as they are, with what the player earned or spent on the visit.
     public static void ChangeVisitMode(string blobName)
     {
         SVGameManager manager = Instance;
@@ -264,13 +267,13 @@ public class SVGameManager : LTComm.UnitySingleton<SVGameManager>
         {
             manager._visitMembers = ReadMembers(blobName) ?? new Dictionary<string, object>();
             VisitMode = true;
-            manager.RestoreAll(manager._visitMembers);
+            manager.RestoreAll(manager._visitMembers, true);
         }
         else if (VisitMode)
         {
             VisitMode = false;
             manager._visitMembers = null;
-            manager.RestoreAll(manager._ownMembers);
+            manager.RestoreAll(manager._ownMembers, true);
         }
         if (VisitModeChanged != null)
         {
@@ -278,12 +281,22 @@ public class SVGameManager : LTComm.UnitySingleton<SVGameManager>
         }
     }
 
-    private void RestoreAll(Dictionary<string, object> members)
+    private void RestoreAll(Dictionary<string, object> members, bool worldOnly = false)
     {
         foreach (IUserBlobCallbacks2 component in _components.ToArray())
         {
-            Restore(component, members);
+            if (!worldOnly || IsWorld(component))
+            {
+                Restore(component, members);
+            }
         }
+    }
+
+    // The farm's world objects: its entities, tied to their game-data entry (as the game's entity loading finds them).
+    private static bool IsWorld(IUserBlobCallbacks2 component)
+    {
+        MonoBehaviour behaviour = component as MonoBehaviour;
+        return behaviour != null && behaviour.GetComponent<SVDataScript>() != null;
     }
 
     private void Restore(IUserBlobCallbacks2 component, Dictionary<string, object> members)

@@ -54,9 +54,10 @@ public class FriendTests : Scene, IDisposable
         return steal;
     }
 
-    // The tree's tool dropped on it, then the thief's run there and back and the coins' flight.
+    // The tree tapped, its tool dropped on it, then the thief's run there and back and the coins' flight.
     static void Steal()
     {
+        Assert.True(SVTouchBehavior.DispatchToObject(new SVTapEvent(), MoneyTreeScript.instance.gameObject));
         MoneyTreeScript.instance.OnInteract("Water_01");
         Assert.True(Pump(() => MoneyTreeScript.instance.CanStopSteal && UnityEngine.Object.FindObjectsOfType<SVDoober>().Length == 0));
     }
@@ -68,6 +69,7 @@ public class FriendTests : Scene, IDisposable
         var owner = server.State.Find(Friend);
         server.State.Plant(owner, 1, 80, 0);
         owner.Tree.RipeAt = 0;
+        VisitTests.EventTakenUp();
         int coins = Count("coin");
 
         Assert.True(VisitFromTheFriendList(Friend.ToString()));
@@ -78,10 +80,20 @@ public class FriendTests : Scene, IDisposable
         Assert.Contains(Me, owner.Tree.Thieves);
         Assert.Equal(coins + stolen, Count("coin"));
         Assert.False(MoneyTreeManager.Instance.OtherState.canSteal);
-        // Home again by the HUD's home button: the player's own farm, where the visit counts for the day's friend task.
+        // Home again by the HUD's home button: the player's own farm with the stolen coins, where the visit counts for the
+        // day's friend task and the event's building opens the event's dialog.
         Home();
         Assert.False(SVGameManager.VisitMode);
+        Assert.Equal(coins + stolen, Count("coin"));
         Assert.Equal(1, EverydayWorkManager.instance.getTaskDoneTimes((int)EverydayWorkManager.EverydayWorkType.好友));
+        SVTouchBehavior.DispatchToObject(new SVTapEvent(), GameObject.Find("EventBuilding"));
+        EngineLoop.Step();
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<EventMainDialog>());
+
+        // The player leaves the app (it saves); the next start has the coins and the task.
+        SVGameManager.Instance.SendMessage("OnApplicationPause", true);
+        Restart();
+        Assert.Equal((coins + stolen, 1), (Count("coin"), EverydayWorkManager.instance.getTaskDoneTimes((int)EverydayWorkManager.EverydayWorkType.好友)));
     }
 
     [Fact]

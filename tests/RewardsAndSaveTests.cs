@@ -101,9 +101,10 @@ public class RewardsAndSaveTests : Scene
         Assert.NotNull(VisiteHudDialog.instance);
     }
 
-    // A visit of a friend's farm (a friend row's visitFriend) shows their day's tasks, not the player's.
+    // A visit of a friend's farm (a friend row's visitFriend) leaves the player's day's tasks as they are (the friend's save
+    // holds other tasks).
     [Fact]
-    public void VisitedFriendsDailyTasksShow()
+    public void VisitOfAFriendsFarmLeavesThePlayersDailyTasks()
     {
         const long Friend = Me + 2;
         PlayerPrefs.SetString("LtUid", "2");
@@ -117,12 +118,10 @@ public class RewardsAndSaveTests : Scene
         saved.ReadContentsFromLocalStorageImmediate(false);
         server.State.Get(Friend).Record = saved.CompressedContents;
         work.RaiseWorkTaskDone(EverydayWorkManager.EverydayWorkType.设置热卖);
-        int own = work.getPoint();
 
         NeighborVisitManager.curFriendInfo = new FriendInfo { id = Friend.ToString(), name = "Bob" };
         SocialNet.sendWithCheck(Haoyou.VisitFriendHandle, "logic=Access&fid={0}", Friend);
         Assert.True(Pump(() => SVGameManager.VisitMode));
-        Assert.Equal(own - 5, work.getPoint());
-        Assert.Equal(0, work.getTaskDoneTimes((int)EverydayWorkManager.EverydayWorkType.设置热卖));
+        Assert.Equal(1, work.getTaskDoneTimes((int)EverydayWorkManager.EverydayWorkType.设置热卖));
     }
 }

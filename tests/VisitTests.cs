@@ -13,7 +13,9 @@ public class VisitTests : Scene
         server = Program.StartServer();
     }
 
-    // The friend's market from their upload (the friend list's visit), then the HUD's back button: the player's own is back.
+    // The friend's market from their upload (the market HUD's friends button, the friend's details, its visit button), then
+    // the visit HUD's home button: the player's own market is back with the player's coins, kept at the next start; the
+    // HUD's event button opens the event's dialog.
     [Fact]
     public void VisitingAFriendsMarketShowsTheirsAndComingHomeRestoresOwn()
     {
@@ -25,19 +27,44 @@ public class VisitTests : Scene
         var saved = new SVBlobIO(SVGameManager.UserBlobName);
         saved.ReadContentsFromLocalStorageImmediate(false);
         server.State.Get(Friend).Record = saved.CompressedContents;
+        server.State.AddFriend(server.State.Get(Me), server.State.Get(Friend));
         SavedOnThisDevice("{\"MarketDataManager\":{\"Farm_MarketData\":{\"prise\":2600}}}");
         Restart();
         Assert.True(Pump(() => SocketManager.IsOnline()));
         PastTheTutorial();
+        EventTakenUp();
+        int coins = Count("coin");
 
-        MarketVisitOthersManager.Instance.Visit((ulong)Friend, VisitFocusArea.Market);   // as the friend list's visit button asks
-        Assert.True(Pump(() => MarketHud.isVisitMode && MarketHud.Instance.friend_Market != null));
+        Tap("OnFriend");
+        Func<FriendSystemCell> cell = () => UnityEngine.Object.FindObjectsOfType<FriendSystemCell>().FirstOrDefault(c => c.uid == Friend);
+        Assert.True(Pump(() => cell() != null));
+        cell().SendMessage("OnFriendDetails");
+        UnityEngine.Object.FindObjectOfType<FriendDetails>().SendMessage("OnVisit");
+        Assert.True(Pump(() => MarketHud.isVisitMode && VisiteHudDialog.instance != null));
         Assert.Equal(120, MarketHud.cur_Prise);
 
-        MarketHud.Instance.OnBack();
+        VisiteHudDialog.instance.SendMessage("BackHome");
         Assert.True(Pump(() => MarketHud.cur_Prise == 2600));
         Assert.False(MarketHud.isVisitMode);
-        Assert.Equal(2600, LTComm.Singleton<SuperMarketMgr>.Instance.mPrise);
+        Assert.Equal((2600, coins), (LTComm.Singleton<SuperMarketMgr>.Instance.mPrise, Count("coin")));
+        MarketHud.Instance.transform.Find("Event").SendMessage("OnClick");
+        EngineLoop.Step();
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<EventMainDialog>());
+        SVGameManager.Instance.SendMessage("OnApplicationPause", true);
+        Restart();
+        Assert.Equal((2600, coins), (LTComm.Singleton<SuperMarketMgr>.Instance.mPrise, Count("coin")));
+    }
+
+    // The event is on (its data's time, by the events' clock), taken up by the player at its building (its intro's go button).
+    internal static void EventTakenUp()
+    {
+        long start, end;
+        Assert.True(SVEventManager.GetScheduledTime(SVProtoDatabase.GetDataByTypeAndId<ProtoEvent>("Event001"), out start, out end));
+        SVTime.FeatureOffsets[SVEventManager.FeatureTime] = start + 3600 - SVTime.CurrentUnix();
+        EngineLoop.Run(2);
+        SVTouchBehavior.DispatchToObject(new SVTapEvent(), GameObject.Find("EventBuilding"));
+        EngineLoop.Step();
+        UnityEngine.Object.FindObjectOfType<EventIntroMOTD>().transform.Find("GoButton").SendMessage("OnClick");
     }
 
     // A new player, registered with the registration dialog: their save goes to the server as they register.
