@@ -339,7 +339,11 @@ public class SVEventManager : MonoBehaviour, IUserBlobCallbacks2
         {
             return;
         }
+        // The restored events are new objects: they are told eligible and active again (a save that arrives after the start).
         _events.Clear();
+        _eligibleTold.Clear();
+        _activeTold.Clear();
+        _endingTold.Clear();
         foreach (KeyValuePair<string, object> saved in membersAndValues)
         {
             Dictionary<string, object> entry = saved.Value as Dictionary<string, object>;

@@ -15,16 +15,20 @@ public class RewardsAndSaveTests : Scene
         PlayerFromBefore(Me);
         PlayerPrefs.SetInt(GameRegister.PLAYER_SERVERREGISTER, 1);
         server = Program.StartServer();
+        int web = server.Port, socket = server.SocketPort;
+        server.Stop();
+        Assert.True(Program.Boot());
+        Assert.Equal(MarketLevel.Market_LV_1, SuperMarket.Instance.marketLevel);
+        // The cloud's game has taken up this window's event (the device's game has not).
+        long start, end;
+        Assert.True(SVEventManager.GetScheduledTime(SVProtoDatabase.GetDataByTypeAndId<ProtoEvent>("Event001"), out start, out end));
         server.State.Get(Me).Record = new SVBlobIO("cloud") { Contents = @"{""entities"":{""static"":[{""members"":{
+            ""SVEventManager"":{""Event001"":{""start"":" + start + @",""end"":" + end + @",""started"":true,""ftue"":true}},
             ""SVPlayer"":{""currency"":{""coin"":2500,""key"":7,""level"":3}},
             ""EverydayWorkManager"":{""data"":""" + SVTime.getServerTime().Date + @""",""point"":30,""task8"":5,""task17"":1},
             ""FamilyDataManager"":{""Farm_FamilyTaskSubmited"":{""_Farm_familyTaskSubmited_3"":{""id"":3,""submitNum"":2}}},
             ""MarketDataManager"":{""Farm_MarketData"":{""marketLevel"":2,""prise"":500},
                 ""Farm_MarketShelfData"":{""1001"":{""id"":1001,""kind"":1,""type"":10000,""level"":2,""cur_goodId"":-1}}}}}]}}" }.CompressedContents;
-        int web = server.Port, socket = server.SocketPort;
-        server.Stop();
-        Assert.True(Program.Boot());
-        Assert.Equal(MarketLevel.Market_LV_1, SuperMarket.Instance.marketLevel);
         server.Start(web, socket);
         Assert.True(Pump(() => server.IsOnline(Me) && Count("coin") == 2500, 20000));
         Assert.True(EngineLoop.RunUntil(() => SuperMarket.Instance != null && SuperMarket.Instance.marketLevel == MarketLevel.Market_LV_2, 300));
@@ -40,6 +44,14 @@ public class RewardsAndSaveTests : Scene
         var saved = new SVBlobIO(SVGameManager.UserBlobName);
         Assert.True(saved.ReadContentsFromLocalStorageImmediate(false));
         Assert.Contains("\"coin\":2500", saved.Contents);
+
+        // The HUD's event button has the cloud's event: its tap opens the event's dialog, not the intro card.
+        Closed();
+        Assert.True(EngineLoop.RunUntil(() => MarketHud.Instance.transform.Find("Event").gameObject.activeInHierarchy, 300));
+        Assert.True(Pump(SocialManager.FastConnectivityCheck, 25000));   // the web server's next heartbeat since it came back
+        MarketHud.Instance.transform.Find("Event").SendMessage("OnClick");
+        EngineLoop.Step();
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<EventMainDialog>());
     }
 
     // A save file cut short on this device: the start goes on from the save before, and its upload (and the file) is that game.
