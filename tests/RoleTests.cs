@@ -78,12 +78,7 @@ public class RoleTests : Scene
         Assert.True(Pump(() => PlayerPrefs.GetInt(GameRegister.PLAYERKEY_REGISTER) == 1));
         PastTheTutorial();
         Closed();
-        Tap("OnBack");
-        GameObject.Find("FarmFriendsButton").SendMessage("OnClick");
-        Assert.True(Pump(() => Haoyou.Instance != null));
-        Haoyou.Instance.SendMessage("OnChangeRole");
-        EngineLoop.Run(3);
-        var page = LTCharactor.Instance;
+        var page = ChangeOfRole();
         Assert.NotNull(page.m_RoleObj);
         var hairTab = System.Array.Find(page.GetComponentsInChildren<PlayerSuitClothElementOperation>(), t => t.ClothEnum == PlyerClothConfEnum.Hair);
 
@@ -110,13 +105,19 @@ public class RoleTests : Scene
         Assert.Equal(new[] { false, true }, shown.GetComponent<PlayerSuitCloth>().hairList.ConvertAll(h => h.hairPart.gameObject.activeSelf));
         EngineLoop.Run(10);
         Closed();
+        Assert.NotNull(ChangeOfRole());
+        server.Stop();
+    }
+
+    // The change of role from the farm's friend list: the dress-up.
+    static LTCharactor ChangeOfRole()
+    {
         Tap("OnBack");
         GameObject.Find("FarmFriendsButton").SendMessage("OnClick");
         Assert.True(Pump(() => Haoyou.Instance != null));
         Haoyou.Instance.SendMessage("OnChangeRole");
         EngineLoop.Run(3);
-        Assert.NotNull(LTCharactor.Instance);
-        server.Stop();
+        return LTCharactor.Instance;
     }
 
     // The skill panel's info editor: a birthday that is no date is refused; the city, birthday and signature saved are the
