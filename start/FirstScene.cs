@@ -160,9 +160,7 @@ public static class FirstScene
             turn.GetComponent<UIButtonMessage>().functionName = "OnMagicCardRecordItemClick";
             turn.SetActive(true);
         }
-        var confirm = Child<UIButtonMessage>(game.ConfirmDialog.transform, "ConfirmButton");
-        confirm.target = game.ConfirmDialog.gameObject;
-        confirm.functionName = "OnConfirm";
+        Button(Child<UIButtonMessage>(game.ConfirmDialog.transform, "ConfirmButton"), game.ConfirmDialog.gameObject, "OnConfirm");
     }
 
     // The catch-the-cow game's buttons: the throw, on its ready part, and the pull, on its caught part.
@@ -314,9 +312,7 @@ public static class FirstScene
     {
         visit.HudPrefab = Prefab("HUD", typeof(SVHud), typeof(HUD));
         // Its home button tells the HUD to leave the visit.
-        var home = visit.HudPrefab.GetComponent<HUD>().btnBackHome.AddComponent<UIButtonMessage>();
-        home.target = visit.HudPrefab;
-        home.functionName = "OnBackHome";
+        Button(visit.HudPrefab.GetComponent<HUD>().btnBackHome.AddComponent<UIButtonMessage>(), visit.HudPrefab, "OnBackHome");
         var friends = SceneObject("FarmFriendsButton", typeof(SVButtonOpenDialog)).GetComponent<SVButtonOpenDialog>();
         friends.dialogPrefab = ((GameObject)Resources.Load("ui/prefabs/friend/FriendMainDialog")).GetComponent<SVDialog>();
     }
@@ -370,9 +366,7 @@ public static class FirstScene
         button.SetActive(true);
         SVEngineNotifications.GameWillLoad += () => SceneObject("EventBuilding", typeof(EventBuildingBehavior));
         var intro = Fill(Resources.Load<GameObject>("EventIntroMOTD"), typeof(EventIntroMOTD));
-        var go = Child<UIButtonMessage>(intro.transform, "GoButton");
-        go.target = intro;
-        go.functionName = "OnGoToEventClick";
+        Button(Child<UIButtonMessage>(intro.transform, "GoButton"), intro, "OnGoToEventClick");
         intro.SetActive(true);
         var leaderboard = Fill(Resources.Load<GameObject>("EventLeaderboardPanel"), typeof(EventLeaderboardPanel), typeof(SVSimpleStreamingScrollPanel));
         leaderboard.GetComponent<SVSimpleStreamingScrollPanel>().CellPrefab = Prefab("EventLeaderboardRow", typeof(EventLeaderboardTableCell));
@@ -453,9 +447,7 @@ public static class FirstScene
         {
             tab.type = type;
             // A tap on the tab asks the panel for its ranks.
-            var message = tab.gameObject.AddComponent<UIButtonMessage>();
-            message.target = go;
-            message.functionName = handler;
+            Button(tab.gameObject.AddComponent<UIButtonMessage>(), go, handler);
             Fill(tab.gameObject, typeof(RankBonusTip), typeof(SVTab), typeof(RalmeBex.TabSelect)).SetActive(true);
         }
         go.GetComponent<RankSort>().BonusItems = tabs.Select(t => t.Item1).ToList();
@@ -570,9 +562,7 @@ public static class FirstScene
         // A gift's take button tells its gift, with itself (the weekly gift marks its button taken).
         foreach (var gift in welfare.weekGiftBtn.Concat(new[] { welfare.signGift, welfare.fuliGift, welfare.rankGift }))
         {
-            var message = gift.positveBtn.AddComponent<UIButtonMessage>();
-            message.target = gift.gameObject;
-            message.functionName = "OnCollect";
+            Button(gift.positveBtn.AddComponent<UIButtonMessage>(), gift.gameObject, "OnCollect");
         }
         welfare.jz_RankBonusDialog = Prefab("jz_RankBonusDialog", typeof(SVDialog), typeof(RankAwardPanle)).GetComponent<SVDialog>();
     }
@@ -617,9 +607,7 @@ public static class FirstScene
         wallet.AddClip(wallet.clip, wallet.clip.name);
         // Its click bubble, hidden until it shows, hands the buyer its tap.
         buyer.ClickBubble.SetActive(false);
-        var bubbleTap = buyer.ClickBubble.AddComponent<UIButtonMessage>();
-        bubbleTap.target = market.buyer;
-        bubbleTap.functionName = "OnBubbleClicked";
+        Button(buyer.ClickBubble.AddComponent<UIButtonMessage>(), market.buyer, "OnBubbleClicked");
         market.Pedestrian = Npc("Pedestrian", typeof(MarketNpcPedestrain));
         // The pedestrians' points outside, as many as the shipped pedestrian paths name (0-3); no truck paths.
         for (int i = 0; i < 4; i++) market.mPedestrianPos.Add(Point(market.PathMgr, "Pedestrian" + i, MarketLocation.Out));
