@@ -154,10 +154,6 @@ public class CraftingManager : LTComm.UnitySingleton<CraftingManager>, IUserBlob
 
     public void RestoreFromBlobData(Dictionary<string, object> membersAndValues)
     {
-        if (SVGameManager.VisitMode)
-        {
-            return;
-        }
         _current.Clear();
         _waiting.Clear();
         object list;

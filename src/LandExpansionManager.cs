@@ -213,10 +213,6 @@ public class LandExpansionManager : MonoBehaviour, IUserBlobCallbacks2
 
     public void RestoreFromBlobData(Dictionary<string, object> membersAndValues)
     {
-        if (SVGameManager.VisitMode)
-        {
-            return;
-        }
         _purchased.Clear();
         LevelUnlocked.Clear();
         object list;

@@ -335,10 +335,6 @@ public class SVEventManager : MonoBehaviour, IUserBlobCallbacks2
 
     public void RestoreFromBlobData(Dictionary<string, object> membersAndValues)
     {
-        if (SVGameManager.VisitMode)
-        {
-            return;
-        }
         // The restored events are new objects: they are told eligible and active again (a save that arrives after the start).
         _events.Clear();
         _eligibleTold.Clear();

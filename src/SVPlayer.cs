@@ -38,13 +38,8 @@ public class SVPlayer : LTComm.UnitySingleton<SVPlayer>, IUserBlobCallbacks2
         return blob;
     }
 
-    // A visited friend's inventories are not the player's: they are only taken from the player's own blob.
     public void RestoreFromBlobData(Dictionary<string, object> membersAndValues)
     {
-        if (SVGameManager.VisitMode)
-        {
-            return;
-        }
         foreach (KeyValuePair<string, object> inventory in membersAndValues)
         {
             GetInventory(inventory.Key).FromBlob(inventory.Value as Dictionary<string, object>);

@@ -380,10 +380,6 @@ public class SVQuestManager : LTComm.UnitySingleton<SVQuestManager>, IUserBlobCa
 
     public void RestoreFromBlobData(Dictionary<string, object> membersAndValues)
     {
-        if (SVGameManager.VisitMode)
-        {
-            return;
-        }
         foreach (KeyValuePair<string, object> saved in membersAndValues)
         {
             ProtoQuest quest = GetQuest(saved.Key);
