@@ -56,13 +56,13 @@ public class FamilyMemberContent : MonoBehaviour
     
     private void Clear()
     {
-		FamilyMemberItem[] list = grid.transform.GetComponentsInChildren<FamilyMemberItem>();
+		FamilyMemberItem[] list = grid.transform.GetComponentsInChildren<FamilyMemberItem>(true);
 		List<FamilyMemberItem> children = new List<FamilyMemberItem>(list);
         while(children.Count > 0)
         {
 			FamilyMemberItem child = children[0];
 			children.Remove(child);
-			GameObject.Destroy(child.gameObject);
+			NGUITools.Destroy(child.gameObject);
 		}
 
 		children = null;

@@ -284,6 +284,10 @@ public class FamilyTests : Scene
         week.positveBtn.SendMessage("OnClick");
         EngineLoop.Run(300);
         Assert.Equal(coins + 700, Count("coin"));
+
+        // The members tab again (the submissions' answers refreshed it while hidden): each member once, at today's
+        // contribution, in the grid's cells from the first.
+        Assert.Equal(new[] { ("1005", 0f), ("0", 200f) }, Members(main).Select(m => (m.rolepropersity.text, m.transform.localPosition.x)));
         game.Stop();
     }
 
