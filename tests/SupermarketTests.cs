@@ -500,13 +500,25 @@ public class SupermarketTests : Scene
         var park = ParkSystemManager.Instance.GetParkById(1);
         var cost = MarketConfManager.instance.GetParkConf(park.id, park.level).upgradeCurrency;
         InventoryHelper.Currency.Add(cost.key, cost.amount - Count(cost.key), "test");
-        UnityEngine.Object.FindObjectsOfType<MarketParkControl>().Single(p => p.ParkId == 1).Idle.SendMessage("OnClick");
+        var control = UnityEngine.Object.FindObjectsOfType<MarketParkControl>().Single(p => p.ParkId == 1);
+        control.Idle.SendMessage("OnClick");
         EngineLoop.Run(3);
 
         Find<MarketParkUpGradePanel>().btnUpGrade.SendMessage("OnClick");
         Assert.True(Pump(() => park.level == 2, 20000));
         Assert.Equal(0, Count(cost.key));
         Assert.Equal(2, server.State.Find(Me).Parks[0].Level);
+
+        // Past level 2: the dialog, still open, takes the next level's price and shows level 3, as the park does.
+        cost = MarketConfManager.instance.GetParkConf(1, 2).upgradeCurrency;
+        InventoryHelper.Currency.Add(cost.key, cost.amount, "test");
+        Find<MarketParkUpGradePanel>().btnUpGrade.SendMessage("OnClick");
+        Assert.True(Pump(() => park.level == 3, 20000));
+        Assert.Equal(0, Count(cost.key));
+        Assert.Equal(3, server.State.Find(Me).Parks[0].Level);
+        string shown = string.Format(LanguageConfManager.Instance.GetLanguageStrByKey("ZParkLevel"), 3);
+        Assert.Equal(shown, Find<MarketParkUpGradePanel>().lblLevel.text);
+        Assert.Equal(shown, control.lblLevel.text);
     }
 
     [Fact]

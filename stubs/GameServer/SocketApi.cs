@@ -582,7 +582,7 @@ namespace GameServer
                 {
                     int parkId = r.Int();
                     Park park = me.Parks.FirstOrDefault(k => k.Id == parkId);
-                    if (park == null || (id == 657752) != park.Unlocked)
+                    if (park == null || (id == 657752) != park.Unlocked || (id == 657752 && park.Level >= 10))   // 10: a park's top level
                     {
                         answer.Result = 1;
                         return true;
