@@ -44,7 +44,8 @@ public class SVEventManager : MonoBehaviour, IUserBlobCallbacks2
     }
 
     // Starts the event of the game data for the given time span; it becomes active once the player's level allows it.
-    // Nothing is saved here: the span comes from the data again at the next start (its end is saved).
+    // Nothing is saved here: the span comes from the data again at the next start (its end is saved). A span starts from
+    // no points (the event merchant counts them under the event's id).
     public SVEvent StartEvent(string eventId, long startTime, long endTime)
     {
         ProtoEvent proto = SVProtoDatabase.GetDataByTypeAndId<ProtoEvent>(eventId);
@@ -52,6 +53,7 @@ public class SVEventManager : MonoBehaviour, IUserBlobCallbacks2
         {
             return null;
         }
+        SVPlayer.Instance.GetInventory(EventMerchantComponent.EventPointsCurrencyKey).SetCount(eventId, 0, "EventStart");
         SVEvent evt = proto.eventClassType == "OfferEvent" ? new OfferEvent(proto) : new SVEvent(proto);
         evt.startTime = startTime;
         evt.endTime = endTime;
@@ -100,15 +102,17 @@ public class SVEventManager : MonoBehaviour, IUserBlobCallbacks2
     }
 
     // Starts each event of the game data that is within its time span and not yet known to the player for this span (a
-    // span that repeats starts the event again).
+    // span that repeats starts the event again once the past span's end is told, and not in the run that told the past
+    // span active: the event's building takes one event a run, so the next span waits for the next start).
     private void StartScheduledEvents()
     {
         long now = Now();
         foreach (ProtoEvent proto in SVProtoDatabase.GetDataByType<ProtoEvent>().Values)
         {
             long startTime, endTime;
-            if (GetScheduledTime(proto, out startTime, out endTime) && now >= startTime && now < endTime
-                && (!_events.ContainsKey(proto.id) || _events[proto.id].endTime <= startTime))
+            SVEvent known = GetEventById(proto.id);
+            if (GetScheduledTime(proto, out startTime, out endTime) && now >= startTime && now < endTime && (known == null
+                || known.endTime <= startTime && (known.isCollected || !known.isEventStarted) && !_activeTold.Contains(proto.id)))
             {
                 StartEvent(proto.id, startTime, endTime);
             }

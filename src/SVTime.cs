@@ -1,4 +1,4 @@
-// The game clock: real time from the device, server time once the server has told it.
+// The game clock: real time from the device (the UnbiasedTime plug-in), server time once the server has told it.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -24,7 +24,7 @@ public static class SVTime
 
     public static long CurrentUnix()
     {
-        return (long)(DateTime.UtcNow - Epoch).TotalSeconds;
+        return (long)(UnbiasedTime.Instance.Now().ToUniversalTime() - Epoch).TotalSeconds;
     }
 
     public static long ServerTimeUnix()

@@ -12,26 +12,33 @@ public class MerchantTests : Scene
         get { return SVPlayer.Instance.GetInventory("currency"); }
     }
 
+    // The device's clock set to a time (a restart keeps it).
+    static void ClockAt(long unixTime)
+    {
+        UnbiasedTime.Offset = SVTime.Epoch.AddSeconds(unixTime) - System.DateTime.UtcNow;
+    }
+
     // The event, within its time, for a player online (its leaderboard needs the connection): the event's building, tapped,
     // shows the event's intro, whose go button takes the player in; then the HUD's event button opens the event's dialog.
     // Its orders tab (the player's first score is on the board before any order: the goal is the leader's), then its
     // leaderboard tab with the server's ranks and the player's; at the next start the building opens the dialog; at the
-    // event's end the HUD's button goes and the building shows the event closed.
+    // event's end the HUD's button goes and the building shows the event closed; at the next start, in the event's next
+    // window, the event is on again from no points, on a board of its own.
     [Fact]
     public void EventMerchantOffersComeFromItsSourcesAndASoldOfferIsReplacedByANewItemAndRanksThePlayer()
     {
+        // The device's clock within Event001's window of 2026-12-07 to 2027-01-04 (its data repeats it every four weeks).
+        const long start = 1796601600, end = start + 28 * SVTime.SECONDS_PER_DAY;
+        ClockAt(start + 3600);
         PlayerFromBefore();
         var server = Program.StartServer();
         Assert.True(Program.Boot());
         Assert.True(Pump(() => SocketManager.IsOnline() && server.IsOnline(Me)));
         PastTheTutorial();
         Closed();
-        long start, end;
-        Assert.True(SVEventManager.GetScheduledTime(SVProtoDatabase.GetDataByTypeAndId<ProtoEvent>("Event001"), out start, out end));
-        SVTime.FeatureOffsets[SVEventManager.FeatureTime] = start + 3600 - SVTime.CurrentUnix();
-        EngineLoop.Run(2);
         var scores = server.Dapi.Scores;
-        Assert.True(Pump(() => scores.TryGetValue("Event001/Tier1", out var board) && board.TryGetValue(Me.ToString(), out var mine) && mine.Key == 0));
+        var board = "Event001_" + start + "/Tier1";
+        Assert.True(Pump(() => scores.TryGetValue(board, out var rows) && rows.TryGetValue(Me.ToString(), out var mine) && mine.Key == 0));
         var merchant = EventMerchantComponent.Instance;
         var building = GameObject.Find("EventBuilding");
         SVTouchBehavior.DispatchToObject(new SVTapEvent(), building);
@@ -70,8 +77,8 @@ public class MerchantTests : Scene
 
         // The points reach the event's leaderboard on the server, where another player has more: the leaderboard tab lists
         // both, the other first.
-        Assert.True(Pump(() => scores["Event001/Tier1"][Me.ToString()].Key == 10));
-        scores["Event001/Tier1"]["300000003"] = new KeyValuePair<long, string>(25, null);
+        Assert.True(Pump(() => scores[board][Me.ToString()].Key == 10));
+        scores[board]["300000003"] = new KeyValuePair<long, string>(25, null);
         dialog.Tabs[1].SendMessage("OnClick");
         Assert.True(Pump(() => dialog.GetComponentsInChildren<EventLeaderboardTableCell>().Length == 2));
         var rows = dialog.GetComponentsInChildren<EventLeaderboardTableCell>().OrderBy(r => r.rankLabel.text);
@@ -82,20 +89,21 @@ public class MerchantTests : Scene
 
         // At the next start, still within the event's time, the event's building opens the dialog (the intro was seen).
         SVGameManager.Instance.SendMessage("OnApplicationPause", true);
+        ClockAt(start + 7200);
         Restart();
         Assert.True(Pump(() => SocketManager.IsOnline() && server.IsOnline(Me)));
-        SVTime.FeatureOffsets[SVEventManager.FeatureTime] = start + 7200 - SVTime.CurrentUnix();
         EngineLoop.Run(2);
         Closed();
         SVTouchBehavior.DispatchToObject(new SVTapEvent(), GameObject.Find("EventBuilding"));
         EngineLoop.Step();
         Assert.NotNull(Object.FindObjectOfType<EventMainDialog>());
 
-        // At the event's end the HUD's event button goes (a tap opens nothing), and the building shows the event closed.
+        // At the event's end (the clock is in the next window, which waits for the next start) the HUD's event button goes
+        // (a tap opens nothing), and the building shows the event closed.
         Closed();
         var button = MarketHud.Instance.transform.Find("Event");
         Assert.True(button.GetComponent<EventOfferHUD>().HudContainer.activeSelf);
-        SVTime.FeatureOffsets[SVEventManager.FeatureTime] = end - SVTime.CurrentUnix();
+        ClockAt(end);
         EngineLoop.Run(2);
         Assert.False(button.GetComponent<EventOfferHUD>().HudContainer.activeSelf);
         button.SendMessage("OnClick");
@@ -105,6 +113,20 @@ public class MerchantTests : Scene
         EngineLoop.Step();
         Assert.Null(Object.FindObjectOfType<EventMainDialog>());
         Assert.Equal(ZLoc.T2("Dialogs", "EventNotAvailable_Title"), Object.FindObjectOfType<GenericLockedPanel>().Title.text);
+
+        // At the next start, in the next window, the HUD's button is back and the building shows the intro again; the
+        // points start from none, and the player's first score is on the window's own board.
+        SVGameManager.Instance.SendMessage("OnApplicationPause", true);
+        ClockAt(end + 3600);
+        Restart();
+        var next = "Event001_" + end + "/Tier1";
+        Assert.True(Pump(() => scores.TryGetValue(next, out var rows) && rows.Count == 1 && rows[Me.ToString()].Key == 0));
+        Assert.Equal(0, EventMerchantComponent.Instance.TotalPoints);
+        Closed();
+        Assert.True(MarketHud.Instance.transform.Find("Event").GetComponent<EventOfferHUD>().HudContainer.activeSelf);
+        SVTouchBehavior.DispatchToObject(new SVTapEvent(), GameObject.Find("EventBuilding"));
+        EngineLoop.Step();
+        Assert.NotNull(Object.FindObjectOfType<EventIntroMOTD>());
         server.Stop();
     }
 

@@ -18,6 +18,7 @@ public abstract class Scene : IDisposable
         EngineLoop.Reset();
         AlnoLor.NetworkManager.Connector.Disconnect();
         Statics.Reset();
+        UnbiasedTime.Offset = TimeSpan.Zero;   // the device's clock at the real time (a test may set it; a restart keeps it)
         // The market's HUD shows the doobers.
         MarketHud.showAllDoober = true;
         Application.SetPersistentDataPath(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));

@@ -83,8 +83,9 @@ static class Statics
         var types = new HashSet<Type>();
         foreach (var t in Assemblies.SelectMany(a => a.GetTypes()))
         {
-            // The engine's own state, the server stand-in, and the run's settings (the server's address) are not the game's.
-            if (t.Namespace == "UnityEngine" || t.Namespace == "GameServer" || t == typeof(GameServerAddress) || t == typeof(LTConstants)) continue;
+            // The engine's own state, the server stand-in, the run's settings (the server's address) and the device's clock
+            // are not the game's.
+            if (t.Namespace == "UnityEngine" || t.Namespace == "GameServer" || t == typeof(GameServerAddress) || t == typeof(LTConstants) || t == typeof(UnbiasedTime)) continue;
             for (var b = t; b != null && b != typeof(object); b = b.BaseType)
                 if (!b.ContainsGenericParameters) types.Add(b);
         }
