@@ -23,10 +23,10 @@ public enum ProtoQuestState
     // every task done, reward not yet taken
     Complete = 3,
     PlayerCanTurnIn = Complete,
-    Reward = Complete,
 
     // rewarded and finished
     Completed = 4,
+    Reward = Completed,
     COMPLETE = Completed,
     COMPLETED = Completed,
     QUEST_COMPLETED = Completed,

@@ -30,6 +30,7 @@ public class SVQuestManager : LTComm.UnitySingleton<SVQuestManager>, IUserBlobCa
         SVGameNotifications.BuildingConstructionComplete += OnBuildingComplete;
         SVGameNotifications.MarketSell += OnMarketSell;
         SVLevelManager.LevelUp += OnLevelUp;
+        MarketNotifications.MarketPriseLevel += OnMarketPriseLevel;
     }
 
     protected override void OnDestroy()
@@ -42,6 +43,7 @@ public class SVQuestManager : LTComm.UnitySingleton<SVQuestManager>, IUserBlobCa
         SVGameNotifications.BuildingConstructionComplete -= OnBuildingComplete;
         SVGameNotifications.MarketSell -= OnMarketSell;
         SVLevelManager.LevelUp -= OnLevelUp;
+        MarketNotifications.MarketPriseLevel -= OnMarketPriseLevel;
     }
 
     public ProtoQuest GetQuest(string questId)
@@ -160,12 +162,13 @@ public class SVQuestManager : LTComm.UnitySingleton<SVQuestManager>, IUserBlobCa
         }
     }
 
-    // Starts the quests that begin on their own, then moves every running one on.
+    // Starts the quests that begin on their own once their requirements hold, then moves every running one on.
     public void ProcessAllQuests()
     {
         foreach (ProtoQuest quest in SVProtoDatabase.GetDataByType<ProtoQuest>().Values)
         {
-            if (quest.runtimeState == ProtoQuestState.Locked && quest.autoStart && string.IsNullOrEmpty(quest.spawnsFrom))
+            if (quest.runtimeState == ProtoQuestState.Locked && quest.autoStart && string.IsNullOrEmpty(quest.spawnsFrom)
+                && (quest.requirements == null || quest.requirements.EvaluateOrDefault(true)))
             {
                 StartQuest(quest);
             }
@@ -351,6 +354,12 @@ public class SVQuestManager : LTComm.UnitySingleton<SVQuestManager>, IUserBlobCa
         {
             ProcessQuest(quest);
         }
+    }
+
+    // A new prise level of the market may meet a quest's requirements.
+    private void OnMarketPriseLevel(int priseLevel)
+    {
+        ProcessAllQuests();
     }
 
     public BlobSaveDictionary GetBlobDataToSave()

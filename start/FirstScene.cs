@@ -245,9 +245,18 @@ public static class FirstScene
         }
         // The game's settings prefab.
         Fill(Resources.Load("GlobalConfig") as GameObject, typeof(GlobalConfigSingleton)).SetActive(true);
-        // The star panel's cell points back at the panel it lies in.
+        // The star panel's cell points back at the panel it lies in; a free star's block takes the tap that signs it.
         var stars = m.starNpcDialog.GetComponent<MarketStarNpcPanel>();
-        stars.cellPrefab.GetComponent<MarketStarNpcPanelCell>().dialog = stars.gameObject;
+        var starCell = stars.cellPrefab.GetComponent<MarketStarNpcPanelCell>();
+        starCell.dialog = stars.gameObject;
+        Button(starCell.FreeBlock.AddComponent<UIButtonMessage>(), starCell.gameObject, "OnClickUnlock");
+        starCell.FreeBlock.AddComponent<BoxCollider>();
+        // The star buyer's prefab pays with a buyer's wallet.
+        Wallet(Resources.Load<GameObject>("Prefabs/Npc/MarketStarNpcBuyer").GetComponent<MarketStarNpcBuyer>());
+        // The HUD's star button, a scene button that no code names, opens the star panel.
+        var starButton = Child<UIButtonMessage>(m, "StarNpc");
+        Button(starButton, hud, "OnStarNpcClick");
+        starButton.gameObject.AddComponent<BoxCollider>();
         // The settings dialog's account tab shows the account page (a tab's page that code sets is the event dialog's).
         m.settingDialog.GetComponent<GameSettingsDialog>().accountTab.targetPrefab = Prefab("AccountPage", typeof(GameSettingsAccountPage));
         // The level-up show is hidden until a level is reached.
@@ -575,6 +584,19 @@ public static class FirstScene
         d.ResourceName = resource;
     }
 
+    // A buyer's wallet, a prefab of its own that opens at the cashier and shuts: its animation's events hand over the
+    // money, then the reputation.
+    static void Wallet(MarketNpcBuyer buyer)
+    {
+        Blank(buyer, "wallet");
+        buyer.wallet = Prefab("Wallet", typeof(MarketNpcWallet)).GetComponent<MarketNpcWallet>();
+        var wallet = buyer.wallet.gameObject.AddComponent<Animation>();
+        wallet.clip = new AnimationClip { name = "wallet" };
+        wallet.clip.AddEvent(new AnimationEvent { functionName = "PlayWalletOpenAnim", time = 0.5f });
+        wallet.clip.AddEvent(new AnimationEvent { functionName = "PlayWalletCloseAnim", time = 1f });
+        wallet.AddClip(wallet.clip, wallet.clip.name);
+    }
+
     // A market prefab: the market dialog with its drag background, its paths (door, cashier, born and back points)
     // and one shelf for each shelf of the config open at this market level.
     static void Market(MarketLevel level)
@@ -588,6 +610,8 @@ public static class FirstScene
         var door = Point(market.PathMgr, "welcome", MarketLocation.Men);
         door.posType = LocationType.Welcome;
         Point(market.PathMgr, "ShouYinTai", MarketLocation.ShouYinTai);
+        // The star comes out of its car at the near point, and goes back to it.
+        Point(market.PathMgr, "nearpos1", MarketLocation.Out);
         // Buyers are born at the door (the near-born points as many as are made at once) and leave by it.
         market.BornPos.Add(door);
         for (int i = 0; i < MarketConst.immediatelyGenNpcNum; i++) market.NearBornPos.Add(door);
@@ -595,16 +619,8 @@ public static class FirstScene
         market.BackPos.Add(door);
         market.buyer = Npc("Buyer", typeof(MarketNpcBuyer));
         market.buyer.GetComponent<MarketNpcBuyer>().startState = BuyState.Null;   // a new buyer: chooses what to buy
-        // The buyer's wallet, a prefab of its own that opens at the cashier and shuts: its animation's events hand over the
-        // money, then the reputation.
         var buyer = market.buyer.GetComponent<MarketNpcBuyer>();
-        Blank(buyer, "wallet");
-        buyer.wallet = Prefab("Wallet", typeof(MarketNpcWallet)).GetComponent<MarketNpcWallet>();
-        var wallet = buyer.wallet.gameObject.AddComponent<Animation>();
-        wallet.clip = new AnimationClip { name = "wallet" };
-        wallet.clip.AddEvent(new AnimationEvent { functionName = "PlayWalletOpenAnim", time = 0.5f });
-        wallet.clip.AddEvent(new AnimationEvent { functionName = "PlayWalletCloseAnim", time = 1f });
-        wallet.AddClip(wallet.clip, wallet.clip.name);
+        Wallet(buyer);
         // Its click bubble, hidden until it shows, hands the buyer its tap.
         buyer.ClickBubble.SetActive(false);
         Button(buyer.ClickBubble.AddComponent<UIButtonMessage>(), market.buyer, "OnBubbleClicked");

@@ -88,6 +88,17 @@ public abstract class Scene : IDisposable
         Assert.False(FTUEManager.IsOnRails());
     }
 
+    // The star tutorial that the market's third reputation level starts, each guided tap made: the star panel, the free
+    // first star signed (who comes then).
+    protected static void StarTutorialTaps()
+    {
+        foreach (var tap in SVQuestManager.Instance.GetQuest("QST_FTUE_SuperMarket_StarNpc").onStartActions.Where(a => a.actionType == "MarketLimitInteraction"))
+        {
+            GameObject.Find(tap.param1).SendMessage("OnClick");
+            EngineLoop.Run(3);
+        }
+    }
+
     // The player's tap on the family's house on the map (the family's panel for a member, else the family list).
     protected static void TapTheFamilyHouse()
     {

@@ -11,7 +11,7 @@ public class SocialTests : Scene
     const long Other = 300000003;
 
     // A player from before the socket flag, online at boot, past the tutorial and at the market level that opens the
-    // chat and the friends (7).
+    // chat and the friends (7), past the star tutorial of the way there.
     void Online(Action<LocalServer> before = null)
     {
         PlayerFromBefore();
@@ -23,6 +23,8 @@ public class SocialTests : Scene
         SVUIManager.Instance.CloseAllDialogs(false);
         SuperMarketMgr.AddPrise(MarketConfManager.instance.GetPriseDataByPriseLevel(7) - SuperMarketMgr.Instance.mPrise);
         EngineLoop.Run(3);
+        StarTutorialTaps();
+        Assert.True(Pump(() => !FTUEManager.IsFTUEActive()));
         SVUIManager.Instance.CloseAllDialogs(false);    // the level's news
         Assert.True(EngineLoop.RunUntil(() => !SVUIManager.Instance.AnyOpenDialogs(), 100));
     }

@@ -43,12 +43,12 @@ public class SupermarketTests : Scene
         return io.Contents;
     }
 
-    // The save on the device with a market value as an older save holds it.
-    static void SavedAs(string key, long value)
+    // The save on the device with a market value (a number or a text) as an older save holds it.
+    static void SavedAs(string key, object value)
     {
         var io = new SVBlobIO(SVGameManager.UserBlobName, true);
         io.ReadContentsFromLocalStorageImmediate(false);
-        io.Contents = Regex.Replace(io.Contents, "\"" + key + "\":-?[0-9]+", "\"" + key + "\":" + value);
+        io.Contents = Regex.Replace(io.Contents, "\"" + key + "\":(-?[0-9]+|\"[^\"]*\")", "\"" + key + "\":" + (value is string ? "\"" + value + "\"" : value));
         io.WriteContentsToLocalStorageImmediate();
     }
 
@@ -323,6 +323,47 @@ public class SupermarketTests : Scene
         Assert.True(MarketStarNpcManager.instance.isNpcUnlocked(star.id));
         Assert.Equal(0, Count(price.itemID));
         Assert.True(cell.UpgradeBlock.activeSelf);
+    }
+
+    // At the third reputation level the star tutorial leads the player by its taps to the star panel and signs the free
+    // first star, who comes in its car, buys its goods from the shelf that holds the most of them, pays and leaves; the star
+    // task list waits its cooldown. The tutorial is done for good: later starts make the next task list and bring the star
+    // again, who finds every shelf empty and leaves without buying, and the market's energy drops.
+    [Fact]
+    public void StarTutorialBringsTheFirstStarWhoBuysAndPaysAndStarsComeAgainLater()
+    {
+        Player();
+        var shelf = FirstShelf();
+        var star = MarketConfManager.instance.marketStarNpcs[1];
+        Assert.Equal(star.preferecesItem, Restock(shelf).id);
+        Reputation(3);
+        StarTutorialTaps();
+        Assert.True(MarketStarNpcManager.instance.isNpcUnlocked(star.id));
+        Func<MarketStarNpcTaskItem> task = () => MarketStarNpcManager.instance.taskList.taskList.FirstOrDefault();
+        Assert.True(Pump(() => task()?.TaskState == StarNpcTaskState.PayItem));
+        var sold = SuperMarketMgr.Instance.soldUnitDatas.Single(u => u.star == star.id);
+        Assert.Equal((shelf.shelfId, star.preferecesItem), (sold.sold_shelf_Id, sold.sold_goods_Id));
+        int coins = Count("coin");
+        Assert.True(Pump(() => MarketStarNpcManager.coolDown2Time != 0));
+        Assert.Equal(StarNpcTaskState.DoneSuccess, task().TaskState);
+        Assert.DoesNotContain(sold, SuperMarketMgr.Instance.soldUnitDatas);
+        Assert.True(Count("coin") >= coins + sold.sold_goods_Amound * MarketConfManager.instance.GetGoodDataById(sold.sold_goods_Id).sellPrice + star.addCoinValue);
+        Assert.InRange(MarketStarNpcManager.coolDown2Time - SVTime.ServerTimeUnix(), GlobalConfigSingleton.config.npcTaskListDelay - 5, GlobalConfigSingleton.config.npcTaskListDelay);
+
+        // Back after the cooldown: no tutorial, the next task list. Back when its star is due, with the market's energy
+        // below full and every shelf empty.
+        SVGameManager.Instance.SaveUserBlob(true, false);
+        SavedAs("taskListCreateionT", SVTime.ServerTimeUnix() - 1);
+        Restart();
+        Assert.True(EngineLoop.RunUntil(() => MarketStarNpcManager.instance.taskList.index == 1, 100));
+        Assert.False(FTUEManager.IsFTUEActive());
+        SVGameManager.Instance.SaveUserBlob(true, false);
+        SavedAs("leftSecFromLastTime", DateTime.Now.AddSeconds(-1).ToString());
+        SavedAs("energy", 3);
+        Restart();
+        SuperMarket.Instance.shelfList.ForEach(s => Assert.Null(s.cur_GoodsOffer));
+        Assert.True(Pump(() => task().TaskState == StarNpcTaskState.DoneFail && MarketStarNpcBuyer.instance == null));
+        Assert.Equal(3 - star.decEnergyCount, SuperMarketMgr.Instance.mEnergy);
     }
 
     [Fact]
