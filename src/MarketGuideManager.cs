@@ -4,7 +4,8 @@ using System.Collections.Generic;
 // does not hold counts as completed: there is nothing to guide.
 public static class MarketGuideManager
 {
-    // The main guide chain of the market, in order; the other guides (shops, house, factory, storage)
+    // The main guide chain of the market, in order, then the star guide and the first star's visit (once the star guide's
+    // requirements hold: the market's third prise level); the other guides (shops, house, factory, storage)
     // are started by the objects they explain, and the energy guide (_07) is finished by the HUD at the first full energy.
     static readonly string[] guideChain =
     {
@@ -16,6 +17,8 @@ public static class MarketGuideManager
         "QST_FTUE_SuperMarket_06",
         "QST_FTUE_SuperMarket_Robot",
         "QST_FTUE_SuperMarket_RobotEnd",
+        "QST_FTUE_SuperMarket_StarNpc",
+        "QST_FTUE_SuperMarket_StarNpc_1",
     };
 
     public static bool IsQuestCompleted(string questId)
@@ -59,7 +62,8 @@ public static class MarketGuideManager
         SVQuestManager.Instance.StartQuest(quest);
     }
 
-    // The first guide of the main chain that is not finished yet, or null when the chain is done.
+    // The first guide of the main chain that is not finished yet, or null when the chain is done or its next guide's
+    // requirements do not hold yet.
     public static ProtoQuest GetUnConmletedQuest()
     {
         foreach (string questId in guideChain)
@@ -67,7 +71,8 @@ public static class MarketGuideManager
             ProtoQuest quest = SVQuestManager.Instance.GetQuest(questId);
             if (quest != null && quest.runtimeState != ProtoQuestState.Completed)
             {
-                return quest;
+                bool waits = quest.runtimeState == ProtoQuestState.Locked && quest.requirements != null && !quest.requirements.EvaluateOrDefault(true);
+                return waits ? null : quest;
             }
         }
         return null;

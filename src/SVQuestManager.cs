@@ -30,7 +30,6 @@ public class SVQuestManager : LTComm.UnitySingleton<SVQuestManager>, IUserBlobCa
         SVGameNotifications.BuildingConstructionComplete += OnBuildingComplete;
         SVGameNotifications.MarketSell += OnMarketSell;
         SVLevelManager.LevelUp += OnLevelUp;
-        MarketNotifications.MarketPriseLevel += OnMarketPriseLevel;
     }
 
     protected override void OnDestroy()
@@ -43,7 +42,6 @@ public class SVQuestManager : LTComm.UnitySingleton<SVQuestManager>, IUserBlobCa
         SVGameNotifications.BuildingConstructionComplete -= OnBuildingComplete;
         SVGameNotifications.MarketSell -= OnMarketSell;
         SVLevelManager.LevelUp -= OnLevelUp;
-        MarketNotifications.MarketPriseLevel -= OnMarketPriseLevel;
     }
 
     public ProtoQuest GetQuest(string questId)
@@ -162,13 +160,12 @@ public class SVQuestManager : LTComm.UnitySingleton<SVQuestManager>, IUserBlobCa
         }
     }
 
-    // Starts the quests that begin on their own once their requirements hold, then moves every running one on.
+    // Starts the quests that begin on their own, then moves every running one on.
     public void ProcessAllQuests()
     {
         foreach (ProtoQuest quest in SVProtoDatabase.GetDataByType<ProtoQuest>().Values)
         {
-            if (quest.runtimeState == ProtoQuestState.Locked && quest.autoStart && string.IsNullOrEmpty(quest.spawnsFrom)
-                && (quest.requirements == null || quest.requirements.EvaluateOrDefault(true)))
+            if (quest.runtimeState == ProtoQuestState.Locked && quest.autoStart && string.IsNullOrEmpty(quest.spawnsFrom))
             {
                 StartQuest(quest);
             }
@@ -354,12 +351,6 @@ public class SVQuestManager : LTComm.UnitySingleton<SVQuestManager>, IUserBlobCa
         {
             ProcessQuest(quest);
         }
-    }
-
-    // A new prise level of the market may meet a quest's requirements.
-    private void OnMarketPriseLevel(int priseLevel)
-    {
-        ProcessAllQuests();
     }
 
     public BlobSaveDictionary GetBlobDataToSave()

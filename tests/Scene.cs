@@ -77,27 +77,17 @@ public abstract class Scene : IDisposable
         Closed();
     }
 
-    // The new player's tutorial, each step's guided tap made, until the game lets go of the player.
+    // The market's tutorial (the new player's, or the star guide at the third prise level with the first star's visit),
+    // each guided tap made, until the game lets go of the player.
     protected static void PastTheTutorial()
     {
-        for (int step = 0; step < 10 && FTUEManager.IsOnRails(); step++)
+        Assert.True(Pump(() =>
         {
-            var tap = SuperMarket.Instance._quest.onStartActions.First(a => a.actionType == "MarketLimitInteraction");
-            GameObject.Find(tap.param1).SendMessage("OnClick");
-            EngineLoop.Run(120);
-        }
-        Assert.False(FTUEManager.IsOnRails());
-    }
-
-    // The star tutorial that the market's third reputation level starts, each guided tap made: the star panel, the free
-    // first star signed (who comes then).
-    protected static void StarTutorialTaps()
-    {
-        foreach (var tap in SVQuestManager.Instance.GetQuest("QST_FTUE_SuperMarket_StarNpc").onStartActions.Where(a => a.actionType == "MarketLimitInteraction"))
-        {
-            GameObject.Find(tap.param1).SendMessage("OnClick");
-            EngineLoop.Run(3);
-        }
+            var tap = SuperMarket.Instance._quest?.onStartActionSequence?.Current as MarketLimitInteractionAction;
+            if (tap != null) GameObject.Find(tap.gameObjectName).SendMessage("OnClick");
+            EngineLoop.Run(tap != null ? 120 : 1);
+            return !FTUEManager.IsOnRails();
+        }, 60000));
     }
 
     // The player's tap on the family's house on the map (the family's panel for a member, else the family list).

@@ -23,8 +23,7 @@ public class SocialTests : Scene
         SVUIManager.Instance.CloseAllDialogs(false);
         SuperMarketMgr.AddPrise(MarketConfManager.instance.GetPriseDataByPriseLevel(7) - SuperMarketMgr.Instance.mPrise);
         EngineLoop.Run(3);
-        StarTutorialTaps();
-        Assert.True(Pump(() => !FTUEManager.IsFTUEActive()));
+        PastTheTutorial();
         SVUIManager.Instance.CloseAllDialogs(false);    // the level's news
         Assert.True(EngineLoop.RunUntil(() => !SVUIManager.Instance.AnyOpenDialogs(), 100));
     }

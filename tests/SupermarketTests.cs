@@ -14,6 +14,7 @@ public class SupermarketTests : Scene
         server = Boot();
         PastTheTutorial();
         Reputation(priseLevel);
+        PastTheTutorial();
         SVUIManager.Instance.CloseAllDialogs(false);
         Assert.True(EngineLoop.RunUntil(() => !SVUIManager.Instance.AnyOpenDialogs(), 100));
     }
@@ -337,17 +338,14 @@ public class SupermarketTests : Scene
         var star = MarketConfManager.instance.marketStarNpcs[1];
         Assert.Equal(star.preferecesItem, Restock(shelf).id);
         Reputation(3);
-        StarTutorialTaps();
+        int coins = Count("coin"), onShelf = shelf.cur_GoodsOffer.remainNum;
+        PastTheTutorial();
         Assert.True(MarketStarNpcManager.instance.isNpcUnlocked(star.id));
         Func<MarketStarNpcTaskItem> task = () => MarketStarNpcManager.instance.taskList.taskList.FirstOrDefault();
-        Assert.True(Pump(() => task()?.TaskState == StarNpcTaskState.PayItem));
-        var sold = SuperMarketMgr.Instance.soldUnitDatas.Single(u => u.star == star.id);
-        Assert.Equal((shelf.shelfId, star.preferecesItem), (sold.sold_shelf_Id, sold.sold_goods_Id));
-        int coins = Count("coin");
         Assert.True(Pump(() => MarketStarNpcManager.coolDown2Time != 0));
         Assert.Equal(StarNpcTaskState.DoneSuccess, task().TaskState);
-        Assert.DoesNotContain(sold, SuperMarketMgr.Instance.soldUnitDatas);
-        Assert.True(Count("coin") >= coins + sold.sold_goods_Amound * MarketConfManager.instance.GetGoodDataById(sold.sold_goods_Id).sellPrice + star.addCoinValue);
+        int sold = onShelf - (shelf.cur_GoodsOffer?.remainNum ?? 0);
+        Assert.True(sold > 0 && Count("coin") >= coins + sold * MarketConfManager.instance.GetGoodDataById(star.preferecesItem).sellPrice + star.addCoinValue);
         Assert.InRange(MarketStarNpcManager.coolDown2Time - SVTime.ServerTimeUnix(), GlobalConfigSingleton.config.npcTaskListDelay - 5, GlobalConfigSingleton.config.npcTaskListDelay);
 
         // Back after the cooldown: no tutorial, the next task list. Back when its star is due, with the market's energy

@@ -55,6 +55,7 @@ public class WelfareTests : Scene
     {
         Player();
         SuperMarketMgr.AddPrise(MarketConfManager.instance.GetPriseDataByPriseLevel(MarketConst.RobotUnlockPriseLevel));
+        PastTheTutorial();
         Closed();
         Tap("OpenWelfareDialog");
         var tab = WelfareDialog.instance.arrTabs[(int)EnumTabType.Robot];
