@@ -209,9 +209,10 @@ namespace AlnoLor
 				break;
 			case 751:
 				ProtoManager.Instance.TryDeserialize(NetProtocols.MESSAGE_PROTOCOL, 751u, reader);
+				long serverTime = reader.ReadInt64();
 				if (FamilyWelfarerContent.instance != null)
 				{
-					FamilyWelfarerContent.instance.mServertime = reader.ReadInt64();
+					FamilyWelfarerContent.instance.mServertime = serverTime;
 				}
 				if (FamilyNetTip.instance != null && FamilyNetTip.instance.finishCallback != null)
 				{
@@ -305,7 +306,7 @@ namespace AlnoLor
 				int group_id = reader.ReadInt32();
 				int member_id = reader.ReadInt32();
 				PlayerPrefs.SetString("LtName", WWW.EscapeURL(nickname));
-				PlayerPrefs.SetInt("LtIconId", vip_level);
+				PlayerPrefs.SetInt("LtIconId", avatar_index);
 				PlayerPrefs.SetInt("LtVip", vip_level);
 				PlayerPrefs.SetInt("LtSex", sex);
 				GameRegister.PlayerBirthday = birthday;
