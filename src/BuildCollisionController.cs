@@ -27,8 +27,8 @@ public class BuildCollisionController
 
 		mWidthMapCell  = SVObstructionManager.WORLD_MAX_EDGE_X - SVObstructionManager.WORLD_MIN_EDGE_X;
 		mHeightMapCell = SVObstructionManager.WORLD_MAX_EDGE_Y - SVObstructionManager.WORLD_MIN_EDGE_Y;
-		mWidthCollisionCell	*= mWidthMapCell * 3;
-		mHeightCollisionCell *= mHeightMapCell * 3;
+		mWidthCollisionCell	= mWidthMapCell * 3;
+		mHeightCollisionCell = mHeightMapCell * 3;
 	}
 
 	public GameObject LoadMapPrintObj()
@@ -106,9 +106,9 @@ public class BuildCollisionController
 				int collisionX = 0;
 				int collisionY = 0;
 				obstructionManager.DecodeKey(key, out collisionX, out collisionY);
-				for( int x = collisionX * 3, maxX = collisionX * 3 + 3; x < maxX; ++x)
+				for( int x = collisionX, maxX = collisionX + 1; x < maxX; ++x)
 				{
-					for( int y = collisionY * 3, maxY = collisionY * 3 + 3; y < maxY; ++y)
+					for( int y = collisionY, maxY = collisionY + 1; y < maxY; ++y)
 					{
 						mCollisisonData[x][y] = 1;
 					}
