@@ -26,8 +26,8 @@ public class BuildingCollisionController : MonoBehaviour
 
 		mWidthMapCell  = SVObstructionManager.WORLD_MAX_EDGE_X - SVObstructionManager.WORLD_MIN_EDGE_X;
 		mHeightMapCell = SVObstructionManager.WORLD_MAX_EDGE_Y - SVObstructionManager.WORLD_MIN_EDGE_Y;
-		mWidthCollisionCell	*= mWidthMapCell * 3;
-		mHeightCollisionCell *= mHeightMapCell * 3;
+		mWidthCollisionCell	= mWidthMapCell * 3;
+		mHeightCollisionCell = mHeightMapCell * 3;
 	}
 
 	public GameObject LoadMapPrintObj()
@@ -109,7 +109,7 @@ public class BuildingCollisionController : MonoBehaviour
 				{
 					for( int y = collisionY * 3, maxY = collisionY * 3 + 3; y < maxY; ++y)
 					{
-						mCollisisonData[x][y] = 1;
+						mCollisisonData[x / 3][y / 3] = 1;
 					}
 				}
 			}
