@@ -90,7 +90,7 @@ public class BuyerGotoBuy : IBuyerState
         }
 
         var nodes = MarketPathFinder.GetPathNodes(buyerentity
-                        , orientPoint.GetComponent<MarketTransferpoint>(), newTarget);
+                        , orientPoint.GetComponent<MarketPathWaypoint>(), newTarget);
 
         nodesArrived.Clear();
         foreach (var item in nodes)
