@@ -241,6 +241,7 @@ public class DecorateItem : MonoBehaviour
 	{
 		SetBoxColliderSize(false);
 
+		curContainerID = m_StartContainerID;
 		m_PrevContainerID = m_StartContainerID;
 		PlacementMode = false;
 		uiForwardEvents.target = MarketDecorationSetting.Instance.gameObject;
@@ -263,7 +264,7 @@ public class DecorateItem : MonoBehaviour
 			default:
 				break;
 		}
-		transform.localPosition = MarketDecorationSetting.Instance.GetVector(decorateConf.localPosition);
+		updateMsg();
 	}
 
 	void OnBackStorage()
