@@ -160,7 +160,7 @@ namespace Economy
             Dictionary<string, object> payload = new Dictionary<string, object>();
             payload[JsonFields.TRANSACTIONS] = "true";
 
-            MakeAZGCall(url, payload, null, "GET", listener);
+            MakeAZGCall(url, payload, GetCommonHeaders(), "GET", listener);
         }
 
         public void FetchStartupData(RemoteRequestListener listener)
@@ -212,7 +212,7 @@ namespace Economy
                 parameters[JsonFields.CHECKPOINT] = lastCheckpoint.ToString();
             }
 
-            MakeAZGCall(url, parameters, null, "GET", listener);
+            MakeAZGCall(url, parameters, GetCommonHeaders(), "GET", listener);
         }
 
         public void FinishIAPPurchase(Dictionary<string, object> parameters, RemoteRequestListener listener)
