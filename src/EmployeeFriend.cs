@@ -49,12 +49,12 @@ public class EmployeeFriend : MonoBehaviour
                 if (cache.ContainsKey(info.uid))
                     return;
 
+                isSend = true;
                 FmRequest.SendWithReconnect(FmCode.AddUserAsFriend, FmCode.AddAddFollowFriend, (i) =>
                 {
-                    isSend = true;
                     btn_addFirend.transform.Find("Sprite").GetComponent<UISprite>().color = Color.black;
                     SVUIManager.Instance.CloseDialog(gameObject, false);
-                    cache.Add(info.uid, 0x01);
+                    cache[info.uid] = 0x01;
                 }, null, "lw", info.uid, "AddQuestMsg");
             };
         btn_visit.onClick += go =>
