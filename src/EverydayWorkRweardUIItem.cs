@@ -71,6 +71,8 @@ public class EverydayWorkRweardUIItem : MonoBehaviour
         EverydayWorkRweardUIItem[] celllist = transform.parent.GetComponentsInChildren<EverydayWorkRweardUIItem>();
         foreach (EverydayWorkRweardUIItem cell in celllist)
         {
+            if (cell.showReward == null && EverydayWorkConfigManager.instance.workReward.ContainsKey(cell.rewardId))
+                cell.showReward = EverydayWorkConfigManager.instance.workReward[cell.rewardId];
             if (cell.showReward.needPoint <= p && !EverydayWorkManager.instance.isWorkRewardGet(cell.showReward.id))
             {
                 return cell.showReward.id;
