@@ -47,6 +47,8 @@ public class ExportBinSerializerController
     static void WriteProtoData(ProtoData protoObj, ProtoWriter writer)
     {
         SerializerClass sc = AnalysisSerializer(protoObj, null);
+        if (sc == null)
+            return;
         WriteSerializerField(sc, writer);
     }
     static SerializerClass AnalysisSerializer(ProtoData protoObj, SerializerField parent)
