@@ -158,13 +158,17 @@ public class FamilyChatManager : MonoBehaviour
 		ChatMsgData cmd = GetMsgData(otherId);
 		if(cmd == null)
 		{
-			cmd = CreateChatMsgData(otherId, chat.srcName, chat.srcIcon, chat.srcLevel, chat.srcFace);
+			bool fromOther = chat.srcUserId == otherId;
+			cmd = CreateChatMsgData(otherId, fromOther ? chat.srcName : string.Empty, fromOther ? chat.srcIcon : string.Empty, fromOther ? chat.srcLevel : 0, fromOther ? chat.srcFace : 0);
 			SaveChat(cmd);
 		}
 		
 		ChatMsgContent cmc = new ChatMsgContent();
 		cmc.srcUserId = chat.srcUserId;
-		cmd.face = chat.srcFace;
+		if(chat.srcUserId == otherId)
+		{
+			cmd.face = chat.srcFace;
+		}
 		cmc.content = chat.msg;
 
 		if(cmc.content.Contains("[表情]") && chat.srcIcon != string.Empty)
