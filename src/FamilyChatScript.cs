@@ -252,6 +252,7 @@ public class FamilyChatScript : MonoBehaviour
 			ChatMsgData cmd = worldMsgDatas[i];
 			GameObject itemObj = NGUITools.AddChild(grid.gameObject, chatItemPrefab.gameObject);
 			ChatItemScript cis = itemObj.GetComponent<ChatItemScript>();
+			cis.Setup(cmd, 0, ScrollableHitZone);
 			if(i == worldMsgDatas.Count - 1)
 			{
 				snappedPanel.SelectedItem = itemObj.transform;
