@@ -59,7 +59,7 @@ public class FamilyInviteDialog : MonoBehaviour
     }
     void OnDestroy()
     {
-        instance.OnOk = null;
-        instance.OnCancle = null;
+        OnOk = null;
+        OnCancle = null;
     }
 }
