@@ -56,6 +56,7 @@ public class FamilyTouchTap : SVTouchBehavior
 					CreateGiftPick();
 				}
 				_intevaltick = timeTick;
+				_existtick=validTime;
 			}
 		}
 		_existtick-=Time.deltaTime;
