@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using DalsaVan;
 using RalmeBex;
@@ -69,7 +70,7 @@ public class FamilyWelfarerContent : MonoBehaviour {
 		rankGift.enabled = true;
 
 		//创建游戏起始时间
-		DateTime refDate = Convert.ToDateTime("1/2/2017 0:00:00 AM");
+		DateTime refDate = Convert.ToDateTime("1/2/2017 0:00:00 AM", CultureInfo.InvariantCulture);
 		int GameWeek = Mathf.CeilToInt((float)(instance.mServerDate - refDate).TotalDays);
 		string week = Mathf.CeilToInt(GameWeek / 7f).ToString();
 		string clear = PlayerPrefs.GetString ("Family_ConWeekGift_Clear", string.Empty);
