@@ -105,6 +105,7 @@ public class FriendSellDialog : MonoBehaviour
         if (offer.itemId != null) {
             if (!SeafarerManager_New.Instance.CanBuy()) {
                 SVUIManager.Instance.CloseDialog(this.gameObject, false);
+                return;
             }
             
             BuyItemStorey storey = new BuyItemStorey(this, cell, offer, callback);
