@@ -72,7 +72,7 @@ public class FriendWalkManager : MonoBehaviour {
 			string assetName = behavior.FriInfo._icon.modelVisual;
 			if (bundle != null) {
 				if (AssetBundleManager.Intance.CheckIsCachInLocal(bundle.androidbundle)) {
-                    StartLoader.Instance.LoadAssetFromLocal(bundle.assetname, bundle.androidbundle, OnLoadassetProgress, OnLoadassetComplete,OnLoadassetError);
+                    StartLoader.Instance.LoadAssetFromLocal(bundle.assetname, bundle.androidbundle, OnLoadassetProgress, (GameObject loaded) => { behaviorinit = behavior; OnLoadassetComplete(loaded); },OnLoadassetError);
 				}  else {
 					GameObject obj = (GameObject)Object.Instantiate (IconManager.Instance.loadFromDefault(assetName));
 					setModel(obj,behavior);
