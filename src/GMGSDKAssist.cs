@@ -120,7 +120,7 @@ public static class GMGSDKAssist
             Debug.Log(type + "pos : " + pos + ", page: " + (GPADPosition)pos + ", result : " + result + ", adType : " + adType + ", code : " + code + ", cdTime : " + cdTime);
             if (result)
             {
-                if (adType != PushType.TYPE_VIDEO) return;
+                if (adType != PushType.TYPE_VIDEO && adType != PushType.TYPE_VIDEO_POLL) { MusicManager.Instance.MusicAndSfxControlVideo(true); return; }
                 int coinValue = 1000;
                 //计算播放时间
                 if (adType == PushType.TYPE_VIDEO_POLL)
