@@ -301,7 +301,7 @@ public class GameRegister : MonoBehaviour
         {
             if ((cards[i]._icon.id == PlayerPrefs.GetInt(PLAYERKEY_ICON_ID, 1)
                 && PlayerPrefs.GetInt(PLAYERKEY_SEX, 0) == _curSex)
-                || (cards[i]._icon.IsLock && cards[i]._icon.id == _iconId))
+                || cards[i]._icon.id == _iconId)
             {
                 OnIconSelected(cards[i], false);
                 break;
