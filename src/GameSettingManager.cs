@@ -46,7 +46,7 @@ public class GameSettingManager : MonoBehaviour
 
 	public static float GetOthSize(MarketLevel marketLevel)
 	{
-		return Convert.ToSingle(instance.allSettingDic[marketLevel.ToString()].stringValue);
+		return Convert.ToSingle(instance.allSettingDic[marketLevel.ToString()].stringValue, System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	public static float GetCameraPinchSpeed
@@ -55,7 +55,7 @@ public class GameSettingManager : MonoBehaviour
 		{
 			if (instance.cameraPinchSpeed == 0f)
 			{
-				instance.cameraPinchSpeed = Convert.ToSingle(instance.allSettingDic["Market_Camera_PinchSpeed"].stringValue);
+				instance.cameraPinchSpeed = Convert.ToSingle(instance.allSettingDic["Market_Camera_PinchSpeed"].stringValue, System.Globalization.CultureInfo.InvariantCulture);
 			}
 			return instance.cameraPinchSpeed;
 		}
