@@ -29,7 +29,7 @@ public class Games {
             refreshTime    = (Convert.ToInt32 (node.GetValue("@refreshTime"))),
             oddsUp         = (Convert.ToInt32(node.GetValue("@oddsUp"))),
             rang         = (Convert.ToInt32(node.GetValue("@rang"))),
-            scale        = Convert.ToSingle(node.GetValue("@scale")),
+            scale        = Convert.ToSingle(node.GetValue("@scale"), System.Globalization.CultureInfo.InvariantCulture),
 
         };
 
