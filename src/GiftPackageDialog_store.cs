@@ -84,6 +84,7 @@ public class GiftPackageDialog_store : MonoBehaviour {
 
         if (IAPManager_New.Instance.paytp == PayType.Pay_DxOnly || _tab != TabType.duanxin || (giftId != 2 && giftId != 3 && giftId != 4)) {
             WeixinTab.transform.parent.gameObject.SetActive(false);
+            curTab = TabType.duanxin;
         } else {
             DuanxinTab.Select();
             if (!WeixinTab.transform.parent.gameObject.activeSelf) {
