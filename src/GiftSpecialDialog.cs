@@ -27,6 +27,7 @@ public class GiftSpecialDialog : MonoBehaviour {
     }
 
     public void OnConfirm() {
+        cancleAction = null;
         OnClose();
         if (confirmAcion != null) {
             confirmAcion.Invoke();
