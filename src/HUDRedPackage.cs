@@ -35,7 +35,7 @@ public class HUDRedPackage : MonoBehaviour
                 return;
             }
         }
-        if (redPacketInfo != null && redPacketInfo.id.Equals(lastFinishedID))
+        if (redPacketInfo != null && !redPacketInfo.id.Equals(lastFinishedID))
         {
             redPacketObj.SetActive(true);
         }
