@@ -27,6 +27,7 @@ public class IAPCell_VIP : MonoBehaviour
 		_vip 	= vip;
 		_icon = IconManager.getIconById(IAPManager_New.Instance.UnlockRoleId(_vip));
 
+		setCurModel();
 		finalizeCell();
 	}
 
