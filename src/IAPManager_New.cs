@@ -547,8 +547,8 @@ public partial class IAPManager_New : MonoBehaviour
                 tfacategory.back = temp.GetValue("@back").Split(',');
                 tfacategory.forwardidle = temp.GetValue("@forwardidle").Split(',');
                 tfacategory.backidle = temp.GetValue("@backidle").Split(',');
-                tfacategory.scale = float.Parse(temp.GetValue("@scale"));
-                tfacategory.shadowScale = float.Parse(temp.GetValue("@shadowScale"));
+                tfacategory.scale = float.Parse(temp.GetValue("@scale"), System.Globalization.CultureInfo.InvariantCulture);
+                tfacategory.shadowScale = float.Parse(temp.GetValue("@shadowScale"), System.Globalization.CultureInfo.InvariantCulture);
                 tfacategory.sound = temp.GetValue("@sound").Split(',');
 
                 TinyFarmManager.tinyFarmAnimalsCategorys.Add(tfacategory);
@@ -842,7 +842,7 @@ public partial class IAPManager_New : MonoBehaviour
             if (openPos == gift.openPos)
             {
                 PlayerPrefs.SetString("gift" + id + "datetime", System.DateTime.Now.ToString());
-                PlayerPrefs.SetInt("gift" + id + "time", PlayerPrefs.GetInt("gift" + id + "time", 0) + 1);
+                PlayerPrefs.SetInt("gift" + id + "time", (IAPManager_New.DateDiff(now, dt) == 0 ? PlayerPrefs.GetInt("gift" + id + "time", 0) : 0) + 1);
                 PlayerPrefs.Save();
             }
         }
