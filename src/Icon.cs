@@ -70,7 +70,7 @@ public class Icon
 			
 			ani = modelaniList [random];
 			
-			if (ani != oldModeAni) {
+			if (ani != oldModeAni || modelaniList.Length == 1) {
 				oldModeAni = ani;
 				break;
 			}
