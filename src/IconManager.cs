@@ -118,6 +118,21 @@ public class IconManager : MonoBehaviour
 			texture.gameObject.SetActive (false);
 		}
 	}
+
+	private IEnumerator LoadFriHead (UITexture texture, string fid, string uploadid)
+	{
+		string legalfid = Application.persistentDataPath + "/Heads/" + fid + "_" + uploadid + ".jpg";
+		if (!File.Exists (legalfid)) {
+			WWW www = new WWW ("http://files.example/bearfarm/uploads/" + fid + ".jpg");
+			yield return www;
+			if (www.error != null) {
+				texture.gameObject.SetActive (false);
+				yield break;
+			}
+			File.WriteAllBytes (legalfid, www.bytes);
+		}
+		yield return StartCoroutine (LoadFriTexture (texture, DownLoadIconFromServer (fid, uploadid)));
+	}
   
 	public void PopulateFriendHead (FriendInfo friInfo, UISprite spriteIcon, UITexture textureIcon, GameObject normalFrame = null, GameObject vipFrame = null)
 	{   
@@ -142,8 +157,7 @@ public class IconManager : MonoBehaviour
 				spriteIcon.MakePixelPerfect ();
 			}
 		} else {
-			string headPath = DownLoadIconFromServer (friInfo.id, friInfo.faceName);
-			StartCoroutine (LoadFriTexture (textureIcon, headPath));
+			StartCoroutine (LoadFriHead (textureIcon, friInfo.id, friInfo.faceName));
 		}
 	}
 	public void PopulateFriendHead (Icon icon, UISprite spriteIcon)
