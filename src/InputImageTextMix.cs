@@ -162,6 +162,7 @@ public class InputImageTextMix : MonoBehaviour
 
     public void OnInputChanged()
     {
+        Clear();
         OnRefreshEmoji();
     }
 
