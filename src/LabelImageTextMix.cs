@@ -37,17 +37,18 @@ public class LabelImageTextMix : MonoBehaviour
         Vector2 newSize = label.font.CalculatePrintedSize(label.text, label.supportEncoding, label.symbolStyle);
         int row = (int)Math.Ceiling(newSize.x / tempSize.x);
         List<string> result = Substring(label.text, "{", "}");
+        string content = (cmd != null && result.Count > 0) ? "[" + cmd.name + "]" + "[" + cmd.msgs[0].content + "]" : null;
 
         foreach(var sub in result)
         {
             int tempIndex;
             int tempRow = 0;
             Vector3 newPos;
-            if (cmd != null)
+            if (content != null && content.IndexOf(sub) >= 0)
             {
-                string content = "[" + cmd.name + "]" + "[" + cmd.msgs[0].content + "]";
                 tempIndex = content.IndexOf(sub);
                 string preStr = content.Substring(0, tempIndex);
+                content = ReplaceStr(content, sub);
                 
                 tempRow = (int)Math.Ceiling(label.font.CalculatePrintedSize(preStr + sub, label.supportEncoding, label.symbolStyle).x / tempSize.x) -1;
                 newPos = label.font.CalculatePrintedSize(preStr + "            ", label.supportEncoding, label.symbolStyle);
