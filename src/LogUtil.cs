@@ -9,6 +9,7 @@ public class LogUtil : IDisposable
     public LogUtil()
     {
         string path = Path.Combine(Application.dataPath, "Log/log.txt");
+        Directory.CreateDirectory(Path.GetDirectoryName(path));
         fs = new FileStream( path,FileMode.Create);
         sw = new StreamWriter(fs);
     }
