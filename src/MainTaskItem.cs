@@ -142,7 +142,8 @@ public class MainTaskItem:MonoBehaviour
 			case 6:
 					bool isEarnSix=false;
 					MarketShopData shopConf=DalsaVan.Singleton<SuperMarketMgr>.Instance.shopDatas.Find(v=>v.id == System.Convert.ToInt32(task.taskName));
-					lbDesc.text=string.Format(LanguageConfManager.Instance.GetLanguageStrByKey(task.LanguageName),LanguageConfManager.Instance.GetLanguageStrByKey(shopConf.CurShopConf.name),task.targetNum);
+					if(shopConf!=null)
+							lbDesc.text=string.Format(LanguageConfManager.Instance.GetLanguageStrByKey(task.LanguageName),LanguageConfManager.Instance.GetLanguageStrByKey(shopConf.CurShopConf.name),task.targetNum);
 				
 					if(shopConf!=null)
 					{
@@ -175,7 +176,8 @@ public class MainTaskItem:MonoBehaviour
 			case 9:
 					MarketDecorateConf marketDecorate=MarketConfManager.instance.marketDecorates.Find(v=>v.id == System.Convert.ToInt32(task.taskName));
 					
-					lbDesc.text=string.Format(LanguageConfManager.Instance.GetLanguageStrByKey(task.LanguageName),marketDecorate.name,task.targetNum);
+					if(marketDecorate!=null)
+							lbDesc.text=string.Format(LanguageConfManager.Instance.GetLanguageStrByKey(task.LanguageName),marketDecorate.name,task.targetNum);
 					if(marketDecorate!=null)
 					{
 							CheckBtns( marketDecorate.DecorateAccount>=task.targetNum);
