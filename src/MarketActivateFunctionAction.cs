@@ -18,7 +18,7 @@ public class MarketActivateFunctionAction : SVProtoActionController
     {
         GameObject go = GameActionUtils.FindObjectByName(gameObjectName);
         Component c = go.GetComponent(typeName);
-        if (c.name.Equals(typeName))
+        if (c != null)
         {
             go.SendMessage(FuncName);
         }
