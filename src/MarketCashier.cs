@@ -71,7 +71,7 @@ public class MarketCashier : MonoBehaviour {
                  {
                      string currencyKey = conf.cost.key;
                      int currencyAmount = conf.cost.amount;
-                     if (InventoryHelper.Currency.GetCount(currencyKey) > currencyAmount)
+                     if (InventoryHelper.Currency.GetCount(currencyKey) >= currencyAmount)
                      {
                          InventoryHelper.Currency.Remove(currencyKey, currencyAmount);
                          LTComm.Singleton<SuperMarketMgr>.Instance.CountForDecorate(currencyKey, currencyAmount);
