@@ -266,7 +266,7 @@ public class MarketDecorationSetting : MonoBehaviour
         {
             string key = m_tShelveDecorateConf.cost.key;
             int amount = m_tShelveDecorateConf.cost.amount;
-            if (InventoryHelper.Currency.GetCount(key) > amount)
+            if (InventoryHelper.Currency.GetCount(key) >= amount)
             {
                 InventoryHelper.Currency.Remove(key, amount, string.Empty);
                 SuperMarketMgr.Instance.CountForDecorate(key, amount);
@@ -278,7 +278,7 @@ public class MarketDecorationSetting : MonoBehaviour
             }
         }
 
-        if (dic.ContainsKey(offerType))
+        if (isDown && dic.ContainsKey(offerType))
         {            
             MarketShelveNumData mdata = SuperMarketMgr.Instance.GetShelfDecorateNumData(offerType);
             mdata.AddNum();
@@ -366,6 +366,7 @@ public class MarketDecorationSetting : MonoBehaviour
         if (0 <= nextContainId)
         {
             curDecorateContainerID = nextContainId;
+            m_prevDecorateContainerID = curDecorateContainerID;
             m_EditorObj.transform.localPosition = arrContainer[curDecorateContainerID].transform.localPosition - new Vector3(0, 0, 400);
             m_EditorObj.GetComponent<MarketDecorateEditorTools>().UpdateMsg();
             MarketNotifications.RaiseEditorMove(curDecorateContainerID);
