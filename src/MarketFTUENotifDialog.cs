@@ -175,6 +175,7 @@ public class MarketFTUENotifDialog : MonoBehaviour, IHardwareBackButtonHandler
 
 		var roleAnimation = obj.GetComponent<Animation>(); 
 		var animClip = _instance.Hero.clip;
+		_instance.Hero.heroObject = obj;
 		StartCoroutine(roleAnimPlay(roleAnimation));
 	}
 
