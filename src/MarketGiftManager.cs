@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using LTComm;
 using RalmeBex;
@@ -209,19 +210,19 @@ public class MarketGift
 			payId = Convert.ToInt32(node.GetValue("@payId")),
 			name = node.GetValue("@name"),
 
-			prev_price = float.Parse(node.GetValue("@prev_price")),
-			prev_price_US = float.Parse(node.GetValue("@prev_price_US")),
-			prev_price_UK = float.Parse(node.GetValue("@prev_price_UK")),
-			prev_price_UK_US = float.Parse(node.GetValue("@prev_price_UK_US")),
-			prev_price_UK_JPN = float.Parse(node.GetValue("@prev_price_UK_JPN")),
-			prev_price_UK_KOR = float.Parse(node.GetValue("@prev_price_UK_KOR")),
+			prev_price = float.Parse(node.GetValue("@prev_price"), CultureInfo.InvariantCulture),
+			prev_price_US = float.Parse(node.GetValue("@prev_price_US"), CultureInfo.InvariantCulture),
+			prev_price_UK = float.Parse(node.GetValue("@prev_price_UK"), CultureInfo.InvariantCulture),
+			prev_price_UK_US = float.Parse(node.GetValue("@prev_price_UK_US"), CultureInfo.InvariantCulture),
+			prev_price_UK_JPN = float.Parse(node.GetValue("@prev_price_UK_JPN"), CultureInfo.InvariantCulture),
+			prev_price_UK_KOR = float.Parse(node.GetValue("@prev_price_UK_KOR"), CultureInfo.InvariantCulture),
 
-			price = float.Parse(node.GetValue("@price")),
-			price_US = float.Parse(node.GetValue("@price_US")),
-			price_UK = float.Parse(node.GetValue("@price_UK")),
-			price_UK_US = float.Parse(node.GetValue("@price_UK_US")),
-			price_UK_JPN = float.Parse(node.GetValue("@price_UK_JPN")),
-			price_UK_KOR = float.Parse(node.GetValue("@price_UK_KOR")),
+			price = float.Parse(node.GetValue("@price"), CultureInfo.InvariantCulture),
+			price_US = float.Parse(node.GetValue("@price_US"), CultureInfo.InvariantCulture),
+			price_UK = float.Parse(node.GetValue("@price_UK"), CultureInfo.InvariantCulture),
+			price_UK_US = float.Parse(node.GetValue("@price_UK_US"), CultureInfo.InvariantCulture),
+			price_UK_JPN = float.Parse(node.GetValue("@price_UK_JPN"), CultureInfo.InvariantCulture),
+			price_UK_KOR = float.Parse(node.GetValue("@price_UK_KOR"), CultureInfo.InvariantCulture),
 			type = Convert.ToInt32(node.GetValue("@type")),
 			isMonth = Convert.ToInt32(node.GetValue("@isMonth")) == 1,
 
