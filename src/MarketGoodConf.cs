@@ -168,7 +168,7 @@ public sealed class MarketGoodConf
 		marketGoodConf.rewardPrise = Convert.ToInt32(node.GetValue("@rewardPrise"));
 		marketGoodConf.offlineSellDuration = Convert.ToInt32(node.GetValue("@offlineSellDuration"));
 		marketGoodConf.offlineSellOdds = Convert.ToInt32(node.GetValue("@offlineSellOdds"));
-		marketGoodConf.iconScale = float.Parse(node.GetValue("@iconScale"));
+		marketGoodConf.iconScale = float.Parse(node.GetValue("@iconScale"), System.Globalization.CultureInfo.InvariantCulture);
 		marketGoodConf.categoryRate = Convert.ToInt32(node.GetValue("@categoryRate"));
 		marketGoodConf.authorizeByCoin = ((marketGoodConf.authorizeCoin != 0) ? true : false);
 		marketGoodConf.iconStr = node.GetValue("@icon");
