@@ -200,7 +200,8 @@ public class MarketGoodItem : GridItemCreatorCellBase<MarketGoodConf>
         desc.text = cur_conf.NameForCureentLanguage();
         gameObject.name = gameObject.name + cur_conf.icon;
         jinhuo.name = "btn_JinHuo_" + cur_conf.icon;//进货到货架
-        tihuo.name = "btn_TiHuo_" + cur_conf.icon;//提货
+        if (tihuo != null)
+            tihuo.name = "btn_TiHuo_" + cur_conf.icon;//提货
         shouquan.name = "btn_ShouQuan_" + cur_conf.icon;//授权
         if (FTUEManager.IsOnRails() && btn_JinHuo != null && MarketRestockPanel.Instance != null && MarketRestockPanel.Instance.CurClickRestoreGood != null)
             if (cur_conf == MarketRestockPanel.Instance.CurClickRestoreGood.cur_conf)
