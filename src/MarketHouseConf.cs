@@ -42,7 +42,7 @@ public sealed class MarketHouseConf
 			icon = node.GetValue("@icon"),
 			population = Convert.ToInt32(node.GetValue("@population")),
 			upGradeCost = Currency.Item.LoadList(node.GetValue("@upGradeCost"))[0],
-			iconScale = float.Parse(node.GetValue("@iconScale")),
+			iconScale = float.Parse(node.GetValue("@iconScale"), System.Globalization.CultureInfo.InvariantCulture),
 			star = Convert.ToInt32(node.GetValue("@star"))
 		};
 	}
