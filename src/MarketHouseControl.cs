@@ -169,9 +169,9 @@ public class MarketHouseControl : MonoBehaviour
                 else
                 {
                     arrLevels[0].SetActive(false);
-                    arrLevels[1].SetActive(true);
-                    arrLevels[2].SetActive(false);
-                    arrLevels[3].SetActive(false);
+                    arrLevels[1].SetActive(HouseData.CurHouseConf.star == 1);
+                    arrLevels[2].SetActive(HouseData.CurHouseConf.star == 2);
+                    arrLevels[3].SetActive(HouseData.CurHouseConf.star == 3);
                 }
             }
         }
