@@ -10,6 +10,8 @@ public class MarketHouseUpGradeItem : MonoBehaviour
 
 	private MarketJzUpGradePanel parent;
 
+	private Vector3? iconBaseScale;
+
 	public GameObject[] Stars;
 
 	public UILabel lblName;
@@ -76,7 +78,11 @@ public class MarketHouseUpGradeItem : MonoBehaviour
 		lblLevel.gameObject.SetActive(curHouseConf.level != 0);
 		lblLevel.text = string.Format(LanguageConfManager.Instance.GetLanguageStrByKey("ZLevel"), curHouseConf.level);
 		icon.SetSprite(curHouseConf.icon);
-		icon.transform.localScale *= curHouseConf.iconScale;
+		if (!iconBaseScale.HasValue)
+		{
+			iconBaseScale = icon.transform.localScale;
+		}
+		icon.transform.localScale = iconBaseScale.Value * curHouseConf.iconScale;
 		if (iconNo != null)
 		{
 			string languageStrByKey = LanguageConfManager.Instance.GetLanguageStrByKey(string.Format("ZHouseNameIcon_{0}", houseData.id));
