@@ -484,6 +484,10 @@ public class MarketHud : MonoBehaviour
             SetResourceAmount("key", inventory.GetCount("key"));
 
             MarketDragBg.instance = cur_Market.transform.GetComponentInChildren<MarketDragBg>();
+            SVEngineNotifications.ResourceChanged -= OnResourceChanged;
+            MarketNotifications.MarketPraise -= OnPraiseChange;
+            MarketNotifications.MarketLevelUp -= MarketLevelUp;
+            MarketNotifications.MarketPopularityChange -= MarketPopularityChange;
             SVEngineNotifications.ResourceChanged += OnResourceChanged;
             MarketNotifications.MarketPraise += OnPraiseChange;
             MarketNotifications.MarketLevelUp += MarketLevelUp;
@@ -1136,11 +1140,10 @@ public class MarketHud : MonoBehaviour
         if (useLimit)
         {
             ProtoQuest quest = SVQuestManager.Instance.GetQuest("QST_FTUE_SuperMarket_05");
-            if (!MarketGuideManager.IsQuestCompleted(quest))
+            if (MarketGuideManager.IsQuestCompleted(quest))
             {
-                return;
+                libaoRefresh();
             }
-            libaoRefresh();
         }
 
         if (DebugStart)
