@@ -56,7 +56,7 @@ public class MarketHuojiaColliderAdjuest : MonoBehaviour {
             }
 
             var center = mMarketShelfs[i].GetComponent<BoxCollider>().center;
-            center.z = Mathf.Lerp(ColliderZRange.min, ColliderZRange.max, (mMarketShelfs[i].transform.localPosition.y - mPosYRange.min) / (mPosYRange.max - mPosYRange.min));
+            center.z = Mathf.Lerp(ColliderZRange.min, ColliderZRange.max, Mathf.InverseLerp(mPosYRange.min, mPosYRange.max, mMarketShelfs[i].transform.localPosition.y));
             mMarketShelfs[i].GetComponent<BoxCollider>().center = center;
         }
     }
