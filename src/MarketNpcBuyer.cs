@@ -226,11 +226,11 @@ public class MarketNpcBuyer : MonoBehaviour, ICharacter
             {
                 content = content.Split('|')[1];
             }
-            else if (GameCenter.Instance.GameLanguage == SystemLanguage.Japanese && content.Split('|').Length >= 3)
+            else if (GameCenter.Instance.GameLanguage == SystemLanguage.Japanese && content.Split('|').Length > 3)
             {
                 content = content.Split('|')[3];
             }
-            else if (GameCenter.Instance.GameLanguage == SystemLanguage.Korean && content.Split('|').Length >= 4)
+            else if (GameCenter.Instance.GameLanguage == SystemLanguage.Korean && content.Split('|').Length > 4)
             {
                 content = content.Split('|')[4];
             }
