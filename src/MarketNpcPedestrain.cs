@@ -219,12 +219,12 @@ public class MarketNpcPedestrain : MonoBehaviour, ICharacter
                 content = content.Split('|')[1];
                 content = content.Replace("XXX", xxxContent);
             }
-            else if (GameCenter.Instance.GameLanguage == SystemLanguage.Japanese)
+            else if (GameCenter.Instance.GameLanguage == SystemLanguage.Japanese && content.Split('|').Length > 3)
             {
                 content = content.Split('|')[3];
                 content = content.Replace("XXX", xxxContent);
             }
-            else if (GameCenter.Instance.GameLanguage == SystemLanguage.Korean)
+            else if (GameCenter.Instance.GameLanguage == SystemLanguage.Korean && content.Split('|').Length > 4)
             {
                 content = content.Split('|')[4];
                 content = content.Replace("XXX", xxxContent);
