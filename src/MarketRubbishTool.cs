@@ -51,7 +51,7 @@ public class MarketRubbishTool : MonoBehaviour
                     if (null != hit.transform)
                     {
                         MarketRubbish rubbish = hit.transform.GetComponent<MarketRubbish>();
-                        if (rubbish != null)
+                        if (rubbish != null && hit.collider == _targetCollider)
                         {
                             curhitobj = hit.transform.gameObject;
                             if (_interactCallback != null)
