@@ -642,8 +642,17 @@ public class MarketShelf : MonoBehaviour
 	public bool CanUpGrade()
 	{
 		bool result = false;
+		if (this.shelfOffer == null)
+		{
+			return result;
+		}
 		MarketShelfLevel level = this.shelfOffer.level + 1;
-		int marketLevel = MarketConfManager.instance.GetMarketShelfLevelConf(this.shelfConf.id, level).marketLevel;
+		MarketShelfLevelConf nextConf = MarketConfManager.instance.GetMarketShelfLevelConf(this.shelfConf.id, level);
+		if (nextConf == null)
+		{
+			return result;
+		}
+		int marketLevel = nextConf.marketLevel;
 		if (this.shelfOffer != null && this.shelfOffer.state == MarketShelfState.NONE && this.shelfOffer.cur_goodId == -1 && (int)SuperMarket.Instance.marketLevel >= marketLevel)
 		{
 			result = true;
@@ -918,9 +927,10 @@ public class MarketShelf : MonoBehaviour
 		{
 			dooberAmount = 2;
 		}
+		int soldAmount = (soldUnit != null) ? soldUnit.sold_goods_Amound : 1;
 		if (MarketHud.showAllDoober)
 		{
-			int GoodsPrises = goodConfig.rewardPrise * soldUnit.sold_goods_Amound + num;
+			int GoodsPrises = goodConfig.rewardPrise * soldAmount + num;
 			this.CaculateAddition(ref GoodsPrises, ShelveAdditionType.praiseaddition, this.shelfOffer);
 			Action priseAction = delegate()
 			{
@@ -947,7 +957,7 @@ public class MarketShelf : MonoBehaviour
 			Action energyAssetAction = null;
 			if (SuperMarket.CanAddEnergy())
 			{
-				int addEnergy = soldUnit.sold_goods_Amound + num2;
+				int addEnergy = soldAmount + num2;
 				this.CaculateAddition(ref addEnergy, ShelveAdditionType.popularityaddition, this.shelfOffer);
 				Action energyAction = delegate()
 				{
@@ -968,7 +978,7 @@ public class MarketShelf : MonoBehaviour
 			}
 			Action faddAction = delegate()
 			{
-				int num4 = goodConfig.sellPrice * soldUnit.sold_goods_Amound + num3;
+				int num4 = goodConfig.sellPrice * soldAmount + num3;
 				this.CaculateAddition(ref num4, ShelveAdditionType.coinaddition, this.shelfOffer);
 				if (buyer != null)
 				{
