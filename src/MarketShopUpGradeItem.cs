@@ -31,6 +31,7 @@ public class MarketShopUpGradeItem : MonoBehaviour
 	public GameObject MaxLevelObj;
 	
 	private MarketJzUpGradePanel parent;
+	private Vector3? iconBaseScale;
 	
 	void Start ()
 	{
@@ -63,7 +64,9 @@ public class MarketShopUpGradeItem : MonoBehaviour
 		lblLevel.text = string.Format (LanguageConfManager.Instance.GetLanguageStrByKey ("ZLevel"), conf.level);
 		
 		icon.SetSprite (conf.icon, false, true);
-		icon.transform.localScale *= conf.iconScale;
+		if (iconBaseScale == null)
+			iconBaseScale = icon.transform.localScale;
+		icon.transform.localScale = iconBaseScale.Value * conf.iconScale;
 
 		setUpGradeCost ();
 		setStar ();
