@@ -99,10 +99,10 @@ public class MarketSkillItem : MonoBehaviour
         costLabel.text = costItems[0].amount.ToString();
        
         //满级
-        Yimanji.SetActive(m_MarketSkill.level.Equals(m_MarketSkill.maxLevel));
-        Shengji.SetActive(!m_MarketSkill.level.Equals(m_MarketSkill.maxLevel));
-        levelUpbtn.SetActive(!m_MarketSkill.level.Equals(m_MarketSkill.maxLevel));
-        shegnjiLbl.SetActive(!m_MarketSkill.level.Equals(m_MarketSkill.maxLevel));
+        Yimanji.SetActive(skillLevel.Equals(m_MarketSkill.maxLevel));
+        Shengji.SetActive(!skillLevel.Equals(m_MarketSkill.maxLevel));
+        levelUpbtn.SetActive(!skillLevel.Equals(m_MarketSkill.maxLevel));
+        shegnjiLbl.SetActive(!skillLevel.Equals(m_MarketSkill.maxLevel));
         BtnLevelUp.name = "Btn_Levelup_" + m_MarketSkill.id;
                                   
         if (chatMsgData == null)
