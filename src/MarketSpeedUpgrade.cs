@@ -161,6 +161,9 @@ public class MarketSpeedUpgrade : MonoBehaviour {
             SuperMarketMgr.Instance.SpeedupByCash += cost;
             
             callback();
+
+            candeDestroy = false;
+            StartCoroutine(PlayUpgradeProgress());
 		}
 		else
 		{
@@ -221,6 +224,9 @@ public class MarketSpeedUpgrade : MonoBehaviour {
 				SuperMarketMgr.Instance.SpeedupByCash += cost;
                 
 				callback();
+
+				candeDestroy = false;
+				StartCoroutine(PlayUpgradeProgress());
 			};
 			
 			Action OnCancelClicked = () => {
@@ -237,8 +243,6 @@ public class MarketSpeedUpgrade : MonoBehaviour {
 			}
 		}
 
-        candeDestroy = false;
-        StartCoroutine(PlayUpgradeProgress());
 	}
 
 
