@@ -402,7 +402,7 @@ public class MarketStarNpcManager : MonoBehaviour, IUserBlobCallbacks2
 
         for (int j = 0; j < sArray.Length; j++)
         {
-            i[j] = Convert.ToSingle(sArray[j]);
+            i[j] = Convert.ToSingle(sArray[j], System.Globalization.CultureInfo.InvariantCulture);
         }
 
         return i;
