@@ -406,7 +406,7 @@ public class MarketStarNpcPanelCell : MonoBehaviour
             AlnoLor.FmRequest.SendWithReconnect(657778, 657778, delegate (int result)
             {
                 SVUIManager.Instance.CloseDialog(em.gameObject);
-                SVUIManager.Instance.CloseDialog(parent.gameObject);
+                SVUIManager.Instance.CloseDialog(dialog);
             }, null, $"liii", em.UserId, em.ShopId, _config.id, MarketStarNpcManager.instance.getNpcLevel(_config.id) + 1);
             LtLog.Info("Work", $"{em.UserId}|{em.ShopId}|{_config.id}|{(MarketStarNpcManager.instance.getNpcLevel(_config.id) + 1)}");
         }
