@@ -112,7 +112,7 @@ public class MoneyTreeInfoToaster : MonoBehaviour
     {
         if (TimeLabel != null && state != null)
         {
-            TimeLabel.text = LocaleFormatter.formatDuration((int)state.growingSeconds, true, true);
+            TimeLabel.text = ProgressStr;
         }
     }
 
