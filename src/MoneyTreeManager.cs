@@ -260,6 +260,7 @@ public class MoneyTreeManager : MonoBehaviour
   IEnumerator LoadMoneyTreeState()
   {
     int ret = 0;
+    string savedStr = PlayerPrefs.GetString(MoneyTreeState.PREF_KEY, string.Empty);
     RequestTreeState(SocialNet.UserID, (state =>
     {
       ret = 1;
@@ -276,7 +277,7 @@ public class MoneyTreeManager : MonoBehaviour
 
     if (myState == null)
     {
-      string str= PlayerPrefs.GetString(MoneyTreeState.PREF_KEY, string.Empty);
+      string str= savedStr;
       myState = new MoneyTreeState();
       if (!myState.Parse(str, SocialNet.UserID))
       {
