@@ -124,7 +124,15 @@ private IEnumerator MoveGameObjectToPoint(int index)
 		}
 }
     IEnumerator WaitForAnimation (Animation animation) {
-        while (animation.isPlaying)
+        while (animation.isPlaying && !AllStatesDone(animation))
             yield return null;
+    }
+
+    private bool AllStatesDone(Animation animation) {
+        foreach (AnimationState state in animation) {
+            if (state.enabled && state.time < state.length)
+                return false;
+        }
+        return true;
     }
 }
