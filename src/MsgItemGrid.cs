@@ -10,8 +10,9 @@ public class MsgItemGrid : MonoBehaviour {
 			icon.SetSprite ("coin1");
 		} else if (_icon == "YJ_A") {
 			icon.SetSprite ("kejidian");
+		} else {
+			icon.SetSprite(_icon, false, true, false, null);
 		}
-		icon.SetSprite(_icon, false, true, false, null);
 		count.text = _count.ToString ();
 	}
 }
