@@ -121,7 +121,7 @@ public class NoticeManeger : MonoBehaviour
         }
 
         int count = ReadNoticeXML.instance.NoticeCurrencyList.Count;
-        int pageCount = count / 2;
+        int pageCount = (count + 1) / 2;
 
         //初始化公告prefab数组
         NoticeCellList = new GameObject[pageCount];
@@ -151,21 +151,26 @@ public class NoticeManeger : MonoBehaviour
             }
             FileInfo file1 = new FileInfo(Application.persistentDataPath + "//Notice//" + pName1 + ".png");
             FileInfo file2 = new FileInfo(Application.persistentDataPath + "//Notice//" + pName2 + ".png");
-            if (file1.Exists && file2.Exists)
+            if (file1.Exists)
             {
                 bytes1 = File.ReadAllBytes(Application.persistentDataPath + "//Notice//" + pName1 + ".png");
+            }
+            if (file2.Exists)
+            {
                 bytes2 = File.ReadAllBytes(Application.persistentDataPath + "//Notice//" + pName2 + ".png");
             }
             Texture2D texture1 = new Texture2D(481, 507);
-            texture1.LoadImage(bytes1);
+            if (bytes1 != null)
+                texture1.LoadImage(bytes1);
             go.transform.Find("noticeGroup/Texture1").GetComponent<UITexture>().mainTexture = texture1;
 
             Texture2D texture2 = new Texture2D(481, 507);
-            texture2.LoadImage(bytes2);
+            if (bytes2 != null)
+                texture2.LoadImage(bytes2);
             go.transform.Find("noticeGroup/Texture2").GetComponent<UITexture>().mainTexture = texture2;
 
             //添加按钮
-            for (int j = 2 * i; j <= 2 * i + 1; j++)
+            for (int j = 2 * i; j <= 2 * i + 1 && j < count; j++)
             {
                 switch (ReadNoticeXML.instance.NoticeCurrencyList[j].type)
                 {
