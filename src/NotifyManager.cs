@@ -77,6 +77,7 @@ public class NotifyManager {
             {
 				DorroLio.RankMgr.Instance.unreadNum++;
 				SVEngineNotifications.RaiseAlertManagerUpdate();
+				Save();
                 return;
             }
 			if(addMsgCall!=null)
@@ -223,6 +224,7 @@ public class NotifyManager {
                 {
                     if (_type == _type_c)
                     {
+                        messages.Remove(_fm);
                         list.Remove(_fm);
                         --i;
                         --max;
