@@ -50,6 +50,7 @@ public class PlayerSuitClothElementOperation : MonoBehaviour
     void OnDestroy()
     {
         SVEngineNotifications.PlayerSuitClothChangEvent -= PlayerSuitChange;
+        LTCharactor.Instance.ChangeGenderCallback -= ReloadSuit;
     }
     private void PlayerSuitChange(string Suit)
     {
