@@ -198,6 +198,14 @@ public class ProtoMerchantOverride : ProtoOverride
 			ProtoMerchantOfferOverride[] offersArrTemp = ProtoOverride.CreateClassArrayWithString<ProtoMerchantOfferOverride>(this.offers);
 			if (offersArrTemp != null)
 			{
+				if (merchant.offers == null || merchant.offers.Length != offersArrTemp.Length)
+				{
+					merchant.offers = new ProtoMerchantOffer[offersArrTemp.Length];
+					for (int m = 0; m < offersArrTemp.Length; m++)
+					{
+						merchant.offers[m] = new ProtoMerchantOffer();
+					}
+				}
 				for (int i = 0; i < offersArrTemp.Length; i++)
 				{
 					merchant.offers[i].id = offersArrTemp[i].id;
@@ -218,6 +226,14 @@ public class ProtoMerchantOverride : ProtoOverride
 			ProtoMerchantOrderOverride[] ordersArrTemp = ProtoOverride.CreateClassArrayWithString<ProtoMerchantOrderOverride>(this.orders);
 			if (ordersArrTemp != null)
 			{
+				if (merchant.orders == null || merchant.orders.Length != ordersArrTemp.Length)
+				{
+					merchant.orders = new ProtoMerchantOrder[ordersArrTemp.Length];
+					for (int m = 0; m < ordersArrTemp.Length; m++)
+					{
+						merchant.orders[m] = new ProtoMerchantOrder();
+					}
+				}
 				for (int j = 0; j < ordersArrTemp.Length; j++)
 				{
 					merchant.orders[j].id = ordersArrTemp[j].id;
@@ -235,6 +251,14 @@ public class ProtoMerchantOverride : ProtoOverride
 			ProtoMerchantSourceOverride[] sourcesArrTemp = ProtoOverride.CreateClassArrayWithString<ProtoMerchantSourceOverride>(this.sources);
 			if (sourcesArrTemp != null)
 			{
+				if (merchant.sources == null || merchant.sources.Length != sourcesArrTemp.Length)
+				{
+					merchant.sources = new ProtoMerchantSource[sourcesArrTemp.Length];
+					for (int m = 0; m < sourcesArrTemp.Length; m++)
+					{
+						merchant.sources[m] = new ProtoMerchantSource();
+					}
+				}
 				for (int k = 0; k < sourcesArrTemp.Length; k++)
 				{
 					merchant.sources[k].points = sourcesArrTemp[k].points;
