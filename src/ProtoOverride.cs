@@ -89,7 +89,7 @@ public abstract class ProtoOverride
                 string temp = targetArr[i];
                 string temp1 = temp.Substring(1);
 
-                returnVal[i] = (float)Convert.ToDouble(temp1);
+                returnVal[i] = (float)Convert.ToDouble(temp1, System.Globalization.CultureInfo.InvariantCulture);
 
 
             }
@@ -112,7 +112,7 @@ public abstract class ProtoOverride
                 string temp = targetArr[i];
                 string temp1 = temp.Substring(1);
 
-                returnVal[i] = Convert.ToDouble(temp1);
+                returnVal[i] = Convert.ToDouble(temp1, System.Globalization.CultureInfo.InvariantCulture);
 
 
             }
@@ -191,18 +191,18 @@ public abstract class ProtoOverride
                     object key = id;
 
                     Type type = typeof(T2);
-                    if (type == typeof(Array))
+                    if (type.IsArray)
                     {
-                        Type elementType = type.GetGenericArguments()[0];
-                        string[] elementSplit = str.Split(']');
+                        Type elementType = type.GetElementType();
+                        string[] elementSplit = valueStr.Split(']');
                         if (elementSplit.Length > 1)
                         {
-                            object[] array = new object[elementSplit.Length - 1];
-                            for (int j = 0; j < array.Length - 1; j++)
+                            Array array = Array.CreateInstance(elementType, elementSplit.Length - 1);
+                            for (int j = 0; j < array.Length; j++)
                             {
                                 string s = elementSplit[j];
                                 string values = s.Substring(1);
-                                array[j] = GetValue(elementType.ToString(), values);
+                                array.SetValue(GetValue(elementType.ToString(), values), j);
 
                             }
                             object value = array;
@@ -264,11 +264,11 @@ public abstract class ProtoOverride
         }
         else if (typename == typeof(float).ToString())
         {
-            return Convert.ToDouble(str);
+            return Convert.ToSingle(str, System.Globalization.CultureInfo.InvariantCulture);
         }
         else if (typename == typeof(double).ToString())
         {
-            return Convert.ToDouble(str);
+            return Convert.ToDouble(str, System.Globalization.CultureInfo.InvariantCulture);
         }
         else if (typename == typeof(string).ToString())
         {
@@ -346,9 +346,9 @@ public abstract class ProtoOverride
                             string value = string.Empty;
                             if (dicValue.mSubEntryList != null)
                             {
-                                foreach (ProtoMemberEntry subEntry in prototypeFirstEntry.mSubEntryList)
+                                foreach (ProtoMemberEntry subEntry in dicValue.mSubEntryList)
                                 {
-                                    value += string.Format("[0]", subEntry.mValue.ToString());
+                                    value += string.Format("[{0}]", subEntry.mValue.ToString());
                                 }
                             }
                             else
