@@ -101,9 +101,12 @@ public class QiangTreeState : MoneyTreeState
     float failVal = MoneyTreeManager.Instance.GetMateAddition(MateAddition.MA_QIANG, QIANG_LEVEL, MOOD_QIANG);
     float ran = UnityEngine.Random.Range(0, 1.0f);
     bool isFirst = PlayerPrefs.GetInt("QiangFirstSteal", 0) == 0;
-    if (!isFirst && ran <= failVal)
+    if (isFirst)
     {
       PlayerPrefs.SetInt("QiangFirstSteal", 1);
+    }
+    if (!isFirst && ran <= failVal)
+    {
       // 只偷1/5
       ret = -ret / 5;
     }
