@@ -203,8 +203,8 @@ public class QuestCompleteDialog : SVQuestDialog, IHardwareBackButtonHandler
     }
     IEnumerator PlayBearAnimationDelay()
     {
-        yield return StartCoroutine(RoleAnim("xd_nc_idle_1", WrapMode.Loop));
-        yield return StartCoroutine(RoleAnim("xd_nc_cheer", WrapMode.Loop));
+        yield return StartCoroutine(RoleAnim("xd_nc_idle_1", WrapMode.Once));
+        yield return StartCoroutine(RoleAnim("xd_nc_cheer", WrapMode.Once));
         StartCoroutine(PlayBearAnimationDelay());
     }
     public void PlayFireWorkEffect()
