@@ -59,6 +59,7 @@ namespace RalmeBex
                 return null;
             if (!Int32.TryParse(strs[i++], out msg.selfFamilyMemberClass))
                 return null;
+            i++;
             msg.familyName = strs[i++];
             return msg;
         }
