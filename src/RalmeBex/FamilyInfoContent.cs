@@ -137,7 +137,8 @@ namespace RalmeBex
 
             if (gameObject.activeSelf)//初始化家族不走
             {
-                StartCoroutine(AddNewsOneHour());
+                StopCoroutine("AddNewsOneHour");
+                StartCoroutine("AddNewsOneHour");
             }
 
             #region    //家族信息
@@ -205,10 +206,10 @@ namespace RalmeBex
             }
             if (DateTime.Now.DayOfWeek.ToString().Equals("Monday"))
             {
-                int oneday = PlayerPrefs.GetInt("Family_NEWSEVERYDAY", 0);
+                int oneday = PlayerPrefs.GetInt("Family_NEWSMONDAY", 0);
                 if (oneday == 0)
                 {
-                    PlayerPrefs.SetInt("Family_NEWSEVERYDAY", 1);
+                    PlayerPrefs.SetInt("Family_NEWSMONDAY", 1);
                     timeStr = string.Empty;
                     if (MondayEightClock(out timeStr))
                     {
@@ -221,7 +222,7 @@ namespace RalmeBex
             }
             else
             {
-                PlayerPrefs.SetInt("Family_NEWSEVERYDAY", 0);
+                PlayerPrefs.SetInt("Family_NEWSMONDAY", 0);
             }
         }
 
