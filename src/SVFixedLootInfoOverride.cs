@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using proto_helpers;
 
 public class ProtoFixedLootInfoOverride : ProtoOverride
@@ -80,14 +81,14 @@ public class ProtoRandomLootInfoOverride : ProtoFixedLootInfoOverride
         amount = System.Convert.ToInt32(tempAmount);
         dooberAmount = System.Convert.ToInt32(tempDoober);
         maxDoober = System.Convert.ToInt32(tempMaxDoober);
-        dropRate = (float)System.Convert.ToDouble(tempDropRate);
+        dropRate = (float)System.Convert.ToDouble(tempDropRate, CultureInfo.InvariantCulture);
         xorGroup = tempXorGroup;
     }
 
     public override string ToString()
     {
         string result;
-        result = string.Format("<{0},{1},{2},{3},{4},{5}>", item, amount, dooberAmount, maxDoober, dropRate, xorGroup);
+        result = string.Format(CultureInfo.InvariantCulture, "<{0},{1},{2},{3},{4},{5}>", item, amount, dooberAmount, maxDoober, dropRate, xorGroup);
         return result;
     }
 }
@@ -118,7 +119,7 @@ public class ProtoHeroLootInfoOverride : ProtoFixedLootInfoOverride
         dooberAmount = System.Convert.ToInt32(tempDoober);
         maxDoober = System.Convert.ToInt32(tempMaxDoober);
         hero = tempHero;
-        dropRate = (float)System.Convert.ToDouble(tempDropRate);
+        dropRate = (float)System.Convert.ToDouble(tempDropRate, CultureInfo.InvariantCulture);
         addAmount = System.Convert.ToBoolean(tempAddAmount);
         firstTimeGuarantee = System.Convert.ToBoolean(tempFirstTime);
     }
@@ -126,7 +127,7 @@ public class ProtoHeroLootInfoOverride : ProtoFixedLootInfoOverride
     public override string ToString()
     {
         string result;
-        result = string.Format("<{0},{1},{2},{3},{4},{5},{6},{7}>", item, amount, dooberAmount, maxDoober, hero, dropRate, addAmount, firstTimeGuarantee);
+        result = string.Format(CultureInfo.InvariantCulture, "<{0},{1},{2},{3},{4},{5},{6},{7}>", item, amount, dooberAmount, maxDoober, hero, dropRate, addAmount, firstTimeGuarantee);
         return result;
     }
 }
