@@ -324,7 +324,8 @@ public class SeafarerManager_New : MonoBehaviour, IUserBlobCallbacks2 {
     {
         if (SocialNet.checkRequestForErrors(req, true))
         {
-            friendsellDialog.GetComponent<FriendSellDialog>().CompleteQuest();//结束任务流程
+            if (friendsellDialog != null)
+                friendsellDialog.GetComponent<FriendSellDialog>().CompleteQuest();//结束任务流程
             SVGenericDialog.Open(string.Empty, "没有网络连接，无法使用摊位功能!", "确定", null, null);
             if (friendsellDialog != null)
                 friendsellDialog.GetComponent<SVDialog>().CloseDialog(true, true);
