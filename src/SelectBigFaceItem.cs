@@ -32,6 +32,7 @@ public class SelectBigFaceItem : MonoBehaviour
                 pressed = false;
                 time = 0f;
 
+                longPress = true;
                 selectBigFace.ItemDraged(index);
             }
         }
