@@ -46,7 +46,7 @@ public class MarketShelfData
 
     public string GetRemainingrestockTime()
     {
-        return SVTime.SecondsAsFormattedString((int) SVTime.SecondsUntil(hotSellEndTime), 3, "dhms%");
+        return SVTime.SecondsAsFormattedString((int) SVTime.SecondsUntil(restockEndTime), 3, "dhms%");
     }
 
     public BlobSaveDictionary Save()
