@@ -14,6 +14,11 @@ public class SnowPlay : MonoBehaviour {
 		SVEngineNotifications.ViewChristmasSnow += ViewChristmasSnow;
 	}
 
+	void OnDestroy () {
+		SVEntityChunkManager.LoadAddedEntitiesComplete -= ViewChristmasSnow;
+		SVEngineNotifications.ViewChristmasSnow -= ViewChristmasSnow;
+	}
+
 	public void ViewChristmasSnow() {
         ProtoQuest pq = SVQuestManager.Instance.GetQuest("QST_FTUE_Rangeland_05");
 		if(pq.runtimeState != ProtoQuestState.QUEST_COMPLETED) {
