@@ -35,8 +35,8 @@ public class StoreCurrency
         {
             string[] parts = str.Split(',');
             string id = parts[0];
-            string number = parts[1];
-            string icon = parts[2];
+            string number = parts.Length > 1 ? parts[1] : string.Empty;
+            string icon = parts.Length > 2 ? parts[2] : string.Empty;
             this.key = id;
             int.TryParse(number, out this.amount);
 
@@ -52,7 +52,7 @@ public class StoreCurrency
         {
             List<Item> list = new List<Item>();
 
-            if (str != null)
+            if (!string.IsNullOrEmpty(str))
             {
                 string[] items = str.Split('|');
                 foreach (string item in items)
@@ -72,11 +72,11 @@ public class StoreCurrency
         _StoreCurrency.tab = Convert.ToInt32(node.GetValue("@tab"));
         _StoreCurrency.payid = Convert.ToInt32(node.GetValue("@payid"));
         _StoreCurrency.type = node.GetValue("@type");
-        _StoreCurrency.price = (float)Convert.ToDouble(node.GetValue("@price"));
+        _StoreCurrency.price = (float)Convert.ToDouble(node.GetValue("@price"), System.Globalization.CultureInfo.InvariantCulture);
         var uprice = node.GetValue("@unifiedPrice");
         if(!string.IsNullOrEmpty(uprice))
         {
-            _StoreCurrency.unifiedPrice = Convert.ToSingle(uprice);
+            _StoreCurrency.unifiedPrice = Convert.ToSingle(uprice, System.Globalization.CultureInfo.InvariantCulture);
         }
         _StoreCurrency.ishotSail = Convert.ToInt32(node.GetValue("@ishotSail"));
         _StoreCurrency.isNeedDownload = node.GetValue("@isneedDownload").Equals("0") ? false : true;
