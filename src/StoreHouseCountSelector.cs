@@ -61,6 +61,7 @@ public class StoreHouseCountSelector : MonoBehaviour
         Vector3 localPosition = atLocPos + Offset;
         localPosition.z = z;
         localPosition.x = Mathf.Clamp(localPosition.x, OffsetXLimit.min, OffsetXLimit.max);
+        moveRoot.localPosition = localPosition;
         CountSlider.numberOfSteps = totalCount + 1;
         Refresh();
     }
