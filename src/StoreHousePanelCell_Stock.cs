@@ -220,6 +220,10 @@ public class StoreHousePanelCell_Stock : GridItemCreatorCellBase<int>, IComparab
         Action BuyBtnDelegate = () =>
         {
             SVUIManager.Instance.CloseDialog(dialog.gameObject);
+            if (stock == null)
+            {
+                return;
+            }
             if (InventoryHelper.Currency.GetCount(costType) < cost)
             {
                 SVEngineNotifications.RaiseNeedMorePremiumCurrency("StoreHouse", "StoreHouseStockSpeedup", cost, null, false, costType);
