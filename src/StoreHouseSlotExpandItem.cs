@@ -55,6 +55,10 @@ public class StoreHouseSlotExpandItem : MonoBehaviour
     /// </summary>
     public void OnClickAddStockSlot()
     {
+        if (config == null)
+        {
+            return;
+        }
         if (InventoryHelper.Currency.GetCount(config.unlockItem) < config.unlockCount)
         {
             SVEngineNotifications.RaiseNeedMorePremiumCurrency("AddStockSlot", "AddStockSlot", config.unlockCount, null, false, config.unlockItem);
