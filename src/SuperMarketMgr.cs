@@ -235,7 +235,7 @@ public class SuperMarketMgr : Singleton<SuperMarketMgr>
         MarketShelfGoodData data = shelfGoodsDatas.Find(v => v.id == _data.id && v.shelfId == _data.shelfId);
         if (data == null)
         {
-            MarketShelfGoodData goodData = new MarketShelfGoodData { id = _data.id, shelfId = _data.shelfId, authorize = false };
+            MarketShelfGoodData goodData = new MarketShelfGoodData { id = _data.id, shelfId = _data.shelfId, authorize = _data.authorize, restockEndTime = _data.restockEndTime };
             shelfGoodsDatas.Add(goodData);
         }
         else
