@@ -304,7 +304,7 @@ public class TinyFarmAnimalsInfo : MonoBehaviour
             SVGenericDialog.Open(
                 "提示",
                 string.Format("你的小动物还没长大呢！是否花费{0}现金快速成长?", 
-                    TinyFarmManager.fastGrowPrice),
+                    tinyFarmAnimal.tinyFarmAnimalObject.fastGrowCost),
                 "购买",
                 delegate
                 {
