@@ -464,6 +464,7 @@ public class TradeBuyPanel_New : MonoBehaviour, ISVSimpleStreamingScrollPanel
 		if (!this._seafarer.CanBuy())
 		{
 			SVUIManager.Instance.CloseDialog(base.gameObject, false, false);
+			return;
 		}
 
 		Request_BuyItem(offer);
