@@ -7,14 +7,15 @@ public class UIPlatfromSwitch : MonoBehaviour {
     public List<GameObject> iOS = new List<GameObject>();
     void Awake()
     {
+        bool isIOS = Application.platform == RuntimePlatform.IPhonePlayer;
         foreach (GameObject item in iOS)
         {
-            item.SetActive(false);
+            item.SetActive(isIOS);
         }
 
         foreach (GameObject item in GP)
         {
-            item.SetActive(true);
+            item.SetActive(!isIOS);
         }
     }
 }
