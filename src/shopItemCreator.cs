@@ -342,6 +342,7 @@ using UnityEngine;
                                           Vector3.left * ((setId - 1) * currencyGrid.cellWidth), 7);
                     }
                 }
+                dragpanelMovedPos = dragpanelInitPos + Vector3.left * ((setId - 1) * currencyGrid.cellWidth);
                 setIndex = setId;
                 return setId;
             }
@@ -431,9 +432,8 @@ using UnityEngine;
                 _p.x -= currencyGrid.cellWidth * (2);
                 if (_p.x < distence)
                 {
-                    currencyGrid.transform.localPosition = Vector3.left *
-                          (curGridInitPos.x - currencyGrid.cellWidth * 2 * (currencyGrid.transform.childCount / 4 +
-                                                                            (currencyGrid.transform.childCount % 4 > 0 ? 1 : 0) - 1));
+                    _p.x = distence;
+                    currencyGrid.transform.localPosition = _p;
                     return;
                 }
                 if (BtnSwitcher.Length > 0)
