@@ -68,6 +68,7 @@ public class shopItemCreatorMaker : MonoBehaviour {
 					                      Vector3.left * ((setId - 1)*currencyGrid.cellWidth), 7);
 				}
 			}
+			dragpanelMovedPos = dragpanelInitPos + Vector3.left * ((setId - 1)*currencyGrid.cellWidth);
 			setIndex = setId;
 			return setId;
 		}
