@@ -107,6 +107,7 @@ public class shopMaterialCreator : MonoBehaviour
                     SpringPanel.Begin(currencyDragPanel.gameObject, dragpanelInitPos + Vector3.left * ((setId - 1) * currencyGrid.cellWidth), 7f);
                 }
             }
+            dragpanelMovedPos = dragpanelInitPos + Vector3.left * ((setId - 1) * currencyGrid.cellWidth);
             setIndex = setId;
             return setId;
         }
@@ -183,7 +184,7 @@ public class shopMaterialCreator : MonoBehaviour
             pos.x -= currencyGrid.cellWidth * 2;            
             if (pos.x < target)
             {
-                currencyGrid.transform.localPosition = Vector3.left * (curGridInitPos.x - currencyGrid.cellWidth * 2 * (currencyGrid.transform.childCount / 4 + (currencyGrid.transform.childCount % 4 > 0 ? 1 : 0) - 1)); 
+                currencyGrid.transform.localPosition = new Vector3(target, pos.y, pos.z); 
                 return;
             }
             if (BtnSwitcher.Length > 0)
