@@ -84,7 +84,7 @@ public class WelfareGift
             name = node.GetValue("@name"),
             desc = node.GetValue("@desc"),
             type = Convert.ToInt32(node.GetValue("@type")),
-            scale = float.Parse(node.GetValue("@scale")),
+            scale = float.Parse(node.GetValue("@scale"), System.Globalization.CultureInfo.InvariantCulture),
             isGroup = Convert.ToInt32(node.GetValue("@isGroup")) == 1,
             isMonth = Convert.ToInt32(node.GetValue("@isMonth")) == 1,
         };
@@ -209,11 +209,11 @@ public class AwardItem
             nextItems = WelfareGift.GiftItem.LoadList(node.GetValue("@nextItems")),
             PayId = Convert.ToInt32(node.GetValue("@PayId")),
             PayPrice = Convert.ToInt32(node.GetValue("@PayPrice")),
-            PayEn_USPrise = Convert.ToSingle(node.GetValue("@PayEn_USPrise")),
-            PayEn_UKPrise = Convert.ToSingle(node.GetValue("@PayEn_UKPrise")),
-            PayEn_UKPrise_US = Convert.ToSingle(node.GetValue("@PayEn_UKPrise_US")),
-            PayEn_UKPrise_JPN = Convert.ToSingle(node.GetValue("@PayEn_UKPrise_JPN")),
-            PayEn_UKPrise_KOR = Convert.ToSingle(node.GetValue("@PayEn_UKPrise_KOR")),
+            PayEn_USPrise = Convert.ToSingle(node.GetValue("@PayEn_USPrise"), System.Globalization.CultureInfo.InvariantCulture),
+            PayEn_UKPrise = Convert.ToSingle(node.GetValue("@PayEn_UKPrise"), System.Globalization.CultureInfo.InvariantCulture),
+            PayEn_UKPrise_US = Convert.ToSingle(node.GetValue("@PayEn_UKPrise_US"), System.Globalization.CultureInfo.InvariantCulture),
+            PayEn_UKPrise_JPN = Convert.ToSingle(node.GetValue("@PayEn_UKPrise_JPN"), System.Globalization.CultureInfo.InvariantCulture),
+            PayEn_UKPrise_KOR = Convert.ToSingle(node.GetValue("@PayEn_UKPrise_KOR"), System.Globalization.CultureInfo.InvariantCulture),
         };
     }
 }
