@@ -19,10 +19,10 @@ public class NoticeCurrency
         n.picName = node.GetValue("@picName") ?? string.Empty;
         n.type = node.GetValue("@type") ?? "Normal";
         n.desc = node.GetValue("@desc") ?? string.Empty;
-        n.PosBtnX = Convert.ToSingle(node.GetValue("@PosBtnX") ?? "0");
-        n.PosBtnY = Convert.ToSingle(node.GetValue("@PosBtnY") ?? "0");
-        n.PosLabX = Convert.ToSingle(node.GetValue("@PosLabX") ?? "0");
-        n.PosLabY = Convert.ToSingle(node.GetValue("@PosLabY") ?? "0");
+        n.PosBtnX = Convert.ToSingle(node.GetValue("@PosBtnX") ?? "0", System.Globalization.CultureInfo.InvariantCulture);
+        n.PosBtnY = Convert.ToSingle(node.GetValue("@PosBtnY") ?? "0", System.Globalization.CultureInfo.InvariantCulture);
+        n.PosLabX = Convert.ToSingle(node.GetValue("@PosLabX") ?? "0", System.Globalization.CultureInfo.InvariantCulture);
+        n.PosLabY = Convert.ToSingle(node.GetValue("@PosLabY") ?? "0", System.Globalization.CultureInfo.InvariantCulture);
         return n;
     }
 }
