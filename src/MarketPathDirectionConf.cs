@@ -43,9 +43,9 @@ public sealed class MarketPathDirectionConf
 		marketPathDirectionConf.to = node.GetValue("@to");
 		string text = Regex.Replace(node.GetValue("@direction"), "[()]", string.Empty);
 		string[] array = text.Split(',');
-		float x = Convert.ToSingle(array[0]);
-		float y = Convert.ToSingle(array[1]);
-		float z = Convert.ToSingle(array[2]);
+		float x = Convert.ToSingle(array[0], System.Globalization.CultureInfo.InvariantCulture);
+		float y = Convert.ToSingle(array[1], System.Globalization.CultureInfo.InvariantCulture);
+		float z = Convert.ToSingle(array[2], System.Globalization.CultureInfo.InvariantCulture);
 		marketPathDirectionConf.direction = new Vector3(x, y, z);
 		return marketPathDirectionConf;
 	}
