@@ -68,7 +68,7 @@ public class PetManager: MonoBehaviour {
         pet.touchAni = node.GetValue("@touchani");
         pet.walkAni = node.GetValue("@walkani");
         pet.cost = Convert.ToInt32(node.GetValue("@cost"));
-        pet.scale = float.Parse(node.GetValue("@scale"));
+        pet.scale = float.Parse(node.GetValue("@scale"), System.Globalization.CultureInfo.InvariantCulture);
         pet.videoUnlock = Convert.ToInt32(node.GetValue("@videoUnlock"));
         pet.payLimit = Convert.ToInt32(node.GetValue("@payLimit"));
         pet.lockMemory = node.GetValue("@lockMemory");
