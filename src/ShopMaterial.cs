@@ -55,7 +55,7 @@ public class ShopMaterial {
 	public static ShopMaterial LoadMaterial(XMLNode node) {
 		var ret = new ShopMaterial {
 			id = Convert.ToInt32(node.GetValue("@id")),
-			price = (float)Convert.ToDouble(node.GetValue("@price")),
+			price = (float)Convert.ToDouble(node.GetValue("@price"), System.Globalization.CultureInfo.InvariantCulture),
 			pricetype = Convert.ToInt32(node.GetValue("@pricetype")),
 			icon = node.GetValue("@icon"),
 			name = node.GetValue("@name"),
@@ -66,7 +66,7 @@ public class ShopMaterial {
 			descKey = node.GetValue("@descKey"),
 			group = Convert.ToInt32(node.GetValue("@group")),
 			sailtab = Convert.ToInt32(node.GetValue("@sailtab")),
-			discount = (float)Convert.ToDouble(node.GetValue("@discount"))
+			discount = (float)Convert.ToDouble(node.GetValue("@discount"), System.Globalization.CultureInfo.InvariantCulture)
 		};
 		return ret;
 	}
