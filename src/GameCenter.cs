@@ -1325,8 +1325,8 @@ public class GameCenter : MonoBehaviour
     public bool InCMPriceRange(float price)
     {
         string[] strs = monthGiftPriceRange.Split(',');
-        float min_price = float.Parse(strs[0]);
-        float max_price = float.Parse(strs[1]);
+        float min_price = float.Parse(strs[0], System.Globalization.CultureInfo.InvariantCulture);
+        float max_price = float.Parse(strs[1], System.Globalization.CultureInfo.InvariantCulture);
         if ((price >= min_price) && (price <= max_price))
         {
             return true;
