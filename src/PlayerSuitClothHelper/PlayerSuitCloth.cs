@@ -139,10 +139,10 @@ namespace PlayerSuitClothHelper
                 {
                     foreach (string skin in skinParamArray)
                     {
-                        hairPart.GetComponent<Renderer>().material.SetFloat("_GrayScaleDegree", Convert.ToSingle(skinParamArray[0]));
-                        hairPart.GetComponent<Renderer>().material.SetFloat("_Hue", Convert.ToSingle(skinParamArray[1]));
-                        hairPart.GetComponent<Renderer>().material.SetFloat("_Saturation", Convert.ToSingle(skinParamArray[2]));
-                        hairPart.GetComponent<Renderer>().material.SetFloat("_Value", Convert.ToSingle(skinParamArray[3]));
+                        hairPart.GetComponent<Renderer>().material.SetFloat("_GrayScaleDegree", Convert.ToSingle(skinParamArray[0], System.Globalization.CultureInfo.InvariantCulture));
+                        hairPart.GetComponent<Renderer>().material.SetFloat("_Hue", Convert.ToSingle(skinParamArray[1], System.Globalization.CultureInfo.InvariantCulture));
+                        hairPart.GetComponent<Renderer>().material.SetFloat("_Saturation", Convert.ToSingle(skinParamArray[2], System.Globalization.CultureInfo.InvariantCulture));
+                        hairPart.GetComponent<Renderer>().material.SetFloat("_Value", Convert.ToSingle(skinParamArray[3], System.Globalization.CultureInfo.InvariantCulture));
                     }
 
                 }
@@ -154,10 +154,10 @@ namespace PlayerSuitClothHelper
             string skinParam = conf.shaderParam;
             string[] skinParamArray = skinParam.Split('|');
 
-            float _grayScaleDegree = Convert.ToSingle(skinParamArray[0]);
-            float _Hue = Convert.ToSingle(skinParamArray[1]);
-            float _Saturation = Convert.ToSingle(skinParamArray[2]);
-            float _Value = Convert.ToSingle(skinParamArray[3]);
+            float _grayScaleDegree = Convert.ToSingle(skinParamArray[0], System.Globalization.CultureInfo.InvariantCulture);
+            float _Hue = Convert.ToSingle(skinParamArray[1], System.Globalization.CultureInfo.InvariantCulture);
+            float _Saturation = Convert.ToSingle(skinParamArray[2], System.Globalization.CultureInfo.InvariantCulture);
+            float _Value = Convert.ToSingle(skinParamArray[3], System.Globalization.CultureInfo.InvariantCulture);
 
             baseFaceSkin.material.SetFloat("_GrayScaleDegree", _grayScaleDegree);
             baseFaceSkin.material.SetFloat("_Hue", _Hue);
