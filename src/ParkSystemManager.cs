@@ -422,8 +422,8 @@ public class ParkConf
 			level = Convert.ToInt32(node.GetValue("@level")),
 			upgradeMarketLevel = Convert.ToInt32(node.GetValue("@upgradeMarketLevel")),
 			upgradeCurrency = Currency.Item.LoadList(node.GetValue("@upgradeCurrency"))[0],
-			earnRate = float.Parse(node.GetValue("@earnRate")),
-			earnAdd = float.Parse(node.GetValue("@earnAdd"))
+			earnRate = float.Parse(node.GetValue("@earnRate"), System.Globalization.CultureInfo.InvariantCulture),
+			earnAdd = float.Parse(node.GetValue("@earnAdd"), System.Globalization.CultureInfo.InvariantCulture)
 		};
 	}
 	
