@@ -32,7 +32,7 @@ public sealed class MarketShopConf
             yanJiuDianCount = Convert.ToInt32(node.GetValue("@yanJiuDianCount")),
             probability = Convert.ToInt32(node.GetValue("@probability")),
             upgradeConsume = Currency.Item.LoadList(node.GetValue("@upgradeConsume"))[0],
-            iconScale = float.Parse(node.GetValue("@iconScale"))
+            iconScale = float.Parse(node.GetValue("@iconScale"), System.Globalization.CultureInfo.InvariantCulture)
         };
     }
 
