@@ -28,7 +28,7 @@ public sealed class MarketDecorateConf
 		marketDecorateConf.cost = Currency.Item.LoadList(node.GetValue("@cost"))[0];
 		marketDecorateConf.localPosition = node.GetValue("@localPosition");
 		marketDecorateConf.localScale = node.GetValue("@localScale");
-        marketDecorateConf.scale = System.Convert.ToSingle(node.GetValue("@scale"));
+        marketDecorateConf.scale = System.Convert.ToSingle(node.GetValue("@scale"), System.Globalization.CultureInfo.InvariantCulture);
         return marketDecorateConf;
 	}
     public int DecorateAccount
