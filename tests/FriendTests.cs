@@ -128,6 +128,22 @@ public class FriendTests : Scene, IDisposable
         Assert.Equal(1, qiang.stealCount);
     }
 
+    // A friend whose head is a photo of their own (kept on the files server, which the phone can't reach) is listed with
+    // their name on the farm's friend list.
+    [Fact]
+    public void FriendWithAnUploadedHeadIsListed()
+    {
+        server.State.Get(Friend).Name = "Bob";
+        server.State.Get(Friend).FaceType = 1;
+        Farm();
+        Tap("OnBack");
+        GameObject.Find("FarmFriendsButton").SendMessage("OnClick");
+        Func<FriendCard> card = () => Haoyou.Instance?.itemGrid.GetComponentsInChildren<FriendCard>().FirstOrDefault(c => c.friendInfo?.id == Friend.ToString());
+        Assert.True(Pump(() => card() != null && !Haoyou.isFresh));
+        EngineLoop.Run(2);
+        Assert.Equal("Bob", card().label_name.text);
+    }
+
     // What a friend stole from the player's ripe money tree (the friend's game asks the server as the game does) is listed in
     // the friends' help when the player's game loads, and told once.
     [Fact]
