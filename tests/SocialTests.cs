@@ -358,6 +358,24 @@ public class SocialTests : Scene
         Assert.Equal(320, InventoryHelper.Currency.GetCount("key"));
     }
 
+    // Short of the keys, the creation offers the cash gift (as often a day as the gift's count allows): also on the day after
+    // a day of offers.
+    [Fact]
+    public void FamilyCreationShortOfKeysOffersTheCashGiftOnTheNextDay()
+    {
+        Online();
+        PlayerPrefs.SetString("gift3datetime", DateTime.Now.AddDays(-1).ToString());
+        PlayerPrefs.SetInt("gift3time", 3);
+        ReachLevel(5);
+        Assert.True(InventoryHelper.Currency.GetCount("key") < 300);
+        var panel = CreateFamily("Bears");
+        SVUIManager.Instance.CloseDialog(Open<GiftPackageDialog>().gameObject);
+        EngineLoop.Run(2);
+
+        panel.SendMessage("OnSend");
+        Assert.Contains(SVUIManager.Instance.GetOpenDialogs(), d => d.GetComponent<GiftPackageDialog>() != null);
+    }
+
     [Fact]
     public void RankAwardNoticeOffersItsBonusUntilCollected()
     {
