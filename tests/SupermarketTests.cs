@@ -441,6 +441,36 @@ public class SupermarketTests : Scene
         Assert.Single(SuperMarketMgr.Instance.decorateLoadDatas, d => d.DecorateId == wood.id);
     }
 
+    // The decoration panel's shelf tab, the skin's style and the skin's card: the shelves of its kind show their change button.
+    static void PickShelfSkin(MarketShelveDecorateConf skin)
+    {
+        SVUIManager.Instance.CloseAllDialogs(false);
+        EngineLoop.Run(30);
+        Tap("OpenDecorateDialog");
+        MarketDecoratePanel.Instance.ShelveTab.SendMessage("OnClick");
+        EngineLoop.Run(3);
+        MarketDecoratePanel.Instance.itemContainer.transform.Find(skin.type).SendMessage("OnClick");
+        EngineLoop.Run(3);
+        MarketDecoratePanel.Instance.PopItemContainer.GetComponentsInChildren<MarketShelfDecorateItem>()[MarketConfManager.instance.GetShelfDecorations(skin.type).IndexOf(skin)].SendMessage("OnClick");
+        EngineLoop.Run(3);
+    }
+
+    // A shelf's skin paid with exactly its price: the shelf's change button takes the coins and puts the skin on.
+    [Fact]
+    public void ShelfSkinPaidWithExactlyItsPriceIsPutOn()
+    {
+        Player(6);   // the level that opens the decoration
+        var wood = MarketConfManager.instance.marketshelveDecorates.Find(d => d.cost.key == "coin");
+        var shelf = SuperMarket.Instance.shelfList.First(s => (int)s.Kind == wood.kind);
+        InventoryHelper.Currency.Add("coin", wood.cost.amount - Count("coin"), "test");
+        PickShelfSkin(wood);
+        Assert.True(shelf.change.activeInHierarchy);
+        shelf.change.SendMessage("OnClick");
+        EngineLoop.Run(3);
+        Assert.Equal(0, Count("coin"));
+        Assert.Equal(wood.id, shelf.shelfOffer.type);
+    }
+
     [Fact]
     public void StockOrderedInTheStorehouseIsPaidSavedAndLandsInStorage()
     {
