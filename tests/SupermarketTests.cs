@@ -471,6 +471,34 @@ public class SupermarketTests : Scene
         Assert.Equal(wood.id, shelf.shelfOffer.type);
     }
 
+    // A shelf in one skin (put on before the last start), another skin picked that the player can't pay for: nothing
+    // changes, and the skin the shelf wears is not handed back to the player's stock as if it had been taken off.
+    [Fact]
+    public void ShelfSkinNotPaidForLeavesTheShelfAndTheSkinsOwnedAsTheyWere()
+    {
+        Player(6);
+        var wood = MarketConfManager.instance.marketshelveDecorates.Find(d => d.cost.key == "coin");
+        var shelf = SuperMarket.Instance.shelfList.First(s => (int)s.Kind == wood.kind);
+        InventoryHelper.Currency.Add("coin", wood.cost.amount + 1 - Count("coin"), "test");
+        PickShelfSkin(wood);
+        shelf.change.SendMessage("OnClick");
+        EngineLoop.Run(120);
+        Assert.Equal(wood.id, shelf.shelfOffer.type);
+        SVGameManager.Instance.SaveUserBlob(true, false);
+        Restart();
+
+        shelf = SuperMarket.Instance.shelfList.Single(s => s.shelfId == shelf.shelfId);
+        var candy = MarketConfManager.instance.marketshelveDecorates.Find(d => d.kind == wood.kind && d.cost.key == "key");
+        InventoryHelper.Currency.Add("key", candy.cost.amount - 1 - Count("key"), "test");
+        PickShelfSkin(candy);
+        Assert.True(shelf.change.activeInHierarchy);
+        shelf.change.SendMessage("OnClick");
+        EngineLoop.Run(3);
+        Assert.Equal(wood.id, shelf.shelfOffer.type);
+        Assert.Equal(candy.cost.amount - 1, Count("key"));
+        Assert.Equal(0, SuperMarketMgr.Instance.GetShelfDecorateNumData(wood.id).num);
+    }
+
     [Fact]
     public void StockOrderedInTheStorehouseIsPaidSavedAndLandsInStorage()
     {
