@@ -115,6 +115,23 @@ public class RankAndEventTests : Scene, IDisposable
         Assert.Equal((coins + 5000, keys + 20), (InventoryHelper.Currency.GetCount("coin"), InventoryHelper.Currency.GetCount("key")));
     }
 
+    // An award not collected before the player quits is still there at the next start: the farm tab shows it.
+    [Fact]
+    public void AwardNotCollectedIsStillThereAtTheNextStart()
+    {
+        server.State.Get(Other).Level = 50;
+        server.State.Get(Me).Level = 20;
+        server.AwardRanks();
+        OpenRanks();
+        Assert.True(Pump(() => NotifyManager.Instance.GetAllRankMessages().Count == 1));
+
+        Restart();
+        MarketHud.Instance.SendMessage("OnPaimingClick");
+        Assert.True(Pump(() => RanklistPanel.instance != null && Rows(RanklistPanel.instance, RankType.MARKETLEVEL).Length > 0));
+        Assert.Single(NotifyManager.Instance.GetAllRankMessages());
+        Assert.True(RanklistPanel.instance.Farm.sprite.gameObject.activeSelf);
+    }
+
     // The castle keep's join-alliance button (the HUD's castle keep) opens the alliance dialog on its create screen (for a
     // player of the level that alliances open at, in none): too few coins make no alliance, nor does another player's
     // alliance's name (the player is told so); made, it is the player's own, and the join-alliance button then opens it.
