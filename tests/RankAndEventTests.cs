@@ -132,6 +132,22 @@ public class RankAndEventTests : Scene, IDisposable
         Assert.True(RanklistPanel.instance.Farm.sprite.gameObject.activeSelf);
     }
 
+    // A newer award of the same board takes the place of the one not collected: the farm board's award is the 1st's only.
+    [Fact]
+    public void NewerAwardOfTheSameBoardReplacesTheOldOne()
+    {
+        server.State.Get(Other).Level = 50;
+        server.State.Get(Me).Level = 20;
+        server.AwardRanks();
+        OpenRanks();
+        Assert.True(Pump(() => NotifyManager.Instance.GetAllRankMessages().Count == 1));
+
+        server.State.Get(Me).Level = 60;
+        server.AwardRanks();
+        Assert.True(Pump(() => NotifyManager.Instance.GetAllRankMessages().Exists(m => m.content == "1|1")));
+        Assert.Equal(new[] { "1|1" }, NotifyManager.Instance.GetAllRankMessages().Select(m => m.content));
+    }
+
     // The castle keep's join-alliance button (the HUD's castle keep) opens the alliance dialog on its create screen (for a
     // player of the level that alliances open at, in none): too few coins make no alliance, nor does another player's
     // alliance's name (the player is told so); made, it is the player's own, and the join-alliance button then opens it.
