@@ -192,6 +192,27 @@ public class NoticeTests : Scene
         Assert.True(Pump(() => !TapOpenNotice.instance.newNoticeTip.activeSelf));
     }
 
+    // Three halves: the third is the second page's, alone.
+    [Fact]
+    public void OddNoticeIsShownAloneOnTheLastPage()
+    {
+        Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "Notice"));
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "Notice", "notice.xml"), "<Notices version=\"3\">"
+            + "<Notice id=\"0\" picName=\"a\"/><Notice id=\"1\" picName=\"b\"/>"
+            + "<Notice id=\"2\" picName=\"c\" type=\"JHM\" desc=\"Code inside\"/></Notices>");
+        server = Boot();
+        var button = TapOpenNotice.instance;
+        Assert.True(Pump(() => button.newNoticeTip.activeSelf));
+
+        button.SendMessage("OnClick");
+        EngineLoop.Run(3);
+        var notice = UnityEngine.Object.FindObjectOfType<NoticeManeger>();
+        Assert.Equal("1/2", notice.label_Page.text);
+        notice.rightNavigateButton.SendMessage("OnClick");
+        Assert.Equal("2/2", notice.label_Page.text);
+        Assert.Equal("Code inside", notice.noticeGrid.transform.GetChild(1).GetComponentInChildren<UILabel>().text);
+    }
+
     [Fact]
     public void OperatorsNoticeCrossesTheScreenAsABannerAndRestsInTheMiddle()
     {
