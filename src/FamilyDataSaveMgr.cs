@@ -13,7 +13,7 @@ public class FamilyDataSaveMgr : Singleton<FamilyDataSaveMgr>
     public const string GIFT_GONGXIAN = "Family_ConGift";
     public const string GIFT_GONGXIANWEEK = "Family_ConGiftWeek";
     public const string NEWS_EVERYDAY = "Family_NEWSEVERYDAY";
-    public const string NEWS_EVERYMONDAY = "Family_NEWSEVERYDAY";
+    public const string NEWS_EVERYMONDAY = "Family_NEWSMONDAY";
 
 
     private string taskRewardDate = string.Empty;
@@ -29,7 +29,7 @@ public class FamilyDataSaveMgr : Singleton<FamilyDataSaveMgr>
         PlayerPrefs.DeleteKey("Family_ConGiftWeek4");
         PlayerPrefs.DeleteKey("Family_ConGiftWeek5");
         PlayerPrefs.DeleteKey("Family_NEWSEVERYDAY");
-        PlayerPrefs.DeleteKey("Family_NEWSEVERYDAY");
+        PlayerPrefs.DeleteKey("Family_NEWSMONDAY");
         PlayerPrefs.Save();
     }
     public string TaskRewardDate
