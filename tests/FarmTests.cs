@@ -275,6 +275,27 @@ public class FarmTests : Scene
         server.Stop();
     }
 
+    // A player who has bought the day's limit of offers: the buy button closes the dialog, costs nothing and buys nothing.
+    [Fact]
+    public void AWorldStallsOfferPastTheDaysBuyLimitCostsNothing()
+    {
+        var server = Trader();
+        var seller = server.State.Register("300999998");
+        Sell(server, seller, "bread", 2, 20);
+        Currency.SetCount("level", 2);
+        Currency.SetCount("coin", 100);
+        int bread = Currency.GetCount("bread");
+
+        WorldTab();
+        var cell = Assert.Single(WorldOffers());
+        for (int i = 0; i < (int)SVProtoDatabase.GetSetting("SeafaringBuyLimit"); i++) SeafarerManager_New.Instance.SetSold(null);
+        cell.SendMessage("OnBuy");
+        Pump(() => false, 500);
+        Assert.Equal((100, bread), (Currency.GetCount("coin"), Currency.GetCount("bread")));
+        Assert.DoesNotContain("\"buyer\":\"" + Me + "\"", Ask(server, seller, "logic=Shop&type=8&fId=" + seller.Id));
+        server.Stop();
+    }
+
     static void Sell(GameServer.LocalServer server, GameServer.Player who, string item, int amount = 5, int price = 4)
     {
         Ask(server, who, "logic=Shop&type=1&json=" + System.Uri.EscapeDataString("{\"itemId\":\"" + item + "\",\"amount\":" + amount + ",\"price\":" + price + ",\"index\":0}"));
