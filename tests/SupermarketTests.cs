@@ -618,6 +618,29 @@ public class SupermarketTests : Scene
         Assert.Equal(shown, control.lblLevel.text);
     }
 
+    // On a phone whose culture writes decimals with a comma (German), the park's upgrade dialog shows the data's earnings:
+    // the next level's 1.2 as 120 %, not 1200 %.
+    [Fact]
+    public void ParkEarningsAreTheDatasOnAPhoneThatWritesDecimalsWithAComma()
+    {
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            OnlinePlayer(MarketConst.ParkUnlockLevel);
+            server.State.Find(Me).Parks[0].Unlocked = true;
+            MarketNotifications.RaiseVisitMarketPark(false);
+            Assert.True(Pump(() => Find<MarketParkControl>()?.ParkId == 1, 20000));
+            UnityEngine.Object.FindObjectsOfType<MarketParkControl>().Single(p => p.ParkId == 1).Idle.SendMessage("OnClick");
+            EngineLoop.Run(3);
+            Assert.Equal("120%", Find<MarketParkUpGradePanel>().NextMsg.lblEarn.text);
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
+    }
+
     [Fact]
     public void CarBoughtInTheStoreIsPaidAndKeptByTheServer()
     {
