@@ -441,6 +441,64 @@ public class SupermarketTests : Scene
         Assert.Single(SuperMarketMgr.Instance.decorateLoadDatas, d => d.DecorateId == wood.id);
     }
 
+    // The decoration panel's shelf tab, the skin's style and the skin's card: the shelves of its kind show their change button.
+    static void PickShelfSkin(MarketShelveDecorateConf skin)
+    {
+        SVUIManager.Instance.CloseAllDialogs(false);
+        EngineLoop.Run(30);
+        Tap("OpenDecorateDialog");
+        MarketDecoratePanel.Instance.ShelveTab.SendMessage("OnClick");
+        EngineLoop.Run(3);
+        MarketDecoratePanel.Instance.itemContainer.transform.Find(skin.type).SendMessage("OnClick");
+        EngineLoop.Run(3);
+        MarketDecoratePanel.Instance.PopItemContainer.GetComponentsInChildren<MarketShelfDecorateItem>()[MarketConfManager.instance.GetShelfDecorations(skin.type).IndexOf(skin)].SendMessage("OnClick");
+        EngineLoop.Run(3);
+    }
+
+    // A shelf's skin paid with exactly its price: the shelf's change button takes the coins and puts the skin on.
+    [Fact]
+    public void ShelfSkinPaidWithExactlyItsPriceIsPutOn()
+    {
+        Player(6);   // the level that opens the decoration
+        var wood = MarketConfManager.instance.marketshelveDecorates.Find(d => d.cost.key == "coin");
+        var shelf = SuperMarket.Instance.shelfList.First(s => (int)s.Kind == wood.kind);
+        InventoryHelper.Currency.Add("coin", wood.cost.amount - Count("coin"), "test");
+        PickShelfSkin(wood);
+        Assert.True(shelf.change.activeInHierarchy);
+        shelf.change.SendMessage("OnClick");
+        EngineLoop.Run(3);
+        Assert.Equal(0, Count("coin"));
+        Assert.Equal(wood.id, shelf.shelfOffer.type);
+    }
+
+    // A shelf in one skin (put on before the last start), another skin picked that the player can't pay for: nothing
+    // changes, and the skin the shelf wears is not handed back to the player's stock as if it had been taken off.
+    [Fact]
+    public void ShelfSkinNotPaidForLeavesTheShelfAndTheSkinsOwnedAsTheyWere()
+    {
+        Player(6);
+        var wood = MarketConfManager.instance.marketshelveDecorates.Find(d => d.cost.key == "coin");
+        var shelf = SuperMarket.Instance.shelfList.First(s => (int)s.Kind == wood.kind);
+        InventoryHelper.Currency.Add("coin", wood.cost.amount + 1 - Count("coin"), "test");
+        PickShelfSkin(wood);
+        shelf.change.SendMessage("OnClick");
+        EngineLoop.Run(120);
+        Assert.Equal(wood.id, shelf.shelfOffer.type);
+        SVGameManager.Instance.SaveUserBlob(true, false);
+        Restart();
+
+        shelf = SuperMarket.Instance.shelfList.Single(s => s.shelfId == shelf.shelfId);
+        var candy = MarketConfManager.instance.marketshelveDecorates.Find(d => d.kind == wood.kind && d.cost.key == "key");
+        InventoryHelper.Currency.Add("key", candy.cost.amount - 1 - Count("key"), "test");
+        PickShelfSkin(candy);
+        Assert.True(shelf.change.activeInHierarchy);
+        shelf.change.SendMessage("OnClick");
+        EngineLoop.Run(3);
+        Assert.Equal(wood.id, shelf.shelfOffer.type);
+        Assert.Equal(candy.cost.amount - 1, Count("key"));
+        Assert.Equal(0, SuperMarketMgr.Instance.GetShelfDecorateNumData(wood.id).num);
+    }
+
     [Fact]
     public void StockOrderedInTheStorehouseIsPaidSavedAndLandsInStorage()
     {
@@ -558,6 +616,29 @@ public class SupermarketTests : Scene
         string shown = string.Format(LanguageConfManager.Instance.GetLanguageStrByKey("ZParkLevel"), 3);
         Assert.Equal(shown, Find<MarketParkUpGradePanel>().lblLevel.text);
         Assert.Equal(shown, control.lblLevel.text);
+    }
+
+    // On a phone whose culture writes decimals with a comma (German), the park's upgrade dialog shows the data's earnings:
+    // the next level's 1.2 as 120 %, not 1200 %.
+    [Fact]
+    public void ParkEarningsAreTheDatasOnAPhoneThatWritesDecimalsWithAComma()
+    {
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            OnlinePlayer(MarketConst.ParkUnlockLevel);
+            server.State.Find(Me).Parks[0].Unlocked = true;
+            MarketNotifications.RaiseVisitMarketPark(false);
+            Assert.True(Pump(() => Find<MarketParkControl>()?.ParkId == 1, 20000));
+            UnityEngine.Object.FindObjectsOfType<MarketParkControl>().Single(p => p.ParkId == 1).Idle.SendMessage("OnClick");
+            EngineLoop.Run(3);
+            Assert.Equal("120%", Find<MarketParkUpGradePanel>().NextMsg.lblEarn.text);
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
