@@ -24,8 +24,8 @@ namespace AlnoLor
 			{
 				List<IRank> list = LTComm.Singleton<RankMgr>.Instance.mRankList[RankType.FAMILYLEVEL];
 				list.Clear();
-				int num = reader.ReadInt32();
-				for (int i = 0; i < num; i++)
+				int rankCount = reader.ReadInt32();
+				for (int i = 0; i < rankCount; i++)
 				{
 					FamilyRank familyRank = new FamilyRank();
 					familyRank.type = RankType.FAMILYLEVEL;
@@ -36,15 +36,15 @@ namespace AlnoLor
 					familyRank.familyLeaderName = reader.ReadString8();
 					list.Add(familyRank);
 				}
-				int num2 = reader.ReadInt32();
-				if (num2 < 0)
+				int selfRank = reader.ReadInt32();
+				if (selfRank < 0)
 				{
-					LTComm.Singleton<RankMgr>.Instance.mSelfFamilyRank.familyRank = num2;
+					LTComm.Singleton<RankMgr>.Instance.mSelfFamilyRank.familyRank = selfRank;
 				}
 				else
 				{
 					FamilyRank mSelfFamilyRank = LTComm.Singleton<RankMgr>.Instance.mSelfFamilyRank;
-					mSelfFamilyRank.familyRank = num2;
+					mSelfFamilyRank.familyRank = selfRank;
 					mSelfFamilyRank.familyName = reader.ReadString8();
 					mSelfFamilyRank.familyLevel = reader.ReadByte();
 					mSelfFamilyRank.familygongxian = reader.ReadInt32();
@@ -56,8 +56,8 @@ namespace AlnoLor
 			{
 				List<IRank> list = LTComm.Singleton<RankMgr>.Instance.mRankList[rankType];
 				list.Clear();
-				int num = reader.ReadInt32();
-				for (int i = 0; i < num; i++)
+				int rankCount = reader.ReadInt32();
+				for (int i = 0; i < rankCount; i++)
 				{
 					FarmRank farmRank = new FarmRank();
 					farmRank.type = RankType.FARMLEVEL;
@@ -72,10 +72,10 @@ namespace AlnoLor
 			}
 			case RankType.FAMILYPERSONCONTRIBUTTION:
 			{
-				int num = reader.ReadInt32();
-				bool flag = num != -1;
-				LTComm.Singleton<RankMgr>.Instance.mRankValid[RankType.FAMILYPERSONCONTRIBUTTION].valid = flag;
-				if (!flag)
+				int rankCount = reader.ReadInt32();
+				bool valid = rankCount != -1;
+				LTComm.Singleton<RankMgr>.Instance.mRankValid[RankType.FAMILYPERSONCONTRIBUTTION].valid = valid;
+				if (!valid)
 				{
 					int time = reader.ReadInt32();
 					LTComm.Singleton<RankMgr>.Instance.mRankValid[RankType.FAMILYPERSONCONTRIBUTTION].time = time;
@@ -84,7 +84,7 @@ namespace AlnoLor
 				{
 					List<IRank> list = LTComm.Singleton<RankMgr>.Instance.mRankList[rankType];
 					list.Clear();
-					for (int i = 0; i < num; i++)
+					for (int i = 0; i < rankCount; i++)
 					{
 						FamilyPersonGongxianRank familyPersonGongxianRank = new FamilyPersonGongxianRank();
 						familyPersonGongxianRank.type = RankType.FAMILYPERSONCONTRIBUTTION;
@@ -94,15 +94,15 @@ namespace AlnoLor
 						familyPersonGongxianRank.playerGongxian = reader.ReadInt32();
 						list.Add(familyPersonGongxianRank);
 					}
-					int num2 = reader.ReadInt32();
-					if (num2 < 0)
+					int selfRank = reader.ReadInt32();
+					if (selfRank < 0)
 					{
-						LTComm.Singleton<RankMgr>.Instance.mSelfFamilygongxianRank.playerRank = num2;
+						LTComm.Singleton<RankMgr>.Instance.mSelfFamilygongxianRank.playerRank = selfRank;
 					}
 					else
 					{
 						FamilyPersonGongxianRank mSelfFamilygongxianRank = LTComm.Singleton<RankMgr>.Instance.mSelfFamilygongxianRank;
-						mSelfFamilygongxianRank.playerRank = num2;
+						mSelfFamilygongxianRank.playerRank = selfRank;
 						mSelfFamilygongxianRank.playerGongxian = reader.ReadInt32();
 					}
 				}
@@ -110,10 +110,10 @@ namespace AlnoLor
 			}
 			case RankType.FAMILYREDPACK:
 			{
-				int num = reader.ReadInt32();
-				bool flag = num != -1;
-				LTComm.Singleton<RankMgr>.Instance.mRankValid[RankType.FAMILYREDPACK].valid = flag;
-				if (!flag)
+				int rankCount = reader.ReadInt32();
+				bool valid = rankCount != -1;
+				LTComm.Singleton<RankMgr>.Instance.mRankValid[RankType.FAMILYREDPACK].valid = valid;
+				if (!valid)
 				{
 					LTComm.Singleton<RankMgr>.Instance.mRankValid[RankType.FAMILYREDPACK].time = reader.ReadInt32();
 				}
@@ -121,7 +121,7 @@ namespace AlnoLor
 				{
 					List<IRank> list = LTComm.Singleton<RankMgr>.Instance.mRankList[rankType];
 					list.Clear();
-					for (int i = 0; i < num; i++)
+					for (int i = 0; i < rankCount; i++)
 					{
 						FamilyPersonRedPackRank familyPersonRedPackRank = new FamilyPersonRedPackRank();
 						familyPersonRedPackRank.type = RankType.FAMILYREDPACK;
@@ -131,15 +131,15 @@ namespace AlnoLor
 						familyPersonRedPackRank.playerRedPack = reader.ReadInt32();
 						list.Add(familyPersonRedPackRank);
 					}
-					int num2 = reader.ReadInt32();
-					if (num2 < 0)
+					int selfRank = reader.ReadInt32();
+					if (selfRank < 0)
 					{
-						LTComm.Singleton<RankMgr>.Instance.mSelfFamilyRedPackRank.playerRank = num2;
+						LTComm.Singleton<RankMgr>.Instance.mSelfFamilyRedPackRank.playerRank = selfRank;
 					}
 					else
 					{
 						FamilyPersonRedPackRank mSelfFamilyRedPackRank = LTComm.Singleton<RankMgr>.Instance.mSelfFamilyRedPackRank;
-						mSelfFamilyRedPackRank.playerRank = num2;
+						mSelfFamilyRedPackRank.playerRank = selfRank;
 						mSelfFamilyRedPackRank.playerRedPack = reader.ReadInt32();
 					}
 				}
@@ -149,8 +149,8 @@ namespace AlnoLor
 			{
 				List<IRank> list = LTComm.Singleton<RankMgr>.Instance.mRankList[RankType.MARKETLEVEL];
 				list.Clear();
-				int num = reader.ReadInt32();
-				for (int i = 0; i < num; i++)
+				int rankCount = reader.ReadInt32();
+				for (int i = 0; i < rankCount; i++)
 				{
 					MarketRank marketRank = new MarketRank();
 					marketRank.type = RankType.MARKETLEVEL;
@@ -160,15 +160,15 @@ namespace AlnoLor
 					marketRank.marketPrise = reader.ReadInt32();
 					list.Add(marketRank);
 				}
-				int num2 = reader.ReadInt32();
-				if (num2 < 0)
+				int selfRank = reader.ReadInt32();
+				if (selfRank < 0)
 				{
-					LTComm.Singleton<RankMgr>.Instance.mSelfMarketRank.playerRank = num2;
+					LTComm.Singleton<RankMgr>.Instance.mSelfMarketRank.playerRank = selfRank;
 				}
 				else
 				{
 					MarketRank mSelfMarketRank = LTComm.Singleton<RankMgr>.Instance.mSelfMarketRank;
-					mSelfMarketRank.playerRank = num2;
+					mSelfMarketRank.playerRank = selfRank;
 					mSelfMarketRank.marketPrise = reader.ReadInt32();
 				}
 				break;
@@ -177,8 +177,8 @@ namespace AlnoLor
 			{
 				List<IRank> list = LTComm.Singleton<RankMgr>.Instance.mRankList[RankType.MARKETSELL];
 				list.Clear();
-				int num = reader.ReadInt32();
-				for (int i = 0; i < num; i++)
+				int rankCount = reader.ReadInt32();
+				for (int i = 0; i < rankCount; i++)
 				{
 					MarketSellRank marketSellRank = new MarketSellRank();
 					marketSellRank.type = RankType.MARKETSELL;
@@ -188,15 +188,15 @@ namespace AlnoLor
 					marketSellRank.marketSell = reader.ReadInt32();
 					list.Add(marketSellRank);
 				}
-				int num2 = reader.ReadInt32();
-				if (num2 < 0)
+				int selfRank = reader.ReadInt32();
+				if (selfRank < 0)
 				{
-					LTComm.Singleton<RankMgr>.Instance.mSelfMarketSellRank.playerRank = num2;
+					LTComm.Singleton<RankMgr>.Instance.mSelfMarketSellRank.playerRank = selfRank;
 				}
 				else
 				{
 					MarketSellRank mSelfMarketSellRank = LTComm.Singleton<RankMgr>.Instance.mSelfMarketSellRank;
-					mSelfMarketSellRank.playerRank = num2;
+					mSelfMarketSellRank.playerRank = selfRank;
 					mSelfMarketSellRank.marketSell = reader.ReadInt32();
 				}
 				break;
