@@ -333,9 +333,9 @@ public class MarketShelf : MonoBehaviour
 		{
 			return;
 		}
-		foreach (object obj in this.shanXingPos)
+		foreach (object child in this.shanXingPos)
 		{
-			Transform transform = (Transform)obj;
+			Transform transform = (Transform)child;
 			transform.gameObject.SetActive(!newactive);
 		}
 		MarketShelveDecorateConf m_tShelveDecorateConf = MarketDecorationSetting.Instance.m_tShelveDecorateConf;
@@ -709,26 +709,26 @@ public class MarketShelf : MonoBehaviour
 			}
 			else
 			{
-				int num = 1000;
+				int cost = 1000;
 				string type = "coin";
-				string[] array = this.shelfConf.upgradeCostItem.Split(new char[]
+				string[] costParts = this.shelfConf.upgradeCostItem.Split(new char[]
 				{
 					'|'
 				});
-				if (array != null && array.Length > 1)
+				if (costParts != null && costParts.Length > 1)
 				{
-					num = Convert.ToInt32(array[1]);
-					type = array[0];
+					cost = Convert.ToInt32(costParts[1]);
+					type = costParts[0];
 				}
 				SVInventory inventory = SVPlayer.Instance.GetInventory("currency");
-				if (inventory.GetCount(type) < num)
+				if (inventory.GetCount(type) < cost)
 				{
 					SVUIManager.Instance.CloseDialog(upgradeDialog.gameObject, false, false);
 					SVEngineNotifications.RaiseNeedMorePremiumCurrency(string.Empty, string.Empty, this.shelfConf.upgradeCost, null, false, type);
 				}
 				else
 				{
-					int num2 = num;
+					int costToPay = cost;
 					string consumeType = type;
 					Action<int> callback = delegate(int deta)
 					{
@@ -757,7 +757,7 @@ public class MarketShelf : MonoBehaviour
 					};
 					this.TryUpgrade(delegate()
 					{
-						callback.Invoke(num2);
+						callback.Invoke(costToPay);
 					});
 				}
 			}
@@ -800,8 +800,8 @@ public class MarketShelf : MonoBehaviour
 
 	public void ProcessShelfGoodData(MarketShelfGoodData good)
 	{
-		long num = SVTime.CurrentUnix();
-		if (good.restockEndTime != 0L && num >= good.restockEndTime - 1L && this.shelfOffer.state == MarketShelfState.Restock)
+		long now = SVTime.CurrentUnix();
+		if (good.restockEndTime != 0L && now >= good.restockEndTime - 1L && this.shelfOffer.state == MarketShelfState.Restock)
 		{
 			good.restockEndTime = 0L;
 			this.shelfOffer.state = MarketShelfState.OnSell;
@@ -820,13 +820,13 @@ public class MarketShelf : MonoBehaviour
 
 	private void ProcessShelfData()
 	{
-		long num = SVTime.CurrentUnix();
-		if (this.shelfOffer.hotSellEndTime != 0L && num >= this.shelfOffer.hotSellEndTime - 1L && this.shelfOffer.state == MarketShelfState.HotSell)
+		long now = SVTime.CurrentUnix();
+		if (this.shelfOffer.hotSellEndTime != 0L && now >= this.shelfOffer.hotSellEndTime - 1L && this.shelfOffer.state == MarketShelfState.HotSell)
 		{
 			this.shelfOffer.hotSellEndTime = 0L;
 			this.shelfOffer.state = MarketShelfState.NONE;
 		}
-		if (this.shelfOffer.upgradeEndTime != 0L && num >= this.shelfOffer.upgradeEndTime - 1L && this.shelfOffer.state == MarketShelfState.Upgrade)
+		if (this.shelfOffer.upgradeEndTime != 0L && now >= this.shelfOffer.upgradeEndTime - 1L && this.shelfOffer.state == MarketShelfState.Upgrade)
 		{
 			this.shelfOffer.upgradeEndTime = 0L;
 			this.shelfOffer.state = MarketShelfState.NONE;
@@ -842,8 +842,8 @@ public class MarketShelf : MonoBehaviour
 	{
 		string result = string.Empty;
 		progress = 0f;
-		long num = SVTime.CurrentUnix();
-		if (num < this.cur_GoodsOffer.restockEndTime - 1L)
+		long now = SVTime.CurrentUnix();
+		if (now < this.cur_GoodsOffer.restockEndTime - 1L)
 		{
 			result = SVTime.SecondsAsFormattedString((int)SVTime.SecondsUntil(this.cur_GoodsOffer.restockEndTime, false), 3, "dhms%");
 			progress = 1f - (float)(this.cur_GoodsOffer.restockEndTime - SVTime.CurrentUnix()) / (float)this.cur_GoodsConf.timeConsuming;
@@ -903,14 +903,14 @@ public class MarketShelf : MonoBehaviour
 		{
 			return;
 		}
-		int num = 0;
-		int num2 = 0;
-		int num3 = 0;
+		int bonusPraise = 0;
+		int bonusEnergy = 0;
+		int bonusCoins = 0;
 		if (buyer != null && soldUnit.star != -1)
 		{
-			num = MarketConfManager.instance.marketStarNpcs[soldUnit.star].addHeartValue;
-			num2 = MarketConfManager.instance.marketStarNpcs[soldUnit.star].addEnergyValue;
-			num3 = MarketConfManager.instance.marketStarNpcs[soldUnit.star].addCoinValue;
+			bonusPraise = MarketConfManager.instance.marketStarNpcs[soldUnit.star].addHeartValue;
+			bonusEnergy = MarketConfManager.instance.marketStarNpcs[soldUnit.star].addEnergyValue;
+			bonusCoins = MarketConfManager.instance.marketStarNpcs[soldUnit.star].addCoinValue;
 		}
 		MarketGoodConf goodConfig = this.cur_GoodsConf;
 		if (soldUnit != null)
@@ -930,7 +930,7 @@ public class MarketShelf : MonoBehaviour
 		int soldAmount = (soldUnit != null) ? soldUnit.sold_goods_Amound : 1;
 		if (MarketHud.showAllDoober)
 		{
-			int GoodsPrises = goodConfig.rewardPrise * soldAmount + num;
+			int GoodsPrises = goodConfig.rewardPrise * soldAmount + bonusPraise;
 			this.CaculateAddition(ref GoodsPrises, ShelveAdditionType.praiseaddition, this.shelfOffer);
 			Action priseAction = delegate()
 			{
@@ -957,7 +957,7 @@ public class MarketShelf : MonoBehaviour
 			Action energyAssetAction = null;
 			if (SuperMarket.CanAddEnergy())
 			{
-				int addEnergy = soldAmount + num2;
+				int addEnergy = soldAmount + bonusEnergy;
 				this.CaculateAddition(ref addEnergy, ShelveAdditionType.popularityaddition, this.shelfOffer);
 				Action energyAction = delegate()
 				{
@@ -978,17 +978,17 @@ public class MarketShelf : MonoBehaviour
 			}
 			Action faddAction = delegate()
 			{
-				int num4 = goodConfig.sellPrice * soldAmount + num3;
-				this.CaculateAddition(ref num4, ShelveAdditionType.coinaddition, this.shelfOffer);
+				int income = goodConfig.sellPrice * soldAmount + bonusCoins;
+				this.CaculateAddition(ref income, ShelveAdditionType.coinaddition, this.shelfOffer);
 				if (buyer != null)
 				{
-					this.ShowDoober(buyer.walletCom.transform.position, "coin", num4, null);
+					this.ShowDoober(buyer.walletCom.transform.position, "coin", income, null);
 				}
 				else
 				{
-					this.ShowDoober(cashierDesk.transform.position, "coin", num4, null);
+					this.ShowDoober(cashierDesk.transform.position, "coin", income, null);
 				}
-				SuperMarketMgr.AddIncome(num4);
+				SuperMarketMgr.AddIncome(income);
 				SuperMarketMgr.RemoveOneFromSoldQueue(soldUnit);
 			};
 			if (buyer != null)
@@ -1094,25 +1094,25 @@ public class MarketShelf : MonoBehaviour
 		}
 		int remainNum = this.cur_GoodsOffer.remainNum;
 		int totalNum = this.cur_GoodsOffer.totalNum;
-		float num = (float)remainNum / (float)totalNum;
+		float remainRatio = (float)remainNum / (float)totalNum;
 		int count = this.allGoodSprites.Count;
-		int num2 = Mathf.Clamp(Mathf.CeilToInt((float)this.allGoodSprites.Count * num), (remainNum == 0) ? 0 : 1, count);
-		for (int i = count - num2; i < count; i++)
+		int visibleCount = Mathf.Clamp(Mathf.CeilToInt((float)this.allGoodSprites.Count * remainRatio), (remainNum == 0) ? 0 : 1, count);
+		for (int i = count - visibleCount; i < count; i++)
 		{
 			this.allGoodSprites[i].gameObject.SetActive(true);
 		}
-		for (int j = 0; j < count - num2; j++)
+		for (int j = 0; j < count - visibleCount; j++)
 		{
 			this.allGoodSprites[j].gameObject.SetActive(false);
 		}
 	}
 
-	public void ReduceGoodsOneByOne(int num)
+	public void ReduceGoodsOneByOne(int goodsAmount)
 	{
-		base.StartCoroutine(this.IenuReduceGoodsOneByOne(num));
+		base.StartCoroutine(this.IenuReduceGoodsOneByOne(goodsAmount));
 	}
 
-	public IEnumerator IenuReduceGoodsOneByOne(int num)
+	public IEnumerator IenuReduceGoodsOneByOne(int goodsAmount)
 	{
 		float t = 1f;
 		int Count = this.allGoodSprites.Count;
@@ -1133,7 +1133,7 @@ public class MarketShelf : MonoBehaviour
 			}
 		}
 		string keyPreFix = "back_" + this.cur_GoodsConf.id.ToString();
-		int amount = num;
+		int amount = goodsAmount;
 		Vector3 position = base.transform.position;
 		object[] parms = new object[]
 		{
@@ -1149,28 +1149,28 @@ public class MarketShelf : MonoBehaviour
 		{
 			return false;
 		}
-		int num = (starNpcId != -1) ? this.cur_GoodsOffer.remainNum : 1;
-		this.cur_GoodsOffer.remainNum -= num;
+		int soldAmount = (starNpcId != -1) ? this.cur_GoodsOffer.remainNum : 1;
+		this.cur_GoodsOffer.remainNum -= soldAmount;
 		int missionType = this.cur_GoodsOffer.id / 1000;
-		MarketMissionManager.instance.OnMissionSellGoods(missionType, num);
+		MarketMissionManager.instance.OnMissionSellGoods(missionType, soldAmount);
 		RandomMission randomMission = RandomMissionManager.instance.dailyMissionDatas.Find((RandomMission v) => v.missionType == 1);
 		if (randomMission != null && randomMission.missionName == this.cur_GoodsOffer.id.ToString())
 		{
-			randomMission.completeNum += num;
+			randomMission.completeNum += soldAmount;
 		}
 		int totalNum = this.cur_GoodsOffer.totalNum;
-		float num2 = (float)this.cur_GoodsOffer.remainNum / (float)totalNum;
+		float remainRatio = (float)this.cur_GoodsOffer.remainNum / (float)totalNum;
 		int count = this.allGoodSprites.Count;
-		int num3 = Mathf.Clamp(Mathf.CeilToInt((float)this.allGoodSprites.Count * num2), (this.cur_GoodsOffer.remainNum == 0) ? 0 : 1, count);
-		for (int i = count - num3; i < count; i++)
+		int visibleCount = Mathf.Clamp(Mathf.CeilToInt((float)this.allGoodSprites.Count * remainRatio), (this.cur_GoodsOffer.remainNum == 0) ? 0 : 1, count);
+		for (int i = count - visibleCount; i < count; i++)
 		{
 			this.allGoodSprites[i].gameObject.SetActive(true);
 		}
-		for (int j = 0; j < count - num3; j++)
+		for (int j = 0; j < count - visibleCount; j++)
 		{
 			this.allGoodSprites[j].gameObject.SetActive(false);
 		}
-		SuperMarketMgr.PushSoldQueue(new MarketSoldUnit(buyer.GetInstanceID(), this.cur_GoodsOffer.shelfId, this.cur_GoodsOffer.id, num, starNpcId));
+		SuperMarketMgr.PushSoldQueue(new MarketSoldUnit(buyer.GetInstanceID(), this.cur_GoodsOffer.shelfId, this.cur_GoodsOffer.id, soldAmount, starNpcId));
 		if (this.cur_GoodsOffer.remainNum == 0)
 		{
 			this.shelfOffer.state = MarketShelfState.NONE;
@@ -1218,8 +1218,8 @@ public class MarketShelf : MonoBehaviour
 	{
 		percent *= (float)this.stockCount * 1f / (float)this.cur_GoodsOffer.totalNum;
 		int count = this.allGoodSprites.Count;
-		int num = Mathf.Clamp(Mathf.CeilToInt((float)this.allGoodSprites.Count * percent), 0, count);
-		for (int i = count - 1; i >= count - num; i--)
+		int visibleCount = Mathf.Clamp(Mathf.CeilToInt((float)this.allGoodSprites.Count * percent), 0, count);
+		for (int i = count - 1; i >= count - visibleCount; i--)
 		{
 			if (!this.allGoodSprites[i].gameObject.activeSelf)
 			{
@@ -1315,8 +1315,8 @@ public class MarketShelf : MonoBehaviour
 		}
 		else if (this.cur_GoodsConf != null && this.cur_GoodsOffer != null)
 		{
-			int num = this.cur_GoodsConf.sellPrice * this.cur_GoodsOffer.remainNum;
-			InventoryHelper.Currency.Add("coin", (long)num, string.Empty, false);
+			int goodsValue = this.cur_GoodsConf.sellPrice * this.cur_GoodsOffer.remainNum;
+			InventoryHelper.Currency.Add("coin", (long)goodsValue, string.Empty, false);
 			this.shelfOffer.state = MarketShelfState.NONE;
 			if (this.cur_HotsellQipao != null)
 			{
@@ -1335,11 +1335,11 @@ public class MarketShelf : MonoBehaviour
 
 	private void DirecltClearGoods()
 	{
-		int num = Mathf.CeilToInt((float)this.cur_GoodsConf.sellPrice * 0.7f);
-		int num2 = num * this.cur_GoodsOffer.remainNum;
+		int clearPrice = Mathf.CeilToInt((float)this.cur_GoodsConf.sellPrice * 0.7f);
+		int income = clearPrice * this.cur_GoodsOffer.remainNum;
 		Transform transform = MarketPathMgr.Instance.targetPoints.Find((MarketWaypoint v) => v.Location == MarketLocation.ShouYinTai).transform;
-		this.ShowDoober(transform.transform.position, "coin", num2, null);
-		SuperMarketMgr.AddIncome(num2);
+		this.ShowDoober(transform.transform.position, "coin", income, null);
+		SuperMarketMgr.AddIncome(income);
 		this.shelfOffer.state = MarketShelfState.NONE;
 		if (this.cur_HotsellQipao != null)
 		{
@@ -1390,9 +1390,9 @@ public class MarketShelf : MonoBehaviour
 		}
 		this.cur_GoodsOffer.sellingPrice = 0;
 		this.shelfOffer.cur_goodId = -1;
-		int num = this.cur_GoodsOffer.remainNum;
+		int clearedAmount = this.cur_GoodsOffer.remainNum;
 		this.cur_GoodsOffer.remainNum = 0;
-		this.ReduceGoodsOneByOne(num);
+		this.ReduceGoodsOneByOne(clearedAmount);
 	}
 
 	internal void RestockFromStorage(MarketGoodConf cur_conf, MarketShelfGoodData cur_offer, int count)
