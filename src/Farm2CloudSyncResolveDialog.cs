@@ -64,14 +64,14 @@ public class Farm2CloudSyncResolveDialog : MonoBehaviour, IHardwareBackButtonHan
 		base.GetComponent<SVDialog>().CloseDialog(false, false);
 	}
 
-	private string ColorizeDiff(long v1, long v2, object obj)
+	private string ColorizeDiff(long v1, long v2, object displayValue)
 	{
-		long num = v1 - v2;
-		if (num > 0L)
+		long difference = v1 - v2;
+		if (difference > 0L)
 		{
-			return "[00AF00]" + obj;
+			return "[00AF00]" + displayValue;
 		}
-		return obj.ToString();
+		return displayValue.ToString();
 	}
 
 	public void DisplayLocalVsRemoteOptions(Farm2CloudSync.CloudSyncInfo localInfo, Farm2CloudSync.CloudSyncInfo remoteInfo, bool canCancel, Action<Farm2CloudSyncResolveDialog.Choice> choiceMadeCallback)
@@ -81,13 +81,13 @@ public class Farm2CloudSyncResolveDialog : MonoBehaviour, IHardwareBackButtonHan
 			throw new ArgumentException("choiceMadeCallback must not be null!");
 		}
 		long? level = localInfo.Level;
-		long num = (level == null) ? 0L : level.Value;
-		bool flag = num < 4L;
-		this.TitleText.LocKey = ((!flag) ? "CloudSyncResolve_Title" : "CloudSyncResolve_WelcomeBackTitle");
+		long localLevel = (level == null) ? 0L : level.Value;
+		bool isNewGame = localLevel < 4L;
+		this.TitleText.LocKey = ((!isNewGame) ? "CloudSyncResolve_Title" : "CloudSyncResolve_WelcomeBackTitle");
 		this.TitleText.Localize(new object[0]);
 		if (this.HelpText != null)
 		{
-			if (flag)
+			if (isNewGame)
 			{
 				this.HelpText.LocKey = "CloudSyncResolve_NewGameText";
 				this.HelpText.Localize(new object[0]);
@@ -162,44 +162,44 @@ public class Farm2CloudSyncResolveDialog : MonoBehaviour, IHardwareBackButtonHan
 
 	private void PopulateDetails(Farm2CloudSync.CloudSyncInfo info, Farm2CloudSync.CloudSyncInfo other, SVLocLabel lLastPlayed, UILabel lLevel, UILabel lXP, UISprite sXPMeter, UILabel lCoins, UILabel lKeys, Animation buttonAnim, GameObject buttonGlow)
 	{
-		long num;
-		long num2;
+		long xpWithinLevel;
+		long xpBetweenLevels;
 		long? xp = info.XP;
-		this.GetCurrentAndNextProtoLevel((xp == null) ? 0L : xp.Value, out num, out num2);
-		long num3;
-		long num4;
+		this.GetCurrentAndNextProtoLevel((xp == null) ? 0L : xp.Value, out xpWithinLevel, out xpBetweenLevels);
+		long otherXpWithinLevel;
+		long otherXpBetweenLevels;
 		long? xp2 = other.XP;
-		this.GetCurrentAndNextProtoLevel((xp2 == null) ? 0L : xp2.Value, out num3, out num4);
+		this.GetCurrentAndNextProtoLevel((xp2 == null) ? 0L : xp2.Value, out otherXpWithinLevel, out otherXpBetweenLevels);
 		long? lastPlayed = info.LastPlayed;
-		long num5 = (lastPlayed == null) ? SVTime.CurrentUnix() : lastPlayed.Value;
-		long num6 = Math.Max(1L, SVTime.CurrentUnix() - num5);
-		object[] obj = new object[]
+		long lastPlayedTime = (lastPlayed == null) ? SVTime.CurrentUnix() : lastPlayed.Value;
+		long secondsSincePlayed = Math.Max(1L, SVTime.CurrentUnix() - lastPlayedTime);
+		object[] localizeArgs = new object[]
 		{
 			"lastPlayed",
-			SVTime.SecondsAsFormattedString((int)num6, int.MaxValue, "dhms%")
+			SVTime.SecondsAsFormattedString((int)secondsSincePlayed, int.MaxValue, "dhms%")
 		};
-		lLastPlayed.Localize(obj);
+		lLastPlayed.Localize(localizeArgs);
 		long? level = info.Level;
 		lLevel.text = ((level == null) ? 1L : level.Value).ToString();
-		string v = (num2 != 0L) ? string.Format("{0}/{1}", num, num2) : num.ToString();
+		string v = (xpBetweenLevels != 0L) ? string.Format("{0}/{1}", xpWithinLevel, xpBetweenLevels) : xpWithinLevel.ToString();
 		long? xp3 = info.XP;
 		long? xp4 = other.XP;
 		lXP.text = this.ColorizeDiff((xp3 == null) ? 0L : xp3.Value, (xp4 == null) ? 0L : xp4.Value, v);
-		sXPMeter.fillAmount = ((num2 != 0L) ? ((float)num / (float)num2) : 0f);
+		sXPMeter.fillAmount = ((xpBetweenLevels != 0L) ? ((float)xpWithinLevel / (float)xpBetweenLevels) : 0f);
 		long? coins = info.Coins;
 		lCoins.text = ((coins == null) ? 0L : coins.Value).ToString();
 		long? keys = info.Keys;
 		lKeys.text = ((keys == null) ? 0L : keys.Value).ToString();
 		long? xp5 = info.XP;
 		long? xp6 = other.XP;
-		bool flag = ((xp5 == null) ? 0L : xp5.Value) > ((xp6 == null) ? 0L : xp6.Value);
-		if (flag && buttonAnim != null)
+		bool hasMoreXp = ((xp5 == null) ? 0L : xp5.Value) > ((xp6 == null) ? 0L : xp6.Value);
+		if (hasMoreXp && buttonAnim != null)
 		{
 			buttonAnim.Play();
 		}
 		if (buttonGlow != null)
 		{
-			buttonGlow.SetActive(flag);
+			buttonGlow.SetActive(hasMoreXp);
 		}
 	}
 
@@ -211,8 +211,8 @@ public class Farm2CloudSyncResolveDialog : MonoBehaviour, IHardwareBackButtonHan
 		}
 		else
 		{
-			string text = null;
-			string text2 = null;
+			string helpKey = null;
+			string redButtonKey = null;
 			long? xp = info.XP;
 			long? xp2 = otherInfo.XP;
 			if (((xp == null) ? 0L : xp.Value) < ((xp2 == null) ? 0L : xp2.Value))
@@ -220,23 +220,23 @@ public class Farm2CloudSyncResolveDialog : MonoBehaviour, IHardwareBackButtonHan
 				long? level = info.Level;
 				if (((level == null) ? 0L : level.Value) < 4L)
 				{
-					text = "CloudSyncResolve_Confirm_NewGame";
-					text2 = "CloudSyncResolve_ConfirmButton_NewGame";
+					helpKey = "CloudSyncResolve_Confirm_NewGame";
+					redButtonKey = "CloudSyncResolve_ConfirmButton_NewGame";
 				}
 				else
 				{
-					text = "CloudSyncResolve_Confirm_LessProgress";
-					text2 = "CloudSyncResolve_ConfirmButton_ChooseThisSavedGame";
+					helpKey = "CloudSyncResolve_Confirm_LessProgress";
+					redButtonKey = "CloudSyncResolve_ConfirmButton_ChooseThisSavedGame";
 				}
 			}
-			if (text != null)
+			if (helpKey != null)
 			{
 				Farm2CloudSyncCautionDialog cautionDialog = LANNEFENManager.Instance.OpenDialog(this.CautionDialog).GetComponent<Farm2CloudSyncCautionDialog>();
 				cautionDialog.TitleText.LocKey = "CloudSyncResolve_ConfirmTitle";
 				cautionDialog.TitleText.Localize(new object[0]);
-				cautionDialog.HelpText.LocKey = text;
+				cautionDialog.HelpText.LocKey = helpKey;
 				cautionDialog.HelpText.Localize(new object[0]);
-				cautionDialog.RedButtonText.LocKey = text2;
+				cautionDialog.RedButtonText.LocKey = redButtonKey;
 				cautionDialog.RedButtonText.Localize(new object[0]);
 				cautionDialog.GreenButtonText.LocKey = "CloudSyncResolve_ConfirmButton_ChooseAgain";
 				cautionDialog.GreenButtonText.Localize(new object[0]);
