@@ -39,11 +39,11 @@ namespace AlnoLor
 			{
 				base.Deserialize(reader);
 				uint msgCode = reader.ReadUInt32();
-				byte num = reader.ReadByte();
-				while (num > 0)
+				byte moduleCount = reader.ReadByte();
+				while (moduleCount > 0)
 				{
 					this.HandlerModule(reader);
-					num -= 1;
+					moduleCount -= 1;
 				}
 				this.HandleMsgCode(msgCode);
 			}
@@ -144,28 +144,28 @@ namespace AlnoLor
 		// Token: 0x06003115 RID: 12565 RVA: 0x000614A0 File Offset: 0x0005F8A0
 		private void HandlerUIModule(DataStream reader)
 		{
-			ushort num = reader.ReadUInt16();
-			if (FriendSystemManager.HandleModule(num, reader))
+			ushort moduleId = reader.ReadUInt16();
+			if (FriendSystemManager.HandleModule(moduleId, reader))
 			{
 				return;
 			}
-			if (LTComm.Singleton<ParkSystemManager>.Instance.HandleModule(num, reader))
+			if (LTComm.Singleton<ParkSystemManager>.Instance.HandleModule(moduleId, reader))
 			{
 				return;
 			}
-			if (EmployeeNetAssist.HandleModule((uint)num, reader))
+			if (EmployeeNetAssist.HandleModule((uint)moduleId, reader))
 			{
 				return;
 			}
-			if (AwardNetAssist.HandleModule((uint)num, reader))
+			if (AwardNetAssist.HandleModule((uint)moduleId, reader))
 			{
 				return;
 			}
-			if (FamilyHelper.HandleModule(num, reader))
+			if (FamilyHelper.HandleModule(moduleId, reader))
 			{
 				return;
 			}
-			switch (num)
+			switch (moduleId)
 			{
 			case 1:
 			{
@@ -184,11 +184,11 @@ namespace AlnoLor
 			}
 			case 47:
 			{
-				ulong num3 = reader.ReadUInt64();
-				ulong num4 = reader.ReadUInt64();
+				ulong senderId = reader.ReadUInt64();
+				ulong receiverId = reader.ReadUInt64();
 				byte chatType = reader.ReadByte();
 				string message = reader.ReadString16();
-				SocketManager.Instance.Receive(num3, num4, chatType, message);
+				SocketManager.Instance.Receive(senderId, receiverId, chatType, message);
 				break;
 			}
 			case 43:
@@ -241,11 +241,11 @@ namespace AlnoLor
 				MarketConst.ParkOpen = (b4 == 1);
 				try
 				{
-					int item2 = reader.ReadInt32();
+					int latestVersion = reader.ReadInt32();
 					string appUrl = reader.ReadString16();
 					if (GoogleSymble.isGoogle)
 					{
-						if (item2 > GlobalConfigSingleton.config.clientVersion)
+						if (latestVersion > GlobalConfigSingleton.config.clientVersion)
 						{
 							CoroutineHelper.StartYieldWaitConditionCallback(() => SVUIManager.Instance != null, null, delegate
 							{
@@ -253,7 +253,7 @@ namespace AlnoLor
 							}, null, null);
 						}
 					}
-					else if (item2 > GlobalConfigSingleton.config.clientVersion)
+					else if (latestVersion > GlobalConfigSingleton.config.clientVersion)
 					{
 						CoroutineHelper.StartYieldWaitConditionCallback(() => SVUIManager.Instance != null, null, delegate
 						{
@@ -287,14 +287,14 @@ namespace AlnoLor
 				{
 					throw new ArgumentOutOfRangeException("num8");
 				}
-				byte[] array;
+				byte[] recordBytes;
 				using (MemoryStream recordStream = new MemoryStream())
 				{
 					for (int j = 0; j < num8; j++)
 					{
 						recordStream.WriteByte(reader.ReadByte());
 					}
-					array = recordStream.ToArray();
+					recordBytes = recordStream.ToArray();
 				}
 				string nickname = reader.ReadString16();
 				int avatar_index = (int)reader.ReadInt16();
@@ -313,7 +313,7 @@ namespace AlnoLor
 
 
 				SVBlobIO sVBlobIO = new SVBlobIO("MarketRecord", true);
-				sVBlobIO.CompressedContents = array;
+				sVBlobIO.CompressedContents = recordBytes;
 				sVBlobIO.WriteContentsToLocalStorageImmediate();
 				SVBootstrap.StartLoadGlobal();
 				break;
