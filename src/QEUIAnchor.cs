@@ -68,14 +68,14 @@ public class QEUIAnchor : MonoBehaviour
 		{
 			return;
 		}
-		bool flag = false;
+		bool useCamera = false;
 		if (this.panelContainer != null)
 		{
 			if (this.panelContainer.clipping == UIDrawCall.Clipping.None)
 			{
-				float num = (!(this.mRoot != null)) ? 0.5f : ((float)this.mRoot.activeHeight / (float)Screen.height * 0.5f);
-				this.mRect.xMin = (float)(-(float)Screen.width) * num;
-				this.mRect.yMin = (float)(-(float)Screen.height) * num;
+				float halfScale = (!(this.mRoot != null)) ? 0.5f : ((float)this.mRoot.activeHeight / (float)Screen.height * 0.5f);
+				this.mRect.xMin = (float)(-(float)Screen.width) * halfScale;
+				this.mRect.yMin = (float)(-(float)Screen.height) * halfScale;
 				this.mRect.xMax = -this.mRect.xMin;
 				this.mRect.yMax = -this.mRect.yMin;
 			}
@@ -93,15 +93,15 @@ public class QEUIAnchor : MonoBehaviour
 			Transform parent = this.widgetContainer.cachedTransform;
 			Vector3 localScale = parent.localScale;
 			Vector3 localPosition = parent.localPosition;
-			Vector3 vector = this.widgetContainer.relativeSize;
-			Vector3 vector2 = this.widgetContainer.pivotOffset;
-			vector2.y -= 1f;
-			vector2.x = (float)( vector2.x * this.widgetContainer.relativeSize.x * localScale.x);
-			vector2.y = (float)( vector2.y * this.widgetContainer.relativeSize.y * localScale.y);
-			this.mRect.x = localPosition.x + vector2.x;
-			this.mRect.y = localPosition.y + vector2.y;
-			this.mRect.width = vector.x * localScale.x;
-			this.mRect.height = vector.y * localScale.y;
+			Vector3 size = this.widgetContainer.relativeSize;
+			Vector3 offset = this.widgetContainer.pivotOffset;
+			offset.y -= 1f;
+			offset.x = (float)( offset.x * this.widgetContainer.relativeSize.x * localScale.x);
+			offset.y = (float)( offset.y * this.widgetContainer.relativeSize.y * localScale.y);
+			this.mRect.x = localPosition.x + offset.x;
+			this.mRect.y = localPosition.y + offset.y;
+			this.mRect.width = size.x * localScale.x;
+			this.mRect.height = size.y * localScale.y;
 		}
 		else
 		{
@@ -109,79 +109,79 @@ public class QEUIAnchor : MonoBehaviour
 			{
 				return;
 			}
-			flag = true;
+			useCamera = true;
 			this.mRect = this.uiCamera.pixelRect;
 		}
-		float num2 = (this.mRect.xMin + this.mRect.xMax) * 0.5f;
-		float num3 = (this.mRect.yMin + this.mRect.yMax) * 0.5f;
-		Vector3 vector3 = new Vector3(num2, num3, 0f);
+		float centerX = (this.mRect.xMin + this.mRect.xMax) * 0.5f;
+		float centerY = (this.mRect.yMin + this.mRect.yMax) * 0.5f;
+		Vector3 anchorPoint = new Vector3(centerX, centerY, 0f);
 		if (this.side != Side.Center)
 		{
 			if (this.side == Side.Right || this.side == Side.TopRight || this.side == Side.BottomRight)
 			{
-				vector3.x = this.mRect.xMax;
+				anchorPoint.x = this.mRect.xMax;
 			}
 			else if (this.side == Side.Top || this.side == Side.Center || this.side == Side.Bottom)
 			{
-				vector3.x = num2;
+				anchorPoint.x = centerX;
 			}
 			else
 			{
-				vector3.x = this.mRect.xMin;
+				anchorPoint.x = this.mRect.xMin;
 			}
 			if (this.side == Side.Top || this.side == Side.TopRight || this.side == Side.TopLeft)
 			{
-				vector3.y = this.mRect.yMax;
+				anchorPoint.y = this.mRect.yMax;
 			}
 			else if (this.side == Side.Left || this.side == Side.Center || this.side == Side.Right)
 			{
-				vector3.y = num3;
+				anchorPoint.y = centerY;
 			}
 			else
 			{
-				vector3.y = this.mRect.yMin;
+				anchorPoint.y = this.mRect.yMin;
 			}
 		}
 		float width = this.mRect.width;
 		float height = this.mRect.height;
-		vector3.x += this.absoluteOffset.x;
-		vector3.y += this.absoluteOffset.y;
-		if (flag)
+		anchorPoint.x += this.absoluteOffset.x;
+		anchorPoint.y += this.absoluteOffset.y;
+		if (useCamera)
 		{
 			if (this.uiCamera.orthographic)
 			{
-				vector3.x = Mathf.Round(vector3.x);
-				vector3.y = Mathf.Round(vector3.y);
+				anchorPoint.x = Mathf.Round(anchorPoint.x);
+				anchorPoint.y = Mathf.Round(anchorPoint.y);
 				if (this.halfPixelOffset && this.mNeedsHalfPixelOffset)
 				{
-					vector3.x -= 0.5f;
-					vector3.y += 0.5f;
+					anchorPoint.x -= 0.5f;
+					anchorPoint.y += 0.5f;
 				}
 			}
-			vector3.z = this.uiCamera.WorldToScreenPoint(this.mTrans.position).z;
-			vector3 = this.uiCamera.ScreenToWorldPoint(vector3);
+			anchorPoint.z = this.uiCamera.WorldToScreenPoint(this.mTrans.position).z;
+			anchorPoint = this.uiCamera.ScreenToWorldPoint(anchorPoint);
 		}
 		else
 		{
-			vector3.x = Mathf.Round(vector3.x);
-			vector3.y = Mathf.Round(vector3.y);
+			anchorPoint.x = Mathf.Round(anchorPoint.x);
+			anchorPoint.y = Mathf.Round(anchorPoint.y);
 			if (this.panelContainer != null)
 			{
-				vector3 = this.panelContainer.cachedTransform.TransformPoint(vector3);
+				anchorPoint = this.panelContainer.cachedTransform.TransformPoint(anchorPoint);
 			}
 			else if (this.widgetContainer != null)
 			{
-				Transform parent2 = this.widgetContainer.cachedTransform.parent;
-				if (parent2 != null)
+				Transform containerParent = this.widgetContainer.cachedTransform.parent;
+				if (containerParent != null)
 				{
-					vector3 = parent2.TransformPoint(vector3);
+					anchorPoint = containerParent.TransformPoint(anchorPoint);
 				}
 			}
-			vector3.z = this.mTrans.position.z;
+			anchorPoint.z = this.mTrans.position.z;
 		}
-		if (this.mTrans.position != vector3)
+		if (this.mTrans.position != anchorPoint)
 		{
-			this.mTrans.position = vector3;
+			this.mTrans.position = anchorPoint;
 		}
 	}
 }
