@@ -37,10 +37,10 @@ public class StockConfirmDialog : MonoBehaviour
     {
         this.conformCallback = conformCallback;
         coin = Convert.ToInt32((float)number * good.restockPrice);
-        string text = string.Format(LanguageConfManager.Instance.GetLanguageStrByKey("StockConfirmDesc"));
-        DescTexttitle.text = text;
-        string text2 = string.Format(LanguageConfManager.Instance.GetLanguageStrByKey("StockConfirmDesc1"), number, good.NameForCureentLanguage());
-        DescTextdis.text = text2;
+        string titleText = string.Format(LanguageConfManager.Instance.GetLanguageStrByKey("StockConfirmDesc"));
+        DescTexttitle.text = titleText;
+        string descriptionText = string.Format(LanguageConfManager.Instance.GetLanguageStrByKey("StockConfirmDesc1"), number, good.NameForCureentLanguage());
+        DescTextdis.text = descriptionText;
         CostCount.text = coin.ToString();
         ItemSp.atlas = SVUIManager.Instance.GetAtlasForSpriteName(good.IconForCurrentLanguage());
         ItemSp.spriteName = good.IconForCurrentLanguage();
@@ -50,11 +50,11 @@ public class StockConfirmDialog : MonoBehaviour
             timeBlock[0].SetActive(rate == 0);
             timeBlock[1].SetActive(rate != 0);
         }
-        string text3 = SVTime.SecondsAsFormattedStringNew(Convert.ToInt32((float)good.timeConsuming * (1f - (float)rate / 100f)), GameCenter.Instance.GameLanguage);
-        string text4 = SVTime.SecondsAsFormattedStringNew(Convert.ToInt32((float)good.timeConsuming), GameCenter.Instance.GameLanguage);
-        initTime0.text = text4;
-        initTime1.text = text4;
-        time.text = text3;
+        string reducedTimeText = SVTime.SecondsAsFormattedStringNew(Convert.ToInt32((float)good.timeConsuming * (1f - (float)rate / 100f)), GameCenter.Instance.GameLanguage);
+        string fullTimeText = SVTime.SecondsAsFormattedStringNew(Convert.ToInt32((float)good.timeConsuming), GameCenter.Instance.GameLanguage);
+        initTime0.text = fullTimeText;
+        initTime1.text = fullTimeText;
+        time.text = reducedTimeText;
     }
 
     public void OnConfirm()
