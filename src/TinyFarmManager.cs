@@ -34,15 +34,15 @@ public class TinyFarmManager : MonoBehaviour, IUserBlobCallbacks2
     public static GameObject BouncyArrawObj;
     public static int GetAnimalsNum()
     {  
-        var num = TinyFarmManager.tinyFarmAnimals.Count;
+        var animalCount = TinyFarmManager.tinyFarmAnimals.Count;
         foreach (var item in TinyFarmManager.tinyFarmAnimals)
         {
             if(item.Value.category.name.Contains("蛋"))
             {
-                num--;
+                animalCount--;
             }
         }
-        return num;
+        return animalCount;
     }
     public static TinyFarmAnimalsCategory GetOpenEggAnimal()
     {
@@ -68,15 +68,15 @@ public class TinyFarmManager : MonoBehaviour, IUserBlobCallbacks2
         return null;
     }
     //根据动物种类查找是否可繁殖
-    public static TinyFarmAnimalObject GetCanMateAnimalByCategory(TinyFarmAnimalObject obj)
+    public static TinyFarmAnimalObject GetCanMateAnimalByCategory(TinyFarmAnimalObject animal)
     {
-        foreach (var obj2 in TinyFarmManager.tinyFarmAnimals.OrderByDescending(objDic => objDic.Value.category.id))
+        foreach (var candidate in TinyFarmManager.tinyFarmAnimals.OrderByDescending(objDic => objDic.Value.category.id))
         {
-            if (obj.Equals(obj2.Value)) continue;
+            if (animal.Equals(candidate.Value)) continue;
 
-            if (TinyFarmManager.IsSameTinyFarmAnimalsCategory(obj2.Value.category, obj.category))
+            if (TinyFarmManager.IsSameTinyFarmAnimalsCategory(candidate.Value.category, animal.category))
             {
-                return obj2.Value;
+                return candidate.Value;
             }
         }
         return null;
@@ -121,14 +121,14 @@ public class TinyFarmManager : MonoBehaviour, IUserBlobCallbacks2
         }
 
         //根据动物商店编号重新排序
-        var obj2 = objs.OrderBy(objDic => objDic.shopOrder);
-        List<TinyFarmAnimalsCategory> objs2 = new List<TinyFarmAnimalsCategory>();
-        foreach (var obj in obj2)
+        var orderedByShop = objs.OrderBy(objDic => objDic.shopOrder);
+        List<TinyFarmAnimalsCategory> sortedCategories = new List<TinyFarmAnimalsCategory>();
+        foreach (var animalCategory in orderedByShop)
         {
-            objs2.Add(obj);
+            sortedCategories.Add(animalCategory);
         }
 
-        return objs2;
+        return sortedCategories;
     }
     //根据经验获取动物等级
     public static int GetTinyFarmAnimalsLevelByExp(int exp)
@@ -271,8 +271,8 @@ public class TinyFarmManager : MonoBehaviour, IUserBlobCallbacks2
             {
                 if (TinyFarm.Instance != null && !TinyFarm.Instance.isVisitMode)
                 {
-                    var obj = TinyFarm.Instance.BuyAnimals(1000, new Vector3(UnityEngine.Random.Range(-120, 120), UnityEngine.Random.Range(-120, 120), 0f));
-                    ShowBouncyArrow(obj);
+                    var eggObject = TinyFarm.Instance.BuyAnimals(1000, new Vector3(UnityEngine.Random.Range(-120, 120), UnityEngine.Random.Range(-120, 120), 0f));
+                    ShowBouncyArrow(eggObject);
                 }
                 else
                 {
@@ -300,13 +300,13 @@ public class TinyFarmManager : MonoBehaviour, IUserBlobCallbacks2
     public static TinyFarmAnimalObject NewAnimalsObj(int id=0)
     {
         int tmp = TinyFarmManager.tinyFarmAnimalsNum + 1;
-        TinyFarmAnimalObject obj = new TinyFarmAnimalObject(tmp, id);
+        TinyFarmAnimalObject animal = new TinyFarmAnimalObject(tmp, id);
 
-        TinyFarmManager.tinyFarmAnimals.Add(obj.id.ToString(), obj);
+        TinyFarmManager.tinyFarmAnimals.Add(animal.id.ToString(), animal);
 
         TinyFarmManager.tinyFarmAnimalsNum = tmp;
 
-        return obj;
+        return animal;
     }
 
     public static int TinyFarmMoodNum
@@ -339,8 +339,8 @@ public class TinyFarmManager : MonoBehaviour, IUserBlobCallbacks2
     {
         get
         {
-            float num = SVTime.SecondsUntil(TinyFarmManager.startTime + GetWaitTime());
-            return GetWaitTime() <= 0 ? 1f : (this.GetWaitTime() - num) / this.GetWaitTime();
+            float secondsLeft = SVTime.SecondsUntil(TinyFarmManager.startTime + GetWaitTime());
+            return GetWaitTime() <= 0 ? 1f : (this.GetWaitTime() - secondsLeft) / this.GetWaitTime();
         }
     }
 
@@ -348,9 +348,9 @@ public class TinyFarmManager : MonoBehaviour, IUserBlobCallbacks2
     {
         get
         {
-            float num = SVTime.SecondsUntil(TinyFarmManager.startTime + GetWaitTime());
-            if (num < 0f) num = 0f;
-            return CYRINO.Dravalin.ZLocalization.LocaleFormatter.formatDuration((int)num, true, true);
+            float secondsLeft = SVTime.SecondsUntil(TinyFarmManager.startTime + GetWaitTime());
+            if (secondsLeft < 0f) secondsLeft = 0f;
+            return CYRINO.Dravalin.ZLocalization.LocaleFormatter.formatDuration((int)secondsLeft, true, true);
         }
     }
 
@@ -373,8 +373,8 @@ public class TinyFarmManager : MonoBehaviour, IUserBlobCallbacks2
     {
         get
         {
-            float num = SVTime.SecondsUntil(TinyFarmManager.eggStartTime + GetEggWaitTime());
-            return GetEggWaitTime() <= 0 ? 1f : (this.GetEggWaitTime() - num) / this.GetEggWaitTime();
+            float secondsLeft = SVTime.SecondsUntil(TinyFarmManager.eggStartTime + GetEggWaitTime());
+            return GetEggWaitTime() <= 0 ? 1f : (this.GetEggWaitTime() - secondsLeft) / this.GetEggWaitTime();
         }
     }
 
@@ -382,20 +382,20 @@ public class TinyFarmManager : MonoBehaviour, IUserBlobCallbacks2
 
     public BlobSaveDictionary GetBlobDataToSave()
     {
-        var dictionary = new BlobSaveDictionary();
+        var saveData = new BlobSaveDictionary();
 
-        dictionary.Add("TinyFarmAnimalsMaxNum", TinyFarmManager.animalsMaxNum);
-        dictionary.Add("TinyFarmMoodMaxNum", TinyFarmManager.moodMaxNum);
-        dictionary.Add("TinyFarmMoodStartTime", TinyFarmManager.startTime);
-        dictionary.Add("TinyFarmMoodNum", TinyFarmManager.tinyFarmMoodNum);
-        dictionary.Add("TinyFarmEggStartTime", TinyFarmManager.eggStartTime);
-        dictionary.Add("TinyFarmAnimalsNum", TinyFarmManager.tinyFarmAnimalsNum);
+        saveData.Add("TinyFarmAnimalsMaxNum", TinyFarmManager.animalsMaxNum);
+        saveData.Add("TinyFarmMoodMaxNum", TinyFarmManager.moodMaxNum);
+        saveData.Add("TinyFarmMoodStartTime", TinyFarmManager.startTime);
+        saveData.Add("TinyFarmMoodNum", TinyFarmManager.tinyFarmMoodNum);
+        saveData.Add("TinyFarmEggStartTime", TinyFarmManager.eggStartTime);
+        saveData.Add("TinyFarmAnimalsNum", TinyFarmManager.tinyFarmAnimalsNum);
 
         foreach (var item in TinyFarmManager.tinyFarmAnimals)
         {
-            dictionary.Add(item.Key, item.Value.Save());
+            saveData.Add(item.Key, item.Value.Save());
         }
-        return dictionary;
+        return saveData;
     }
     public void RestoreFromBlobData(Dictionary<string, object> dictionary)
     {
@@ -421,8 +421,8 @@ public class TinyFarmManager : MonoBehaviour, IUserBlobCallbacks2
         {
             if (!item.StartsWith("TinyFarm"))
             {
-                var obj = TinyFarmAnimalObject.Load(dictionary.GetDictionary(item));
-                TinyFarmManager.tinyFarmAnimals.Add(obj.id.ToString(), obj);
+                var animal = TinyFarmAnimalObject.Load(dictionary.GetDictionary(item));
+                TinyFarmManager.tinyFarmAnimals.Add(animal.id.ToString(), animal);
             }
         }
     }
@@ -459,8 +459,8 @@ public class TinyFarmManager : MonoBehaviour, IUserBlobCallbacks2
         {
             if (!item.StartsWith("TinyFarm"))
             {
-                var obj = TinyFarmAnimalObject.Load(tinyFarmManagerDict.GetDictionary(item));
-                TinyFarmManager.tinyFarmVistAnimals.Add(obj.id.ToString(), obj);
+                var animal = TinyFarmAnimalObject.Load(tinyFarmManagerDict.GetDictionary(item));
+                TinyFarmManager.tinyFarmVistAnimals.Add(animal.id.ToString(), animal);
             }
         }
 
