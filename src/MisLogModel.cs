@@ -7,17 +7,17 @@ public class MisLogModel
     public int energy;
     public int mis_type;
 
-    public void parseData( int[] obj1, int[] obj2)
+    public void parseData( int[] rewardValues, int[] rewardTypes)
     {
-        exp = obj1[3];
+        exp = rewardValues[3];
         mis_type = (int)ShopData.getMissionDataByID(id).type;
 
-        int rewardLength = obj2.Length;
+        int rewardLength = rewardTypes.Length;
         for(int i=0; i < rewardLength; i++)
         {
-            if (obj2[i] == 1 ) coin = obj1[i];
-            else if ( obj2[i] == 2) hard_cash = obj1[i];
-            else if (obj2[i] == 4) energy = obj1[i];
+            if (rewardTypes[i] == 1 ) coin = rewardValues[i];
+            else if ( rewardTypes[i] == 2) hard_cash = rewardValues[i];
+            else if (rewardTypes[i] == 4) energy = rewardValues[i];
         }
     }
 }
