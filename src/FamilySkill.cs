@@ -33,7 +33,7 @@ public class FamilySkill : MonoBehaviour
 
         if (skillOpen.activeSelf)
         {
-            DalsaVan.Singleton<RalmeBex.FamilyInfoMgr>.Instance.RefreshMateAddition(feature, (int)level, Accer_or_Add_value);
+            LTComm.Singleton<RalmeBex.FamilyInfoMgr>.Instance.RefreshMateAddition(feature, (int)level, Accer_or_Add_value);
         }
     }
 }

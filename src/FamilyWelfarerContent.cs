@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
-using DalsaVan;
+using LTComm;
 using RalmeBex;
 
 public class FamilyWelfarerContent : MonoBehaviour {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using DalsaVan;
+using LTComm;
 
 public class MainTask
 {
@@ -112,7 +112,7 @@ public class MainTask
 				else if(TaskKind==6)
 				{
 						bool isEarnSix=false;
-						MarketShopData shopConf=DalsaVan.Singleton<SuperMarketMgr>.Instance.shopDatas.Find(v=>v.id == System.Convert.ToInt32( taskName));
+						MarketShopData shopConf=LTComm.Singleton<SuperMarketMgr>.Instance.shopDatas.Find(v=>v.id == System.Convert.ToInt32( taskName));
 						if(shopConf!=null)
 						{
 								if(shopConf.curLevel >= targetNum)
@@ -128,9 +128,9 @@ public class MainTask
 				else if(TaskKind==7)
 				{
 						bool isEarnSeven=false;
-						for(int j=0;j<DalsaVan.Singleton<SuperMarketMgr>.Instance.houseDatas.Count;j++)
+						for(int j=0;j<LTComm.Singleton<SuperMarketMgr>.Instance.houseDatas.Count;j++)
 						{
-								if(DalsaVan.Singleton<SuperMarketMgr>.Instance.houseDatas[j].level>=targetNum)
+								if(LTComm.Singleton<SuperMarketMgr>.Instance.houseDatas[j].level>=targetNum)
 								{
 										isEarnSeven=true;
 										break;

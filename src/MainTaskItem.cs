@@ -141,7 +141,7 @@ public class MainTaskItem:MonoBehaviour
 					break;
 			case 6:
 					bool isEarnSix=false;
-					MarketShopData shopConf=DalsaVan.Singleton<SuperMarketMgr>.Instance.shopDatas.Find(v=>v.id == System.Convert.ToInt32(task.taskName));
+					MarketShopData shopConf=LTComm.Singleton<SuperMarketMgr>.Instance.shopDatas.Find(v=>v.id == System.Convert.ToInt32(task.taskName));
 					if(shopConf!=null)
 							lbDesc.text=string.Format(LanguageConfManager.Instance.GetLanguageStrByKey(task.LanguageName),LanguageConfManager.Instance.GetLanguageStrByKey(shopConf.CurShopConf.name),task.targetNum);
 				
@@ -156,9 +156,9 @@ public class MainTaskItem:MonoBehaviour
 					break;
 			case 7:
 					bool isEarnSeven=false;
-					for(int j=0;j<DalsaVan.Singleton<SuperMarketMgr>.Instance.houseDatas.Count;j++)
+					for(int j=0;j<LTComm.Singleton<SuperMarketMgr>.Instance.houseDatas.Count;j++)
 					{
-							if(DalsaVan.Singleton<SuperMarketMgr>.Instance.houseDatas[j].level>=task.targetNum)
+							if(LTComm.Singleton<SuperMarketMgr>.Instance.houseDatas[j].level>=task.targetNum)
 							{
 									isEarnSeven=true;
 									break;
@@ -220,7 +220,7 @@ public class MainTaskItem:MonoBehaviour
 					btnCollect.SetActive(false);
 					btnUnCollect.SetActive(true);
 					btnAleradyCollect.SetActive(false);
-					if(DalsaVan.Singleton<MarketMissionGuideManager>.Instance.ShowMainMissionGuideButton(curMaintask.TaskKind))
+					if(LTComm.Singleton<MarketMissionGuideManager>.Instance.ShowMainMissionGuideButton(curMaintask.TaskKind))
 					{
 							btnGo.SetActive(true);
 							btnGo_Gray.SetActive(false);
@@ -253,42 +253,42 @@ public class MainTaskItem:MonoBehaviour
 			{
 			case 0:
 					
-					DalsaVan.Singleton<MarketMissionGuideManager>.Instance.GuideMainMissionPrise();
+					LTComm.Singleton<MarketMissionGuideManager>.Instance.GuideMainMissionPrise();
 					break;
 			case 1:
 					
-					DalsaVan.Singleton<MarketMissionGuideManager>.Instance.GuideMainMissionMarketLevel();
+					LTComm.Singleton<MarketMissionGuideManager>.Instance.GuideMainMissionMarketLevel();
 					break;
 			case 2:
 					MarketGoodConf conf_58=MarketConfManager.instance.GetGoodDataById(System.Convert.ToInt32(curMaintask.taskName));
-					DalsaVan.Singleton<MarketMissionGuideManager>.Instance.GuideMainMissionGoodsJinHuo(conf_58);
+					LTComm.Singleton<MarketMissionGuideManager>.Instance.GuideMainMissionGoodsJinHuo(conf_58);
 					break;
 			case 3:
 					MarketGoodConf conf_59=MarketConfManager.instance.GetGoodDataById(System.Convert.ToInt32(curMaintask.taskName));
-					DalsaVan.Singleton<MarketMissionGuideManager>.Instance.GuideMainMissionGoodsShangJia(conf_59);
+					LTComm.Singleton<MarketMissionGuideManager>.Instance.GuideMainMissionGoodsShangJia(conf_59);
 					break;
 			case 4:
 					MarketGoodConf conf_60=MarketConfManager.instance.GetGoodDataById(System.Convert.ToInt32(curMaintask.taskName));
-					DalsaVan.Singleton<MarketMissionGuideManager>.Instance.GuideMainMissionGoodsUpGrade(conf_60);
+					LTComm.Singleton<MarketMissionGuideManager>.Instance.GuideMainMissionGoodsUpGrade(conf_60);
 					break;
 			case 5:
 				  
-					DalsaVan.Singleton<MarketMissionGuideManager>.Instance.GuideMainMissionShelfUpGrade(curMaintask.targetNum);
+					LTComm.Singleton<MarketMissionGuideManager>.Instance.GuideMainMissionShelfUpGrade(curMaintask.targetNum);
 					break;
 			case 6:
 				
-					DalsaVan.Singleton<MarketMissionGuideManager>.Instance.GuideMainMissionJianZhu(MarketJzCategory.Shop);
+					LTComm.Singleton<MarketMissionGuideManager>.Instance.GuideMainMissionJianZhu(MarketJzCategory.Shop);
 					break;
 			case 7:
 				
-					DalsaVan.Singleton<MarketMissionGuideManager>.Instance.GuideMainMissionJianZhu(MarketJzCategory.House);
+					LTComm.Singleton<MarketMissionGuideManager>.Instance.GuideMainMissionJianZhu(MarketJzCategory.House);
 					break;
 			case 8:
-					DalsaVan.Singleton<MarketMissionGuideManager>.Instance.GuideMainMissionStarNpc();
+					LTComm.Singleton<MarketMissionGuideManager>.Instance.GuideMainMissionStarNpc();
 					break;
 			case 9:
 					MarketDecorateConf marketDecorate=MarketConfManager.instance.marketDecorates.Find(v=>v.id == System.Convert.ToInt32(curMaintask.taskName));
-					DalsaVan.Singleton<MarketMissionGuideManager>.Instance.GuideMainMissionDecorate(marketDecorate);
+					LTComm.Singleton<MarketMissionGuideManager>.Instance.GuideMainMissionDecorate(marketDecorate);
 					break;
 
 				

@@ -157,7 +157,7 @@ public class MainTaskManager : MonoBehaviour ,IUserBlobCallbacks2
 		
 		void OnPraiseChange(int value)
 		{
-				int curLevel = MarketConfManager.instance.GetPriseLevel(DalsaVan.Singleton<SuperMarketMgr>.Instance.mPrise);
+				int curLevel = MarketConfManager.instance.GetPriseLevel(LTComm.Singleton<SuperMarketMgr>.Instance.mPrise);
 				SetTaskLevelBykind (0, curLevel);
 		}
 

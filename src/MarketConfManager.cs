@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Reflection;
 using System;
-using DalsaVan;
+using LTComm;
 using System.Linq;
 
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using DalsaVan;
+using LTComm;
 
 public class MarketConstructLiwu : MonoBehaviour {
 	public MarketShelf constructHuojia;

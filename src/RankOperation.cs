@@ -2,7 +2,7 @@ using UnityEngine;
 using DorroLio;
 using CYRINO.Dravalin;
 using HTTP;
-using DalsaVan;
+using LTComm;
 using RalmeBex;
 
 public class RankOperation : MonoBehaviour

@@ -1,5 +1,5 @@
 using CYRINO.Dravalin;
-using DalsaVan;
+using LTComm;
 using RalmeBex;
 using System.Collections.Generic;
 using System;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace RalmeBex
 {
-    public class FamilyRedPackMgr : DalsaVan.Singleton<FamilyRedPackMgr>
+    public class FamilyRedPackMgr : LTComm.Singleton<FamilyRedPackMgr>
     {
         private FamilyRedPack redPack;
         public FamilyRedPack mRedPack
