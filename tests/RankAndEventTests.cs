@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class RankAndEventTests : Scene, IDisposable
 {
-    const long Me = 300000002, Other = 300000003;
+    const long Other = 300000003;
     public RankAndEventTests()
     {
         server = Program.StartServer();

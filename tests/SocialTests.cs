@@ -59,7 +59,7 @@ public class SocialTests : Scene
         {
             tcp.ReceiveTimeout = 20000;
             tcp.Connect("127.0.0.1", server.SocketPort);
-            Send(1704448, new Wire().Long(uid).Str16("Other" + uid).Int(3).Str16("2"));
+            Send(NetProtocols.LOGIN, new Wire().Long(uid).Str16("Other" + uid).Int(3).Str16("2"));
             new Wire(ReadFrame()).Byte();
         }
         public void Send(uint id, Wire body)
@@ -103,7 +103,7 @@ public class SocialTests : Scene
     {
         Online();
         using var other = new RawPlayer(server, Other);
-        other.Send(657667, new Wire().Long(Me).Str16("AddQuestMsg"));
+        other.Send(NetProtocols.FRIEND_INVITE, new Wire().Long(Me).Str16("AddQuestMsg"));
         Assert.True(Pump(() => server.State.Find(Me).Invites.Any(v => v.From == Other)));
 
         // The invitations tab lists it; its cell's accept button makes the two friends.
@@ -202,7 +202,7 @@ public class SocialTests : Scene
         {
             var w = new LTNet.DataStream();
             new ChatMsg { srcUserId = (ulong)Other, srcName = "Bob", msg = "fresh milk here" }.Serialize(w);
-            other.Send(656904, new Wire().Raw(w.ToArray()));
+            other.Send(NetProtocols.WORLD_CHAT_SEND, new Wire().Raw(w.ToArray()));
             Assert.True(Pump(() => DanmuPoolMgr.Instance.allpoolsObjects.Count == 1, 20000));
         }
         var flying = DanmuPoolMgr.Instance.allpoolsObjects[0].GetComponent<RalmeBex.FamilyChatDanmu>();
@@ -245,7 +245,7 @@ public class SocialTests : Scene
             using var other = new RawPlayer(game, Other);
             var w = new LTNet.DataStream();
             new ChatMsg { srcUserId = (ulong)Other, srcName = "Bob", msg = "anyone selling milk?" }.Serialize(w);
-            other.Send(656904, new Wire().Raw(w.ToArray()));
+            other.Send(NetProtocols.WORLD_CHAT_SEND, new Wire().Raw(w.ToArray()));
             other.ReadModule(43);
         });
 
