@@ -55,9 +55,8 @@ public class FastFinish : MonoBehaviour
     // When the running thing ends: its own timer if it has one, else the workshop's crafting job.
     public long GetEndTime()
     {
-        int duration;
         long endTime;
-        if (GetTimes(out duration, out endTime))
+        if (GetTimes(out _, out endTime))
         {
             return endTime;
         }
@@ -73,8 +72,7 @@ public class FastFinish : MonoBehaviour
     public int GetFastFinishCostWithOverride(int secondsLeft)
     {
         int duration;
-        long endTime;
-        GetTimes(out duration, out endTime);
+        GetTimes(out duration, out _);
         int cost = CompletionCost;
         if (cost <= 0)
         {

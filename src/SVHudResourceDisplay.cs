@@ -42,7 +42,7 @@ public class SVHudResourceDisplay : MonoBehaviour
             SVInventory currency = SVPlayer.Instance.GetInventory("currency");
             if (currency != null)
             {
-                tweenedAmount = (int)currency.GetCount(ResourceName);
+                tweenedAmount = currency.GetCount(ResourceName);
             }
         }
     }

@@ -47,7 +47,7 @@ public class SVInventory
             Remove(itemId, -amount, reason);
             return;
         }
-        long total = (long)GetCount(itemId) + amount;
+        long total = GetCount(itemId) + amount;
         ProtoInventoryItem proto = ItemManager.Instance.GetItem(itemId);
         if (proto != null && proto.maxInventoryCount > 0 && !proto.allowMaxOverflow)
         {

@@ -191,7 +191,6 @@ public class SVTouchManager : MonoBehaviour
     private static bool HitsUI(Vector2 screenPosition)
     {
         Camera hud = SVUIManager.Instance.HudCamera;
-        RaycastHit hit;
-        return hud != null && hud != Camera.main && Physics.Raycast(hud.ScreenPointToRay(screenPosition), out hit);
+        return hud != null && hud != Camera.main && Physics.Raycast(hud.ScreenPointToRay(screenPosition), out _);
     }
 }

@@ -42,7 +42,7 @@ public class EmployeeTests : Scene
         var saved = new SVBlobIO(SVGameManager.UserBlobName);
         saved.ReadContentsFromLocalStorageImmediate(false);
         server.State.Get(Friend).Record = saved.CompressedContents;
-        MarketVisitOthersManager.Instance.Visit((ulong)Friend, VisitFocusArea.Market);
+        MarketVisitOthersManager.Instance.Visit(Friend, VisitFocusArea.Market);
         Assert.True(Pump(() => MarketHud.isVisitMode && EmployeeManager.Instance.VisitBtn_cache.Count > 0));
         EmployeeManager.Instance.VisitBtn_cache.Values.Single().listener.gameObject.SendMessage("OnClick");
         var apply = EmployeeManager.Instance.Employeeobj.GetComponent<Employee>();

@@ -105,7 +105,7 @@ public class FamilyTests : Scene
         Assert.Equal(92, InventoryHelper.Currency.GetCount("key"));
 
         // Leaving: the player's own row asks, the tip confirms; the server and the game drop the family.
-        Members(FamilyAgain()).Single(m => m.role.id == (ulong)Me).SendMessage("QuitFamily");
+        Members(FamilyAgain()).Single(m => m.role.id == Me).SendMessage("QuitFamily");
         Open<RalmeBex.FamilyInfoTip>().SendMessage("OnOk");
         Assert.True(Pump(() => RalmeBex.FamilyInfoMgr.Instance.mFamilyInfo.id == 0, 20000));
         Assert.Equal(new[] { A }, game.State.Families.Values.Single().Members);
@@ -186,7 +186,7 @@ public class FamilyTests : Scene
         game.Stop();
         Restart();
         var family = RalmeBex.FamilyInfoMgr.Instance.mFamilyInfo;
-        Assert.Equal(("Bears", 3, 1), (family.name, (int)family.level, family.memberAmount));
+        Assert.Equal(("Bears", 3, 1), (family.name, family.level, family.memberAmount));
     }
 
     [Fact]
@@ -265,7 +265,7 @@ public class FamilyTests : Scene
         Assert.True(Pump(() => bread.jindu.text == "3/4" && main.renwu.grid.GetComponentsInChildren<RalmeBex.FamilyTaskItem>().Length == 5));
         main.jiazuBtn.SendMessage("OnClick");
         Assert.Equal("2", main.info.familyLevel.text);
-        Assert.Equal("1000", Members(main).Single(m => m.role.id == (ulong)Me).rolepropersity.text);
+        Assert.Equal("1000", Members(main).Single(m => m.role.id == Me).rolepropersity.text);
         main.taskBtn.SendMessage("OnClick");
         bread.SendMessage("Submit");
         Assert.True(Pump(() => bread.jindu.text == "4/4"));

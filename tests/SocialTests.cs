@@ -110,7 +110,7 @@ public class SocialTests : Scene
         var tab = FriendsTab<FriendInviteContent>(1);
         Assert.True(Pump(() => tab.itemList.Count == 1, 20000));
         tab.itemList[0].SendMessage("OnInviteAccepteClicked");
-        Assert.True(Pump(() => FriendSystemManager.isFriend((ulong)Other), 20000));
+        Assert.True(Pump(() => FriendSystemManager.isFriend(Other), 20000));
         Assert.Contains(Other, server.State.Find(Me).Friends);
         Assert.Empty(server.State.Find(Me).Invites);
     }
@@ -144,11 +144,11 @@ public class SocialTests : Scene
         tab.input.text = Me.ToString();
         tab.SendMessage("OnSearch");
         Pump(() => false, 200);
-        Assert.DoesNotContain(tab.itemList, c => c.Param.uid == (ulong)Me);
+        Assert.DoesNotContain(tab.itemList, c => c.Param.uid == Me);
 
         tab.input.text = Other.ToString();
         tab.SendMessage("OnSearch");
-        Assert.True(Pump(() => tab.itemList.Count == 1 && tab.itemList[0].Param.uid == (ulong)Other, 20000));
+        Assert.True(Pump(() => tab.itemList.Count == 1 && tab.itemList[0].Param.uid == Other, 20000));
         var cell = tab.itemList[0];
         Assert.Equal("Bob", cell.nameText.text);
         cell.SendMessage("OnAddFriendButtonClicked");
@@ -201,7 +201,7 @@ public class SocialTests : Scene
         using (var other = new RawPlayer(server, Other))
         {
             var w = new LTNet.DataStream();
-            new ChatMsg { srcUserId = (ulong)Other, srcName = "Bob", msg = "fresh milk here" }.Serialize(w);
+            new ChatMsg { srcUserId = Other, srcName = "Bob", msg = "fresh milk here" }.Serialize(w);
             other.Send(NetProtocols.WORLD_CHAT_SEND, new Wire().Raw(w.ToArray()));
             Assert.True(Pump(() => DanmuPoolMgr.Instance.allpoolsObjects.Count == 1, 20000));
         }
@@ -217,7 +217,7 @@ public class SocialTests : Scene
         var family = server.State.CreateFamily(server.State.Get(Other), "Bears");
         server.State.JoinFamily(server.State.Find(Me), family.Id);
         using var other = new RawPlayer(server, Other);
-        other.Send(NetProtocols.FAMILY_CHAT_SEND, new Wire().Str16(new ChatMsg { srcUserId = (ulong)Other, srcName = "Bob", msg = "bears meet at noon" }.ToString()));
+        other.Send(NetProtocols.FAMILY_CHAT_SEND, new Wire().Str16(new ChatMsg { srcUserId = Other, srcName = "Bob", msg = "bears meet at noon" }.ToString()));
         Assert.True(Pump(() => family.Chat.Count == 1, 20000));
 
         // The player's family is known once its panel has been opened from the family's house.
@@ -244,7 +244,7 @@ public class SocialTests : Scene
         {
             using var other = new RawPlayer(game, Other);
             var w = new LTNet.DataStream();
-            new ChatMsg { srcUserId = (ulong)Other, srcName = "Bob", msg = "anyone selling milk?" }.Serialize(w);
+            new ChatMsg { srcUserId = Other, srcName = "Bob", msg = "anyone selling milk?" }.Serialize(w);
             other.Send(NetProtocols.WORLD_CHAT_SEND, new Wire().Raw(w.ToArray()));
             other.ReadModule(43);
         });
@@ -266,16 +266,16 @@ public class SocialTests : Scene
         server.State.JoinFamily(server.State.Get(Other), family.Id);
         server.State.AddFriend(server.State.Find(Me), server.State.Get(Other));
         using var other = new RawPlayer(server, Other);
-        var said = new ChatMsg { srcUserId = (ulong)Other, dstUserId = (ulong)Me, srcName = "Bob", msg = "hi there" };
+        var said = new ChatMsg { srcUserId = Other, dstUserId = Me, srcName = "Bob", msg = "hi there" };
         other.Send(NetProtocols.PRIVATE_MESSAGE, new Wire().Long(Me).Byte(FmMessage.MSG_TYPE_CHAT).Str16(said.ToString()));
-        Assert.True(Pump(() => ChatManager.Instance.GetMsgData((ulong)Other) != null, 20000));
+        Assert.True(Pump(() => ChatManager.Instance.GetMsgData(Other) != null, 20000));
 
         TapTheFamilyHouse();
         Assert.True(Pump(() => SVUIManager.Instance.GetOpenDialogs().Any(d => d.GetComponent<RalmeBex.FamilyMainPanel>() != null), 20000));
         var members = Open<RalmeBex.FamilyMainPanel>();
         members.memberBtn.SendMessage("OnClick");
         Assert.True(Pump(() => members.chengyuan.grid.GetComponentsInChildren<FamilyMemberItem>().Length == 2, 20000));
-        members.chengyuan.grid.GetComponentsInChildren<FamilyMemberItem>().Single(m => m.role.id == (ulong)Other).SendMessage("HeadClick");
+        members.chengyuan.grid.GetComponentsInChildren<FamilyMemberItem>().Single(m => m.role.id == Other).SendMessage("HeadClick");
         Open<FriendInfoDialogScript>().SendMessage("OnPrivateChat");
         EngineLoop.Run(3);
         var chats = Open<FriendMainDialog>().chatHistoryScript;
@@ -289,7 +289,7 @@ public class SocialTests : Scene
         Assert.True(Pump(() => SVUIManager.Instance.GetOpenDialogs().Any(d => d.GetComponent<PrivateChatDialog>() != null), 20000));
         var chat = Open<PrivateChatDialog>();
         Assert.Equal("hi there", chat.grid.GetComponentInChildren<ChatItemScript>().contentLabel.text);
-        Assert.Equal(0, ChatManager.Instance.GetMsgData((ulong)Other).unreadNum);
+        Assert.Equal(0, ChatManager.Instance.GetMsgData(Other).unreadNum);
         chat.msgInput.text = "hello bob";
         chat.SendMessage("OnSend");
         var heard = other.ReadModule(47);

@@ -58,8 +58,8 @@ public class VisitTests : Scene
     // The event is on (its data's time, by the events' clock), taken up by the player at its building (its intro's go button).
     internal static void EventTakenUp()
     {
-        long start, end;
-        Assert.True(SVEventManager.GetScheduledTime(SVProtoDatabase.GetDataByTypeAndId<ProtoEvent>("Event001"), out start, out end));
+        long start;
+        Assert.True(SVEventManager.GetScheduledTime(SVProtoDatabase.GetDataByTypeAndId<ProtoEvent>("Event001"), out start, out _));
         SVTime.FeatureOffsets[SVEventManager.FeatureTime] = start + 3600 - SVTime.CurrentUnix();
         EngineLoop.Run(2);
         SVTouchBehavior.DispatchToObject(new SVTapEvent(), GameObject.Find("EventBuilding"));

@@ -92,9 +92,9 @@ namespace LTNet
         }
 
         public void WriteByte(byte v) { stream.WriteByte(v); }
-        public void WriteInt16(short v) { WriteBig((ulong)(ushort)v, 2); }
+        public void WriteInt16(short v) { WriteBig((ushort)v, 2); }
         public void WriteUInt16(ushort v) { WriteBig(v, 2); }
-        public void WriteInt32(int v) { WriteBig((ulong)(uint)v, 4); }
+        public void WriteInt32(int v) { WriteBig((uint)v, 4); }
         public void WriteUInt32(uint v) { WriteBig(v, 4); }
         public void WriteInt64(long v) { WriteBig((ulong)v, 8); }
         public void WriteUInt64(ulong v) { WriteBig(v, 8); }

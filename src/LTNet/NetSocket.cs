@@ -45,7 +45,7 @@ namespace LTNet
 
         private void ReadLoop(TcpClient own, Action<byte[]> onFrame, Action<string> onClosed)
         {
-            string reason = "closed";
+            string reason;
             try
             {
                 NetworkStream s = own.GetStream();

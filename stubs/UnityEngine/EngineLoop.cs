@@ -211,7 +211,7 @@ namespace UnityEngine
                         for (int i = 0; i < n; i++)
                         {
                             int index = i;
-                            var part = Make(et, f.Name + i, owner, depth, null, each == null ? null : (Action<Object>)(o => each(o, index)));
+                            var part = Make(et, f.Name + i, owner, depth, null, each == null ? null : o => each(o, index));
                             if (ft.IsArray) list[i] = part; else list.Add(part);
                         }
                         f.SetValue(target, list);

@@ -91,7 +91,7 @@ namespace UnityEngine
             return c;
         }
         public void StopCoroutine(IEnumerator routine) { StopWhere(c => c.root == routine); }
-        public void StopCoroutine(Coroutine routine) { StopWhere(c => c == (object)routine); }
+        public void StopCoroutine(Coroutine routine) { StopWhere(c => c == routine); }
         public void StopCoroutine(string methodName) { StopWhere(c => c.methodName == methodName); }
         public void StopAllCoroutines() { StopWhere(c => true); }
         void StopWhere(Func<Coroutine, bool> match)
