@@ -153,7 +153,7 @@ public class EverydayWorkRweardUIItem : MonoBehaviour
         SVGameManager.Instance.SaveUserBlob();
     }
     [ContextMenu("测试")]
-    public void tttt()
+    public void ShowFirstRewardDoober()
     {
         showReward = EverydayWorkConfigManager.instance.workReward[1];
         DooberReward(transform.position + new Vector3(0, 0, -1), showReward.rewardItem, showReward.rewardCount);

@@ -58,7 +58,7 @@ public class ReplaceRoleCell : MonoBehaviour
             modelObject.transform.localPosition = new Vector3(0,70,-50);
             modelObject.transform.localRotation = Quaternion.identity;
             modelObject.transform.localScale = new Vector3(1,1,1);
-            string aaa = modelObject.GetComponent<CreateCharacterDownload>().sprite.gameObject.name;
+            string spriteName = modelObject.GetComponent<CreateCharacterDownload>().sprite.gameObject.name;
             modelObject.GetComponent<CreateCharacterDownload>().downloadButton.gameObject.SetActive(false);
             Transform[] all = modelObject.GetComponentsInChildren<Transform>();
             foreach (Transform t in all)

@@ -231,8 +231,8 @@ public class SocialNet:MonoBehaviour
 				{
 					buildingName = temp[1];
 				}
-				int temp2 = GameCenter.GetBuildIdByName(buildingName);
-				GameCenter.Instance.SendConsumeTypeLog(107,consumeCoin,consumeKey,temp2);
+				int buildId = GameCenter.GetBuildIdByName(buildingName);
+				GameCenter.Instance.SendConsumeTypeLog(107,consumeCoin,consumeKey,buildId);
 			}
 			else if(reason.StartsWith("BuyQueueSlots"))
 			{
