@@ -244,20 +244,27 @@ public class FarmTests : Scene
         return TradeBuyPanel_New.Instance.GetComponentsInChildren<TradeBuyOfferCell_New>().Where(c => c.BuyButton.gameObject.activeSelf).ToArray();
     }
 
+    // Another player's 2 bread on sale for 40 coins, on the world tab (the other players' stalls) of a player of bread's level
+    // with 100 coins.
+    static TradeBuyOfferCell_New BreadOnSale(GameServer.LocalServer server, GameServer.Player seller)
+    {
+        Sell(server, seller, "bread", 2, 20);
+        Currency.SetCount("level", 2);
+        Currency.SetCount("coin", 100);
+        WorldTab();
+        return Assert.Single(WorldOffers());
+    }
+
     // Another player's bread on sale, bought by a player of bread's level from the world tab of the farm's trading post.
     [Fact]
     public void BuyingAWorldStallsOfferPaysItsPriceAndTheStallShowsItSold()
     {
         var server = Trader();
         var seller = server.State.Register("300999999");
-        Sell(server, seller, "bread", 2, 20);
-        Currency.SetCount("level", 2);
-        Currency.SetCount("coin", 100);
         int bread = Currency.GetCount("bread");
 
-        // The world tab lists the other players' stalls; the offer's buy button pays its price for its goods.
-        WorldTab();
-        var cell = Assert.Single(WorldOffers());
+        // The offer's buy button pays its price for its goods.
+        var cell = BreadOnSale(server, seller);
         Assert.Equal(("x2", "40"), (cell.Count.text, cell.Price.text));
         cell.SendMessage("OnBuy");
         Assert.True(Pump(() => Currency.GetCount("coin") != 100, 20000));
@@ -281,13 +288,8 @@ public class FarmTests : Scene
     {
         var server = Trader();
         var seller = server.State.Register("300999998");
-        Sell(server, seller, "bread", 2, 20);
-        Currency.SetCount("level", 2);
-        Currency.SetCount("coin", 100);
         int bread = Currency.GetCount("bread");
-
-        WorldTab();
-        var cell = Assert.Single(WorldOffers());
+        var cell = BreadOnSale(server, seller);
         for (int i = 0; i < (int)SVProtoDatabase.GetSetting("SeafaringBuyLimit"); i++) SeafarerManager_New.Instance.SetSold(null);
         cell.SendMessage("OnBuy");
         Pump(() => false, 500);

@@ -162,23 +162,28 @@ public class WelfareTests : Scene
 
 public class NoticeTests : Scene
 {
-    [Fact]
-    public void DownloadedNoticeLightsTheHudButtonAndOpensAsPagesOfTwo()
+    // The notice list that the last download left in the data folder (its halves), and the HUD's notice button tapped once
+    // the notice check (after the save reached the server) has lit its tip for a version not seen.
+    NoticeManeger OpenDownloadedNotices(string halves)
     {
-        // The notice list that the last download left in the data folder: four halves, the second one a code button.
         Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "Notice"));
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, "Notice", "notice.xml"), "<Notices version=\"3\">"
-            + "<Notice id=\"0\" picName=\"a\"/><Notice id=\"1\" picName=\"b\" type=\"JHM\" desc=\"Code inside\"/>"
-            + "<Notice id=\"2\" picName=\"c\"/><Notice id=\"3\" picName=\"d\" type=\"Dialog\"/></Notices>");
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "Notice", "notice.xml"), "<Notices version=\"3\">" + halves + "</Notices>");
         server = Boot();
-        // The notice check (after the save reached the server) lights the button's tip for a version not seen.
         var button = TapOpenNotice.instance;
         Assert.True(Pump(() => button.newNoticeTip.activeSelf));
 
         button.SendMessage("OnClick");
         EngineLoop.Run(3);
-        var notice = UnityEngine.Object.FindObjectOfType<NoticeManeger>();
-        Assert.False(button.newNoticeTip.activeSelf);
+        return UnityEngine.Object.FindObjectOfType<NoticeManeger>();
+    }
+
+    [Fact]
+    public void DownloadedNoticeLightsTheHudButtonAndOpensAsPagesOfTwo()
+    {
+        // Four halves, the second one a code button.
+        var notice = OpenDownloadedNotices("<Notice id=\"0\" picName=\"a\"/><Notice id=\"1\" picName=\"b\" type=\"JHM\" desc=\"Code inside\"/>"
+            + "<Notice id=\"2\" picName=\"c\"/><Notice id=\"3\" picName=\"d\" type=\"Dialog\"/>");
+        Assert.False(TapOpenNotice.instance.newNoticeTip.activeSelf);
         Assert.Equal("1/2", notice.label_Page.text);
         Assert.False(notice.leftNavigateButton.gameObject.activeSelf);
         Assert.Equal("Code inside", notice.noticeGrid.GetComponentInChildren<UILabel>().text);
@@ -196,17 +201,8 @@ public class NoticeTests : Scene
     [Fact]
     public void OddNoticeIsShownAloneOnTheLastPage()
     {
-        Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "Notice"));
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, "Notice", "notice.xml"), "<Notices version=\"3\">"
-            + "<Notice id=\"0\" picName=\"a\"/><Notice id=\"1\" picName=\"b\"/>"
-            + "<Notice id=\"2\" picName=\"c\" type=\"JHM\" desc=\"Code inside\"/></Notices>");
-        server = Boot();
-        var button = TapOpenNotice.instance;
-        Assert.True(Pump(() => button.newNoticeTip.activeSelf));
-
-        button.SendMessage("OnClick");
-        EngineLoop.Run(3);
-        var notice = UnityEngine.Object.FindObjectOfType<NoticeManeger>();
+        var notice = OpenDownloadedNotices("<Notice id=\"0\" picName=\"a\"/><Notice id=\"1\" picName=\"b\"/>"
+            + "<Notice id=\"2\" picName=\"c\" type=\"JHM\" desc=\"Code inside\"/>");
         Assert.Equal("1/2", notice.label_Page.text);
         notice.rightNavigateButton.SendMessage("OnClick");
         Assert.Equal("2/2", notice.label_Page.text);
