@@ -119,11 +119,22 @@ public class IconManager : MonoBehaviour
 		}
 	}
 
+	// Where a friend's uploaded head is kept on the device, and where the files server keeps it.
+	private static string HeadPath (string fid, string uploadid)
+	{
+		return Application.persistentDataPath + "/Heads/" + fid + "_" + uploadid + ".jpg";
+	}
+
+	private static string HeadUrl (string fid)
+	{
+		return "http://files.example/bearfarm/uploads/" + fid + ".jpg";
+	}
+
 	private IEnumerator LoadFriHead (UITexture texture, string fid, string uploadid)
 	{
-		string legalfid = Application.persistentDataPath + "/Heads/" + fid + "_" + uploadid + ".jpg";
+		string legalfid = HeadPath (fid, uploadid);
 		if (!File.Exists (legalfid)) {
-			WWW www = new WWW ("http://files.example/bearfarm/uploads/" + fid + ".jpg");
+			WWW www = new WWW (HeadUrl (fid));
 			yield return www;
 			if (www.error != null) {
 				texture.gameObject.SetActive (false);
@@ -219,7 +230,7 @@ public class IconManager : MonoBehaviour
 	public static string DownLoadIconFromServer (string fid, string uploadid)
 	{
 		string[] tempkds = Directory.GetFiles (Application.persistentDataPath + "/Heads/", fid + "_*.jpg", SearchOption.AllDirectories);
-		string legalfid = Application.persistentDataPath + "/Heads/" + fid + "_" + uploadid + ".jpg";
+		string legalfid = HeadPath (fid, uploadid);
 		foreach (string tempkd in tempkds) {
 			if (tempkd.Equals (legalfid)) {
 				return tempkd;
@@ -227,7 +238,7 @@ public class IconManager : MonoBehaviour
 				File.Delete (tempkd);
 			}
 		}
-		string remoteurl = "http://files.example/bearfarm/uploads/" + fid + ".jpg";
+		string remoteurl = HeadUrl (fid);
 		return Downloadfile (remoteurl, legalfid);
 	}
 
