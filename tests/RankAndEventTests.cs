@@ -91,15 +91,22 @@ public class RankAndEventTests : Scene, IDisposable
         Assert.Equal("100", panel.offRank.tileFanrongdu.text);
     }
 
-    [Fact]
-    public void OperatorsAwardOfTheFarmBoardComesAtLoginAndItsTapPaysIt()
+    // Ranked 2nd of the farm board while away, the player is awarded by the operator; the login brings the award, which the
+    // rank list opened from the HUD holds.
+    RanklistPanel SecondOfTheFarmBoardAwarded()
     {
-        // Ranked 2nd of the farm board while away, the player is awarded by the operator; the login brings the award.
         server.State.Get(Other).Level = 50;
         server.State.Get(Me).Level = 20;
         server.AwardRanks();
         var panel = OpenRanks();
         Assert.True(Pump(() => NotifyManager.Instance.GetAllRankMessages().Count == 1));
+        return panel;
+    }
+
+    [Fact]
+    public void OperatorsAwardOfTheFarmBoardComesAtLoginAndItsTapPaysIt()
+    {
+        var panel = SecondOfTheFarmBoardAwarded();
         Assert.True(panel.Farm.sprite.gameObject.activeSelf);
         int coins = InventoryHelper.Currency.GetCount("coin"), keys = InventoryHelper.Currency.GetCount("key");
 
@@ -119,11 +126,7 @@ public class RankAndEventTests : Scene, IDisposable
     [Fact]
     public void AwardNotCollectedIsStillThereAtTheNextStart()
     {
-        server.State.Get(Other).Level = 50;
-        server.State.Get(Me).Level = 20;
-        server.AwardRanks();
-        OpenRanks();
-        Assert.True(Pump(() => NotifyManager.Instance.GetAllRankMessages().Count == 1));
+        SecondOfTheFarmBoardAwarded();
 
         Restart();
         MarketHud.Instance.SendMessage("OnPaimingClick");
@@ -136,11 +139,7 @@ public class RankAndEventTests : Scene, IDisposable
     [Fact]
     public void NewerAwardOfTheSameBoardReplacesTheOldOne()
     {
-        server.State.Get(Other).Level = 50;
-        server.State.Get(Me).Level = 20;
-        server.AwardRanks();
-        OpenRanks();
-        Assert.True(Pump(() => NotifyManager.Instance.GetAllRankMessages().Count == 1));
+        SecondOfTheFarmBoardAwarded();
 
         server.State.Get(Me).Level = 60;
         server.AwardRanks();
