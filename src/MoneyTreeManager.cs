@@ -277,9 +277,8 @@ public class MoneyTreeManager : MonoBehaviour
 
     if (myState == null)
     {
-      string str= savedStr;
       myState = new MoneyTreeState();
-      if (!myState.Parse(str, SocialNet.UserID))
+      if (!myState.Parse(savedStr, SocialNet.UserID))
       {
         this.CreateEmptyState();
       }
