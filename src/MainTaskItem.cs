@@ -142,11 +142,10 @@ public class MainTaskItem:MonoBehaviour
 			case 6:
 					bool isEarnSix=false;
 					MarketShopData shopConf=LTComm.Singleton<SuperMarketMgr>.Instance.shopDatas.Find(v=>v.id == System.Convert.ToInt32(task.taskName));
-					if(shopConf!=null)
-							lbDesc.text=string.Format(LanguageConfManager.Instance.GetLanguageStrByKey(task.LanguageName),LanguageConfManager.Instance.GetLanguageStrByKey(shopConf.CurShopConf.name),task.targetNum);
 				
 					if(shopConf!=null)
 					{
+							lbDesc.text=string.Format(LanguageConfManager.Instance.GetLanguageStrByKey(task.LanguageName),LanguageConfManager.Instance.GetLanguageStrByKey(shopConf.CurShopConf.name),task.targetNum);
 							if(shopConf.curLevel>=task.targetNum)
 							{
 									isEarnSix=true;
@@ -177,9 +176,8 @@ public class MainTaskItem:MonoBehaviour
 					MarketDecorateConf marketDecorate=MarketConfManager.instance.marketDecorates.Find(v=>v.id == System.Convert.ToInt32(task.taskName));
 					
 					if(marketDecorate!=null)
-							lbDesc.text=string.Format(LanguageConfManager.Instance.GetLanguageStrByKey(task.LanguageName),marketDecorate.name,task.targetNum);
-					if(marketDecorate!=null)
 					{
+							lbDesc.text=string.Format(LanguageConfManager.Instance.GetLanguageStrByKey(task.LanguageName),marketDecorate.name,task.targetNum);
 							CheckBtns( marketDecorate.DecorateAccount>=task.targetNum);
 					}
 					break;

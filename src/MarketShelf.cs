@@ -653,7 +653,7 @@ public class MarketShelf : MonoBehaviour
 			return result;
 		}
 		int marketLevel = nextConf.marketLevel;
-		if (this.shelfOffer != null && this.shelfOffer.state == MarketShelfState.NONE && this.shelfOffer.cur_goodId == -1 && (int)SuperMarket.Instance.marketLevel >= marketLevel)
+		if (this.shelfOffer.state == MarketShelfState.NONE && this.shelfOffer.cur_goodId == -1 && (int)SuperMarket.Instance.marketLevel >= marketLevel)
 		{
 			result = true;
 		}
