@@ -70,6 +70,13 @@ public class FarmTests : Scene
         var tree = MoneyTreeScript.instance;
         Assert.True(Pump(() => SocketManager.IsOnline() && trees.MyState != null, 10000));
         var me = server.State.Find(Me);
+
+        // Short of the seed's coins: nothing is planted, and the toaster that says so shows the coin's icon.
+        Currency.SetCount("coin", 0);
+        tree.OnInteract("coin");
+        Assert.True(Pump(() => InfoToaster.Instance != null));
+        Assert.Contains(InfoToaster.Instance.GetComponentsInChildren<UISprite>(), s => s.spriteName == "currency-soft-001");
+        Assert.Equal(0, trees.MyState.state);
         Currency.Add("coin", 1000, "test");
         int coins = Currency.GetCount("coin"), seedCost = trees.GetConfig(SVLevelManager.Instance.Level).seedCoin;
 

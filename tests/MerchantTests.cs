@@ -75,11 +75,17 @@ public class MerchantTests : Scene
         Assert.Equal(sources[0], offers[0].itemId);
         Assert.Same(offers[0], cell.data);
 
-        // The points reach the event's leaderboard on the server, where another player has more: the leaderboard tab lists
-        // both, the other first.
+        // The points reach the event's leaderboard on the server, where another player has more. The leaderboard tab, opened
+        // while the server is out of reach, lists nobody; its world tab, tapped once the server is back, lists both, the
+        // other first.
         Assert.True(Pump(() => scores[board][Me.ToString()].Key == 10));
         scores[board]["300000003"] = new KeyValuePair<long, string>(25, null);
+        server.Stop();
         dialog.Tabs[1].SendMessage("OnClick");
+        Pump(() => false, 2000);
+        Assert.Empty(dialog.GetComponentsInChildren<EventLeaderboardTableCell>());
+        server.Start(server.Port, server.SocketPort);
+        Object.FindObjectOfType<EventLeaderboardPanel>().worldTab.SendMessage("OnClick");
         Assert.True(Pump(() => dialog.GetComponentsInChildren<EventLeaderboardTableCell>().Length == 2));
         var rows = dialog.GetComponentsInChildren<EventLeaderboardTableCell>().OrderBy(r => r.rankLabel.text);
         Assert.Equal(new[] { ("1", "25"), ("2", "10") }, rows.Select(r => (r.rankLabel.text, r.scoreLabel.text)));
