@@ -148,8 +148,9 @@ public class ChatManager
         ChatMsgData cmd = GetMsgData(otherId);
         if (cmd == null)
         {
-            cmd = CreateChatMsgData(otherId, chat.srcName, chat.srcIcon, chat.srcLevel, chat.srcFace);
-            cmd.vip = chat.vip;
+            bool fromOther = chat.srcUserId == otherId;
+            cmd = CreateChatMsgData(otherId, fromOther ? chat.srcName : string.Empty, fromOther ? chat.srcIcon : string.Empty, fromOther ? chat.srcLevel : 0, fromOther ? chat.srcFace : 0);
+            cmd.vip = fromOther ? chat.vip : 0;
         }
 
         ChatMsgContent cmc = Content(chat, SVTime.getServerTime().ToString("yyyy-MM-dd HH:mm"));

@@ -336,6 +336,8 @@ public class ExportBinSerializerController
         else if (SerializerField.CheckKeyValuePair(type))
         {
             Type[] gArr = SerializerField.getGenericArguments(type);
+            ProtoWriter.WriteFieldHeader(fieldtag, WireType.StartGroup, writer);
+            SubItemToken token = ProtoWriter.StartSubItem(null, writer);
             if (gArr[0] == typeof(string) && gArr[1] == typeof(string))
             {
                 KeyValuePair<string, string> kvs = (KeyValuePair<string, string>)value;
@@ -346,6 +348,7 @@ public class ExportBinSerializerController
                 KeyValuePair<string, int> kvs = (KeyValuePair<string, int>)value;
                 WriteKeyValuePair_String_Int32_(kvs, writer);
             }
+            ProtoWriter.EndSubItem(token, writer);
         }
         else if (SerializerField.CheckDictionary(type))
         {

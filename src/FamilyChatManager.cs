@@ -220,15 +220,15 @@ public class FamilyChatManager : MonoBehaviour
 	string MakeChatDataStr(ChatMsgData cmd)
 	{
 		string chatStr = cmd.otherId + SPLIT_CH
-			+ cmd.name + SPLIT_CH
-			+ cmd.icon + SPLIT_CH
+			+ (cmd.name ?? string.Empty).Replace(SPLIT_CH, " ") + SPLIT_CH
+			+ (cmd.icon ?? string.Empty).Replace(SPLIT_CH, " ") + SPLIT_CH
 			+ cmd.level + SPLIT_CH
 			+ cmd.unreadNum + SPLIT_CH
 			+ cmd.face + SPLIT_CH
 		    + cmd.vip;
 		foreach (ChatMsgContent content in cmd.msgs)
 		{
-			chatStr += SPLIT_CH + content.srcUserId + SPLIT_CH + content.type + SPLIT_CH + content.time + SPLIT_CH + content.content + SPLIT_CH + content.redPacketOpen;
+			chatStr += SPLIT_CH + content.srcUserId + SPLIT_CH + content.type + SPLIT_CH + content.time + SPLIT_CH + (content.content ?? string.Empty).Replace(SPLIT_CH, " ") + SPLIT_CH + content.redPacketOpen;
 		}
 
 		return chatStr;

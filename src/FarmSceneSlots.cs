@@ -10,6 +10,7 @@ public class FarmSceneSlots
 
     private readonly List<GameObject> _slots = new List<GameObject>();
     private readonly List<FarmSceneFarmHandCell> _placed = new List<FarmSceneFarmHandCell>();
+    private readonly List<GameObject> _placedSlots = new List<GameObject>();
 
     public void AddSlot(GameObject slot)
     {
@@ -46,8 +47,9 @@ public class FarmSceneSlots
         {
             return false;
         }
-        GameObject slot = _slots[_placed.Count];
+        GameObject slot = _slots.Find(s => !_placedSlots.Contains(s));
         _placed.Add(hero);
+        _placedSlots.Add(slot);
         hero.Model.transform.position = slot.transform.position;
         RaiseChanged();
         return true;
@@ -55,8 +57,11 @@ public class FarmSceneSlots
 
     public void OnDrag(FarmSceneFarmHandCell hero)
     {
-        if (_placed.Remove(hero))
+        int index = _placed.IndexOf(hero);
+        if (index >= 0)
         {
+            _placed.RemoveAt(index);
+            _placedSlots.RemoveAt(index);
             hero.Model.transform.localPosition = Vector3.zero;
             RaiseChanged();
         }

@@ -63,7 +63,7 @@ public class Market : MonoBehaviour
         GameObject grid = cardGrid != null ? cardGrid.gameObject : (dragPanelContents != null ? dragPanelContents.gameObject : gameObject);
         for (int i = grid.transform.childCount - 1; i >= 0; i--)
         {
-            Destroy(grid.transform.GetChild(i).gameObject);
+            NGUITools.Destroy(grid.transform.GetChild(i).gameObject);
         }
         int count = 0;
         foreach (ProtoData proto in SVProtoDatabase.GetDataByType<ProtoData>().Values)

@@ -506,20 +506,20 @@ public class MarketDataManager : MonoBehaviour, IUserBlobCallbacks2
             }
         }
 
+        LTComm.Singleton<SuperMarketMgr>.Instance.someoneShelfDatas.Clear();
         market_data = myProfitDate.GetDictionary("Farm_MarketShelfData");
         if (market_data!=null && market_data.Count > 0)
         {
-            LTComm.Singleton<SuperMarketMgr>.Instance.someoneShelfDatas.Clear();
             foreach (string k in market_data.Keys)
             {
                 LTComm.Singleton<SuperMarketMgr>.Instance.someoneShelfDatas.Add(MarketShelfData.Load((Dictionary<string, object>)market_data[k]));
             }
         }
         //货架物品
+        LTComm.Singleton<SuperMarketMgr>.Instance.someoneShelfGoodsDatas.Clear();
         market_data = myProfitDate.GetDictionary("Farm_MarketShelfGoodData");
         if (market_data != null && market_data.Count > 0)
         {
-            LTComm.Singleton<SuperMarketMgr>.Instance.someoneShelfGoodsDatas.Clear();
             foreach (string k in market_data.Keys)
             {
                 LTComm.Singleton<SuperMarketMgr>.Instance.someoneShelfGoodsDatas.Add(MarketShelfGoodData.Load((Dictionary<string, object>)market_data[k]));

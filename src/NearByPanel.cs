@@ -32,6 +32,7 @@ public class NearByPanel : MonoBehaviour
         {
             FriendSettingDialog.instance.spinnerSun.SetActive(true);
         }
+        itemTable.gameObject.RemoveAllChildren();
         NearByManager.Instance.getNearBy(0);
     }
 

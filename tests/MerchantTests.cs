@@ -20,7 +20,7 @@ public class MerchantTests : Scene
 
     // The event, within its time, for a player online (its leaderboard needs the connection): the event's building, tapped,
     // shows the event's intro, whose go button takes the player in; then the HUD's event button opens the event's dialog.
-    // Its orders tab (the player's first score is on the board before any order: the goal is the leader's), then its
+    // Its orders tab (on a board that lists nobody yet: the goal is the leader's), then its
     // leaderboard tab with the server's ranks and the player's; at the next start the building opens the dialog; at the
     // event's end the HUD's button goes and the building shows the event closed; at the next start, in the event's next
     // window, the event is on again from no points, on a board of its own.
@@ -39,6 +39,7 @@ public class MerchantTests : Scene
         var scores = server.Dapi.Scores;
         var board = "Event001_" + start + "/Tier1";
         Assert.True(Pump(() => scores.TryGetValue(board, out var rows) && rows.TryGetValue(Me.ToString(), out var mine) && mine.Key == 0));
+        scores[board].Remove(Me.ToString());
         var merchant = EventMerchantComponent.Instance;
         var building = GameObject.Find("EventBuilding");
         SVTouchBehavior.DispatchToObject(new SVTapEvent(), building);

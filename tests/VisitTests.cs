@@ -47,6 +47,19 @@ public class VisitTests : Scene
         Assert.True(Pump(() => MarketHud.cur_Prise == 2600));
         Assert.False(MarketHud.isVisitMode);
         Assert.Equal((2600, coins), (LTComm.Singleton<SuperMarketMgr>.Instance.mPrise, Count("coin")));
+
+        // Another friend's market has no shelves: the visit does not open (the first friend's shelves are not shown as theirs).
+        const long Other = 300000023;
+        server.State.Get(Other).Record = new SVBlobIO("friend") { Contents = "{\"entities\":{\"static\":[{\"members\":{\"MarketDataManager\":{\"Farm_MarketData\":{\"prise\":80}}}}]}}" }.CompressedContents;
+        server.State.AddFriend(server.State.Get(Me), server.State.Get(Other));
+        Closed();
+        Tap("OnFriend");
+        Assert.True(Pump(() => UnityEngine.Object.FindObjectsOfType<FriendSystemCell>().Any(c => c.uid == Other)));
+        UnityEngine.Object.FindObjectsOfType<FriendSystemCell>().First(c => c.uid == Other).SendMessage("OnFriendDetails");
+        UnityEngine.Object.FindObjectOfType<FriendDetails>().SendMessage("OnVisit");
+        Pump(() => false, 2000);
+        Assert.True(VisiteHudDialog.instance == null);
+        Closed();
         MarketHud.Instance.transform.Find("Event").SendMessage("OnClick");
         EngineLoop.Step();
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<EventMainDialog>());

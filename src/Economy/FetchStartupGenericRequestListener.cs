@@ -16,7 +16,7 @@ namespace Economy
             {
                 manager.fetchingStartupData = false;
             }
-            if (CacheAvailable && !ForceFetch)
+            if (CacheAvailable && !ForceFetch && !RetryStartup)
             {
                 EconomyListener primary = manager.GetPrimaryListener();
                 if (primary != null)

@@ -14,7 +14,7 @@ namespace CYRINO.Dravalin.GuildsV2
                 { "name", parameters.Name },
                 { "description", parameters.Description ?? string.Empty },
                 { "meta", parameters.Meta },
-                { "inviteStatus", parameters.InviteStatus.ToString() },
+                { "inviteStatus", parameters.InviteStatus == GuildInviteStatus.CLOSED ? "CLOSED" : "OPEN" },
             };
             GuildsService.Call("create", args, d => new CreatedObject<FullGuildDataModel> { Object = FullGuildDataModel.FromDict(GuildsService.Dict(d)) }, cb);
         }
