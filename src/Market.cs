@@ -61,10 +61,7 @@ public class Market : MonoBehaviour
     public void ShowCategory(MarketCategory category, string markedItemId)
     {
         GameObject grid = cardGrid != null ? cardGrid.gameObject : (dragPanelContents != null ? dragPanelContents.gameObject : gameObject);
-        for (int i = grid.transform.childCount - 1; i >= 0; i--)
-        {
-            NGUITools.Destroy(grid.transform.GetChild(i).gameObject);
-        }
+        grid.RemoveAllChildren();
         int count = 0;
         foreach (ProtoData proto in SVProtoDatabase.GetDataByType<ProtoData>().Values)
         {
