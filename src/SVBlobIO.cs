@@ -112,6 +112,10 @@ public class SVBlobIO : ISVLocalBlobStorageImmediate
         {
             File.Delete(FilePath);
         }
+        if (File.Exists(FilePath + ".bak"))
+        {
+            File.Delete(FilePath + ".bak");
+        }
     }
 
     private bool TryRead(string path)

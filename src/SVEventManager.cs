@@ -249,6 +249,7 @@ public class SVEventManager : MonoBehaviour, IUserBlobCallbacks2
     public int GetEventInventoryCleanupPrice(SVEvent evt)
     {
         int price = 0;
+        HashSet<string> counted = new HashSet<string>();
         if (evt == null)
         {
             return 0;
@@ -263,7 +264,7 @@ public class SVEventManager : MonoBehaviour, IUserBlobCallbacks2
             foreach (ProtoQuestTask task in quest.tasks)
             {
                 ProtoInventoryItem item = ItemManager.Instance.GetItem(task.param);
-                if (item != null)
+                if (item != null && counted.Add(item.id))
                 {
                     price += InventoryHelper.Currency.GetCount(item.id) * item.sellPrice;
                 }

@@ -30,17 +30,23 @@ public class SVGameStateManager : LTComm.UnitySingleton<SVGameStateManager>
         {
             return;
         }
-        // A state without a HUD of its own (the tutorial's forced flow) lies over the current one, whose HUD stays up.
-        if (current != null && state.HasOwnHud)
+        // A state without a HUD of its own (the tutorial's forced flow) lies over the current one, whose HUD stays up;
+        // one with its own HUD exits the states down to the one whose HUD is up.
+        for (int i = _stack.Count - 1; i >= 0 && state.HasOwnHud; i--)
         {
-            current.OnExitState();
+            _stack[i].OnExitState();
+            if (_stack[i].HasOwnHud)
+            {
+                break;
+            }
         }
         _stack.Remove(state);
         _stack.Add(state);
         state.OnEnterState();
     }
 
-    // Leaves the state; when it was current, the one below it becomes current again.
+    // Leaves the state; when it was current, the one below it becomes current again (after the states down to the one
+    // whose HUD comes back up, when the state had its own HUD).
     public void PopGameState(SVGameState state)
     {
         if (state == null || !_stack.Contains(state))
@@ -52,10 +58,14 @@ public class SVGameStateManager : LTComm.UnitySingleton<SVGameStateManager>
         if (wasCurrent)
         {
             state.OnExitState();
-            SVGameState current = CurrentState();
-            if (current != null)
+            int from = _stack.Count - 1;
+            while (state.HasOwnHud && from > 0 && !_stack[from].HasOwnHud)
             {
-                current.OnEnterState();
+                from--;
+            }
+            for (int i = Mathf.Max(from, 0); i < _stack.Count; i++)
+            {
+                _stack[i].OnEnterState();
             }
         }
     }

@@ -23,6 +23,7 @@ public class SVGuitarPick : MonoBehaviour
     private int _totalSeconds;
     private long _endTime;
     private bool _counting;
+    private UISprite _bubble;
 
     // Builds the pick's parts: bubble, icon, countdown label and bar.
     internal void Build(string iconName)
@@ -30,7 +31,7 @@ public class SVGuitarPick : MonoBehaviour
         feelingBubble = new GameObject("FeelingBubble");
         feelingBubble.transform.parent = transform;
         feelingBubble.transform.localScale = Vector3.one;
-        NGUITools.AddSprite(feelingBubble, SVUIManager.Instance.GetAtlasForSpriteName("guitarpick"), "guitarpick");
+        _bubble = NGUITools.AddSprite(feelingBubble, SVUIManager.Instance.GetAtlasForSpriteName("guitarpick"), "guitarpick");
         Icon = NGUITools.AddSprite(gameObject, SVUIManager.Instance.GetAtlasForSpriteName(iconName), iconName);
         Icon.MakePixelPerfect();
         ProgressLabel = NGUITools.AddWidget<UILabel>(gameObject);
@@ -51,6 +52,7 @@ public class SVGuitarPick : MonoBehaviour
     {
         bool visible = !HidePick && (!SVGameManager.VisitMode || ShowOnVisitModel);
         if (Icon != null) Icon.enabled = visible;
+        if (_bubble != null) _bubble.enabled = visible;
         if (ProgressLabel != null) ProgressLabel.enabled = visible && _counting && ShowProgressLabel;
         if (ProgressBar != null) ProgressBar.enabled = visible && _counting && ShowProgressBar;
         if (!_counting)
